@@ -58,11 +58,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
 
         private void SetType()
         {
-            // A zero dimension selects the cylindrical (fibre) type; any nonzero value selects the
-            // rectangular (film) type.
+            // A zero dimension selects the rectangular (film) type; any nonzero value selects the
+            // cylindrical (fibre) type.
             Type = RheologyGeometry.ValueZero(GetDimension(RectangularOrCylindricalDimension.ScalarId))
-                ? GeometryType.FilmClampTension
-                : GeometryType.FilmClampTensionRectangular;
+                ? GeometryType.FilmClampTensionRectangular
+                : GeometryType.FilmClampTension;
         }
         #endregion
 
