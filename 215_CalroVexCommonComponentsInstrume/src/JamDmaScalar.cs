@@ -364,8 +364,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 				OnScalarEditDone(JtdId, s);
 
 			//Don't add the same scalar Id twice to the list
-			if (!EditedScalars.Contains(s.Id))
-				EditedScalars.Add(s.Id);
+			lock (lockObj)
+			{
+				if (!EditedScalars.Contains(s.Id))
+					EditedScalars.Add(s.Id);
+			}
 		}
 
 		/// <summary>

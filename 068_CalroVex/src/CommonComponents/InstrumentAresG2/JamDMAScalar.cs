@@ -320,8 +320,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             OnScalarEditDone?.Invoke( jti, s);
 
             // The Contains check keeps each scalar id in the edit list only once.
-            if ( ! EditedScalars.Contains ( s.Id) )
-                EditedScalars.Add ( s.Id );
+            lock (lockObj)
+            {
+                if ( ! EditedScalars.Contains ( s.Id) )
+                    EditedScalars.Add ( s.Id );
+            }
         }
 
         /// <summary>
