@@ -364,6 +364,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             bool retVal = false;
             if (UpdateStatusFlag)
             {
+                UpdateStatusFlag = false;
                 // Visibility is recomputed only when the active mask differs from the last one
                 // applied. jamBitsVis starts at UnInit, so the first status update always applies
                 // visibility.
@@ -388,15 +389,21 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     }
                     retVal = true;
                 }
-                UpdateStatusFlag = false;
             }
             if (UpdateValueFlag)
             {
                 // Both flags are cleared before the work. A receive that arrives during this pass
                 // sets the flag again and is picked up on the next call.
                 UpdateValueFlag = false;
+                bool editChg = UpdateEditFlag;
                 UpdateEditFlag = false;
-                bool jamChg = JamParamUpdate != JamTestStateBits.None;
+                JamTestStateBits pendingBits;
+                lock (seqTestLock)
+                {
+                    pendingBits = this.jamParamUpdateBits;
+                    this.jamParamUpdateBits = JamTestStateBits.None;
+                }
+                bool jamChg = pendingBits != JamTestStateBits.None;
                 if (jamChg)
                 {
                     int vecSize = this.JamVectorSize;
@@ -426,10 +433,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                             }
                         }
                     }
-                    this.JamParamUpdate = JamTestStateBits.None;
                     retVal = true;
                 }
-                else if (UpdateEditFlag)
+                else if (editChg)
                 {
                     UpdateEditFlag = false;
                     retVal = true;

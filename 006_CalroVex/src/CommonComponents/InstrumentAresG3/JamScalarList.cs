@@ -281,6 +281,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
             if (this.UpdateStatusFlag)
             {
+                this.UpdateStatusFlag = false;
                 // Visibility is only recomputed when the active mask differs from the last one
                 // applied.
                 if (this.JamBitsActive != this.jamBitsVis)
@@ -302,7 +303,6 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                     }
                     scalarsChanged = true;
                 }
-                this.UpdateStatusFlag = false;
             }
             if (this.UpdateValueFlag)
             {
