@@ -304,8 +304,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                         subTypes.Add((int)DmaGeometryLabyrinthTypes.GCA_StaticLeonardEtAl); //27 - GCA Static Leonard Et Al
                     subTypes.Add((int)DmaGeometryLabyrinthTypes.OscTestFixedAmp);           //25- DMA Standard Oscillation Tests With Fixed Amplitudes
                     subTypes.Add((int)DmaGeometryLabyrinthTypes.StaticLeonardBaclesetAl);   //21- DMA Static Leonard Baclesetal
-                    subTypes.Add((int)DmaGeometryLabyrinthTypes.GCA_Static);                //22- GCA Static
-                    subTypes.Add((int)DmaGeometryLabyrinthTypes.GCA_StaticTransient);       //23- GCA Static Transient
+                    if (isGCAEnabled)
+                        subTypes.Add((int)DmaGeometryLabyrinthTypes.GCA_Static);            //22- GCA Static
+                    if (isGCAEnabled)
+                        subTypes.Add((int)DmaGeometryLabyrinthTypes.GCA_StaticTransient);   //23- GCA Static Transient
                     subTypes.Add((int)DmaGeometryLabyrinthTypes.DmaStaticCreepRecovery);    //24- DMA Static Creep & Recovery
                     subTypes.Add((int)DmaGeometryLabyrinthTypes.PressureRampDMA);           //26- Pressure Ramp DMA
                     break;
