@@ -238,10 +238,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 			}
 			else if (freqType == 2)            // discrete: frequencies are not repeated
 			{
-				int n = ((ValueList)p.ScalarPool[RheologyScalarIds.ProcedureDiscreteAngularFrequencies]).Count;
-				// The count of entries comes from ProcedureDiscreteAngularFrequencies while the
-				// values tested for zero come from ProcedureDiscreteFrequencies, so the loop bound
-				// and the stop test read two different lists.
+				int n = ((ValueList)p.ScalarPool[RheologyScalarIds.ProcedureDiscreteFrequencies]).Count;
+				// The count of entries and the values tested for zero both come from
+				// ProcedureDiscreteFrequencies, so the loop bound and the stop test read the
+				// same list.
 				for (ptsPerTemp = 0; ptsPerTemp < n; ptsPerTemp++)
 					if (((ValueList)p.ScalarPool[RheologyScalarIds.ProcedureDiscreteFrequencies]).GetDouble(ptsPerTemp).IsZeroish())
 						break;

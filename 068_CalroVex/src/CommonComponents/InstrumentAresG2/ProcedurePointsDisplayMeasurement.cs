@@ -295,7 +295,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             }
             else if (freqTypeSel == 2) //discrete
             {
-                int pts = p.ScalarPool[ProcedureDiscreteAngularFrequencies].Count;
+                int pts = p.ScalarPool[ProcedureDiscreteFrequencies].Count;
                 for (ptsPerTemp = 0; ptsPerTemp < pts; ptsPerTemp++)
                 {   // list values are 0.0 terminated
                     if (p.ScalarPool[ProcedureDiscreteFrequencies].GetDouble(ptsPerTemp).IsZeroish())
