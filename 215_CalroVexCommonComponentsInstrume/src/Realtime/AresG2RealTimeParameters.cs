@@ -245,9 +245,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
         /// <returns>true</returns>
         public override bool InitForTest()
         {
-            // Each call subscribes the handler again, so repeated calls make OnGeometryChanged run
-            // more than once per change.
+            // The handler is removed before it is added, so OnGeometryChanged runs once per change
+            // however often this is called.
             IGeometryManager geometryManager = (instr as IInstrumentGeometry)?.GeometryManager;
+            geometryManager.SelectedGeometryChanged -= OnGeometryChanged;
             geometryManager.SelectedGeometryChanged += OnGeometryChanged;
 
             AresG2Couette couette = geometryManager.SelectedGeometry as AresG2Couette;

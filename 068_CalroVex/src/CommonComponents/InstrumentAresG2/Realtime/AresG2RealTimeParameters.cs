@@ -220,6 +220,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
             // geometry, or none, turns it off and sets CellPressure to NaN, so the last computed
             // pressure does not linger. This always returns true.
             ResultsHandler.InstrumentGeneral.IGeometryManager geomManager = ( this.instr as ResultsHandler.InstrumentGeneral.IInstrumentGeometry )?.GeometryManager;
+            geomManager.SelectedGeometryChanged -= OnGeometryChanged;
             geomManager.SelectedGeometryChanged += OnGeometryChanged;
             Geometries.AresG2Couette couette = geomManager?.SelectedGeometry as Geometries.AresG2Couette;
             _calculatePressure = couette != null && couette.IsPressureCell;
