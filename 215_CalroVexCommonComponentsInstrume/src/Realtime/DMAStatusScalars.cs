@@ -731,7 +731,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
                             doAcqAbort();
                     }
 
-                    if (forceTarget != 0 && HasTV(TocDef.ET2998))
+                    if (abortArmed && forceTarget != 0 && HasTV(TocDef.ET2998))
                     {
                         // code.D2998 - normal force in newtons
                         double currentForce = Math.Abs(GetTV(TocDef.ET2998).GetFloat());

@@ -597,7 +597,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Realtime
                             doAcqAbort();
                     }
                 }
-                if (EFT != 0)																		// Is Equil by Torque (N-m)
+                if (abortArmed && EFT != 0)																		// Is Equil by Torque (N-m)
                 {
                     if (HasTV(TocDef.DMATorqueInNm))
                     {
