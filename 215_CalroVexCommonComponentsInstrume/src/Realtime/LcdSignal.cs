@@ -75,9 +75,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
         internal LcdSignal( int index, string nameStr = "", string unitsStr = "", double dVal = 0.0,
                             double scale = 1.0, double offset = 0.0) : this( index)
         {
-            // A negative id matches neither TdNull nor TdParamDefault, so PushValue still sends
-            // it, but it falls outside the value block, so PushDefinition never writes it as a
-            // value.
+            // -1 marks a static slot. PushValue never writes it, and PushDefinition writes it only
+            // as the object id.
             TdId = (TocDef)(-1);
             NameStr = nameStr;
             UnitStr = unitsStr;
@@ -211,10 +210,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
 
         public void PushValue( ISuperTartDB tart)
         {
-            // The flag is cleared even when nothing is sent, so a TdNull or TdParamDefault slot
+            // The flag is cleared even when nothing is sent, so a TdNull, TdParamDefault or static slot
             // stops reporting changes after one call.
             if( ChangeFlag) {
-                if(( TdId != TocDef.TdNull) && ( TdId != TocDef.TdParamDefault))
+                if(( TdId != TocDef.TdNull) && ( TdId != TocDef.TdParamDefault) && ( TdId != (TocDef)(-1)))
                     tart.PushFloatObject(TdId, Value);
                 ChangeFlag = false;
             }
@@ -227,15 +226,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
         private void PushUtf8String( ISuperTartDB tart, TocDef td, string str)
         {
             int size = tart.GetObjQty( td);
-            // The cut is by characters, but the copy loop also caps at size bytes, so multi-byte
-            // text is clipped again at the byte limit.
+            // The cut is by characters, but the copy loop also caps at size - 1 bytes, so multi-byte
+            // text is clipped again at the byte limit and a zero terminator always remains.
             if( str.Length > size) {
                 str = str.Substring( 0, size - 1);
             }
             var utf8 = System.Text.Encoding.UTF8;
             byte[] utf8Bytes = utf8.GetBytes(str);
             byte[] bData1 = new byte[size];
-            for( int i = 0; i < utf8Bytes.Length && i < size; ++i)
+            for( int i = 0; i < utf8Bytes.Length && i < size - 1; ++i)
                 bData1[i] = utf8Bytes[ i];
             tart.SetObject( td, bData1);
             tart.PushObjectToServer( td);
