@@ -323,7 +323,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
             //STAGE 1
             new ScalarNameReplacement(TartScalarIds.ProcedureTemperatureZ1, Resources.DMAStep1SweepTemperatureFrom),
-            new ScalarNameReplacement(TartScalarIds.ProcedureEndTemperatureZ1, Resources.DMAStep1SweepTemperatureFrom),
+            new ScalarNameReplacement(TartScalarIds.ProcedureEndTemperatureZ1, Resources.DMAStep1SweepTemperatureTo),
             new ScalarNameReplacement(TartScalarIds.ProcedureEquilibrationTimeZ1, Resources.DMAStep1SoakTime),
             new ScalarNameReplacement(TartScalarIds.ProcedureTemperatureStepsZ1, Resources.DMAStep1TemperatureIncrement),
 
