@@ -434,8 +434,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     //Location of Left footer items
                     new GraphTextItem(GraphTextPosition.FooterLeft3, ScalarIds.GraphLegendOperator, GraphTextShow.CheckMarkOnSelector),
                     new GraphTextItem(GraphTextPosition.FooterLeft1, ScalarIds.GraphLegendProcedureName, GraphTextShow.CheckMarkOnSelector),
-                    new GraphTextItem(GraphTextPosition.FooterLeft3, ScalarIds.GraphLegendRunDate, GraphTextShow.CheckMarkOnSelector),
-                    new GraphTextItem(GraphTextPosition.FooterLeft3, ScalarIds.GraphLegendInstrumentName, GraphTextShow.CheckMarkOnSelector),
+                    new GraphTextItem(GraphTextPosition.FooterLeft2, ScalarIds.GraphLegendRunDate, GraphTextShow.CheckMarkOnSelector),
+                    new GraphTextItem(GraphTextPosition.FooterLeft4, ScalarIds.GraphLegendInstrumentName, GraphTextShow.CheckMarkOnSelector),
                 };
                 return rfHeaderItems;
             }
