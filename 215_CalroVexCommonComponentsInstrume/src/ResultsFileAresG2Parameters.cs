@@ -360,9 +360,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             {
                 TdbSaveItem OT = tdDic[(int)TdbSaveDef.TocDef.CAL_INSTRUMENT_ID];
                 string[] array1 = OT.Value.Split('|');
-                // Relies on FloatConst values running 0..n-1 and the saved array having at least n
-                // elements; a shorter array throws IndexOutOfRangeException.
-                int count = Enum.GetNames(typeof(DMACommand.FloatConst)).Length;
+                // Relies on FloatConst values running 0..n-1; a shorter saved array shows only the
+                // constants it holds.
+                int count = Math.Min(Enum.GetNames(typeof(DMACommand.FloatConst)).Length, array1.Length);
                 for (int i = 0; i < count; i++)
                 {
                     string opName = DMACalibrationConsts.FloatConstString((FloatConst)i);

@@ -504,10 +504,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 TdbSaveItem Bag = tdDic[(int)TocDef.CalDMA_Consts].Bag;
                 String[] arr = Bag.Value.Split('|');
 
-                // This loop assumes the FloatConst values run 0..N-1 in declaration order, and
-                // that the stored value has at least N '|'-separated entries, one per constant at
-                // the same position.
-                int max = Enum.GetNames(typeof(DMACommand.FloatConst)).Length;
+                // This loop assumes the FloatConst values run 0..N-1 in declaration order, one
+                // '|'-separated entry per constant at the same position; a shorter stored value
+                // shows only the constants it holds.
+                int max = Math.Min(Enum.GetNames(typeof(DMACommand.FloatConst)).Length, arr.Length);
                 for (int i = 0; i < max; i++)
                 {
                     DMACommand.FloatConst fc = (DMACommand.FloatConst)i;
