@@ -153,7 +153,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // logarithmic uniaxial test sets them below.
             this.extensionalDensityRatio = 1;
             this.extensionalDirectionFactor = 1;
-            // isInterfacial, isShearSandwich and isAxial are only ever set to true here, never
+            // isInterfacial and isShearSandwich are only ever set to true here, never
             // cleared. A value from an earlier initialization on the same instance persists.
             if (this.geometry is InterfacialGeometry)
                 this.isInterfacial = true;
@@ -205,6 +205,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
             // The tensile normal force temperature sweep is not in this list, so it is not flagged
             // axial here.
+            this.isAxial = false;
             if (ProcedureType == ProcedureType.ProcedureUniaxial &&(
                     RampType == (int) StepTests.SimpleRamp.RampType.TensileLinear ||
                     RampType == (int) StepTests.SimpleRamp.RampType.TensileConstantStrainRate ||

@@ -203,6 +203,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			{
 				isShearSandwich = true;
 			}
+			isAxial = false;
 			if (ProcedureType == ProcedureType.Axial && (RampType == 1 || RampType == 7 || RampType == 8 || RampType == 10))
 			{
 				isAxial = true;
