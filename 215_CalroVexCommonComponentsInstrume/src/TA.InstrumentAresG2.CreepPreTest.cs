@@ -616,13 +616,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
 		}
 
 		private bool creepRootFinder(double[] x, double[] y, double xGoal, out double yRoot) {
-			// The scan starts at i = 1, so the interval between the first two points is never
-			// tested. The first bracketing interval found is the one used.
+			// The scan starts at i = 0, so every interval between adjacent points is tested.
+			// The first bracketing interval found is the one used.
 			int n = x.Length - 1;
 
 			yRoot = double.NaN;
 
-			for (int i = 1; i < n; i++) {
+			for (int i = 0; i < n; i++) {
 				// Either crossing direction is accepted, because the phase curve may rise or fall
 				// through the goal.
 				if (((x[i] <= xGoal) && (x[i + 1] >= xGoal)) ||
@@ -686,21 +686,22 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
 				RegistryKey user = ag2.Prefs.GetUserKey(regStrings[0]);
 				// CreateSubKey opens the key if it already exists, so each instrument type keeps
 				// its own settings under the same parent.
-				RegistryKey creep = user.CreateSubKey(regStrings[1]);
-				if (creep != null)
-					return creep.CreateSubKey(ag2.InstrType.ToString());
+				using (RegistryKey creep = user.CreateSubKey(regStrings[1])) {
+					if (creep != null)
+						return creep.CreateSubKey(ag2.InstrType.ToString());
+				}
 			}
 			return null;
 		}
 
 		public bool SaveSettings(InstrumentGeneral.IInstrument instr) {
 			try {
-				RegistryKey rk = creepRegKey(instr);
-
-				// RegistryKey.SetValue stores a double as a string, which is why LoadSettings
-				// reads it back as a string and parses it.
-				rk.SetValue(regStrings[2], loopGainFreq);
-				rk.SetValue(regStrings[3], PhaseGoalDeg);
+				using (RegistryKey rk = creepRegKey(instr)) {
+					// RegistryKey.SetValue stores a double as a string, which is why LoadSettings
+					// reads it back as a string and parses it.
+					rk.SetValue(regStrings[2], loopGainFreq);
+					rk.SetValue(regStrings[3], PhaseGoalDeg);
+				}
 			}
 			catch {
 				return false;
@@ -713,16 +714,17 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
 			if (ag2 != null) {
 				try {
 					double temp;
-					RegistryKey rk = creepRegKey(instr);
-					string val = (string)rk.GetValue(regStrings[2], string.Empty);
-					// Missing or unparsable values leave the current goals as they are.
-					if (val.Length > 0)
-						if (double.TryParse(val, out temp))
-							LoopGainFreq = temp;
-					val = (string)rk.GetValue(regStrings[3], string.Empty);
-					if (val.Length > 0)
-						if (double.TryParse(val, out temp))
-							PhaseGoalDeg = temp;
+					using (RegistryKey rk = creepRegKey(instr)) {
+						string val = (string)rk.GetValue(regStrings[2], string.Empty);
+						// Missing or unparsable values leave the current goals as they are.
+						if (val.Length > 0)
+							if (double.TryParse(val, out temp))
+								LoopGainFreq = temp;
+						val = (string)rk.GetValue(regStrings[3], string.Empty);
+						if (val.Length > 0)
+							if (double.TryParse(val, out temp))
+								PhaseGoalDeg = temp;
+					}
 				}
 				catch {
 					return false;
@@ -737,9 +739,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
 			if (ag2 != null) {
 				try {
 					RegistryKey hku = ag2.Prefs.GetUserKey(regStrings[0]);
-					RegistryKey creep = hku.CreateSubKey(regStrings[1]);
-					if (creep != null) // we get null when there is no "Ares" key
-						creep.DeleteSubKeyTree(ag2.InstrType.ToString());
+					using (RegistryKey creep = hku.CreateSubKey(regStrings[1])) {
+						if (creep != null) // we get null when there is no "Ares" key
+							creep.DeleteSubKeyTree(ag2.InstrType.ToString());
+					}
 				}
 				catch {
 					return false;

@@ -672,14 +672,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         }
 
         /// <summary>
-        /// Returns at the first segment, scanning from index 1, whose ends bracket xGoal. yRoot
+        /// Returns at the first segment, scanning from index 0, whose ends bracket xGoal. yRoot
         /// stays NaN if no segment does.
         /// </summary>
         private bool creepRootFinder(double[] x, double[] y, double xGoal, out double yRoot)
         {
             int ptc = x.Length - 1;
             yRoot = double.NaN;
-            for (int iPt = 1; iPt < ptc; iPt++)
+            for (int iPt = 0; iPt < ptc; iPt++)
                 if ((x[iPt] <= xGoal && x[iPt + 1] >= xGoal) || (x[iPt] >= xGoal && x[iPt + 1] <= xGoal))
                     if (linInter(x[iPt], xGoal, x[iPt + 1], y[iPt], out yRoot, y[iPt + 1]))
                         return true;
