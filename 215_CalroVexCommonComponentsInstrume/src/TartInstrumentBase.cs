@@ -216,7 +216,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
           // determine data from last run scenario
           DateTime dtRun = DateTime.MinValue;
-          string lastRunPath = Path.Combine(dataPath,"\\LastRun.tri");
+          string lastRunPath = Path.Combine(dataPath,"LastRun.tri");
           if (File.Exists(lastRunPath))
           {
             dtRun = File.GetLastWriteTime(lastRunPath);
@@ -224,7 +224,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
           // determine data from last step scenario
           DateTime dtStep = DateTime.MinValue;
-          string stepRunPath = Path.Combine(dataPath, "\\LastStep.tri");
+          string stepRunPath = Path.Combine(dataPath, "LastStep.tri");
           if (File.Exists(stepRunPath))
           {
             dtStep = File.GetLastWriteTime(stepRunPath);
@@ -496,12 +496,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         // Save the image.. use the 'old' BinOps.isi for now
         string filename = Path.Combine( prefs.UserPath, "BinOps.isi" );
         // FileMode.Create overwrites any earlier BinOps.isi in the user path.
-        FileStream stream = new FileStream( filename, FileMode.Create );
-        BinaryWriter writer = new BinaryWriter( stream );
-        byte[] bytes = ops.ToBytes();
-        writer.Write( bytes );
-        writer.Close();
-        stream.Close();
+        using( FileStream stream = new FileStream( filename, FileMode.Create ) )
+        using( BinaryWriter writer = new BinaryWriter( stream ) )
+        {
+          byte[] bytes = ops.ToBytes();
+          writer.Write( bytes );
+          writer.Close();
+          stream.Close();
+        }
       }
 
       LastCodeImage = ops; // Cache it for our own use

@@ -279,12 +279,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			{
 				string fileName = Path.Combine(prefs.UserPath, "BinOps.isi");
 				// FileMode.Create overwrites any earlier BinOps.isi in the user path.
-				FileStream fs = new FileStream(fileName, FileMode.Create);
-				BinaryWriter bw = new BinaryWriter(fs);
-				var bytes = ops.ToBytes();
-				bw.Write(bytes);
-				bw.Close();
-				fs.Close();
+				using (FileStream fs = new FileStream(fileName, FileMode.Create))
+				{
+					BinaryWriter bw = new BinaryWriter(fs);
+					var bytes = ops.ToBytes();
+					bw.Write(bytes);
+					bw.Close();
+				}
 			}
 			LastCodeImage = ops;
 		}

@@ -121,10 +121,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
                 if ( IsSimpleStep ) {
                     string path = prefs.GetApplicationDataPath( ApplicationDataScope.User, new string[] { InstrumentTypeName } );
                     DateTime lastRun = DateTime.MinValue;
-                    string sLastRun = Path.Combine( path, @"\LastRun.tri" );
+                    string sLastRun = Path.Combine( path, "LastRun.tri" );
                     if ( File.Exists( sLastRun ) ) lastRun = File.GetLastWriteTime( sLastRun );
                     DateTime lastStep = DateTime.MinValue;
-                    string sLastStep = Path.Combine( path, @"\LastStep.tri" );
+                    string sLastStep = Path.Combine( path, "LastStep.tri" );
                     if ( File.Exists( sLastStep ) ) lastStep = File.GetLastWriteTime( sLastStep );
 
                     // IsSimpleStep is always true in this branch, so the result is LastStep.tri;
@@ -308,12 +308,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
             // get the code image written to disk.
             if ( UserLevel <= UserLevels.SuperUser ) {
                 string path = System.IO.Path.Combine( prefs.UserPath, "BinOps.isi" );
-                FileStream fs = new FileStream( path, FileMode.Create );
-                BinaryWriter bw = new BinaryWriter( fs );
-                byte[] bytes = ops.ToBytes();
-                bw.Write( bytes );
-                bw.Close();
-                fs.Close();
+                using ( FileStream fs = new FileStream( path, FileMode.Create ) ) {
+                    BinaryWriter bw = new BinaryWriter( fs );
+                    byte[] bytes = ops.ToBytes();
+                    bw.Write( bytes );
+                    bw.Close();
+                }
             }
 
             // The last code image is kept in memory at every user level.
