@@ -206,6 +206,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 // scalar already exists.
                 rc = instrCntrl.AddBucket(scalarId);
             }
+            else if (!ContainsKey(td))
+            {
+                if (onChange != null)
+                    AddTartScalar(td, scalarId, onChange, bSynchFlag);
+                else
+                    AddTartScalar(td, scalarId, bSynchFlag);
+            }
             // ensure toc06 data is first...
             tartDic[td].FromTart();
             tdInit = TocDef.TOC_UNDEF;

@@ -189,8 +189,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 			this.tdInit = td;
 			bool ret = false;
 			var id = (triosId == Guid.Empty) ? TartScalar.toGuid(td) : triosId;
-			// An already known scalar is not wired again, but its value is still reloaded from the
-			// controller, and false is returned.
+			// An already known scalar is wired only for a key not yet mapped, but its value is still
+			// reloaded from the controller, and false is returned.
 			if (!instrCntrl.Bucket.Contains(id))
 			{
 				ValueStorageType vType = TartScalar.GetValueStorageType(td, instrCntrl.Tart);
@@ -198,6 +198,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 				if (onChange != null) AddTartScalar(td, id, onChange, bSynchFlag);
 				else AddTartScalar(td, id, bSynchFlag);
 				ret = instrCntrl.AddBucket(id);
+			}
+			else if (!ContainsKey(td))
+			{
+				if (onChange != null) AddTartScalar(td, id, onChange, bSynchFlag);
+				else AddTartScalar(td, id, bSynchFlag);
 			}
 			tartDic[td].FromTart();
 			tdInit = (TocDef)0;

@@ -201,8 +201,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             // the scalar that already exists.
             Guid id = triosId == Guid.Empty ? TartScalar.toGuid(td) : triosId;
 
-            // When the scalar already exists nothing is wired again and the method returns false,
-            // but the value is still re-read below.
+            // When the scalar already exists only a key not yet mapped is wired and the method
+            // returns false, but the value is still re-read below.
             if (!instrCntrl.Bucket.Contains(id))
             {
                 ValueStorageType vstype = TartScalar.GetValueStorageType(td, instrCntrl.Tart);
@@ -211,6 +211,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                 else AddTartScalar(td, id, bSynchFlag);
 
                 r = instrCntrl.AddBucket(id);
+            }
+            else if (!ContainsKey(td))
+            {
+                if (onChange != null) AddTartScalar(td, id, onChange, bSynchFlag);
+                else AddTartScalar(td, id, bSynchFlag);
             }
 
             // Pulls the current database value, which reaches the scalar through OnValueChanged
