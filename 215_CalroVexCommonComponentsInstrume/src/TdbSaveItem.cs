@@ -10,6 +10,7 @@ using TdbID = CalroVex.AresLink.TartDBWrapper.AresG2ID;
 using ResStr = CalroVex.CommonComponents.InstrumentAresG2.Properties.Resources;
 
 using System.Diagnostics;
+using System.Globalization;
 
 namespace CalroVex.CommonComponents.InstrumentAresG2
   {
@@ -123,9 +124,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
       get
         {
         int ival = 0;
-        // Hex strings such as "0x1F", doubles and text parse as 0.
+        // Hex strings such as "0x1F" are read as 32 bit values; doubles and text parse as 0.
         if (Int32.TryParse(Value, out ival))
           return ival;
+        uint uval;
+        if (Value != null && Value.StartsWith("0x") && UInt32.TryParse(Value.Substring(2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uval))
+          return unchecked((int)uval);
         else
           return 0;
         }

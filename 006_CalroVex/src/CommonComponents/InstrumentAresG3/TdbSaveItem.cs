@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using CalroVex.CommonComponents.General;
 using CalroVex.Rheology.ARES.TartDBWrapperG3;
 using CalroVex.ISLCode.Args;
@@ -152,9 +153,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         {
             get
             {
-                // Returns 0 when Value is not an integer, including hex or date text.
+                // Hex text such as "0x1F" is read as a 32 bit value; other non-integer text, such
+                // as a date, returns 0.
                 if (int.TryParse(Value, out int val))
                     return val;
+                else if (Value != null && Value.StartsWith("0x") && uint.TryParse(Value.Substring(2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint uval))
+                    return unchecked((int)uval);
                 else
                     return 0;
             }
