@@ -135,6 +135,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     sb.AppendLine(txt);
                 }
             }
+            Debug.WriteLine(sb.ToString());
         }
     }
 }

@@ -398,6 +398,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 string line = string.Format(varTemplate, g.ToString(), name, desc, shortN, descN, descN);
                 variableXML.AppendLine(line);
             }
+            Debug.WriteLine(variableXML.ToString());
         }
     }
 
