@@ -190,7 +190,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             CheckParameter.ForNull((Object)reader);
 
             FastSerializationReadHelper fastReader = new FastSerializationReadHelper(this.ObjectTypeId, this.Version, FastReadContent);
-            Boolean retVal = fastReader.Read(reader, log, this);
+            Boolean retVal = fastReader.Read(reader, log, o);
 
             return retVal;
         }

@@ -156,7 +156,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             CheckParameter.ForNull(reader, null);
 
             FastSerializationReadHelper helper = new FastSerializationReadHelper( ObjectTypeId, Version, FastReadContent );
-            bool success = helper.Read( reader, log, this );
+            bool success = helper.Read( reader, log, o );
 
             return success;
         }
