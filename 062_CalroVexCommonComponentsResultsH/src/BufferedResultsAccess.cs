@@ -46,9 +46,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
             StartPointNumber = startPointNumber;
 
             // If the points from the start onward exceed the maximum, the page size is the
-            // maximum. Otherwise it is the full point count, and GetNumberOfPoints trims each read
-            // to the points that remain.
-            BufferSize = (Matrix.PointCount - StartPointNumber) > MaxBufferSize ? MaxBufferSize : Matrix.PointCount;
+            // maximum. Otherwise it is the number of points that remain from the start.
+            BufferSize = (Matrix.PointCount - StartPointNumber) > MaxBufferSize ? MaxBufferSize : Matrix.PointCount - StartPointNumber;
 
             ValuesList = new List<double[]>(VariableIds.Count);
             ValuesHidden = new List<bool[]>(VariableIds.Count);

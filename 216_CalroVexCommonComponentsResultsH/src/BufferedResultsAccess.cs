@@ -42,7 +42,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             this.StartPointNumber = startPointNumber;
 
             // Determine the first buffer's size.  This may be less that maxBufferSize
-            this.BufferSize = (Matrix.PointCount - this.StartPointNumber > this.MaxBufferSize) ? this.MaxBufferSize : Matrix.PointCount;
+            this.BufferSize = (Matrix.PointCount - this.StartPointNumber > this.MaxBufferSize) ? this.MaxBufferSize : Matrix.PointCount - this.StartPointNumber;
 
             // Set up the arrays for the values
             this.ValuesList = new List<double[]>(VariableIds.Count);
