@@ -74,8 +74,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
                     return image;
                 }
             }
-            // Null, Image objects passed directly, and any other type all fall through to null.
-            return null;
+            // Image objects passed directly are returned as is; null and any other type give null.
+            return pointData as System.Drawing.Image;
         }
     }
 }
