@@ -49,9 +49,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
             }
             set
             {
-                // Checks the current field rather than the incoming value, so the first assignment
-                // fails the check while _activePane is still null or empty.
-                CheckParameter.ForNullOrEmpty(_activePane);
+                // The incoming value is checked before it is stored.
+                CheckParameter.ForNullOrEmpty(value);
                 _activePane = value;
             }
         }

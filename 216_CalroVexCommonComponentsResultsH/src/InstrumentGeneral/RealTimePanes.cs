@@ -64,9 +64,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
 		public string ActivePane
 		{
 			get{return _activePane;}
-            // The check is made against the current value, not against the incoming one, so the
-            // first assignment runs the check while the field is still null.
-            set { CheckParameter.ForNullOrEmpty(_activePane, null); _activePane = value; }
+            // The incoming value is checked before it is stored.
+            set { CheckParameter.ForNullOrEmpty(value, null); _activePane = value; }
 		}
 
 		public List<string> VisiblePanes
