@@ -120,14 +120,14 @@ namespace CalroVex.CommonComponents.ResultsHandler
         /// <summary>
         /// Returns true when the template is not applied. File.Exists returns false for a null or
         /// empty path, so GetExtension is never reached for those. For "C:\t\a.taant" the extension
-        /// is ".taant", which passes. ".TAANT" fails because Contains is case-sensitive.
+        /// is ".taant", which passes. ".TAANT" also passes because the comparison ignores case.
         /// </summary>
         public bool AnalysisTemplatePathValid
         {
             get
             {
                 if (ApplyAnalysisTemplate)
-                    return File.Exists(AnalysisTemplatePath) && Path.GetExtension(AnalysisTemplatePath).Contains(analysisExt);
+                    return File.Exists(AnalysisTemplatePath) && string.Equals(Path.GetExtension(AnalysisTemplatePath), analysisExt, StringComparison.OrdinalIgnoreCase);
                 else
                     return true;
             }
@@ -138,7 +138,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             get
             {
                 if (ApplyReportTemplate)
-                    return File.Exists(ReportTemplatePath) && Path.GetExtension(ReportTemplatePath).Contains(reportExt);
+                    return File.Exists(ReportTemplatePath) && string.Equals(Path.GetExtension(ReportTemplatePath), reportExt, StringComparison.OrdinalIgnoreCase);
                 else
                     return true;
             }
@@ -149,7 +149,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             get
             {
                 if (SendResultsToControlChart)
-                    return File.Exists(ControlChartPath) && Path.GetExtension(ControlChartPath).Contains(controlChartExt);
+                    return File.Exists(ControlChartPath) && string.Equals(Path.GetExtension(ControlChartPath), controlChartExt, StringComparison.OrdinalIgnoreCase);
                 else
                     return true;
             }
