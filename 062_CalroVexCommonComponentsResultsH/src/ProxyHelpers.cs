@@ -177,7 +177,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 if (s.StorageType == ValueStorageType.Int)
                     data = (int)getScalarValue(s);
                 else
-                    data = (double)getScalarValue(s);
+                    data = Convert.ToDouble(getScalarValue(s));
 
                 // Without a registered variable, the raw value is returned as a double, and an Int
                 // is widened.

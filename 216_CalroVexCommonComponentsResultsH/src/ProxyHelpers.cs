@@ -139,11 +139,11 @@ namespace CalroVex.CommonComponents.ResultsHandler
             if (s.IsNumeric)
             {
                 double doubleVal = Double.NaN;
-                // A Float storage type unboxes a float as double here and throws.
+                // Non-int storage types are converted to double, whatever their boxed type.
                 if (s.StorageType == ValueStorageType.Int)
                     doubleVal = (int)getScalarValue(s);
                 else
-                    doubleVal = (double)getScalarValue(s);
+                    doubleVal = Convert.ToDouble(getScalarValue(s));
                 Variable v = VariablesManager.Instance.FindVariable(s.VariableId);
                 return (v != null) ? v.ConvertToDisplay(doubleVal, (App as IVariablesApp).VariablesHandler.VariablePreferences, null) : doubleVal;
             }
