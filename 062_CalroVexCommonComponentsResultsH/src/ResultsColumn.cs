@@ -1695,7 +1695,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 _min = other._min;
                 _max = other._max;
                 _mean = other._mean;
-                _statsDirty = other._statsDirty;
+                _statsDirty = other._statsDirty || !withData;
             }
         }
 
@@ -1752,6 +1752,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 _variableId = other._variableId;
                 _storageType = other._storageType;
                 _flags = other._flags;
+                _isNumeric = other._isNumeric;
 
                 Active = other.Active;
                 _count = pointNumbers.NumberOfPoints;

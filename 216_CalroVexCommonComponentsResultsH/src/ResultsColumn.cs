@@ -459,10 +459,10 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 _theFlags.RemoveRange(pointNumber, numberToRemove);
                 _theValues.RemoveRange(pointNumber, numberToRemove);
                 _statsDirty = true;
-            }
 
-            Debug.Assert((Count == _theFlags.Count), "Remove did not work in Column");
-            Debug.Assert((Count == _theValues.Count), "Remove did not work in Column");
+                Debug.Assert((Count == _theFlags.Count), "Remove did not work in Column");
+                Debug.Assert((Count == _theValues.Count), "Remove did not work in Column");
+            }
         }
 
         #region ADD methods
@@ -2505,11 +2505,11 @@ namespace CalroVex.CommonComponents.ResultsHandler
                     }
                 }
                 // The cached statistics are copied with their dirty state, so they still describe
-                // the copied data.
+                // the copied data. Without data they are marked dirty.
                 _min = src._min;
                 _max = src._max;
                 _mean = src._mean;
-                _statsDirty = src._statsDirty;
+                _statsDirty = src._statsDirty || !withData;
             }
         }
 
@@ -2596,6 +2596,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 _variableId = src._variableId;
                 _storageType = src._storageType;
                 _flags = src._flags;
+                _isNumeric = src._isNumeric;
 
                 // Making active in case we're copying from an inactive.
                 Active = src.Active;
