@@ -2010,7 +2010,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 
                 if (val)
                 {
-                    OriginalFileName = value;
+                    OriginalFileName = value ?? string.Empty;
                 }
             }
         }
@@ -2550,6 +2550,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 {
                     Options = to._options.Clone() as Options;
                 }
+                ConnectToZones();
                 ClaimZoneOwnership();
             }
         }
@@ -2594,6 +2595,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 {
                     Options = to._options.Clone() as Options;
                 }
+                ConnectToZones();
                 ClaimZoneOwnership();
             }
         }

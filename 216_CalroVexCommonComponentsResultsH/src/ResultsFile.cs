@@ -1695,7 +1695,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 
 				if (isValid)
 				{
-					OriginalFileName = value;
+					OriginalFileName = value ?? string.Empty;
 				}
 			}
 		}
@@ -2172,7 +2172,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
 					Options = (Options)f._options.Clone();
 				}
 
-				// The copied zones are given this file as their owner.
+				// The copied zones are subscribed to and given this file as their owner.
+				ConnectToZones();
 				ClaimZoneOwnership();
 			}
 		}
