@@ -309,6 +309,18 @@ namespace CalroVex.CommonComponents.ResultsHandler
             }
         }
 
+        /// <summary>
+        /// Removes the entries an interrupted insert left at pointNumber beyond the count.
+        /// </summary>
+        internal void RemoveUncounted(int pointNumber)
+        {
+            if (Active)
+            {
+                _theFlags.RemoveRange(pointNumber, _theFlags.Count - _count);
+                _theValues.RemoveRange(pointNumber, _theValues.Count - _count);
+            }
+        }
+
 
 
         public void Add(double newValue)

@@ -2292,8 +2292,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
                     // Flags are removed from the highest index down, so the indexes still to be
                     // removed do not shift under the loop.
                     _pointFlags.RemoveAt(iPoint);
-                    _pointAttachments.RemoveIfPresent(pointNumber);
-                    _pointComments.RemoveIfPresent(pointNumber);
+                    _pointAttachments.RemoveIfPresent(iPoint);
+                    _pointComments.RemoveIfPresent(iPoint);
                 }
                 // Comments and attachments of later points move down by the number removed, so
                 // they stay attached to the same data.
@@ -2338,6 +2338,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                     // insert the given number of points starting at pointNumber.
                     int columnIndex = -1;
                     int colFlagIndex = -1;
+                    int originalCount = this.PointCount;
                     try
                     {
                         for (columnIndex = 0; columnIndex < _data.Count; columnIndex++)
@@ -2369,11 +2370,16 @@ namespace CalroVex.CommonComponents.ResultsHandler
                         var name = CalroVex.Common.ResultsHandler.Properties.Resources.TheFile;
                         String text = string.Format(CalroVex.Common.ResultsHandler.Properties.Resources.ErrorOutOfMemory, pointNumber+numberToInsert, name);
                         MainAppNotify.NotifyDialog(NotificationLevel.Exception, (UInt16)13000, text, e);
-                        // Only the columns before columnIndex finished their insert, so only those
-                        // are cut back.
-                        for (int undoIndex = 0; undoIndex < columnIndex; undoIndex++)
+                        // The columns up to columnIndex are cut back, including the one that
+                        // failed part-way.
+                        for (int undoIndex = 0; undoIndex <= columnIndex && undoIndex < _data.Count; undoIndex++)
                         {
-                            _data[undoIndex].RemoveRange(pointNumber, numberToInsert);
+                            int added = _data[undoIndex].Count - originalCount;
+                            if (added > 0)
+                            {
+                                _data[undoIndex].RemoveRange(pointNumber, added);
+                            }
+                            _data[undoIndex].RemoveUncounted(pointNumber);
                             _data[undoIndex].Capacity = pointNumber;
                         }
                         // Removes only the flag entries that were actually inserted before the
@@ -2636,6 +2642,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 }
 
                 _events.Changed(new ModifiedPointAttachmentsEventArgs(pointNumber));
+                RegisterDirty();
             }
         }
 
@@ -3010,7 +3017,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 }
 
                 // Notify the calculator
-                if (_calculatorActive == true)
+                if (_calculatorActive == true && _calculator != null)
                 {
                     // The calculator hears about the change before the modified flags are
                     // recorded, as the comment below requires.
@@ -6555,6 +6562,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                         var copyFlags = new ResultsPointFlags(sourceFlags);
                         _pointFlags.Add(copyFlags);
                     }
+                    CacheBookmarkCount();
 
                     _pointComments.CopyFrom(other._pointComments);
                     _pointAttachments.CopyFrom(other._pointAttachments);

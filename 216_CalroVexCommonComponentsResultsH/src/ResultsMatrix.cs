@@ -1748,8 +1748,8 @@ namespace CalroVex.CommonComponents.ResultsHandler {
 					}
 					_pointFlags.RemoveAt(i);
                     // These will not do anything unless the point is loaded
-                    _pointAttachments.RemoveIfPresent(pointNumber);
-                    _pointComments.RemoveIfPresent(pointNumber);
+                    _pointAttachments.RemoveIfPresent(i);
+                    _pointComments.RemoveIfPresent(i);
 				}
                 // These will make sure we add/remove point numbers for the points that are loaded
                 _pointAttachments.PointDeleted(pointNumber, numberToDelete);
@@ -1806,6 +1806,7 @@ namespace CalroVex.CommonComponents.ResultsHandler {
                     // much.
                     int columnsDone = -1;
                     int flagsDone = -1;
+                    int originalCount = PointCount;
                     try {
                         for (columnsDone = 0; columnsDone < _data.Count; columnsDone++) {
                             _data[columnsDone].InsertDefaultValue(pointNumber, numberToInsert);
@@ -1822,8 +1823,12 @@ namespace CalroVex.CommonComponents.ResultsHandler {
                         UpdateRowNumbers();
                     } catch (OutOfMemoryException) {
                         // Item that was being allocated when error happened will still have data in it, so remove it too
-                        for (int i = 0; i < columnsDone; i++) {
-                            _data[i].RemoveRange(pointNumber, numberToInsert);
+                        for (int i = 0; i <= columnsDone && i < _data.Count; i++) {
+                            int added = _data[i].Count - originalCount;
+                            if (added > 0) {
+                                _data[i].RemoveRange(pointNumber, added);
+                            }
+                            _data[i].RemoveUncounted(pointNumber);
                             // Also must trim back excess memory from reallocations
                             _data[i].Capacity = pointNumber;
                         }
@@ -2079,10 +2084,10 @@ namespace CalroVex.CommonComponents.ResultsHandler {
         public List<bool> PointHasAttachments(int pointNumber, List<AttachmentType> types) {
             lock (_key) {
                 if (pointNumber >= PointCount) {
-                    return new List<bool>(types.Count);
+                    return new List<bool>(new bool[types.Count]);
                 }
-                List<bool> found = new List<bool>();
-                bool first = true;
+                List<bool> found = new List<bool>(new bool[types.Count]);
+                bool first = false;
 
                 AttachmentList attachments = _pointAttachments[pointNumber];
                 foreach (Attachment attachment in attachments) {
@@ -2121,6 +2126,7 @@ namespace CalroVex.CommonComponents.ResultsHandler {
                     ClearPointFlag(pointNumber, ResultsPointStoredFlags.HasAttachments);
                 }
                 _events.Changed(new ModifiedPointAttachmentsEventArgs(pointNumber));
+                RegisterDirty();
             }
         }
 
@@ -2334,7 +2340,7 @@ namespace CalroVex.CommonComponents.ResultsHandler {
                 }
                 // The calculator is told about the value even when it was not stored in an
                 // inactive column.
-                if (_calculatorActive) {
+                if ((_calculatorActive) && (_calculator != null)) {
                     _calculator.ValueChanged(variableIndex, pointNumber, newValue, fromExperiment);
                 }
                 if (valueChanged) {
@@ -3826,6 +3832,7 @@ namespace CalroVex.CommonComponents.ResultsHandler {
                         ResultsPointFlags flags = new ResultsPointFlags(desiredFlags);
                         _pointFlags.Add(flags);
                     }
+                    CacheBookmarkCount();
                     _pointComments.CopyFrom(other._pointComments);
                     _pointAttachments.CopyFrom(other._pointAttachments);
                     // Columns were added without touching the map, so it is rebuilt once at the
