@@ -51,9 +51,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 
         public void SaveSpecialScalars(string fileName)
         {
-            // OpenOrCreate does not truncate, so writing a shorter result over a longer existing
-            // file leaves its old tail bytes in place.
-            using (Stream fs = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None))
+            using (Stream fs = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.None))
             {
                 using (BinaryWriter bw = new BinaryWriter(fs))
                 {

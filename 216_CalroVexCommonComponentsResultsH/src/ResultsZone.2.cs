@@ -124,7 +124,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 
 		public void SaveSpecialScalars(string fileName)
 		{
-			using (Stream stream = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None))
+			using (Stream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.None))
 			{
 				using (BinaryWriter writer = new BinaryWriter(stream))
 				{
