@@ -747,6 +747,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 _matrix.CopyPointFrom(matrixToAdd, pointToCopyFrom, pointToCopyTo, variableToAdd);
                 pointToCopyTo++;
             }
+            _matrix.CalculationsSuspended = false;
         }
 
         #region Implementation: IResultsZone

@@ -1138,6 +1138,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 				//Move to next target point
 				targetPointNumber++;
 			}
+			_matrix.CalculationsSuspended = false;
 		}
 		
 		/// <summary>
