@@ -21,20 +21,24 @@ namespace CalroVex.CommonComponents.ResultsHandler
             Format = format;
             if (File.Exists(fileName))
             {
-                // The stream is closed only after a successful copy. An exception in between
-                // leaves it open.
-                FileStream fs = new FileStream(fileName, FileMode.Open);
-
-                using (MemoryStream mem = new MemoryStream())
+                // The stream is closed after the copy, whether or not the copy succeeds.
+                FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+                try
                 {
-                    mem.Capacity = (int) fs.Length;
-                    fs.CopyTo(mem);
-                    // GetBuffer returns the internal array. Its length matches the file only
-                    // because Capacity was set to the file length first.
-                    _data = mem.GetBuffer();
-                    DataLength = _data.Length;
+                    using (MemoryStream mem = new MemoryStream())
+                    {
+                        mem.Capacity = (int) fs.Length;
+                        fs.CopyTo(mem);
+                        // GetBuffer returns the internal array. Its length matches the file only
+                        // because Capacity was set to the file length first.
+                        _data = mem.GetBuffer();
+                        DataLength = _data.Length;
+                    }
                 }
-                fs.Close();
+                finally
+                {
+                    fs.Close();
+                }
             }
             else
             {
