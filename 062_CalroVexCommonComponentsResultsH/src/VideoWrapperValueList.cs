@@ -39,11 +39,11 @@ namespace CalroVex.CommonComponents.ResultsHandler
 
     /// <summary>
     /// Parses one "id=value" line. Lines without '=' or with an unparsable Guid are dropped
-    /// silently; anything after a second '=' is lost.
+    /// silently; the value is everything after the first '='.
     /// </summary>
     public void LoadValue(string line)
     {
-      String[] split = line.Split('=');
+      String[] split = line.Split(new[] { '=' }, 2);
       if (split.Length>1)
       {
         Guid id;

@@ -67,7 +67,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         public void LoadValue( String line )
         {
             // Let's see if the line is properly formatted 
-            String[] split = line.Split( '=' );
+            String[] split = line.Split( new[] { '=' } , 2 );
 
             // if it has an id and content
             if ( 1 < split.Length )
@@ -94,8 +94,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                     {
                         VideoWrapperValueString stringValue = new VideoWrapperValueString( );
                         stringValue.Id = id;
-                        // Only the text between the first and second '=' is kept; anything after a
-                        // second '=' is lost, e.g. "id=a=b" stores "a".
+                        // All text after the first '=' is kept, e.g. "id=a=b" stores "a=b".
                         stringValue.Value = split[1];
                         Add( stringValue );
                     }
