@@ -120,12 +120,12 @@ namespace CalroVex.CommonComponents.Variables
             return false;
         }
         /// <summary>
-        /// Equal units may hash differently since this uses reference hashing, so lookups in hashed
-        /// collections can miss equal instances.
+        /// Hashes the units text case-insensitively under the current UI culture, as Equals compares
+        /// it, so equal units hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return _units == null ? 0 : StringComparer.Create(System.Globalization.CultureInfo.CurrentUICulture, true).GetHashCode(_units);
         }
     }
 }

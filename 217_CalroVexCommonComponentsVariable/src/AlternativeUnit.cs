@@ -174,10 +174,9 @@ namespace CalroVex.CommonComponents.Variables
         /// <returns>An Integer value</returns>
         public override int GetHashCode()
         {
-            // Hash code is by reference while Equals compares by value, so two equal units can
-            // hash differently; keying hashed collections on this type relies on reference
-            // identity.
-            return base.GetHashCode();
+            // Hash code uses only the unit text, compared case-insensitively as in Equals, so
+            // equal units always hash the same.
+            return _units == null ? 0 : StringComparer.Create(CultureInfo.CurrentUICulture, true).GetHashCode(_units);
         }
     }
 }
