@@ -61,7 +61,8 @@ namespace CalroVex.CommonComponents.Variables
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Hashes the fields Equals compares, so equal items hash alike.
+            return unchecked((this.Type.GetHashCode() * 397) ^ (this.YVariable.GetHashCode() * 31) ^ this.XVariable.GetHashCode());
         }
     }
 

@@ -76,9 +76,8 @@ namespace CalroVex.CommonComponents.Variables
         /// <returns>Um valor inteiro</returns>
         public override int GetHashCode()
         {
-            // Hash code is by reference although Equals compares values, so equal items may hash
-            // differently in sets or dictionary keys.
-            return base.GetHashCode();
+            // Hash code uses the same fields as Equals, so equal items hash alike in sets or dictionary keys.
+            return unchecked((this.Type.GetHashCode() * 397) ^ (this.YVariable.GetHashCode() * 31) ^ this.XVariable.GetHashCode());
         }
     }
 }
