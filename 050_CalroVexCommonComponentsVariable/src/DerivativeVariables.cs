@@ -239,8 +239,8 @@ namespace CalroVex.CommonComponents.Variables
                 }
                 else if (yLog)
                 {
-                    // inverse
-                    newUnitsName = String.Format(@"1 / (({0}).({0}))", xNiceUnits);
+                    // log(y) has no units, so the integral takes the x units
+                    newUnitsName = String.Format(@"{0}", xNiceUnits);
                 }
                 else if (xLog)
                 {
@@ -249,7 +249,8 @@ namespace CalroVex.CommonComponents.Variables
                 }
                 else
                 {
-                    newUnitsName = String.Format(@"({0}) / (({1}).({1}))", yNiceUnits, xNiceUnits);
+                    // The outer parentheses are removed below.
+                    newUnitsName = String.Format(@"(({0}).({1}))", yNiceUnits, xNiceUnits);
                 }
             }
             else

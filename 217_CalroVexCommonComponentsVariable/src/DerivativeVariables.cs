@@ -215,7 +215,7 @@ namespace CalroVex.CommonComponents.Variables
                 }
                 else if (yLog)
                 {
-                    newUnitsName = String.Format("1 / (({0}).({0}))", xUnitsName);
+                    newUnitsName = String.Format("{0}", xUnitsName);
                 }
                 else if (xLog)
                 {
@@ -223,7 +223,7 @@ namespace CalroVex.CommonComponents.Variables
                 }
                 else
                 {
-                    newUnitsName = String.Format("({0}) / (({1}).({1}))", yUnitsName, xUnitsName);
+                    newUnitsName = String.Format("({0}).({1})", yUnitsName, xUnitsName);
                 }
             }
             else
