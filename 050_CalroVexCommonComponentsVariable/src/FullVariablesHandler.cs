@@ -784,16 +784,23 @@ namespace CalroVex.CommonComponents.Variables
         {
             CheckParameter.ForNull(variable, "The variable cannot be null.");
 
-            VariableWithOverride variableWithOverride = new VariableWithOverride(variable);
+            // A wrapper already cached for this id is reused rather than added again.
+            VariableWithOverride variableWithOverride = FindVariableWithOverride(variable.Id);
+            if (variableWithOverride != null)
+            {
+                return variableWithOverride;
+            }
+
+            variableWithOverride = new VariableWithOverride(variable);
 
             AttachOverride(VariableOverrideType.System, _systemOverrides, variable.Id, variableWithOverride);
             AttachOverride(VariableOverrideType.User, _userOverrides, variable.Id, variableWithOverride);
 
             if (variable.UnitType != null)
             {
-                // The unit-type lookup runs after the variable-id lookup, so for the User slot the
-                // unit-type result is the one that stays set.
-                AttachOverride(VariableOverrideType.User, _userOverrides, variable.UnitType.Id, variableWithOverride);
+                // As in UpdateVariables, a unit-type override comes first and the variable's own
+                // override is kept when the unit type has none.
+                AttachOverride(VariableOverrideType.User, _userOverrides, variable.Id, variable.UnitType.Id, variableWithOverride);
             }
 
             AddVariable(variableWithOverride);

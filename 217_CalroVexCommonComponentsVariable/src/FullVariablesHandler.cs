@@ -287,8 +287,7 @@ namespace CalroVex.CommonComponents.Variables
                 }
             }
 
-            // This does not consult the _variables cache, so every call adds another wrapper to
-            // it, even for a variable id that is already cached.
+            // A wrapper already cached for the found variable id is reused rather than duplicated.
             return (found ? MakeVariableWithOverride(var) : MakeVariable(name, unit));
         }
 
@@ -857,17 +856,22 @@ namespace CalroVex.CommonComponents.Variables
         {
             CheckParameter.ForNull(variable, "The variable cannot be null.");
 
+            VariableWithOverride cached = FindVariableWithOverride(variable.Id);
+            if (cached != null)
+            {
+                return cached;
+            }
+
             VariableWithOverride variableWithOverride = new VariableWithOverride(variable);
 
             AttachOverride(VariableOverrideType.System, _systemOverrides, variable.Id, variableWithOverride);
-            // The user override is attached twice, first by variable id and then by unit type id.
-            // Each call overwrites the previous result, including with null, so only the unit type
-            // lookup decides the user override here. The five-argument overload used by
-            // UpdateVariables falls back to the variable id instead.
+            // The user override is attached by variable id, then, when there is a unit type, with
+            // the five-argument overload used by UpdateVariables, which prefers a unit type
+            // override and falls back to the variable id.
             AttachOverride(VariableOverrideType.User, _userOverrides, variable.Id, variableWithOverride);
             if (variable.UnitType != null)
             {
-                AttachOverride(VariableOverrideType.User, _userOverrides, variable.UnitType.Id, variableWithOverride);
+                AttachOverride(VariableOverrideType.User, _userOverrides, variable.Id, variable.UnitType.Id, variableWithOverride);
             }
             AddVariable(variableWithOverride);
             return variableWithOverride;
