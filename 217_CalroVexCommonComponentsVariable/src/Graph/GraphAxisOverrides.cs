@@ -115,6 +115,10 @@ namespace CalroVex.CommonComponents.Variables.Graph
                 }
                 OverriddenUnits = new AlternativeUnit(preference, units, multiplierTypes);
             }
+            else
+            {
+                OverriddenUnits = null;
+            }
             // The enum is stored as its Int32 value, so renumbering DoubleFormat members would
             // change how saved data reads back.
             NumberFormat = (DoubleFormat)reader.ReadInt32();
