@@ -168,12 +168,14 @@ namespace CalroVex.CommonComponents.Variables
                 {
                     var multiplier = new MultiplierDefinition();
                     // On a failed definition read the loop stops and the list holds only the slots
-                    // read so far; the false result is passed back.
-                    result = multiplier.Read(reader, log, o);
-                    if(result)
+                    // read so far; the false result is passed back, as is a failed base read.
+                    if(multiplier.Read(reader, log, o))
                         _allowedMultipliers.Add(multiplier);
                     else
+                    {
+                        result = false;
                         break;
+                    }
 
                 }
                 else

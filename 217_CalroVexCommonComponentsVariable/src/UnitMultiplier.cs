@@ -124,13 +124,14 @@ namespace CalroVex.CommonComponents.Variables
         if( haveMd )
         {
           MultiplierDefinition md = new MultiplierDefinition( );
-          result = md.FastRead( reader, log, o );
-          if( result )
+          bool mdRead = md.FastRead( reader, log, o );
+          if( mdRead )
           {
             _allowedMultipliers.Add( md );
           }
           else
           {
+            result = false;
             break;
           }
         }
