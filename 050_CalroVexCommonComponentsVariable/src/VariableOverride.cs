@@ -233,7 +233,7 @@ namespace CalroVex.CommonComponents.Variables
             if (overrideSetting == null)
             {
                 // The index overload of AddSetting checks the value, but this overload does not;
-                // it matches on index and never compares attributes.
+                // it matches on index and, for attribute-keyed settings, on attributes.
                 throw new ArgumentNullException(
                     "overrideSetting",
                     "The override setting cannot be null.");
@@ -244,7 +244,9 @@ namespace CalroVex.CommonComponents.Variables
             {
                 if (setting.VariableSetting == overrideSetting.VariableSetting
                     && (!Variable.SettingRequiresIndex(overrideSetting.VariableSetting)
-                        || setting.Index == overrideSetting.Index))
+                        || setting.Index == overrideSetting.Index)
+                    && (!Variable.SettingRequiresAttributes(overrideSetting.VariableSetting)
+                        || (setting.Attributes == null ? overrideSetting.Attributes == null : setting.Attributes.ExactMatch(overrideSetting.Attributes))))
                 {
                     // The incoming object is not stored when it matches; only its value is copied,
                     // so the caller can keep using the argument.
@@ -353,10 +355,10 @@ namespace CalroVex.CommonComponents.Variables
         public Object FindSetting(OverrideSetting variableSetting)
         {
             // check to see if the override setting requires attribute or index
-            if (!Variable.SettingRequiresAttributes(variableSetting))
+            if (Variable.SettingRequiresAttributes(variableSetting))
             {
-                // Settings that need no attributes give null here, and only attribute-keyed
-                // settings are looked up with null attributes and index 0.
+                // Attribute-keyed settings give null here, and only settings that need no
+                // attributes are looked up with null attributes and index 0.
                 return null;
             }
 
@@ -495,9 +497,9 @@ namespace CalroVex.CommonComponents.Variables
         /// <returns>A deep clone of this instance</returns>
         public virtual IVariableOverride Clone()
         {
-            // Only the settings are copied; VariableId and the SettingChanged subscribers are not
+            // The settings and VariableId are copied; the SettingChanged subscribers are not
             // carried over to the clone.
-            var newOverride = new VariableOverride { _overrideSettings = new SuperList<VariableSettingOverride>(() => new VariableSettingOverride()) };
+            var newOverride = new VariableOverride { VariableId = VariableId, _overrideSettings = new SuperList<VariableSettingOverride>(() => new VariableSettingOverride()) };
             newOverride._overrideSettings.CopyFrom(_overrideSettings);
 
             return newOverride;

@@ -193,11 +193,13 @@ namespace CalroVex.CommonComponents.Variables
             // Replace any existing setting
             foreach (VariableSettingOverride settingOverride in _overrideSettings)
             {
-                // Only the index is compared, so attribute-keyed settings passed through this
-                // overload replace the first entry with the same setting, whatever its attributes.
+                // The index and, for attribute-keyed settings, the attributes are compared, so only
+                // an entry with the same setting and key is replaced.
                 if (settingOverride.VariableSetting == overrideSetting.VariableSetting &&
                     (!Variable.SettingRequiresIndex(overrideSetting.VariableSetting) ||
-                     settingOverride.Index == overrideSetting.Index))
+                     settingOverride.Index == overrideSetting.Index) &&
+                    (!Variable.SettingRequiresAttributes(overrideSetting.VariableSetting) ||
+                     (settingOverride.Attributes == null ? overrideSetting.Attributes == null : settingOverride.Attributes.ExactMatch(overrideSetting.Attributes))))
                 {
                     settingOverride.OverrideValue = overrideSetting.OverrideValue;
                     OnSettingChanged();
@@ -278,8 +280,8 @@ namespace CalroVex.CommonComponents.Variables
         /// </summary>
         public object FindSetting(OverrideSetting variableSetting)
         {
-            // Settings that do not need attributes return null here, without searching the list.
-            if (!Variable.SettingRequiresAttributes(variableSetting))
+            // Settings that need attributes return null here, without searching the list.
+            if (Variable.SettingRequiresAttributes(variableSetting))
             {
                 return null;
             }
@@ -407,9 +409,9 @@ namespace CalroVex.CommonComponents.Variables
         /// </summary>
         public virtual IVariableOverride Clone()
         {
-            // The new clone does not copy VariableId; CopyFrom on the list may share the setting
+            // The new clone copies VariableId; CopyFrom on the list may share the setting
             // objects with this override.
-            VariableOverride clone = new VariableOverride { _overrideSettings = new SuperList<VariableSettingOverride>() };
+            VariableOverride clone = new VariableOverride { VariableId = VariableId, _overrideSettings = new SuperList<VariableSettingOverride>() };
             clone._overrideSettings.CopyFrom(_overrideSettings);
             return clone;
         }
