@@ -123,11 +123,9 @@ namespace CalroVex.CommonComponents.Variables
             bool result = false;            // guilty until proven innocent:
             if (string.IsNullOrEmpty(valueName) == false)
             {
-                // all names are stored as lowercase strings.
+                // Stored names may hold uppercase, so case is ignored, as in GetSelectedIndex.
                 string lowerValName = valueName.ToLower(CultureInfo.InvariantCulture);
-                // Only the argument is lowercased; a stored name containing uppercase will never
-                // match here, whereas GetSelectedIndex ignores case.
-                result = _valueNames.Contains(lowerValName);
+                result = _valueNames.Exists(n => String.Compare(lowerValName, n, true, CultureInfo.InvariantCulture) == 0);
             }
             return result;
         }

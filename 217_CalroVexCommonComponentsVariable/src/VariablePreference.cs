@@ -187,7 +187,7 @@ namespace CalroVex.CommonComponents.Variables
 
             //Converts the value to lower case using the invariant culture.
             string lower = valueName.ToLower(CultureInfo.InvariantCulture);
-            return _valueNames.Contains(lower);
+            return _valueNames.Exists(n => string.Compare(lower, n, true, CultureInfo.InvariantCulture) == 0);
         }
 
         /// <summary>
