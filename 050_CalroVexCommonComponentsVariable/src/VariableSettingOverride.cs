@@ -208,9 +208,8 @@ namespace CalroVex.CommonComponents.Variables
             get { return _index; }            
             set
             {
-                // The check looks at the current _index, not the new value, so a negative value is
-                // still stored.
-                if (_index < 0)
+                // A negative new value is refused.
+                if (value < 0)
                 {
                     throw new ArgumentOutOfRangeException(
                         "value",
@@ -263,9 +262,8 @@ namespace CalroVex.CommonComponents.Variables
         [Localizable(false)]
         public override String ToString()
         {
-            // Uses _overrideValue directly, so it throws on an instance made with the default
-            // constructor whose value was never set.
-            return "Setting=" + _variableSetting.ToString() + ",Value=" + _overrideValue.ToString();
+            // A value never set, as after the default constructor, shows as empty.
+            return "Setting=" + _variableSetting.ToString() + ",Value=" + _overrideValue;
         }
         #endregion
 

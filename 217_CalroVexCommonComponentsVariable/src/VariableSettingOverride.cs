@@ -135,9 +135,8 @@ namespace CalroVex.CommonComponents.Variables
             get { return _index; }
             set
             {
-                // This checks the current _index, not the incoming value, so a negative value is
-                // stored without throwing.
-                if (_index < 0)
+                // A negative incoming value is refused.
+                if (value < 0)
                 {
                     throw new ArgumentOutOfRangeException("value", value, string.Format(VariablesResources.VariableFailure, "The index must be >= 0."));
                 }
@@ -174,7 +173,7 @@ namespace CalroVex.CommonComponents.Variables
         [System.ComponentModel.Localizable(false)]
         public override string ToString()
         {
-            string s = string.Format(CultureInfo.CurrentCulture, "Setting={0},Value={1}", _variableSetting.ToString(), _overrideValue.ToString());
+            string s = string.Format(CultureInfo.CurrentCulture, "Setting={0},Value={1}", _variableSetting.ToString(), _overrideValue);
             return s;
         }
 
