@@ -394,7 +394,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 				else if (freqType == 1)
 				{
 					vals = GetDoubles(p,new Guid[]{RheologyScalarIds.ProcedureAngularFrequency, 
-						RheologyScalarIds.ProcedureEndAngularFrequency,RheologyScalarIds.ProcedureFrequencyIncrement});
+						RheologyScalarIds.ProcedureEndAngularFrequency,RheologyScalarIds.ProcedureAngularFrequencyIncrement});
 
 					double freqDist = Math.Abs(vals[1] - vals[0]);
 					dEpts = (int)(Math.Ceiling(freqDist / vals[2])) + 1;
