@@ -75,13 +75,6 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 				foreach (FileInfo fi in di.EnumerateFiles("*.VMB"))
 					fi.Delete();
 
-				// The stamp is written before the files are extracted, so if extraction fails, the
-				// next call still sees a matching stamp and skips the update.
-				using (BinaryWriter binWriter = new BinaryWriter(new FileStream(fStamp, FileMode.OpenOrCreate)))
-				{
-					binWriter.Write(dateStamp.Ticks);
-				}
-
 				// The first pass left the enumerator at the end; Reset is needed to walk the
 				// resources again.
 				rrEnum.Reset();
@@ -103,6 +96,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 				// existing .VMB files.
 				IslCodeTool ict = new IslCodeTool(destPath);
 				ict.BuildVMBFiles(instrType, false);
+
+				// The stamp is written only after the files are extracted and built, so if either
+				// fails, the next call still sees a differing stamp and repeats the update.
+				using (BinaryWriter binWriter = new BinaryWriter(new FileStream(fStamp, FileMode.OpenOrCreate)))
+				{
+					binWriter.Write(dateStamp.Ticks);
+				}
 			}
 			}
 			finally
@@ -235,9 +235,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
 
 					addVmtFile(newScript.FileName);
 
-					// Set after the add so that the record held in the list carries the temporary
-					// flag.
+					// The list holds a record loaded anew from disk, so that record carries the
+					// temporary flag too.
 					newScript.IslRec.TempRecord = true;
+					vmtFiles[vmtFiles.Count - 1].IslRec.TempRecord = true;
 					return newScript;
 				}
 				else if (proc.RampType == (int)ScriptProcRampEnum.CSharp)

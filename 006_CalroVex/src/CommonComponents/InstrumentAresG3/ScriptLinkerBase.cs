@@ -124,16 +124,6 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 files = di.EnumerateFiles("*.VMB");
                 foreach (FileInfo file in files) file.Delete();
 
-
-                // save the timestamp
-                using (BinaryWriter bw = new BinaryWriter(new FileStream(tsFileName,
-                                                  FileMode.OpenOrCreate)))
-                    {
-                    // The tick count is always 8 bytes, so OpenOrCreate overwrites the old stamp
-                    // completely without needing truncation.
-                    bw.Write(checkCurFileTime.Ticks);
-                    }
-
                 // return to the beginning of the file
                 en.Reset();
 
@@ -156,6 +146,16 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 // Compilation only runs when the files were just rewritten. A matching stamp
                 // reuses the .VMB files already on disk.
                 islTool.BuildVMBFiles(instrType, false);
+
+                // save the timestamp only once the files are written and built, so a failed
+                // update is repeated on the next call
+                using (BinaryWriter bw = new BinaryWriter(new FileStream(tsFileName,
+                                                  FileMode.OpenOrCreate)))
+                    {
+                    // The tick count is always 8 bytes, so OpenOrCreate overwrites the old stamp
+                    // completely without needing truncation.
+                    bw.Write(checkCurFileTime.Ticks);
+                    }
                 }
 
                 }
