@@ -260,6 +260,21 @@ namespace CalroVex.Tests.TartUI
             }
         }
 
+        /// <summary>The parameters of a DMA results file (the list its Parameters tab shows and prints) saved with fewer
+        /// calibration constants (CalDMA_Consts, "|"-separated) than the program knows: those it holds are listed.</summary>
+        [Fact]
+        public void ADmaFileSavedWithFewerCalibrationConstantsListsItsParameters()
+        {
+            using var host = new JobsHost();
+            var file = new ResultsFileAresG2();
+            file.CreateDefaultObjects();
+            file.InstrumentType = InstrumentType.DMA;
+            var doc = new Trios.ResultsDoc(file, null);
+            file.Options.ScalarPool.MainBucket[TartScalarIds.OptionTDBSave].SetValue("CalDMA_Consts [14400] = 0.5|2");
+            var parameters = file.GetListOfParametersWithId(doc, CalroVex.Common.RenmeDor.ParameterInformationExportMode.All);
+            Assert.Contains(parameters, p => p.Name == CalroVex.CommonComponents.InstrumentAresG2.DMACommand.DMACalibrationConsts.FloatConstString(CalroVex.CommonComponents.InstrumentAresG2.DMACommand.FloatConst.ToolCompliance));
+        }
+
         /// <summary>The gap options page (one of the G2's pages of the options dialog, which TartUIWrapper.OptionsDialogAdditions adds) shows
         /// the stage's step and slew that the instrument reports as numbers, and the defaults as numbers once Use Defaults is ticked.</summary>
         [Fact]
