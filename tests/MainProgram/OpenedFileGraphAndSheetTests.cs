@@ -174,6 +174,26 @@ namespace CalroVex.Tests.MainProgram
             });
         }
 
+        /// <summary>The sheet's Delete Row of its first two rows, of four points the second of which has a comment: the comment
+        /// goes with its row, and no point left has it.</summary>
+        [Fact]
+        public void RowsDeletedOnASheetTakeTheirPointCommentsWithThem()
+        {
+            WithApp(() =>
+            {
+                var doc = Opened(ProcedureType.TestOscillation, (VariableConstants.Temperature, VariableConstants.HeatFlow, 20));
+                var matrix = doc.Results[0].Matrix;
+                matrix.AddPoint();
+                matrix.SetPointComments(1, new CommentList { new Comment("second point") });
+                var grid = Sheet(doc, doc.Results[0]);
+                grid.Rows[0].Selected = grid.Rows[1].Selected = true;
+
+                Assert.True(EuphylliaAppWrap.Instance.MainForm.Controls.OfType<SpreadTab>().Single().HandleCmd(new MenuItemWrapper("DeleteRow")));
+                Assert.Equal(2, matrix.PointCount);
+                Assert.Equal(new[] { 0, 0 }, Enumerable.Range(0, 2).Select(i => matrix.GetPointComments(i).Count));
+            });
+        }
+
         [Fact]
         public void AGraphsFileTransformGivesTheUserItsDocumentNamedForItsFileWithTheTransformedData()
         {
