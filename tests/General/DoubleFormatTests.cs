@@ -32,5 +32,23 @@ namespace CalroVex.Tests.General
 
             Assert.Equal("1.235e5", gStar.Format(123456.789, handler.VariablePreferences, null));
         }
+
+        /// <summary>
+        /// A user override of a variable's own id, already held when the variable is first looked up (as after the
+        /// user overrides load at start), is the one the variable shows, though its unit type has none.
+        /// </summary>
+        [Fact]
+        public void AUserOverrideHeldBeforeAVariableIsFirstLookedUpIsShown()
+        {
+            using var host = new JobsHost();
+            var handler = (FullVariablesHandler)host.VariablesHandler;
+            var display = new VariableOverride(VariableConstants.GStar);
+            display.AddSetting(OverrideSetting.Precision, handler.VariablePreferences.Clone(), 3);
+            display.AddSetting(OverrideSetting.OutputStyle, handler.VariablePreferences.Clone(), (int)DoubleFormat.EngineeringNotation);
+            handler.UserOverrides.AddOverride(display, AllowDuplicateIds.No);
+
+            var gStar = handler.GetVariable(VariableConstants.GStar);
+            Assert.Equal("1.235e5", gStar.Format(123456.789, handler.VariablePreferences, null));
+        }
     }
 }
