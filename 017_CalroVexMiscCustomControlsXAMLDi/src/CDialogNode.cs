@@ -611,7 +611,7 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
                             }
                             else if (uiElement is Label)
                             {
-                                string answer = (uiElement as Label).Content.ToString();
+                                string answer = (uiElement as Label).Content?.ToString();
                                 if (!string.IsNullOrEmpty(answer) && Char.IsDigit(answer[0]))
                                     result += " ";
                                 result += answer;
@@ -772,7 +772,8 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
                         contracted = true;
                     }
 
-                    if (dialogNode.Procedure.ProcedureType == InstrumentGeneral.ProcedureType.Ramp &&
+                    if (dialogNode.Procedure != null &&
+                        dialogNode.Procedure.ProcedureType == InstrumentGeneral.ProcedureType.Ramp &&
                         dialogNode.Procedure.RampType == PreloadRampType)
                     {
                         stepCounter++;
@@ -1741,6 +1742,8 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
             // reference is kept and reused.
             if (NodeDialog.Children.Count > 0)
                 NodeDialog.Children.Clear();
+            if (MasterGrid != null)
+                NodeDialog.Children.Add((MasterGrid.Parent as UIElement) ?? MasterGrid);
 
             foreach (CDialogNode child in children)
                 AddProcedureDialog(child, false);
