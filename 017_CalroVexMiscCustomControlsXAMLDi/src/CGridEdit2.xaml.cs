@@ -55,10 +55,10 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
         }
 
         /// <summary>
-        /// These attributes hold the property name as a string; the real defaults are the ones
-        /// given to DependencyProperty.Register below.
+        /// Apart from this one, these attributes hold the property name as a string; the real
+        /// defaults are the ones given to DependencyProperty.Register below.
         /// </summary>
-        [DefaultValue(nameof(CheckboxView))]
+        [DefaultValue(false)]
         public bool CheckboxView
         {
             get { return (bool)GetValue(CheckboxViewProperty); }
