@@ -194,12 +194,13 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
                         // Get the size and relative position to the grid
                         Size sz = childItem.RenderSize;
                         Point point1 = childItem.TranslatePoint(new Point(0, 0), controlToChange2Edit);
-                        // The top-left corner is moved by the combo's Padding but the bottom-right
-                        // is not, because the point comes from combo coordinates while child
-                        // positions are measured relative to the panel.
+                        // Both corners are moved by the combo's Padding, because the point comes
+                        // from combo coordinates while child positions are measured relative to the panel.
                         point1.X = point1.X + Padding.Left;
                         point1.Y = point1.Y + Padding.Top;
                         Point pointright = childItem.TranslatePoint(new Point(sz.Width, sz.Height), controlToChange2Edit);
+                        pointright.X = pointright.X + Padding.Left;
+                        pointright.Y = pointright.Y + Padding.Top;
 
                         Rect r = new Rect(point1, pointright);
 
@@ -357,7 +358,7 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
         {
             if (e.Key == Key.Tab)
             {
-                StackPanel controlToChange2Edit = SelectedValue as StackPanel;
+                StackPanel controlToChange2Edit = UnwrapNestedStackPanel(SelectedValue as StackPanel);
                 if (
                     (controlToChange2Edit != null) &&
                     ((Parent is Grid) || (Parent is StackPanel)) &&
