@@ -22,9 +22,9 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
 
             if (adornerLayer != null && bar != null)
             {
-                // The snapshot uses 120 dpi horizontally and 96 vertically, so the image is scaled
-                // unevenly across its width; a bar whose size is zero gives an empty bitmap.
-                var target = new RenderTargetBitmap((int) bar.RenderSize.Width, (int) bar.RenderSize.Height, 120,
+                // The snapshot uses 96 dpi in both directions, matching the bar's layout size;
+                // a bar whose size is zero gives an empty bitmap.
+                var target = new RenderTargetBitmap((int) bar.RenderSize.Width, (int) bar.RenderSize.Height, 96,
                     96, PixelFormats.Pbgra32);
                 target.Render(bar);
 
