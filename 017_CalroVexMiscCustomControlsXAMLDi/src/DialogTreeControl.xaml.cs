@@ -486,8 +486,9 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl {
                         catch { }
                     }
 
+                    bool collapseButtons = !valid && enableButton.Visibility == Visibility.Visible;
                     foreach (Button buttonControl in node.DialogNodeBar.ActionButtonPanel.Children) {
-                        if (!valid && enableButton.Visibility == Visibility.Visible) buttonControl.Visibility = Visibility.Collapsed;
+                        if (collapseButtons) buttonControl.Visibility = Visibility.Collapsed;
                         else buttonControl.Visibility = Visibility.Visible;
                     }
 
@@ -557,9 +558,9 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl {
         public void EnableNodeFull(object nodeToChange, bool enable) {
             if (nodeToChange != null && nodeToChange is CDialogNode) {
                 CDialogNode currentNode = nodeToChange as CDialogNode;
-                // Compares against the node's own IsEnabled, but changes only the combos, the
-                // button panel and the dialog element. The node's IsEnabled is never changed here.
-                if (enable != currentNode.IsEnabled) {
+                // Compares against the button panel's IsEnabled, which changes here together with
+                // the combos and the dialog element. The node's IsEnabled is never changed here.
+                if (enable != currentNode.DialogNodeBar.ActionButtonPanel.IsEnabled) {
                     currentNode.DialogNodeBar.NodeTitleControl.FirstCombo.IsEnabled = enable;
                     currentNode.DialogNodeBar.NodeTitleControl.SecondCombo.IsEnabled = enable;
                     currentNode.DialogNodeBar.ActionButtonPanel.IsEnabled = enable;
@@ -1040,6 +1041,9 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl {
                     catch (Exception ex) {
                         errorMessage = ex.Message;
                     }
+                    finally {
+                        reader.Close();
+                    }
                 }
                 else {
                     // Reached only when even default.xaml is missing. If there is no consumer, the
@@ -1069,6 +1073,9 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl {
                 }
                 catch (Exception) {
                     // To ignore some exxception which could happen in designer which are irrelevant
+                }
+                finally {
+                    reader.Close();
                 }
             }
 
