@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
+using System.Runtime.CompilerServices;
 using CalroVex.Utils;
 using CalroVex.CommonComponents.General;
 
@@ -38,11 +39,18 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
             }
         }
 
+        private static readonly ConditionalWeakTable<TextBox, Brush> pendingOriginalBackgrounds = new ConditionalWeakTable<TextBox, Brush>();
+
         private static void FlashNormalizationFeedback(TextBox textBox)
         {
-            // The current background is kept so the tick handler can restore it after the
-            // two-second highlight.
-            Brush originalBackground = textBox.Background;
+            // The background from before any pending highlight is kept so the tick handler can
+            // restore it after the two-second highlight.
+            Brush originalBackground;
+            if (!pendingOriginalBackgrounds.TryGetValue(textBox, out originalBackground))
+            {
+                originalBackground = textBox.Background;
+                pendingOriginalBackgrounds.Add(textBox, originalBackground);
+            }
             textBox.Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(0xCC, 0xE5, 0xFF));
             textBox.ToolTip = "Decimal commas were converted to periods for the equation parser";
 
@@ -52,6 +60,7 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
             timer.Tick += (s, args) =>
             {
                 textBox.Background = originalBackground;
+                pendingOriginalBackgrounds.Remove(textBox);
                 textBox.ToolTip = "Use period (.) for decimals, comma (,) for function arguments";
                 timer.Stop();
             };

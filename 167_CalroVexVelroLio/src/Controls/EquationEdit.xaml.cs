@@ -115,14 +115,18 @@ namespace CalroVex.VelroLio.Controls
             }
         }
 
+        // The brush from before a pending flash, so a second flash does not keep the tint.
+        private Brush _flashOriginalBackground;
+
         /// <summary>
-        /// Tints the box light blue for two seconds, then restores the brush captured at the time
-        /// of the call.
+        /// Tints the box light blue for two seconds, then restores the brush from before the
+        /// first flash still pending.
         /// </summary>
         private void FlashNormalizationFeedback(System.Windows.Controls.TextBox textBox)
         {
             // Subtle visual indication that normalization occurred
-            var original = textBox.Background;
+            var original = _flashOriginalBackground ?? textBox.Background;
+            _flashOriginalBackground = original;
             textBox.Background = new SolidColorBrush(Color.FromRgb(0xCC, 0xE5, 0xFF));
             var timer = new System.Windows.Threading.DispatcherTimer
             {
@@ -131,6 +135,7 @@ namespace CalroVex.VelroLio.Controls
             timer.Tick += (s, args) =>
             {
                 textBox.Background = original;
+                _flashOriginalBackground = null;
                 // Stopping inside the tick makes the timer fire only once.
                 timer.Stop();
             };
