@@ -40,6 +40,7 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
                     // another, so four repeats blink for eight seconds.
                     anim.Duration = new Duration(TimeSpan.FromSeconds(1));
                     anim.RepeatBehavior = new RepeatBehavior(4);
+                    anim.FillBehavior = FillBehavior.Stop;
                     // Start the animation
                     ErrorIcon.BeginAnimation(Control.OpacityProperty, anim);
                 }
