@@ -141,6 +141,7 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
                     SetBoxesFromText();
                     HoldUpdateMessages = false;
                     NotifySizeChanged();
+                    UpdateFunctionButtons();
                 }
             }
         }
@@ -351,8 +352,8 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
         {
             // Add is allowed below MaxValues. Remove is allowed only while more than one cell
             // remains, so the grid never drops to zero cells through the button.
-            AddButton.IsEnabled = (TextBoxes.Count < MaxValues);
-            RemoveButton.IsEnabled = (TextBoxes.Count > 1);
+            AddButton.IsEnabled = _enabled && (TextBoxes.Count < MaxValues);
+            RemoveButton.IsEnabled = _enabled && (TextBoxes.Count > 1);
         }
 
         private void RemoveLastNode()
@@ -742,11 +743,12 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
 
         private void SetIsEnabled()
         {
-            // Enabling switches on Add and Remove without checking the count limits.
-            // UpdateFunctionButtons applies those limits again.
+            // Enabling first switches on Add and Remove; UpdateFunctionButtons then applies the
+            // count limits again.
             AddButton.IsEnabled = _enabled;
             RemoveButton.IsEnabled = _enabled;
             ResetButton.IsEnabled = _enabled;
+            UpdateFunctionButtons();
             foreach (TextBox text in this.TextBoxes)
             {
                 text.IsEnabled = _enabled;
