@@ -197,9 +197,10 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
                     // Updates are held during the rebuild so that refilling the cells raises no
                     // CellChanged notice for each cell. One size notice is sent after updates are
                     // released.
+                    bool wasHeld = HoldUpdateMessages;
                     HoldUpdateMessages = true;
                     SetBoxesFromText();
-                    HoldUpdateMessages = false;
+                    HoldUpdateMessages = wasHeld;
                     NotifySizeChanged();
                 }
             }
@@ -834,7 +835,7 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
     {
         if(ArConfiguration)
         {
-            for (int i = 0; i < _checkBoxes.Count; i++)
+            for (int i = 0; i < CheckBoxes.Count; i++)
             {
                 CheckBox box = _checkBoxes[i] as CheckBox;
                 if (box != null)
@@ -843,7 +844,7 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
                 }
             }
             
-            for (int i = 0; i < _textBoxes.Count; i++)
+            for (int i = 0; i < TextBoxes.Count; i++)
             {
                 TextBox box = _textBoxes[i] as TextBox;
                 if (box != null)
@@ -860,7 +861,7 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
             LayoutRoot.ColumnDefinitions.Clear();
             LayoutRoot.RowDefinitions.Clear();
             TextBoxes.Clear();
-            _checkBoxes.Clear();
+            CheckBoxes.Clear();
             int initialCount = Math.Max(1, InitialValueCount);
             for (int i = 0; i < initialCount; i++)
             {
