@@ -28,10 +28,12 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl.Helpers
                 AddTrigger(panel.Resources, setterTextBox, typeof(TextBox));
             }
 
-            // There is no matching check for RichTextBox, so a second call on the same panel
-            // throws on the duplicate key.
-            setterTextBox = new Setter(){ Property = RichTextBoxBehaviour.SelectAllProperty, Value = true };
-            AddTrigger(panel.Resources, setterTextBox, typeof(RichTextBox));
+            // The same check applies to an existing implicit RichTextBox style.
+            if (!HasStyle<RichTextBox>(panel.Resources))
+            {
+                setterTextBox = new Setter(){ Property = RichTextBoxBehaviour.SelectAllProperty, Value = true };
+                AddTrigger(panel.Resources, setterTextBox, typeof(RichTextBox));
+            }
         }
 
         /// <summary>
@@ -47,8 +49,11 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl.Helpers
                 AddTrigger(resourceDictionary, setterTextBox, typeof(TextBox));
             }
 
-            setterTextBox = new Setter() { Property = RichTextBoxBehaviour.SelectAllProperty, Value = true };
-            AddTrigger(resourceDictionary, setterTextBox, typeof(RichTextBox));
+            if (!HasStyle<RichTextBox>(resourceDictionary))
+            {
+                setterTextBox = new Setter() { Property = RichTextBoxBehaviour.SelectAllProperty, Value = true };
+                AddTrigger(resourceDictionary, setterTextBox, typeof(RichTextBox));
+            }
         }
 
         /// <summary>
