@@ -45,13 +45,17 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
 				{
 					//convert from comma separated string to number array, also calc max and min
 					int[] plotyArray = new int[plotDataArray.Length];
+					int loadedCount = plotDataArray.Length;
 					for (int i = 0; i < plotDataArray.Length; i++)
 					{
 
 
 						//on error into loop fail...whatever data is loaded gets displayed.
 						if (!int.TryParse(plotDataArray[i], out plotyArray[i]))
+						{
+							loadedCount = i;
 							break;
+						}
 
 						//ignore initial value...usually 0 by design here
 						if (i == 0)
@@ -71,9 +75,9 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
 					coordinateMult = (yTop - yBottom);
 
 					// Integer division: with yTop 1000, yBottom 0 and 250 points the multiplier is
-					// 4, but with more than 1000 points it drops to 0, collapsing x coordinates
-					// and the pen width.
-					coordinateMult /= plotDataArray.Length;
+					// 4; with more than 1000 points it is held at 1 so x coordinates and the
+					// pen width do not collapse.
+					coordinateMult = System.Math.Max(1, coordinateMult / plotDataArray.Length);
 
 					//create the plot path
 					plotCurveAndML = new GeometryDrawing();
@@ -83,10 +87,9 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
 					{
 						// Starts at 1 because entry 0 holds the ML guideline value, not a curve
 						// point; with only one entry no figure is begun.
-						for (int iY = 1; iY < plotDataArray.Length; iY++)
+						for (int iY = 1; iY < loadedCount; iY++)
 						{
-							// Entries after a failed TryParse were never filled and stay 0, so the
-							// curve drops to the baseline from that point on.
+							// Only entries parsed before any failed TryParse are drawn.
 							int yCoordinate = plotyArray[iY];
 							// Each point steps 2 * coordinateMult along x; with a multiplier of 4
 							// point 3 sits at x = 24.
