@@ -272,8 +272,10 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
             var procCombo = _procNode.DialogNodeBar.NodeTitleControl.FirstCombo;
             var rampCombo = _procNode.DialogNodeBar.NodeTitleControl.SecondCombo;
             
-            // The handlers are added on every call without being removed first, so re-initialising
-            // the same node raises each change event more than once.
+            // The handlers are removed before being added, so re-initialising the same node
+            // raises each change event only once.
+            procCombo.SelectionChanged -= procCombo_SelectionChanged;
+            rampCombo.SelectionChanged -= rampCombo_SelectionChanged;
             procCombo.SelectionChanged += procCombo_SelectionChanged;
             rampCombo.SelectionChanged += rampCombo_SelectionChanged;
 
