@@ -250,8 +250,8 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
         }
 
         /// <summary>
-        /// Handlers are added each time this runs, so initialising a title twice makes each
-        /// selection change fire twice.
+        /// The second combo's handler is added each time this runs, so initialising a title twice
+        /// makes each second combo selection change fire twice.
         /// </summary>
         public void DualComboInitalization(IEnumerable<string> firstComboBoxItems,
             StringFromPrimarySelection functionToGetSubStrings,
@@ -261,6 +261,7 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
             this.FreezeNodeCallback = true;
 
             // Clear all items from primary (first) combo box
+            FirstCombo.SelectionChanged -= FirstComboSelectionChanged;
             FirstCombo.Items.Clear();
             // Add each item on the primary (first) combo box
             foreach (string currentItem in firstComboBoxItems) FirstCombo.Items.Add(currentItem);
@@ -512,10 +513,13 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
 
         public void RemoveFirstComboDropDownOpenEventHandler()
         {
-            // The stored handler is not cleared here, so after removal
-            // AddFirstComboDropDownOpenEventHandler still ignores any new handler.
+            // The stored handler is cleared here, so after removal
+            // AddFirstComboDropDownOpenEventHandler accepts a new handler.
             if (_firstComboDropDownOpenEventHandler != null)
+            {
                 FirstCombo.DropDownOpened -= _firstComboDropDownOpenEventHandler;
+                _firstComboDropDownOpenEventHandler = null;
+            }
         }
 
 
