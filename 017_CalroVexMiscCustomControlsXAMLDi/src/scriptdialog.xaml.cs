@@ -53,10 +53,16 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
             // including while a path is half typed.
             if (fileName != null && fileName.Length > 1 && fileName.EndsWith(iseFileExt, StringComparison.OrdinalIgnoreCase) && System.IO.File.Exists(fileName))
             {
-                using (System.IO.TextReader textReader = new StreamReader(fileName))
+                try
                 {
-                    Link_ISEScriptContents_E.Text = textReader.ReadToEnd();
+                    using (System.IO.TextReader textReader = new StreamReader(fileName))
+                    {
+                        Link_ISEScriptContents_E.Text = textReader.ReadToEnd();
+                    }
                 }
+                // A file that cannot be read leaves the contents as they are.
+                catch (IOException) { }
+                catch (UnauthorizedAccessException) { }
             }
             else if (Link_ISEScriptContents_E.Text != "")
                 Link_ISEScriptContents_E.Text = "";
