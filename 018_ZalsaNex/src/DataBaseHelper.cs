@@ -84,8 +84,10 @@ namespace ZalsaNex
             processLogon.StartInfo.RedirectStandardOutput = true;
             processLogon.StartInfo.Arguments = $"use {QuoteArgument(connectPath)} /delete";
             processLogon.Start();
+            processLogon.StandardInput.Close();
+            processLogon.WaitForExit();
             // The same Process object is started again with new arguments; the earlier /delete run
-            // is not waited on, so both net.exe calls can overlap, and the stream checks below
+            // is waited on first, so the two net.exe calls do not overlap, and the stream checks below
             // read only from this second run.
             processLogon.StartInfo.Arguments = $"use {QuoteArgument(connectPath)} {QuoteArgument(passWord)} /user:{QuoteArgument(userName)}";
             //- try to make a connection between the current machine and a shared folder on the instrument
@@ -116,6 +118,8 @@ namespace ZalsaNex
                 // Success means net.exe wrote nothing to stderr; the exit code is not checked.
                 result = true;
             }
+            processLogon.WaitForExit();
+            processLogon.Dispose();
             return result;
         }
 
@@ -205,15 +209,21 @@ namespace ZalsaNex
                 return 0;
 
             string strDelete = $"DELETE FROM {tableName}";
-            // Open is not wrapped, so an exception from ExecuteNonQuery leaves the connection
-            // open.
+            // The commands after Open are wrapped, so an exception from ExecuteNonQuery still
+            // closes the connection.
             oleConn.Open();
-            var cmdDelete = oleConn.CreateCommand();
-            cmdDelete.CommandText = strDelete;
-            cmdDelete.CommandType = System.Data.CommandType.Text;
-            var delRowsAffected = cmdDelete.ExecuteNonQuery();
-            oleConn.Close();
-            return delRowsAffected;
+            try
+            {
+                var cmdDelete = oleConn.CreateCommand();
+                cmdDelete.CommandText = strDelete;
+                cmdDelete.CommandType = System.Data.CommandType.Text;
+                var delRowsAffected = cmdDelete.ExecuteNonQuery();
+                return delRowsAffected;
+            }
+            finally
+            {
+                oleConn.Close();
+            }
         }
 
         /// <summary>
@@ -506,32 +516,39 @@ namespace ZalsaNex
                 pgConnInst.Close();
             }
             form.Cursor = Cursors.WaitCursor;
-            // create the insert command if destination table is empty
-            cmdInsert = DataBaseHelper.CreatInsertCommand(dtDestination, pgConnInst);
-            pgConnInst.Open();
-            for (int i = 0; i < srcTable.Rows.Count; i++)
+            try
             {
-                for (int j = 0; j < srcTable.Columns.Count; j++)
+                // create the insert command if destination table is empty
+                cmdInsert = DataBaseHelper.CreatInsertCommand(dtDestination, pgConnInst);
+                pgConnInst.Open();
+                for (int i = 0; i < srcTable.Rows.Count; i++)
                 {
-                    // auto generated in destiation table
-                    if (srcTable.Columns[j].ColumnName.ToLower() == "calibrationsetid")
-                        continue;
-                    cmdInsert.Parameters[j].Value = srcTable.Rows[i].ItemArray[j];
+                    int p = 0;
+                    for (int j = 0; j < srcTable.Columns.Count; j++)
+                    {
+                        // auto generated in destiation table
+                        if (srcTable.Columns[j].ColumnName.ToLower() == "calibrationsetid")
+                            continue;
+                        cmdInsert.Parameters[p++].Value = srcTable.Rows[i].ItemArray[j];
+                    }
+                    // Each row is a separate insert with no transaction, so a failure partway through
+                    // leaves the rows that were already inserted.
+                    cmdInsert.ExecuteNonQuery();
+                    // The label is changed with no message pumping, so it may not repaint until the
+                    // loop ends.
+                    lblStatus.Text = $"{i + 1} of {srcTable.Rows.Count} rows have been processed for the table [{srcTable.TableName}].";
                 }
-                // Each row is a separate insert with no transaction, so a failure partway through
-                // leaves the rows that were already inserted.
-                cmdInsert.ExecuteNonQuery();
-                // The label is changed with no message pumping, so it may not repaint until the
-                // loop ends.
-                lblStatus.Text = $"{i + 1} of {srcTable.Rows.Count} rows have been processed for the table [{srcTable.TableName}].";
+                // highest row number in the selected table on the instrument shared for detecting new records
+                if (srcTable.Rows.Count > 0)
+                    DataBaseHelper.ResetSequence(pgConnInst, srcTable.TableName, Convert.ToInt64(srcTable.Compute($"MAX([{srcTable.Columns[0].ColumnName}])", "")));
+                else
+                    DataBaseHelper.ResetSequence(pgConnInst, srcTable.TableName, 0);
             }
-            // last row number in the selected table on the instrument shared for detecting new records
-            if (srcTable.Rows.Count > 0)
-                DataBaseHelper.ResetSequence(pgConnInst, srcTable.TableName, (long)srcTable.Rows[srcTable.Rows.Count - 1].ItemArray[0]);
-            else
-                DataBaseHelper.ResetSequence(pgConnInst, srcTable.TableName, 0);
-            pgConnInst.Close();
-            form.Cursor = Cursors.Default;
+            finally
+            {
+                pgConnInst.Close();
+                form.Cursor = Cursors.Default;
+            }
         }
 
 
@@ -566,11 +583,14 @@ namespace ZalsaNex
             for (int i = 0; i < desTable.Columns.Count; i++)
             {
                 System.Data.DataColumn dc = desTable.Columns[i];
+                // auto generated in destiation table
+                if (dc.ColumnName.ToLower() == "calibrationsetid")
+                    continue;
                 // Parameters are added in destination column order, and the SQL uses positional
                 // "?" markers, so values are matched by position, not by name.
                 cmd.Parameters.Add(dc.ColumnName, GetPostgreDataType(dc.DataType), 0, dc.ColumnName);
-                strColumns += dc.ColumnName + (i == desTable.Columns.Count - 1 ? "" : ",");
-                strValues += i == desTable.Columns.Count - 1 ? "?" : "?,";
+                strColumns += (strColumns.Length == 0 ? "" : ",") + dc.ColumnName;
+                strValues += strValues.Length == 0 ? "?" : ",?";
             }
             cmd.CommandText = $"insert into {desTable.TableName} ({strColumns}) values({strValues})";
             cmd.Connection = pgConnInst;
@@ -621,7 +641,16 @@ namespace ZalsaNex
             if (type == typeof(string))
                 return Devart.Data.Universal.UniDbType.Text;
 
-            // Every type that is not int or DateTime, including long, is mapped to Text.
+            if (type == typeof(long))
+                return Devart.Data.Universal.UniDbType.BigInt;
+            if (type == typeof(double))
+                return Devart.Data.Universal.UniDbType.Double;
+            if (type == typeof(decimal))
+                return Devart.Data.Universal.UniDbType.Decimal;
+            if (type == typeof(bool))
+                return Devart.Data.Universal.UniDbType.Boolean;
+
+            // Every other type is mapped to Text.
             return Devart.Data.Universal.UniDbType.Text;
         }
 

@@ -22,6 +22,10 @@ namespace Devart.Data.Universal
         DateTime,
         Text,
         TimeStamp,
+        BigInt,
+        Double,
+        Decimal,
+        Boolean,
     }
 
     /// <summary>Errors of the universal provider; ErrorCode is the one of the provider error.</summary>
@@ -277,6 +281,14 @@ namespace Devart.Data.Universal
                 case UniDbType.TimeStamp:
                     // A timestamp without time zone: Npgsql takes DbType.DateTime for one with it.
                     return DbType.DateTime2;
+                case UniDbType.BigInt:
+                    return DbType.Int64;
+                case UniDbType.Double:
+                    return DbType.Double;
+                case UniDbType.Decimal:
+                    return DbType.Decimal;
+                case UniDbType.Boolean:
+                    return DbType.Boolean;
                 default:
                     return DbType.String;
             }
