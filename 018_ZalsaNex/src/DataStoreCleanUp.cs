@@ -105,7 +105,7 @@ namespace ZalsaNex
             if (MessageBox.Show("The files inside TAShare folder and its subfolders will be permanently deleted. Are you sure you want to continue?",
                                 "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.Yes)
             {
-                // Only the root is cleared, which covers every file under TAShare.
+                // Only the root is cleared, which covers every unprotected file under TAShare.
                 ClearInstFolderContent(treeInstFolders.Nodes[0]);
 
                 hoveredNode = null;
@@ -118,7 +118,8 @@ namespace ZalsaNex
                 return;
 
             foreach (TreeNode node in treeInstDatabases.Nodes[0].Nodes)
-                ClearDBTableContent(node, pgConnInst);
+                if (!GetNodeAttribute(node).Protected)
+                    ClearDBTableContent(node, pgConnInst);
 
             // The connection is opened on demand per table and closed once after the whole batch.
             pgConnInst.Close();
@@ -143,6 +144,9 @@ namespace ZalsaNex
 
             foreach (string path in filePaths)
             {
+                if (IsUnderProtectedFolder(path, node.FullPath))
+                    continue;
+
                 FileAttributes attribs = File.GetAttributes(path);
                 // With "Keep Read-only Files" unchecked, the read-only flag is cleared so the
                 // delete can go ahead. With it checked, read-only files are skipped.
@@ -163,6 +167,19 @@ namespace ZalsaNex
             node.Nodes.Clear();
             FillFoldersToTree(node, treeInstFolders, node.FullPath);
             btnFloatDelete.Visible = false;
+        }
+
+        private static bool IsUnderProtectedFolder(string filePath, string rootPath)
+        {
+            string dir = Path.GetDirectoryName(filePath);
+            while (!string.IsNullOrEmpty(dir) && dir.Length >= rootPath.Length)
+            {
+                TreeNodeAttributes attrib;
+                if (nodeAttributeDic.TryGetValue(dir.Split(new char[] { '(' })[0], out attrib) && attrib != null && attrib.Protected)
+                    return true;
+                dir = Path.GetDirectoryName(dir);
+            }
+            return false;
         }
 
         private void cmbHostSerialNos_SelectedIndexChanged(object sender, EventArgs e)
