@@ -370,6 +370,7 @@ namespace ZalsaNex
             {
                 sr.Close();
                 m.ReleaseMutex();
+                m.Dispose();
             }
 
             if (newT == null) newT = Activator.CreateInstance<T>();
@@ -382,9 +383,11 @@ namespace ZalsaNex
             {
                 var t = obj.GetType();
                 var serializer = new XmlSerializer(t);
-                var sw = new StreamWriter(filePath, false, Encoding.UTF8);
-                serializer.Serialize(sw, obj);
-                sw.Close();
+                using (var sw = new StreamWriter(filePath, false, Encoding.UTF8))
+                {
+                    serializer.Serialize(sw, obj);
+                    sw.Close();
+                }
             }
             catch (Exception e)
             {
