@@ -38,6 +38,8 @@ namespace ZalsaNex
                 instrumentAssembly = new Dictionary<string, Assembly>();
 
             string cacheFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\CalroVex\InstrumentInfoCache";
+            if (!Directory.Exists(cacheFolder))
+                return;
             string[] cacheFiles = Directory.GetFiles(cacheFolder, "*_*_InstInterfaceCache.dll", SearchOption.TopDirectoryOnly);
             foreach (string cacheFile in cacheFiles)
             {
@@ -52,8 +54,8 @@ namespace ZalsaNex
         public static void SearchNGDamelvoTor(string filePath, string instSerialNo, bool useGlobalLocationTable)
         {
             // With the global table a new connection is made here; otherwise the form's shared
-            // connection is reused, and either one is closed only after the scan finishes without
-            // an exception.
+            // connection is reused, and either one is closed once the scan ends, even after an
+            // exception.
             UniConnection conn = useGlobalLocationTable? new UniConnection(DataBaseHelper.GetGlobalLocationConnectionString()): DatabaseViewerForm.OleConn;
             UniCommand cmd = DataBaseHelper.CreateInsertCommand(conn, "HistoryLocation", DataBaseHelper.locationFields, DataBaseHelper.LocationParamList);
             if (useGlobalLocationTable)
@@ -112,12 +114,14 @@ namespace ZalsaNex
                     // and would otherwise leave it stale until the scan ends.
                     dbForm.Update();
                 }
-
-                conn.Close();
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.ToString());
+            }
+            finally
+            {
+                conn.Close();
             }
         }
         private static bool IfProcedcureInHistoryTable(string procedureGuid, UniConnection conn)
