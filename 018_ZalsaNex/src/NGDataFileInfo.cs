@@ -412,6 +412,12 @@ namespace ZalsaNex
         /// </summary>
         public void SaveHeaderToFile(string fileName)
         {
+            if (fsSave != null)
+            {
+                fsSave.Close();
+                fsSave = null;
+            }
+
             if (File.Exists(fileName))
                 File.Delete(fileName);
 
@@ -528,12 +534,17 @@ namespace ZalsaNex
             // to it.
             FileStream fs = fInfo.Open(FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 
-            Assembly asm = FileDiscover.InstrumentAssembly[type.ToString()];
+            try
+            {
+                Assembly asm = FileDiscover.InstrumentAssembly[type.ToString()];
 
-            if (asm != null)
-                h = GetHeaderObjectFromFileStream(fs, type, headerSize, asm);
-
-            fs.Close();
+                if (asm != null)
+                    h = GetHeaderObjectFromFileStream(fs, type, headerSize, asm);
+            }
+            finally
+            {
+                fs.Close();
+            }
 
             return h;
         }
@@ -546,7 +557,10 @@ namespace ZalsaNex
 
             // Read the header size from the file when it is not given.
             if (headerSize < 0)
+            {
                 GetFileInstrumentType(fs, out headerSize, out IsTriosFormat);
+                fs.Seek(0, SeekOrigin.Begin);
+            }
 
             // A negative header size or one longer than the file means the header could not be
             // found.
@@ -642,12 +656,17 @@ namespace ZalsaNex
             try
             {
                 // Only FieldAccessException is caught, so a missing or locked file throws to the
-                // caller. The stream is not closed if the inner call throws.
+                // caller. The stream is closed even if the inner call throws.
                 FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 
-                fileType = GetFileInstrumentType(fs, out headerSize, out triosFormat);
-
-                fs.Close();
+                try
+                {
+                    fileType = GetFileInstrumentType(fs, out headerSize, out triosFormat);
+                }
+                finally
+                {
+                    fs.Close();
+                }
             }
             catch (FieldAccessException ex)
             {
@@ -902,6 +921,8 @@ namespace ZalsaNex
             {
                 state = ReceivingState.receiving;
             }
+            else if (fileState == "PAUSED")
+                state = ReceivingState.pause;
             else if (FileState == "REJECT")
                 state = ReceivingState.rejected;
             else
@@ -963,8 +984,7 @@ namespace ZalsaNex
 
             try
             {
-                // File.Open never returns null, so the check below never triggers. The stream is
-                // not closed on the early failure returns.
+                // File.Open never returns null, so the check below never triggers.
                 FileStream fs = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 if (fs == null)
                     throw new IOException(string.Format("Cannot open file [{0}]", fileName));
@@ -998,7 +1018,10 @@ namespace ZalsaNex
                         dataHeader = GetXmlHeaderInTriosFormat(fs.Name);
                         // An empty Trios header returns without setting LoadFailed.
                         if (string.IsNullOrEmpty(dataHeader))
+                        {
+                            fs.Close();
                             return;
+                        }
 
                         header = DeserializeXmlStringToObject(headerType, dataHeader, asm);
                     }
@@ -1011,6 +1034,7 @@ namespace ZalsaNex
                 {
                     Trace.WriteLine(ex.ToString());
                     LoadFailed = true;
+                    fs.Close();
                     return;
                 }
 
@@ -1047,6 +1071,7 @@ namespace ZalsaNex
                     if (numOfColumn != NumOfColumns)
                     {
                         LoadFailed = true;
+                        reader.Close();
                         return;
                     }
 
@@ -1062,6 +1087,7 @@ namespace ZalsaNex
                     if ((dataFileLength - binaryDataPosition) % bytes != 0)
                     {
                         LoadFailed = true;
+                        reader.Close();
                         return;
                     }
 

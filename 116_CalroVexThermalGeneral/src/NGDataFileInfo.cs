@@ -1337,7 +1337,7 @@ namespace CalroVex.ThermalGeneral
                     string fileState = iiAccessor.GetObjectField("FileState", this.header) as string;
                     // This tests the FileState property on the freshly parsed header, not the
                     // local fileState value. SetFileState throws on any value other than CLOSED,
-                    // ACTIVE or REJECT, and the catch below turns that into LoadFailed.
+                    // ACTIVE, PAUSED or REJECT, and the catch below turns that into LoadFailed.
                     if (this.FileState != null)
                     {
                         SetFileState(fileState);
@@ -1360,6 +1360,8 @@ namespace CalroVex.ThermalGeneral
                 state = ReceivingState.closed;
             else if (fileState == "ACTIVE")
                 state = ReceivingState.receiving;
+            else if (fileState == "PAUSED")
+                state = ReceivingState.pause;
             else if (this.FileState == "REJECT")
                 state = ReceivingState.rejected;
             else
