@@ -71,7 +71,7 @@ internal class PreWeighEnumStateToLocalizedString : IValueConverter
             }
         }
 
-        // Unmatched text returns a MercuryTareState value, not a PreWeightState.
-        return MercuryTareState.NotStarted;
+        // Unmatched text returns the Unstarted pre-weigh state.
+        return PreWeightState.Unstarted;
     }
 }
