@@ -40,6 +40,7 @@ namespace CalroVex.MercurySdtViews.Views
             // Pans are numbered row by row starting at 1; in a 2 by 4 grid, row 1 column 0 gets
             // number 5 and uses PreWeighPans[4].
             int number = 0;
+            this.TrayButtonGrid.Children.Clear();
             for (int row = 0; row < this.TrayButtonGrid.RowDefinitions.Count; row++)
             {
                 // Build the given number of column
