@@ -68,6 +68,7 @@ namespace CalroVex.MercurySdtViews.Views
         {
             ((INotifyPropertyChanged)this.ViewModel.SdtInstrument.Cortex).PropertyChanged += this.CortexOnPropertyChanged;
 
+            this.TrayButtonGrid.Children.Clear();
             int number = 0;
             for (int row = 0; row < this.TrayButtonGrid.RowDefinitions.Count; row++)
             {
