@@ -29,15 +29,24 @@ namespace CalroVex.MercurySdtViews.Views
 
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            // Parse throws FormatException on empty or non-numeric text, and the exception is not
-            // caught here.
-            var action = new MercuryBlendingGDMSetSampleFlowRateAction
+            // Parse throws FormatException on empty or non-numeric text; it is caught here and
+            // reported to the user.
+            MercuryBlendingGDMSetSampleFlowRateAction action;
+            try
             {
-                FlowRate = float.Parse(TotalFlowTextBox.Text),
-                PrimaryChannel = (BlendingChannelSelectionEnum)int.Parse(PrimaryGasComboBox.Text),
-                PrimaryGasPercent = float.Parse(PrimaryPercentTextBox.Text),
-                SecondaryChannel = (BlendingChannelSelectionEnum)int.Parse(SecondaryGasComboBox.Text)
-            };
+                action = new MercuryBlendingGDMSetSampleFlowRateAction
+                {
+                    FlowRate = float.Parse(TotalFlowTextBox.Text),
+                    PrimaryChannel = (BlendingChannelSelectionEnum)int.Parse(PrimaryGasComboBox.Text),
+                    PrimaryGasPercent = float.Parse(PrimaryPercentTextBox.Text),
+                    SecondaryChannel = (BlendingChannelSelectionEnum)int.Parse(SecondaryGasComboBox.Text)
+                };
+            }
+            catch (FormatException)
+            {
+                TAMessageBox.Show("Please enter numeric values for the flow rate, gas channels and percent.");
+                return;
+            }
 
             var gasCmdResult = ViewModel.Model.SendCommand(action);
             // Any nonzero Result counts as failure and is shown to the user as its numeric value.
