@@ -123,9 +123,9 @@ namespace MercurySaContainer.transformation
                     // Reported Deliquescence Point and Measured Delquescence Point.
 
                     analysisRow.MeasuredDeliqPt = Convert.ToSingle(measuredDeliqPt);
-                    // A measured point of exactly zero counts as a failed calculation. The whole
+                    // A measured point of exactly zero or NaN counts as a failed calculation. The whole
                     // transformation then returns no files and gives up any zones already built.
-                    if (analysisRow.MeasuredDeliqPt.Equals(0.0f))
+                    if (analysisRow.MeasuredDeliqPt.Equals(0.0f) || float.IsNaN(analysisRow.MeasuredDeliqPt))
                     {
                         LastResult = AutoCalResult.FailedCalculations;
                         return new List<IResultsFile>();
@@ -270,8 +270,7 @@ namespace MercurySaContainer.transformation
             }
             catch (Exception)
             {
-                // Any failure becomes NaN. NaN is not equal to zero, so it passes Transform's zero
-                // check and reaches the summary.
+                // Any failure becomes NaN, which Transform treats as a failed calculation.
                 measurement = double.NaN;
             }
 
