@@ -127,6 +127,7 @@ namespace CalroVex.MercuryCommonCalibrationService
                         _firstEntryCalSetup = false;
                         if (!_instrument.IsConnected)
                         {
+                            RaisePropertyChanged("SelectedCalTab");
                             return;
                         }
                         try
