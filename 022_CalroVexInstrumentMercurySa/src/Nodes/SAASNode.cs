@@ -155,8 +155,8 @@ namespace CalroVex.InstrumentMercurySa.Nodes
 
         /// <summary>
         /// The new value is applied and announced at once, before the device confirms it. The
-        /// command then runs on a background task, and if it fails the field goes back to its
-        /// previous value and a second change notification is raised.
+        /// command then runs on a background task, and if it fails and no newer value has been set
+        /// since, the field goes back to its previous value and a second change notification is raised.
         /// </summary>
         public bool PanPunchDisable
         {
@@ -175,7 +175,7 @@ namespace CalroVex.InstrumentMercurySa.Nodes
 
                         // The device expects an enable flag, which is the inverse of this
                         // property: a disable value of true sends PunchEnable 0.
-                        if (_panPunchDisable)
+                        if (value)
                         {
                             command.PunchEnable = 0;
                         }
@@ -187,8 +187,11 @@ namespace CalroVex.InstrumentMercurySa.Nodes
 
                         if (commandResult.Result != InstrumentCommandResult.Success)
                         {
-                            _panPunchDisable = prevValue;
-                            RaisePropertyChanged(nameof(PanPunchDisable));
+                            if (_panPunchDisable == value)
+                            {
+                                _panPunchDisable = prevValue;
+                                RaisePropertyChanged(nameof(PanPunchDisable));
+                            }
                         }
                         else
                         {
