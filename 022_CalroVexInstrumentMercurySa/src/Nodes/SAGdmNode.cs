@@ -84,19 +84,20 @@ namespace CalroVex.InstrumentMercurySa.Nodes
                 if (command.Result == InstrumentCommandResult.Success)
                 {
                     SAGetTotalGasFlowRateResponse response = command.Response as SAGetTotalGasFlowRateResponse;
-                    // The field is set directly with no change notification, so bound views do not
-                    // see the initial total flow rate, and nothing is sent back to the device.
+                    // The field is set directly with a change notification, so nothing is sent
+                    // back to the device.
                     _totalVolumetricFlowRate = response.FlowRate;
+                    RaisePropertyChanged("TotalVolumetricFlowRate");
                 }
 
                 command = Instrument.SendCommand(new SAGetBalancePurgeFlowRate());
                 if (command.Result == InstrumentCommandResult.Success)
                 {
                     SAGetBalancePurgeFlowRateResponse response = command.Response as SAGetBalancePurgeFlowRateResponse;
-                    // Assigned through the property rather than the field, so a value that differs
-                    // from the current one is also sent back to the device and logged as a setting
-                    // change.
-                    BalanceFlowRate = response.FlowRate;
+                    // Assigned through the field rather than the property, so the value read is not
+                    // sent back to the device or logged as a setting change.
+                    _balanceFlowRate = response.FlowRate;
+                    RaisePropertyChanged("BalanceFlowRate");
                 }
 
                 command = Instrument.SendCommand(new SAGetStandbyHumidityCommand());
@@ -580,18 +581,23 @@ namespace CalroVex.InstrumentMercurySa.Nodes
                 {
                     // temp is captured here because the task below runs later, after further sets
                     // may have changed the field; on failure it restores the value held just
-                    // before this particular change.
-                    temp = _totalVolumetricFlowRate;
-                    // Updated optimistically before the device confirms; the background task
-                    // reverts it if the command fails. Setting the same value again is a no-op and
-                    // sends nothing.
-                    _totalVolumetricFlowRate = value;
+                    // before this particular change, unless a later change has been made since.
+                    int seq;
+                    lock (_flowRateLock)
+                    {
+                        temp = _totalVolumetricFlowRate;
+                        // Updated optimistically before the device confirms; the background task
+                        // reverts it if the command fails. Setting the same value again is a no-op and
+                        // sends nothing.
+                        _totalVolumetricFlowRate = value;
+                        seq = ++_totalVolumetricFlowRateSeq;
+                    }
                     base.RaisePropertyChanged("TotalVolumetricFlowRate");
                     Instrument.Log.Debug("Total volumetric Flow Rate changed to " + value.ToString(), false);
 
                     // Sent on a thread-pool task so the caller does not block on instrument I/O.
                     // Several quick changes can run concurrently, so their order of arrival at the
-                    // device and their rollbacks are not ordered.
+                    // device is not ordered; a failed change is reverted only if it is the latest.
                     Task.Factory.StartNew(() =>
                     {
                         SASetTotalGasFlowRateCommand command = new SASetTotalGasFlowRateCommand();
@@ -602,7 +608,14 @@ namespace CalroVex.InstrumentMercurySa.Nodes
                         {
                             // The rollback and its change notification run on the worker thread,
                             // not the thread that set the property.
-                            _totalVolumetricFlowRate = temp;
+                            lock (_flowRateLock)
+                            {
+                                if (seq != _totalVolumetricFlowRateSeq)
+                                {
+                                    return;
+                                }
+                                _totalVolumetricFlowRate = temp;
+                            }
                             RaisePropertyChanged("TotalVolumetricFlowRate");
                             return;
                         }
@@ -630,8 +643,13 @@ namespace CalroVex.InstrumentMercurySa.Nodes
                     // Same optimistic-update pattern as TotalVolumetricFlowRate: old value saved,
                     // field changed and announced, device command sent in the background, and a
                     // revert on failure.
-                    temp = _balanceFlowRate;
-                    _balanceFlowRate = value;
+                    int seq;
+                    lock (_flowRateLock)
+                    {
+                        temp = _balanceFlowRate;
+                        _balanceFlowRate = value;
+                        seq = ++_balanceFlowRateSeq;
+                    }
                     base.RaisePropertyChanged("BalanceFlowRate");
                      Instrument.Log.Debug("Balance Flow Rate changed to " + value.ToString(), false);
 
@@ -643,7 +661,14 @@ namespace CalroVex.InstrumentMercurySa.Nodes
                         InstrumentCommand result = Instrument.SendCommand(command);
                         if (result.Result != InstrumentCommandResult.Success)
                         {
-                            _balanceFlowRate = temp;
+                            lock (_flowRateLock)
+                            {
+                                if (seq != _balanceFlowRateSeq)
+                                {
+                                    return;
+                                }
+                                _balanceFlowRate = temp;
+                            }
                             RaisePropertyChanged("BalanceFlowRate");
                             return;
                         }
@@ -655,6 +680,9 @@ namespace CalroVex.InstrumentMercurySa.Nodes
 
         float _balanceFlowRate;
         float _totalVolumetricFlowRate;
+        private readonly object _flowRateLock = new object();
+        int _balanceFlowRateSeq;
+        int _totalVolumetricFlowRateSeq;
 
     }
 }
