@@ -424,7 +424,7 @@ namespace CalroVex.InstrumentMercurySa.Nodes
                 RaisePropertyChanged("StandbyTemperature");
                 // The UI sees the new value at once; the device write runs in the background and,
                 // if it fails, the previous value is restored and a second change notification is
-                // raised. A later set made before the first write finishes can be overwritten by
+                // raised. A later set made before the first write finishes is not overwritten by
                 // that restore.
                 Task.Factory.StartNew(() =>
                 {
@@ -433,7 +433,8 @@ namespace CalroVex.InstrumentMercurySa.Nodes
                         StandbyTemperature = value
                     };
 
-                    if (Instrument.SendCommand(cmd).Result != InstrumentCommandResult.Success)
+                    if (Instrument.SendCommand(cmd).Result != InstrumentCommandResult.Success
+                        && _standbyTemperature == value)
                     {
                         _standbyTemperature = previousValue;
                         RaisePropertyChanged("StandbyTemperature");
