@@ -763,12 +763,13 @@ namespace TartDB
 
         /// <summary>
         /// As in TartISE, there is no finalizer. The context is freed only on an explicit Dispose,
-        /// and iSE is not terminated here.
+        /// after the owned iSE wrapper is disposed.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
             if (disposing)
             {
+                ise?.Dispose();
                 ReleaseContext();
                 return;
             }
