@@ -588,6 +588,10 @@ namespace CalroVex.MercuryCommonSchedulingService
                     // schedules keep firing.
                     StartSchedulerNotificationTask();
                 }
+                else
+                {
+                    StartSchedulerNotificationTask();
+                }
             }, _cancelToken.Token);
         }
 
