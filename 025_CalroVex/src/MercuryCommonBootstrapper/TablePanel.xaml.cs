@@ -335,8 +335,9 @@ namespace CalroVex.MercuryCommonBootstrapper
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Trace.TraceError(ex.ToString());
             }
         }
 
