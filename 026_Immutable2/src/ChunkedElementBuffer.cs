@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 namespace Immutable2
@@ -55,7 +56,7 @@ namespace Immutable2
         /// using the default chunk size of <see cref="DefaultChunkSize"/> bytes,
         /// as divided by the size of the element type (rounded down).
         /// </summary>
-        public ChunkedElementBuffer() : this(DefaultChunkSize / Marshal.SizeOf(typeof(TElement)))
+        public ChunkedElementBuffer() : this(DefaultChunkSize / Unsafe.SizeOf<TElement>())
         {
         }
 
