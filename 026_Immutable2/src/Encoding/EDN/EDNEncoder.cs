@@ -318,6 +318,7 @@ namespace Immutable2.Encoding.EDN
                     // the buffer. Empty chunks write nothing.
                     while (chunkPointer.Length > 0)
                     {
+                        cancellationToken.ThrowIfCancellationRequested();
                         var charsToCopy = Math.Min(writingBuffer.Length, chunkPointer.Length);
                         chunkPointer.Slice(0, charsToCopy).CopyTo(writingBuffer.AsMemory());
                         await writer.WriteAsync(writingBuffer, 0, charsToCopy).ConfigureAwait(false);
@@ -349,6 +350,7 @@ namespace Immutable2.Encoding.EDN
                     var chunkPointer = memory;
                     while (chunkPointer.Length > 0)
                     {
+                        cancellationToken.ThrowIfCancellationRequested();
                         var charsToCopy = Math.Min(writingBuffer.Length, chunkPointer.Length);
                         chunkPointer.Slice(0, charsToCopy).CopyTo(writingBuffer.AsMemory());
                         await writer.WriteAsync(writingBuffer, 0, charsToCopy).ConfigureAwait(false);
