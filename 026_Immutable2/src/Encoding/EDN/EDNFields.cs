@@ -49,7 +49,7 @@ public static class EDNFields
                                                                                                        () => Spec.CreateReference(Spec.IsIImmutableDictionaryPredicate)));
   public static readonly Field<IImmutableDictionary> CompiledTaggedElementReferenceTypeEncodersByType = new(Spec.Register(typeof(EDNFields),
                                                                                                               Keyword.Intern(Namespace, nameof(CompiledTaggedElementReferenceTypeEncodersByType)),
-                                                                                                              () => Spec.CreateIsIImmutableDictionaryPredicate(Spec.IsSymbolPredicate,
+                                                                                                              () => Spec.CreateIsIImmutableDictionaryPredicate(Spec.CreateIsTypePredicate(typeof(Type)),
                                                                                                                                                          Spec.CreateIsTypePredicate(typeof(Func<IEDNTaggedElementEncoder, ValueEnumerable.ValueEnumerable<ReadOnlyMemory<char>>>)))));
   /// <summary>
   /// This is a list rather than a map, so entries carry no key. Each one must match the same
@@ -60,7 +60,7 @@ public static class EDNFields
                                                                                                                       () => Spec.CreateIsIImmutableListPredicate(Spec.CreateIsTypePredicate(typeof(Func<IEDNTaggedElementEncoder, ValueEnumerable.ValueEnumerable<ReadOnlyMemory<char>>>)))));
   public static readonly Field<IImmutableDictionary> CompiledTaggedElementValueTypeEncodersByType = new(Spec.Register(typeof(EDNFields),
                                                                                                           Keyword.Intern(Namespace, nameof(CompiledTaggedElementValueTypeEncodersByType)),
-                                                                                                          () => Spec.CreateIsIImmutableDictionaryPredicate(Spec.IsSymbolPredicate,
+                                                                                                          () => Spec.CreateIsIImmutableDictionaryPredicate(Spec.CreateIsTypePredicate(typeof(Type)),
                                                                                                                                                          Spec.CreateIsTypePredicate(typeof(Delegate)))));
   /// <summary>
   /// As with the depth, any Int32 passes. Range limits such as a positive size are not part of this
