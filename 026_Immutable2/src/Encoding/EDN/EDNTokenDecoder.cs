@@ -353,8 +353,14 @@ namespace Immutable2.Encoding.EDN
 				// M suffix: the text without the suffix is kept as a string, e.g. "1.5M" gives
 				// "1.5".
 				case 'M':
-					m_lastReferenceTokenValue = contents.Substring(0, tokenLastCharacterIndex);
+				{
+					var bigDecimalText = contents.Substring(0, tokenLastCharacterIndex);
+					// Checked by shape, not parsed, so a value beyond double range, e.g. "1e400M", stays valid.
+					if (!System.Text.RegularExpressions.Regex.IsMatch(bigDecimalText, @"^[+-]?[0-9]+(\.[0-9]*)?([eE][+-]?[0-9]+)?$"))
+						return (false, m_lastTokenType = TokenType.None);
+					m_lastReferenceTokenValue = bigDecimalText;
 					return (true, m_lastTokenType = TokenType.BigDecimal);
+				}
 				case 'N':
 					// N suffix: e.g. "12N" gives BigInteger 12. A malformed body fails.
 					if (TryDecodeBigInteger(contents, cultureInfo, tokenLastCharacterIndex, out var bigIntegerValue))
@@ -505,6 +511,10 @@ namespace Immutable2.Encoding.EDN
 			// followed by four hex digits.
 			ConsumePeekedChar();
 			m_tokenBuffer.Reset();
+			var (firstCharSuccess, firstChar) = await TryDecodeNextCharAsync().ConfigureAwait(false);
+			if (!firstCharSuccess.GetValueOrDefault())
+				return (false, m_lastTokenType = TokenType.None);
+			m_tokenBuffer.AddElement(firstChar);
 			var contents = await TryDecodeCharsUntilElementDelimiterOrEndOfEnumeratorAsync().ConfigureAwait(false);
 			var contentsLength = contents.Length;
 			if (contentsLength == 1)
