@@ -98,7 +98,7 @@ public sealed class EDNTokenEncoder : IEDNTokenEncoder
         // element delimiter, or a collection delimiter alone, so only the larger of the two sums
         // needs reserving.
         var minimumBufferSizeForElementDelimiters =
-            Math.Max(m_keyValuePairDelimiter.Length + m_collectionDelimiter.Length, m_collectionElementDelimiter.Length);
+            Math.Max(m_keyValuePairDelimiter.Length + m_collectionElementDelimiter.Length, m_collectionDelimiter.Length);
         // Reserves room for the deepest indentation, e.g. two spaces at 50 levels is 100
         // characters, and at least one character when indentation is empty.
         var minimumBufferSizeForIndentation = Math.Max(1, m_singleIndentation.Length * maxElementDepth);
@@ -512,7 +512,7 @@ public sealed class EDNTokenEncoder : IEDNTokenEncoder
         
         charBuffer[0] = '"';
         (var charactersWritten, var processedSourceCharactersCount) = CopyAndEscapeCharactersIfNecessary(
-            value, originalValueLength, charBuffer.Slice(1), charBuffer.Length);
+            value, originalValueLength, charBuffer.Slice(1), charBuffer.Length - 1);
 
         // When fewer source characters were consumed than given, escaping ran out of buffer space
         // before the end, and the string was cut short.
