@@ -26,10 +26,14 @@ namespace Immutable2.Encoding
             int bytesRemaining = utf8ByteCountInStream;
             int charsRemaining = characterCountInStream;
             // The loop ends only when the declared byte count is consumed; if the stream ends
-            // early, ReadAsync returns 0, nothing is used and the loop never ends.
+            // early, ReadAsync returns 0 and an EndOfStreamException is thrown.
             while (bytesRemaining > 0)
             {
-                int bufferCount = await stream.ReadAsync(buffer, 0, bufferLength, cancellationToken).ConfigureAwait(false);
+                int bufferCount = await stream.ReadAsync(buffer, 0, Math.Min(bufferLength, bytesRemaining), cancellationToken).ConfigureAwait(false);
+                if (bufferCount == 0)
+                {
+                    throw new EndOfStreamException();
+                }
                 // The output offset is the number of chars written so far; e.g. 10 chars total
                 // with 4 remaining writes at index 6.
                 ConvertBytesToUtf8Chars(destination, buffer, bufferCount, decoder, characterCountInStream - charsRemaining, charsRemaining, out int bytesUsed, out int charsUsed);
