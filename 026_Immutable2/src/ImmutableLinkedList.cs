@@ -157,6 +157,7 @@ namespace Immutable2
             if (other is ImmutableLinkedList list)
             {
                 return
+                    m_count == list.m_count &&
                     EqualityComparer<object?>.Default.Equals(m_value, list.m_value) &&
                     EqualityComparer<IImmutableLinkedList?>.Default.Equals(m_next, list.m_next);
             }
@@ -216,7 +217,7 @@ namespace Immutable2
                 // was added, so the null-forgiving operator only silences the compiler.
                 yield return current.m_value!;
                 current = current.m_next;
-            } while (current != null);
+            } while (current != null && current.m_count != 0);
         }
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
