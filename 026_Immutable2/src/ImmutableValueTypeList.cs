@@ -2300,7 +2300,7 @@ namespace Immutable2
 
             public IImmutableValueTypeList<T> Slice(int start)
             {
-                return m_source.Slice(m_start + start);
+                return m_source.Slice(m_start + start, Count - start);
             }
 
             public TImplementation Slice<TImplementation>(int start, int length)
@@ -2320,6 +2320,10 @@ namespace Immutable2
 
             public T GetAt(int index, T defaultValue)
             {
+                if (!CheckIfIndexIsInBounds(index))
+                {
+                    return defaultValue;
+                }
                 return m_source.GetAt(m_start + index, defaultValue);
             }
 
