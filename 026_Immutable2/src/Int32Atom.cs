@@ -143,14 +143,25 @@ public sealed class Int32Atom : IAtom<Int32>
 
     public void AssociateChangeNotificationHook(Object key, Action<Object, IAtom<Int32>, Int32, Int32> notify)
     {
-        // Read and write here are not one atomic step, so two hook changes made at the same moment
-        // can lose one of them.
-        _changeNotificationHooks = _changeNotificationHooks.Associate(key, notify);
+        // Retries until the dictionary is replaced with no other hook change made in between.
+        IImmutableDictionary currentHooks, updatedHooks;
+
+        do
+        {
+            currentHooks = _changeNotificationHooks;
+            updatedHooks = currentHooks.Associate(key, notify);
+        } while (Interlocked.CompareExchange(ref _changeNotificationHooks, updatedHooks, currentHooks) != currentHooks);
     }
 
     public void RemoveChangeNotificationHook(Object key)
     {
-        _changeNotificationHooks = _changeNotificationHooks.Disassociate(key);
+        IImmutableDictionary currentHooks, updatedHooks;
+
+        do
+        {
+            currentHooks = _changeNotificationHooks;
+            updatedHooks = currentHooks.Disassociate(key);
+        } while (Interlocked.CompareExchange(ref _changeNotificationHooks, updatedHooks, currentHooks) != currentHooks);
     }
 
     private Boolean TryCompareAndSet(Int32 newValue, Int32 expectedValue)
