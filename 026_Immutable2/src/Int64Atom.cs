@@ -12,8 +12,7 @@ public sealed class Int64Atom : IAtom<Int64>
         s_invokeNotificationHookCallback = InvokeNotificationHook;
 
     /// <summary>
-    /// Read through Get without Interlocked, which is atomic for a 64-bit field only in a 64-bit
-    /// process.
+    /// Read through Get with Interlocked, so the 64-bit read is atomic in 32-bit processes as well.
     /// </summary>
     private long _value;
     private volatile IImmutableDictionary _changeNotificationHooks;
@@ -28,7 +27,7 @@ public sealed class Int64Atom : IAtom<Int64>
     {
     }
 
-    public Int64 Get() => _value;
+    public Int64 Get() => Interlocked.Read(ref _value);
 
     /// <summary>
     /// The transform may run more than once under contention, so it should be free of side effects;
@@ -137,14 +136,25 @@ public sealed class Int64Atom : IAtom<Int64>
 
     public void AssociateChangeNotificationHook(Object key, Action<Object, IAtom<Int64>, Int64, Int64> notify)
     {
-        // Read and replace are not atomic together, so hook changes made at the same moment can
-        // overwrite each other.
-        _changeNotificationHooks = _changeNotificationHooks.Associate(key, notify);
+        // Read and replace retry until no other hook change came in between.
+        IImmutableDictionary currentHooks, updatedHooks;
+
+        do
+        {
+            currentHooks = _changeNotificationHooks;
+            updatedHooks = currentHooks.Associate(key, notify);
+        } while (!ReferenceEquals(Interlocked.CompareExchange(ref _changeNotificationHooks, updatedHooks, currentHooks), currentHooks));
     }
 
     public void RemoveChangeNotificationHook(Object key)
     {
-        _changeNotificationHooks = _changeNotificationHooks.Disassociate(key);
+        IImmutableDictionary currentHooks, updatedHooks;
+
+        do
+        {
+            currentHooks = _changeNotificationHooks;
+            updatedHooks = currentHooks.Disassociate(key);
+        } while (!ReferenceEquals(Interlocked.CompareExchange(ref _changeNotificationHooks, updatedHooks, currentHooks), currentHooks));
     }
 
     private Boolean TryCompareAndSet(Int64 newValue, Int64 expectedValue)
