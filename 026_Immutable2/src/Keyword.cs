@@ -154,7 +154,7 @@ public sealed class Keyword : IEquatable<Keyword>, IComparable<Keyword>, ICompar
     /// <summary>
     /// Throws when other is null; the object overload also throws for a non-Keyword argument.
     /// </summary>
-    public Int32 CompareTo(Keyword other) => _fullName.CompareTo(other._fullName);
+    public Int32 CompareTo(Keyword other) => String.CompareOrdinal(_fullName, other._fullName);
     public Int32 CompareTo(Object other) => CompareTo((Keyword)other);
 
     private static Boolean TryDecodeValue(EDNTokenDecoder<ValueAsyncEnumerator<ReadOnlyMemory<Char>>> decoder, out Keyword result)
