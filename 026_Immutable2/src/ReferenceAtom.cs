@@ -104,14 +104,25 @@ public sealed class ReferenceAtom<T>: IAtom<T>
 
     public void AssociateChangeNotificationHook(Object key, Action<Object, IAtom<T>, T, T> notify)
     {
-        // Not atomic with the read, so two hook updates made at the same moment can lose one of
-        // them.
-        _changeNotificationHooks = _changeNotificationHooks.Associate(key, notify);
+        // Retries until the update is applied to the dictionary that was read.
+        IImmutableDictionary currentHooks, updatedHooks;
+
+        do
+        {
+            currentHooks = _changeNotificationHooks;
+            updatedHooks = currentHooks.Associate(key, notify);
+        } while (Interlocked.CompareExchange(ref _changeNotificationHooks, updatedHooks, currentHooks) != currentHooks);
     }
 
     public void RemoveChangeNotificationHook(Object key)
     {
-        _changeNotificationHooks = _changeNotificationHooks.Disassociate(key);
+        IImmutableDictionary currentHooks, updatedHooks;
+
+        do
+        {
+            currentHooks = _changeNotificationHooks;
+            updatedHooks = currentHooks.Disassociate(key);
+        } while (Interlocked.CompareExchange(ref _changeNotificationHooks, updatedHooks, currentHooks) != currentHooks);
     }
 
     private Boolean TryCompareAndSet(T newValue, T expectedValue)
