@@ -550,25 +550,25 @@ public static class Spec
                 ImmutableDictionary.Create(
                     // The registration contains the path of the assembly
                     // that registered this.
-                    OwningAssemblyPath.CreateEntry(
+                    new AssociativeEntry(Keyword.Intern(Namespace, "OwningAssemblyPath"),
                         owningAssemblyPath),
 
                     // The registration contains the name of the assembly
                     // that registered this.
-                    OwningAssemblyName.CreateEntry(
+                    new AssociativeEntry(Keyword.Intern(Namespace, "OwningAssemblyName"),
                         owningAssemblyName),
 
                     // The registration contains the version of the assembly
                     // that registered this.
-                    OwningAssemblyFileVersion.CreateEntry(
+                    new AssociativeEntry(Keyword.Intern(Namespace, "OwningAssemblyFileVersion"),
                         owningAssemblyFileVersion),
 
                     // Here we use a lazily evaluated function to determine the
                     // specification, which takes the owning assemblies path,
                     // name, version and specification keyword to create the
                     // specification.
-                    CreateSpecification.CreateEntry(
-                        () => cache[0] ??= createSpec().Associate(
+                    new AssociativeEntry(Keyword.Intern(Namespace, "CreateSpecification"),
+                        (Func<IImmutableDictionary>)(() => cache[0] ??= createSpec().Associate(
                             // The keyword must be inserted into the
                             // specification when it is created.
                             OwningAssemblyPath.CreateEntry(
@@ -577,7 +577,7 @@ public static class Spec
                                 owningAssemblyName),
                             OwningAssemblyFileVersion.CreateEntry(
                                 owningAssemblyFileVersion),
-                            SpecificationKeyword.CreateEntry(kw)))));
+                            SpecificationKeyword.CreateEntry(kw))))));
         }, keyword, createSpecification);
             
         // Return the keyword for the specification.
