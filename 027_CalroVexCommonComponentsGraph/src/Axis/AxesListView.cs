@@ -121,7 +121,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
             // Redraw is suspended while rows are rebuilt. The columns are added again to match
             // ShowLogCheckBoxes.
             BeginUpdate();
-            Items.Clear();
+            DisposeMain(true);
             Columns.Clear();
             Columns.AddRange(ShowLogCheckBoxes ? new ColumnHeader[] { _columnHeaderAxes, _columnHeaderLog } : new ColumnHeader[] { _columnHeaderAxes });
 
