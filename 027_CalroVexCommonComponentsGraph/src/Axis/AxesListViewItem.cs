@@ -174,15 +174,16 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
                 //check the variables to see if they have the same units
                 string displayedVariableUnit = string.Empty;
+                bool referenceUnitSet = false;
                 foreach (var variableToTest in VariablesDisplayed)
                 {
                     if (variableToTest != null)
                     {
                         string unit = variableToTest.GetCurrentUnits(Preferences, null);
 
-                        // The reference unit stays empty until the first non-empty unit is found.
+                        // The first variable's unit, even if empty, becomes the reference unit.
                         // After that, a variable with empty units counts as different.
-                        if (!string.IsNullOrEmpty(displayedVariableUnit))
+                        if (referenceUnitSet)
                         {
                             if (string.Compare(displayedVariableUnit, unit, true, CultureInfo.CurrentCulture) != 0)
                             {
@@ -193,6 +194,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                         else
                         {
                             displayedVariableUnit = unit;
+                            referenceUnitSet = true;
                         }
                     }
                 }
