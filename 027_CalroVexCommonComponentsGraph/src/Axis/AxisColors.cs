@@ -25,8 +25,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 		private Color _tickLabelColor = Color.Black;
 		/// <summary>
 		/// The four per-label arrays are indexed by label number and start with the same length;
-		/// the AxisLabelCount setter resizes only colours, texts and symbols, so the line style
-		/// array keeps the length given at construction.
+		/// the AxisLabelCount setter resizes all four, so they keep the same length.
 		/// </summary>
 		private Color[] _axisLabelColors;
 
@@ -211,6 +210,9 @@ namespace CalroVex.CommonComponents.Graph.Axis
 			// is stored without a null check; Dispose skips null entries.
 			CheckParameter.ForNull(symbolText, "symbolText");
 			_axisSymbolText[labelIndex] = symbolText;
+			GraphSymbol oldSymbol = _axisSymbols[labelIndex];
+			if (oldSymbol != null && oldSymbol != symbol)
+				oldSymbol.Dispose();
 			_axisSymbols[labelIndex] = symbol;
 		}
 
@@ -263,8 +265,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 		///<param name="lineStyle">line Style for th specified marker</param>
 		public void SetAxisLineStyle(int labelIndex, LineSettings lineStyle)
 		{
-			// The bound comes from the line style array, whose length is fixed at construction and
-			// can differ from AxisLabelCount after a resize.
+			// The bound comes from the line style array, whose length follows AxisLabelCount.
 			CheckParameter.ForOutOfRange(labelIndex, 0, _axisLineStyles.Length - 1, "labelIndex");
 			_axisLineStyles[labelIndex] = lineStyle;
 		}
@@ -282,10 +283,9 @@ namespace CalroVex.CommonComponents.Graph.Axis
 			{
 				CheckParameter.ForMinimum(value, 1, "AxisLabelCount");
 				Color[] newColors = new Color[value];
-				// Copying into a smaller array throws, so the count can grow but not shrink; going
-				// from 3 to 2 fails at this line before anything is replaced. Growing from 2 to 4
-				// keeps labels 0 and 1 and fills labels 2 and 3 with black.
-				this._axisLabelColors.CopyTo(newColors, 0);
+				// Only the labels that fit are copied, so the count can grow or shrink. Growing
+				// from 2 to 4 keeps labels 0 and 1 and fills labels 2 and 3 with black.
+				Array.Copy(this._axisLabelColors, newColors, Math.Min(value, this._axisLabelColors.Length));
 				for (int i = _axisLabelColors.Length; i < newColors.Length; i++)
 				{
 					newColors[i] = Color.Black;
@@ -294,7 +294,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
 				// symbol text copy
 				string[] newTexts = new string[value];
-				this._axisSymbolText.CopyTo(newTexts, 0);
+				Array.Copy(this._axisSymbolText, newTexts, Math.Min(value, this._axisSymbolText.Length));
 				for (int i = _axisSymbolText.Length; i < newTexts.Length; i++)
 				{
 					newTexts[i] = String.Empty;
@@ -303,7 +303,12 @@ namespace CalroVex.CommonComponents.Graph.Axis
 				
 				// symbol copy
 				GraphSymbol[] newSymbols = new GraphSymbol[value];
-				this._axisSymbols.CopyTo(newSymbols, 0);
+				Array.Copy(this._axisSymbols, newSymbols, Math.Min(value, this._axisSymbols.Length));
+				for (int i = value; i < _axisSymbols.Length; i++)
+				{
+					if (_axisSymbols[i] != null)
+						_axisSymbols[i].Dispose();
+				}
 				for (int i = _axisSymbols.Length; i < newSymbols.Length; i++)
 				{
 					// New labels get the same default symbol that Initialize creates, so grown
@@ -311,6 +316,15 @@ namespace CalroVex.CommonComponents.Graph.Axis
 					newSymbols[i] = new GraphSymbol(-1, Color.Black, 8);
 				}
 				_axisSymbols = newSymbols;
+
+				// line style copy
+				LineSettings[] newLineStyles = new LineSettings[value];
+				Array.Copy(this._axisLineStyles, newLineStyles, Math.Min(value, this._axisLineStyles.Length));
+				for (int i = _axisLineStyles.Length; i < newLineStyles.Length; i++)
+				{
+					newLineStyles[i] = LineSettings.NoLine;
+				}
+				_axisLineStyles = newLineStyles;
 			}
 		}
 
