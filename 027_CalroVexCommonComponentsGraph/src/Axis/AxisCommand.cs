@@ -71,7 +71,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 					default:
 						// Actions not handled here fall through to the base class, which decides
 						// the result.
-						OK = base.Undo();
+						OK = base.Redo();
 						break;
 				}
 			}
