@@ -733,7 +733,7 @@ public partial class AxisDefinition : GraphBaseObject,
             {
               // KeepingSomeOrAll
               if (differencesInOld.Count > 0)
-                if (oldVariables.Count == 0)
+                if (!_scaling.AnyManualVariableIdsPresent(variables))
                   _scaling.ClearStacking();
             }
             else
