@@ -289,6 +289,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                 }
                 
 
+                _tickMarkCalculation.SettingsChanged -= AxisSettingsChanged;
                 _tickMarkCalculation = value.TickMarkCalculation;
                 // Subscribing means that later edits made inside the new tick calculation reach
                 // this axis as settings changes.
