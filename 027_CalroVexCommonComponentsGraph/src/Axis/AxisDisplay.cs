@@ -181,7 +181,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                     distancePerTick =
                         new SizeF(
                         this._axis.DisplayValueToDisplayPositionNoConvert(
-                            labelPosition.GetTickValue(1)) - this._axis.DisplayValueToDisplayPosition(
+                            labelPosition.GetTickValue(1)) - this._axis.DisplayValueToDisplayPositionNoConvert(
                                 labelPosition.GetTickValue(0)), 0f);
 
                 PointF tickPosition = new PointF(this._axis.DisplayValueToDisplayPositionNoConvert(
@@ -936,6 +936,11 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
         public void OnDisplayedVariablesChanged()
         {
+            // NaN matches no height, so the next sizing or draw lays the labels out again.
+            lock (this._key) {
+                this.CachedPositionsHeight = float.NaN;
+            }
+
             var display = this.DualDisplay;
             if (display != null) {
                 // The dual display is cleared before it is disposed, so a concurrent Draw builds a
@@ -960,6 +965,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
         public override void ClearCache()
         {
             lock (this._key) {
+                this._cachedColors?.Dispose();
                 this._cachedColors = null;
             }
         }
@@ -1814,6 +1820,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                                                                      bounds);
                         columnHeight = 0;
                         labelSizes = new List<SizeF>();
+                        textSizes = new List<SizeF>();
                     }  
                     else
                     {
@@ -2127,7 +2134,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                         for (int i = 0; i < this.CachedLabelPositions.Count; i++)
                         {
                             var labelOffset = this.CachedLabelPositions[i];
-                            var labelBounds = this.GetLabelLocation(this._redrawBounds, labelOffset);
+                            var labelBounds = this.GetLabelLocation(this.Location, labelOffset);
                             if ((!labelBounds.IsEmpty) && (labelBounds.Contains(point)))
                             {
                                 labelSelected = i;
