@@ -91,8 +91,13 @@ namespace CalroVex.CommonComponents.Graph.Axis
                     {
                         // The entry is copied, so overrides set here stay with this axis and do
                         // not touch the shared variable. The 'as' cast yields null for entries of
-                        // any other type.
-                        VariableWithOverride? variableWithOverride = new VariableWithOverride(displayedVariables[i] as VariableWithOverride);
+                        // any other type; such entries are skipped.
+                        VariableWithOverride? sourceVariableWithOverride = displayedVariables[i] as VariableWithOverride;
+                        if (sourceVariableWithOverride == null)
+                        {
+                            continue;
+                        }
+                        VariableWithOverride? variableWithOverride = new VariableWithOverride(sourceVariableWithOverride);
 
                         CheckParameter.ForNull(variableWithOverride, nameof(variableWithOverride));
 
