@@ -135,6 +135,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                 variables.Add(variable);
                 OnVariablesChanging(variables, changeMadeBy);
                 _variables = variables;
+                _localIds = null;
                 OnVariablesChanged(variables, changeMadeBy);
                 OnVariableAdded(variable);
             }
@@ -242,6 +243,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                     OnVariableRemoved(v);
                 }
                 _variables.Clear();
+                _localIds = null;
                 OnVariablesChanged(_variables, changeMadeBy);
             }
         }
@@ -275,6 +277,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                 variables.Remove(variable);
                 OnVariablesChanging(variables, changeMadeBy);
                 _variables = variables;
+                _localIds = null;
                 OnVariablesChanged(variables, changeMadeBy);
                 OnVariableRemoved(variable);
             }
@@ -357,6 +360,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
             {
                 OnVariablesChanging(variablesToSet, changeMadeBy);
                 _variables = variablesToSet;
+                _localIds = null;
                 OnVariablesChanged(variablesToSet, changeMadeBy);
             }
             else
@@ -388,6 +392,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
             VariableDisplayCollection variables = new VariableDisplayCollection(variablesToSet);
             OnVariablesChanging(variables, changeMadeBy);
             _variables = variables;
+            _localIds = null;
             OnVariablesChanged(variables, changeMadeBy);
         }
 
@@ -410,6 +415,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                     _localIds = variableIds;
                     return true;
                 }
+                _localIds = null;
                 if (!_axis.Parent.HasVariablesHandler)
                 {
                     string failureString = AxisDefinition.MakeAxisFailureString("The graph does not have a variables handler.");
@@ -495,6 +501,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                 // Unlike the overload without notFound, an axis without a parent is not accepted
                 // here.
                 CheckParameter.ForNull(_axis.Parent, null);
+                _localIds = null;
 
                 if (!_axis.Parent.HasVariablesHandler)
                 {
