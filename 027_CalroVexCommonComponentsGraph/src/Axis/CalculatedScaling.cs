@@ -822,6 +822,8 @@ namespace CalroVex.CommonComponents.Graph.Axis
 					_cachedMinWithOffset = axisScaling.Log(_scaleRange.Min) + _offset;
 					_cachedMax = axisScaling.Log(_scaleRange.Max);
 					_cachedMaxWithOffset = axisScaling.Log(_scaleRange.Max) + _offset;
+					_cachedMinWithOffsetNonLog = axisScaling.Antilog(_cachedMinWithOffset);
+					_cachedMaxWithOffsetNonLog = axisScaling.Antilog(_cachedMaxWithOffset);
 					_cachedRange = _cachedMax - _cachedMin;
 				}
 				else
@@ -849,8 +851,8 @@ namespace CalroVex.CommonComponents.Graph.Axis
 			if (LogScale && _scaleRange.Valid)
 			{
 				_cachedMinWithOffset = axisScaling.Log(_scaleRange.Min) + _offset;
-				// The non-log cached ends are only refreshed here. They are stale until
-				// OffsetRange runs, yet CalculateLogScaleValues reads them.
+				// The non-log cached ends are refreshed here and in CacheValues, and
+				// CalculateLogScaleValues reads them.
 				_cachedMinWithOffsetNonLog = axisScaling.Antilog(_cachedMinWithOffset);
 				_cachedMaxWithOffset = axisScaling.Log(_scaleRange.Max) + _offset;
 				_cachedMaxWithOffsetNonLog = axisScaling.Antilog(_cachedMaxWithOffset);
