@@ -502,7 +502,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
                             // Points are read in buffers of bufferSize, and index moves on by
                             // however many points each buffer held.
-                            while (index < end2)
+                            while (index <= end2)
                             {
                                 Int32 numberOfPoints = Curves.GraphResultsMatrix.GetBufferNumberOfPoints(index, bufferSize, end2 + 1);
                                 Curves.ValueAccessHelper valuesFromSource = graphResultsMatrix.GetValuesToTest(
@@ -542,7 +542,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
                                                     if (workingRange.InRange(desiredValue))
                                                     {
-                                                        Double valueAtDesiredAlternativeValue = InterpolateValue(desiredValue, workingRange.Min, workingRange.Max, lastPrimaryValue, primaryValue);
+                                                        Double valueAtDesiredAlternativeValue = InterpolateValue(desiredValue, lastAlternativeValue, alternativeValue, lastPrimaryValue, primaryValue);
                                                         AddLabel(valueAtDesiredAlternativeValue, desiredValue, tickLabels);
                                                     }
                                                 }
