@@ -222,7 +222,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
             get { return _linearTickIntervalCount; }
             set
             {
-                if (value < 0)
+                if (value < MinLinearTickIntervalCount || value > MaxLinearTickIntervalCount)
                 {
                     throw new PropertyValueOutOfRangeException("value", value, Resources.LinearTickIntervalCount_OutOfRange, Resources.AxisSettings_Title);
                 }
