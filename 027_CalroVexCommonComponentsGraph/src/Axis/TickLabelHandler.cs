@@ -1083,7 +1083,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
             {
               int index = valueToDecimalPointLabels[i + startIndex].Length;
 
-              if (index > 0 && valueToDecimalPointLabels[i + startIndex].Substring(index - 1) == CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator)
+              if (index > 0 && valueToDecimalPointLabels[i + startIndex].Substring(index - 1) == CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)
               {
                 valueToDecimalPointLabels[i + startIndex] = valueToDecimalPointLabels[i + startIndex].Substring(0, index - 1);
               }
