@@ -205,6 +205,8 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
             // Runs after the axis is selected, but it needs _mainGraph.GraphLayout.
             this.InitializePreviewGraph();
+            if (this._lastSelectedAxis != null)
+                this.ShowSelectedAxisOnGraph();
         }
 
         /// <summary>
@@ -554,7 +556,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                         VariableDisplayCollection variables = new VariableDisplayCollection();
 
                         // Clear the defaults set up for the variables defined to this axis
-                        this._defaults.ClearVariables(idx);
+                        this._defaults.ClearVariables(i);
 
                         // Ids the VariablesHandler no longer knows are dropped from both the
                         // display and the working defaults, so an unknown Id leaves no
@@ -567,7 +569,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                             if (variable != null)
                             {
                                 variables.Add(variable);
-                                this._defaults.AddVariable(idx, guid);
+                                this._defaults.AddVariable(i, guid);
                             }
                         }
 
