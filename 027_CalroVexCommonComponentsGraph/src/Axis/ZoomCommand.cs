@@ -72,7 +72,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                         LoadMementoIntoAxes(NewValue as MemoryStream, true);
                         break;
                     default:
-                        returnValue = base.Undo();
+                        returnValue = base.Redo();
                         break;
                 }
             }
