@@ -352,6 +352,12 @@ namespace CalroVex.CommonComponents.Graph
         /// </summary>
         bool FastReadContent(BinaryReader reader, Common.PublicInterfaces.CommonComponents.General.FastSerialization.IFastSerializationLog log, object o)
         {
+            if (_bitmap != null)
+            {
+                _bitmap.Dispose();
+                _bitmap = null;
+            }
+
             _backgroundStyle = (BackgroundStyle)reader.ReadInt32();
             EvsaRio evsaRio = new EvsaRio();
             bool ok = evsaRio.Read(reader, log, o);
