@@ -400,10 +400,12 @@ namespace CalroVex.CommonComponents.Graph
 
             using (Brush brush = new SolidBrush(Color.FromArgb(EvsaRio.TransparencyToAlpha(transparency), color)))
             {
-                GraphicsPath path = new GraphicsPath();
-                path.AddRectangle(innerRect);
-                path.AddRectangle(innerControlRect);
-                graphics.FillPath(brush, path);
+                using (GraphicsPath path = new GraphicsPath())
+                {
+                    path.AddRectangle(innerRect);
+                    path.AddRectangle(innerControlRect);
+                    graphics.FillPath(brush, path);
+                }
             }
 
             float transparencyStep = (100.0f - transparency) / (blur + 1);
@@ -459,10 +461,12 @@ namespace CalroVex.CommonComponents.Graph
             {
                 if (numOfEdges == 4)
                 {
-                    GraphicsPath path = new GraphicsPath();
-                    path.AddRectangle(fullShadowRect);
-                    path.AddRectangle(innerRect);
-                    graphics.FillPath(brush, path);
+                    using (GraphicsPath path = new GraphicsPath())
+                    {
+                        path.AddRectangle(fullShadowRect);
+                        path.AddRectangle(innerRect);
+                        graphics.FillPath(brush, path);
+                    }
 
                     while (blur > 0 && innerRect.Width > 2 && innerRect.Height > 2)
                     {
@@ -486,6 +490,19 @@ namespace CalroVex.CommonComponents.Graph
                         case 2:
                             int pen = 0;
                             Color[] penColor = new Color[] { Color.Blue, Color.Red, Color.Green, Color.Yellow, Color.Teal };
+
+                            if ((shadowStyle & (ShadowStyle.Left | ShadowStyle.Right)) == (ShadowStyle.Left | ShadowStyle.Right))
+                            {
+                                DrawInnerShadowLeft(graphics, color, transparencyStep, blur, blurTransparency, blurOffset, fullShadowRect, innerRect, brush);
+                                DrawInnerShadowRight(graphics, color, transparencyStep, blur, blurTransparency, blurOffset, fullShadowRect, innerRect, brush);
+                                break;
+                            }
+                            if ((shadowStyle & (ShadowStyle.Top | ShadowStyle.Bottom)) == (ShadowStyle.Top | ShadowStyle.Bottom))
+                            {
+                                DrawInnerShadowTop(graphics, color, transparencyStep, blur, blurTransparency, blurOffset, fullShadowRect, innerRect, brush);
+                                DrawInnerShadowBottom(graphics, color, transparencyStep, blur, blurTransparency, blurOffset, fullShadowRect, innerRect, brush);
+                                break;
+                            }
 
                             switch (startEdge)
                             {
@@ -519,7 +536,7 @@ namespace CalroVex.CommonComponents.Graph
 
                                         Trace.WriteLine("Draw lines left " + innerTop + " top " + innerLeft + " right " + innerBottom + " bottom " + innerRight);
                                         blurTransparency += transparencyStep;
-                                        using (Pen pen2 = new Pen(penColor[pen]))
+                                        using (Pen pen2 = new Pen(Color.FromArgb(EvsaRio.TransparencyToAlpha((int)blurTransparency), color)))
                                         {
                                             points = new PointF[3];
                                             points[0] = new PointF(innerTop, innerRight);
@@ -563,7 +580,7 @@ namespace CalroVex.CommonComponents.Graph
 
                                         Trace.WriteLine("Draw lines left " + innerTop + " top " + innerLeft + " right " + innerBottom + " bottom " + innerRight);
                                         blurTransparency += transparencyStep;
-                                        using (Pen pen2 = new Pen(penColor[pen]))
+                                        using (Pen pen2 = new Pen(Color.FromArgb(EvsaRio.TransparencyToAlpha((int)blurTransparency), color)))
                                         {
                                             points = new PointF[3];
                                             points[0] = new PointF(innerTop, innerLeft);
@@ -608,7 +625,7 @@ namespace CalroVex.CommonComponents.Graph
 
                                         Trace.WriteLine("Draw lines left " + innerTop + " top " + innerLeft + " right " + innerBottom + " bottom " + innerRight);
                                         blurTransparency += transparencyStep;
-                                        using (Pen pen2 = new Pen(penColor[pen]))
+                                        using (Pen pen2 = new Pen(Color.FromArgb(EvsaRio.TransparencyToAlpha((int)blurTransparency), color)))
                                         {
                                             points = new PointF[3];
                                             points[0] = new PointF(innerTop, innerLeft);
@@ -652,7 +669,7 @@ namespace CalroVex.CommonComponents.Graph
 
                                         Trace.WriteLine("Draw lines left " + innerTop + " top " + innerLeft + " right " + innerBottom + " bottom " + innerRight);
                                         blurTransparency += transparencyStep;
-                                        using (Pen pen2 = new Pen(penColor[pen]))
+                                        using (Pen pen2 = new Pen(Color.FromArgb(EvsaRio.TransparencyToAlpha((int)blurTransparency), color)))
                                         {
                                             points = new PointF[3];
                                             points[0] = new PointF(innerTop, innerRight);
@@ -691,12 +708,14 @@ namespace CalroVex.CommonComponents.Graph
                             break;
                     }
                 }
-                if ((shadowStyle & (ShadowStyle.Top | ShadowStyle.Right | ShadowStyle.Left | ShadowStyle.Bottom)) == (ShadowStyle.Top | ShadowStyle.Right | ShadowStyle.Left | ShadowStyle.Bottom))
+                if (numOfEdges != 4 && (shadowStyle & (ShadowStyle.Top | ShadowStyle.Right | ShadowStyle.Left | ShadowStyle.Bottom)) == (ShadowStyle.Top | ShadowStyle.Right | ShadowStyle.Left | ShadowStyle.Bottom))
                 {
-                    GraphicsPath path = new GraphicsPath();
-                    path.AddRectangle(fullShadowRect);
-                    path.AddRectangle(innerRect);
-                    graphics.FillPath(brush, path);
+                    using (GraphicsPath path = new GraphicsPath())
+                    {
+                        path.AddRectangle(fullShadowRect);
+                        path.AddRectangle(innerRect);
+                        graphics.FillPath(brush, path);
+                    }
                 }
             }
         }
@@ -781,7 +800,7 @@ namespace CalroVex.CommonComponents.Graph
 
         private static void DrawInnerShadowLeft(Graphics graphics, Color color, float transparencyStep, float blur, float blurTransparency, float initialShadowWidth, RectangleF fullShadowRect, RectangleF innerRect, Brush brush)
         {
-            RectangleF shadowRect = new RectangleF(fullShadowRect.Left - initialShadowWidth, fullShadowRect.Top, initialShadowWidth, fullShadowRect.Height);
+            RectangleF shadowRect = new RectangleF(fullShadowRect.Left, fullShadowRect.Top, initialShadowWidth, fullShadowRect.Height);
 
             graphics.FillRectangle(brush, shadowRect);
 
