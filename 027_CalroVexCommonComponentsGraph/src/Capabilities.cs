@@ -124,8 +124,8 @@ namespace CalroVex.CommonComponents.Graph
         public void Reset()
         {
             _allAllowed = true;
-            _allowListedCommands = ListedCommands.Allow;
-            // After Reset the list is empty, AllAllowed is on, and the mode is Allow.
+            _allowListedCommands = ListedCommands.Disallow;
+            // After Reset the list is empty, AllAllowed is on, and the mode is Disallow.
             _commands = new List<string>();
             OnChanged();
         }
