@@ -16,6 +16,7 @@ namespace CalroVex.CommonComponents.Graph.Controls
 
         private CalroVex.CommonComponents.GeneralUI.ColorsListView colorsListView;
         private System.ComponentModel.IContainer components = null;
+        private CalroVex.CommonComponents.Graph.Curves.StyleScheme<Color> scheme;
 
         #endregion Instance Variables 
 
@@ -31,9 +32,19 @@ namespace CalroVex.CommonComponents.Graph.Controls
         #region Properties (1) 
 
         /// <summary>
-        /// Set by the owner before the form is shown. It is read only in the Load handler.
+        /// Set by the owner before the form is shown. It is read in the Load handler, and a later
+        /// assignment refreshes the list once the form has been loaded.
         /// </summary>
-        public CalroVex.CommonComponents.Graph.Curves.StyleScheme<Color> Scheme { get; set; }
+        public CalroVex.CommonComponents.Graph.Curves.StyleScheme<Color> Scheme
+        {
+            get { return scheme; }
+            set
+            {
+                scheme = value;
+                if (IsHandleCreated && value != null)
+                    colorsListView.SetColors(value.Values, new string[] { "test" });
+            }
+        }
 
         #endregion Properties 
 
