@@ -59,7 +59,7 @@ namespace CalroVex.CommonComponents.Graph.Controls
     
             // Opens the drop-down under the panel. Its width matches the panel and its designed
             // height is kept.
-            DropDownControl.Location = PointToScreen(new System.Drawing.Point(Left, Bottom));
+            DropDownControl.Location = PointToScreen(new System.Drawing.Point(0, Height));
             DropDownControl.Size = new Size(Width, DropDownControl.Height);
             DropDownControl.Show();
         }
