@@ -63,6 +63,9 @@ namespace CalroVex.CommonComponents.Graph.Controls
                 base.OnPaint(e);
 
                 int xPosition = ItemOffset;
+                int yPosition = ItemOffset;
+                int rowCount = Math.Max(1, (Scheme.Count + ItemsAcross - 1) / ItemsAcross);
+                int rowHeight = (Height - ItemOffset) / rowCount - ItemOffset;
     
                 for (int i = 0; i < Scheme.Count; ++i)
                 {
@@ -75,13 +78,14 @@ namespace CalroVex.CommonComponents.Graph.Controls
                         pen.Width = line.Width;
                         // Centres the line in its slot. With slot 16 and width 2: x + 8 - 1.
                         int xPositionIn = xPosition + buttonWidth / 2 - line.Width / 2;
-                        // Each sample spans the full height, less the offset at top and bottom.
-                        e.Graphics.DrawLine(pen, xPositionIn, ItemOffset, xPositionIn, Height - ItemOffset);
+                        // Each sample spans its row's height, less the offset at top and bottom.
+                        e.Graphics.DrawLine(pen, xPositionIn, yPosition, xPositionIn, yPosition + rowHeight);
                     }
      
                     if ((i + 1) % ItemsAcross == 0)
                     {
                         xPosition = ItemOffset;
+                        yPosition += rowHeight + ItemOffset;
                     }
                     else
                     {
