@@ -276,7 +276,7 @@ namespace CalroVex.CommonComponents.Graph.Controls
         {
             if (index >= 0 && index < Items.Count)
             {
-                Items.RemoveAt(index);
+                RemoveItem(index);
             }
         }
 
@@ -474,9 +474,9 @@ namespace CalroVex.CommonComponents.Graph.Controls
                     _variableColumn.Width = _curveColumn.Width;
                 }
 
-                // This adds resizeWidth to the two column widths, whose sum is about resizeWidth
-                // already, so the control can end up wider than maxWidth.
-                Width = resizeWidth + _curveColumn.Width + _variableColumn.Width;
+                // This adds the fixed width to the two column widths, whose sum is about
+                // resizeWidth, so the control fits within maxWidth.
+                Width = fixedWidth + _curveColumn.Width + _variableColumn.Width;
             }
 
             _columnWidths[0] = (_curveColumn.Width);
@@ -709,11 +709,12 @@ namespace CalroVex.CommonComponents.Graph.Controls
                 StringFormat sf = new StringFormat();
                 sf.Alignment = StringAlignment.Center;
                 using (sf)
+                using (SolidBrush brush = new SolidBrush(e.ForeColor))
                 {
                     e.Graphics.DrawString(
                         e.Header.Text,
                         FontToUse,
-                        new SolidBrush(e.ForeColor),
+                        brush,
                         textRect,
                         sf);
                 }
