@@ -243,6 +243,7 @@ namespace CalroVex.CommonComponents.Graph.Controls
         public void Show(Point startLocation)
         {
             Initialize();
+            PositionButtons();
             _contextForm = new ContextMenuForm();
             _contextForm.SetContainingControl(this);
             _contextForm.Height = PreferredHeight;
@@ -836,7 +837,7 @@ namespace CalroVex.CommonComponents.Graph.Controls
             }
             if (!nonSymbolSelected)
             {
-                symbolTopRow = selected / _numberOfSymbolsAcross;
+                symbolTopRow = (selected - TextButtonCount) / _numberOfSymbolsAcross;
             }
 
 
