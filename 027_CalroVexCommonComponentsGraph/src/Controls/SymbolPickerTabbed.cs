@@ -106,8 +106,8 @@ namespace CalroVex.CommonComponents.Graph.Controls
 
         /// <summary>
         /// Re-entrancy guard for SetSymbol. Changing checkBoxNoSymbol.Checked raises
-        /// CheckedChanged, which calls back into SetSymbol through OnSymbolSelected. The guard
-        /// makes that inner call return at once, though SymbolSelected is still raised.
+        /// CheckedChanged; while the guard is set, that handler returns at once and
+        /// SymbolSelected is not raised.
         /// </summary>
         private bool SettingSymbol { get; set; }
 
@@ -235,12 +235,15 @@ namespace CalroVex.CommonComponents.Graph.Controls
 
         /// <summary>
         /// Reached on both checking and unchecking, including changes made by SetSymbol itself.
-        /// Every change selects -1.
+        /// Changes made by SetSymbol are ignored; a user check selects -1.
         /// </summary>
         private void checkBoxNoSymbol_CheckedChanged(object sender, EventArgs e)
         {
+            if (SettingSymbol)
+                return;
             // Turn off symbols
-            OnSymbolSelected(-1);
+            if (checkBoxNoSymbol.Checked)
+                OnSymbolSelected(-1);
         }
         #endregion // Generated Code
 
