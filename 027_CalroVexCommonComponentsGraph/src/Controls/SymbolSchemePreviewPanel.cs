@@ -58,6 +58,8 @@ namespace CalroVex.CommonComponents.Graph.Controls
 
         protected override void OnPaint(PaintEventArgs e)
         {
+            base.OnPaint(e);
+
             // Custom symbols come from DisplaySettings, so without it nothing but the focus
             // rectangle is drawn.
             if (Scheme != null && DisplaySettings != null)
@@ -67,13 +69,13 @@ namespace CalroVex.CommonComponents.Graph.Controls
                 // matches the colour preview layout.
                 int buttonHeight = Math.Min((Height - ItemOffset) / 2 - ItemOffset, buttonWidth);
 
-                base.OnPaint(e);
      
                 int xPosition = ItemOffset;
                 int yPosition = ItemOffset;
-                // Half the cell width. It is used as both the x and y offset, so each symbol is
-                // centred in a square cell of side buttonWidth.
+                // Half the cell width and half the cell height, used as the x and y offsets, so
+                // each symbol is centred in its cell.
                 int xPositionIn = buttonWidth / 2;     
+                int yPositionIn = buttonHeight / 2;
                 for (int i = 0; i < Scheme.Count; ++i)
                 {
                     // A black symbol at size 8 is created per item and disposed as soon as it is
@@ -82,7 +84,7 @@ namespace CalroVex.CommonComponents.Graph.Controls
                     {
                         // Without a line, only the marker shape is drawn.
                         s.LineSettings = LineSettings.NoLine;
-                        s.Draw(e.Graphics, new PointF(xPosition + xPositionIn, yPosition + xPositionIn));
+                        s.Draw(e.Graphics, new PointF(xPosition + xPositionIn, yPosition + yPositionIn));
                      
                         // Start a new row after every eighth symbol.
                         if ((i + 1) % ItemsAcross == 0)
