@@ -138,6 +138,10 @@ namespace CalroVex.CommonComponents.Graph.Controls
                 // rebuilt when they change. Other types do not depend on them.
                 if (_symbolType == GraphSymbol.GraphSymbolTypes.Custom)
                 {
+                    if (value != null)
+                    {
+                        _displayedSymbolType = GraphSymbol.GraphSymbolTypes.Standard;
+                    }
                     ChangeSymbolType(_symbolType);
                 }
             }
@@ -427,10 +431,9 @@ namespace CalroVex.CommonComponents.Graph.Controls
         private void ChangeSymbolType(GraphSymbol.GraphSymbolTypes symbolTypeToChange)
         {
             // Custom symbols cannot be loaded without settings. In that case the grid is left as
-            // it was, and only the displayed type is recorded as Standard.
+            // it was, and the displayed type keeps matching it.
             if (_symbolsComponent == null || symbolTypeToChange == GraphSymbol.GraphSymbolTypes.Custom && SettingsManager == null)
             {
-                _displayedSymbolType = GraphSymbol.GraphSymbolTypes.Standard;
                 return;
             }
             // Standard is also rebuilt when nothing is loaded yet, because the initial displayed
