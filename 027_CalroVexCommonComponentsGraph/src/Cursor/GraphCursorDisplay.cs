@@ -848,7 +848,7 @@ namespace CalroVex.CommonComponents.Graph.Cursor
 							Y = yAxis.DisplayPositionToDisplayValue(newYPosition, AxisValueType.ActualValue);
 
 							_horizontalLine = new CursorLine(new PointF(_horizontalLine.Start.X, (int)Math.Round(newYPosition)),
-															new PointF(_horizontalLine.Start.X, (int)Math.Round(newYPosition)));
+															new PointF(_horizontalLine.End.X, (int)Math.Round(newYPosition)));
 						}
 
 						Redraw(ForceUpdate.No, _cursor.FirstMove ? RequireRegenerateBitmap.Yes : RequireRegenerateBitmap.No);
