@@ -745,9 +745,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
         /// <returns>hash code</returns>
         public override int GetHashCode()
         {
-            // This hash uses object identity while Equals compares fields, so equal overrides can
-            // hash differently in dictionaries and sets.
-            return base.GetHashCode();
+            // FileOrZoneId is one of the fields Equals compares, so equal overrides hash alike.
+            return FileOrZoneId.GetHashCode();
         }
 
         #endregion
