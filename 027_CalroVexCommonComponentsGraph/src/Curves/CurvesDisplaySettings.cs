@@ -241,11 +241,11 @@ namespace CalroVex.CommonComponents.Graph.Curves
             _autoFallBackColor = source.AutoFallBackColor;
             _autoFallBackLineStyle = source.AutoFallBackLineStyle;
             _manualSettings = new ManualSettings(source.ManualSettings);
-            // These go through the property setters, which read the symbol settings field. That
-            // field is initialised, so they record undo commands against the shared main graph.
-            SymbolDensity = source.SymbolDensity;
-            SymbolSize = source.SymbolSize;
-            ExtraSymbolCount = source.ExtraSymbolCount;
+            // These are copied into the symbol settings field directly, so no undo commands are
+            // recorded against the shared main graph.
+            _overallSymbolSettings.SymbolDensity = source.SymbolDensity;
+            _overallSymbolSettings.SymbolSize = source.SymbolSize;
+            _overallSymbolSettings.ExtraSymbolCount = source.ExtraSymbolCount;
             LineThicknessMultiplier = source.LineThicknessMultiplier;
             HasUserSettings = source.HasUserSettings;
         }
@@ -1651,7 +1651,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         #region Methods
 
         /// <summary>
-        /// Copies everything from source inside one command started on source, with notifications
+        /// Copies everything from source inside one command started on this object, with notifications
         /// suppressed. It then raises a single change with a forced update. The prior suppression
         /// state is restored even if copying throws.
         /// </summary>
@@ -1663,7 +1663,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                 var oldIgnore = IgnoreSettingsChanged;
                 try
                 {
-                    GraphCommandAutoStore command = source.StartChangeSettings(@"DisplaySettings", null);
+                    GraphCommandAutoStore command = StartChangeSettings(@"DisplaySettings", null);
                     IgnoreSettingsChanged = true;
                     CopyColorSchemes(source);
                     CopySymbolSchemes(source);
@@ -1683,6 +1683,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                     // Re-enabled here so the OnSettingsChanged below actually fires; finally then
                     // restores the caller's state.
                     IgnoreSettingsChanged = false;
+                    command.StoreMementoNew(this);
                     OnSettingsChanged(command, RepositionObjects.Yes, ForceUpdate.Yes);
                 }
                 finally 
@@ -2626,11 +2627,11 @@ namespace CalroVex.CommonComponents.Graph.Curves
                 int itemIndex = _mainGraph.GetVariableCountUpToAxis(axis.Index) + variableIndex;
                 StyleScheme<Color> activeScheme = ColorSchemes.GetActiveScheme();
 
-                // The change is compared at itemIndex, but the undo comparison value is taken at
-                // variableIndex. Keep both if either changes.
+                // The change is compared at itemIndex, and the undo comparison value is taken at
+                // itemIndex too. Keep both if either changes.
                 if (ColorChanged(activeScheme.GetValueWrapped(itemIndex), color, @"VariableColor"))
                 {
-                    GraphCommandAutoStore command = StartChangeSettings(@"VariableColor", activeScheme.GetValueWrapped(variableIndex));
+                    GraphCommandAutoStore command = StartChangeSettings(@"VariableColor", activeScheme.GetValueWrapped(itemIndex));
 
                     activeScheme.SetValue(itemIndex, color);
                     CompleteChangeSettings(command, RepositionObjects.No);
@@ -2787,7 +2788,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         }
 
         /// <summary>
-        /// Here the index counts every curve, special ones included, unlike GetManualAxisColor.
+        /// Here the index counts only non-special curves, like GetManualAxisColor.
         /// </summary>
         private int GetManualAxisSymbolId(IAxis axis, int yVariableIndex, int symbolId)
         {
@@ -2820,7 +2821,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
                         }
                     }
                 }
-                index++;
+                if (!curve.GraphResultsMatrix.IsSpecialCurve)
+                    index++;
             }
             if (!allSame)
             {
@@ -2894,7 +2896,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
                         }
                     }
                 }
-                index++;
+                if (!curve.GraphResultsMatrix.IsSpecialCurve)
+                    index++;
             }
             if (!allSame)
             {
@@ -3619,9 +3622,10 @@ namespace CalroVex.CommonComponents.Graph.Curves
                             // Goes through the property setter, which records an undo command and
                             // can consult an active preview.
                             AutoFallBackColor = tempColor.Color;
-                            // Reads into the existing fallback line style object in place rather
-                            // than replacing the field.
-                            AutoFallBackLineStyle.Read(reader, log, o);
+                            // Reads into a new line style object, which then replaces the field.
+                            var tempLineStyle = new LineSettings();
+                            tempLineStyle.Read(reader, log, o);
+                            _autoFallBackLineStyle = tempLineStyle;
                         }
                         else
                         {
