@@ -2301,11 +2301,10 @@ namespace CalroVex.CommonComponents.Graph.Curves
 							for (int pointIndex = range.Min; pointIndex <= range.Max; pointIndex++)
 							{
 								Point thisPoint = positions[pointIndex - range.Min].Point;
-								// The point index passed here is relative to range.Min, unlike the
-								// overload below, which passes the absolute index. Positions are
-								// also indexed relative to range.Min, because the cached positions
-								// start at the first visible point.
-								nearestPoint.Update(pointIndex - range.Min, positions.GetFirstOriginalPointIndex(pointIndex - range.Min), yCurveAxis.Axis, yCurveAxis.Variable, GeometryHelper.DistanceBetweenSquared(thisPoint, point));
+								// The absolute point index is passed here, as in the overload
+								// below. Positions are indexed relative to range.Min, because
+								// the cached positions start at the first visible point.
+								nearestPoint.Update(pointIndex, positions.GetFirstOriginalPointIndex(pointIndex), yCurveAxis.Axis, yCurveAxis.Variable, GeometryHelper.DistanceBetweenSquared(thisPoint, point));
 
 								// Perpendicular check
 								if (!isFirstLine)
