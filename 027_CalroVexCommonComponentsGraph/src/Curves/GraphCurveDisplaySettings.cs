@@ -377,7 +377,7 @@ namespace CalroVex.CommonComponents.Graph.Curves {
         }
 
         /// <summary>
-        /// Dispose of the cached symbols drawn in the curve color
+        /// Dispose of the cached symbols, both in the curve color and in grey
         /// </summary>
         protected void DisposeSymbols() {
             // Each field is cleared after disposal so that a later access to the cached property
@@ -389,6 +389,14 @@ namespace CalroVex.CommonComponents.Graph.Curves {
             if(_cachedExtraSymbol != null) {
                 _cachedExtraSymbol.Dispose();
                 _cachedExtraSymbol = null;
+            }
+            if(_cachedGreySymbol != null) {
+                _cachedGreySymbol.Dispose();
+                _cachedGreySymbol = null;
+            }
+            if(_cachedGreyExtraSymbol != null) {
+                _cachedGreyExtraSymbol.Dispose();
+                _cachedGreyExtraSymbol = null;
             }
         }
     }
