@@ -1414,7 +1414,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 		}
 		/// <summary>
 		/// Keeps the matrix selection in step with the display selection using the same neighbour
-		/// rules. If no neighbouring range is found, nothing is added here.
+		/// rules. If no neighbouring range is found, the point is added on its own.
 		/// </summary>
 		private void AddSelectedPointMatrix( int displayPointIndex, int matrixPointIndex, VariableDisplayPosition positions )
 		{
@@ -1427,9 +1427,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
 					bool extendsToNext = false;
 					if ( i > 0 )
 					{
-						// This compares the display index, not the matrix index, against the
-						// previous matrix range.
-						extendsToPrevious = CheckExtendToPreviousSelectionMatrix( displayPointIndex, positions, i - 1 );
+						// This compares the matrix index against the previous matrix range.
+						extendsToPrevious = CheckExtendToPreviousSelectionMatrix( matrixPointIndex, positions, i - 1 );
 					}
 					if ( matrixPointIndex == _selectedMatrixPoints[i].Start - 1 )
 					{
@@ -1457,6 +1456,17 @@ namespace CalroVex.CommonComponents.Graph.Curves
 						_selectedMatrixPoints.Add( new PointSelection( _selectedMatrixPoints[i - 1].Start, matrixPointIndex ) );
 						return;
 					}
+				}
+			}
+			if ( _selectedMatrixPoints.Count > 0 )
+			{
+				if ( CheckExtendToPreviousSelectionMatrix( matrixPointIndex, positions, _selectedMatrixPoints.Count - 1 ) )
+				{
+					_selectedMatrixPoints.Add( new PointSelection( _selectedMatrixPoints[_selectedMatrixPoints.Count - 1].Start, matrixPointIndex ) );
+				}
+				else
+				{
+					_selectedMatrixPoints.SelectPoint( matrixPointIndex );
 				}
 			}
 		}
@@ -1500,9 +1510,10 @@ namespace CalroVex.CommonComponents.Graph.Curves
 				return;
 			}
 			// Replaces the whole selection with anchor..final; Start may be greater than End when
-			// the user drags backwards. The matrix ranges are left as they are.
+			// the user drags backwards. The matrix ranges are cleared so they are derived from it.
 			_selectedDisplayPoints.Clear();
 			_selectedDisplayPoints.Add( new PointSelection( _anchorDisplayPointIndex, finalPoint.PointIndex ) );
+			_selectedMatrixPoints.Clear();
 		}
 		/// <param name="startIndex"></param>
 		/// <param name="endIndex"></param>
@@ -1711,18 +1722,24 @@ namespace CalroVex.CommonComponents.Graph.Curves
 			bool firstSelect = true;
 			FixDisplayPoints();
 			// The first range resets both collections via SelectPoints, and later ranges are
-			// appended. The incoming ranges are in matrix indices but are stored as display
+			// appended. The incoming ranges are in matrix indices and are mapped to display
 			// indices.
 			foreach ( PointSelection range in newSelection.SelectedPointRanges )
 			{
+				int startIndex = ( (GraphCurve)_curve ).GetCachedPointIndex( range.Start );
+				int endIndex = ( (GraphCurve)_curve ).GetCachedPointIndex( range.End );
+				if ( startIndex < 0 || endIndex < 0 )
+				{
+					continue;
+				}
 				if ( firstSelect )
 				{
-					SelectPoints( range.Start, range.End );
+					SelectPoints( startIndex, endIndex );
 					firstSelect = false;
 				}
 				else
 				{
-					_selectedDisplayPoints.Add( range );
+					_selectedDisplayPoints.Add( new PointSelection( startIndex, endIndex ) );
 				}
 			}
 		}
@@ -1862,9 +1879,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
 				int pointCount = graphResultsMatrix.OriginalResultsMatrix.PointCount;
 				if ( pointCount > 0 )
 				{
-					// An original index of 0 or less leaves the selection empty. For 0 this holds
-					// even though 0 is a valid point.
-					if ( originalSelectedIndex > 0 )
+					// A negative original index leaves the selection empty.
+					if ( originalSelectedIndex >= 0 )
 					{
 						if ( originalSelectedIndex < pointCount )
 						{
@@ -2274,7 +2290,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 		#region ICloneable Members
 
 		/// <summary>
-		/// The matrix ranges, the display-refresh flag and _curveDisplay are not copied. The
+		/// _curveDisplay is not copied. The
 		/// clone's curve display is null until SetCurve runs, so its mouse and keyboard forwarding
 		/// does nothing.
 		/// </summary>
@@ -2287,6 +2303,10 @@ namespace CalroVex.CommonComponents.Graph.Curves
 			clone._anchorDisplayPointIndex = this._anchorDisplayPointIndex;
 			clone._lastSelectedDisplayPointIndex = this._lastSelectedDisplayPointIndex;
 			clone._selectedDisplayPoints = this._selectedDisplayPoints.Clone();
+			clone._selectedMatrixPoints = this._selectedMatrixPoints.Clone();
+			clone._anchorMatrixPointIndex = this._anchorMatrixPointIndex;
+			clone._lastSelectedMatrixPointIndex = this._lastSelectedMatrixPointIndex;
+			clone._displayPointsRequireUpdating = this._displayPointsRequireUpdating;
 			return clone;
 		}
 
