@@ -876,7 +876,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
         /// <summary>
         /// Invalidates the screen area covered by a range of original points on every curve of the
-        /// matrix along the first X axis. The start index is changed locally.
+        /// matrix along the first X axis. The point before the start index is included.
         /// </summary>
         public void InvalidatePoints(Graphics graphics, GraphResultsMatrix graphResultsMatrix, int startPoint, int endPoint, RequireRegenerateBitmap regenerateBitmap)
         {
@@ -900,12 +900,13 @@ namespace CalroVex.CommonComponents.Graph.Curves
                         {
                             GraphCurve curve = new GraphCurve(graphResultsMatrix, xCurveAxis.Axis, xCurveAxis.Variable, yAxisDefinition, variableDisplay);
                             //for lines between points.
+                            int pointBeforeStart = startPoint;
                             if (startPoint > 0)
                             {
-                                startPoint = startPoint - 1;//get point before start
+                                pointBeforeStart = startPoint - 1;//get point before start
                             }
                             VariableDisplayPosition cachedDisplayPositions = graphResultsMatrix.Cache.GetVariableDisplayPosition(xCurveAxis, curve.YCurveAxis);
-                            int displayPosStart = cachedDisplayPositions.GetDisplayPointIndex(startPoint);
+                            int displayPosStart = cachedDisplayPositions.GetDisplayPointIndex(pointBeforeStart);
                             int displayPosEnd = cachedDisplayPositions.GetDisplayPointIndex(endPoint);
                             // A negative start display index means the loop body never runs.
                             for (int displayPointIndex = displayPosStart; displayPointIndex >= 0 && displayPointIndex <= displayPosEnd; displayPointIndex++)
