@@ -29,6 +29,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             // AllowNone must be set before FillList, because FillList reads it to decide whether
             // the NoLine entry is appended.
             this.AllowNone = allowNone;
+            base.DrawMode = DrawMode.OwnerDrawFixed;
             FillList();
             Connect();
         }
@@ -90,7 +91,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             // The getter always reports OwnerDrawFixed whatever was assigned, so the control never
             // claims another mode.
             get { return DrawMode.OwnerDrawFixed; }
-            set { base.DrawMode = value; }
+            set { base.DrawMode = DrawMode.OwnerDrawFixed; }
         }
 
         #endregion
