@@ -65,9 +65,11 @@ namespace CalroVex.CommonComponents.Graph.Curves
             for (int i = 0; i < count; i++)
             {
                 CurveSettings val = new CurveSettings();
-                // The result of Read is ignored, so a failed element still goes into the scheme
-                // and FastReadContent always reports success.
-                val.Read(reader, log, context);
+                // A failed element stops the read and leaves Scheme null.
+                if (!val.Read(reader, log, context))
+                {
+                    return false;
+                }
 
                 values[i] = val;
             }
@@ -520,12 +522,12 @@ namespace CalroVex.CommonComponents.Graph.Curves
             for (int i = 0; i < count; i++)
             {
                 ManualSchemeWrapper schemeWrapper = new ManualSchemeWrapper();
-                // success holds only the last wrapper's result, so an early failure followed by a
-                // good read still reports success. Failed schemes are skipped, so later indices
-                // shift down.
-                success = schemeWrapper.Read(reader, log, context);
+                // Any failed wrapper makes the whole read report failure. Failed schemes are
+                // skipped, so later indices shift down.
+                bool schemeRead = schemeWrapper.Read(reader, log, context);
+                success &= schemeRead;
 
-                if (success)
+                if (schemeRead)
                 {
                     _manualSchemes.Add(schemeWrapper.Scheme);
                 }
@@ -624,9 +626,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
 		public override int GetHashCode()
 		{
-			// Uses the reference hash while Equals compares values, so two equal instances can
-			// give different hashes; do not use them as dictionary keys.
-			return base.GetHashCode();
+			// Built from values that Equals compares, so equal instances give equal hashes.
+			return ((int)_usingStyles * 397) ^ Count;
 		}
 
         #endregion Operator Overloading
