@@ -94,8 +94,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
         {
             CheckParameter.ForOutOfRange(yAxisIndex, 0, YAxisCount - 1);
             // A variable index can be set only after OnYAxisVariableCountChanged has grown the
-            // list to include it; the list indexer throws for an index equal to Count.
-            CheckParameter.ForOutOfRange(yVariableIndex, 0, _yShiftFactors[yAxisIndex].Count);
+            // list to include it; the check rejects an index equal to Count.
+            CheckParameter.ForOutOfRange(yVariableIndex, 0, _yShiftFactors[yAxisIndex].Count - 1);
             _yShiftFactors[yAxisIndex][yVariableIndex] = shiftFactor;
         }
 
