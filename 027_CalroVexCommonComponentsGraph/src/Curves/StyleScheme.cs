@@ -125,7 +125,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         /// </exception>
         public T GetValue(int index)
         {
-            CheckParameter.ForOutOfRange(index, 0, _values.Count);
+            CheckParameter.ForOutOfRange(index, 0, _values.Count - 1);
             return _values[index];
         }
 
