@@ -157,9 +157,13 @@ namespace CalroVex.CommonComponents.Graph.Curves
               /// First, see if we're trying to jump ahead with the startIndex.
               if (startIndex > _displayPositionsX.Count)
               {
-                // The gap is filled with 0, not int.MaxValue, so IsDefinedPoint reports these
-                // entries as defined.
+                // The gap is filled with int.MaxValue, so IsDefinedPoint reports these
+                // entries as undefined.
                 int[] placeholders = new int[startIndex - _displayPositionsX.Count];
+                for (int p = 0; p < placeholders.Length; p++)
+                {
+                  placeholders[p] = int.MaxValue;
+                }
                 _displayPositionsX.AddRange(placeholders);
                 _displayPositionsY.AddRange(placeholders);
                 /// Place the cache helper points in the right location.
