@@ -495,7 +495,8 @@ namespace CalroVex.CommonComponents.Graph
                 {
                     // the right spot is occupied
                     float width = right - left;
-                    if (width < RemainingBounds.Width)
+                    overlaps = width < RemainingBounds.Width;
+                    if (overlaps)
                     {
                         // we have a spot to move it to,
                         RectangleF remainingBounds = RemainingBounds;
@@ -557,7 +558,8 @@ namespace CalroVex.CommonComponents.Graph
                     float height = bottom - top;
                     // Moves up only when the object still stays below the top of the remaining
                     // bounds after the shift; otherwise it keeps its place and overlaps.
-                    if (objectPosition.Top - height > RemainingBounds.Top)
+                    overlaps = objectPosition.Top - height > RemainingBounds.Top;
+                    if (overlaps)
                     {
                         // move up the remaining height if we can fit it
 
