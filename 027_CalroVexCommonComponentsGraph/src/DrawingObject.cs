@@ -334,8 +334,9 @@ namespace CalroVex.CommonComponents.Graph
                         Resources.Transparency_OutOfRange, Resources.Drawing_Title);
                 }
 
-                // Setting the same value records no undo step and causes no redraw.
-                if (_transparency != value)
+                // Setting the same value records no undo step and causes no redraw, unless a
+                // running preview already set it.
+                if (ValueChanged(_transparency, value, nameof(DrawingObjectTransparency)))
                 {
                     var command = StartChangeSettings(nameof(DrawingObjectTransparency), _transparency);
                     _transparency = value;
@@ -831,6 +832,7 @@ namespace CalroVex.CommonComponents.Graph
                 case DrawingObjectType.Arrow:
                     objectName = Resources.LineObject_Name;
                     break;
+                case DrawingObjectType.RoundedRectangle:
                 case DrawingObjectType.Rectangle:
                     objectName = Resources.RectangleObject_Name;
                     break;
