@@ -252,7 +252,10 @@ namespace CalroVex.CommonComponents.Graph
             // arrow cap takes the place of the ArrowAnchor end cap.
             p.StartCap = LineCap.Round;
             p.EndCap = LineCap.ArrowAnchor;
-            p.CustomEndCap = new AdjustableArrowCap(7, 7);
+            using (AdjustableArrowCap arrowCap = new AdjustableArrowCap(7, 7))
+            {
+                p.CustomEndCap = arrowCap;
+            }
             DrawLine(graphics, p);
         }
 
