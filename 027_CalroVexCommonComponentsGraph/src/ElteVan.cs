@@ -900,8 +900,8 @@ namespace CalroVex.CommonComponents.Graph
 
 		protected bool AddCommandToUndo
 		{
-			// The graph's flag is overridden while SuspendUndo calls are outstanding. Reading it
-			// during Read therefore saves the effective value, which may not match the raw flag.
+			// The graph's flag is overridden while SuspendUndo calls are outstanding. Read
+			// therefore saves and restores the graph's own flag rather than this effective value.
 			get { return _graph.AddCommandToUndo && _suspendUndo == 0; }
 			set { _graph.AddCommandToUndo = value; }
 		}
@@ -1845,7 +1845,7 @@ namespace CalroVex.CommonComponents.Graph
 						if (_lastPaintErrorMessage == null || string.Compare(_lastPaintErrorMessage, s, false, CultureInfo.CurrentCulture) != 0)
 						{
 							MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Diagnostic, (ushort)GraphNotifyEvents.GraphPaintException,
-							"Graph Paint failed(2)", ex);
+							"Graph Paint failed(2)", exception);
 						}
 					}
 					// The scroll bars are hidden after a failed paint so the control does not show
@@ -2663,9 +2663,9 @@ namespace CalroVex.CommonComponents.Graph
 
 		public bool Read(System.IO.BinaryReader reader, IFastSerializationLog log, Object o)
 		{
-			// Reading settings must not create undo entries. The previous effective value is
+			// Reading settings must not create undo entries. The graph's previous flag is
 			// restored even if reading throws.
-			var currentSetting = AddCommandToUndo;
+			var currentSetting = _graph.AddCommandToUndo;
 			bool result;
 			try
 			{
