@@ -115,8 +115,11 @@ namespace CalroVex.CommonComponents.Graph
         {
             // Every installed family gets a button, so item count and order follow the installed
             // collection.
-            InstalledFontCollection installedFontCollection = new InstalledFontCollection();
-            FontFamily[] fontFamilies = installedFontCollection.Families;
+            FontFamily[] fontFamilies;
+            using (InstalledFontCollection installedFontCollection = new InstalledFontCollection())
+            {
+                fontFamilies = installedFontCollection.Families;
+            }
 
             float width = 0;
             float height = 0;
@@ -204,8 +207,11 @@ namespace CalroVex.CommonComponents.Graph
         {
             float width = 0;
             float height = 0;
-            InstalledFontCollection installedFontCollection = new InstalledFontCollection();
-            FontFamily[] fontFamilies = installedFontCollection.Families;
+            FontFamily[] fontFamilies;
+            using (InstalledFontCollection installedFontCollection = new InstalledFontCollection())
+            {
+                fontFamilies = installedFontCollection.Families;
+            }
 
             foreach (FontFamily fontFamily in fontFamilies)
             {
@@ -528,9 +534,9 @@ namespace CalroVex.CommonComponents.Graph
                 FontSizeInformation selectedFont = combobox.SelectedItem as FontSizeInformation;
                 if (selectedFont != null)
                 {
-                    // Unlike the ribbon variant, the toolbar check does not include allSizesSame,
-                    // so a matching entry stays selected even for differing sizes.
-                    internalChange = selectedFont.FontSize == size;
+                    // As in the ribbon variant, the toolbar check includes allSizesSame, so
+                    // differing sizes clear the selection.
+                    internalChange = selectedFont.FontSize == size && allSizesSame;
                 }
 
                 if (!internalChange)
@@ -637,7 +643,10 @@ namespace CalroVex.CommonComponents.Graph
             }
             else
             {
-                newIndex++;
+                if (FontProperty.FontSizes[newIndex] == size)
+                {
+                    newIndex++;
+                }
                 // Stepping past the last entry stays at the largest size. With sizes 8, 10, 12, 10
                 // becomes 12 and 12 stays 12.
                 returnValue = newIndex > FontProperty.FontSizes.Length - 1 ? FontProperty.FontSizes[FontProperty.FontSizes.Length - 1] : FontProperty.FontSizes[newIndex];
@@ -907,7 +916,7 @@ namespace CalroVex.CommonComponents.Graph
             // A value between two listed sizes is raised in place to the larger one; the next pass
             // then finds it equal and returns true. With sizes 8, 10, 12, 14, a value of 9 becomes
             // 10.
-            for (int index = 0; index < FontProperty.FontSizes.Length - 2; index++)
+            for (int index = 0; index < FontProperty.FontSizes.Length - 1; index++)
             {
                 int smallerFontSize = FontProperty.FontSizes[index];
                 if (fontSize == smallerFontSize)
