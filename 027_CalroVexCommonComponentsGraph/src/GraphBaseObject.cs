@@ -1633,7 +1633,7 @@ namespace CalroVex.CommonComponents.Graph
 
                 case XDisplayPosition.Right:
                     bounds.Width = bounds.Width - size.Width;
-                    objectPosition.X = (float) bounds.Right - size.Width;
+                    objectPosition.X = (float) bounds.Right;
                     break;
 
                 case XDisplayPosition.Center:
@@ -1672,7 +1672,7 @@ namespace CalroVex.CommonComponents.Graph
             else if (YPosition == YDisplayPosition.Bottom)
             {
                 bounds.Height = bounds.Height - size.Height;
-                objectPosition.Y = (float) bounds.Bottom - size.Height;
+                objectPosition.Y = (float) bounds.Bottom;
             } 
             else if (YPosition == YDisplayPosition.Center)
             {
@@ -3328,8 +3328,8 @@ namespace CalroVex.CommonComponents.Graph
         /// </summary>
         public void FixDockSize()
         {
-            UpdateDockedWidth(0);
-            UpdateDockedHeight(0);
+            DockWidth = UpdateDockedWidth(0);
+            DockHeight = UpdateDockedHeight(0);
         }
 
         #region Enumerations
