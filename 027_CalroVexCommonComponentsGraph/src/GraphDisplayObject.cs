@@ -785,7 +785,7 @@ namespace CalroVex.CommonComponents.Graph
 					// Must run before the AutoSize test below, which reads the updated value.
 					_definition.AutoSize = UpdateAutoSizeAfterSize( anyXChange, anyYChange );
 
-					RectangleF newRect = new RectangleF( left, top, widthRange.Range, heightRange.Range );
+					RectangleF newRect = new RectangleF( Math.Min( left, right ), Math.Min( top, bottom ), widthRange.Range, heightRange.Range );
 
 					if (Definition.AutoSize != AutoSizeType.None)
 						{
