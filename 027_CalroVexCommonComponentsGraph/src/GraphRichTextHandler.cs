@@ -755,8 +755,11 @@ namespace CalroVex.CommonComponents.Graph
 					{
 						// None selected, set to superscript
 						var currentFont = _inlineEditControl.SelectionFont;
-						_inlineEditControl.SelectionCharOffset = GetSuperscriptCharOffset(currentFont);
-						_inlineEditControl.SelectionFont = GetSuperscriptFont(currentFont);
+						if (null != currentFont)
+						{
+							_inlineEditControl.SelectionCharOffset = GetSuperscriptCharOffset(currentFont);
+							_inlineEditControl.SelectionFont = GetSuperscriptFont(currentFont);
+						}
 					}
 					else
 					{
@@ -806,10 +809,13 @@ namespace CalroVex.CommonComponents.Graph
 						var currentFont = _inlineEditControl.SelectionFont;
 						// The offset is taken from the size before shrinking. For a 16 pt font it
 						// is -(round(1.6)) = -2.
-						_inlineEditControl.SelectionCharOffset = GetSubscriptCharOffset(currentFont.Size);
-						// Subscript uses the same reduced height as superscript. A 16 pt font
-						// becomes round(16 * 0.625) = 10 pt.
-						_inlineEditControl.SelectionFont = GetSuperscriptFont(currentFont);
+						if (null != currentFont)
+						{
+							_inlineEditControl.SelectionCharOffset = GetSubscriptCharOffset(currentFont.Size);
+							// Subscript uses the same reduced height as superscript. A 16 pt font
+							// becomes round(16 * 0.625) = 10 pt.
+							_inlineEditControl.SelectionFont = GetSuperscriptFont(currentFont);
+						}
 					}
 					else
 					{
@@ -1246,7 +1252,10 @@ namespace CalroVex.CommonComponents.Graph
 				selectionFontSize = (int)_inlineEditControl.SelectionFont.Size;
 				if (_inlineEditControl.SelectionCharOffset != 0)
 				{
-					selectionFontSize = (int)Math.Round(GetNonSuperscriptFont(_inlineEditControl.SelectionFont).SizeInPoints);
+					using (var nonSuperscriptFont = GetNonSuperscriptFont(_inlineEditControl.SelectionFont))
+					{
+						selectionFontSize = (int)Math.Round(nonSuperscriptFont.SizeInPoints);
+					}
 				}
 			}
 			return selectionFontSize;
