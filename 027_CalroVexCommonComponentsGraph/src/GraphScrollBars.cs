@@ -861,10 +861,10 @@ namespace CalroVex.CommonComponents.Graph
 					{
 						if (zoomBounds.Bottom > thisBounds.Top && zoomBounds.Bottom < thisBounds.Bottom)
 						{
-							// If the zoom control ends inside the bar, the bar starts at the
-							// control's bottom minus one pixel and runs to the original bottom
+							// If the zoom control ends inside the bar, the bar starts one pixel
+							// after the control's bottom and runs to the original bottom
 							// edge.
-							location.Y = (int)zoomBounds.Bottom - 1;
+							location.Y = (int)zoomBounds.Bottom + 1;
 							height     = (int)(thisBounds.Bottom - location.Y);
 						}
 						else if (zoomBounds.Top < thisBounds.Bottom && zoomBounds.Top > thisBounds.Top)
