@@ -101,15 +101,23 @@ namespace CalroVex.CommonComponents.Graph
                     else
                     {
                         // A value between two items that is not itself an item (e.g. 9 for items
-                        // 8, 10, 12) falls through to index 0, not to the nearest item.
+                        // 8, 10, 12) selects the nearest item.
                         if (value > (int)Items[(Items.Count - 1)])
                         {
                             SelectedIndex = Items.Count - 1;
                         }
                         else
                         {
-                            // Should never hit this case but don't want to throw an exception while selecting a value
-                            SelectedIndex = 0;
+                            // Select the item closest to the value
+                            int closestIndex = 0;
+                            for (int index = 1; index < Items.Count; index++)
+                            {
+                                if (Math.Abs((long)(int)Items[index] - value) < Math.Abs((long)(int)Items[closestIndex] - value))
+                                {
+                                    closestIndex = index;
+                                }
+                            }
+                            SelectedIndex = closestIndex;
                         }
                     }
                 }
