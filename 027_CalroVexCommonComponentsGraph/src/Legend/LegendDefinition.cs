@@ -203,8 +203,8 @@ namespace CalroVex.CommonComponents.Graph.Legend
 
       set
       {
-        // The new style is only applied while the current style is Column or Row.
-        if (_style == LegendStyle.Column || _style == LegendStyle.Row)
+        // The new style is only applied when it is Column or Row.
+        if (value == LegendStyle.Column || value == LegendStyle.Row)
         {
           if (_style != value)
           {
@@ -712,8 +712,8 @@ namespace CalroVex.CommonComponents.Graph.Legend
         Loading = true;
 
         SetLegendTitleDefaults();
-        // This assignment goes through the property setter, which only takes effect while the
-        // current style is Column or Row.
+        // This assignment goes through the property setter, which only takes effect when the
+        // new style is Column or Row.
         LegendStyle = (LegendStyle)reader.ReadInt32();
         // Reads and discards the int that FastWriteContent writes with WriteLegacyFormatOnly(1),
         // keeping the stream aligned.
