@@ -925,7 +925,7 @@ namespace CalroVex.CommonComponents.Graph
 			CheckParameter.ForNull(Title);
 			CheckParameter.ForNull(Selection);
 
-			bool success = true;
+			bool success = false;
 
 			// Note: We want to avoid attempting to lay the graph out when we haven't loaded
 			// all the things we need ... so prevent any layout or graph object moves from crashing things
