@@ -703,13 +703,12 @@ namespace CalroVex.CommonComponents.Graph
 
 				if (ReferenceEquals(drawingObject, tmpObject))
 				{
-					allObjectIndex++;
+					allObjectIndex = sameTypeObjectIndex;
 					break;
 				}
 
 				if (drawingObject.DrawingType == tmpObject.DrawingType)
 				{
-					allObjectIndex++;
 					sameTypeObjectIndex++;
 				}
 			}
