@@ -1178,10 +1178,13 @@ namespace CalroVex.CommonComponents.Graph
                     {
                         if (_mainGraph.BackgroundArea == BackgroundArea.PlotAreaSeparate)
                         {
-                            // Graphics.Clip returns a copy of the clip region, so changing the
-                            // returned region does not alter the clip actually applied to the
-                            // graphics object.
-                            graphics.Clip.Exclude(_graphCurvesDisplay.Location);
+                            // Graphics.Clip returns a copy of the clip region, so the changed
+                            // region is assigned back to apply it to the graphics object.
+                            using (Region clip = graphics.Clip)
+                            {
+                                clip.Exclude(_graphCurvesDisplay.Location);
+                                graphics.Clip = clip;
+                            }
                         }
                         PaintBackground(graphics, graphRectangle, _mainGraph.MainBackgroundSettings);
                     }
@@ -3273,11 +3276,15 @@ namespace CalroVex.CommonComponents.Graph
                         {
                             MainAppNotify.NotifyDialog(NotificationLevel.Debug, GraphNotificationNumber.NotifyConvertToMetafileFailed, Resources.NotifyConvertToMetafileFailed, exception, false, false);
                         }
-                        // If the metafile could not be made, nothing is placed on the clipboard,
-                        // but the method still returns true.
+                        // If the metafile could not be made, nothing is placed on the clipboard
+                        // and the method returns false.
                         if (mf != null)
                         {
                             ClipboardMetafileHelper.PutEnhMetafileOnClipboard(_mainGraph.ParentControl.Handle, mf);
+                        }
+                        else
+                        {
+                            return false;
                         }
                     }
                 }
@@ -3384,8 +3391,10 @@ namespace CalroVex.CommonComponents.Graph
                         {
                             // Cut is copy followed by delete, so it relies on Copy succeeding
                             // before the objects are removed.
-                            Copy();
-                            DeleteSelectedObjects();
+                            if (Copy())
+                            {
+                                DeleteSelectedObjects();
+                            }
                         }
                     }
                     else
@@ -4939,7 +4948,7 @@ namespace CalroVex.CommonComponents.Graph
             {
                 for (int i = 0; i < axis.DisplayedVariablesCount; i++)
                 {
-                    IVariableDisplay variableX = axis.GetDisplayedVariableWithOverride(0);
+                    IVariableDisplay variableX = axis.GetDisplayedVariableWithOverride(i);
                     if (variableX != null)
                     {
                         if (resultsMatrix.ContainsVariable(variableX.Id))
@@ -5007,7 +5016,7 @@ namespace CalroVex.CommonComponents.Graph
                                     // pointEnd below pointStart gives an empty loop and selects
                                     // nothing. Such an end is allowed because only its range
                                     // against PointCount is checked.
-                                    List<int> originalSelectedPoints = new List<int>(pointEnd - pointStart + 1);
+                                    List<int> originalSelectedPoints = new List<int>(Math.Max(0, pointEnd - pointStart + 1));
                                     int lastCachedPointIndex = -1;
                                     for (int originalPointIndex = pointStart; originalPointIndex <= pointEnd; originalPointIndex++)
                                     {
