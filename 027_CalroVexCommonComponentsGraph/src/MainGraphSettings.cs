@@ -212,8 +212,8 @@ namespace CalroVex.CommonComponents.Graph
 			}
 			if(result)
 			{
-				// Runs only after a fully successful read, and gives every axis slot the same
-				// common settings object.
+				// Runs only after a fully successful read, and gives every filled axis slot the
+				// same common settings object.
 				ConnectCommonSettingsToAxes();
 			}
 			return result;
@@ -244,11 +244,17 @@ namespace CalroVex.CommonComponents.Graph
 		{
 			foreach(AxisDefinition axis in _localXAxes)
 			{
-				axis.AxesCommonSettings = _localAxesCommonSettings;
+				if(axis != null)
+				{
+					axis.AxesCommonSettings = _localAxesCommonSettings;
+				}
 			}
 			foreach(AxisDefinition axis in _localYAxes)
 			{
-				axis.AxesCommonSettings = _localAxesCommonSettings;
+				if(axis != null)
+				{
+					axis.AxesCommonSettings = _localAxesCommonSettings;
+				}
 			}
 		}
 
