@@ -3317,12 +3317,12 @@ namespace CalroVex.CommonComponents.Graph
                         // Allow for scroll bars
                         SizeF visibleScrollBarSize = _mainGraph.GetVisibleScrollBarSize();
 
-                        // The default size is the control size minus its own offset and the
+                        // The default size is the control size minus the
                         // visible scroll bars. Example: a 800 × 600 control at (0,0) with a 17 px
                         // vertical bar gives 783 × 600.
-                        imageSizeHeight = _mainGraph.ParentControl.Bounds.Height - _mainGraph.ParentControl.Bounds.Y
+                        imageSizeHeight = _mainGraph.ParentControl.Bounds.Height
                             - (int)Math.Round(visibleScrollBarSize.Height);
-                        imageSizeWidth = _mainGraph.ParentControl.Bounds.Width - _mainGraph.ParentControl.Bounds.X
+                        imageSizeWidth = _mainGraph.ParentControl.Bounds.Width
                             - (int)Math.Round(visibleScrollBarSize.Width);
                     }
 

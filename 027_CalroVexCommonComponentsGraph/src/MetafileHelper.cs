@@ -35,8 +35,8 @@ namespace CalroVex.CommonComponents.Graph
                 if (imageSizeWidth == -1 || imageSizeHeight == -1)
                 {
                     SizeF size = graph.VisibleScrollBarSizes;
-                    imageSizeHeight = (graph.Bounds.Height - graph.Bounds.Y) - (int)(Math.Round(size.Height));
-                    imageSizeWidth = (graph.Bounds.Width - graph.Bounds.X) - (int)(Math.Round(size.Width));
+                    imageSizeHeight = graph.Bounds.Height - (int)(Math.Round(size.Height));
+                    imageSizeWidth = graph.Bounds.Width - (int)(Math.Round(size.Width));
                 }
 
                 MemoryStream mStream = new MemoryStream();
