@@ -563,7 +563,7 @@ namespace CalroVex.CommonComponents.Graph.Other
                     line2Tev = TestRange2(line1Intersection.Y, y1, y2);
                     if ((line2Rev == 0) && (line2Tev == 0))
                     {
-                        intersection = new PointF((float)RoundValue(line1Intersection.X), (float)RoundValue(line1Intersection.Y));
+                        intersection = line1Intersection;
                         return true;
                     }
                 }
