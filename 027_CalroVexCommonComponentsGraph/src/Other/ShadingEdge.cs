@@ -781,9 +781,9 @@ namespace CalroVex.CommonComponents.Graph.Other
                     if (xAxisDef != null)
                     {
                         // For a vertical axis the X value is that of the graph side the axis is
-                        // on. Note that the side is read from the passed xAxis, not from this
-                        // axis.
-                        float displayPosition = xAxisDef.AtLeftOfGraph ? rectangle.Left : rectangle.Right;
+                        // on. Note that the side is read from this axis, not from the passed
+                        // xAxis.
+                        float displayPosition = axis.AtLeftOfGraph ? rectangle.Left : rectangle.Right;
                         value = xAxisDef.DisplayPositionToDisplayValue(displayPosition, AxisValueType.ActualValue);
                     }
                 }
@@ -1008,10 +1008,10 @@ namespace CalroVex.CommonComponents.Graph.Other
                 }
                 if (edge.IsLocalLine)
                 {
-                    // Fixed lines match on type alone, so two horizontal lines at different
-                    // LineValue or Id count as equal. A curve or object edge on the left never
+                    // Fixed lines match on type and LineValue, so two horizontal lines at
+                    // different Id count as equal. A curve or object edge on the left never
                     // matches a fixed line on the right.
-                    return (edge.EdgeLineType == this.EdgeLineType);
+                    return (edge.EdgeLineType == this.EdgeLineType) && (edge.LineValue == this.LineValue);
                 }
             }
 
@@ -1024,10 +1024,17 @@ namespace CalroVex.CommonComponents.Graph.Other
         /// <returns>A hash code.</returns>
         public override int GetHashCode()
         {
-            // The hash is based on reference, so edges that are equal under Equals can give
-            // different hashes. This matters when edges are used as keys in hash-based
-            // collections.
-            return base.GetHashCode();
+            // The hash follows Equals: curves and graph objects by reference, fixed lines by
+            // type and LineValue.
+            if (this.IsCurve)
+            {
+                return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this.Curve);
+            }
+            if (this.IsGraphObject)
+            {
+                return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this.GraphObject);
+            }
+            return (this.EdgeLineType.GetHashCode() * 397) ^ this.LineValue;
         }
     }
 }
