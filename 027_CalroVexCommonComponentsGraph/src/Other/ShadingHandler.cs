@@ -379,7 +379,7 @@ namespace CalroVex.CommonComponents.Graph.Other
                 using (GraphicsPath path = new GraphicsPath(area.ToArray(), pointTypes, FillMode.Alternate))
                 {
                     path.CloseFigure();
-                    if (IsVisible(point, path))
+                    if (!IsVisible(point, path))
                     {
                         area = null;
                     }
@@ -1071,7 +1071,7 @@ namespace CalroVex.CommonComponents.Graph.Other
                     else
                     {
                         currentMaxIndex = currentDivider - 1;
-                        currentDivider = (currentDivider - currentMinIndex) / 2;
+                        currentDivider = ((currentDivider - currentMinIndex) / 2) + currentMinIndex;
                     }
                 }
                 else if (comparison > 0)
