@@ -462,7 +462,24 @@ namespace CalroVex.CommonComponents.Graph.Other
 			{
 			if (graphObject != null)
 				{
-				AddEdge(new ShadingEdge(graphObject));
+				ShadingEdge edge = new ShadingEdge(graphObject);
+				if (edge.IsCursor)
+					{
+					GraphCursor cursor = graphObject as GraphCursor;
+					if (cursor != null)
+						{
+						cursor.CursorMoved += CursorCursorMoved;
+						}
+					}
+				else
+					{
+					GraphBaseObject baseObject = graphObject as GraphBaseObject;
+					if (baseObject != null)
+						{
+						baseObject.PositionChanged += DrawingObjectPositionChanged;
+						}
+					}
+				AddEdge(edge);
 				}
 			}
 
