@@ -155,7 +155,12 @@ namespace CalroVex.CommonComponents.Graph.SciTech.UI.Plots
 			}
 			set
 			{
-				_scrollDirection = value;
+				if(_scrollDirection != value)
+				{
+					_scrollDirection = value;
+					InitInitialValues(false, 0);
+					Invalidate();
+				}
 			}
 		}
 
@@ -406,9 +411,9 @@ namespace CalroVex.CommonComponents.Graph.SciTech.UI.Plots
                     // the thumb rests against the arrow.
                     if(ind == 1)
                     {
-                        if(xTo + _xMiddle > _scrollerPositions.HighArrowStart)
+                        if(xTo + _xMiddle > _scrollerPositions.HighArrowStart - resizeArrowSize)
                         {
-                            xTo = _scrollerPositions.HighArrowStart - _xMiddle;
+                            xTo = _scrollerPositions.HighArrowStart - resizeArrowSize - _xMiddle;
                             double xt = CalculateT(xTo, ind);
                             _tMiddle = xt - TRange/2.0;
                             xFrom = CalculateX( xt - TRange, ind);
@@ -416,9 +421,9 @@ namespace CalroVex.CommonComponents.Graph.SciTech.UI.Plots
                     }
                     else
                     {
-                        if(xFrom + _xMiddle < _scrollerPositions.LowArrowEnd)
+                        if(xFrom + _xMiddle < _scrollerPositions.LowArrowEnd + resizeArrowSize)
                         {
-                            xFrom = _scrollerPositions.LowArrowEnd - _xMiddle;
+                            xFrom = _scrollerPositions.LowArrowEnd + resizeArrowSize - _xMiddle;
                             double xt = CalculateT(xFrom, ind);
                             _tMiddle = xt + TRange/2.0;
                             xTo = CalculateX( xt + TRange, ind);
@@ -817,6 +822,7 @@ namespace CalroVex.CommonComponents.Graph.SciTech.UI.Plots
                         points[it].Y += 1;
 					}
 				}
+				g.FillPolygon(SystemBrushes.ControlText, points);
 				rect.Inflate(xBorderWidth, yBorderWidth);
 
 			}
@@ -980,18 +986,23 @@ namespace CalroVex.CommonComponents.Graph.SciTech.UI.Plots
                 rect.Y = _scrollerPositions.HighArrowStart;
 				DrawArrow(g, rect, ArrowDirection.Down, _pressedPart == ScrollerPart.HighArrow);
 
-                if (_scrollerPositions.LowResizeArrowStart != _scrollerPositions.LowResizeArrowEnd &&
-                    _scrollerPositions.HighResizeArrowStart != _scrollerPositions.HighResizeArrowEnd)
+                if (_scrollerPositions.LowResizeArrowStart != _scrollerPositions.LowResizeArrowEnd)
 				{
                     rect.Y = _scrollerPositions.LowResizeArrowStart;
                     rect.Height = _scrollerPositions.LowResizeArrowEnd - rect.Y;
 					DrawArrow(g, rect, ArrowDirection.Up, false);
-                    rect.Y = _scrollerPositions.HighResizeArrowStart;
-					DrawArrow(g, rect, ArrowDirection.Down, false);
 
                     int stripe = (_scrollerPositions.LowResizeArrowStart + CalcArrowBack(verticalScrollBarArrowHeight) + _scrollerPositions.LowResizeArrowEnd)/2 - GetStripeSize(2) / 2;
                     DrawStripes(g, clientRect.X + xBorderWidth + 1, stripe, clientRect.Width - 2 * xBorderWidth - 2, 2);
-                    stripe = (_scrollerPositions.HighResizeArrowStart + _scrollerPositions.HighResizeArrowEnd - CalcArrowBack(verticalScrollBarArrowHeight))/2 - GetStripeSize(2) / 2;
+				}
+
+                if (_scrollerPositions.HighResizeArrowStart != _scrollerPositions.HighResizeArrowEnd)
+				{
+                    rect.Y = _scrollerPositions.HighResizeArrowStart;
+                    rect.Height = _scrollerPositions.HighResizeArrowEnd - rect.Y;
+					DrawArrow(g, rect, ArrowDirection.Down, false);
+
+                    int stripe = (_scrollerPositions.HighResizeArrowStart + _scrollerPositions.HighResizeArrowEnd - CalcArrowBack(verticalScrollBarArrowHeight))/2 - GetStripeSize(2) / 2;
                     DrawStripes(g, clientRect.X + xBorderWidth + 1, stripe, clientRect.Width - 2 * xBorderWidth - 2, 2);
 				}
 			}
@@ -1218,8 +1229,8 @@ namespace CalroVex.CommonComponents.Graph.SciTech.UI.Plots
 						Update();
 						break;
 				}
-				base.OnMouseMove (e);
 			}
+			base.OnMouseMove (e);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
@@ -1383,6 +1394,7 @@ namespace CalroVex.CommonComponents.Graph.SciTech.UI.Plots
 
 			Invalidate();
 			Update();
+			base.OnMouseUp(e);
 		}
 
 
