@@ -508,9 +508,14 @@ namespace CalroVex.CommonComponents.Graph
                 // the call does nothing. Passing null clears the current secondary object.
                 if (objectToSelect.CanSelect && AnySelected)
                 {
+                    if (SecondarySelection != null && SecondarySelection != objectToSelect)
+                    {
+                        SecondarySelection.Redraw(ForceUpdate.No);
+                        SecondarySelection.IsSelected = false;
+                    }
                     objectToSelect.IsSelected = true;
-                    // Replaces any earlier secondary object without clearing its IsSelected or
-                    // redrawing it.
+                    // Replaces any earlier secondary object, clearing its IsSelected and
+                    // redrawing it first.
                     SecondarySelection = objectToSelect;
                     objectToSelect.Redraw(ForceUpdate.No, objectToSelect.IsForegroundObject || objectToSelect.IsBeingCreated ? RequireRegenerateBitmap.No : RequireRegenerateBitmap.Yes);
                     OnSelectionChanged(new GraphSelectionEventArgs(GraphSelectionChangeType.ObjectChanged));
