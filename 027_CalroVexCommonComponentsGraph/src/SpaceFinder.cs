@@ -269,9 +269,11 @@ namespace CalroVex.CommonComponents.Graph {
             if (!this.SearchOn(this._xPosition, this._yPosition, this._objectSize.Width, this._objectSize.Height, out this._xPosition, out this._yPosition)) {
                 Double[] searchAreaMultiplier = new Double[] { 0.5, 0.75, 1, 1.5 };
                 Int32[] searchList = SpaceFinder.MakeSearchList(this._xDirection, this._yDirection);
+                Int32 xCentre = this._xPosition;
+                Int32 yCentre = this._yPosition;
 
                 for (Int32 i=0; i<searchAreaMultiplier.Length; i++) {
-                    this.TrySearchList(searchList, this._xPosition, this._yPosition, (Int32)Math.Ceiling(this._objectSize.Width * searchAreaMultiplier[i]), (Int32)Math.Ceiling(this._objectSize.Height * searchAreaMultiplier[i]), this._objectSize.Width, this._objectSize.Height, out this._xPosition, out this._yPosition);
+                    this.TrySearchList(searchList, xCentre, yCentre, (Int32)Math.Ceiling(this._objectSize.Width * searchAreaMultiplier[i]), (Int32)Math.Ceiling(this._objectSize.Height * searchAreaMultiplier[i]), this._objectSize.Width, this._objectSize.Height, out this._xPosition, out this._yPosition);
                     if (this._minHits == 0) {
                         break;
                     }
