@@ -108,11 +108,11 @@ namespace CalroVex.CommonComponents.Graph.Symbols
         static readonly Point[] PointsH = new Point[] {new Point( -5,5), new Point(-5,-5), new Point(5,5), new Point(5,-5), new Point(-5,0), new Point(5,0) };              
         static readonly Point[] PointsHash = new Point[] { new Point(-2,5), new Point(-2,-5), new Point(2,5), new Point(2,-5), new Point(-5,2), new Point(5,2), new Point(-5,-2), new Point(5,-2) };
         /// <summary>
-        /// Three segments: the shaft, then each barb from the tip at (0,-5). The shared tip point
+        /// Three segments: the shaft, then each barb from the tip at (0,5). The shared tip point
         /// appears once per segment because every pair is drawn on its own.
         /// </summary>
-        static readonly Point[] PointsDownArrow = new Point[] { new Point(0, 5), new Point(0, -5), new Point(0,-5), new Point(-3,-2), new Point(0,-5), new Point(3, -2) };
-        static readonly Point[] PointsUpArrow = new Point[] { new Point(0, 5), new Point(0, -5), new Point(0,5), new Point(-3,2), new Point(0,5), new Point(3, 2) };
+        static readonly Point[] PointsDownArrow = new Point[] { new Point(0, 5), new Point(0, -5), new Point(0,5), new Point(-3,2), new Point(0,5), new Point(3, 2) };
+        static readonly Point[] PointsUpArrow = new Point[] { new Point(0, 5), new Point(0, -5), new Point(0,-5), new Point(-3,-2), new Point(0,-5), new Point(3, -2) };
 
         private class GraphSymbolDefinition
         {
@@ -884,9 +884,9 @@ namespace CalroVex.CommonComponents.Graph.Symbols
                         {
                             // translate the center to draw the bitmap correctly                     
                             lastMatrix.Translate(center.X, center.Y);                            
-                            // This replaces any world transform on the target rather than adding
-                            // to it. The saved state restores it below.
-                            graphics.Transform = lastMatrix;
+                            // This is combined with any world transform on the target. The saved
+                            // state restores it below.
+                            graphics.MultiplyTransform(lastMatrix);
                         }
                        
                         // resize the point array
