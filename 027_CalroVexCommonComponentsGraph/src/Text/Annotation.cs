@@ -1296,16 +1296,11 @@ namespace CalroVex.CommonComponents.Graph.Text
                     }
                     else if (PointIndex > e.PointRanges[x].Start)
                     {
-                        // The count is recomputed from scratch on each range that starts below the
-                        // point, so it ends as the sizes of that last such range and of every
-                        // range after it. This holds only when the ranges are in ascending order
-                        // and none lies wholly after the point. Example: ranges 2-3 and 10-11 with
-                        // the point at 20 give 2 + 2 = 4, and the point index becomes 16.
-                        totalRemoved = (e.PointRanges[x].End - e.PointRanges[x].Start) + 1;
-                        for (int y = (x + 1); y < e.PointRanges.Count; ++y)
-                        {
-                            totalRemoved += ((e.PointRanges[y].End - e.PointRanges[y].Start) + 1);
-                        }
+                        // The size of each range that lies wholly before the point is added to the
+                        // count, and ranges after the point are not counted. Example: ranges 2-3
+                        // and 10-11 with the point at 20 give 2 + 2 = 4, and the point index
+                        // becomes 16.
+                        totalRemoved += (e.PointRanges[x].End - e.PointRanges[x].Start) + 1;
                     }
                 }
 
