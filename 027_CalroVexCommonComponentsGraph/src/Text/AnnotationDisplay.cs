@@ -75,7 +75,8 @@ namespace CalroVex.CommonComponents.Graph.Text
             {
                 CheckParameter.ForNull( graphics, null );
                 CheckParameter.ForNull( mainGraph, null );
-                if (clipRectangle.IntersectsWith(RedrawBounds))
+                if (clipRectangle.IntersectsWith(RedrawBounds) ||
+                    (_annotation.AnnotationDoDrawArrow != DrawArrowLine.No))
                 {
                     bool  retVal       = base.Draw(graphics, clipRectangle, boundingRect, whatToDraw, mainGraph);
                     if (retVal && GetDoDrawObjectContents(whatToDraw))
@@ -142,7 +143,10 @@ namespace CalroVex.CommonComponents.Graph.Text
                                                 // line as an end cap. The other styles are drawn
                                                 // separately by DrawArrowHead after the line.
                                                 linePen.EndCap = LineCap.Custom;
-                                                linePen.CustomEndCap = new AdjustableArrowCap(adjustArrowHeadForPenDrawing, adjustArrowHeadForPenDrawing, false);
+                                                using (AdjustableArrowCap arrowCap = new AdjustableArrowCap(adjustArrowHeadForPenDrawing, adjustArrowHeadForPenDrawing, false))
+                                                {
+                                                    linePen.CustomEndCap = arrowCap;
+                                                }
                                             }
                                             // Save graphics state to restore later.
                                             GraphicsState oldState = graphics.Save();
