@@ -109,6 +109,7 @@ namespace CalroVex.CommonComponents.Graph.Text
             try
 			{
 				InitializeAnnotation(annotation, text, color, angle, identifier);
+                annotation.Visible = visible;
                 annotation.SuppressOverwriteCheck = suppressOverwriteCheck;
             }
 			finally
@@ -543,8 +544,7 @@ namespace CalroVex.CommonComponents.Graph.Text
 				var command = StartAnnotationsChange(GraphAction.AnnotationRemoved,
 					GraphStringPool.Instance.GetUndoString("AnnotationRemoved"));
 
-				// The subscription is removed only on this path. RemoveAnnotationNoCommand and the
-				// private remove leave the handler attached.
+				// The private remove also detaches the handler, so every removal path unsubscribes.
 				annotation.TextChanged -= Annotation_TextChanged;
 
 				RemoveAnnotation(annotationToRemove);
@@ -644,9 +644,8 @@ namespace CalroVex.CommonComponents.Graph.Text
 				{
 					if (annotation.GraphResultsMatrix == resultsMatrix)
 					{
-						// After an annotation is removed, any later range that also holds its
-						// index calls RemoveAnnotation again. That call does nothing, because the
-						// annotation is no longer in the list.
+						// Once an annotation is removed, the remaining ranges are skipped, so it
+						// is removed only once.
 						foreach (var pointRange in pointRanges)
 						{
 							if (pointRange.IsPointInRange(annotation.PointIndex))
@@ -675,6 +674,7 @@ namespace CalroVex.CommonComponents.Graph.Text
                                 if (deletePointStamp)
                                 {
                                     RemoveAnnotation(annotation);
+                                    break;
                                 }
 							}
 						}
@@ -1112,6 +1112,7 @@ namespace CalroVex.CommonComponents.Graph.Text
 			// redrawn while it can still be found. AnnotationRemoved fires last.
 			annotationToRemove.BeforeHide();
 			annotationToRemove.Invalidate(ForceUpdate.No);
+			annotationToRemove.TextChanged -= Annotation_TextChanged;
 			_annotations.Remove(annotationToRemove);
 			OnAnnotationRemoved(annotationToRemove);
 		}
