@@ -293,10 +293,11 @@ namespace CalroVex.InstrumentTriosSa
 
             var initialWeightResponse = new CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Fep.SAGetInitialWeightResponse();
 
-            // The initial-weight record (0x0400600D) is also assumed to be present. The decode
-            // error is not checked, so a failed decode still exports whatever InitialWeight the
-            // response holds.
-            initialWeightResponse.FromBinary(getRecord.Data.GetRange(4, getRecord.Data.Count() - 4), InstrumentProtocolVersion, out fromBinaryException);
+            // The initial-weight record (0x0400600D) may be absent, in which case InitialWeight keeps
+            // its default. The decode error is not checked, so a failed decode still exports
+            // whatever InitialWeight the response holds.
+            if (getRecord != null)
+                initialWeightResponse.FromBinary(getRecord.Data.GetRange(4, getRecord.Data.Count() - 4), InstrumentProtocolVersion, out fromBinaryException);
 
             var retList = new ParameterInformationList(exportModes);
 
