@@ -91,6 +91,47 @@ namespace CalroVex.Tests.DatabaseViewer
             Assert.Empty(Directory.GetFiles(folder));
         }
 
+        [Fact]
+        public void ClearingTheInstrumentsDatabasesKeepsTheRowsOfAProtectedTable()
+        {
+            Directory.CreateDirectory("/127.0.0.1/TAShare");
+            var connection = new UniConnection(DataBaseHelper.GetConnectionString("127.0.0.1:8080", "PostgreSQL", "", ""));
+            long Count(string table) => Convert.ToInt64(new UniCommand("SELECT COUNT(*) FROM " + table, connection).ExecuteScalar());
+            long history = Count("history"), logs = Count("instrumentlog");
+
+            Discover(instrument);
+            using (var form = new DataStoreCleanUp())
+            {
+                DatabaseViewerForm.InitialIPSerialNoDictionary(new ContextMenuStrip());
+                Get<ComboBox>(form, "cmbHostSerialNos").Text = instrument.ThermalSerial;
+                Call(form, "cmbHostSerialNos_SelectedIndexChanged", form, EventArgs.Empty);
+                Get<TabControl>(form, "tabControl1").SelectedTab = Get<TabPage>(form, "tabPageInstDataBase");
+                // The user protects both tables (the menu's Protect toggles the mark), clears, and unprotects them again.
+                void Protect(bool on)
+                {
+                    var tree = Get<TreeView>(form, "treeInstDatabases");
+                    var item = Get<ToolStripMenuItem>(form, "protectToolStripMenuItem");
+                    foreach (TreeNode table in tree.Nodes[0].Nodes)
+                    {
+                        tree.SelectedNode = table;
+                        item.Checked = !on;
+                        Call(form, "protectToolStripMenuItem_Click", item, EventArgs.Empty);
+                    }
+                }
+                Protect(true);
+                try
+                {
+                    Call(form, "btnClearDatabases_Click", form, EventArgs.Empty);
+                }
+                finally
+                {
+                    Protect(false);
+                }
+            }
+            Assert.Equal(history, Count("history"));
+            Assert.Equal(logs, Count("instrumentlog"));
+        }
+
         private static Func<Form, bool> Code(string code) => form =>
         {
             if (!(form is EnterCodeForm))
