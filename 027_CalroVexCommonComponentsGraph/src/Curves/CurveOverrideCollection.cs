@@ -339,8 +339,12 @@ namespace CalroVex.CommonComponents.Graph.Curves
         {
 			int count = reader.ReadInt32();
             bool success = true;
-            // Replaces the list instead of clearing it, so the old entries keep their handlers to
-            // this collection and can still raise its change event.
+            // Unsubscribes the old entries before replacing the list, so they no longer raise
+            // this collection's change event.
+            foreach (CurveOverride oldOverride in _collection)
+            {
+                oldOverride.CurveSettingsChanged -= CurveOverrideCurveSettingsChanged;
+            }
             _collection = new List<CurveOverride>();
 
             for (int i = 0; i < count; i++)
