@@ -381,9 +381,9 @@ namespace CalroVex.CommonComponents.Graph.Curves
             {
                 // Don't allow user defined entry to be defined as Default!
                 settings.IsDefault = false;
-                // Unlike the other mutators, this one stores the caller's instance directly and
-                // raises no CurveSettingsContentChanged event.
+                // Unlike the other mutators, this one stores the caller's instance directly.
                 _userDefinedSettings[index] = settings;
+                OnCurveSettingsContentChanged();
                 wasReplaced = true;
             }
 
