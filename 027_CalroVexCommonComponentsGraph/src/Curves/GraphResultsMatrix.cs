@@ -1277,7 +1277,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         {
             // Returns the X range, in display units with the shift applied, over applicable points
             // within KnownPointCount. Infinite X values are skipped. On a log Y axis, points with
-            // Y at or below zero are skipped; on a log X axis, negative X values are skipped.
+            // Y at or below zero are skipped; on a log X axis, X values at or below zero are skipped.
             DoubleRange result = DoubleRange.Undefined;
             
             if (ActiveResultsMatrix != null)
@@ -1350,7 +1350,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                                         {
                                             if (isAnyBufferLogX)
                                             {
-                                                if (value < 0)
+                                                if (DoubleRange.ValueLessThanOrEqual(value, 0))
                                                 {
                                                     ignore = true;
                                                 }
@@ -2634,8 +2634,9 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
         Guid GetIdFromVariableIndex(int variableIndex)
         {
-            // Returns Guid.Empty for an index outside the active matrix's columns.
-            return (variableIndex >= 0 && ActiveResultsMatrix != null && variableIndex < ActiveResultsMatrix.VariableCount ? ActiveResultsMatrix.GetVariable(variableIndex) : Guid.Empty);
+            // The index comes from the original's events, so it is resolved in the original; an
+            // index outside its columns gives Guid.Empty.
+            return (variableIndex >= 0 && _resultsMatrixOriginal != null && variableIndex < _resultsMatrixOriginal.VariableCount ? _resultsMatrixOriginal.GetVariable(variableIndex) : Guid.Empty);
         }
 
         int GetColumnIndex(ICurveAxis curveAxis, out AxisDefinition axis)
