@@ -158,6 +158,28 @@ namespace CalroVex.Tests.MainProgram
             });
         }
 
+        /// <summary>The Change Curve Format dialog, opened as the ribbon opens it on a graph whose symbols were made larger,
+        /// changes nothing by opening: the document is not marked modified.</summary>
+        [Fact]
+        public void OpeningTheChangeCurveFormatDialogLeavesTheDocumentUnmodified()
+        {
+            WithApp(() =>
+            {
+                var doc = Opened(ProcedureType.TestOscillation, (VariableConstants.Temperature, VariableConstants.HeatFlow, 20));
+                var tab = Graph(doc);
+                // MakeActiveView's step that hands the graph's actions to the document.
+                typeof(GraphTab).GetMethod("ConnectEvents", Private).Invoke(tab, null);
+                var settings = (CalroVex.CommonComponents.Graph.Curves.CurvesDisplaySettings)tab.Graph.CurvesDisplaySettings;
+                var mainGraph = (CalroVex.CommonComponents.Graph.MainGraph)typeof(CalroVex.CommonComponents.Graph.ElteVan).GetField("_graph", Private).GetValue(tab.Graph);
+                settings.SymbolSize += 2;
+                doc.Dirty = false;
+
+                using var form = new CalroVex.CommonComponents.Graph.Curves.ChangeCurveFormatForm(settings, mainGraph);
+
+                Assert.False(doc.Dirty);
+            });
+        }
+
         [Fact]
         public void ASheetColumnShowsTheNameAndUnitsItOverrides()
         {
