@@ -252,6 +252,15 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(120.0, range.Max, 6);
         }
 
+        /// <summary>Job 14: the graph's Larger font command takes a size typed between two listed sizes to the next listed size.</summary>
+        [Fact]
+        public void LargerFontTakesATypedSizeToTheNextListedSize()
+        {
+            // As the axis and the rich text's Larger commands step a size (AxisDefinition.IncreaseFontSize).
+            Assert.Equal(14, FontHandler.IncreaseFontSize(13));
+            Assert.Equal(16, FontHandler.IncreaseFontSize(14));
+        }
+
         /// <summary>
         /// Job 14: a graph's file transform (GraphTab.FileTransform, WPF, where Mono stops) first makes the x variable's
         /// override from its axis's overridden units as GraphTab.MakeVariableOverride makes it (units and their index, on
