@@ -261,6 +261,26 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(16, FontHandler.IncreaseFontSize(14));
         }
 
+        /// <summary>Job 14: a script selects a graph's points by index (TriosGraphHelper.SelectVariableIndices) with its end before its start; nothing is selected and nothing throws.</summary>
+        [Fact]
+        public void AGraphsPointsSelectedEndBeforeStartSelectNothing()
+        {
+            using var host = new JobsHost();
+            var doc = new ResultsDoc(Curve(), null);
+            var matrix = doc.Results[0].Matrix;
+            using var graph = new ElteVan();
+            graph.VariablesHandler = doc.VariablesHandler;
+            graph.Preferences = doc.VariablePreferences;
+            graph.Curves.Add(matrix);
+            var axes = new GraphAxisDefaultsCollection();
+            axes.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.Temperature);
+            axes.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.HeatFlow);
+            Assert.Empty(graph.SetAxesToSettings(axes));
+
+            Assert.True(graph.Selection.SelectPoints(60, 40, VariableConstants.HeatFlow, matrix));
+            Assert.False(graph.Selection.AnySelected);
+        }
+
         /// <summary>
         /// Job 14: a graph's file transform (GraphTab.FileTransform, WPF, where Mono stops) first makes the x variable's
         /// override from its axis's overridden units as GraphTab.MakeVariableOverride makes it (units and their index, on
