@@ -296,9 +296,9 @@ namespace CalroVex.CommonComponents.Graph.Text
             // We need to fit left, center and right - some shrinkage may be necessary if any
             // of these individually isn't going to fit
             SizeF oneLetterSpace = graphics.MeasureString("XXX", font); // Some left/right space to keep from hitting the edges
-            // The left column is capped relative to the centre's width. The right column gets what
-            // remains after the centre and two margins.
-            float maxAllowableLeft = (maxWidthCenter / 2) - oneLetterSpace.Width;
+            // The left column gets the free space left of the centred text, less a margin. The
+            // right column gets what remains after the centre and two margins.
+            float maxAllowableLeft = (drawRect.Width / 2) - (maxWidthCenter / 2) - oneLetterSpace.Width;
             maxWidthLeft = Math.Min(maxWidthLeft, maxAllowableLeft);
             float maxAllowableRight = drawRect.Width - maxWidthCenter - (oneLetterSpace.Width * 2);
             maxWidthRight = Math.Min(maxWidthRight, maxAllowableRight);
@@ -330,9 +330,8 @@ namespace CalroVex.CommonComponents.Graph.Text
             IVariableDisplay variableDisplay = null;
             if (scalar.VariableId != Guid.Empty)
             {
-               // This looks up by scalar.Id although the test above checks VariableId. Both are
-               // kept as written.
-               variableDisplay = VariablesManager.Instance.FindVariable(scalar.Id);
+               // Looks up the display of the scalar's own variable.
+               variableDisplay = VariablesManager.Instance.FindVariable(scalar.VariableId);
             }
 
             if (scalar.StorageType == ValueStorageType.String)
