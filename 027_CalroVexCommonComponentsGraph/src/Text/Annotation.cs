@@ -781,9 +781,9 @@ namespace CalroVex.CommonComponents.Graph.Text
                         Arrowhead = (ArrowheadStyle) reader.ReadInt32();
                         _pointIndex = reader.ReadInt32();
                         LineWidth = reader.ReadInt32();
-                        // This goes through the public setter, which rejects invalid line styles
-                        // and runs the undo and settings-change path.
-                        AnnotationLineStyle = (GraphLineStyle) reader.ReadInt32();
+                        // Like the fields above, the style is assigned directly, with no validation
+                        // and no undo.
+                        LineStyle = (GraphLineStyle) reader.ReadInt32();
 
                         // Loaded annotations count as already positioned and already made visible,
                         // so the layout code does not move them by default. From version 3 on, the

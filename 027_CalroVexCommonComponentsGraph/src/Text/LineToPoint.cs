@@ -242,9 +242,8 @@ namespace CalroVex.CommonComponents.Graph.Text
 			_doDrawArrow = (DrawArrowLine)reader.ReadInt32();
 			_arrowhead = (ArrowheadStyle)reader.ReadInt32();
 			_lineWidth = reader.ReadInt32();
-			// Style goes through the validating setter, so an invalid stored value throws and
-			// records undo during the read; the other fields are assigned directly.
-			LineToPointLineStyle = (GraphLineStyle)reader.ReadInt32();
+			// All fields are assigned directly, with no validation and no undo.
+			_lineStyle = (GraphLineStyle)reader.ReadInt32();
 			return true;
 		}
 		
