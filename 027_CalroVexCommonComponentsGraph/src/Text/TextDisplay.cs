@@ -696,14 +696,14 @@ namespace CalroVex.CommonComponents.Graph.Text
                     }
                     else
                     {
-                        using (Font font = Font.GetFont())
+                        using (Font font = GetFont())
                         {
                             CachedTextSize = graphics.MeasureString(Text, font);
                         }
                     }
                 }
 
-                if (_bitmap == null && usesRichText)
+                if (_bitmap == null)
                 {
                     // The location is sized only when still empty or a resize was requested, so a
                     // user-set size is not overwritten.
