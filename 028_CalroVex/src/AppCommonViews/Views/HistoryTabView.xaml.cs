@@ -33,6 +33,7 @@ namespace CalroVex.AppCommonViews.Views {
         /// filtered count.
         /// </summary>
         private void OnLoaded(object sender, RoutedEventArgs e) {
+            grid.Rows.CollectionChanged -= new NotifyCollectionChangedEventHandler(Rows_CollectionChanged);
             grid.Rows.CollectionChanged += new NotifyCollectionChangedEventHandler(Rows_CollectionChanged);
             grid.FilteringSettings.FilteringScope = FilteringScope.DataSource;
         }
@@ -208,7 +209,6 @@ namespace CalroVex.AppCommonViews.Views {
                 string instrument_type = ViewModel.ApplicationService.PluginDelegate.Model.ToString().ToLower();
                 typesEqual = type.Replace("-", "").Equals(instrument_type);
             }
-            typesEqual = true;
             if (run != null) {
                 // Running also needs a connected instrument; opening results does not.
                 run.IsEnabled = instrumentConnected && ViewModel.GuardianAllowed && typesEqual ? true : false;
