@@ -259,11 +259,23 @@ namespace CalroVex.MercuryCommsBase
 
                     foreach (CommandInProgressItem item in finishedNoResponse)
                     {
-                        // The result is set before CommandFinished so that waiters see TimedOut.
-                        // If the command already finished in the meantime, CommandFinished finds
-                        // nothing and does not signal again.
-                        item.Command.Result = InstrumentCommandResult.TimedOut;
-                        CommandFinished(item.Command.SequenceNumber);
+                        // The item is removed under the lock first, and the result is set before it is
+                        // signalled so that waiters see TimedOut. If the command already finished in
+                        // the meantime, it is not found and nothing is changed or signalled.
+                        bool removed = false;
+                        lock (_key)
+                        {
+                            CommandInProgressItem current;
+                            if (_commands.TryGetValue(item.Command.SequenceNumber, out current) && current == item)
+                            {
+                                removed = _commands.Remove(item.Command.SequenceNumber);
+                            }
+                        }
+                        if (removed)
+                        {
+                            item.Command.Result = InstrumentCommandResult.TimedOut;
+                            ProcessCommandFinished(item);
+                        }
                     }
                 }
                 finally
