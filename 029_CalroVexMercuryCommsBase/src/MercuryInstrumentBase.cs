@@ -425,18 +425,18 @@ namespace CalroVex.MercuryCommsBase
         /// <param name="exception">Exception that occurred</param>
         private void AsyncException(Exception exception)
         {
-            // The lock covers the whole error path, so the login waiter and in-progress commands
-            // are released only after the disconnect has run. Disconnect takes _key and may wait
-            // up to WaitForIdleTimeout for the channel.
+            // The login waiter is released before the disconnect runs, because Connect may hold
+            // _key while it waits. Disconnect takes _key and may wait up to WaitForIdleTimeout for
+            // the channel.
             lock (this)
             {
-                // handle the error
-                Disconnect();
                 // The exception is stored before _loginEvent is set, so a Connect waiting on login
                 // reads it and reports LoginFailed instead of success.
                 _lastAsyncException = exception;
                 Log.Debug(@"Error receiving from instrument", false, exception);
                 _loginEvent.Set();
+                // handle the error
+                Disconnect();
                 // Every pending command is completed with CommunicationError, releasing any
                 // synchronous sender blocked in SendACommand.
                 _commandsInProgress.AllCommandsFinished(InstrumentCommandResult.CommunicationError, exception);
@@ -461,8 +461,12 @@ namespace CalroVex.MercuryCommsBase
             {
                 ReceivedStatusItem receivedItem = null;
                 // The received subcommand id is looked up in the status dictionary. An id with no
-                // registered definition is not handled here before the definition's Item is used.
+                // registered definition is dropped and gives a null result.
                 StatusDefinitionBase statusDefnition = StatusDefinitions.Find(subCommandId);
+                if (statusDefnition == null)
+                {
+                    return null;
+                }
 
                 // The template item is cloned so each message decodes into a fresh instance, and
                 // earlier ReceivedStatusItem values are never overwritten.
@@ -622,10 +626,12 @@ namespace CalroVex.MercuryCommsBase
             // This blocks with no timeout. It relies on the in-progress list signalling the event
             // on response, response timeout or disconnect. If the send fails, the command is
             // finished at once and the wait is skipped.
-            var waitEvent = new ManualResetEvent(false);
-            if (DoSendCommand(command, waitEvent, null))
+            using (var waitEvent = new ManualResetEvent(false))
             {
-                waitEvent.WaitOne();
+                if (DoSendCommand(command, waitEvent, null))
+                {
+                    waitEvent.WaitOne();
+                }
             }
         }
 
@@ -759,7 +765,7 @@ namespace CalroVex.MercuryCommsBase
         public void Dispose()
         {
             // This is the standard dispose pattern. Unhooking the comms events stops callbacks
-            // into this object after disposal. The timer and the wait handles are not released
+            // into this object after disposal. The timer and the wait handles are released
             // here.
             Dispose(true);
             GC.SuppressFinalize(this);
@@ -778,6 +784,10 @@ namespace CalroVex.MercuryCommsBase
                 _comms.CommandResponseReceived -= CommandResponseReceived;
                 _comms.LoginResponseReceived -= LoginResponseReceived;
                 _commandsInProgress.Dispose();
+                _timer.Stop();
+                _timer.Dispose();
+                _loginEvent.Dispose();
+                _commsBusy.Dispose();
             }
 
             _alreadyDisposed = true;
@@ -1042,7 +1052,7 @@ namespace CalroVex.MercuryCommsBase
                 {
                     ConnectionStateChange();
 
-                    if (ConnectionStateChanged != null)
+                    if (ConnectionStateChanged != null || PropertyChanged != null)
                     {
                         Task.Factory.StartNew(() =>
                         {

@@ -494,15 +494,15 @@ namespace CalroVex.InstrumentMercury
             // while another thread is inside Connect.
             lock (this)
             {
-
-                Disconnect();
-                
-                // Recorded after Disconnect but before _loginEvent is set, so a waiting Connect
-                // sees the error and reports a login failure.
+                // Recorded before _loginEvent is set, so a waiting Connect sees the error and
+                // reports a login failure. The login waiter is released before the disconnect
+                // runs, because Connect holds _key while it waits.
                 _lastAsyncException = exception;
                 Log.Debug("Error receiving from instrument", exception: exception);
 
                 _loginEvent.Set();
+
+                Disconnect();
 
                 //all commands in progress done with error
                 _commandsInProgress.AllCommandsFinished(InstrumentCommandResult.CommsError, exception);
@@ -749,9 +749,11 @@ namespace CalroVex.InstrumentMercury
         /// </summary>
         protected void SendACommand(InstrumentCommand command)
         {
-            var e = new ManualResetEvent(false);
-            if (DoSendCommand(command, e, null))
-                e.WaitOne();
+            using (var e = new ManualResetEvent(false))
+            {
+                if (DoSendCommand(command, e, null))
+                    e.WaitOne();
+            }
         }
 
         /// <summary>

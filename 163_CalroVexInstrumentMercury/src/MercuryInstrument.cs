@@ -410,7 +410,7 @@ namespace CalroVex.InstrumentMercury
                 if (oldState != _connectionState)
                 {
                     ConnectionStateChange();
-                    if (ConnectionStateChanged != null)
+                    if (ConnectionStateChanged != null || PropertyChanged != null)
                     {
                         // Listeners are notified on a pool thread so handlers cannot block the
                         // caller. They therefore run after the setter returns, and the state they
@@ -870,8 +870,8 @@ namespace CalroVex.InstrumentMercury
         }
 
         /// <summary>
-        /// Unhooks comms events so the comms object no longer holds this instance alive. A second
-        /// call does nothing.
+        /// Unhooks comms events so the comms object no longer holds this instance alive, stops the
+        /// ping timer and releases the wait handles. A second call does nothing.
         /// </summary>
         protected virtual void Dispose(bool isDisposing)
         {
@@ -888,6 +888,10 @@ namespace CalroVex.InstrumentMercury
                 _comms.LoginResponseReceived -= LoginResponseReceived;
                 _commandsInProgress.Dispose();
                 Limits.Dispose();
+                _timer.Stop();
+                _timer.Dispose();
+                _loginEvent.Dispose();
+                _commsBusy.Dispose();
             }
 
             _alreadyDisposed = true;
