@@ -60,8 +60,12 @@ namespace CalroVex.Common.General
                 else
                 {
                     // When the deadline and a caller cancel both fired, the timeout takes
-                    // precedence. A lambda that faulted on its own is reported as a timeout or a
-                    // cancel, not as its own exception.
+                    // precedence. A lambda that faulted on its own, with no timeout or cancel,
+                    // is reported with its own exception.
+                    if (finishedTaskIndex != 0 && lambdaTask.IsFaulted && !timeoutAndCancelCancellationTokenSource.IsCancellationRequested)
+                    {
+                        lambdaTask.GetAwaiter().GetResult();
+                    }
                     if (internalCancellationToken.IsCancellationRequested)
                     {
                         throw new TimeoutException();
