@@ -136,7 +136,7 @@ namespace CalroVex.Common.General.EAVDataFormat
                 {
                     // Values without a keyword are left out of the table, so callers must allow
                     // for a missing key.
-                    enumKeywordByEnumValueDictionary.Add(enumValue, keyword);
+                    enumKeywordByEnumValueDictionary[enumValue] = keyword;
                 }
                 else
                 {
