@@ -44,8 +44,8 @@ namespace CalroVex.Common.General
 
         public async Task<(bool success, IEnumerable<string> paths)> GetFilePathsInFolderAsync(string folderPath, int timeoutMs, CancellationToken cancellationToken)
         {
-            // An empty search pattern is passed through to Directory.EnumerateFiles as it stands.
-            return await GetFilePathsInFolderAsync(folderPath, string.Empty, false, timeoutMs, cancellationToken).ConfigureAwait(false);
+            // A match-all search pattern is passed through to Directory.EnumerateFiles.
+            return await GetFilePathsInFolderAsync(folderPath, "*", false, timeoutMs, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<(bool success, IEnumerable<string> paths)> GetFilePathsInFolderAsync(string folderPath, string searchPattern, int timeoutMs, CancellationToken cancellationToken)
@@ -55,7 +55,7 @@ namespace CalroVex.Common.General
 
         public async Task<(bool success, IEnumerable<string> paths)> GetFilePathsInFolderAsync(string folderPath, bool includeSubFolders, int timeoutMs, CancellationToken cancellationToken)
         {
-            return await GetFilePathsInFolderAsync(folderPath, string.Empty, includeSubFolders, timeoutMs, cancellationToken).ConfigureAwait(false);
+            return await GetFilePathsInFolderAsync(folderPath, "*", includeSubFolders, timeoutMs, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<(bool success, IEnumerable<string> paths)> GetFilePathsInFolderAsync(string folderPath, string searchPattern, bool includeSubFolders, int timeoutMs, CancellationToken cancellationToken)
