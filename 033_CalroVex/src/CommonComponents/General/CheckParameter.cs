@@ -284,8 +284,9 @@ namespace CalroVex.CommonComponents.General
 
         /// <summary>
         /// Bounds are inclusive through CompareTo, so minValue and maxValue themselves pass. A null
-        /// value or null bound takes the same throwing branch as an out-of-range value. The
-        /// formatted description of all arguments becomes the exception's ParamName.
+        /// value or null bound throws ArgumentNullException, an out-of-range value
+        /// ArgumentOutOfRangeException. The formatted description of all arguments becomes the
+        /// exception's ParamName.
         /// </summary>
         public static T ThrowIfOutOfRange<T>(T parameter, T minValue, T maxValue, [Localizable(false)] string parameterName, [Localizable(false)] string additionalMessage = null, bool callDebug = true) where T : IComparable
         {
@@ -294,7 +295,11 @@ namespace CalroVex.CommonComponents.General
                 string s = string.Format("{0}: '{1}', {2}: '{3}', {4}: '{5}', {6}: '{7}', {8}: '{9}'",
                     nameof(parameterName), parameterName, nameof(parameter), parameter, nameof(minValue), minValue, nameof(maxValue), maxValue, nameof(additionalMessage), additionalMessage);
                 CallDebugFail(s, callDebug);
-                throw new ArgumentNullException(s, ExceptionResources.NullParameterError);
+                if (parameter == null || minValue == null || maxValue == null)
+                {
+                    throw new ArgumentNullException(s, ExceptionResources.NullParameterError);
+                }
+                throw new ArgumentOutOfRangeException(s, parameter, ExceptionResources.OutOfRangeParameterError);
             }
             else
             {
@@ -312,7 +317,11 @@ namespace CalroVex.CommonComponents.General
                 string s = string.Format("{0}: '{1}', {2}: '{3}', {4}: '{5}', {6}: '{7}'",
                     nameof(parameterName), parameterName, nameof(parameter), parameter, nameof(minValue), minValue, nameof(additionalMessage), additionalMessage);
                 CallDebugFail(s, callDebug);
-                throw new ArgumentNullException(s, ExceptionResources.NullParameterError);
+                if (parameter == null || minValue == null)
+                {
+                    throw new ArgumentNullException(s, ExceptionResources.NullParameterError);
+                }
+                throw new ArgumentOutOfRangeException(s, parameter, ExceptionResources.OutOfRangeParameterError);
             }
             else
             {
@@ -330,7 +339,11 @@ namespace CalroVex.CommonComponents.General
                 string s = string.Format("{0}: '{1}', {2}: '{3}', {4}: '{5}', {6}: '{7}'",
                     nameof(parameterName), parameterName, nameof(parameter), parameter, nameof(maxValue), maxValue, nameof(additionalMessage), additionalMessage);
                 CallDebugFail(s, callDebug);
-                throw new ArgumentNullException(s, ExceptionResources.NullParameterError);
+                if (parameter == null || maxValue == null)
+                {
+                    throw new ArgumentNullException(s, ExceptionResources.NullParameterError);
+                }
+                throw new ArgumentOutOfRangeException(s, parameter, ExceptionResources.OutOfRangeParameterError);
             }
             else
             {
