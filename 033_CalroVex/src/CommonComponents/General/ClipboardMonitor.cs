@@ -86,7 +86,7 @@ namespace CalroVex.CommonComponents.General
             }
             else
             {
-                NativeMethods.ChangeClipboardChain(base.Handle, _nextViewerHandle);
+                Uninstall();
 
                 _alreadyDisposed = true;
             }
@@ -110,9 +110,11 @@ namespace CalroVex.CommonComponents.General
                     break;
 
                 case NativeMethods.WM_CHANGECBCHAIN:
-                    _nextViewerHandle = message.LParam;
-
-                    if (!_nextViewerHandle.Equals(IntPtr.Zero))
+                    if (message.WParam.Equals(_nextViewerHandle))
+                    {
+                        _nextViewerHandle = message.LParam;
+                    }
+                    else if (!_nextViewerHandle.Equals(IntPtr.Zero))
                     {
                         NativeMethods.SendMessage(_nextViewerHandle, message.Msg, message.WParam, message.LParam);
                     }
