@@ -51,7 +51,7 @@ namespace CalroVex.CommonComponents.General
         public const string TabString = "\t";
 
         /// <summary>Minutes to Seconds</summary>
-        public const double MinutesToSeconds = 1.0 / 60;
+        public const double MinutesToSeconds = 60;
 
         /// <summary>Convert micro L to L</summary>
         public const double MicroLtoL = 1e-6;
