@@ -286,11 +286,12 @@ namespace CalroVex.CommonComponents.General
       public override bool SetValueWithChangeDetection(Int32 index,
                                                        String newValue)
       {
-         // When parsing fails, TryParse leaves set as false, so null, empty or unrecognised text
-         // stores false and does not throw. Only "True" or "False" are accepted, in any letter
-         // case and with surrounding whitespace.
+         // When parsing fails, null, empty or unrecognised text leaves the value as it is, reports
+         // no change and does not throw. Only "True" or "False" are accepted, in any letter case
+         // and with surrounding whitespace.
          Boolean set;
-         Boolean.TryParse(newValue, out set);
+         if (!Boolean.TryParse(newValue, out set))
+            return false;
          return SetValueWithChangeDetection(index,
                                             set);
       }

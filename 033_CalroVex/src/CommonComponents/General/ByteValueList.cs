@@ -216,10 +216,11 @@ namespace CalroVex.CommonComponents.General
         public override bool SetValueWithChangeDetection(int index, string newValue)
         {
             byte newVal;
-            // The result of TryParse is ignored, so failed, negative or out-of-range text such as
-            // "256" or "-1" stores 0. NumberStyles.Any with the invariant culture also accepts
+            // Failed, negative or out-of-range text such as "256" or "-1" leaves the element as it
+            // is and reports no change. NumberStyles.Any with the invariant culture also accepts
             // separators and currency symbols.
-            byte.TryParse(newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out newVal);
+            if (!byte.TryParse(newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out newVal))
+                return false;
             return SetValueWithChangeDetection(index, newVal);
         }
 

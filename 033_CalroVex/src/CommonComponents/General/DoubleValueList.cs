@@ -382,10 +382,11 @@ namespace CalroVex.CommonComponents.General
         public override bool SetValueWithChangeDetection(int index, string newValue)
         {
             double newTryDouble;
-            // TryParse's result is ignored. On failure, including a null string, the out value is
-            // 0, so unparseable text sets the element to 0. NumberStyles.Any with the invariant
-            // culture accepts forms such as "1,000.5", "(3)" and "1e3".
-            double.TryParse(newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out newTryDouble);
+            // On failure, including a null string, the element is left as it is and no change is
+            // reported. NumberStyles.Any with the invariant culture accepts forms such as
+            // "1,000.5", "(3)" and "1e3".
+            if (!double.TryParse(newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out newTryDouble))
+                return false;
             return SetValueWithChangeDetection(index, newTryDouble);
         }
 

@@ -389,9 +389,10 @@ namespace CalroVex.CommonComponents.General
         public override bool SetValueWithChangeDetection(int index, string newValue)
         {
             float newTry;
-            // TryParse's result is ignored. On failure, including a null string, the out value is
-            // 0, so unparseable text sets the element to 0.
-            float.TryParse(newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out newTry);
+            // On failure, including a null string, the element is left as it is and no change is
+            // reported.
+            if (!float.TryParse(newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out newTry))
+                return false;
             return SetValueWithChangeDetection(index, newTry);
         }
 

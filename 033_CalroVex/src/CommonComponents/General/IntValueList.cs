@@ -217,10 +217,11 @@ namespace CalroVex.CommonComponents.General
         public override bool SetValueWithChangeDetection(int index, string newValue)
         {
             int newVal;
-            // The result of TryParse is ignored, so text that is null, empty, non-numeric or out
-            // of range stores 0. NumberStyles.Any with the invariant culture also accepts
+            // Text that is null, empty, non-numeric or out of range leaves the element as it is
+            // and reports no change. NumberStyles.Any with the invariant culture also accepts
             // thousands separators, currency symbols and parentheses for negatives.
-            int.TryParse(newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out newVal);
+            if (!int.TryParse(newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out newVal))
+                return false;
             return SetValueWithChangeDetection(index, newVal);
         }
 

@@ -340,9 +340,10 @@ namespace CalroVex.CommonComponents.General
         public override bool SetValueWithChangeDetection(int index, string newValue)
         {
             Int64 newTryInt64;
-            // TryParse's result is ignored. On failure, including a null string, text with a
-            // fraction such as "1.5", or overflow, the out value is 0 and the element becomes 0.
-            Int64.TryParse(newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out newTryInt64);
+            // On failure, including a null string, text with a fraction such as "1.5", or
+            // overflow, the element is left as it is and no change is reported.
+            if (!Int64.TryParse(newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out newTryInt64))
+                return false;
             return SetValueWithChangeDetection(index, newTryInt64);
         }
 

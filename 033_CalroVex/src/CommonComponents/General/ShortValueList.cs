@@ -217,10 +217,11 @@ namespace CalroVex.CommonComponents.General
         public override bool SetValueWithChangeDetection(int index, string newValue)
         {
             short newVal;
-            // The result of TryParse is ignored, so failed or out-of-range text such as "40000"
-            // stores 0, not a wrapped value. NumberStyles.Any with the invariant culture also
-            // accepts separators, currency symbols and parentheses.
-            short.TryParse(newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out newVal);
+            // Failed or out-of-range text such as "40000" leaves the element as it is and reports
+            // no change. NumberStyles.Any with the invariant culture also accepts separators,
+            // currency symbols and parentheses.
+            if (!short.TryParse(newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out newVal))
+                return false;
             return SetValueWithChangeDetection(index, newVal);
         }
 

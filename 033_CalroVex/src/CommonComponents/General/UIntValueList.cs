@@ -330,9 +330,10 @@ namespace CalroVex.CommonComponents.General
         public override bool SetValueWithChangeDetection( int index, string newValue )
         {
             uint uintVal;
-            // If parsing fails, uintVal stays 0, so unreadable, null or out-of-range text sets the
-            // value to 0.
-            UInt32.TryParse( newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out uintVal );
+            // If parsing fails, unreadable, null or out-of-range text leaves the value as it is
+            // and no change is reported.
+            if( !UInt32.TryParse( newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out uintVal ) )
+                return false;
             return SetValueWithChangeDetection( index, uintVal );
         }
 

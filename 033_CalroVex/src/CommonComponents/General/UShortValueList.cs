@@ -321,9 +321,10 @@ namespace CalroVex.CommonComponents.General
         public override bool SetValueWithChangeDetection( int index, string newValue )
         {
             ushort uintVal;
-            // If parsing fails, TryParse leaves uintVal at 0, so unreadable, out-of-range or null
-            // text sets the value to 0 and reports a change whenever the old value was non-zero.
-            UInt16.TryParse( newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out uintVal );
+            // If parsing fails, unreadable, out-of-range or null text leaves the value as it is
+            // and no change is reported.
+            if( !UInt16.TryParse( newValue, NumberStyles.Any, CultureInfo.InvariantCulture, out uintVal ) )
+                return false;
             return SetValueWithChangeDetection( index, uintVal );
         }
 
