@@ -82,7 +82,9 @@ namespace CalroVex.CommonComponents.General
           System.Runtime.Serialization.SerializationInfo info,
           System.Runtime.Serialization.StreamingContext context)
             : base(info, context)
-        { }
+        {
+            _code = info.GetInt32("ErrorCode");
+        }
 
         /// <summary>
         /// The get object data.
@@ -97,6 +99,7 @@ namespace CalroVex.CommonComponents.General
         public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
         {
             base.GetObjectData(info, context);
+            info.AddValue("ErrorCode", _code);
         }
     }
 
