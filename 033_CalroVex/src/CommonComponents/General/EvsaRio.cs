@@ -164,9 +164,9 @@ namespace CalroVex.CommonComponents.General
             {
                 brightness = 1;
             }
-            // The alpha argument is not used; HslToColor always returns an opaque colour. Hue is
+            // HslToColor returns an opaque colour, so the alpha argument is applied to its result. Hue is
             // scaled from degrees to the 0..1 range HslToColor expects.
-            return HslToColor(originalColor.GetHue() / 360.0F, originalColor.GetSaturation(), brightness);
+            return Color.FromArgb(alpha, HslToColor(originalColor.GetHue() / 360.0F, originalColor.GetSaturation(), brightness));
         }
 
         public static Color DarkenColor(Color originalColor, float darkenBy, int alpha)
@@ -179,7 +179,7 @@ namespace CalroVex.CommonComponents.General
             {
                 brightness = 0;
             }
-            return HslToColor(originalColor.GetHue() / 360.0F, originalColor.GetSaturation(), brightness);
+            return Color.FromArgb(alpha, HslToColor(originalColor.GetHue() / 360.0F, originalColor.GetSaturation(), brightness));
         }
 
         // http://www.codeproject.com/KB/graphics/ColorSpace.aspx
