@@ -18,7 +18,12 @@ namespace CalroVex.CommonComponents.General.FastSerialization
         /// <summary>
         /// Number that defines the version of the class.
         /// </summary>
-        public virtual int Version { get { return _version; } private set { _version = value; } }
+        public virtual int Version { get { return _readVersion ?? _version; } private set { _readVersion = value; } }
+
+        /// <summary>
+        /// Version read for this instance, if any.
+        /// </summary>
+        private int? _readVersion;
 
         /// <summary>
         /// If true, add versioning information.
