@@ -1611,7 +1611,7 @@ namespace CalroVex.CommonComponents.General.RichText
                 // gives "b0", while "b0" at the end of a part gives nothing.
                 if (space > 0)
                 {
-                    remainder = rest.Substring(0, space);
+                    remainder = rest.Substring(space + 1);
                     return part.Substring(0, space + command.Length).Trim();
                 }
             }
@@ -3393,7 +3393,7 @@ namespace CalroVex.CommonComponents.General.RichText
             }
 
             local.RiseX = 0; // no offsetting
-            local.RiseY -= rise; // raise by 3/8 - after scaling to .5 this puts it inside
+            local.RiseY += rise; // lower below the baseline
 
             // scale down
             local.GetFontSettings(local.FontIndex).Size = GetSubscriptFontSize(local.GetFontSettings(local.FontIndex).Size);
