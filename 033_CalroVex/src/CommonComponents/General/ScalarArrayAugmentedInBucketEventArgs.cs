@@ -39,7 +39,7 @@ namespace CalroVex.CommonComponents.General {
 
 
     public ScalarArrayDiminishedInBucketEventArgs(Guid id, int index, int numberRemoved)
-      : base(ScalarPropertyKind.ArrayAugmentedInBucket) {
+      : base(ScalarPropertyKind.ArrayDiminishedInBucket) {
       _id = id;
       _index = index;
       _numberRemoved = numberRemoved;

@@ -10,6 +10,7 @@ public static class ScalarPropertyKind
     public const int ValueInBucket = (int)ScalarEventType.ScalarChangedInBucket;
     public const int ArrayAugmented = (int)ScalarEventType.ScalarArrayAugmentedInPool;
     public const int ArrayAugmentedInBucket = (int)ScalarEventType.ScalarArrayAugmentedInBucket;
+    public const int ArrayDiminishedInBucket = (int)ScalarEventType.ScalarArrayDiminishedInBucket;
     public const int ArrayDiminished = (int)ScalarEventType.ScalarArrayDiminishedInPool;
     public const int VisibilityInBucket = (int)ScalarEventType.ScalarVisibilityChangedInBucket;
     public const int VisibilityInPool = (int)ScalarEventType.ScalarVisibilityChangedInPool;
