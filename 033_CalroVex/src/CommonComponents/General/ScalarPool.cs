@@ -68,6 +68,8 @@ namespace CalroVex.CommonComponents.General
 			{
 				_events.StartTransaction();
 			}
+			_transactionManager.OnStartTransaction += OnStartTransaction;
+			_transactionManager.OnEndTransaction += OnEndTransaction;
 			// This hooks bucket_Changed on the whole subtree. Handlers already attached by another
 			// pool stay, so the buckets report to both pools.
 			ConnectToBucket(_main);
@@ -1522,9 +1524,9 @@ namespace CalroVex.CommonComponents.General
 			{
 				CheckParameter.ForNull(reader, "The reader must not be null");
 				FastSerializationReadHelper helper = new FastSerializationReadHelper(ObjectTypeId, this.Version, FastReadContent);
-				// The current root bucket is disposed before FastReadContent replaces _main with a
+				// The current tree is unhooked and disposed before FastReadContent replaces _main with a
 				// new node.
-				if (this.MainBucket != null) MainBucket.Dispose();
+				if (this.MainBucket != null) DisconnectFromBucket(_main);
 
 				bool success = helper.Read(reader, log, this);
 				return success;
