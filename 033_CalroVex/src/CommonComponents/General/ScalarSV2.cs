@@ -987,11 +987,11 @@ namespace CalroVex.CommonComponents.General
         private bool FastReadContent(BinaryReader reader, IFastSerializationLog log, byte thisVersion, int thisByteCount, object o)
         {
             // The mode is read back without a check against the stored count, and the base read
-            // result is ignored; this method always returns true.
+            // result is returned to the caller.
             _isList = reader.ReadBoolean();
-            base.FastRead(reader, log, o);
+            var result = base.FastRead(reader, log, o);
 
-            return true;
+            return result;
         }
 
         #endregion
