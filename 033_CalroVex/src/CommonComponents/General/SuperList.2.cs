@@ -265,7 +265,7 @@ namespace CalroVex.CommonComponents.General
             // helper will not recognise the content.
             FastSerializationReadHelper helper = new FastSerializationReadHelper(ObjectTypeId, Version, new FastReadContentHandler(FastReadContent));
 
-            bool result = helper.Read(reader, log, this);
+            bool result = helper.Read(reader, log, o);
 
             return result;
         }
