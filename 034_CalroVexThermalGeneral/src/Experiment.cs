@@ -78,7 +78,9 @@ namespace CalroVex.ThermalGeneral
                     // Sequences is then replaced with the registry's values so both collections
                     // hold the same sequences in the same order.
                     Sequences.Clear();
+                    Sequences.ContentChanged -= new TAList<Sequence>.ListChangedEventHandler(SequencesContentChanged);
                     Sequences = internalSequences.AllValues;
+                    AddSequencesEvent();
                 }
             }
         }
@@ -166,7 +168,9 @@ namespace CalroVex.ThermalGeneral
             sequence.id = sequenceGUID;
             // Sequences is rebuilt from the registry after every registration, so its order
             // follows the registry rather than call order.
+            Sequences.ContentChanged -= new TAList<Sequence>.ListChangedEventHandler(SequencesContentChanged);
             Sequences = internalSequences.AllValues;
+            AddSequencesEvent();
 
         }
 
@@ -197,7 +201,7 @@ namespace CalroVex.ThermalGeneral
 
                 // A null sequence still gets a node named "null-" plus its index, for example
                 // "null-2" for the third slot, so every list position appears in the tree.
-                TreeNode sequenceNode = root.Nodes[root.Nodes.Add(createOjbectNode(Sequences[0].GetType().Name, seq == null ? string.Format("null-{0}", s) : seq.Id))];
+                TreeNode sequenceNode = root.Nodes[root.Nodes.Add(createOjbectNode((seq == null ? typeof(Sequence) : seq.GetType()).Name, seq == null ? string.Format("null-{0}", s) : seq.Id))];
 
                 // add to keychain
                 keyChain.Add(sequenceNode.Name, sequenceNode.Parent.Name);
