@@ -60,11 +60,11 @@ namespace CalroVex.ThermalGeneral
         public ExperimentBase(bool instOffline, object source)
         {
             variableNames = GetVariableNames();
-            // With a null source the object is left at its defaults and the instOffline argument
-            // is not stored.
+            // With a null source the object is left at its defaults, apart from the instOffline
+            // argument, which is stored.
+            this.instOffline = instOffline;
             if (source == null)
                 return;
-            this.instOffline = instOffline;
             // DeclaredOnly limits the copy to fields declared on the runtime type itself, so
             // fields inherited from ExperimentBase, such as keyChain and GuidTree, are not copied
             // and keep the fresh values this instance got at construction.
@@ -715,7 +715,7 @@ namespace CalroVex.ThermalGeneral
                         if ("Segment" != type)
                         {
                             throw new ArgumentException(string.Format(CultureInfo.InvariantCulture,
-                                Resources.ExperimentBase_setObjectByFullPath_The_objec_argument_type_is__0__which_does_not_match_the_required_type_Segment_, value), "value");
+                                Resources.ExperimentBase_setObjectByFullPath_The_objec_argument_type_is__0__which_does_not_match_the_required_type_Segment_, type), "value");
                         }
                         // The new element takes the position of the element the path points to,
                         // and that element and the ones after it move down by one.
