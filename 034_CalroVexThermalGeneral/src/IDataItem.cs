@@ -168,14 +168,20 @@ namespace CalroVex.ThermalGeneral
 
         /// <summary>
         /// The serializer is built for Method, so a method object that is not a Method or a type it
-        /// knows about fails to serialize. An exception during Serialize leaves the stream open.
+        /// knows about fails to serialize. The stream is closed even if Serialize throws.
         /// </summary>
         public static void SaveMethodToXmlDoc(string fileName, object method)
         {
             System.Xml.Serialization.XmlSerializer ser = new System.Xml.Serialization.XmlSerializer(typeof(Method));
             System.IO.TextWriter stream = new System.IO.StreamWriter(fileName);
-            ser.Serialize(stream, method);
-            stream.Close();
+            try
+            {
+                ser.Serialize(stream, method);
+            }
+            finally
+            {
+                stream.Close();
+            }
         }
         public static TAList<object> GetSegmentsFromXmlMethodString(string xmlDocString)
         {
@@ -240,8 +246,8 @@ namespace CalroVex.ThermalGeneral
         public void InsertSegment(int index, Segment segment)
         {
             // Only the upper bound is checked, so a negative index reaches Insert and throws. An
-            // index equal to Count is rejected, so this cannot append at the end.
-            if (index >= Segments.Count)
+            // index equal to Count appends at the end.
+            if (index > Segments.Count)
             {      
                 BrivoTo.NotifyNoDialog(NotificationLevel.fatal, 4521,
                     XmlRpc.Properties.Resources.Method_InsertSegment_InsertSegment__Cannot_insert_segment_because_the_inserting_segment_index_is_out_of_range, null, false);
