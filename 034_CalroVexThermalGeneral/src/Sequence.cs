@@ -72,13 +72,13 @@ namespace CalroVex.ThermalGeneral
         [XmlIgnore]
         public string[] procedureGUIDs
         {
-            // The cache is compared by count only; a list with the same count but different
-            // procedures gives stale keys.
+            // The cache is compared by count and by the procedure at each position, and rebuilt
+            // when they differ.
             get
             {
                 #region Synchronize the dictionary with the LIST
                 // Ensure the list is correct
-                if (internalProcedures.Count != Procedures.Count)
+                if (internalProcedures.Count != Procedures.Count || ProcedureCacheIsStale())
                 {
                     // Rebuild the HASH Dictionary
                     internalProcedures.Clear();
@@ -131,9 +131,11 @@ namespace CalroVex.ThermalGeneral
                     internalProcedures = procedures;
 
                     // Clear fires ContentChanged before the list is replaced by the collection's
-                    // values.
+                    // values; the handler then moves to the new list.
                     Procedures.Clear();
+                    Procedures.ContentChanged -= new TAList<Procedure>.ListChangedEventHandler(ProceduresContentChanged);
                     Procedures = internalProcedures.AllValues;
+                    Procedures.ContentChanged += new TAList<Procedure>.ListChangedEventHandler(ProceduresContentChanged);
                 }
             }
         }
@@ -277,7 +279,20 @@ namespace CalroVex.ThermalGeneral
         public void SetRegisteredProcedure(string procedureGUID, Procedure procedure)
         {
             internalProcedures[procedureGUID] = procedure;
+            Procedures.ContentChanged -= new TAList<Procedure>.ListChangedEventHandler(ProceduresContentChanged);
             Procedures = internalProcedures.AllValues;
+            Procedures.ContentChanged += new TAList<Procedure>.ListChangedEventHandler(ProceduresContentChanged);
+        }
+
+        private bool ProcedureCacheIsStale()
+        {
+            TAList<Procedure> cached = internalProcedures.AllValues;
+            for (int i = 0; i < Procedures.Count; i++)
+            {
+                if (!ReferenceEquals(cached[i], Procedures[i]))
+                    return true;
+            }
+            return false;
         }
         #endregion
         // Sequence Change Notification Event Handler
