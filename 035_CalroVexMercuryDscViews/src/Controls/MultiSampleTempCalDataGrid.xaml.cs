@@ -47,6 +47,7 @@ namespace CalroVex.MercuryDscViews.Controls
 			if (cell.Column.Header.ToString() == CalroVex.ThermalResources.Properties.Resources.UpperLimit)
 			{
 				cell.IsSelected = true;
+				dataGrid.CurrentCell = new DataGridCellInfo(cell);
 				// BeginEdit is called on the grid before the cell is marked editing, so the grid's
 				// own edit state is set up first.
 				dataGrid.BeginEdit();
