@@ -30,6 +30,16 @@ namespace CalroVex.MercuryDscViews.Views
         public DscRunningTableView()
         {
             InitializeComponent();
+            Unloaded += OnUnloaded;
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            if (ViewModel != null)
+            {
+                ViewModel.AbandonEdits -= ViewModel_AbandonEdits;
+                ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
+            }
         }
 
         #region Overrides of View
@@ -92,9 +102,9 @@ namespace CalroVex.MercuryDscViews.Views
                     throw new Exception(@"Unknown filltype");
             }
 
-            // Row fills take _rightClickCell as their source, so they depend on the right-click
-            // handler having found a cell; otherwise it is null here.
-            ViewModel.FillField(field, _rightClickCell.DataContext as Test, fillType);
+            // Row fills take _rightClickCell as their source when the right-click handler found a
+            // cell; otherwise the grid's current cell is used.
+            ViewModel.FillField(field, (_rightClickCell?.DataContext ?? datagrid1.CurrentCell.Item) as Test, fillType);
         }
 
         private void OnLostFocus(object sender, RoutedEventArgs e)
@@ -188,6 +198,8 @@ namespace CalroVex.MercuryDscViews.Views
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
+            ViewModel.AbandonEdits -= ViewModel_AbandonEdits;
+            ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
             ViewModel.AbandonEdits += ViewModel_AbandonEdits;
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
         }
