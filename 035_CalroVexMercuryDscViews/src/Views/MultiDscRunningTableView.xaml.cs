@@ -95,7 +95,11 @@ namespace CalroVex.MercuryDscViews.Views
             }
 
             // Row fills start from the cell last right-clicked; if no right-click found a cell,
-            // _rightClickCell is null and this throws.
+            // there is no source row and nothing is filled.
+            if (_rightClickCell == null)
+            {
+                return;
+            }
             ViewModel.FillField(field, _rightClickCell.DataContext as Test, fillType);
         }
 
@@ -173,12 +177,29 @@ namespace CalroVex.MercuryDscViews.Views
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // Subscribed on every Loaded and never removed, so a view loaded more than once gets
-            // repeated handlers.
+            // Subscribed on every Loaded and removed on Unloaded, so a view loaded more than once
+            // keeps a single set of handlers.
+            ViewModel.AbandonEdits -= ViewModel_AbandonEdits;
             ViewModel.AbandonEdits += ViewModel_AbandonEdits;
+            ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
 
+            datagrid1.ContextMenuRequest -= datagrid1_ContextMenuRequest;
             datagrid1.ContextMenuRequest += datagrid1_ContextMenuRequest;
+
+            Unloaded -= OnUnloaded;
+            Unloaded += OnUnloaded;
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            if (ViewModel != null)
+            {
+                ViewModel.AbandonEdits -= ViewModel_AbandonEdits;
+                ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
+            }
+
+            datagrid1.ContextMenuRequest -= datagrid1_ContextMenuRequest;
         }
         private void Datagrid1_OnBeginningEdit(object sender, DataGridBeginningEditEventArgs e)
         {

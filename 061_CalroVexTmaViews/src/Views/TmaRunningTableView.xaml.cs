@@ -23,14 +23,26 @@ namespace CalroVex.TmaViews.Views
         public TmaRunningTableView()
         {
             InitializeComponent();
+            Unloaded += OnUnloaded;
         }
 
         #endregion
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
+            ViewModel.AbandonEdits -= ViewModel_AbandonEdits;
+            ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
             ViewModel.AbandonEdits += ViewModel_AbandonEdits;
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            if (ViewModel != null)
+            {
+                ViewModel.AbandonEdits -= ViewModel_AbandonEdits;
+                ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
+            }
         }
 
         private void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -82,7 +94,11 @@ namespace CalroVex.TmaViews.Views
             }
 
             // The other fill modes start from the last right-clicked cell, so this depends on the
-            // mouse-up handler having set it first.
+            // mouse-up handler having set it first; without one there is nothing to fill.
+            if (_rightClickCell == null)
+            {
+                return;
+            }
             ViewModel.FillField(field, _rightClickCell.DataContext as Test, fillType);
         }
 

@@ -32,6 +32,7 @@ namespace CalroVex.RalvaRia.Views
         public JalraRixRunningTableView()
         {
             InitializeComponent();
+            Unloaded += OnUnloaded;
         }
 
         private void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -85,8 +86,12 @@ namespace CalroVex.RalvaRia.Views
                     // throws.
                     throw new Exception("Unknown filltype");
             }
-            // Assumes a right-click came before the menu; if it did not, _rightClickCell is null
-            // and this line throws.
+            // Assumes a right-click came before the menu; if it did not, there is no source row and
+            // nothing is filled.
+            if (_rightClickCell == null)
+            {
+                return;
+            }
             ViewModel.FillField(field, _rightClickCell.DataContext as Test, fillType);
         }
 
@@ -174,10 +179,21 @@ namespace CalroVex.RalvaRia.Views
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // The handlers are attached on every Loaded and never removed, so the view must not be
-            // loaded more than once or the handlers repeat.
+            // The handlers are attached on every Loaded and removed on Unloaded, so a view loaded
+            // more than once keeps a single set of handlers.
+            ViewModel.AbandonEdits -= ViewModel_AbandonEdits;
+            ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
             ViewModel.AbandonEdits += ViewModel_AbandonEdits;
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            if (ViewModel != null)
+            {
+                ViewModel.AbandonEdits -= ViewModel_AbandonEdits;
+                ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
+            }
         }
 
         private void Datagrid1_OnBeginningEdit(object sender, DataGridBeginningEditEventArgs e)
