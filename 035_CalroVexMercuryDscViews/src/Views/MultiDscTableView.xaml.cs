@@ -24,12 +24,22 @@ namespace CalroVex.MercuryDscViews.Views
         public MultiDscTableView()
         {
             InitializeComponent();
+            Unloaded += OnUnloaded;
         }
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
+            ViewModel.AbandonEdits -= ViewModel_AbandonEdits;
+            ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
             ViewModel.AbandonEdits += ViewModel_AbandonEdits;
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            if (ViewModel == null) { return; }
+            ViewModel.AbandonEdits -= ViewModel_AbandonEdits;
+            ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
         }
 
         private void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -92,8 +102,9 @@ namespace CalroVex.MercuryDscViews.Views
                     throw new Exception("Unknown filltype");
             }
 
-            // Relies on a prior right-click having found a cell; a null _rightClickCell throws
-            // here.
+            // Relies on a prior right-click having found a cell; without one there is nothing to
+            // fill.
+            if (_rightClickCell == null) { return; }
             ViewModel.FillField(field, _rightClickCell.DataContext as Test, fillType);
         }
 

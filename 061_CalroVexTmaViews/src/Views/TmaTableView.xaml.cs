@@ -33,12 +33,22 @@ namespace CalroVex.TmaViews.Views
         public TmaTableView()
         {
             InitializeComponent();
+            Unloaded += OnUnloaded;
         }
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
+            ViewModel.AbandonEdits -= ViewModel_AbandonEdits;
+            ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
             ViewModel.AbandonEdits += ViewModel_AbandonEdits;
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            if (ViewModel == null) { return; }
+            ViewModel.AbandonEdits -= ViewModel_AbandonEdits;
+            ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
         }
 
         private void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -90,7 +100,9 @@ namespace CalroVex.TmaViews.Views
                 default:
                     throw new Exception(@"Unknown filltype");
             }
-            // The other fill types start from the row of the last right-clicked cell.
+            // The other fill types start from the row of the last right-clicked cell; without one
+            // there is nothing to fill.
+            if (rightClickCell == null) { return; }
             ViewModel.FillField(field, rightClickCell.DataContext as Test, fillType);
         }
 

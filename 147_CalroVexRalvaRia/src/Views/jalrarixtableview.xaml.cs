@@ -35,14 +35,24 @@ namespace CalroVex.RalvaRia.Views
         public JalraRixTableView()
         {
             InitializeComponent();
+            Unloaded += OnUnloaded;
         }
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // Subscriptions are added on every Loaded with no matching removal here, so a view
-            // loaded more than once receives each event once per load.
+            // Subscriptions are removed before being added on every Loaded, and again on
+            // Unloaded, so a view loaded more than once receives each event once.
+            ViewModel.AbandonEdits -= this.ViewModel_AbandonEdits;
+            ViewModel.PropertyChanged -= this.ViewModel_PropertyChanged;
             ViewModel.AbandonEdits += this.ViewModel_AbandonEdits;
             ViewModel.PropertyChanged += this.ViewModel_PropertyChanged;
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            if (ViewModel == null) { return; }
+            ViewModel.AbandonEdits -= this.ViewModel_AbandonEdits;
+            ViewModel.PropertyChanged -= this.ViewModel_PropertyChanged;
         }
 
         private void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -97,8 +107,9 @@ namespace CalroVex.RalvaRia.Views
                     throw new Exception("Unknown filltype");
             }
 
-            // Relies on a right-button-up having set rightClickCell; when it is null, the
-            // null-conditional cast is skipped and a null reference is thrown.
+            // Relies on a right-button-up having set rightClickCell; without one there is nothing
+            // to fill.
+            if (rightClickCell == null) { return; }
             ViewModel.FillField(field, rightClickCell.DataContext as Test, fillType);
         }
 
