@@ -513,6 +513,7 @@ namespace CalroVex.MercuryCommonApplicationService
         }
 
         private bool _resumeCompleted;
+        private readonly HashSet<object> _subscribedNodes = new HashSet<object>();
         public bool ResumeCompleted
         {
             get => _resumeCompleted;
@@ -525,11 +526,16 @@ namespace CalroVex.MercuryCommonApplicationService
                 if (value)
                 {
                     // Checks once on resume, then checks again on every node version change.
-                    // Handlers are added on each true assignment and are never removed.
+                    // Handlers are added once per node and are never removed.
                     CheckForUpgrades();
 
                     foreach (var node in ((IMercuryInstrumentBase)_firmwareInstrument).Nodes)
                     {
+                        if (!_subscribedNodes.Add(node))
+                        {
+                            continue;
+                        }
+
                         ((INotifyPropertyChanged)node).PropertyChanged += (o, b) =>
                         {
                             if (b.PropertyName == nameof(node.Version))
@@ -673,9 +679,8 @@ namespace CalroVex.MercuryCommonApplicationService
             if (MainApp.App is IDocViewApp appAsDocView)
             {
                 var docManager = appAsDocView.DocumentManager;
-                // Loads every path in the original list, including ones that did not exist, once
-                // the user has agreed to continue.
-                foreach (var path in paths)
+                // Loads only the paths that exist, once the user has agreed to continue.
+                foreach (var path in existingPaths)
                 {
                     docManager.FindOrLoadSynchronous(path);
                 }
