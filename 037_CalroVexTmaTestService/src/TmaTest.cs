@@ -1134,11 +1134,14 @@ namespace CalroVex.TmaTestService
                     }
                     else
                     {
-                        // Unticking removes the abort variant and always inserts a plain step
-                        // segment. So repeated unticking adds another step segment each time.
+                        // Unticking removes the abort variant and, only when one was removed,
+                        // inserts a plain step segment in its place.
                         var item = Procedure.Segments.FirstOrDefault(x => x is TmaRHStepHumidityAbortSegment);
-                        if (item != null) Procedure.Segments.Remove(item);
-                        Procedure.Segments.Insert(Procedure.Segments.IndexOf(Procedure.Segments.First(x => x is IsoThermalSegment))+1, new MercuryStepHumiditySegment(UnitsService, InstrumentService));
+                        if (item != null)
+                        {
+                            Procedure.Segments.Remove(item);
+                            Procedure.Segments.Insert(Procedure.Segments.IndexOf(Procedure.Segments.First(x => x is IsoThermalSegment))+1, new MercuryStepHumiditySegment(UnitsService, InstrumentService));
+                        }
                     }
                     break;
 

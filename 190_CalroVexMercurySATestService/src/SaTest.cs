@@ -359,10 +359,10 @@ namespace CalroVex.MercurySATestService
                             if (x != null)
                             {
                                 Procedure.Segments.Remove(x);
-                            }
 
-                            var isoSegment = Procedure.Segments.First(s => s is IsoThermalSegment);
-                            Procedure.Segments.Insert(Procedure.Segments.IndexOf(isoSegment) + 1, new MercuryStepHumiditySegment(UnitsService, InstrumentService));
+                                var isoSegment = Procedure.Segments.First(s => s is IsoThermalSegment);
+                                Procedure.Segments.Insert(Procedure.Segments.IndexOf(isoSegment) + 1, new MercuryStepHumiditySegment(UnitsService, InstrumentService));
+                            }
                         }
                     }
                     break;
