@@ -256,6 +256,10 @@ namespace CalroVex.InstrumentARComms {
                             if (!result.IsNoError) {
                                 SetLastError((ArCommsErrorCode)result.ErrorCode,
                                     string.Format(CultureInfo.InvariantCulture, Resources.ConnectionFailed, result.DisplayText));
+
+                                if (!_isConnected) {
+                                    Disconnect();
+                                }
                             }
                         }
                         else {
@@ -530,6 +534,7 @@ namespace CalroVex.InstrumentARComms {
             }
 
             if (socketExists) {
+                lock (_key) {
                 if (!BufferContainsLine()) {
                     var start = DateTime.UtcNow;
 
@@ -555,6 +560,12 @@ namespace CalroVex.InstrumentARComms {
                                 }
                                 else {
                                     Thread.Sleep(100);
+                                    if ((DateTime.UtcNow - start).TotalMilliseconds >= timeoutTime) {
+                                        SetLastError(
+                                            ArCommsErrorCode.SocketDisconnected,
+                                            string.Format(CultureInfo.InvariantCulture, Resources.SocketDisconnected, _lastCommandSent));
+                                        break;
+                                    }
                                 }
 
                                 more = (!completedString) && (_nextReadPosition < ReadBufferSize);
@@ -609,6 +620,7 @@ namespace CalroVex.InstrumentARComms {
                 else {
                     completedString = true;
                 }
+                }
             }
             else {
                 Trace.WriteLine("ArComms.ReadLine null socket");
@@ -648,6 +660,10 @@ namespace CalroVex.InstrumentARComms {
                                 }
                                 else {
                                     Trace.WriteLine("ArComms.ReadBytes End of stream found");
+                                    SetLastError(
+                                        ArCommsErrorCode.SocketDisconnected,
+                                        string.Format(CultureInfo.InvariantCulture, Resources.SocketDisconnected, _lastCommandSent));
+                                    break;
                                 }
 
                                 more = (!gotBytes) && (_nextReadPosition < ReadBufferSize);
