@@ -661,7 +661,7 @@ namespace CalroVex.InstrumentARComms
         {
             // The command that still holds the link goes into the wait timeout message, with its
             // trailing carriage return removed; a lone carriage return becomes an empty string.
-            string lastSentCommand = _comms.LastCommandSent;
+            string lastSentCommand = _comms.LastCommandSent ?? string.Empty;
             if ( !String.IsNullOrEmpty( lastSentCommand ) )
             {
                 if ( lastSentCommand.EndsWith( "\r" ) )
@@ -1022,6 +1022,11 @@ namespace CalroVex.InstrumentARComms
               {
                 // No comms error so reset the request error.
                 _requestError = ActualCommsError.NoError;
+              }
+              else if ((ArCommsErrorCode)_requestError.ErrorCode == ArCommsErrorCode.None)
+              {
+                // Take the reply error from the comms.
+                GetLastErrorFromComms();
               }
             }
             
