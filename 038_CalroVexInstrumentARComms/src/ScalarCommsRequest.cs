@@ -226,7 +226,7 @@ namespace CalroVex.InstrumentARComms
 			{
 				// The bucket and id checks avoid an index error when the request is not yet wired;
 				// NaN then stands for an unknown value.
-				if ((this._scalars.Count > 0) && (this._scalars[0] != null) && (this._scalarIds.Length > 0))
+				if ((this._scalars.Count > 0) && (this._scalars[0] != null) && (this._scalarIds != null) && (this._scalarIds.Length > 0))
 				{
 					return this._scalars[0][this._scalarIds[0]].GetDouble();
 				}
@@ -306,9 +306,9 @@ namespace CalroVex.InstrumentARComms
 						{
 							using (Transaction.On(_scalars[0]))
 							{
-								// This loop needs the ids to be set first; adding a second bucket
-								// before any ids are assigned reaches a null array.
-								foreach (var id in this._scalarIds)
+								// This loop needs the ids to be set first; with no ids assigned
+								// there is nothing to seed.
+								foreach (var id in this._scalarIds ?? new Guid[0])
 								{
 									Scalar pen = _scalars[0][id];
 									Scalar last = _scalars[_scalars.Count - 1][id];
@@ -428,19 +428,21 @@ namespace CalroVex.InstrumentARComms
 					}
 					case ValueStorageType.Double:
 					{
-						// Each branch overwrites ret, so only the result of the last converted
-						// value is returned; an earlier InvalidReply can be lost.
-						ret = this.StoreDoubleValueToArray(replies[i], this._scalarIds[i], i);
+						// Any error from a converted value is kept for the whole reply.
+						ArCommsErrorCode doubleRet = this.StoreDoubleValueToArray(replies[i], this._scalarIds[i], i);
+						if (doubleRet != ArCommsErrorCode.None) ret = doubleRet;
 						break;
 					}
 					case ValueStorageType.Int:
 					{
-						ret = this.StoreIntValueToArray(replies[i], this._scalarIds[i], i);
+						ArCommsErrorCode intRet = this.StoreIntValueToArray(replies[i], this._scalarIds[i], i);
+						if (intRet != ArCommsErrorCode.None) ret = intRet;
 						break;
 					}
 					case ValueStorageType.Bool:
 					{
-						ret = this.StoreBoolValueToArray(replies[i], this._scalarIds[i]);
+						ArCommsErrorCode boolRet = this.StoreBoolValueToArray(replies[i], this._scalarIds[i]);
+						if (boolRet != ArCommsErrorCode.None) ret = boolRet;
 						break;
 					}
 				}
@@ -510,9 +512,19 @@ namespace CalroVex.InstrumentARComms
 		/// <returns></returns>
 		protected virtual int GetActualIntValue(int value)
 		{
-			// Factor and offset are truncated to whole numbers before use, e.g. factor 2.5, offset
-			// 0.7, value 10 gives 10 * 2 + 0 = 20.
-			return value * (int)this.Factor + (int)this.Offset;
+			// Factor and offset are applied in full and the result is rounded, e.g. factor 2.5,
+			// offset 0.7, value 10 gives round(25.7) = 26.
+			return (int)Math.Round(value * this.Factor + this.Offset);
+		}
+
+		private ArCommsErrorCode GetIndexedIntValueToStore(string reply, int index, out int intValue)
+		{
+			if (TryParse(reply, out intValue))
+			{
+				intValue = (int)Math.Round(intValue * this.Factors[index] + this.Offset);
+				return ArCommsErrorCode.None;
+			}
+			return ArCommsErrorCode.InvalidReply;
 		}
 
 		protected override void OnCompleteRequest()
@@ -599,7 +611,10 @@ namespace CalroVex.InstrumentARComms
 		/// <returns>Any validation errors that should be returned</returns>
 		protected virtual ArCommsErrorCode StoreIntValueToArray(string reply, Guid scalarId, int index)
 		{
-			ArCommsErrorCode ret = this.GetIntValueToStore(reply, out int intValue);
+			int intValue;
+			ArCommsErrorCode ret = (this.Factors != null && index < this.Factors.Length)
+				? this.GetIndexedIntValueToStore(reply, index, out intValue)
+				: this.GetIntValueToStore(reply, out intValue);
 			if (ret == ArCommsErrorCode.None)
 			{
 				// Nothing is stored for an unparseable int, so that id keeps its previous bucket
