@@ -120,9 +120,9 @@ namespace CalroVex.Utils
             if (this._image != null && this._image.Frames.Length > 0 && this.Visible)
             {
                 this.UpdateUI();
-                // The frame delay is multiplied by ten to give the timer interval in milliseconds,
-                // so a delay of 5 yields a 50 ms interval.
-                this._animationTimer.Interval = this._image.Frames[this._frameCounter].MillisecondDelayTime * 10;
+                // The frame delay is already in milliseconds and is used as the timer interval,
+                // with a floor of 1 ms because the timer rejects a zero interval.
+                this._animationTimer.Interval = Math.Max(1, this._image.Frames[this._frameCounter].MillisecondDelayTime);
             }
 
             // Start the timer again if not closing
@@ -193,11 +193,14 @@ namespace CalroVex.Utils
                 // the frame now shown in the buffer.
                 this._frameCounter++;
                 Frame nextFrame = this._image.Frames[this._frameCounter];
-                this.RenderNextFrame(
-                                     this._currentBuffer, 
-                                     new Point((Int32)nextFrame.fcTLChunk.XOffset, (Int32)nextFrame.fcTLChunk.YOffset), 
-                                     new Bitmap(this._image.Frames[this._frameCounter].GetImage()), 
-                                     nextFrame.fcTLChunk.BlendOp);
+                using (Bitmap nextImage = new Bitmap(this._image.Frames[this._frameCounter].GetImage()))
+                {
+                    this.RenderNextFrame(
+                                         this._currentBuffer, 
+                                         new Point((Int32)nextFrame.fcTLChunk.XOffset, (Int32)nextFrame.fcTLChunk.YOffset), 
+                                         nextImage, 
+                                         nextFrame.fcTLChunk.BlendOp);
+                }
             }
             else
             {
@@ -212,11 +215,14 @@ namespace CalroVex.Utils
                 // The whole surface is cleared before frame zero is redrawn, so nothing from the
                 // last frame carries into the new loop.
                 this.ClearFrame(this._currentBuffer);
-                this.RenderNextFrame(
-                                     this._currentBuffer, 
-                                     Point.Empty, 
-                                     new Bitmap(this._image.Frames[this._frameCounter].GetImage()), 
-                                     BlendOps.APNGBlendOpSource);
+                using (Bitmap firstImage = new Bitmap(this._image.Frames[this._frameCounter].GetImage()))
+                {
+                    this.RenderNextFrame(
+                                         this._currentBuffer, 
+                                         Point.Empty, 
+                                         firstImage, 
+                                         BlendOps.APNGBlendOpSource);
+                }
             }
 
             // Refresh
