@@ -752,7 +752,10 @@ namespace CalroVex.Utils
                     // If we have too many views of one type, we remove the first instance
                     if (cnt > 30)
                     {
+                        DisconnectFromView(firstViewOfType);
                         _views.Remove(firstViewOfType);
+                        if (_activeView == firstViewOfType)
+                            _activeView = null;
 
                         Events.Changed(new AppDocViewRemovedEventArgs(firstViewOfType));
                     }
@@ -1029,6 +1032,12 @@ namespace CalroVex.Utils
                     view.Dispose();
                 }
                 _views.Clear();
+                foreach (var hiddenView in _hiddenViews)
+                {
+                    DisconnectFromView(hiddenView);
+                    hiddenView.Dispose();
+                }
+                _hiddenViews.Clear();
                 _activeView = null;
 
                 events = null;
@@ -1113,6 +1122,11 @@ namespace CalroVex.Utils
             {
                 _id = Guid.NewGuid();
             }
+            DisconnectFromViews();
+            foreach (var oldView in _views)
+            {
+                oldView.Dispose();
+            }
             _views.Clear();
             _activeView = null;
 
@@ -1184,6 +1198,7 @@ namespace CalroVex.Utils
             var viewSave = (save != null) ? new AppViewSettingsBase.AppViewSave(AppViewSettingsSave.Full, save.IdsToIgnore) : new AppViewSettingsBase.AppViewSave(AppViewSettingsSave.Full);
 
             int viewIndex = 0;
+            int writtenActiveViewIndex = -1;
             foreach (var view in _views)
             {
                 if (excludedViews == null || !excludedViews.Contains(view))
@@ -1195,17 +1210,19 @@ namespace CalroVex.Utils
                         // consecutive even when views are excluded or Write returns null.
                         writer.WriteField(id.Value, legacyFormatFields.PositionInParent, viewIndex, TargetFormatFlags.NonLegacyOnly);
                         writer.WriteField(entityId, legacyFormatFields.View, id);
+                        if (view == _activeView)
+                            writtenActiveViewIndex = viewIndex;
                         ++viewIndex;
                     }
                 }
             }
 
-            // -1 is written when there is no active view. On reading, that falls back to the first
+            // -1 is written when there is no written active view. On reading, that falls back to the first
             // view if any views exist.
             int activeViewIndex = -1;
             if (_views.Contains(_activeView))
             {
-                activeViewIndex = _views.IndexOf(_activeView);
+                activeViewIndex = writtenActiveViewIndex;
             }
             writer.WriteField(entityId, legacyFormatFields.ActiveViewIndex, activeViewIndex, TargetFormatFlags.NewFormat | TargetFormatFlags.LegacyFormat);
         }
