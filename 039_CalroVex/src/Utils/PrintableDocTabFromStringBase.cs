@@ -136,6 +136,7 @@ namespace CalroVex.Utils
 
             // Each document gets its own font, and DisposePrintDocument releases it.
             _printFont = new Font("Arial", 10);
+            printDoc.BeginPrint += (s, e) => _streamToPrint = new StringReader(PrintString);
             printDoc.PrintPage += PrintPage;
 
             return printDoc;
@@ -176,10 +177,10 @@ namespace CalroVex.Utils
                 // sure the amount of room is available on the page
                 SizeF textSize = ev.Graphics.MeasureString(line, _printFont, ev.MarginBounds.Width);
                 // At least one line, so an empty source line still takes up one line of space. The
-                // cast truncates: a measured height of 29 with a line height of 15 counts as 1.
-                int numLinesNeeded = Math.Max(1, (int)(textSize.Height / _printFont.GetHeight(ev.Graphics)));
-                if ((numLinesNeeded + lineCounter) <= maxLinesPerPage)
-                { // if there is enough room, print the line, and advance the lineCounter the number of used lines.
+                // count rounds up: a measured height of 29 with a line height of 15 counts as 2.
+                int numLinesNeeded = Math.Max(1, (int)Math.Ceiling(textSize.Height / _printFont.GetHeight(ev.Graphics)));
+                if ((numLinesNeeded + lineCounter) <= maxLinesPerPage || lineCounter == 0)
+                { // if there is enough room or the page is still empty, print the line, and advance the lineCounter the number of used lines.
                     // A zero measured height draws nothing, but the counter still advances.
                     if (textSize.Height > 0)
                     {
@@ -198,7 +199,7 @@ namespace CalroVex.Utils
             }
 
             // If there's more to print, signal the PrintDocument to keep going.
-            ev.HasMorePages = (line != null);
+            ev.HasMorePages = (_streamToPrint.Peek() != -1);
         }
 
         /// <summary>
