@@ -46,7 +46,7 @@ namespace CalroVex.Utils.PyThunk.Units
         /// 1 gf·cm is 0.00980665 N × 0.01 m = 9.80665e-5 N·m.
         /// </summary>
         public const double GmCmToNewtonMeters = 9.80665e-5; // ( (1gm * ROS_G) gm/Kg)*(1m/100cm) = 1gm cm (Newtons/Kg) * (Kg/1000 g) * ( (1m/100cm) )
-        private const double dyncmToNM = 0.001;
+        private const double dyncmToNM = 1e-7;
 
         #region Properties
 
