@@ -203,6 +203,8 @@ namespace CalroVex.Utils
             // Wrap points are measured on the main form's screen Graphics, not the printer's.
             using (var graphics = MainApp.App.MainForm.CreateGraphics())
             {
+                graphics.PageUnit = GraphicsUnit.Inch;
+                graphics.PageScale = 0.01f;
                 using (var fontMainHeader = GetFontToPrint(PrintHeaderTypes.MainHeader))
                 {
                     using (var fontSubHeader = GetFontToPrint(PrintHeaderTypes.SubHeader))
@@ -359,9 +361,9 @@ namespace CalroVex.Utils
 
         private float CheckNewPage(PrintPageEventArgs e, float runningHeight, ref int index, ref int lineCounter, ref bool isNewPage)
         {
-            // Starts a new page once runningHeight reaches MarginBounds.Height, but never after
+            // Starts a new page once runningHeight reaches MarginBounds.Bottom, but never after
             // the last entry. The final page therefore always ends with HasMorePages false.
-            if (runningHeight >= e.MarginBounds.Height && (index + 1 < _textToPrint.Count))
+            if (runningHeight >= e.MarginBounds.Bottom && (index + 1 < _textToPrint.Count))
             {
                 runningHeight = e.MarginBounds.Top;
                 lineCounter = 0;
@@ -498,7 +500,7 @@ namespace CalroVex.Utils
             };
 
 
-            pageSetupDlg.PageSettings.Margins = Settings.Default.Print_Margins;
+            pageSetupDlg.PageSettings.Margins = Settings.Default.Print_Margins ?? pageSetupDlg.PageSettings.Margins;
             pageSetupDlg.PageSettings.Landscape = Settings.Default.Print_Landscape;
             pageSetupDlg.PageSettings.PaperSource = Settings.Default.Print_PaperSource;
             pageSetupDlg.PageSettings.PaperSize = Settings.Default.Print_PaperSize;
