@@ -40,6 +40,7 @@ namespace CalroVex.Utils
                     TA.StartInfo.Arguments = arguments;
 
                     TA.Start();
+                    TA.Dispose();
                 }
             }
         }
@@ -52,7 +53,9 @@ namespace CalroVex.Utils
 
             //Get the name of the process since we need to eliminate the path and extension.
             var processes = System.Diagnostics.Process.GetProcessesByName(
-                processFileName.Substring(processFileName.LastIndexOf("\\", StringComparison.Ordinal) + 1).Replace(".exe", ""));
+                System.Text.RegularExpressions.Regex.Replace(
+                    processFileName.Substring(processFileName.LastIndexOf("\\", StringComparison.Ordinal) + 1),
+                    "\\.exe", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase));
             // The process name is the text after the last backslash with every ".exe" removed,
             // e.g. "C:\Tools\Viewer.exe" gives "Viewer". Only the first match is used. If it has
             // no main window, the handle stays zero and a new instance is started.
