@@ -58,6 +58,17 @@ namespace CalroVex.Utils
 
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                foreach (Bitmap bmp in _zoomControls)
+                    if (bmp != null)
+                        bmp.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         protected override void OnPaint(PaintEventArgs pe)
         {
             if (this.Image == null)
@@ -77,7 +88,7 @@ namespace CalroVex.Utils
             // index 1 or 3 and the lower half picks 2 or 4, depending on whether the left button
             // is held.
             if (p.Y < zumCtrl.Height && p.X < zumCtrl.Width)
-                zumCtrl = p.Y < zumCtrl.Height / 2 ? _zoomControls[MouseButtons == MouseButtons.Left ? 1 : 3] : _zoomControls[MouseButtons == MouseButtons.Left ? 2 : 4];
+                zumCtrl = p.Y < zumCtrl.Height / 2 ? _zoomControls[MouseButtons == MouseButtons.Left ? 3 : 1] : _zoomControls[MouseButtons == MouseButtons.Left ? 4 : 2];
 
             // The overlay is drawn only while the control has focus. OnMouseDown gives it focus.
             if (this.Focused)
@@ -168,6 +179,9 @@ namespace CalroVex.Utils
                         ZoomFactor = 0;
                     if (ZoomFactor > MaxZoom)
                         ZoomFactor = MaxZoom;
+
+                    this.OffsetAdjust();
+                    Invalidate();
                 }
 
                 // This is recorded even for clicks on the overlay, so a drag that starts there
