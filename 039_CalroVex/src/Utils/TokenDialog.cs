@@ -50,7 +50,7 @@ namespace CalroVex.Utils
         {
             string tokenInsert = "";
 
-            if (listBoxTokens.SelectedItems != null)
+            if (listBoxTokens.SelectedItems != null && listBoxTokens.SelectedItems.Count > 0)
             {
                 foreach (object selectedItem in listBoxTokens.SelectedItems)
                     tokenInsert += "<" + selectedItem.ToString().Replace(" ","").ToUpper() + ">";
@@ -61,7 +61,7 @@ namespace CalroVex.Utils
                     tb.SelectedText = tokenInsert;
                     // This moves the caret to the end of the selection as it stands after the
                     // replacement.
-                    tb.SelectionStart = tb.SelectionStart + tb.SelectionLength;
+                    tb.Select(tb.SelectionStart + tb.SelectionLength, 0);
                 }
                 else if (_linkedEditControl is RichTextBox)
                 {
