@@ -21,7 +21,7 @@ namespace CalroVex.Utils
 
 		private void OnTextChanged(object sender, EventArgs e)
 		{
-			if(_textInitialized)
+			if(_textInitialized || Focused)
 			{
 				var sanitizedText = Regex.Replace(Text, invalidChars, string.Empty);
 				if (sanitizedText != Text)
@@ -30,7 +30,7 @@ namespace CalroVex.Utils
 				}
 			}
 
-			// The first TextChanged is let through unsanitized, so whatever text was set initially
+			// The first TextChanged is let through unsanitized unless the user is editing the box, so whatever text was set initially
 			// is kept as is.
 			_textInitialized = true;
 		}
