@@ -106,7 +106,7 @@ namespace CalroVex.Utils
 
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
-            if (!_closedFromExternalApp)
+            if (_withRequest && !_closedFromExternalApp)
             {
                 (RequestCenter.RequestCenter.Manager as IRequestHandler).HandleRequest(
                     new RequestCenter.Request
@@ -123,6 +123,7 @@ namespace CalroVex.Utils
                     });
             }
             RequestCenter.RequestCenter.Manager.RemoveHandler(this);
+            base.OnFormClosed(e);
         }
 
         protected override void Dispose(bool disposing)
