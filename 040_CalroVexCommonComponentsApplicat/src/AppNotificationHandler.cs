@@ -174,7 +174,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport
                     #endregion
 
                     // Any level other than these four is rejected here; the exception is caught by
-                    // the general handler below, so it is swallowed.
+                    // the general handler below, so it is only traced.
                     if (!(level == NotificationLevel.Debug ||
                         level == NotificationLevel.Information ||
                         level == NotificationLevel.Warning ||
@@ -299,10 +299,11 @@ namespace CalroVex.CommonComponents.ApplicationSupport
                     });
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 // Don't crash the UI if exceptions arise, e.g. while parsing uploaded procedures
                 // or displaying error messages that contain unusual characters.
+                Trace.WriteLine(ex.ToString());
 #pragma warning disable 4014
                 System.Threading.Tasks.Task.Factory.StartNew(() =>
 #pragma warning restore 4014
