@@ -123,10 +123,10 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Instrument
 				var userFormats = _instrumentDlls.GetLegacyExtensions();
 				foreach (var ext in userFormats)
 				{
-					// Substring match, not equality: ".rs" matches a list entry ".rsf". A ".*"
+					// Equality match: ".rs" does not match a list entry ".rsf". A ".*"
 					// entry accepts every extension. The loop keeps going after a match; the
 					// result does not change.
-					if(ext.Contains(extension) || ext == ".*")
+					if(ext == extension || ext == ".*")
 					{
 						result = true;
 					}
