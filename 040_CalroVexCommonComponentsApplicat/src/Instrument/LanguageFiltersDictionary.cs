@@ -149,13 +149,12 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Instrument
 		/// <returns>The copy.</returns>
 		public virtual LanguageFiltersDictionary Clone()
 		{
-			// The new dictionary already holds "en", so cloning a dictionary that contains "en"
-			// throws on the duplicate Add.
+			// The new dictionary already holds "en", so entries are set rather than added.
 			var clone = new LanguageFiltersDictionary();
 			foreach (string key in Keys)
 			{
 				// Shallow copy; the clone shares the same FileFilters objects.
-				clone.Add(key, this[key]);
+				clone[key] = this[key];
 			}
 
 			return clone;
