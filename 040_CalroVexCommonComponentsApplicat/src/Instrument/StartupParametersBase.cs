@@ -287,7 +287,15 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Instrument
 				//default port
 				if (!string.IsNullOrEmpty(args.IPAddress) && args.IPAddress.Split(':').Length == 2)
 				{
-					InstPortNo = int.Parse(args.IPAddress.Split(':')[1]);
+					if (int.TryParse(args.IPAddress.Split(':')[1], out int portNo))
+					{
+						InstPortNo = portNo;
+					}
+					else
+					{
+						// A port that is not a number is reported and the previous port is kept.
+						ShowCommandLineException(args.IPAddress, Resources.Error_InvalidIPAddressInCommandLine, Resources.Error_Title_CommandLine);
+					}
 				}
 
 				if (!string.IsNullOrEmpty(args.Userlevel))
