@@ -84,8 +84,8 @@ namespace CalroVex.CommonComponents.ApplicationSupport.ProcedureSupport
 		{
 			get
 			{
-				// Given without a leading dot and differs from DefaultFileExtension below, while
-				// the dialog filter built from NativeFilter matches "*.tprc".
+				// Given without a leading dot, unlike DefaultFileExtension below; the dialog
+				// filter built from NativeFilter matches "*.tprc".
 				return "tprc";
 			}
 		}
@@ -102,7 +102,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.ProcedureSupport
 			{
 				// This value has a leading dot and is the extension NewFileName appends to new
 				// temp files.
-				return ".trproc";
+				return ".tprc";
 			}
 		}
 
@@ -295,8 +295,8 @@ namespace CalroVex.CommonComponents.ApplicationSupport.ProcedureSupport
 		/// <param name="directoryName">The directory in which the temp file should reside. No file with this name will already exist.</param>
 		public override string NewFileName( string directoryName, string fileExtension )
 		{
-			// Numbering starts at 1: "dir", procedure "Proc", extension ".trproc" first tries
-			// "dir\Proc1.trproc", then "dir\Proc2.trproc", and so on.
+			// Numbering starts at 1: "dir", procedure "Proc", extension ".tprc" first tries
+			// "dir\Proc1.tprc", then "dir\Proc2.tprc", and so on.
 			int index = 0;
 
 			string rval;
