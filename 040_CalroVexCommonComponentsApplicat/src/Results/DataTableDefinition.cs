@@ -63,8 +63,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
             int contentByteLen;
             bool readOK = readData.PreRead(out thisVersion, out contentByteLen);
             if (readOK) {
-                // The result of the content read becomes the result of the whole read, but
-                // FastReadContent always returns true.
+                // The result of the content read becomes the result of the whole read.
                 readOK = FastReadContent(reader, log, o);
                 readData.PostRead();
             }
@@ -128,7 +127,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                 GraphViewIndex = reader.ReadInt32();
             }
 
-            return true;
+            return readOK;
         }
 
         private Guid ReadGuid(BinaryReader reader)
