@@ -775,6 +775,8 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
             // The timestamp is stored as ticks with no time zone, so the DateTime kind is
             // Unspecified after reading.
             DateAndTime = new DateTime(reader.ReadInt64());
+            // The time zone id written by FastWriteContent is read and discarded.
+            reader.ReadString();
             string meaningOfSignature = reader.ReadString();
             EnteredFullName = reader.ReadString();
             Comment = reader.ReadString();
@@ -801,7 +803,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
         {
             writer.WriteField(entityId, Fields.UserName, User, TargetFormatFlags.LegacyFileOnly | TargetFormatFlags.NewFilesOnly);
             writer.WriteFieldAsTicks(entityId, Fields.LocalTimestamp, DateAndTime, TargetFormatFlags.LegacyFileOnly | TargetFormatFlags.NewFilesOnly);
-            // The time zone id goes to the legacy format only and is not read back by
+            // The time zone id goes to the legacy format only and is read and discarded by
             // FastReadContent.
             writer.WriteField(entityId, Fields.TimeZoneId, TimeZoneInfo.Local.Id, TargetFormatFlags.LegacyFileOnly);
             writer.WriteField(entityId, Fields.SignatureMeaning, SignatureLevel.MeaningOfSignature, TargetFormatFlags.LegacyFileOnly | TargetFormatFlags.NewFilesOnly);
