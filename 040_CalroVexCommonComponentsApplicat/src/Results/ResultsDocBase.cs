@@ -2887,6 +2887,11 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                         if (resultsFileLoader != null)
                         {
                             Results = resultsFileLoader.LoadResultsFile(FileName, log);
+                            if (Results == null)
+                            {
+                                return false;
+                            }
+
                             InitializeInstrument(Results.InstrumentType);
 
                             // Experiment or the Tri file uses the number setting for the InstrumentType
@@ -3329,6 +3334,12 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 		/// <remarks>Side effects the instrument variable</remarks>
 		private void InitializeInstrument(InstrumentType type)
 		{
+			IInstrumentDataSupport previousSupport = _instrument as IInstrumentDataSupport;
+			if (previousSupport != null)
+			{
+				previousSupport.Limits.Events.OnChanged -= InstrumentLimitsChanged;
+			}
+
 			if (type == InstrumentType.Unknown)
 			{
 				_instrument = null;
@@ -3528,7 +3539,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
 						}
 
 						// An overlay doc seems to save geometry info
-						if (Results.Geometry != null)
+						if (Results != null && Results.Geometry != null)
 						{
 							Results.SetGeometry(null);
 						}
@@ -3721,7 +3732,11 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
                             {
                                         foreach (IResultsZone zone in Results)
                                         {
-                                            zone.Matrix.ContainsVariable(variable.Id);
+                                            if (zone.Matrix.ContainsVariable(variable.Id))
+                                            {
+                                                VariablesManager.Instance.AddVariable(variable);
+                                                break;
+                                            }
                                         }
                                     }
                                 }
@@ -4178,8 +4193,12 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
             int count = reader.ReadInt32();
             for (int i = 0; i < count; i++)
             {
-                _foreignResults.Add(FastReadResults(reader, log, o));
-                    _foreignResults[i].TransactionManager = transactionManager;
+                IResultsFile foreignResults = FastReadResults(reader, log, o);
+                if (foreignResults != null)
+                {
+                    foreignResults.TransactionManager = transactionManager;
+                    _foreignResults.Add(foreignResults);
+                }
             }
         }
 
