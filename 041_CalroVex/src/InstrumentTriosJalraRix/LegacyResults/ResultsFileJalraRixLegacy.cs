@@ -151,7 +151,7 @@ namespace CalroVex.InstrumentTriosJalraRix.LegacyResults
 					double result = Double.NaN;
 					// A missing column or an unparseable cell yields NaN, which is stored
 					// unscaled.
-					if (colIdx != -1)
+					if (colIdx != -1 && colIdx < craps.Length)
 					{ // An existing column, parse actual value
 						if (!Double.TryParse(craps[colIdx], NumberStyles.Float, CultureInfo.InvariantCulture, out result))
 							result = Double.NaN;
