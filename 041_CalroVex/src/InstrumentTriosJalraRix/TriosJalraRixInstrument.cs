@@ -830,8 +830,8 @@ namespace CalroVex.InstrumentTriosJalraRix
                         return;
                 }
                 // The resource text holds the singular and plural prompts split by a bar, chosen
-                // by how many documents were loaded and filled with the count of tests sent.
-                if (TAMessageBox.Show(CalroVex.Utils.MainApp.App.MainForm, Resources.SendHistoryTitle, string.Format(docs.Count == 1 ? strArray[0] : strArray[1], (object)cnt),
+                // by the count of tests sent and filled with it.
+                if (TAMessageBox.Show(CalroVex.Utils.MainApp.App.MainForm, Resources.SendHistoryTitle, string.Format(cnt == 1 ? strArray[0] : strArray[1], (object)cnt),
                                                MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk, () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<CalroVex.InstrumentTriosRuboTGA.IThermal_Mercury_RuboTga_Container_ValleTec_ModalDialogDefaultResultProvider>().InstrumentTriosRuboTGA_TriosRuboTGAInstrument_PromptSendHistory()) == DialogResult.Yes && MainApp.App is IDocViewApp)
                     (MainApp.App as IDocViewApp).CurrentContext = "Experiments";
             }
