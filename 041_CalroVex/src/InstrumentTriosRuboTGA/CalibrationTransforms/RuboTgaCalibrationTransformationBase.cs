@@ -72,6 +72,7 @@ namespace CalroVex.InstrumentTriosRuboTGA.CalibrationTransforms
             // Holds the pressure set of the first run; each later run must have the same count and
             // contain only pressures found in this set.
             List<float> dropsIgnoreBy = new List<float>();
+            _useRegularWeight = false;
             foreach (IResultsFile result in results)
             {
                 var tempTestObject = (IRuboTGATest)(result as ResultsFileMercury).TestObject;
@@ -116,6 +117,8 @@ namespace CalroVex.InstrumentTriosRuboTGA.CalibrationTransforms
                     result[ (result as ResultsFileMercury).Count - 1].Matrix == null)
                 {
                     errorMessage.Append(Resources.CalibrationNoData);
+                    MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Warning, 10000, "Failed TempCal Analysis condition: " + errorMessage);
+                    LastResult = AutoCalResult.CalMissingData;
                     return false;
                 }
 
@@ -326,10 +329,10 @@ namespace CalroVex.InstrumentTriosRuboTGA.CalibrationTransforms
                 {
                     currentIndex++;
                     // The endset search reads the raw weight signal unless CanTransform found it
-                    // missing and the regular weight present, in which case the flag set there
-                    // switches to the regular weight; the search is bounded near the standard's
+                    // missing in this run and the regular weight present, in which case the flag set
+                    // there switches to the regular weight; the search is bounded near the standard's
                     // user temperature.
-                    var measuredCurie = analysisHelper.GetEndsetTempForZone(rf, i, _useRegularWeight ? RegularWeight : RequiredSignalsCurie[1], RequiredSignalsCurie[0], (rowSummary.Standard as MercuryTemperatureKCellStandard).UserTemperature);
+                    var measuredCurie = analysisHelper.GetEndsetTempForZone(rf, i, _useRegularWeight && !rf[rf.Count - 1].Matrix.ContainsVariable(RequiredSignalsCurie[1]) ? RegularWeight : RequiredSignalsCurie[1], RequiredSignalsCurie[0], (rowSummary.Standard as MercuryTemperatureKCellStandard).UserTemperature);
                     // currentIndex has already been incremented, so subtracting one gives the
                     // zero-based key index. More matching zones than pressure keys would run past
                     // the end of the list.
