@@ -254,10 +254,9 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                 {
                     if (result.Response is TGAPCUAutoSamplerGetContinueOnErrorResponse r)
                     {
-                        // This goes through the public setter, so a state that differs from the
-                        // local one is written back to the instrument with a set command, and the
-                        // change is logged as an info message.
-                        ContinueSequencePanError = r.State;
+                        // Field write, not the property: the ContinueSequencePanError setter would
+                        // send the value straight back to the instrument.
+                        _continueSequencePanError = r.State;
                     }
 
                     RaisePropertyChanged("ContinueSequencePanError");
