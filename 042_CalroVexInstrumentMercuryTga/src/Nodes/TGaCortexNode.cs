@@ -524,11 +524,12 @@ namespace CalroVex.InstrumentMercuryTga.Nodes
                     MercuryCmdGetHeatExchangerEnableCommandResponse response = result.Response as MercuryCmdGetHeatExchangerEnableCommandResponse;
                     if (response != null)
                     {
-                        if (HeatExchangerOn != response.IsEnabled)
+                        if (_heatExchangerOn != response.IsEnabled)
                         {
-                            // This goes through the property setter, which sends a set-enable
-                            // command carrying the value just read before caching it.
-                            HeatExchangerOn = response.IsEnabled;
+                            // Field written directly so reading the current state does not
+                            // send a set command back to the instrument.
+                            _heatExchangerOn = response.IsEnabled;
+                            RaisePropertyChanged(nameof(HeatExchangerOn));
                         }
                     }
                 }
