@@ -87,6 +87,8 @@ namespace CalroVex.ISLCode.mcc
       catch (Exception err)
       {
         log(err.Message);
+        LastBinOp = null;
+        exeBtn.Enabled = false;
       }
     }
 

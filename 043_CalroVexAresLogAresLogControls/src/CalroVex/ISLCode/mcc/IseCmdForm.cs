@@ -80,6 +80,8 @@ namespace CalroVex.ISLCode.mcc {
             }
             catch (Exception ex) {
                 log(ex.Message);
+                LastBinOp = null;
+                exeBtn.Enabled = false;
             }
         }
 
