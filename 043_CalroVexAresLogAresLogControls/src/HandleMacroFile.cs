@@ -92,8 +92,8 @@ namespace CalroVex.AresLog.AresLogControls
             TocDef tocD = TocDef.None;
             int offset = 0;
 
-            //capture strings with a space in the middle
-            if ( cf.Length != 2 && cf[ 1 ].StartsWith( "\"" ) ) // i.e. has quotes and a space separator and needs padding added on the left
+            //capture quoted strings, including those with a space in the middle
+            if ( cf[ 1 ].StartsWith( "\"" ) ) // i.e. has quotes, possibly with a space separator, and needs them taken off
             {
                 int loq = macroLine.IndexOf( '"' );
                 int compareStart = macroLine.LastIndexOf( '"' );
@@ -195,7 +195,11 @@ namespace CalroVex.AresLog.AresLogControls
                     break;
             }
             // If the value failed to parse or the type is none or error, obj is still null here
-            // and is set and pushed as null.
+            // and the line is rejected without setting or pushing anything.
+            if ( obj == null )
+            {
+                return false;
+            }
             tart.SetObject( td, iOffset, obj );
             if ( tocStrLen == -1 )
             {
@@ -205,8 +209,7 @@ namespace CalroVex.AresLog.AresLogControls
             {
                 tart.PushObjectToServer( td, iOffset, tocStrLen );
             }
-            // A null obj makes ToString throw here, after the push, so the failure shows in the
-            // log as an exception, not as a failed line.
+            // obj is never null here, so ToString is safe.
             log.Append( td.ToString() + "[" + iOffset.ToString() + "] = " + obj.ToString() );
             return true;
         }

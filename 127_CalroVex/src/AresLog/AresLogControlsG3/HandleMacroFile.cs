@@ -69,8 +69,8 @@ namespace CalroVex.AresLog.AresLogControlsG3
             TocDef td = TocDef.NO_TOC;
             int offset = 0;
 
-            //if the string has spaces, it is all one string
-            if ((splitString.Length != 2) && splitString[1].StartsWith("\""))
+            //a quoted string is all one string, spaces included, without its quotes
+            if (splitString[1].StartsWith("\""))
             {
                 int firstQuote = macroLine.IndexOf('"');
                 int found = macroLine.LastIndexOf('"') - firstQuote - 1;
@@ -150,8 +150,10 @@ namespace CalroVex.AresLog.AresLogControlsG3
                 default:
                     break;
             }
-            // Types without a case (bytes, double) and failed parses pass a null value here, and
-            // the o.ToString() in the log line then throws.
+            // Types without a case (bytes, double) and failed parses leave a null value, and the
+            // line fails without setting or pushing anything.
+            if (o == null)
+                return false;
             tart.SetObject(td, iOffset, o);
 
             // A count of -1 means a single element is pushed.
