@@ -26,6 +26,11 @@ namespace CalroVex.AresLog.AresLogControls
 
         public void Flush()
         {
+            if ( tbSink.InvokeRequired )
+            {
+                tbSink.Invoke( new MethodInvoker( Flush ) );
+                return;
+            }
             tbSink.Text = "";
         }
         public void Append()

@@ -22,6 +22,10 @@ namespace CalroVex.AresLog.AresLogControlsG3 {
         }
 
 		public void Flush() {
+			if( tbSink.InvokeRequired ) {
+				tbSink.Invoke(new MethodInvoker(Flush));
+				return;
+			}
 			tbSink.Text = "";
         }
         public void Append() {
