@@ -181,6 +181,7 @@ namespace CalroVex.AresLog.AresLogControls
                 int qty = SuperTart.GetObjQty(ActiveTD);
                 // The offset selector is only visible when the item holds more than one element.
                 numericUpDown1.Visible = qty > 1;
+                numericUpDown1.Maximum = Math.Max(qty - 1, 0);
                 TartCast cast = SuperTart.GetObjType(ActiveTD);
                 typeBox.Text = string.Format("{0} x {1}", qty, cast.ToString());
                 // Ids outside the TocDef enum can still exist in the database; they are shown by
@@ -214,7 +215,7 @@ namespace CalroVex.AresLog.AresLogControls
             {
                 // Use the SuperTart instance to get the number of supported
                 // variables in the Toc09Def enum.
-                MaxIndex = SuperTart.GetObjCount();
+                MaxIndex = SuperTart.GetObjCount() - 1;
                 MinIndex = 0;
                 // The index is looked up for the default ActiveTD set in the constructor.
                 ActiveIndex = SuperTart.GetIndex(ActiveTD);
@@ -233,6 +234,8 @@ namespace CalroVex.AresLog.AresLogControls
             {
                 idx--;
             } while (!checkIndex(idx) && idx >= MinIndex);
+            if (!checkIndex(idx))
+                return;
             // new tocdef, start offset
             ActiveOffset = 0;
             updateFromIndex(idx);
@@ -248,6 +251,8 @@ namespace CalroVex.AresLog.AresLogControls
             {
                 idx++;
             } while (!checkIndex(idx) && idx <= MaxIndex);
+            if (!checkIndex(idx))
+                return;
             // new tocdef, start offset
             ActiveOffset = 0;
             updateFromIndex(idx);
@@ -351,6 +356,7 @@ namespace CalroVex.AresLog.AresLogControls
             // Successfully found a Toc09Def
             int index = SuperTart.GetIndex(itd);
             ActiveTD = itd;
+            ActiveOffset = 0;
             ActiveIndex= index;            
 
             // schedule calc_update
@@ -410,7 +416,7 @@ namespace CalroVex.AresLog.AresLogControls
                         string msgstr = ActiveOffset > 0 ? ActiveTD.ToString() + "[" + ActiveOffset.ToString() + "] = " + valueStr : ActiveTD.ToString() + " = " + valueStr;
                         // Two reads can yield the same message, for example after a refresh blanks
                         // the box, so the last logged text is kept to avoid writing it twice.
-                        if (msgstr != lastLogStr)
+                        if (frm != null && msgstr != lastLogStr)
                         {
                             frm.Append(msgstr);
                             lastLogStr = msgstr;
@@ -431,7 +437,7 @@ namespace CalroVex.AresLog.AresLogControls
                 // grab whole thing
                 if (Formatter.Utf8Arrays)
                 {
-                    int n = SuperTart.GetObjQty(tdUpdate);
+                    int n = SuperTart.GetObjQty(tdUpdate) - 1;
                     SuperTart.PullObjectFromServer(tdUpdate, 0, n);
                     SuperTart.WaitTx(tdUpdate, 0, n);
                     object obj = SuperTart.GetObject(tdUpdate);
@@ -521,7 +527,9 @@ namespace CalroVex.AresLog.AresLogControls
         private void onUpdate(object sender, EventArgs e)
         {
             string inputstr = updateValueBox.Text;
-            TartCast tc = SuperTart.GetObjType(ActiveTD);
+            TocDef td = ActiveTD;
+            int offset = ActiveOffset;
+            TartCast tc = SuperTart.GetObjType(td);
             // create object
             object obj = Formatter.TartObjFromString(tc, inputstr);
             if (obj != null)
@@ -534,24 +542,24 @@ namespace CalroVex.AresLog.AresLogControls
                     if (tc == TartCast.FLOAT)
                     {
                         // stuff in local data and push the complete TocDef
-                        int n = SuperTart.GetObjQty(ActiveTD) - 1;
-                        SuperTart.SetObject(ActiveTD, obj);
-                        SuperTart.PushObjectToServer(ActiveTD, 0, n);
-                        SuperTart.WaitTx(ActiveTD, 0, n);
+                        int n = SuperTart.GetObjQty(td) - 1;
+                        SuperTart.SetObject(td, obj);
+                        SuperTart.PushObjectToServer(td, 0, n);
+                        SuperTart.WaitTx(td, 0, n);
                     }
-                    else if (ActiveOffset == 0) // just one
+                    else if (offset == 0) // just one
                     {
                         // stuff in local data (only for single values/offset = 0. 
                         // Pushes the complete TocDef)
-                        SuperTart.SetObject(ActiveTD, obj);
-                        SuperTart.PushObjectToServer(ActiveTD);
-                        SuperTart.WaitTx(ActiveTD);
+                        SuperTart.SetObject(td, obj);
+                        SuperTart.PushObjectToServer(td);
+                        SuperTart.WaitTx(td);
                     }
                     else    // ok, array or array derivitive, use offset
                     {
-                        SuperTart.SetObject(ActiveTD, ActiveOffset, obj);
-                        SuperTart.PushObjectToServer(ActiveTD, ActiveOffset);
-                        SuperTart.WaitTx(ActiveTD, ActiveOffset, ActiveOffset);
+                        SuperTart.SetObject(td, offset, obj);
+                        SuperTart.PushObjectToServer(td, offset);
+                        SuperTart.WaitTx(td, offset, offset);
                     }
                     // get new values...
                     pendingTD = ActiveTD;
