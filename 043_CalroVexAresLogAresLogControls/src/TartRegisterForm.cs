@@ -17,7 +17,10 @@ namespace CalroVex.AresLog.AresLogControls
             // A closed form is disposed, so a new one is created to replace it.
             if (instance == null || instance.IsDisposed)
                 instance = new TartRegisterForm(tart);
-            instance.Show(owner);
+            if (instance.Visible)
+                instance.Activate();
+            else
+                instance.Show(owner);
             return instance;
         }
 

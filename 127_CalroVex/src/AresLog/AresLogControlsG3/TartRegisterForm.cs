@@ -29,7 +29,10 @@ namespace CalroVex.AresLog.AresLogControlsG3
 		{
 			if (instance == null || instance.IsDisposed)
 				instance = new TartRegisterForm(tart);
-			instance.Show(owner);
+			if (instance.Visible)
+				instance.Activate();
+			else
+				instance.Show(owner);
 			return instance;
 		}
 
