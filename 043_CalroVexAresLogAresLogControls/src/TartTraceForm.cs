@@ -16,7 +16,10 @@ namespace CalroVex.AresLog.AresLogControls
             // A closed form is disposed and can't be shown again, so it is recreated.
             if (instance == null || instance.IsDisposed)
                 instance = new TartTraceForm(tart);
-            instance.Show(owner);
+            if (instance.Visible)
+                instance.Activate();
+            else
+                instance.Show(owner);
             return instance;
         }
 

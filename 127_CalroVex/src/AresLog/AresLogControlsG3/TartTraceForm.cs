@@ -28,7 +28,10 @@ namespace CalroVex.AresLog.AresLogControlsG3
 		{
 			if (instance == null || instance.IsDisposed)
 				instance = new TartTraceForm(tart);
-			instance.Show(owner);
+			if (instance.Visible)
+				instance.Activate();
+			else
+				instance.Show(owner);
 			return instance;
 		}
 	}
