@@ -566,15 +566,13 @@ namespace CalroVex.AresLog.AresLogControls
                         }
 
                 }
-                // Points closer than minDeltaTime (0.01 s) to the previous update of the same
-                // signal are dropped, but the last-seen time still advances. A signal that updates
-                // every 5 ms therefore never crosses the gap and adds no points after the first
-                // one.
+                // Points closer than minDeltaTime (0.01 s) to the last plotted point of the same
+                // signal are dropped. The last-seen time advances only when a point is added.
                 if (tv_sec - lastTVal > minDeltaTime)
                 {
                     pb.Add(tv_sec, val);
+                    ppLastX[tdChng] = tv_sec;
                 }
-                ppLastX[tdChng] = tv_sec;
             }
         }
 
@@ -696,7 +694,7 @@ namespace CalroVex.AresLog.AresLogControls
             double minX = Double.PositiveInfinity;
             double maxX = Double.NegativeInfinity;
             // minAxes is indexed in ppd key order. A signal with an empty buffer keeps +Infinity
-            // here, which would push the Newest-mode minimum to +Infinity.
+            // here, and Newest mode skips such entries.
             double[] minAxes = new double[ppd.Count];
             int i = 0;
             foreach (var td in ppd.Keys)
@@ -725,8 +723,9 @@ namespace CalroVex.AresLog.AresLogControls
                 minX = double.NegativeInfinity;
                 foreach (double aDouble in minAxes)
                 {
-                    if (aDouble > minX) minX = aDouble;
+                    if (aDouble > minX && !double.IsPositiveInfinity(aDouble)) minX = aDouble;
                 }
+                if (double.IsNegativeInfinity(minX)) return;
             }
 
             GraphPane gp = chartPanel.GraphPane;
@@ -794,13 +793,18 @@ namespace CalroVex.AresLog.AresLogControls
                     }
                 }
                 GraphPane gp = chartPanel.GraphPane;
+                for (int iBuf = 0; iBuf < tdSet.Count; ++iBuf)
+                {
+                    ppd[tdSet[iBuf]] = rppList[iBuf];
+                }
                 for (int iCurve = 0; iCurve < gp.CurveList.Count; ++iCurve)
                 {
-                    // This pairing assumes CurveList order matches ppd key order. It holds while
-                    // curves and buffers are both built from the same tartIds sequence with zero
-                    // entries skipped.
-                    gp.CurveList[iCurve].Points = rppList[iCurve];
-                    ppd[tdSet[iCurve]] = rppList[iCurve];
+                    // Curves are matched to tartIds by position, as in resetTocDef. A slot with
+                    // no buffer keeps its empty point list.
+                    if (iCurve < tartIds.Length && ppd.ContainsKey(tartIds[iCurve]))
+                    {
+                        gp.CurveList[iCurve].Points = ppd[tartIds[iCurve]];
+                    }
                 }
 
             }

@@ -396,13 +396,12 @@ namespace CalroVex.AresLog.AresLogControlsG3
                 }
 
                 // Thins the data. A point is kept only if more than 10 ms have passed since the
-                // previous event for that reading. ppLastX is updated even when the point is
-                // dropped, so steady events arriving every 5 ms would never add a point.
+                // last kept point for that reading. ppLastX is updated only when a point is added.
                 if ((xpos - lastXPos) > minDeltaTime)
                 {
                     pointPairData.Add(xpos, value);
+                    ppLastX[tdChng] = xpos;
                 }
-                ppLastX[tdChng] = xpos;
             }
         }
 
@@ -540,7 +539,7 @@ namespace CalroVex.AresLog.AresLogControlsG3
             double xOldest = Double.PositiveInfinity;
             double xNewest = Double.NegativeInfinity;
 
-            // An empty buffer leaves its entry at +Infinity, which makes the axis bounds infinite.
+            // An empty buffer leaves its entry at +Infinity, and Newest mode skips such entries.
             double[] axisNewest = new double[ppd.Count];
             int idx = 0;
             foreach (TocDef td in ppd.Keys)
@@ -571,9 +570,11 @@ namespace CalroVex.AresLog.AresLogControlsG3
 
                 foreach (double axNewest in axisNewest)
                 {
-                    if (axNewest > xOldest)
+                    if (axNewest > xOldest && !double.IsPositiveInfinity(axNewest))
                         xOldest = axNewest;
                 }
+                if (double.IsNegativeInfinity(xOldest))
+                    return;
             }
 
             GraphPane myPane = chartPanel.GraphPane;
