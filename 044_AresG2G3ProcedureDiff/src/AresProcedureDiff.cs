@@ -50,13 +50,13 @@ namespace AresG2G3ProcedureDiff
 
                     if (scalarValuesAreEqual) {
                         ConverterLog.LogInfo($"{g3Path} - Scalar {g3ScalarDef.Name} ({g3Scalar.Id}) values are equal - Value: {g3Value}");
-                        // The returned flag is set only on this branch and stays true once set,
-                        // even if later scalars differ.
-                        foundScalarFailure = true;
                     }
                     else
                     {
                         ConverterLog.LogWarning($"{g3Path} - Scalar {g3ScalarDef.Name} ({g3Scalar.Id}) values are not equal - G2 value: {g2Value} G3 value: {g3Value}");
+                        // The returned flag is set only on this branch and stays true once set,
+                        // even if later scalars match.
+                        foundScalarFailure = true;
                     }
                 }
             }
