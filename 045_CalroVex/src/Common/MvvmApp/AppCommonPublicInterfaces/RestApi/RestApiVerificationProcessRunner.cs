@@ -87,6 +87,7 @@ namespace CalroVex.Common.MvvmApp.AppCommonPublicInterfaces.RestApi
                     }
                 }
 
+                bool notified = false;
                 try
                 {
                     // Without a marshaller the session is disposed and the callback runs on the
@@ -96,17 +97,24 @@ namespace CalroVex.Common.MvvmApp.AppCommonPublicInterfaces.RestApi
                         marshalToUiThread(delegate
                         {
                             session.Dispose();
+                            notified = true;
                             onCompletedOnUiThread(timedOut, exitCode);
                         });
                     }
                     else
                     {
                         session.Dispose();
+                        notified = true;
                         onCompletedOnUiThread(timedOut, exitCode);
                     }
                 }
                 catch
                 {
+                    if (notified)
+                    {
+                        return;
+                    }
+
                     // If marshalling throws (for example the UI dispatcher is gone), cleanup and
                     // the callback still run here, each guarded, so the caller is always notified
                     // once.
