@@ -350,13 +350,16 @@ namespace CalroVex.Common.MvvmApp.AppCommonPublicInterfaces.RestApi
             try
             {
                 // GetTempFileName creates an empty .tmp file; changing the extension writes a
-                // separate file, and neither is deleted here.
-                string path = Path.ChangeExtension(Path.GetTempFileName(), ".trios_rest_verify.cmd");
+                // separate file, and the batch deletes both when it finishes.
+                string tempFile = Path.GetTempFileName();
+                string path = Path.ChangeExtension(tempFile, ".trios_rest_verify.cmd");
                 string wd = string.IsNullOrWhiteSpace(workingDirectory) ? Environment.CurrentDirectory : workingDirectory;
                 string pyEscaped = pythonExecutableOrName ?? string.Empty;
                 string argsAfter = pythonArgumentsAfterCommand ?? string.Empty;
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
                 sb.AppendLine("@echo off");
+                // Switches the console to UTF-8 so the following lines are read as written.
+                sb.AppendLine("chcp 65001 >nul");
                 // Delayed expansion is needed so !ERRORLEVEL! is read after Python runs rather
                 // than when the line is parsed.
                 sb.AppendLine("setlocal EnableDelayedExpansion");
@@ -372,7 +375,7 @@ namespace CalroVex.Common.MvvmApp.AppCommonPublicInterfaces.RestApi
                 sb.AppendLine("pause >nul");
                 // Passes Python's exit code through as the cmd process exit code so the runner
                 // sees the real result.
-                sb.AppendLine("exit /b !TRIOS_EC!");
+                sb.AppendLine("del " + BatchQuotePath(tempFile) + " \"%~f0\" 2>nul & exit /b !TRIOS_EC!");
                 // UTF-8 without a BOM, since a BOM would put stray bytes before @echo off.
                 File.WriteAllText(path, sb.ToString(), new System.Text.UTF8Encoding(false));
                 return path;
