@@ -121,6 +121,8 @@ namespace CalroVex.CommsSocket
         /// <param name="instHostAddress">The IP address of the instrument.</param>
         public void ConnectToInstrument(IPAddress instHostAddress)
         {
+            this.DisconnectFromInstrument();
+            this._disconnecting = false;
             this._instHostAddress = instHostAddress;
             IPEndPoint remoteEndPoint = new IPEndPoint(instHostAddress, ClientPort);
 
@@ -135,7 +137,8 @@ namespace CalroVex.CommsSocket
             }
             catch (Exception)
             {
-                // do nothing
+                // release the socket that failed to connect
+                this._clientSocket.Close();
             }
 
             // A failed connect is swallowed, so the caller sees no exception and no reader threads
@@ -170,6 +173,7 @@ namespace CalroVex.CommsSocket
                 }
                 finally
                 {
+                    this._clientSocket.Close();
                     this._clientSocket = null;
                     this._clientSocketIsConnected = false;
                     // Completing the collection makes Take throw InvalidOperationException, which
@@ -185,9 +189,8 @@ namespace CalroVex.CommsSocket
         /// <param name="contextPacket">The contextPacket to send.</param>
         public void SendBytePacket(List<byte> contextPacket)
         {
-            // Calling this before any connect throws, because the socket is only created by
-            // ConnectToInstrument.
-            if (!this._clientSocket.Connected)
+            // Without a socket from ConnectToInstrument this is treated as not connected.
+            if (this._clientSocket == null || !this._clientSocket.Connected)
             {
                 this.ApplicationLog.Debug("SocketManager.SendBytePacket: NOT CONNECTED, ATTEMPTING RECONNECT!");
 
@@ -299,12 +302,13 @@ namespace CalroVex.CommsSocket
             {
                 // Each receive gets its own ten million byte buffer, because the queued state is
                 // read later on another thread and must not be overwritten.
+                Socket socket = this._clientSocket;
                 AsyncStreamState state = new AsyncStreamState
                 {
-                    MessageSocket = this._clientSocket
+                    MessageSocket = socket
                 };
 
-                if (this._clientSocket == null)
+                if (socket == null)
                 {
                     break;
                 }
@@ -312,7 +316,7 @@ namespace CalroVex.CommsSocket
                 try
                 {
                     // Begin receiving the data from the remote device.
-                    int cc = this._clientSocket.Receive(state.CaptureBuffer);
+                    int cc = socket.Receive(state.CaptureBuffer);
 
                     if (cc > 0)
                     {
