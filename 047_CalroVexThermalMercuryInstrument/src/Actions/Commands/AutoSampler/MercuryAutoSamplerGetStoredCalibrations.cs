@@ -69,6 +69,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.AutoS
             // only differ for a derived type.
             CheckParameter.ForMismatchedType(newObject, this, null);
             newObject.CopyFrom(this);
+            newObject.SelectedCalSet = SelectedCalSet;
             return newObject;
         }
     }

@@ -48,7 +48,8 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.AutoSampler
         }
 
         /// <summary>
-        /// Clone relies on the inherited CopyFrom, since this class adds no CopyFrom of its own.
+        /// Clone relies on the inherited CopyFrom, since this class adds no CopyFrom of its own,
+        /// and then copies SelectedCalSet itself.
         /// </summary>
         public override object Clone()
         {
@@ -58,6 +59,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.AutoSampler
             CheckParameter.ForMismatchedType(clone, this, null);
 
             clone.CopyFrom(this);
+            clone.SelectedCalSet = SelectedCalSet;
 
             return clone;
         }
