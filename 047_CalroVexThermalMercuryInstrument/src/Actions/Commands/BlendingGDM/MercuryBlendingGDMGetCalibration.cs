@@ -41,6 +41,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.Blend
 			// The copy is checked to be of the same type before state is copied into it.
 			CheckParameter.ForMismatchedType(command, this);
 			command.CopyFrom(this);
+			command.SensorNumber = SensorNumber;
+			command.GasType = GasType;
 
 			return command;
 		}

@@ -73,7 +73,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.Blend
 
          SensorNumber = ot.SensorNumber;
          GasType = ot.GasType;
-         CalibrationPoints = ot.CalibrationPoints;
+         CalibrationPoints = ot.CalibrationPoints == null ? null : new Dictionary<float, float>(ot.CalibrationPoints);
       }
 
       public override object Clone()

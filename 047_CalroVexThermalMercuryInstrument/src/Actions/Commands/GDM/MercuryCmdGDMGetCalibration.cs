@@ -124,9 +124,9 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.GDM
 
             SensorNumber = command.SensorNumber;
             GasType = command.GasType;
-            // Only the dictionary reference is copied, so the clone and the source share one set
-            // of calibration points.
-            CalibrationPoints = command.CalibrationPoints;
+            // The calibration points are copied into a new dictionary, so the clone and the source
+            // each hold their own set.
+            CalibrationPoints = command.CalibrationPoints == null ? null : new Dictionary<float, float>(command.CalibrationPoints);
         }
 
         /// <summary>
@@ -212,9 +212,10 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.GDM
             // using this Clone unchanged.
             CheckParameter.ForMismatchedType(newCommand, this);
 
-            // Only base state is copied here. SensorNumber and GasType are not copied, so the
-            // clone starts with their default values.
+            // Base state is copied here, then SensorNumber and GasType are copied as well.
             newCommand.CopyFrom(this);
+            newCommand.SensorNumber = SensorNumber;
+            newCommand.GasType = GasType;
 
             return newCommand;
         }
