@@ -21,8 +21,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
             base.WriteToBinary(writer, instrumentVersion);
 
             // PadRight pads short names to 24 characters, which is 48 bytes in UTF-16. A longer
-            // name is not cut, so it writes more than 48 bytes. A null name throws here.
-            writer.Write(Encoding.Unicode.GetBytes(InstrumentName.PadRight(24, (char)0)));
+            // name is cut to 24 characters, so it always writes 48 bytes. A null name throws here.
+            writer.Write(Encoding.Unicode.GetBytes(InstrumentName.PadRight(24, (char)0).Substring(0, 24)));
 
         }
 
