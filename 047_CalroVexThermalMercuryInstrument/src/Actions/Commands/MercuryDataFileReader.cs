@@ -43,7 +43,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
         {
             _instrument = instrument;
             // The procedure is filled in by a callback. If the request fails, _procedure stays
-            // null, and the Finished check in the status handler then dereferences it.
+            // null, and the Finished check in the status handler then accepts any procedure.
             instrument.Cortex.GetInitialProcedure((b, p) =>
             {
                 if (b)
@@ -117,9 +117,10 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
                             {
                                 _instrument.Log.Debug("READER: PROCEDURE STATUS COMPLETE AND INSTRUMENT IDLE");
                                 // The done event is only signalled for the procedure this reader
-                                // captured in its constructor, so a completion from some other
-                                // procedure does not end the read.
-                                if (procedureStatus.ProcedureID == _procedure.ProcedureGuid)
+                                // captured in its constructor (or any procedure if none was
+                                // captured), so a completion from some other procedure does not
+                                // end the read.
+                                if (_procedure == null || procedureStatus.ProcedureID == _procedure.ProcedureGuid)
                                 {
                                     _procedureDoneEvent.Set();                                    
                                 }
@@ -190,7 +191,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
                     // When resuming at an offset, Ready fires once the file is within
                     // MaxReadRecordSize of the offset. For example, with offset 4096 and a max of
                     // 2048, the file length must be 6144 or less.
-                    if (_offset == 0)
+                    if (_offset == 0 && !_readyFired)
                     {
                         FireReady(MercuryFile);
                     }
