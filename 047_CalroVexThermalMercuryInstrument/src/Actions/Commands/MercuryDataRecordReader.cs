@@ -66,7 +66,10 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
                 lock (this)
                 {
                     IsReading = true;
+                    _noMoreRecords.Reset();
                     IMercuryRecord record;
+                    try
+                    {
                     // GetMercuryRecord returning null ends the drain, after which _noMoreRecords
                     // lets Finished go ahead.
                     while ((record = file.GetMercuryRecord()) != null)
@@ -126,7 +129,11 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
                             }
                         }
                     }
-                    _noMoreRecords.Set();
+                    }
+                    finally
+                    {
+                        _noMoreRecords.Set();
+                    }
                 }
             });
 
