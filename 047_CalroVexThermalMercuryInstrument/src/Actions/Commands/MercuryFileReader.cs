@@ -21,6 +21,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
         private uint _readSize = MercuryReadFileResponse.MaxReadRecordSize;
         private uint _fileSize;
         private bool _recordReadStarted;
+        private object _pendingRead;
 
         /// <summary>
         /// The default readSize asks for the whole file in one request. The instrument may return
@@ -51,6 +52,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
             var cmd = new MercuryReadFileCommand(MercuryFile.Filename);
             cmd.FileOffset = _offset;
             cmd.DataLengthRequested = _readSize;
+            _pendingRead = cmd;
             _instrument.SendCommandAsync(cmd);
         }
 
@@ -70,7 +72,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
             _recordReadStarted = false;
             _commandFinished = (sequenceNumber, command) =>
             {
-                if (command.SubCommandId == MercuryReadFileResponse.ReadFileSubCommandId)
+                if (command.SubCommandId == MercuryReadFileResponse.ReadFileSubCommandId && ReferenceEquals(command.Parameters, _pendingRead))
                 {
                     // A failed read neither retries nor finishes, so the chain stalls until Stop
                     // is called.
