@@ -147,7 +147,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
     }
 
     /// <summary>
-    /// Copies the flag and the address strings only; the raw octet fields stay as they were.
+    /// Copies the flag, the address strings and the raw octet fields.
     /// </summary>
     public override void CopyFrom(object o)
     {
@@ -164,6 +164,28 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
       Subnet = response.Subnet;
       Gateway = response.Gateway;
       MacAddress = response.MacAddress;
+
+      _ipOctet1 = response._ipOctet1;
+      _ipOctet2 = response._ipOctet2;
+      _ipOctet3 = response._ipOctet3;
+      _ipOctet4 = response._ipOctet4;
+
+      _subnetMaskOctet1 = response._subnetMaskOctet1;
+      _subnetMaskOctet2 = response._subnetMaskOctet2;
+      _subnetMaskOctet3 = response._subnetMaskOctet3;
+      _subnetMaskOctet4 = response._subnetMaskOctet4;
+
+      _gateWayOctet1 = response._gateWayOctet1;
+      _gateWayOctet2 = response._gateWayOctet2;
+      _gateWayOctet3 = response._gateWayOctet3;
+      _gateWayOctet4 = response._gateWayOctet4;
+
+      _macOctet1 = response._macOctet1;
+      _macOctet2 = response._macOctet2;
+      _macOctet3 = response._macOctet3;
+      _macOctet4 = response._macOctet4;
+      _macOctet5 = response._macOctet5;
+      _macOctet6 = response._macOctet6;
     }
 
     public override object Clone()
