@@ -77,7 +77,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions
         /// Fetch whether or not the instrumnet should secondary purge gases through the sample
         /// chamber when the lid is open.
         /// </summary>
-        public const string MercuryGetSecondaryPurgeOnWhenLidIsOpenCommand = "MercurySetSecondaryPurgeOnWhenLidIsOpenCommand";
+        public const string MercuryGetSecondaryPurgeOnWhenLidIsOpenCommand = "MercuryGetSecondaryPurgeOnWhenLidIsOpenCommand";
 
         /// <summary>
         /// Tells Mercury to restart (typically used in software update scenarios)
@@ -422,7 +422,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions
         /// <summary>
         /// Get the Gas 3 Flow Rate for Blending Option
         /// </summary>
-        public const string MercuryBlendingGDMGetGas3FlowRateAction = "MercuryBlendingGDMSetGas3FlowRateAction";
+        public const string MercuryBlendingGDMGetGas3FlowRateAction = "MercuryBlendingGDMGetGas3FlowRateAction";
 
         /// <summary>
         /// Set the Gas 4 Flow Rate for Blending Option
