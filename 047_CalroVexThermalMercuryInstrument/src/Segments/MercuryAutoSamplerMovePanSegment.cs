@@ -65,8 +65,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments
 		{
 			this.Name = "MercuryAutoSamplerMovePanSegment";
 			this.UserName = ThermalResources.Properties.Resources.MovePan;
-			// A new instance starts with the Aluminum pan type. Reading from binary never changes
-			// it.
+			// A new instance starts with the Aluminum pan type. Reading a version 3 or later
+			// stream replaces it.
 			this.PanType = MercuryPanTypesEnum.Aluminum;
 		}
 
@@ -78,10 +78,11 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments
 			this.ToLocation = reader.ReadInt32();
 
 			// Version 3 and later streams carry an extra uint32 after the locations. It is
-			// consumed here so the stream stays aligned, but the value is not assigned to PanType.
+			// consumed here and assigned to PanType.
 			if (instrumentVersion >= 3)
 			{
 				uint panType = reader.ReadUInt32();
+				this.PanType = (MercuryPanTypesEnum)panType;
 			}
 		}
 
