@@ -26,7 +26,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments
         public MercuryEvent2Segment()
             : base(0x00030015)
         {
-            Name = "MercuryAirCoolSegment";
+            Name = "MercuryEvent2Segment";
             UserName = Resources.Event2;
         }
 
