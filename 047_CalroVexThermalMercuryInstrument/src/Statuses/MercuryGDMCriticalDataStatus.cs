@@ -132,6 +132,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses
 
             MFCBalanceCounts = src.MFCBalanceCounts;
             MFCBalanceFlowRate_sccm = src.MFCBalanceFlowRate_sccm;
+            GDMValveSetting = src.GDMValveSetting == null ? null : (SolenoidValveNumberEnum[])src.GDMValveSetting.Clone();
+            GDMValveSense = src.GDMValveSense == null ? null : (SolenoidValveNumberEnum[])src.GDMValveSense.Clone();
         }
 
         public override object Clone()
