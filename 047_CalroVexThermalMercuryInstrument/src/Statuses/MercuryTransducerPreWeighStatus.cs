@@ -80,9 +80,9 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses
          CheckParameter.ForNull(o);
          var other = o as MercuryTransducerPreWeighStatus;
          CheckParameter.ForAsFailure(other);
-          // The list reference is shared with the source, so a clone's pans are the same objects
-          // as the original's and a later read on either one clears the shared list.
-          PanData = other.PanData;
+          // The list is copied from the source, so a later read on either object replaces only
+          // its own list and leaves the other's pans intact.
+          PanData = new List<IPreWeighPan>(other.PanData);
           CurrentPanPreWeighing = other.CurrentPanPreWeighing;
          PreWeightState = other.PreWeightState;
          SequenceActive = other.SequenceActive;
