@@ -30,13 +30,15 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses
         }
 
         /// <summary>
-        /// There is no CopyFrom override here, so the clone gets only what the base CopyFrom
-        /// copies.
+        /// There is no CopyFrom override here, so the clone copies the identifiers itself
+        /// after the base CopyFrom.
         /// </summary>
         public override object Clone()
         {
             MercuryUpgradePostProcessingStatus newStatus = new MercuryUpgradePostProcessingStatus();
             newStatus.CopyFrom(this);
+            newStatus.CiiId = CiiId;
+            newStatus.UpgradeId = UpgradeId;
             return newStatus;
         }
     }
