@@ -18,9 +18,9 @@ namespace CalroVex.MercuryTgaViews.Views
 
         private void OnIsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Tells the view model whether the view is now visible; the flag is read from
-            // Visibility, not from the event's new value.
-            ViewModel.VisibleChanged(Visibility == Visibility.Visible);
+            // Tells the view model whether the view is now visible, including when an ancestor
+            // hides it.
+            ViewModel.VisibleChanged((bool)e.NewValue);
         }
 
         private bool _loadedOnce = false;

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using CalroVex.MercurySaViewModels.ViewModels;
@@ -20,9 +21,8 @@ namespace CalroVex.MercurySaViews.Views
 
         private void OnIsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Passes this view's own Visibility property, not the effective visibility, so a view
-            // hidden by an ancestor is still reported as visible.
-            ViewModel.VisibleChanged(this.Visibility == Visibility.Visible);
+            // Passes the effective visibility, so a view hidden by an ancestor is reported as hidden.
+            ViewModel.VisibleChanged(this.IsVisible);
         }
 
         private void OnLoaded(object sender, RoutedEventArgs e)
@@ -42,7 +42,13 @@ namespace CalroVex.MercurySaViews.Views
             {
                 // Any earlier host is cleared before the new one is added, so reloading never
                 // leaves two hosts in the panel.
+                WindowsFormsHost[] oldHosts = PreWeighPanel.Children.OfType<WindowsFormsHost>().ToArray();
                 PreWeighPanel.Children.Clear();
+                foreach (WindowsFormsHost oldHost in oldHosts)
+                {
+                    oldHost.Child = null;
+                    oldHost.Dispose();
+                }
                 this.PreWeighPanel.Children.Add(host);
             }
         }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms.Integration;
@@ -42,7 +43,13 @@ namespace CalroVex.MercurySaViews.Views
             {
                 // When the view is loaded again, the old host is removed first so the panel holds
                 // exactly one host.
+                WindowsFormsHost[] oldHosts = TrayPanel.Children.OfType<WindowsFormsHost>().ToArray();
                 TrayPanel.Children.Clear();
+                foreach (WindowsFormsHost oldHost in oldHosts)
+                {
+                    oldHost.Child = null;
+                    oldHost.Dispose();
+                }
                 this.TrayPanel.Children.Add(host);
             }
         }
