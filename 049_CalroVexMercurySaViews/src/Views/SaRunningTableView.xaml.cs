@@ -29,6 +29,13 @@ namespace CalroVex.MercurySaViews.Views
         public SaRunningTableView()
         {
             this.InitializeComponent();
+            this.Unloaded += this.OnUnloaded;
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            this.ViewModel.AbandonEdits -= this.ViewModel_AbandonEdits;
+            this.ViewModel.PropertyChanged -= this.ViewModel_PropertyChanged;
         }
 
         /// <summary>
@@ -38,8 +45,10 @@ namespace CalroVex.MercurySaViews.Views
         /// <param name="e">Event arguments.</param>
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // Handlers are added on every Loaded with no matching removal, so a view that is
-            // loaded again subscribes a second time and each event then runs the handler twice.
+            // Handlers are removed before being added, so a view that is loaded again holds a
+            // single subscription; they are removed again when the view unloads.
+            this.ViewModel.AbandonEdits -= this.ViewModel_AbandonEdits;
+            this.ViewModel.PropertyChanged -= this.ViewModel_PropertyChanged;
             this.ViewModel.AbandonEdits += this.ViewModel_AbandonEdits;
             this.ViewModel.PropertyChanged += this.ViewModel_PropertyChanged;
         }
@@ -103,9 +112,17 @@ namespace CalroVex.MercurySaViews.Views
                     throw new Exception("Unknown filltype");
             }
 
-            // Throws if no right-click has landed on a cell yet, or if the last one missed a cell,
-            // because the saved cell is then null.
-            this.ViewModel.FillField(field, this._rightClickCell.DataContext as Test, fill);
+            // When no right-click has landed on a cell, the grid's current cell is the anchor;
+            // with neither available there is nothing to fill from.
+            Test anchorTest = this._rightClickCell != null
+                ? this._rightClickCell.DataContext as Test
+                : this.datagrid1.CurrentCell.Item as Test;
+            if (anchorTest == null)
+            {
+                return;
+            }
+
+            this.ViewModel.FillField(field, anchorTest, fill);
         }
 
         /// <summary>
