@@ -36,8 +36,10 @@ namespace CalroVex.MercurySaViews.Views
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // These handlers are added on every Loaded with nothing that removes them, so each
-            // reload adds another subscription.
+            // These handlers are removed before being added on every Loaded, so a reload keeps
+            // a single subscription.
+            this.ViewModel.AbandonEdits -= this.ViewModel_AbandonEdits;
+            this.ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
             this.ViewModel.AbandonEdits += this.ViewModel_AbandonEdits;
             this.ViewModel.PropertyChanged += ViewModel_PropertyChanged;
         }
@@ -92,6 +94,10 @@ namespace CalroVex.MercurySaViews.Views
                     // Any action string not listed here throws, so a new menu entry needs a
                     // matching case.
                     throw new Exception("Unknown filltype");
+            }
+            if (_rightClickCell == null)
+            {
+                return;
             }
             this.ViewModel.FillField(field, _rightClickCell.DataContext as Test, fillType);
         }
