@@ -20,8 +20,9 @@ namespace CalroVex.MercuryTgaViews.Views
 
         private void OnIsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Forwards the visibility state, taken from Visibility, to the view model.
-            ViewModel.VisibleChanged(Visibility == Visibility.Visible);
+            // Forwards the visibility state, taken from e.NewValue so an ancestor that hides the
+            // view counts, to the view model.
+            ViewModel.VisibleChanged((bool)e.NewValue);
         }
 
         private bool _loadedOnce = false;

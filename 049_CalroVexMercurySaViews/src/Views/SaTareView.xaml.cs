@@ -21,9 +21,9 @@ namespace CalroVex.MercurySaViews.Views
 
         private void OnIsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Passes this view's own Visibility property, not e.NewValue. If an ancestor hides the
-            // view, this still reports true.
-            ViewModel.VisibleChanged(Visibility == Visibility.Visible);
+            // Passes e.NewValue, which also accounts for ancestors. If an ancestor hides the
+            // view, this reports false.
+            ViewModel.VisibleChanged((bool)e.NewValue);
         }
 
         private void OnLoaded(object sender, RoutedEventArgs e)
