@@ -127,6 +127,7 @@ namespace CalroVex.Common.Variables
             else
             {
                 string numerator = unit.Substring(0, slashIndex).Trim();
+                if (numerator == "1") numerator = ""; // "1/x" has no numerator factors
                 string denominator = unit.Substring(slashIndex + 1).Trim();
 
                 numeratorFactors.AddRange(SplitFactors(numerator));
