@@ -165,8 +165,13 @@ namespace CalroVex.CommonComponents.Variables.Converters
             {
                 // Find is used directly here, so there is no trailing-letter fallback. An override
                 // naming an unknown converter, or one that is not a Converter, leaves converter
-                // null, and the next property access throws.
+                // null, and that override is skipped.
                 var converter = _converters.Find(o.Name) as Converter;
+                if (converter == null)
+                {
+                    Trace.WriteLine("Unknown converter in override " + o.Name);
+                    continue;
+                }
                 if (o.Overrides.ContainsKey("PrecisionDefault"))
                 {
                     // Values are parsed with the current culture; a value that is not an integer
@@ -770,7 +775,15 @@ namespace CalroVex.CommonComponents.Variables.Converters
             // "CalroVex.Common.Variables.Converters.Converters.xml".
             Stream englishTextStream = executingAssembly.GetManifestResourceStream(resourceNamespace + "." + englishTextFileName);
             // Load the converter definitions and English text.
-            LoadFromResources(definitionStream, englishTextStream);
+            try
+            {
+                LoadFromResources(definitionStream, englishTextStream);
+            }
+            finally
+            {
+                definitionStream?.Dispose();
+                englishTextStream?.Dispose();
+            }
             // The trace is written after loading, and a null definitions stream will already have
             // thrown inside LoadFromResources.
             Trace.WriteLine(definitionStream != null
