@@ -421,9 +421,8 @@ namespace CalroVex.CommonComponents.Variables.Converters
         public object Clone()
         {
             String[] valueNames = GetValueNames();
-            // The clone shares the factor array with the original, so SetFactor on either one
-            // changes both unless the array has to grow. DefaultValueIndex is not carried over.
-            return new FactorConverter(Name, Descriptions, valueNames, _factors);
+            // The clone gets its own copy of the factor array. DefaultValueIndex is not carried over.
+            return new FactorConverter(Name, Descriptions, valueNames, _factors == null ? null : (double[])_factors.Clone());
         }
 
         /// <summary>
@@ -458,8 +457,8 @@ namespace CalroVex.CommonComponents.Variables.Converters
         public override string ToString()
         {
             var temp = new StringBuilder();
-            // Throws NullReferenceException when no factors have been set.
-            for (int i = 0; i < _factors.Length; i++)
+            // Gives an empty string when no factors have been set.
+            for (int i = 0; _factors != null && i < _factors.Length; i++)
             {
                 temp.Append("Factor[");
                 temp.Append(i.ToString(CultureInfo.CurrentCulture));
