@@ -351,7 +351,10 @@ namespace CalroVex.CommonComponents.Variables.Graph
 				clone.ManualRange = this.ManualRange;
 				clone.AutoScalingMode = this.AutoScalingMode;
 				clone.ManualScalingMode = this.ManualScalingMode;
-				clone.TickDefinition = this.TickDefinition;
+				if (this._tickDefinition != null)
+				{
+					clone.TickDefinition = this.TickDefinition;
+				}
 			}
 			return clone;
 		}
