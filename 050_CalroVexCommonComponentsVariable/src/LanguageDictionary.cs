@@ -55,9 +55,9 @@ namespace CalroVex.CommonComponents.Variables
 		/// <returns>The name of the language associated with the specified CultureInfo.</returns>
 		public static string GetLanguageName( CultureInfo culture )
         {
-			// Any neutral culture is mapped to "en", not just English. Specific cultures keep
+			// Neutral cultures keep their own tag, such as "de". Specific cultures keep
 			// their tag, such as "pt-BR".
-			return culture.IsNeutralCulture ? NeutralLanguageName : culture.IetfLanguageTag;
+			return culture.IetfLanguageTag;
 		}
 
 		/// <summary>
