@@ -301,7 +301,7 @@ namespace CalroVex.CommonComponents.Variables
                 {
                     string separators = UnitType.GetSeparators(_attributes, converters, separatorsList);
                     UnitMultiplier displayMultipliers = UnitType.GetMultipliers(_attributes, converters, multipliers);
-                    if (MatchMultipliers(unit, unitToFind, separators, displayMultipliers, out matchSettings))
+                    if ((displayMultipliers != null) && MatchMultipliers(unit, unitToFind, separators, displayMultipliers, out matchSettings))
                     {
                         return true;
                     }
@@ -405,10 +405,10 @@ namespace CalroVex.CommonComponents.Variables
                 {
                     AddMultipliers(currentUnit, preferenceIndex, separators, unitMultiplier, availableUnits, whichUnits);
                 }
-                else
+                else if (alternativeUnit == null)
                 {
-                    // With no multipliers the plain unit is listed once. An alternative unit then
-                    // appears twice, since it was already added above.
+                    // With no multipliers the plain unit is listed once. An alternative unit was
+                    // already added above.
                     alternativeUnit = new AlternativeUnit(preferenceIndex, currentUnit);
                     availableUnits.Add(alternativeUnit);
                 }
@@ -605,9 +605,8 @@ namespace CalroVex.CommonComponents.Variables
             if ((unitMultiplier != null) && (unit.Length > 0))
             {
                 string[] unitParts = SplitUnit(unit, separators);
-                // One slot per part. SplitUnit returns at most separators.Length + 1 parts, and a
-                // part index past 4 would throw here, so at most four separators can be used.
-                MultiplierType[] multiplierType = new MultiplierType[5];//magical size HACK
+                // One slot per part, plus one for the final call after the last part.
+                MultiplierType[] multiplierType = new MultiplierType[Math.Max(5, unitParts.Length + 1)];//magical size HACK
 
                 AddMultipliers(0, string.Empty, unitParts, converterTypeKey, unitMultiplier, collection, multiplierType, whichUnits);
             }
@@ -652,12 +651,10 @@ namespace CalroVex.CommonComponents.Variables
                             AddMultipliers(startIndex + 1, testUnit, unitParts, preferenceIndex, multiplier, collection, usedMultipliers, whichUnits);
                             //this is actually for ascii with (), where 2 strings are present for multipliers
                             string multiplierString2 = MultiplierSupport.GetNonSymbolicMultiplierString((int)multiplierType);
-                            // The non-symbolic spelling recurses with the same testUnit, so the
-                            // symbolic string is listed a second time rather than the non-symbolic
-                            // one.
+                            // The non-symbolic spelling is listed as its own entry.
                             if (multiplierString != multiplierString2)
                             {
-                                AddMultipliers(startIndex + 1, testUnit, unitParts, preferenceIndex, multiplier, collection, usedMultipliers, whichUnits);
+                                AddMultipliers(startIndex + 1, partUnit + multiplierString2 + unitParts[startIndex], unitParts, preferenceIndex, multiplier, collection, usedMultipliers, whichUnits);
                             }
                         }
                     }
@@ -705,11 +702,12 @@ namespace CalroVex.CommonComponents.Variables
         }
 
         /// <summary>
-        /// Replaces this language's string without updating the alternatives flag.
+        /// Replaces this language's string and updates the alternatives flag.
         /// </summary>
         internal void UpdateText(UnitLocalized unitLocalized, string language)
         {
             _units[language] = unitLocalized.Units;
+            CheckForAlternatives(unitLocalized.Units);
         }
 
         /// <summary>
