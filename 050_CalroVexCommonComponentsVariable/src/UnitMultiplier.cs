@@ -43,9 +43,8 @@ namespace CalroVex.CommonComponents.Variables
         }
 
         /// <summary>
-        /// Copies the attributes and every definition; null slots become new definitions only where
-        /// the source holds one, otherwise the copy constructor of the definition is called on
-        /// null.
+        /// Copies the attributes and every definition; null slots in the source stay null in the
+        /// copy.
         /// </summary>
         public UnitMultiplier(UnitMultiplier source)
         {
@@ -55,7 +54,7 @@ namespace CalroVex.CommonComponents.Variables
             {
                 _allowedMultipliers = new List<MultiplierDefinition>();
                 for (int i = 0; i < source._allowedMultipliers.Count; i++)
-                    _allowedMultipliers.Add(new MultiplierDefinition(source._allowedMultipliers[i]));
+                    _allowedMultipliers.Add(source._allowedMultipliers[i] == null ? null : new MultiplierDefinition(source._allowedMultipliers[i]));
             }
         }
 
