@@ -485,7 +485,7 @@ namespace CalroVex.CommonComponents.Variables
             if ((names != null) && (ids != null))
             {
                 // Set false up front so a failed compile leaves it false; the path without lists
-                // keeps the previous value until compiling succeeds.
+                // is reset just before compiling.
                 _compiled = false;
                 var substrings = UserDefinedVariableCompiled.SplitEquation(equationToSet);
 
@@ -562,6 +562,7 @@ namespace CalroVex.CommonComponents.Variables
             }     
 
             _compilationErrorMessage = null;
+            _compiled = false;
             if (!string.IsNullOrEmpty(equationToSet))
             {
                 try
@@ -630,7 +631,10 @@ namespace CalroVex.CommonComponents.Variables
             {
                 // A self-reference check that fails below still leaves the new equation stored and
                 // IsModified set.
-                IsModified = _equation != equationToSet;
+                if (_equation != equationToSet)
+                {
+                    IsModified = true;
+                }
                 _equation = equationToSet;
 
                 // Only direct self-reference is caught here; cycles through other variables are
