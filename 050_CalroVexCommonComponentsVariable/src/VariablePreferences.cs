@@ -584,9 +584,9 @@ namespace CalroVex.CommonComponents.Variables
             {
                 // Skip if there is no change to value
                 var lowercaseValue = FixKey(value);
-                // Reading the current value throws for a missing key, so this setter can only
-                // replace values, not add them.
-                if (lowercaseValue != _dictionary[key])
+                // A missing key is added, and the event is raised only for a new key or a changed
+                // value.
+                if ((!_dictionary.ContainsKey(key)) || (lowercaseValue != _dictionary[key]))
                 {
                     // For key lookup purposes: Make value lowercase
                     _dictionary[key] = FixKey(value);
@@ -619,7 +619,7 @@ namespace CalroVex.CommonComponents.Variables
                 // Skip if there is no change to value
                 var lowercaseValue = FixKey(value);
                 var indexOfKey = GetKey(key);
-                // Unlike the int-key setter, this one adds a missing key, and raises the event
+                // Like the int-key setter, this one adds a missing key, and raises the event
                 // only for a new key or a changed value.
                 if ((!_dictionary.ContainsKey(indexOfKey)) || (lowercaseValue != _dictionary[indexOfKey]))
                 {
