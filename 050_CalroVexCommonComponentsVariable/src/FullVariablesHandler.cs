@@ -747,13 +747,13 @@ namespace CalroVex.CommonComponents.Variables
                 _variables.Add(variableWithOverride);
             }
             // The subscription is made outside the lock. The handler only acts on events whose
-            // OverrideChanged is set.
+            // OverrideChanged is set, for the system and user layers this handler keeps.
             variableWithOverride.VariableChanged += VariableWithOverrideVariableChanged;
         }
 
         private void VariableWithOverrideVariableChanged(object sender, VariableEventArgs e)
         {
-            if (e.OverrideChanged)
+            if (e.OverrideChanged && e.OverrideType != VariableOverrideType.Local)
             {
                 ReplaceOverride(e.OverrideType, e.VariableId);
             }

@@ -218,7 +218,7 @@ namespace CalroVex.CommonComponents.Variables
                         _localOverride.SettingChanged += LocalOverrideSettingChanged;
                     }
 
-                    OnVariableChanged(new VariableEventArgs(Id, VariableOverrideType.System));
+                    OnVariableChanged(new VariableEventArgs(Id, VariableOverrideType.Local));
                 }
             }
         }
