@@ -275,8 +275,8 @@ namespace CalroVex.CommonComponents.Variables
 
         /// <summary>
         /// Null sorts before any wrapper, and a non-wrapper argument throws ArgumentException.
-        /// Names compare case-insensitively in the current culture. A null or empty name on this
-        /// side makes this instance compare greater, whatever the other name is.
+        /// Names compare case-insensitively in the current culture. A null or empty name sorts
+        /// after any non-empty name, and two null or empty names compare equal.
         /// </summary>
         public int CompareTo(object obj)
         {
@@ -287,12 +287,15 @@ namespace CalroVex.CommonComponents.Variables
             if (otherWrapper != null)
             {
                 string thisName = CurrentNameForSorting;
+                string otherName = otherWrapper.CurrentNameForSorting;
                 if (!string.IsNullOrEmpty(thisName))
                 {
-                    return string.Compare(thisName, otherWrapper.CurrentNameForSorting, true,
+                    if (string.IsNullOrEmpty(otherName))
+                        return -1;
+                    return string.Compare(thisName, otherName, true,
                         CultureInfo.CurrentCulture);
                 }
-                return 1;
+                return string.IsNullOrEmpty(otherName) ? 0 : 1;
             }
             throw new ArgumentException("Argument must be a VariableWrapper");
         }
@@ -394,7 +397,7 @@ namespace CalroVex.CommonComponents.Variables
         }
 
         public override int GetHashCode() =>
-            base.GetHashCode(); 
+            _variable != null ? _variable.Id.GetHashCode() : 0;
 
         #endregion
 
