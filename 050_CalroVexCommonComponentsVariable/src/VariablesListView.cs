@@ -141,6 +141,14 @@ namespace CalroVex.CommonComponents.Variables
          BeginUpdate();
 
          // Remove any existing entries first.
+         foreach ( ListViewItem existing in Items )
+         {
+            VariablesListViewItem existingItem = existing as VariablesListViewItem;
+            if ( existingItem != null )
+            {
+               DisconnectItem( existingItem );
+            }
+         }
          Items.Clear();
 
          if ((whatToShow & VariablesListContent.Standard) != 0)
@@ -636,8 +644,9 @@ namespace CalroVex.CommonComponents.Variables
                e.Graphics.Restore( savedState );
             }
 
-            // Focus goes to the embedded checkbox each time its row is painted.
-            if ( CheckBoxes )
+            // While the list holds focus, it goes to the embedded checkbox of the focused row when
+            // that row is painted.
+            if ( CheckBoxes && ContainsFocus && e.Item.Focused )
             {
                item.CheckBox.Focus();
             }

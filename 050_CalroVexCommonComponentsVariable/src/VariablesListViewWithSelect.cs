@@ -111,8 +111,19 @@ namespace CalroVex.CommonComponents.Variables
             Initializing = true;
             selectedListView.BeginUpdate();
             availableListView.BeginUpdate();
-            selectedListView.Items.Clear();
-            availableListView.Items.Clear();
+            // The old items are disconnected first, so their embedded checkboxes and check
+            // handlers do not stay behind.
+            foreach (var listView in new[] { selectedListView, availableListView })
+            {
+                foreach (ListViewItem item in listView.Items)
+                {
+                    if (item is VariablesListViewItem listItem)
+                    {
+                        listView.DisconnectItem(listItem);
+                    }
+                }
+                listView.Items.Clear();
+            }
 
             AddSelectedVariables(standardVariablesToUse, extendedVariablesToUse, userVariablesToUse, selectedVariables);
 
