@@ -174,7 +174,7 @@ namespace CalroVex.CommonComponents.Variables
                 selectedListView.BeginUpdate();
                 Initializing = true;
 
-                // Separator positions are read once, before any item is moved back.
+                // Separator positions are read again before each item is moved back.
                 var separatorPositions = availableListView.FindSeparators();
 
                 // Items are taken from the front until the list is empty, and each one is removed
@@ -186,6 +186,7 @@ namespace CalroVex.CommonComponents.Variables
 
                     if (listItem != null)
                     {
+                        separatorPositions = availableListView.FindSeparators();
                         MoveToAvailableVariables(listItem, separatorPositions);
                         // Unchecked only after it sits in the available list. Initializing keeps
                         // the handlers from reacting.
