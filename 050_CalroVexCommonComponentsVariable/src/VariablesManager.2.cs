@@ -149,10 +149,11 @@ namespace CalroVex.CommonComponents.Variables
                                                                   variablesFileName + ".xml";
             string variablesXmlFilename = LanguageDictionary.GetNeutralLanguageFileName(variablesFileName);
 
-            Stream definitionsStream = executingAssembly.GetManifestResourceStream(resourceNamespace + "." + stringXmlVariablesFilename);
-            Stream variablesTextStream = executingAssembly.GetManifestResourceStream(resourceNamespace + "." + variablesXmlFilename);
-
-            LoadFromResources(definitionsStream, variablesTextStream, null);
+            using (Stream definitionsStream = executingAssembly.GetManifestResourceStream(resourceNamespace + "." + stringXmlVariablesFilename))
+            using (Stream variablesTextStream = executingAssembly.GetManifestResourceStream(resourceNamespace + "." + variablesXmlFilename))
+            {
+                LoadFromResources(definitionsStream, variablesTextStream, null);
+            }
 
             // once loaded check for a specific localized text override
             LoadLocalizedText(variablesFileName, localizedFolderName);
@@ -218,7 +219,7 @@ namespace CalroVex.CommonComponents.Variables
                     // update our implementations with the text for the new specified langueage
                     if (unitTypesTextCollection != null)
                     {
-                        UnitTypes.UpdateText(unitTypesTextCollection, "en");
+                        UnitTypes.UpdateText(unitTypesTextCollection, language);
                     }
                     else
                     {
@@ -646,7 +647,10 @@ namespace CalroVex.CommonComponents.Variables
 
             // make a variable from the attribute name and unit
             Variable variable = new Variable(VariableType.Temporary);
-            CompleteMakeVariable(name, unit, variable, findMatchingUnit);
+            lock (_key)
+            {
+                CompleteMakeVariable(name, unit, variable, findMatchingUnit);
+            }
 
             return variable;
         }
@@ -823,6 +827,8 @@ namespace CalroVex.CommonComponents.Variables
             // check if it is already available
             if (!availableVariableIds.Contains(variableId))
             {
+                lock (_key)
+                {
                 // ensure that the equivalent list is generated
                 GenerateEquivalents();
 
@@ -842,6 +848,7 @@ namespace CalroVex.CommonComponents.Variables
                         }
                     }
                 }
+                }
             }
 
             return result;
@@ -860,6 +867,8 @@ namespace CalroVex.CommonComponents.Variables
             var result = variableId;
             hasRelationship = false;
 
+            lock (_key)
+            {
             // ensure that the equivalent list is generated
             GenerateEquivalents();
 
@@ -901,6 +910,7 @@ namespace CalroVex.CommonComponents.Variables
                     }   // foreach (Guid id in relatedIds)
                 }   // if (currentVariableMatchingIndex >= 0 && currentVariableMatchingIndex != requiredIndex)
             }   // if (EquivalentVariables.ContainsKey(variableId))
+            }
             return result;
         }
 
@@ -915,6 +925,8 @@ namespace CalroVex.CommonComponents.Variables
         {
             var result = false;
 
+            lock (_key)
+            {
             // ensure that the equivalent list is generated
             GenerateEquivalents();
 
@@ -928,6 +940,7 @@ namespace CalroVex.CommonComponents.Variables
                 int currentVariableMatchingIndex = cachedVariable.Variable.GetVariableRelationshipIndex(relationshipType);
                 result = (currentVariableMatchingIndex == requiredIndex);
             }   // if (EquivalentVariables.ContainsKey(variableId))
+            }
             return result;
         }
 
