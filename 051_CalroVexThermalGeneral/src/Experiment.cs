@@ -79,7 +79,9 @@ namespace CalroVex.ThermalGeneral
         newInternalSequences.Add( guid,internalSequences[ guid ] ); // Live Instrument Only
       internalSequences = newInternalSequences;
       Sequences.Clear();
+      Sequences.ContentChanged -= SequencesContentChanged;
       Sequences = internalSequences.AllValues;
+      AddSequencesEvent ( );
     }
     get {
       return internalSequences.AllKeys;
@@ -119,7 +121,9 @@ namespace CalroVex.ThermalGeneral
 
       internalSequences[sequenceGUID] = sequence;
     sequence.id = sequenceGUID;
+    Sequences.ContentChanged -= SequencesContentChanged;
     Sequences = internalSequences.AllValues;
+    AddSequencesEvent ( );
   }
   #endregion
   /// <summary>
@@ -140,7 +144,7 @@ namespace CalroVex.ThermalGeneral
       Sequence currentSequence = Sequences[sequenceLoc];
       // A null sequence still gets a node, named "null-" plus its position, e.g. "null-2", so the
       // tree keeps one node per list slot.
-      TreeNode sequence      = root.Nodes[root.Nodes.Add ( createOjbectNode ( Sequences[0].GetType().Name,currentSequence == null ? string.Format ( "null-{0}",sequenceLoc ) : currentSequence.Id ) )];
+      TreeNode sequence      = root.Nodes[root.Nodes.Add ( createOjbectNode ( currentSequence == null ? typeof ( Sequence ).Name : currentSequence.GetType().Name,currentSequence == null ? string.Format ( "null-{0}",sequenceLoc ) : currentSequence.Id ) )];
       keyChain.Add ( sequence.Name,sequence.Parent.Name );
       if ( currentSequence != null && currentSequence.Procedures != null ) {
         int proceduresCount = currentSequence.Procedures.Count;
