@@ -82,11 +82,16 @@ namespace CalroVex.ThermalGeneral
 			// The serializer is built for Method, so method must be a Method or a type it knows
 			// through XmlInclude, or Serialize throws.
 			XmlSerializer serializer = new XmlSerializer(typeof(Method));
-			// The file is created or overwritten; if Serialize throws, Close is skipped and the
-			// file stays open.
+			// The file is created or overwritten; it is closed even if Serialize throws.
 			TextWriter tw = new StreamWriter(fileName);
-			serializer.Serialize(tw, method);
-			tw.Close();
+			try
+			{
+				serializer.Serialize(tw, method);
+			}
+			finally
+			{
+				tw.Close();
+			}
 		}
 		public static TAList<object> GetSegmentsFromXmlMethodString(string xmlDocString)
 		{
@@ -146,11 +151,11 @@ namespace CalroVex.ThermalGeneral
 			return ret;
 		}
 		/// <summary>
-		/// Only the upper bound is checked, and index equal to Count is refused, so this cannot
-		/// append to the end; a negative index throws from Insert.
+		/// Only the upper bound is checked, and index equal to Count appends to the end; a
+		/// negative index throws from Insert.
 		/// </summary>
 		public void InsertSegment(int index, Segment segment) {
-			if(index>=Segments.Count) {
+			if(index>Segments.Count) {
 				BrivoTo.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error,4521,
 					CalroVex.XmlRpc.Properties.Resources.Method_InsertSegment_InsertSegment__Cannot_insert_segment_because_the_inserting_segment_index_is_out_of_range,
 					null,false);
