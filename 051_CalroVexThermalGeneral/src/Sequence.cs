@@ -153,7 +153,9 @@ public class Sequence:ExperimentBase, IDisposable // NGTGA_TestType
   public void SetRegisteredProcedure(string procedureGUID, Procedure procedure)
   {
     internalProcedures[procedureGUID] = procedure;
+    Procedures.ContentChanged -= ProceduresContentChanged;
     Procedures = internalProcedures.AllValues;
+    Procedures.ContentChanged += ProceduresContentChanged;
   }
   #endregion
   [XmlIgnore]
@@ -191,7 +193,9 @@ public class Sequence:ExperimentBase, IDisposable // NGTGA_TestType
         }
         internalProcedures = newInternalProcedures;
         Procedures.Clear();
+        Procedures.ContentChanged -= ProceduresContentChanged;
         Procedures = internalProcedures.AllValues;
+        Procedures.ContentChanged += ProceduresContentChanged;
       }
     }
     get {
