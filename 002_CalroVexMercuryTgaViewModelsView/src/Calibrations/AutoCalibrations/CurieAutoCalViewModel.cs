@@ -455,6 +455,14 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.AutoCalibrations
             if (currentTests.Count == 0)
             {
                 currentTests = new List<ITest> {(ITest) CommonTest.Clone()};
+                if (!((string) arg == "CalibrationRadioDataGrid" || (string) arg == "CalibrationCheckBoxDataGrid"))
+                {
+                    currentTests[0].TestTypeField(MercuryProcedureType.StandardVerifyCurie);
+                    currentTests[0].ProcedureName =
+                        TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.StandardVerifyCurie);
+                    currentTests[0].Standard = CommonTest.StandardList[0];
+                    currentTests[0].Procedure.Signals = _verificationSignals.ToArray();
+                }
             }
             else
             {

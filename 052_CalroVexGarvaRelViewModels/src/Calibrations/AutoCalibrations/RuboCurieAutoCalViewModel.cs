@@ -590,6 +590,13 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.AutoCalibrations
                                 if (testList.Count == 0) //if list was empty add common test
                                 {
                     testList = new List<ITest> { (ITest)((ITest)CommonTest).Clone() };
+                    if (!((string)arg == "CalibrationRadioDataGrid" || (string)arg == "CalibrationCheckBoxDataGrid"))
+                    {
+                        testList[0].TestTypeField(MercuryProcedureType.StandardVerifyCurie);
+                        testList[0].ProcedureName = TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.StandardVerifyCurie);
+                        testList[0].Standard = CommonTest.StandardList[0];
+                        testList[0].Procedure.Signals = _verificationSignals.ToArray();
+                    }
                 }
             else
             {
