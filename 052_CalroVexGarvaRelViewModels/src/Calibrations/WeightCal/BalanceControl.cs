@@ -47,6 +47,7 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal
         private System.Windows.Forms.ToolTip toolTip1;
         private Infragistics.Win.UltraWinGauge.UltraGauge ultraGauge1;
         private double _weight;
+        private bool _weightSeeded;
 
 		#endregion
 
@@ -62,8 +63,9 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal
                 _newWeight = !value.Equals(_weight);
                 // Seed the stored weight on the first reading so the delta below is computed
                 // against the value itself.
-                if(double.IsNaN(_weight))
+                if(!_weightSeeded)
                 {
+                    _weightSeeded = true;
                     _weight = value;
                 }
                 // Weight still returns the previous reading here, so the delta is new minus old;
@@ -198,9 +200,9 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal
 					((Infragistics.UltraGauge.Resources.GaugeMarker)_linearGauge.Scales[0].Markers[0]).Value = stabilityToMilligramsOver5Min.ToString("F2");
 
 					_timerCount++;
-					// The counter must pass TimerEndCount, so the animation runs one tick longer
-					// than the count.
-					if (_timerCount > TimerEndCount)
+					// The counter must reach TimerEndCount, so the animation runs exactly the
+					// count of ticks.
+					if (_timerCount >= TimerEndCount)
 					{
 						_newWeight = false;
 					}
