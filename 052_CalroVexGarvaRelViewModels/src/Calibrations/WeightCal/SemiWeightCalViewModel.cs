@@ -142,11 +142,12 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal
                 {
                     IRuboTgaCortex cortex = o as IRuboTgaCortex;
 
-                    // Failure and Success update the text but not _state, so the state machine
-                    // continues from wherever it was.
+                    // Failure ends the run and re-derives _state from the furnace; Success updates
+                    // the text but not _state.
                     switch (cortex.WeightCalibrationStatus.State)
                     {
                         case WeightCalibrationStatus.EnumeratedState.Failure:
+                            SetState(tpvmfc.IsFurnaceOpen() ? WeightCalibrationState.Ready : WeightCalibrationState.NotReady);
                             NotificationService.LogInfoMessage(4011, CalroVex.ThermalResources.Properties.Resources.WeightCalibrationError);
 
                             LocalizedStatus = CalroVex.ThermalResources.Properties.Resources.Failed;
@@ -253,30 +254,30 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal
         protected override void OnStart(object o)
         {
             NotificationService.LogDebugButtonPressMessage("Start Manual Weight Cal");
-            // Only the high weight is sent, and the start command is sent on every press, even
-            // when continuing an existing run.
-            var result = Model.SendCommand(new StartWeightCalibration()
-            {
-                StandardWeightMg = SemiHighWeight.DoubleValue
-            });
-
-            if (result.Result != CalroVex.MercuryDeviceSupport.InstrumentCommandResult.Success)
-            {
-                _instrument.Log.Debug("Failed to send Start Weight Calibration Command to instrument: " + result.Result.ToString());
-                // A failed send leaves the state unchanged so the operator can retry.
-                return;
-            }
-
+            // Only the high weight is sent, and the start command is sent only when starting a
+            // new run.
             if (_state == WeightCalibrationState.Ready)
             {
+                var result = Model.SendCommand(new StartWeightCalibration()
+                {
+                    StandardWeightMg = SemiHighWeight.DoubleValue
+                });
+
+                if (result.Result != CalroVex.MercuryDeviceSupport.InstrumentCommandResult.Success)
+                {
+                    _instrument.Log.Debug("Failed to send Start Weight Calibration Command to instrument: " + result.Result.ToString());
+                    // A failed send leaves the state unchanged so the operator can retry.
+                    return;
+                }
+
                 //Start weight calibration
                 SetState(WeightCalibrationState.Started);
             }
-            else
+            else if (_state != WeightCalibrationState.NotReady)
             {
-                // Any state other than Ready is treated as the continue step: the weight value is
-                // sent with a new id and the local time it was applied.
-                result = Model.SendCommand(new SetWeightCalibration()
+                // Any other state except NotReady is treated as the continue step: the weight value
+                // is sent with a new id and the local time it was applied.
+                var result = Model.SendCommand(new SetWeightCalibration()
                 {
                     GUID = Guid.NewGuid(),
                     CalWeight = SemiHighWeight.DoubleValue,
@@ -286,10 +287,11 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.WeightCal
                 if (result.Result != CalroVex.MercuryDeviceSupport.InstrumentCommandResult.Success)
                 {
                     _instrument.Log.Debug("Failed to send Set Weight Calibration Command to instrument: " + result.Result.ToString());
+                    return;
                 }
                 else
                     _instrument.Log.Debug("AutoCal Parameters sent to the instrument");
-                // Moves to Continued even when the Set command failed; the failure is only logged.
+                // Moves to Continued only when the Set command succeeded.
                 SetState(WeightCalibrationState.Continued);
             }
         }
