@@ -87,8 +87,7 @@ namespace CalroVex.GarvaRel.ViewModels
 
                     if (args.PropertyName == "IsOnline")
                     {
-                        // Only ApplyCurieCalibration is re-evaluated here, so ApplyRoomTemp's
-                        // enabled state does not refresh on run-status changes from this handler.
+                        // Both ApplyCurieCalibration and ApplyRoomTemp are re-evaluated here.
                         AssertCanExecuteChanges();
                     }
 
@@ -119,6 +118,7 @@ namespace CalroVex.GarvaRel.ViewModels
         private void AssertCanExecuteChanges()
         {
             StrongDelegateCommandHelper.ReEvaluateCanExecuteCommand(ApplyCurieCalibration, this.Dispatcher);
+            StrongDelegateCommandHelper.ReEvaluateCanExecuteCommand(ApplyRoomTemp, this.Dispatcher);
         }
         #endregion
 
