@@ -51,6 +51,7 @@ namespace CalroVex.ThermalCommon.Analysis
                 return result;
             }
 
+            double callerTempWindow = tempWindow, callerEnthalpyWindow = enthalpyWindow;
             bool fail = false;
             foreach (var resultsFile in fileList)
             {
@@ -86,9 +87,8 @@ namespace CalroVex.ThermalCommon.Analysis
                 // and compared with a window also given as a fraction.
                 var delH = Math.Abs((medH - refH) / refH);
 
-                // The windows are overwritten here and never reset, so the defaults of the first
-                // file are reused for every later file in the list.
-                if (tempWindow == 0 && enthalpyWindow == 0)
+                // When the caller passed zero for both windows, each file uses its own defaults.
+                if (callerTempWindow == 0 && callerEnthalpyWindow == 0)
                 {
                     // If not set grab underlying defaults
                     GetEnthalpyAndTempWindow(resultsFile, out tempWindow, out enthalpyWindow);
@@ -97,7 +97,7 @@ namespace CalroVex.ThermalCommon.Analysis
                 string message;
                 if (enthalpyWindow != notTested)
                 {
-                    if (delT > tempWindow || delH > enthalpyWindow)
+                    if (delT > tempWindow || !(delH <= enthalpyWindow))
                     {
                         result = AutoCalResult.VerifyFail;
                         fail = true;
@@ -161,7 +161,7 @@ namespace CalroVex.ThermalCommon.Analysis
 
         /// <summary>
         /// Same flow as the DSC check but against a single Curie or DTA temperature. A zero window
-        /// is replaced by the default of the first file and kept for the rest.
+        /// makes every file use its own default.
         /// </summary>
         public AutoCalResult VerifyCurieCalibration(List<IResultsFile> fileList, double tempWindow)
         {
@@ -171,6 +171,7 @@ namespace CalroVex.ThermalCommon.Analysis
                 return result;
             }
 
+            double callerTempWindow = tempWindow;
             bool fail = false;
             foreach (var resultsFile in fileList)
             {
@@ -187,7 +188,7 @@ namespace CalroVex.ThermalCommon.Analysis
                     return AutoCalResult.MissingStd;
                 }
 
-                if (tempWindow == 0.0)
+                if (callerTempWindow == 0.0)
                 {
                     // If not set grab underlying defaults
                     GetTempWindow(resultsFile, out tempWindow);
