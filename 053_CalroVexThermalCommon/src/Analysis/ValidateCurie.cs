@@ -29,9 +29,8 @@ namespace CalroVex.ThermalCommon.Analysis
 		{
 			rf = results;
 			RampIndex = ThermalUtils.FindRampZoneIndex(results);
-			// Unlike ValidateTemperatureEnthalpy, the ramp index is used here without checking for
-			// a negative result.
-			rz = (rf as IResultsFileMain)[RampIndex];
+			// A negative ramp index leaves rz null so that the fetch methods fail.
+			rz = RampIndex >= 0 ? (rf as IResultsFileMain)[RampIndex] : null;
 		}
 
 		/// <summary>
@@ -185,7 +184,7 @@ namespace CalroVex.ThermalCommon.Analysis
 			string sampleID = "";
 			// Only the first three signals (time, temperature, weight) are required; the two
 			// Guid.Empty slots are not checked.
-			if ((rz as IResultsZoneMain).Matrix.ContainsVariables(signalList.GetRange(0, 3))
+			if (rz != null && (rz as IResultsZoneMain).Matrix.ContainsVariables(signalList.GetRange(0, 3))
               && this.FetchRefValues(out tempRef, out sampleID))
 			{
 				CuriePtMatrix mat = new CuriePtMatrix((rz as IResultsZoneMain).Matrix, signalList, tempRef, true);
@@ -237,7 +236,7 @@ namespace CalroVex.ThermalCommon.Analysis
 				= (rf as IResultsFileMain).Doc!= null? (rf as IResultsFileMain).Doc as IAnalysisDoc : null;
 			int cnt = 0;
 			curieTemp = double.NaN;
-			if (doc != null)
+			if (doc != null && rz != null)
 			{
 				foreach (var aid in doc.GetAnalysisIdsFromAnalysedZone((rz as IResultsZoneMain).Id))
 				{
