@@ -192,7 +192,10 @@ namespace CalroVex.ThermalCommon
                         Matrix.File.ScalarPool.MainBucket[ThermalScalarIds.InstrumentInitialLengthMeters].SetValue(fromtextFile);
                         Matrix.File.ScalarPool[ThermalScalarIds.UserInitialLengthMeters].SetValue(fromtextFile);
 
-                        return fromtextFile;
+                        if (!double.IsNaN(fromtextFile))
+                        {
+                            return fromtextFile;
+                        }
                     }
                     // This condition is valid only for the Humidity experiment.
                     // The UserInitialLengthMeters scalar will not be updated at the Thermal Sample level
@@ -811,7 +814,7 @@ namespace CalroVex.ThermalCommon
                                     _normalizedLength.Add(normalizedLength[0], variable.Id);
                                 }
                             }
-                            if (String.Compare(typeName, "Dimension", StringComparison.OrdinalIgnoreCase) == 0)
+                            else if (String.Compare(typeName, "Dimension", StringComparison.OrdinalIgnoreCase) == 0)
                             {
                                 List<Guid> calculatedDimension = variable.GetRelatedVariables(Variable.NormalizedRelationship);
                                 if (calculatedDimension.Count > 0)
@@ -820,7 +823,7 @@ namespace CalroVex.ThermalCommon
                                 }
 
                             }
-                            if (String.Compare(typeName, "ModDimension", StringComparison.OrdinalIgnoreCase) == 0)
+                            else if (String.Compare(typeName, "ModDimension", StringComparison.OrdinalIgnoreCase) == 0)
                             {
                                 List<Guid> calculatedModulatedDimension = variable.GetRelatedVariables(Variable.NormalizedRelationship);
                                 if (calculatedModulatedDimension.Count > 0)
@@ -828,7 +831,7 @@ namespace CalroVex.ThermalCommon
                                     _calculatedModulatedDimensions.Add(calculatedModulatedDimension[0], variable.Id);
                                 }
                             }
-                            if (String.Compare(typeName, "Strain", StringComparison.OrdinalIgnoreCase) == 0)
+                            else if (String.Compare(typeName, "Strain", StringComparison.OrdinalIgnoreCase) == 0)
                             {
                                 List<Guid> correctedStrain = variable.GetRelatedVariables(Variable.NormalizedRelationship);
                                 if (correctedStrain.Count > 0)
@@ -836,7 +839,7 @@ namespace CalroVex.ThermalCommon
                                     _calculatedCorrectedSignals.Add(new CorrectionVariables { InputVariable = variable.Id, CalculatedVariable = correctedStrain[0], Correction = CorrectionType.Strain });
                                 }
                             }
-                            if (String.Compare(typeName, "Stress", StringComparison.OrdinalIgnoreCase) == 0)
+                            else if (String.Compare(typeName, "Stress", StringComparison.OrdinalIgnoreCase) == 0)
                             {
                                 List<Guid> correctedStress = variable.GetRelatedVariables(Variable.NormalizedRelationship);
                                 if (correctedStress.Count > 0)
@@ -844,7 +847,7 @@ namespace CalroVex.ThermalCommon
                                     _calculatedCorrectedSignals.Add(new CorrectionVariables { InputVariable = variable.Id, CalculatedVariable = correctedStress[0], Correction = CorrectionType.Stress });
                                 }
                             }
-                            if (String.Compare(typeName, "Geometry", StringComparison.OrdinalIgnoreCase) == 0)
+                            else if (String.Compare(typeName, "Geometry", StringComparison.OrdinalIgnoreCase) == 0)
                             {
                                 List<Guid> correctedGeometry = variable.GetRelatedVariables(Variable.NormalizedRelationship);
                                 if (correctedGeometry.Count > 0)
@@ -852,7 +855,7 @@ namespace CalroVex.ThermalCommon
                                     _calculatedCorrectedSignals.Add(new CorrectionVariables { InputVariable = variable.Id, CalculatedVariable = correctedGeometry[0], Correction = CorrectionType.Geometry });
                                 }
                             }
-                            if (String.Compare(typeName, "DivideGeometry", StringComparison.OrdinalIgnoreCase) == 0)
+                            else if (String.Compare(typeName, "DivideGeometry", StringComparison.OrdinalIgnoreCase) == 0)
                             {
                                 List<Guid> correctedDivideGeometry = variable.GetRelatedVariables(Variable.NormalizedRelationship);
                                 if (correctedDivideGeometry.Count > 0)
@@ -1104,7 +1107,7 @@ namespace CalroVex.ThermalCommon
             {
                 CalcFromNormalizedLength(variableId, pointNumber);
             }
-            if (_calculatedDimensions.ContainsKey(variableId))
+            else if (_calculatedDimensions.ContainsKey(variableId))
             {
                 CalcFromDimensions(variableId, pointNumber);
             }
@@ -1138,52 +1141,52 @@ namespace CalroVex.ThermalCommon
                     CalcNormalizedLengthValue(variableIndex, pointNumber);
                     ForwardCalculations.Add(variableId, CalcNormalizedLengthValue);
                 }
-                if (_calculatedDimensions.ContainsKey(variableId))
+                else if (_calculatedDimensions.ContainsKey(variableId))
                 {
                     CalcDimensionChangeValue(variableIndex, pointNumber);
                     ForwardCalculations.Add(variableId, CalcDimensionChangeValue);
                 }
-                if (_calculatedModulatedDimensions.ContainsKey(variableId))
+                else if (_calculatedModulatedDimensions.ContainsKey(variableId))
                 {
                     CalcModDimensionChangeValue(variableIndex, pointNumber);
                     ForwardCalculations.Add(variableId, CalcModDimensionChangeValue);
                 }
-                if (_calculatedCorrectedSignals.Count > 0 && _calculatedCorrectedSignals.Any(x => x.CalculatedVariable == variableId))
+                else if (_calculatedCorrectedSignals.Count > 0 && _calculatedCorrectedSignals.Any(x => x.CalculatedVariable == variableId))
                 {
                     CalcCorrectionSignalValue(variableIndex, pointNumber);
                     ForwardCalculations.Add(variableId, CalcCorrectionSignalValue);
                 }
-                if (variableId == ThermalVariableConstants.TMACalculatedFlexuralModulus)
+                else if (variableId == ThermalVariableConstants.TMACalculatedFlexuralModulus)
                 {
                     CalcFlexModulus(variableIndex, pointNumber);
                     ForwardCalculations.Add(variableId, CalcFlexModulus);
                 }
-                if (variableId == ThermalVariableConstants.TMACalculatedDynamicForce)
+                else if (variableId == ThermalVariableConstants.TMACalculatedDynamicForce)
                 {
                     CalcDynamicForce(variableIndex, pointNumber);
                     ForwardCalculations.Add(variableId, CalcDynamicForce);
                 }
-                if (variableId == ThermalVariableConstants.TMACalculatedStorageCompliance)
+                else if (variableId == ThermalVariableConstants.TMACalculatedStorageCompliance)
                 {
                     CalcStorageCompliance(variableIndex, pointNumber);
                     ForwardCalculations.Add(variableId, CalcStorageCompliance);
                 }
-                if (variableId == ThermalVariableConstants.TMACalculatedLossCompliance)
+                else if (variableId == ThermalVariableConstants.TMACalculatedLossCompliance)
                 {
                     CalcLossCompliance(variableIndex, pointNumber);
                     ForwardCalculations.Add(variableId, CalcLossCompliance);
                 }
-                if (variableId == ThermalVariableConstants.TMACalculatedComplexModulus)
+                else if (variableId == ThermalVariableConstants.TMACalculatedComplexModulus)
                 {
                     CalcComplexModulus(variableIndex, pointNumber);
                     ForwardCalculations.Add(variableId, CalcComplexModulus);
                 }
-                if (variableId == ThermalVariableConstants.TMACalculatedRelativeStress)
+                else if (variableId == ThermalVariableConstants.TMACalculatedRelativeStress)
                 {
                     CalcRelativeStress(variableIndex, pointNumber);
                     ForwardCalculations.Add(variableId, CalcRelativeStress);
                 }
-                if (variableId == ThermalVariableConstants.TMACalculatedCreepPercent)
+                else if (variableId == ThermalVariableConstants.TMACalculatedCreepPercent)
                 {
                     CalcCreepPercent(variableIndex, pointNumber);
                     ForwardCalculations.Add(variableId, CalcCreepPercent);
@@ -1424,6 +1427,7 @@ namespace CalroVex.ThermalCommon
                 creepPercent = 0;
             }
             creepPercent = creepPercent * 100;
+            RegisterResult(variableIndex, pointNumber, creepPercent);
         }
 
         #endregion
