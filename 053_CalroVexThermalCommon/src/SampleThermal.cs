@@ -413,6 +413,8 @@ namespace CalroVex.ThermalCommon
                 string units = variable.GetCurrentUnits(resultsDoc.VariablesHandler.VariablePreferences, null);
                 
                 text = String.Format("{0} {1}", text, units).Trim();
+                string originalText = variable.Format(original, resultsDoc.VariablesHandler.VariablePreferences, null, false, 0, false);
+                originalText = String.Format("{0} {1}", originalText, units).Trim();
                 currentName = currentName ?? "";
                 // On these two instrument types the log calls sample size the sample weight.
                 if (scalarDefinition.VariableId == VariableConstants.ThermalSampleSize)
@@ -422,9 +424,8 @@ namespace CalroVex.ThermalCommon
                         currentName = Resources.SampleWeight;
                     }
                 }
-                // The new value is formatted with units, while the original is passed as the raw
-                // double.
-                string logText = string.Format(Resources.ResultsLogSampleChanged, currentName, text, original);
+                // The new value and the original are both formatted with units.
+                string logText = string.Format(Resources.ResultsLogSampleChanged, currentName, text, originalText);
 
                 resultsDoc.AddResultsLogRecord(ResultsLogItemType.Tampering, (ushort)CalroVex.ThermalResources.NotificationNumber.ResultsLogSampleChanged, logText, string.Empty);
             }
