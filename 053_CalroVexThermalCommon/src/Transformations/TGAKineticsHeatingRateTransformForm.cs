@@ -123,8 +123,8 @@ namespace CalroVex.ThermalCommon.Transformations
             double convLevel = this.analysisFormatter.GetValue(tb);
             if (!double.IsNaN(convLevel) && tb.Enabled)
             {
-                convLevel = Math.Max(convLevel, convLevel);
-                convLevel = Math.Min(convLevel, convLevel);
+                convLevel = Math.Max(convLevel, this.conversionMinValue);
+                convLevel = Math.Min(convLevel, this.conversionMaxValue);
                 // Exact double equality removes duplicates, so 0.05 typed in two rows yields one
                 // entry, but values that differ only slightly are both kept.
                 if (!this.mConversionLevels.Contains(convLevel))
