@@ -277,9 +277,9 @@ namespace CalroVex.ThermalCommon.Transformations
             foreach (double conversionLevel in _conversionLevels)
             {
                 double interpTemp = interp.Interpolate(conversionLevel);
-                // 273.15 is subtracted before inverting. For example, an interpolated 300 gives 1
-                // / 26.85 ≈ 0.03724.
-                heatingRateList.Add(1.0 / (interpTemp - 273.15));
+                // 273.15 is added before inverting. For example, an interpolated 300 gives 1
+                // / 573.15 ≈ 0.001745.
+                heatingRateList.Add(1.0 / (interpTemp + 273.15));
             }
 
             // This is the average rate over the matched span. For example, 50 to 550 over 3000
