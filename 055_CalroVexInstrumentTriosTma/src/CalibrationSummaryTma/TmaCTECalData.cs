@@ -270,7 +270,7 @@ namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
                 CheckParameter.ForAsFailure(calDataSource, null);
 
                 var newAnalysis = new List<CTECalAnalysis>();
-                foreach (var item in calDataSource.CTEInputAnalysis)
+                foreach (var item in calDataSource.CTEInputAnalysis ?? new List<CTECalAnalysis>())
                 {
                     // The branch follows this instance's response, which was just copied from the
                     // source. On the MTMA path every source item must be an MTMACTECalAnalysis, or
@@ -309,6 +309,9 @@ namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
                 }
 
                 CTEInputAnalysis = newAnalysis;
+                Amplitude = calDataSource.Amplitude;
+                Period = calDataSource.Period;
+                SelectedStandard = (MercuryCTEStandard)calDataSource.SelectedStandard?.Clone();
             }
         }
 
@@ -396,7 +399,7 @@ namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
             var cteInputList = CTEInputAnalysis;
             // The count is written only in the legacy format, and FastReadContent reads it first.
             // The order must stay count, then items, then amplitude, then period.
-            var count = cteInputList.Count;
+            var count = cteInputList?.Count ?? 0;
             writer.WriteLegacyFormatOnly(count);
             for (var i = 0; i < count; ++i)
             {

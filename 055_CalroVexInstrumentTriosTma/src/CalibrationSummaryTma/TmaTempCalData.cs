@@ -233,10 +233,10 @@ namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
                 CheckParameter.ForAsFailure(tO);
 
                 // Builds a deep copy: each Standard is cloned, so edits to the copy do not reach
-                // the source lists. The source's TemperatureInputAnalysis must not be null.
+                // the source lists. A source without TemperatureInputAnalysis gives an empty copy.
                 var tempCalAnalysisDict = new Dictionary<DefaultStandardsEnum, List<TMATempCalAnalysis>>();
  
-                foreach (var tempKey in tO.TemperatureInputAnalysis.Keys)
+                foreach (var tempKey in tO.TemperatureInputAnalysis?.Keys ?? Enumerable.Empty<DefaultStandardsEnum>())
                 {
                     tempCalAnalysisDict.Add(tempKey, new List<TMATempCalAnalysis>());
                     foreach (var tempCalAnalysis in tO.TemperatureInputAnalysis[tempKey])
@@ -293,7 +293,7 @@ namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
         private void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
             base.Write(writer, context, entityId);
-            var dictionary = TemperatureInputAnalysis;
+            var dictionary = TemperatureInputAnalysis ?? new Dictionary<DefaultStandardsEnum, List<TMATempCalAnalysis>>();
             // The legacy format stores counts before each collection; FastReadContent reads those
             // counts back in this same order: standard count, then for each standard its key and
             // its entry count.
