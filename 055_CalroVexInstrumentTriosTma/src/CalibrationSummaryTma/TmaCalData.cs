@@ -185,7 +185,7 @@ namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
         }
 
         /// <summary>
-        /// Only the base state is copied; the probe type is not carried over to the copy.
+        /// Copies the base state and the probe type.
         /// </summary>
         public override void CopyFrom(object o)
         {
@@ -196,6 +196,7 @@ namespace CalroVex.InstrumentTriosTma.CalibrationSummaryTma
                 // happened when they throw.
                 CheckParameter.ForNull(o);
                 CheckParameter.ForAsFailure(o as TmaCalData);
+                ProbeType = ((TmaCalData)o).ProbeType;
             }
         }
 
