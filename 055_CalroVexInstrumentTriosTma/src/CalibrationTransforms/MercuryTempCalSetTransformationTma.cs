@@ -321,7 +321,7 @@ namespace CalroVex.InstrumentTriosTma.CalibrationTransforms
         {
             if (!base.CanTransform(results))
             {
-                return true;
+                return false;
             }
 
             if (!results.All(file => file is ResultsFileMercuryTMA))
@@ -367,37 +367,46 @@ namespace CalroVex.InstrumentTriosTma.CalibrationTransforms
 
                 var gdmResponse = new Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.GDM.MercuryGDMGetSampleGasInputResponse();
                 Exception exception;
-                CalroVex.MercuryDeviceSupport.InstrumentItemBase.FromBinary(gdmResponse, record.Data.GetRange(4, record.Data.Count() - 4), ((Mercury.General.ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out exception);
-                if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasSourceSelection))
+                if (record != null)
                 {
-                    scalarPool.MainBucket.Add(ThermalScalarIds.GasSourceSelection);
-                }
+                    CalroVex.MercuryDeviceSupport.InstrumentItemBase.FromBinary(gdmResponse, record.Data.GetRange(4, record.Data.Count() - 4), ((Mercury.General.ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out exception);
+                    if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasSourceSelection))
+                    {
+                        scalarPool.MainBucket.Add(ThermalScalarIds.GasSourceSelection);
+                    }
 
-                scalarPool.MainBucket[ThermalScalarIds.GasSourceSelection].SetValue((int)gdmResponse.SampleGasInput);
+                    scalarPool.MainBucket[ThermalScalarIds.GasSourceSelection].SetValue((int)gdmResponse.SampleGasInput);
+                }
 
 
                 // add GasType2Id
                 record = getRecords.FirstOrDefault(x => x.Substatus == 0x1008008);
                 var gdmSrc2Response = new Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.GDM.MercuryGDMGetSourceTwoGasTypeResponse();
-                CalroVex.MercuryDeviceSupport.InstrumentItemBase.FromBinary(gdmSrc2Response, record.Data.GetRange(4, record.Data.Count() - 4), ((Mercury.General.ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out exception);
-                if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasType2Id))
+                if (record != null)
                 {
-                    scalarPool.MainBucket.Add(ThermalScalarIds.GasType2Id);
-                }
+                    CalroVex.MercuryDeviceSupport.InstrumentItemBase.FromBinary(gdmSrc2Response, record.Data.GetRange(4, record.Data.Count() - 4), ((Mercury.General.ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out exception);
+                    if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasType2Id))
+                    {
+                        scalarPool.MainBucket.Add(ThermalScalarIds.GasType2Id);
+                    }
 
-                scalarPool.MainBucket[ThermalScalarIds.GasType2Id].SetValue((int)gdmSrc2Response.SourceTwoSampleGas);
+                    scalarPool.MainBucket[ThermalScalarIds.GasType2Id].SetValue((int)gdmSrc2Response.SourceTwoSampleGas);
+                }
 
 
                 // add GasType1Id
                 record = getRecords.FirstOrDefault(x => x.Substatus == 0x100800A);
                 var gdmSrc1Response = new Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.GDM.MercuryGDMGetSourceOneGasResponse();
-                CalroVex.MercuryDeviceSupport.InstrumentItemBase.FromBinary(gdmSrc1Response, record.Data.GetRange(4, record.Data.Count() - 4), ((Mercury.General.ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out exception);
-                if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasType1Id))
+                if (record != null)
                 {
-                    scalarPool.MainBucket.Add(ThermalScalarIds.GasType1Id);
-                }
+                    CalroVex.MercuryDeviceSupport.InstrumentItemBase.FromBinary(gdmSrc1Response, record.Data.GetRange(4, record.Data.Count() - 4), ((Mercury.General.ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out exception);
+                    if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasType1Id))
+                    {
+                        scalarPool.MainBucket.Add(ThermalScalarIds.GasType1Id);
+                    }
 
-                scalarPool.MainBucket[ThermalScalarIds.GasType1Id].SetValue((int)gdmSrc1Response.SourceOneSampleGas);
+                    scalarPool.MainBucket[ThermalScalarIds.GasType1Id].SetValue((int)gdmSrc1Response.SourceOneSampleGas);
+                }
             }
         }
         #endregion
