@@ -38,6 +38,8 @@ namespace CalroVex.InstrumentTriosTma
 			var instanceRecord = getBucket.FirstOrDefault(x => x.Substatus == (uint)MercuryGetKind.InstanceProcedure);
 			var tmaInstance = new TMACmdGetProcedureAction();
 			Exception readError;
+			if (instanceRecord == null)
+			{ return null; }
 			// The first four bytes of each record's Data are skipped before decoding; every
 			// FromBinary call below does the same. Decode errors go to readError, which is never
 			// checked, so a bad record yields default field values.
@@ -46,7 +48,7 @@ namespace CalroVex.InstrumentTriosTma
 
 			var commonPreamble = ProcedurePreamble;
 			// tmaInstance is built with new just above, so this check never returns null. A
-			// missing procedure record fails earlier, on instanceRecord.Data.
+			// missing procedure record returns null earlier.
 			if (tmaInstance == null)
 			{ return null; }
 
@@ -220,11 +222,10 @@ namespace CalroVex.InstrumentTriosTma
 				}
 				else
 				{
-					// The labels and keys of the missing record fallback rows do not match the
-					// found branches: the stress factor row uses the instrument label, and the
-					// strain factor row uses the instrument key.
+					// The labels and keys of the missing record fallback rows match the user
+					// factor rows of the found branches.
 					paramInfo.Add(ParameterInformation.CreateString(Resources.Unknown, null,
-						Resources.InstrumentStressFactor, default(Guid), "stressfactor"));
+						Resources.StressFactor, default(Guid), "stressfactor"));
 				}
 
 				//Strain Factor
@@ -253,12 +254,12 @@ namespace CalroVex.InstrumentTriosTma
 				else
 				{
 					paramInfo.Add(ParameterInformation.CreateString(Resources.Unknown, null,
-						Resources.StrainFactor, default(Guid), "instrumentstrainfactor"));
+						Resources.StrainFactor, default(Guid), "strainfactor"));
 
 				}
 			}
 			//mode
-			if (instanceRecord != null)
+			if (tmaInstanceParams != null)
 			{
 				string modeName;
 				switch (tmaInstanceParams.ProcedureMode)
@@ -285,7 +286,7 @@ namespace CalroVex.InstrumentTriosTma
 					Resources.Mode, default(Guid), "SpecialityMode"));
 			}
 			//parameter type
-			if (instanceRecord != null)
+			if (tmaInstanceParams != null)
 			{
 				string parameterType;
 				switch (tmaInstanceParams.ProcedureParameterType)
@@ -320,26 +321,23 @@ namespace CalroVex.InstrumentTriosTma
 			//probe up at end of the test
 			if (tmaInstanceParams.PostTestProbeUp)
 			{
-				// The Yes/No text depends on whatever record instanceRecord last held, not on the
-				// flag's source. When it is null, the row is written with an empty value rather
-				// than left out.
-				paramInfo.Add(ParameterInformation.CreateString((instanceRecord == null ? "" : Resources.Yes), null,
+				paramInfo.Add(ParameterInformation.CreateString(Resources.Yes, null,
 					Resources.ProbeUp, default(Guid), "ProbeUp"));
 			}
 			else
 			{
-				paramInfo.Add(ParameterInformation.CreateString((instanceRecord == null ? "" : Resources.No), null,
+				paramInfo.Add(ParameterInformation.CreateString(Resources.No, null,
 						Resources.ProbeUp, default(Guid), "ProbeUp"));
 			}
 			//AutoZero
 			if (tmaInstanceParams.PreTestAutoZeroDimension)
 			{
-				paramInfo.Add(ParameterInformation.CreateString((instanceRecord == null ? "" : Resources.Yes), null,
+				paramInfo.Add(ParameterInformation.CreateString(Resources.Yes, null,
 					Resources.AutoZero, default(Guid), "AutoZero"));
 			}
 			else
 			{
-				paramInfo.Add(ParameterInformation.CreateString((instanceRecord == null ? "" : Resources.No), null,
+				paramInfo.Add(ParameterInformation.CreateString(Resources.No, null,
 						Resources.AutoZero, default(Guid), "AutoZero"));
 			}
 			//TrayWeight 
@@ -349,12 +347,12 @@ namespace CalroVex.InstrumentTriosTma
 			//DefaultPreloadForce
 			if (tmaInstanceParams.UseDefaultPreloadForce)
 			{
-				paramInfo.Add(ParameterInformation.CreateString((instanceRecord == null ? "" : Resources.Yes), null,
+				paramInfo.Add(ParameterInformation.CreateString(Resources.Yes, null,
 					Resources.DefaultPreloadForce, default(Guid), "DefaultPreloadForce"));
 			}
 			else
 			{
-				paramInfo.Add(ParameterInformation.CreateString((instanceRecord == null ? "" : Resources.No), null,
+				paramInfo.Add(ParameterInformation.CreateString(Resources.No, null,
 					Resources.DefaultPreloadForce, default(Guid), "DefaultPreloadForce"));
 			}
 
