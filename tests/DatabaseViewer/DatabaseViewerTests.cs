@@ -95,6 +95,8 @@ namespace CalroVex.Tests.DatabaseViewer
         public void ClearingTheInstrumentsDatabasesKeepsTheRowsOfAProtectedTable()
         {
             Directory.CreateDirectory("/127.0.0.1/TAShare");
+            // The installer makes the cache folder where the viewer keeps the tables' protect marks.
+            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CalroVex", "InstrumentInfoCache"));
             var connection = new UniConnection(DataBaseHelper.GetConnectionString("127.0.0.1:8080", "PostgreSQL", "", ""));
             long Count(string table) => Convert.ToInt64(new UniCommand("SELECT COUNT(*) FROM " + table, connection).ExecuteScalar());
             long history = Count("history"), logs = Count("instrumentlog");
