@@ -183,6 +183,27 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(new[] { 20.0, 30.0 }, ((List<IResultsFile>)foreignResults.GetValue(doc)).ConvertAll(file => file[0].Matrix.GetDouble(0, 0)));
         }
 
+        /// <summary>Job 2: a signed file, written and read back by the document's reader (on memory, as above), keeps its
+        /// signature's meaning, full name and comment.</summary>
+        [Fact]
+        public void ASignedDocumentIsReadBackWithItsSignature()
+        {
+            using var host = new OpeningHost();
+            new InstrumentFactory(new InstrumentDlls(Path.GetDirectoryName(typeof(InstrumentDlls).Assembly.Location)));
+            var signed = new ResultsDoc(ResultsDocType.Overlay);
+            signed.Sign(new TriosGuardianSignature("analyst", new DateTime(2024, 5, 1, 10, 0, 0), "Reviewed", "Ann Analyst", "Checked", 1, Guid.NewGuid()));
+            var saved = new MemoryStream();
+            using (var writer = new LegacyTriFileFormatWriter(new BinaryWriter(saved), true))
+                signed.Write(writer, null);
+            saved.Position = 0;
+
+            var doc = new ResultsDoc();
+            Assert.True(doc.Read(new BinaryReader(saved), new FastSerializationLog(), null));
+            Assert.Equal("Reviewed", doc.Signature.SignatureLevel.MeaningOfSignature);
+            Assert.Equal("Ann Analyst", doc.Signature.EnteredFullName);
+            Assert.Equal("Checked", doc.Signature.Comment);
+        }
+
         /// <summary>Job 2: a report's data settings (its view in a saved file; a .tarpt template too) are read back with all their
         /// blocks, and a table block with its columns.</summary>
         [Fact]
