@@ -1076,24 +1076,31 @@ namespace CalroVex.InstrumentTriosJalraRix
             if (result)
             {
                 // The output columns are reset to NaN for every paired step before any values are
-                // written. A re-run therefore never leaves stale values in steps that are later
+                // written; the primary columns are kept once the primary correction has been
+                // applied. A re-run therefore never leaves stale values in steps that are later
                 // skipped.
                 for (var zoneIndex = 0; zoneIndex < runs[Run1Marker].Count; zoneIndex++)
                 {
                     var run1 = runs[Run1Marker][zoneIndex];
                     var run2 = runs[Run2Marker][zoneIndex];
 
-                    AddVariableIfMissingAndEnsureStored(run1, VariableConstants.BuoyancyCorrectedWeight);
-                    AddVariableIfMissingAndEnsureStored(run1, VariableConstants.BuoyancyCorrectedWeightPercent);
-                    AddVariableIfMissingAndEnsureStored(run1, ThermalVariableConstants.TemperatureDifference);
-                    AddVariableIfMissingAndEnsureStored(run1, VariableConstants.PressureDifference);
+                    if (!BuoyancyCorrectionApplied)
+                    {
+                        AddVariableIfMissingAndEnsureStored(run1, VariableConstants.BuoyancyCorrectedWeight);
+                        AddVariableIfMissingAndEnsureStored(run1, VariableConstants.BuoyancyCorrectedWeightPercent);
+                        AddVariableIfMissingAndEnsureStored(run1, ThermalVariableConstants.TemperatureDifference);
+                        AddVariableIfMissingAndEnsureStored(run1, VariableConstants.PressureDifference);
+                    }
                     AddVariableIfMissingAndEnsureStored(run1, VariableConstants.BuoyancyAndVolumeCorrectedWeight);
                     AddVariableIfMissingAndEnsureStored(run1, VariableConstants.BuoyancyAndVolumeCorrectedWeightPercent);
 
-                    AddVariableIfMissingAndEnsureStored(run2, VariableConstants.BuoyancyCorrectedWeight);
-                    AddVariableIfMissingAndEnsureStored(run2, VariableConstants.BuoyancyCorrectedWeightPercent);
-                    AddVariableIfMissingAndEnsureStored(run2, ThermalVariableConstants.TemperatureDifference);
-                    AddVariableIfMissingAndEnsureStored(run2, VariableConstants.PressureDifference);
+                    if (!BuoyancyCorrectionApplied)
+                    {
+                        AddVariableIfMissingAndEnsureStored(run2, VariableConstants.BuoyancyCorrectedWeight);
+                        AddVariableIfMissingAndEnsureStored(run2, VariableConstants.BuoyancyCorrectedWeightPercent);
+                        AddVariableIfMissingAndEnsureStored(run2, ThermalVariableConstants.TemperatureDifference);
+                        AddVariableIfMissingAndEnsureStored(run2, VariableConstants.PressureDifference);
+                    }
                     AddVariableIfMissingAndEnsureStored(run2, VariableConstants.BuoyancyAndVolumeCorrectedWeight);
                     AddVariableIfMissingAndEnsureStored(run2, VariableConstants.BuoyancyAndVolumeCorrectedWeightPercent);
                 }
@@ -1361,7 +1368,7 @@ namespace CalroVex.InstrumentTriosJalraRix
                     // secondary correction.
                     if (maxV1Index > 5)
                     {
-                        var doubleMaxWeight1 = targetRun1BalanceSignal[maxV1Index, 0];
+                        var doubleMaxWeight1 = targetRun1BalanceSignal[maxV1Index, 1];
 
                         // Fits weight against time in minutes for run1 over points 0 to
                         // maxV1Index. The 5 passed here and the 7 for run2 are used as the code
@@ -1465,9 +1472,8 @@ namespace CalroVex.InstrumentTriosJalraRix
                         {
                             // Same percent mapping as CalculateBuoyancyCompensatedWeightPercents,
                             // but the difference is normalised by run1's raw weight at its maximum
-                            // point. That is the value at [maxV1Index, 1]. The variable
-                            // doubleMaxWeight1 reads column 0, which is time, and is used here as
-                            // it stands.
+                            // point. That is the value at [maxV1Index, 1], which the variable
+                            // doubleMaxWeight1 holds.
                             var doubleTemp = ((targetRun1BalanceSignal[i, 1] / doubleMaxWeight1) * SpecConst + (1.0 - SpecConst)) * 100;
                             array2[i] = doubleTemp;
                             var doubleTemp2 = InitialMassPercent * doubleTemp / 100;
