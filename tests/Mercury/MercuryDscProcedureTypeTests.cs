@@ -28,6 +28,7 @@ using CalroVex.MercuryDeviceSupport;
 using CalroVex.Stubs;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
+using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
 using CalroVex.ThermalCommon;
 using Xunit;
 
@@ -96,6 +97,28 @@ namespace CalroVex.Tests.Mercury
                 WaitFor(() => dsc.Cortex.ProcedureEndStatus == MercuryProcedureEndStatus.Complete, "the end of the run");
                 WaitFor(() => dsc.Cortex.CurrentTemperature == 60f, "the ramp's final temperature");
                 dsc.Disconnect();
+            }
+        }
+
+        /// <summary>Job: a DSC procedure with a move-pan step, read back from the instrument as a reconnect reads it, keeps the step's pan type.</summary>
+        [Fact]
+        public void ADscProcedureReadBackFromTheInstrumentKeepsItsMovePanStepsPanType()
+        {
+            using (new MercuryInstrumentStandIn(Address))
+            {
+                var dsc = new DSCInstrument();
+                var connect = Task.Run(() => dsc.Connect(Address.ToString(), ConnectAs.Normal, out _, out _, true, WindowsIdentity.GetCurrent().Name));
+                Assert.True(connect.Wait(30000), "the connect did not finish");
+                Assert.Equal(InstrumentConnectResult.Ok, connect.Result);
+
+                var procedure = Assert.IsType<DSCCmdSetProcedureAction>(dsc.GetProcedureOfType(MercuryProcedureType.DSC_SetProcedure, 0f, 0f));
+                procedure.TemplateType = MercuryProcedureType.StandardCustom;
+                procedure.Add(new MercuryAutoSamplerMovePanSegment { FromLocation = 3, ToLocation = 0, PanType = MercuryPanTypesEnum.TzeroAlumHermetic });
+                Assert.Equal(InstrumentCommandResult.Success, dsc.SetProcedureBlocking(procedure, null, null).Result);
+
+                var readBack = dsc.Cortex.GetInitialProcedure(null);
+                dsc.Disconnect();
+                Assert.Equal(MercuryPanTypesEnum.TzeroAlumHermetic, Assert.Single(readBack.OfType<MercuryAutoSamplerMovePanSegment>()).PanType);
             }
         }
 
