@@ -270,12 +270,41 @@ namespace CalroVex.CommonComponents.Variables
                 }
             }
             // If the new unit is enclosed in parenthesis, remove the parenthesis...
-            if (newUnitsName.StartsWith("(") && newUnitsName.EndsWith(")"))
+            if (IsEnclosedInParentheses(newUnitsName))
             {
                 newUnitsName = newUnitsName.Substring(1, newUnitsName.Length - 2);
             }
 
             return newName;
+        }
+
+        /// <summary>
+        /// True only when the first opening parenthesis is closed by the last character, so
+        /// "(a) / (b)" is not taken as enclosed.
+        /// </summary>
+        private static bool IsEnclosedInParentheses(string text)
+        {
+            if (!text.StartsWith("(") || !text.EndsWith(")"))
+            {
+                return false;
+            }
+            int depth = 0;
+            for (int i = 0; i < text.Length - 1; i++)
+            {
+                if (text[i] == '(')
+                {
+                    depth++;
+                }
+                else if (text[i] == ')')
+                {
+                    depth--;
+                }
+                if (depth == 0)
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         /// <summary>
