@@ -89,12 +89,14 @@ namespace CalroVex.CommonComponents.Variables
             // Check the argument
             if (info == null)
             {
-                // The serialization constructor only checks its argument and restores no fields,
-                // so a deserialized instance has no variable id and no settings list.
+                // The serialization constructor restores no stored fields, so a deserialized
+                // instance has no variable id and starts with an empty settings list.
                 throw new ArgumentNullException(
                     "info",
                     string.Format(VariablesResources.VariableFailure, "Serialization info cannot be null"));
             }
+
+            _overrideSettings = new SuperList<VariableSettingOverride>(() => new VariableSettingOverride());
         }
 
         /// <summary>
@@ -375,7 +377,7 @@ namespace CalroVex.CommonComponents.Variables
         public Object FindSetting(OverrideSetting variableSetting, IVariablePreferences attributes, Int32 index)
         {
             // This guard is needed because the copy constructor leaves the list null when its
-            // source is null, and the serialization constructor never creates it.
+            // source is null.
             if (_overrideSettings != null)
             {
                 foreach (VariableSettingOverride setting in _overrideSettings)
