@@ -1061,9 +1061,8 @@ namespace CalroVex.ThermalCommon.Legacy
                                     return;    // get out of here
                                 }
 
-                                // A line starting with RUN is stored as the status and is then
-                                // also parsed as a parameter line. The CLOSED set just above is
-                                // overwritten on the next line.
+                                // A line starting with RUN sets the status to CLOSED and is then
+                                // also parsed as a parameter line.
                                 if (upperDataLine.StartsWith("RUN"))
                                 {
                                     // if the run has been aborted then we want to set the FileStatus to closed
@@ -1071,8 +1070,10 @@ namespace CalroVex.ThermalCommon.Legacy
 
                                     processLine = false;
                                 }
-
-                                this.parameters["FileStatus"] = upperDataLine;
+                                else
+                                {
+                                    this.parameters["FileStatus"] = upperDataLine;
+                                }
                             }
 
                             if (processLine)

@@ -518,7 +518,7 @@ namespace CalroVex.CommonComponents.TartUI
                                     parameters["FileStatus"]="CLOSED";
                                     doSkip=false;
                                 }
-                                parameters["FileStatus"] = uKey;
+                                else parameters["FileStatus"] = uKey;
                             }
 
                             if (doSkip)
