@@ -390,6 +390,26 @@ namespace CalroVex.Tests.TartUI
             }
         }
 
+        /// <summary>A DMA QS data file of an aborted run, whose first line is the run's "Run 2 of 3", loads as closed,
+        /// as ResultsFileLoaderDMAQS opens it before it stores its parameters in the results file.</summary>
+        [Fact]
+        public void ADmaQsFileOfAnAbortedRunLoadsAsClosed()
+        {
+            string file = System.IO.Path.GetTempFileName();
+            try
+            {
+                System.IO.File.WriteAllText(file, "Run 2 of 3\r\nSample film\r\n");
+                QSDataFileInfo info = null;
+                var load = System.Threading.Tasks.Task.Run(() => info = new QSDataFileInfo(file, false, true));
+                Assert.True(load.Wait(10000));
+                Assert.Equal("CLOSED", info.Parameters["FileStatus"]);
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+            }
+        }
+
         /// <summary>An ARES step view model made for a factory-made oscillation step (the DMA's, the G2's default) has the step's repeat-variable list (its first entry the temperature).</summary>
         [Fact]
         public void AnAresStepViewModelForAFactoryMadeStepHasItsRepeatVariables()
