@@ -220,6 +220,30 @@ namespace CalroVex.Tests.AR
             }
         }
 
+        /// <summary>A connection the instrument refused leaves no socket open: reconnecting once it accepts connects.</summary>
+        [Fact]
+        public void AfterARefusedConnectionReconnectingConnects()
+        {
+            using (var host = new JobsHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            {
+                device.Refused.Add("GETNAME");
+
+                ArInstrument instrument = Connect(host);
+                try
+                {
+                    Assert.False(instrument.Comms.IsConnected);
+                    device.Refused.Clear();
+                    instrument.Reconnect();
+                    Assert.True(instrument.Comms.IsConnected, instrument.Comms.LastError.DisplayText);
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
         /// <summary>The DHR-2 takes its keys' unlock as the connection's step after its name: an unlock it refuses
         /// fails the connection with its error.</summary>
         [Fact]
