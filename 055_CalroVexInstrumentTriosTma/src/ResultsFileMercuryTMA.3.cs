@@ -146,9 +146,8 @@ namespace CalroVex.InstrumentTriosTma
             }
             else
             {
-                // record here still refers to the probe type lookup, so the preload text is empty
-                // whenever the probe type record is missing.
-                parameters.Add(ParameterInformation.CreateString(record == null ? "" : setupSectionData.PreLoadForce.ToString(), null, Resources.PreloadForce, default(Guid), "PreloadForce"));
+                // The preload text comes from the procedure's setup section, which is already decoded.
+                parameters.Add(ParameterInformation.CreateString(setupSectionData.PreLoadForce.ToString(), null, Resources.PreloadForce, default(Guid), "PreloadForce"));
             }
             #endregion
 
