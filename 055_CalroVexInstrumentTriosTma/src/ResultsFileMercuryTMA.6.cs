@@ -44,10 +44,13 @@ namespace CalroVex.InstrumentTriosTma
             // Each record's data starts with a 4-byte field that is skipped, and the rest is
             // decoded with the file's protocol version. For example, 20 bytes of data give the 16
             // bytes from index 4 onward.
-            InstrumentItemBase.FromBinary(
-                procedure, gpBucket.Data.GetRange(
-                    4, gpBucket.Data.Count() - 4),
-                InstrumentProtocolVersion, out _);
+            if (gpBucket != null)
+            {
+                InstrumentItemBase.FromBinary(
+                    procedure, gpBucket.Data.GetRange(
+                        4, gpBucket.Data.Count() - 4),
+                    InstrumentProtocolVersion, out _);
+            }
             // The post-test settings below come from the setup section, read as TMA setup data.
             var procMethodData = procedure.SetupSection as TMASetupSectionData;
 
