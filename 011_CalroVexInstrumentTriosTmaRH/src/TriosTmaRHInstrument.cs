@@ -633,13 +633,14 @@ namespace CalroVex.InstrumentTriosTmaRH
             try
             {
                 // Only the two CTE calibration types produce a summary. Any exception raised while
-                // building it is swallowed, and the method returns null, the same result as an
+                // building it is logged, and the method returns null, the same result as an
                 // unsupported type or no calibration on the instrument.
                 if (type == CalibrationTypes.CTE || type == CalibrationTypes.MTMACTE)
                     return new CalroVex.InstrumentTriosTma.CalibrationSummaryTma.TmaCTECalData(this, cordexCalibration);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                TheNotificationService.LogDebugMessage("Could not build calibration summary from instrument for " + type + ": " + ex, false);
             }
             return null;
         }

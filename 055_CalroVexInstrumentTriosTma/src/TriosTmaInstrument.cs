@@ -2469,7 +2469,7 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 		{
 			return null;
 		}
-		// Construction failures are swallowed and return null, the same as an unsupported type or
+		// Construction failures are logged and return null, the same as an unsupported type or
 		// a missing calibration.
 		try
 		{
@@ -2482,8 +2482,9 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 				return new TmaCTECalData(this, calibration);
 			}
 		}
-		catch (Exception)
+		catch (Exception ex)
 		{
+			base.TheNotificationService.LogDebugMessage("Could not build calibration summary from instrument for " + type + ": " + ex, showDialog: false);
 		}
 		return null;
 	}
