@@ -131,6 +131,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
             CheckParameterHelper.ForBadInstrumentCommandType(commandType);
 
             var foundCommand = Find(commandType, subCommandId);
+            CheckParameter.ForNull(foundCommand, string.Format("Unknown command type and sub-command {0} {1}", commandType, subCommandId));
             if (foundCommand.CommandResponse != null)
             {
                 return ((ICloneable)(foundCommand.CommandResponse)).Clone() as IInstrumentItemBinaryReadable;
@@ -161,6 +162,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
             CheckParameterHelper.ForBadInstrumentCommandType(commandType);
 
             var foundCommand = Find(commandType, subCommandId);
+            CheckParameter.ForNull(foundCommand, string.Format("Unknown command type and sub-command {0} {1}", commandType, subCommandId));
             return foundCommand.ResponseTimeout;
         }
 
@@ -192,8 +194,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         /// </summary>
         public CommandDefinition Find(InstrumentCommandType commandType, uint subCommandId)
         {
-            // Unlike the key lookup, this one returns null when nothing matches. In that case both
-            // callers dereference it immediately.
+            // Unlike the key lookup, this one returns null when nothing matches. Both callers
+            // above check for that before using it.
             var foundCommand = Find(delegate(CommandDefinition a)
                                         {
                 return ((a.CommandType == commandType) && (a.SubCommandId == subCommandId));
