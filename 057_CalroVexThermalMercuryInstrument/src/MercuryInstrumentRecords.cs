@@ -143,10 +143,14 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
             result.UniqueTag = null;
 
             Exception error;
-            // Errors from FromBinary are dropped, and the segment is returned whether or not
-            // parsing succeeded.
+            // Errors from FromBinary are raised, so the segment is returned only when parsing
+            // succeeded.
             CalroVex.MercuryDeviceSupport.InstrumentItemBase.FromBinary(result, Data,
                 InstrumentItemPersistenceContraints, out error);
+            if (error != null)
+            {
+                throw new InvalidDataException("MercurySgmtRecord: segment data could not be parsed", error);
+            }
 
             return result;
         }
