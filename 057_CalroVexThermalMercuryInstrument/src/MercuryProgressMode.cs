@@ -40,8 +40,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
             if (isSet(MercuryProgressModeEnum.kHBFirmwareUpdateInProgress)) return State.StatusChangeFirmwareUpgradeTitle + " ";
             if (isSet(MercuryProgressModeEnum.kHBFurnaceInMotion)) return State.Moving + " ";
             if (isSet(MercuryProgressModeEnum.kHBMotionActive)) return State.Moving + " ";
-            // This case returns the enum name, not a localized resource as ToString does.
-            if (isSet(MercuryProgressModeEnum.kHBNegPathExpTermInProgress)) return MercuryProgressModeEnum.kHBNegPathExpTermInProgress + " ";
+            // This case returns the same localized resource as ToString does.
+            if (isSet(MercuryProgressModeEnum.kHBNegPathExpTermInProgress)) return State.StoppingExperiment + " ";
             if (isSet(MercuryProgressModeEnum.kHBPositionCalibration)) return State.PositionCalibration + " ";
             if (isSet(MercuryProgressModeEnum.kHBPreWeighInProgress)) return State.TGAPreweighItemName + " ";
             if (isSet(MercuryProgressModeEnum.kHBProcedureInProgress)) return State.Running + " ";
