@@ -122,7 +122,11 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
             {
                 var standard = DefaultRuboTempCal.FirstOrDefault(x => x.Standard == Standard);
                 if (standard != null)
+                {
                     DefaultPressures = standard.DefaultPressures;
+                    if (UserPressures.SequenceEqual(DefaultPressures))
+                        UserPressures = DefaultPressures;
+                }
             }
         }
         #endregion
@@ -152,10 +156,10 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
                 CheckParameter.ForNull(o);
                 var entity = o as MercuryRuboTemperatureStandard;
                 CheckParameter.ForAsFailure(entity);
-                // Both lists are shared with the source rather than copied, and the reference link
-                // between them carries over.
-                DefaultPressures = entity.DefaultPressures;
-                UserPressures = entity.UserPressures;
+                // Both lists are copied from the source, and the reference link between them
+                // carries over.
+                DefaultPressures = entity.DefaultPressures?.ToList();
+                UserPressures = entity.HasUserModifiedPressures ? entity.UserPressures?.ToList() : DefaultPressures;
             }
         }
         #endregion
