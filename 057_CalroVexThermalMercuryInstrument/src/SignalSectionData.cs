@@ -242,7 +242,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
 
             foreach (var item in srcAsSignalSectionData)
             {
-                Add(item);
+                _signalList.Add(item);
             }
         }
 
