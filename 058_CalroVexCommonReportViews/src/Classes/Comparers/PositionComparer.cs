@@ -38,8 +38,8 @@ namespace CalroVex.Common.ReportViews.Classes.Comparers {
             var xStart = GetStart(x);
             var yStart = GetStart(y);
 
-            // Returns 1 when x starts later and 0 otherwise, never a negative value.
-            return xStart > yStart ? 1 : 0;
+            // Returns 1 when x starts later, -1 when it starts earlier and 0 otherwise.
+            return xStart.CompareTo(yStart);
         }
     }
 }
