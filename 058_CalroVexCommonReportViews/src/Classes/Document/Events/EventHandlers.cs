@@ -438,9 +438,9 @@ namespace CalroVex.Common.ReportViews.Classes.Document.Events
                 {
                     if (textField.ContainsInputPosition)
                     {
-                        // Unlike HandleCopy, Start is not reduced by one here, so cut selects the
-                        // field from its Start.
-                        txFormatted.Selection.Start = textField.Start;
+                        // As in HandleCopy, Start is reduced by one here, since Start is
+                        // one-based.
+                        txFormatted.Selection.Start = textField.Start - 1;
                         txFormatted.Selection.Length = textField.Length;
                         break;
                     }
