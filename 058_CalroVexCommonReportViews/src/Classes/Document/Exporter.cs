@@ -73,6 +73,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document {
       // Each export works on a fresh "Back" buffer, which is disposed at the end, so the front
       // document on screen is never changed by the export.
       var back = Container.Resolve<ICommonText>("Back");
+      try {
       back.Create();
 
       // ReportContext is held for the whole sync and rehydrate, so the dictionaries stay unchanged
@@ -103,8 +104,10 @@ namespace CalroVex.Common.ReportViews.Classes.Document {
 
       back.Save(filename, formatEnum);
       back.ResetContents();
-
-      (back as IDisposable).Dispose();
+      }
+      finally {
+        (back as IDisposable).Dispose();
+      }
     }
 
     /// <summary>
