@@ -533,7 +533,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
 			if(newSubtThangs.Count > 0)
 			{
 				// The new part spans from the old start to the furthest end among the old part and
-				// new tables, e.g. start 50, old end 149, new table ending 210 gives length 160.
+				// new tables, e.g. start 50, old end 149, new table ending 210 gives length 161.
 				int end = startTableList + lengthTableList - 1;
 
 				foreach(var stp in newSubtThangs)
@@ -549,7 +549,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
 								ts,
 								tableListSubTextPart.ID,
 								startTableList,
-								end - startTableList)
+								end - startTableList + 1)
 				{
 					HighlightColor = tableListSubTextPart.HighlightColor
 				};
