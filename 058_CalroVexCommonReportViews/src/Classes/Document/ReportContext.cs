@@ -149,6 +149,14 @@ namespace CalroVex.Common.ReportViews.Classes.Document
 				}
 			}
 
+			foreach(int key in SpecialFieldDictionary.Keys)
+			{
+				if(SpecialFieldDictionary[key] is IDisposable disposable)
+				{
+					disposable.Dispose();
+				}
+			}
+
 			foreach(IGraphAdapter<TEnum> gba in GraphAdapters)
 			{
 				if(gba is IDisposable disposable)
