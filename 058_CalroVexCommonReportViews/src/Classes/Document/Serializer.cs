@@ -177,15 +177,15 @@ namespace CalroVex.Common.ReportViews.Classes.Document
                 finally
                 {
                     Deserializing = false;
+                    (rBufferText as IDisposable)?.Dispose();
                 }
             }
-
-            (rBufferText as IDisposable)?.Dispose();
         }
         protected byte[] SerializeBuffer()
         {
             byte[] bytes;
             var               rBufferText = Container.Resolve<ICommonText>("Back");
+                   rBufferText.Create();
                    // Locks are taken as dictionary then Front, the same order Deserialize and
                    // GetBlockDefinitions use, which keeps the three paths from waiting on each
                    // other in reverse.

@@ -137,10 +137,9 @@ namespace CalroVex.Common.ReportViews.Classes.Document
                 finally
                 {
                     Deserializing = false;
+                    (rBufferText as IDisposable)?.Dispose();
                 }
             }
-
-            (rBufferText as IDisposable)?.Dispose();
         }
     }
 }
