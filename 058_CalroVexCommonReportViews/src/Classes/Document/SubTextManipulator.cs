@@ -237,9 +237,10 @@ namespace CalroVex.Common.ReportViews.Classes.Document
         }
 
         /// <summary>
-        /// Matches on a substring, so the first part whose name contains the separator and the ID
-        /// wins. Example: looking for "-1" also matches "-12", and "-1" may appear inside the name
-        /// itself.
+        /// Matches the separator and the whole ID among the IDs that end the name (from a table
+        /// list's last ":", else from the last "-"), so neither a longer ID nor the name itself
+        /// matches. Example: looking for "-1" matches "txmb_x-1" and "TableList_y:5-1-40" but not
+        /// "txmb_x-12" or "txmb_x-1-40".
         /// </summary>
         public virtual SubTextPart FindSubTextPart(ICommonText txCommon,
                                                    int tableId,
@@ -252,7 +253,9 @@ namespace CalroVex.Common.ReportViews.Classes.Document
 
             return
                 (from SubTextPart subTextPart in txCommon.SubTextParts
-                 where subTextPart.Name.Contains(separator + tableId.ToString(CultureInfo.InvariantCulture))
+                 let name = subTextPart.Name
+                 let ids = name.Substring(Math.Max(0, name.LastIndexOf(name.Contains(":") ? ':' : '-')))
+                 where (ids + "-").Contains(separator + tableId.ToString(CultureInfo.InvariantCulture) + "-")
                  select subTextPart).FirstOrDefault();
         }
 
