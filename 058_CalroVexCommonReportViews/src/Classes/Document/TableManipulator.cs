@@ -55,6 +55,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
       this.BlockMaker = container.Resolve<IBlockMaker<TEnum>>();
 
       this.Notifier = container.Resolve<INotifyable2>();
+      this.ReportNotificationIds = container.Resolve<IReportNotificationIds>();
     }
 
     /// <summary>
@@ -287,7 +288,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
         if (list.Count > 0)
         {
           // The new span runs from the old start to the furthest end among the old part and the
-          // added tables; e.g. start 10, length 50, new table ending at 120 gives length 110.
+          // added tables; e.g. start 10, length 50, new table ending at 120 gives length 111.
           Int32 num = start + oldLength - 1;
           foreach (SubTextPart item in list)
           {
@@ -298,7 +299,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
             }
           }
 
-          SubTextPart subTextPartNew = new SubTextPart(newName, tableListSubTextPart.ID, start, num - start)
+          SubTextPart subTextPartNew = new SubTextPart(newName, tableListSubTextPart.ID, start, num - start + 1)
           {
             HighlightColor = tableListSubTextPart.HighlightColor
           };
