@@ -43,7 +43,7 @@ namespace CalroVex.Common.ReportViews.Classes.Extenders {
                 maxW[i - 1] = tcol.Width;
             }
 
-            // The old width is kept so the change can be taken from or given to the last column.
+            // The old width is kept so the change can be taken from or given to another column.
             prevW = maxW[columnNumber];
             maxW[columnNumber] = 0;
             foreach (TableCell tc in table.Cells) {
@@ -62,25 +62,26 @@ namespace CalroVex.Common.ReportViews.Classes.Extenders {
             // Nothing is rebalanced for a single-column table or when the width stays the same.
             if (maxW[columnNumber] > 0 && maxW[columnNumber] != prevW && maxW.Length > 1) {
                 var lengthToSpreadAcross = maxW[columnNumber] - prevW;
+                var balanceIdx = columnNumber == maxW.Length - 1 ? maxW.Length - 2 : maxW.Length - 1;
 
                 if (lengthToSpreadAcross > 0) {
                     if (maxW.Length > 2) {
                         // Share per other column, rounded up; for example 10 over 3 other columns
                         // gives 4.
                         var shareToShave = (int)Math.Ceiling(lengthToSpreadAcross / (float)(maxW.Length - 1));
-                        for (var j = maxW.Length - 2; j > 0; j--) {
-                            // Every share is subtracted from the last column only.
-                            maxW[table.Columns.Count - 1] -= shareToShave;
+                        for (var j = maxW.Length - 1; j > 0; j--) {
+                            // Every share is subtracted from one other column only.
+                            maxW[balanceIdx] -= shareToShave;
                             lengthToSpreadAcross -= shareToShave;
                             if (lengthToSpreadAcross < shareToShave)
                                 shareToShave = lengthToSpreadAcross > 0 ? lengthToSpreadAcross : 0;
                         }
                     } else {
-                        maxW[table.Columns.Count - 1] += -lengthToSpreadAcross;
+                        maxW[balanceIdx] += -lengthToSpreadAcross;
                     }
                 } else {
-                    // A narrower column gives the freed width to the last column.
-                    maxW[table.Columns.Count - 1] += -lengthToSpreadAcross;
+                    // A narrower column gives the freed width to another column.
+                    maxW[balanceIdx] += -lengthToSpreadAcross;
                 }
             }
 
