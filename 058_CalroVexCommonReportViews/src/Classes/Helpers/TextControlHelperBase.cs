@@ -79,9 +79,8 @@ namespace CalroVex.Common.ReportViews.Classes.Helpers
         {
             int id = GenerateRandomId(); //Have to start somewhere.
 
-            // When usedIds is empty the first random ID is returned as is, and usedIds2 is not
-            // consulted.
-            if (usedIds.Count > 0)
+            // When both lists are empty the first random ID is returned as is.
+            if (usedIds.Count > 0 || usedIds2.Count > 0)
             {
                 // Each try is random, so the number of tries grows as the range of free IDs fills
                 // up.
