@@ -89,6 +89,7 @@ namespace CalroVex.Common.ReportViews.Classes.Ribbon.HeaderFooter.EditDelete
                 if (CommonText.Sections.GetItem().Start == CommonText.InputPosition.Page && CommonText.Sections.GetItem().HeadersAndFooters.GetItem(HFFirstType) != null)
                 {
                     CommonText.Sections.GetItem().HeadersAndFooters.GetItem(HFFirstType).Activate();
+                    return;
                 }
             }
             catch (Exception ex)
@@ -96,8 +97,8 @@ namespace CalroVex.Common.ReportViews.Classes.Ribbon.HeaderFooter.EditDelete
                 Notifyable.NotifyDialog(NotificationLevel.Error, 999, ex.Message, ex, false, false);
             }
 
-            // Runs in every case, so the ordinary part is created if needed and activated after
-            // the first-page branch too.
+            // Reached unless the first-page part was activated, so the ordinary part is created
+            // if needed and activated.
             GoToHF(HFType);
         }
 
