@@ -7,6 +7,7 @@ using TXTextControl;
 using Unity;
 using Unity.Resolution;
 using System;
+using System.Collections.Generic;
 
 #endregion
 
@@ -63,12 +64,17 @@ namespace CalroVex.Common.ReportViews.Classes.Ribbon.HeaderFooter.InsertDelete
                 {
                     foreach (TXTextControl.HeaderFooter hf in activeSection.HeadersAndFooters)
                     {
+                        List<PageNumberField> fieldsToRemove = new List<PageNumberField>();
                         foreach (PageNumberField field in hf.PageNumberFields)
                         {
                             if (!field.ShowNumberOfPages)
                             {
-                                hf.PageNumberFields.Remove(field);
+                                fieldsToRemove.Add(field);
                             }
+                        }
+                        foreach (PageNumberField field in fieldsToRemove)
+                        {
+                            hf.PageNumberFields.Remove(field);
                         }
                     }
                 }
