@@ -7,6 +7,7 @@ using TXTextControl;
 using Unity;
 using Unity.Resolution;
 using System;
+using System.Collections.Generic;
 
 #endregion
 
@@ -60,12 +61,17 @@ namespace CalroVex.Common.ReportViews.Classes.Ribbon.HeaderFooter.InsertDelete
                 {
                     foreach (TXTextControl.HeaderFooter hf in activeSection.HeadersAndFooters)
                     {
+                        var toRemove = new List<PageNumberField>();
                         foreach (PageNumberField field in hf.PageNumberFields)
                         {
                             if (field.ShowNumberOfPages)
                             {
-                                hf.PageNumberFields.Remove(field);
+                                toRemove.Add(field);
                             }
+                        }
+                        foreach (PageNumberField field in toRemove)
+                        {
+                            hf.PageNumberFields.Remove(field);
                         }
                     }
                 }
