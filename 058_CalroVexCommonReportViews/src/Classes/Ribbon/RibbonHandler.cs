@@ -283,10 +283,15 @@ namespace CalroVex.Common.ReportViews.Classes.Ribbon
                     // Equal widths are forced before the count is set, so the new columns share
                     // the page width evenly.
                     CommonText.BeginUndoAction("Set column count");
-                    section.Format.EqualColumnWidth = true;
-                    section.Format.Columns = value;
-
-                    CommonText.EndUndoAction();
+                    try
+                    {
+                        section.Format.EqualColumnWidth = true;
+                        section.Format.Columns = value;
+                    }
+                    finally
+                    {
+                        CommonText.EndUndoAction();
+                    }
                 }
                 catch (Exception e)
                 { TAMessageBox.Show(e.Message, "", MessageBoxIcon.Information); }
