@@ -50,6 +50,7 @@ namespace CalroVex.Common.ReportViews.Classes.UI
             // A null container fails here at once rather than on the first resolve.
             Container = container ?? throw new ArgumentNullException();
             Notifier = Container.Resolve<INotifyable2>();
+            ReportNotificationIds = Container.Resolve<IReportNotificationIds>();
             Front = Container.Resolve<ICommonText>("Front");
             // The token tree is used only through ISelectable<long>; if the resolved tree does not
             // implement it, Selectable is null and a drop will throw inside the handler's catch.
@@ -212,6 +213,7 @@ namespace CalroVex.Common.ReportViews.Classes.UI
             // Twips per pixel from the screen DPI: at 96 DPI this is 1440 / 96 = 15; the integer
             // cast drops fractions, e.g. 1440 / 144 = 10.
             var twipsPerPixelX = (int)(1440 / graphics.DpiX);
+            graphics.Dispose();
             var pointMouse = control.PointToClient(new Point(e.X, e.Y));
             // The X factor is reused for Y, which assumes square pixels; the scroll offset is in
             // twips, so it is added after scaling.
