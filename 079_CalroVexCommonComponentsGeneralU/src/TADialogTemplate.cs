@@ -22,6 +22,7 @@ namespace CalroVex.CommonComponents.GeneralUI
         private bool _cancelAllowed = true;
         private bool _cancelButtonClicked = false;
         private bool _okButtonClicked = false;
+        private Image _fileIconImage;
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Panel panelHeader;
@@ -51,13 +52,18 @@ namespace CalroVex.CommonComponents.GeneralUI
 
             try
             {
-                img = Image.FromFile(fileName);
+                using (var loadedImage = Image.FromFile(fileName))
+                    img = new Bitmap(loadedImage);
             }
             catch (Exception)
             { }
 
             if(img != null)
+            {
                 pictureHeader.Image = img;
+                _fileIconImage?.Dispose();
+                _fileIconImage = img;
+            }
         }
 
         /// <summary>
@@ -230,6 +236,8 @@ namespace CalroVex.CommonComponents.GeneralUI
             {
                 components.Dispose();
             }
+            if (disposing)
+                _fileIconImage?.Dispose();
             base.Dispose(disposing);
         }
 

@@ -28,6 +28,8 @@ namespace CalroVex.Common.ReportViews.Classes.UI
 
         private bool _okButtonClicked;
 
+        private Image _fileIconImage;
+
         #endregion Private fields
 
         #region Constructor
@@ -70,7 +72,10 @@ namespace CalroVex.Common.ReportViews.Classes.UI
             Image originalImage = null;
             try
             {
-                originalImage = Image.FromFile(fileName);
+                using (var loadedImage = Image.FromFile(fileName))
+                {
+                    originalImage = new Bitmap(loadedImage);
+                }
             }
             catch (Exception)
             {
@@ -80,6 +85,12 @@ namespace CalroVex.Common.ReportViews.Classes.UI
             if (originalImage != null)
             {
                 pictureHeader.Image = originalImage;
+                if (_fileIconImage != null)
+                {
+                    _fileIconImage.Dispose();
+                }
+
+                _fileIconImage = originalImage;
             }
         }
 
@@ -252,6 +263,12 @@ namespace CalroVex.Common.ReportViews.Classes.UI
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+
+            if (disposing && _fileIconImage != null)
+            {
+                _fileIconImage.Dispose();
+                _fileIconImage = null;
             }
 
             base.Dispose(disposing);
