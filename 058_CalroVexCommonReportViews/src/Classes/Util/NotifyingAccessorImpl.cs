@@ -20,9 +20,9 @@ namespace CalroVex.Common.ReportViews.Classes.Util
             get { return _value; }
             set
             {
-                // Equal values return early, so no event fires. When T is a reference type and the
-                // stored value is null, this call throws.
-                if (_value.Equals(value))
+                // Equal values return early, so no event fires. A null stored value is compared
+                // without throwing.
+                if (object.Equals(_value, value))
                     return;
 
                 _value = value;
