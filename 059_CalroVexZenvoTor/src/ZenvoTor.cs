@@ -113,9 +113,9 @@ namespace CalroVex.ZenvoTor
             }
             else
             {
-                // Running tests are edited through the assembled list, then limits are adjusted
-                // before validation, so validation sees the new bounds.
-                RunningSegmentCollection.Add(iSegment);
+                // Running tests are edited through the procedure's main segment list, then limits
+                // are adjusted before validation, so validation sees the new bounds.
+                Running.Procedure.Segments.Add(iSegment);
                 Running.ReAdjustProcedureLimits();
                 Running.Procedure.Validate(false);
                 RaisePropertyChanged(nameof(this.RunningSegmentCollection));
