@@ -130,6 +130,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                         // Only the inner object of the temporary Attachment built by
                         // MakeAttachment is kept, not the temporary Attachment itself.
                         attachment = ImageHelper.MakeAttachment((System.Drawing.Image)(image.Wrapped as System.Drawing.Bitmap), ImageFormat.Jpeg)._attachment;
+                        bmp.Dispose();
                     }
                 }
                 else
