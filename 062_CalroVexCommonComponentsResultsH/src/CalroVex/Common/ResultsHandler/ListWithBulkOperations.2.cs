@@ -95,12 +95,16 @@ namespace CalroVex.Common.ResultsHandler
 		internal void InitializeWithDefaultValues(T value, int count)
 		{
 			EnsureCapacity(count);
-			// Skipping the fill when value equals default(T) relies on the slots already holding
-			// default; slots past the old Count are only default if every path that shrank Count
-			// also cleared them.
+			// Skipping the fill when value equals default(T) relies on the slots below the old Count
+			// already holding default; slots past the old Count are cleared, since Clear and CopyFrom
+			// may leave primitive values there.
 			if (!EqualityComparer<T>.Default.Equals(value, default(T)))
 			{
 				MemoryExtensions.AsSpan(_values, 0, count).Fill(value);
+			}
+			else if (count > _elementsInUse)
+			{
+				Array.Clear(_values, _elementsInUse, count - _elementsInUse);
 			}
 			_elementsInUse = count;
 		}
