@@ -220,13 +220,24 @@ namespace CalroVex.Common.ResultsHandler
 
             int count = reader.ReadInt32();
 
+            Stream baseStream = reader.BaseStream;
+            bool canCheckLength = baseStream.CanSeek;
+            if (count < 0 ||
+                (canCheckLength && (long)count * sizeof(short) > baseStream.Length - baseStream.Position))
+            {
+                throw new InvalidDataException();
+            }
+
             var values = _values;
             values.Clear();
-            values.Capacity = count;
+            if (canCheckLength)
+            {
+                values.Capacity = count;
+            }
 
             FileStream fileStream = reader.BaseStream as FileStream;
 
-            if (fileStream != null)
+            if (fileStream != null && canCheckLength)
             {
                 ListWithBulkOperations.UnsafeBulkLoadDataFromFile(_values, fileStream, count);
             }
