@@ -180,7 +180,10 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
             Image img = null;
             if (isCalibrating)
             {
-                img = CommonComponents.GeneralUI.MergedImage.MakeMergedIcon(image, Resources.Active).ToBitmap();
+                using (var mergedIcon = CommonComponents.GeneralUI.MergedImage.MakeMergedIcon(image, Resources.Active))
+                {
+                    img = mergedIcon.ToBitmap();
+                }
             }
             else
             {
