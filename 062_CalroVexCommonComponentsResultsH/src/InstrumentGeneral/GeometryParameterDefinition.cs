@@ -41,7 +41,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
             _scalarId = scalarId;
             // A non-empty scalar ID is resolved through ScalarManager2 to find its variable. An
             // empty ID skips that lookup, which lets Undefined be built.
-            _variableId = scalarId != Guid.Empty ? ScalarManager2.Instance.GetScalarDefinition( scalarId).VariableId : Guid.Empty;
+            ScalarDefinition definition = scalarId != Guid.Empty ? ScalarManager2.Instance.GetScalarDefinition( scalarId) : null;
+            _variableId = definition != null ? definition.VariableId : Guid.Empty;
             _minimum = minimum;
             _maximum = maximum;
             _defaultValue = defaultValue;
