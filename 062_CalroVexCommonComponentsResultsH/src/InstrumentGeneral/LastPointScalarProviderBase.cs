@@ -67,7 +67,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         if (!ReferenceEquals(_runningView, value))
         {
           // deregister if needed
-          if (_runningView != null && _runningView.HasDataProcedureSettings)
+          if (_runningView != null)
           {
             _runningView.Events.OnChanged -= ViewSettingsChanged;
 
