@@ -264,12 +264,15 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         }
 
         /// <summary>
-        /// Takes no lock of its own. The callers in this class call it while already holding key.
+        /// Locks key itself; the lock is reentrant, so callers in this class that already hold key
+        /// may call it.
         /// </summary>
         public bool HasLimit(Guid id)
         {
-
-            return limitPool.ContainsKey(id);
+            lock (key)
+            {
+                return limitPool.ContainsKey(id);
+            }
         }
 
         public ValueStorageType Vst(Guid id)
