@@ -230,10 +230,15 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         case limitsOffset.HiWarn:
           if (isLimit(flagsToUse, limitsOffset.HiWarn)) 
           {
+            if (LimitsRecord.GetDoTestSmallerThan(flagsToUse))
+            {
+              // SmallerThan makes a value equal to the limit a HiWarn, as for HiErr.
+              if (doNegate == false)
+                return dVal >= this.GetDouble(3) ? LimitCheck.HiWarn : LimitCheck.Ok;
+              return dVal <= -this.GetDouble(3) ? LimitCheck.HiWarn : LimitCheck.Ok;
+            }
             if (doNegate == false)
             {
-              // SmallerThan is not consulted here, so the high warning is always a strict
-              // greater-than test, unlike HiErr.
               return dVal > this.GetDouble(3) ? LimitCheck.HiWarn : LimitCheck.Ok;
             }
             else
