@@ -264,7 +264,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
             get { return _usesExternalScalars; }
             set
             {
-                _usesExternalScalars = true;
+                _usesExternalScalars = value;
                 if (_scalars != null)
                 {
                     _scalars.UsesExternalScalars = _usesExternalScalars;
