@@ -58,6 +58,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
                 // Values go into the results file's own bucket, while hasBatchScalars checks the
                 // procedure's bucket. Each entry must be a SuperValue, or the cast throws.
                 ScalarBucket sb = ((IHasScalars)rf).ScalarPool.MainBucket;
+                if (!batchScalars.All(g => sb.Contains(g)))
+                    return ret;
                 IProcedure p = ((IHasProcedure)rf).Procedure;
                 ((SuperValue)sb[ScalarIds.ApplyAnalysisTemplate]).SetValue(p.ApplyAnalysisTemplate);
                 ((SuperValue)sb[ScalarIds.AnalysisTemplatePath]).SetValue(p.AnalysisTemplatePath);
