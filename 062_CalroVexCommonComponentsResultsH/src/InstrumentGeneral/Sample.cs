@@ -414,10 +414,15 @@ namespace CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral
         /// <param name="disposing"></param>
         public virtual void Dispose(bool disposing)
         {
-            // Only the two pools are released, and only when disposing is true. No finalizer is
-            // declared here.
+            // The transaction handlers are unhooked and the two pools released, only when
+            // disposing is true. No finalizer is declared here.
             if (disposing)
             {
+                if (_transactionManager != null)
+                {
+                    _transactionManager.OnStartTransaction -= OnStartTransaction;
+                    _transactionManager.OnEndTransaction -= OnEndTransaction;
+                }
                 if (Scalars != null) Scalars.Dispose();
                 if (UserSampleScalars != null)
                 {
