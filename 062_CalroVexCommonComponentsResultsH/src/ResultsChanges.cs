@@ -83,6 +83,11 @@ namespace CalroVex.CommonComponents.ResultsHandler
                         previousModified.Merge(r);
                     }
 
+                    if (previousModified.VariableIndex != thisModified.VariableIndex)
+                    {
+                        previousModified.VariableIndex = -1;
+                    }
+
                     return true;
                 }
             }
