@@ -1647,7 +1647,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                     _dataFileName = Path.GetTempFileName();
                     FileStream fs = null;
                     BinaryWriter writer = null;
-                    bool ok;
+                    bool ok = false;
                     try
                     {
                         fs = new FileStream(_dataFileName, FileMode.Open, FileAccess.Write);
@@ -1680,11 +1680,10 @@ namespace CalroVex.CommonComponents.ResultsHandler
                         {
                             fs.Close();
                         }
-                    }
-
-                    if (!ok)
-                    {
-                        File.Delete(_dataFileName);
+                        if (!ok)
+                        {
+                            File.Delete(_dataFileName);
+                        }
                     }
 
                     // Once set, this flag makes FastWriteContent and the DataUnloaded setter pull
@@ -2756,6 +2755,11 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 // private one before the sub-objects are disconnected and disposed.
                 TransactionManager = null;
                 DisconnectFromSubObjects();
+                if (_dataUnloaded)
+                {
+                    File.Delete(_dataFileName);
+                    _dataUnloaded = false;
+                }
             }
 
             _alreadyDisposed = true;
