@@ -142,9 +142,9 @@ namespace CalroVex.CommonComponents.ResultsHandler.ResultsLog
             ResultsLogItem logItem = item as ResultsLogItem;
             CheckParameter.ForNull(logItem, null);
 
-            if (SuspendCount == 0)
+            lock (_key)
             {
-                lock (_key)
+                if (SuspendCount == 0)
                 {
                     _items.Add(logItem);
                     // The event is raised while the lock is still held, so handlers run inside it.
@@ -163,7 +163,10 @@ namespace CalroVex.CommonComponents.ResultsHandler.ResultsLog
         /// </summary>
         public void Suspend()
         {
-            SuspendCount++;
+            lock (_key)
+            {
+                SuspendCount++;
+            }
         }
 
         /// <summary>
@@ -171,9 +174,12 @@ namespace CalroVex.CommonComponents.ResultsHandler.ResultsLog
         /// </summary>
         public void Resume()
         {
-            if (SuspendCount > 0)
+            lock (_key)
             {
-                SuspendCount--;
+                if (SuspendCount > 0)
+                {
+                    SuspendCount--;
+                }
             }
         }
 
