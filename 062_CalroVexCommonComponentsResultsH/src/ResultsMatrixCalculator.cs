@@ -2597,7 +2597,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 											// Equations work in display units, so scalar values
 											// are converted with the document's variable
 											// preferences before use.
-											usedValue = scalarVariable.ConvertToDisplay( usedValue, ( ( IVariablesHandler )Matrix.File.Doc ).VariablePreferences, null );
+											usedValue = scalarVariable.ConvertToDisplay( usedValue, Matrix.File != null ? ( ( IVariablesHandler )Matrix.File.Doc ).VariablePreferences : ( MainApp.App as IVariablesApp ).VariablesHandler.VariablePreferences, null );
 										}
 									}
 								}
@@ -2806,6 +2806,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
 					// Dropping the compiled entry forces PrepareUserVariable before the next
 					// calculation of this id, through CalcValue's lookup path.
 					RemoveUserVariable( currentId );
+					if ( _variablesRequiredBy.ContainsKey( currentId ) )
+						_variablesRequiredBy.Remove( currentId );
 
 					// NewId differs from Id on a rename. The renamed variable is prepared under
 					// its new id if it has a calculable equation.
@@ -2827,8 +2829,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
 					{
 						// This was a user variable. It is being removed. Mark its values as dirty.
 						MarkAsDirtyValuesAffectedBy( removing, true );
-						// Unlike a modify, a removal also drops the requirements entry, so a
-						// variable re-added later under this id can register fresh dependencies.
+						// A removal also drops the requirements entry, so a variable re-added
+						// later under this id can register fresh dependencies.
 						RemoveUserVariable( removing );
 
 						// Clear dependencies on this removing variable.
@@ -4283,7 +4285,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 						}
 						// Ignore other scalarIds, as they are not required by the legend by default.
 					}
-					else if ( _matrix.File.Geometry != null )
+					else if ( _matrix.File.Geometry != null && !( _matrix.File.Procedure != null && scalarPool.Id == _matrix.File.Procedure.ScalarPool.Id ) )
 					{
 						Scalar geometryNameScalar = _matrix.File.Geometry.NameScalar;
 						if ( scalarId == geometryNameScalar.Id )
