@@ -79,9 +79,9 @@ namespace CalroVex.CommonComponents.ResultsHandler
             // version-1 result is returned.
             if (thisVersion >= 2)
             {
-                // success is overwritten here, not combined, so a failure while reading the main
-                // set can be hidden by a successful backup read.
-                success = base.Read(reader, log, "BACKUP");
+                // success is combined here, so a failure while reading the main set is kept even
+                // when the backup read succeeds.
+                success &= base.Read(reader, log, "BACKUP");
             }
 
             return success;
