@@ -130,7 +130,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 			{
 				int oldPointNumber = _pointNumbers[index];
 				// Inserting one point at 5 moves entries at 5 and above up by one, so 5 becomes 6.
-				if (oldPointNumber >= pointNumber + numberOfPoints - 1)
+				if (oldPointNumber >= pointNumber)
 				{
 					_pointNumbers[index] = oldPointNumber + numberOfPoints;
 				}
