@@ -274,8 +274,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		public bool AnyUnset(ResultsPointFlags other)
 		{
 			return ((UnstoredFlags & ~other.UnstoredFlags & UnstoredFlags) != 0)
-				|| ((StoredFlags & other.StoredFlags & StoredFlags) != 0)
-				|| ((UserFlags & other.UserFlags & UserFlags) != 0);
+				|| ((StoredFlags & ~other.StoredFlags & StoredFlags) != 0)
+				|| ((UserFlags & ~other.UserFlags & UserFlags) != 0);
 		}
 
 		#endregion Methods
