@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
@@ -52,7 +53,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
           double dResult;
           // A value that parses as a double becomes a numeric value; anything else, including an
           // empty right side, is kept as a string.
-          if (double.TryParse(split[1],out dResult))
+          if (double.TryParse(split[1],NumberStyles.Float | NumberStyles.AllowThousands,CultureInfo.InvariantCulture,out dResult))
           {
             this.Add(new VideoWrapperValueDouble() {Id = id,Value = dResult});
           }
