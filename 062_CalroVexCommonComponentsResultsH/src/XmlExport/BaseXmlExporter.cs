@@ -18,7 +18,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.XmlExport
         /// </summary>
         public static bool IsIUPACSchema( string schema )
         {
-            return schema.ToUpper().Contains( "IUPAC" );
+            return schema.ToUpperInvariant().Contains( "IUPAC" );
         }
 
         public virtual string GetStyleSheetName(string schema)
@@ -33,12 +33,13 @@ namespace CalroVex.CommonComponents.ResultsHandler.XmlExport
         }
 
         /// <summary>
-        /// Unlike CreateTaSample, this does not check Results.Sample, so a null Sample throws here.
+        /// Like CreateTaSample, this returns null when Results or Results.Sample is null.
         /// </summary>
         public virtual IUPAC_DatasetSample CreateIupacSample()
         {
             IUPAC_DatasetSample iupacSample = null;
-            if (Results != null)
+            if (Results != null &&
+                Results.Sample != null)
             {
                 iupacSample = new IUPAC_DatasetSample
                               {

@@ -478,7 +478,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
         {
             // The match is a case-insensitive substring check, so any schema name containing
             // "iupac" selects RheoML. A null schema throws.
-            return schema.ToUpper().Contains("IUPAC");
+            return schema.ToUpperInvariant().Contains("IUPAC");
         }
 
         protected GeometryDefinition FindDefinition(GeometryType geometryType)
