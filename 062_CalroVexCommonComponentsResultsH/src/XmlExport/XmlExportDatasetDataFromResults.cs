@@ -507,7 +507,7 @@ namespace CalroVex.CommonComponents.ResultsHandler.XmlExport
 								if (scalarDefinition != null)
 								{
 									definition.Variable = VariablesManager.Instance.FindVariable(scalarDefinition.VariableId);
-									definition.IsScalar = false;
+									definition.IsScalar = true;
 									variableRepresented = true;
 								}
 							}
@@ -517,10 +517,10 @@ namespace CalroVex.CommonComponents.ResultsHandler.XmlExport
 					{ // If a variable definition was created above
 						// An override added through AddValueName wins. Otherwise the variable's
 						// TypeId becomes the element name.
-						definition.Name = ( ValueNames.ContainsKey( id ) ? ValueNames[id] : definition.Variable.TypeId);
+						definition.Name = ( ValueNames.ContainsKey( id ) ? ValueNames[id] : ( definition.Variable != null ? definition.Variable.TypeId : null ) );
 						if ( Factors.ContainsKey( definition.Id ) )
 						{
-							definition.Factor = Factors[id];
+							definition.Factor = Factors[definition.Id];
 						}
 
 						// We test the variable type to see if its empty so that this valuedefinition sill is added to the list
