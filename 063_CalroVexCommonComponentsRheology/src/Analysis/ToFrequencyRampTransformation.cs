@@ -95,7 +95,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Analysis
         protected override List<IResultsFile> Transform(IResultsFile results, List<int> stepIndices)
         {
             var ret = new List<IResultsFile>();
-            var form = new ToFrequencyRampTransformationForm();
+            using (var form = new ToFrequencyRampTransformationForm())
             // On Cancel an empty list is returned.
             if (form.ShowDialog(MainApp.App.MainForm) == DialogResult.OK)
             {
