@@ -129,6 +129,11 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Analysis
             {
                 _temperature = d;
             }
+            else
+            {
+                this.DialogResult = System.Windows.Forms.DialogResult.None;
+                return;
+            }
             _model = (TTSMasterCurveModel)comboBoxModel.SelectedIndex;
         }
 
