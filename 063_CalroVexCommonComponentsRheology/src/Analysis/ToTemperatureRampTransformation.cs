@@ -109,7 +109,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Analysis
         {
             List<IResultsFile> retVal = new List<IResultsFile>();
 
-            var form = new ToTemperatureRampTransformationForm();
+            using (var form = new ToTemperatureRampTransformationForm())
 
             if (form.ShowDialog(MainApp.App.MainForm) == DialogResult.OK)
             {
