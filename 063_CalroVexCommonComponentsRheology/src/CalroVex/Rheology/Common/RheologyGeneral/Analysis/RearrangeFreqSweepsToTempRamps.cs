@@ -188,7 +188,9 @@ namespace CalroVex.Rheology.Common.RheologyGeneral.Analysis
                     var result = seedPrime;
                     foreach (var val in obj)
                     {
-                        result = result * hashPrime + val.GetHashCode();
+                        // Values are not hashed because Equals accepts a tolerance; only the
+                        // number of values contributes, so tolerance-equal sets share a hash.
+                        result = result * hashPrime + 1;
                     }
 
                     return result;
