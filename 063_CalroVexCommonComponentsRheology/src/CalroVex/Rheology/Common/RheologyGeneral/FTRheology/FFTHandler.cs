@@ -40,7 +40,7 @@ namespace CalroVex.Rheology.Common.RheologyGeneral.FTRheology
             var frequency = new double[outLength];
             int index = 0;
 
-            for (int cnt = 0; cnt < outLength; cnt += 2)
+            for (int cnt = 0; cnt + 1 < fft.Length; cnt += 2)
             {
                 frequency[index] = index * samplingPeriod;
                 // The magnitude of each pair is sqrt(re² + im²), so the pair (3, 4) gives 5.
