@@ -105,10 +105,10 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
         protected void ToPowerSpectrum(TAMatrix m, IResultsZone destZone)
         {
             int rowCount = m.RowCount;
-            // Mean sample spacing, from the span divided by the row count; for example 100 rows
-            // over 0 to 9.9 s give 0.099 s. A single row gives zero, and an empty matrix fails on
+            // Mean sample spacing, from the span divided by the interval count; for example 100 rows
+            // over 0 to 9.9 s give 0.1 s. A single row gives no valid spacing, and an empty matrix fails on
             // the index.
-            var timeStep = (m[rowCount - 1, 0] - m[0, 0]) / rowCount;
+            var timeStep = (m[rowCount - 1, 0] - m[0, 0]) / (rowCount - 1);
 
             var sw = Stopwatch.StartNew();
             var ffttorque = FFTHandler.DoFFT(timeStep, m.GetColumn(1).ToArray()).Item2;
@@ -139,10 +139,10 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
                 {
 
                     double freq = rowIdx * factor;
-                    // Each pair of spectrum values is multiplied and the magnitude of the product
+                    // Each pair of spectrum values is combined and the magnitude of the pair
                     // is stored.
-                    double stressAmp = Math.Abs(stressInPhase[i] * stressInPhase[i + 1]);
-                    double strainAmp = Math.Abs(strainInPhase[i] * strainInPhase[i + 1]);
+                    double stressAmp = Math.Sqrt(stressInPhase[i] * stressInPhase[i] + stressInPhase[i + 1] * stressInPhase[i + 1]);
+                    double strainAmp = Math.Sqrt(strainInPhase[i] * strainInPhase[i] + strainInPhase[i + 1] * strainInPhase[i + 1]);
 
                     // AddPoint must run before SetValue so that row rowIdx exists.
                     destMatrix.AddPoint();
