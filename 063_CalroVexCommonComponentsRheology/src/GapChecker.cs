@@ -371,6 +371,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
 				});
 			GapSettingStatusFormOnDisplay.DisposeMain(true);
 			GapSettingStatusFormOnDisplay.Dispose();
+			GapSettingStatusFormOnDisplay = null;
 
 			return true;
 		}
@@ -383,6 +384,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
 		public bool SetGapAndWait(GapSettingStatusForm form)
 		{
 			WaitOverridden = false;
+			InTolerance = false;
 			// Both events are reset so a signal from an earlier run does not end this wait at
 			// once.
 			_overrideEvent.Reset();
