@@ -91,8 +91,10 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
                                                    _pageSettings,
                                                    toolTip1);
 
-      // Hidden panels are skipped by CheckPageIsValid, which validates only visible controls.
+      // Hidden controls are skipped by CheckPageIsValid, which validates only visible controls.
       panelGap.Visible = ConnectedGeometry.ShowGap;
+      textBoxGap.Visible = ConnectedGeometry.ShowGap;
+      unitsGap.Visible = ConnectedGeometry.ShowGap;
 
       GeometryPageHelper.CopyMiscellaneousFromGeometry(textBoxBackoffDistance,
                                                        unitsBackoffDistance,
@@ -106,6 +108,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
                                                        false);
 
       panelEnvironmentalSystem.Visible = ConnectedGeometry.ShowEnvironmentalSystem;
+      comboBoxEnvironmentalSystem.Visible = ConnectedGeometry.ShowEnvironmentalSystem;
 
       // The environmental system combo box is filled only when its panel is shown, so a hidden one
       // keeps its previous items.
@@ -421,6 +424,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
       this.comboBoxEnvironmentalSystem.FormattingEnabled = true;
       resources.ApplyResources(this.comboBoxEnvironmentalSystem, "comboBoxEnvironmentalSystem");
       this.comboBoxEnvironmentalSystem.Name = "comboBoxEnvironmentalSystem";
+      this.comboBoxEnvironmentalSystem.SelectedIndexChanged += new System.EventHandler(this.ComboBoxEnvironmentalSystemSelectedIndexChanged);
       //
       // comboBoxMaterial
       //
@@ -429,11 +433,14 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
       this.comboBoxMaterial.FormattingEnabled = true;
       resources.ApplyResources(this.comboBoxMaterial, "comboBoxMaterial");
       this.comboBoxMaterial.Name = "comboBoxMaterial";
+      this.comboBoxMaterial.SelectedIndexChanged += new System.EventHandler(this.ComboBoxMaterialSelectedIndexChanged);
       //
       // textBoxBackoffDistance
       //
       resources.ApplyResources(this.textBoxBackoffDistance, "textBoxBackoffDistance");
       this.textBoxBackoffDistance.Name = "textBoxBackoffDistance";
+      this.textBoxBackoffDistance.Validating += new System.ComponentModel.CancelEventHandler(this.TextBoxBackoffDistanceValidating);
+      this.textBoxBackoffDistance.Validated += new System.EventHandler(this.TextBoxBackoffDistanceValidated);
       //
       // unitsBackoffDistance
       //
@@ -449,6 +456,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
       //
       resources.ApplyResources(this.textBoxGap, "textBoxGap");
       this.textBoxGap.Name = "textBoxGap";
+      this.textBoxGap.Validating += new System.ComponentModel.CancelEventHandler(this.TextBoxGapValidating);
+      this.textBoxGap.Validated += new System.EventHandler(this.TextBoxGapValidated);
       //
       // unitsCupDiameter
       //
@@ -459,11 +468,15 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
       //
       resources.ApplyResources(this.textBoxCupDiameter, "textBoxCupDiameter");
       this.textBoxCupDiameter.Name = "textBoxCupDiameter";
+      this.textBoxCupDiameter.Validating += new System.ComponentModel.CancelEventHandler(this.TextBoxCupDiameterValidating);
+      this.textBoxCupDiameter.Validated += new System.EventHandler(this.TextBoxCupDiameterValidated);
       //
       // textBoxLength
       //
       resources.ApplyResources(this.textBoxLength, "textBoxLength");
       this.textBoxLength.Name = "textBoxLength";
+      this.textBoxLength.Validating += new System.ComponentModel.CancelEventHandler(this.TextBoxLengthValidating);
+      this.textBoxLength.Validated += new System.EventHandler(this.TextBoxLengthValidated);
       //
       // unitsLength
       //
@@ -474,6 +487,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
       //
       resources.ApplyResources(this.textBoxBobDiameter, "textBoxBobDiameter");
       this.textBoxBobDiameter.Name = "textBoxBobDiameter";
+      this.textBoxBobDiameter.Validating += new System.ComponentModel.CancelEventHandler(this.TextBoxBobDiameterValidating);
+      this.textBoxBobDiameter.Validated += new System.EventHandler(this.TextBoxBobDiameterValidated);
       //
       // unitsBobDiameter
       //
