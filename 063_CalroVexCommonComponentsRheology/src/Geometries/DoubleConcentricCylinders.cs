@@ -431,6 +431,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
                 double innerCupDiameter = dimensions[InsideCupDiameterDimension.ScalarId].GetDouble();
                 double innerBobDiameter = dimensions[InsideBobDiameterDimension.ScalarId].GetDouble();
                 double outerBobDiameter = dimensions[OutsideBobDiameterDimension.ScalarId].GetDouble();
+                double outerCupDiameter = dimensions[OutsideCupDiameterDimension.ScalarId].GetDouble();
                 bool ok = true;
                 errorMessage = String.Empty;
 
@@ -445,6 +446,11 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
                 {
                     ok = false;
                     errorMessage = Resources.InnerBobDiameterWrong;
+                }
+                else if (outerBobDiameter >= outerCupDiameter)
+                {
+                    ok = false;
+                    errorMessage = Resources.OuterCupDiameterWrong;
                 }
 
                 return ok;
