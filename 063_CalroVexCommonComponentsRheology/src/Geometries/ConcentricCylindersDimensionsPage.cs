@@ -112,7 +112,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 
       // The environmental system combo box is filled only when its panel is shown, so a hidden one
       // keeps its previous items.
-      if (panelEnvironmentalSystem.Visible)
+      if (ConnectedGeometry.ShowEnvironmentalSystem)
       {
         GeometryPageHelper.CopyMiscellaneousFromGeometry(comboBoxEnvironmentalSystem,
                                                          ConnectedGeometry.GeometryEnvironmentalSystemDefinition,

@@ -134,10 +134,10 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 			// the serial number is not to be shown.
 			labelSerialNumber.Text = ConnectedGeometry.SerialNumber.ToString( System.Globalization.CultureInfo.CurrentCulture );
 			panelSerialNumber.Visible = ConnectedGeometry.ShowSerialNumber;
-            // Label and combo share one visibility flag, so the label's state can stand in for
-            // both in the test below.
+            // Label and combo share one visibility flag, and the same flag decides whether the
+            // combo is filled below.
             labelSurfaceFinish.Visible = comboBoxSurfaceFinish.Visible = ConnectedGeometry.ShowSurfaceFinish;
-            if (labelSurfaceFinish.Visible)
+            if (ConnectedGeometry.ShowSurfaceFinish)
             {
                 GeometryPageHelper.CopyMiscellaneousFromGeometry(comboBoxSurfaceFinish, ConnectedGeometry.SurfaceFinishDefinition, _pageSettings, false);
             }
