@@ -219,9 +219,9 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
                     if (rheologyGeometry.CalcType == GeometryCalcType.Constant)
                         dmaModulusType = RheoML_DatasetEquipmentDMA_RVMDMAModulusType.storage;
 
-                // A "*" is appended to the enum name, for example "storageAndLoss*", or "storage*"
+                // The enum name is returned, for example "storageAndLoss", or "storage"
                 // for constant-factor geometries.
-                return dmaModulusType + "*";
+                return dmaModulusType.ToString();
             }
             return null;
         }
