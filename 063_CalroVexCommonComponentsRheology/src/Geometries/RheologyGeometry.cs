@@ -1740,12 +1740,14 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 
         private ScalarBucket CalculateFactorsWithOverrides(ScalarBucket dimensionOverrides)
         {
+            this.CacheDimensions();
+
             // Override dimensions that are specified in dimensionOverrides
             foreach (Scalar scalar in dimensionOverrides)
             {
                 // The overrides are written into the cached dimension copy, not a temporary one.
-                // They stay there until the next `CacheDimensions`, so a later override call also
-                // sees earlier overrides it did not repeat.
+                // The copy is refreshed from the current dimensions first, so earlier overrides
+                // do not carry over.
                 _localDimensions.Set(scalar);
             }
 
@@ -1755,6 +1757,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 
         private ScalarBucket CalculateFactorsWithOverride(Guid dimensionId, double newValue)
         {
+            this.CacheDimensions();
+
             // Apply changes
             if (dimensionId != Guid.Empty)
             {
@@ -2501,7 +2505,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
                     {
                         return this.IsValueEditableAfterRun(guid);
                     }
-                    // Experiment - only UserMode Editable
+                    // Geometry tab and simple-step geometry wizard (view type 1) - every editable value
                     if (viewType == 1)
                     {
                         return true;
