@@ -112,7 +112,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 
             // The radios are set before the panels are shown or hidden; at this point
             // geomTextBoxDef still holds the previous load or is null, and onFixtureCheckChng runs
-            // from these changes without checking _initializing.
+            // from these changes but skips the fixture defaults while _initializing is set.
             var fixtureType=TribologyGeom.Fixture;
             initFixtureRadio(fixtureType);
 
@@ -154,7 +154,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             // Material and surface finish are copied only when shown; a hidden combo box keeps
             // whatever selection it had.
             labelMaterial.Visible = comboBoxMaterial.Visible = TribologyGeom.ShowMaterial;
-            if (labelMaterial.Visible)
+            if (TribologyGeom.ShowMaterial)
             {
                 GeometryPageHelper.CopyMiscellaneousFromGeometry(
                     comboBoxMaterial,
@@ -165,7 +165,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             }
 
             labelSurfaceFinish.Visible = comboBoxSurfaceFinish.Visible = TribologyGeom.ShowSurfaceFinish;
-            if (labelSurfaceFinish.Visible)
+            if (TribologyGeom.ShowSurfaceFinish)
             {
                 GeometryPageHelper.CopyMiscellaneousFromGeometry(
                     comboBoxSurfaceFinish,
@@ -178,7 +178,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             // checkBoxDisposable_CheckedChanged has no _initializing guard, so setting Checked
             // here writes the same value back into the geometry.
             checkBoxDisposable.Visible = TribologyGeom.ShowDisposable;
-            if (checkBoxDisposable.Visible)
+            if (TribologyGeom.ShowDisposable)
             {
                 checkBoxDisposable.Checked = TribologyGeom.Disposable;
             }
@@ -224,7 +224,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
 
                     // Fixture-specific sphere diameter defaults are written here, so a fixture
                     // change by the user overwrites whatever sphere diameter was entered before.
-                    ChangeDefaults(fixtureType);
+                    if (!_initializing)
+                        ChangeDefaults(fixtureType);
 
                     TribologyGeom.Fixture = fixtureType;
                 }
