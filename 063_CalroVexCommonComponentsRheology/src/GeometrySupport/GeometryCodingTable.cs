@@ -360,7 +360,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
             {
                 result.GeomType = (CommonComponents.ResultsHandler.InstrumentGeneral.CTGeometryTypeEnum)row["geometry type"];
             }
-            if (row["material"] != null)
+            if (!row.IsNull("material"))
             {
                 // Material values of 9 or more, and surface values of 6 or more below, fall back
                 // to the enum default.
@@ -368,24 +368,24 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
                     (CommonComponents.ResultsHandler.InstrumentGeneral.CTMaterialEnum)row["material"] :
                     default(CommonComponents.ResultsHandler.InstrumentGeneral.CTMaterialEnum);
             }
-            if (row["disposable"] != null)
+            if (!row.IsNull("disposable"))
             {
                 result.Disposable = (bool)row["disposable"];
             }
-            if (row["solvTrap"] != null)
+            if (!row.IsNull("solvTrap"))
             {
                 result.SolvTrap = (bool)row["solvTrap"];
             }
-            if (row["surface"] != null)
+            if (!row.IsNull("surface"))
             {
                 result.Surface = ((int)row["surface"] < 6) ?
                     (CommonComponents.ResultsHandler.InstrumentGeneral.CTSurfaceFinish)row["surface"] :
                     default(CommonComponents.ResultsHandler.InstrumentGeneral.CTSurfaceFinish);
             }
             // If there are no dimension columns to parse, there is no code to decode.
-            if (row["dimension A"] == null ||
-                row["dimension B"] == null ||
-                row["dimension C"] == null)
+            if (row.IsNull("dimension A") ||
+                row.IsNull("dimension B") ||
+                row.IsNull("dimension C"))
             {
                 return result;
             }
