@@ -226,10 +226,12 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
                 // Merged icons created here are owned by this call. The finally block disposes
                 // them after their 16x16 copies have been added to the image list.
                 var ephemeralIcons = new List<Icon>();
+                var layoutSuspended = false;
                 try
                 {
                     filesListView.BeginUpdate();
                     filesListView.SuspendLayout();
+                    layoutSuspended = true;
 
                 var icons = new List<Icon>();
                 var iconNames = new List<string>();
@@ -287,16 +289,14 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
                     // Lightweight mode leaves the image lists unbound. The finally block relies on
                     // that to skip rebinding them.
                     filesListView.Items.AddRange(lightItems.ToArray());
-                    filesListView.ResumeLayout();
                     return;
                 }
 
                 // The image list is cleared only after it has been unbound, so the native list
                 // never points at removed indexes.
                 ClearImageList(imageList);
-                // The image list is keyed by name. Items keep the index returned by
-                // TryBuildGeometryListIcons, so that index only lines up with the image list when
-                // every earlier icon was added. A skipped icon shifts all later positions.
+                // The image list is keyed by name. Items that have an icon are given the index
+                // of their type key, so a skipped icon does not shift the other items.
                 PopulateImageList(imageList, icons, iconNames);
                 filesListView.SmallImageList = imageList;
                 filesListView.LargeImageList = imageList;
@@ -304,11 +304,15 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
                 var listItems = new List<ListViewItem>(items.Count);
                 foreach (var item in items)
                 {
+                    if (item.ImageIndex >= 0)
+                    {
+                        item.ImageIndex = imageList.Images.IndexOfKey(item.GeometryType.ToString());
+                    }
+
                     listItems.Add(item);
                 }
 
                 filesListView.Items.AddRange(listItems.ToArray());
-                    filesListView.ResumeLayout();
                 }
                 catch (ObjectDisposedException)
                 {
@@ -336,6 +340,11 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
                     // a .NET icon stream failure, bound-but-unrendered rows would hide all rows.
                     try
                     {
+                        if (layoutSuspended)
+                        {
+                            filesListView.ResumeLayout();
+                        }
+
                         // If an exception struck between unbinding and rebinding, the image list
                         // is restored here so that the later images can still be drawn.
                         if (!lightweight && filesListView.SmallImageList == null)
