@@ -1974,7 +1974,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
             {
                 // raise the change event if anyone is "tuned in" to record the transaction
                 var handler = this.GeometryChanged;
-                if (handler != null)
+                if (handler != null && document != null)
                 {
                     handler(this, new AppDocEventArgs(document.Id));
                 }
@@ -2355,7 +2355,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
                 if (id == ScalarIds.Name)
                 {
                     // This will result in the geometry list changing
-                    OnGeometryChanged(null);
+                    OnGeometryChanged(_geometries.FirstOrDefault(d => (d.Geometry as IHasScalars)?.ScalarPool == scalarPool));
 
                     // Invalidate the control so it draws the geometry name changes
                     this.Invalidate();
@@ -2389,8 +2389,15 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
         /// <param name="e">File event.</param>
         private void DirectoryWatcherDeleted(object sender, FileSystemEventArgs e)
         {
-            // Called on a watcher thread. The loop stops after the first match because
-            // DeleteGeometry removes from the collection being enumerated.
+            // Raised on a watcher thread, so the work is moved to the UI thread. The loop stops
+            // after the first match because DeleteGeometry removes from the collection being
+            // enumerated.
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action(() => DirectoryWatcherDeleted(sender, e)));
+                return;
+            }
+
             foreach (IGeometryDoc geometryDoc in _geometries)
             {
                 // The path comparison ignores case, as file names on Windows do.
@@ -2527,8 +2534,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
         /// <param name="mi">Menu item.</param>
         private void TweakRibbonGeometryNew(MenuItemWrapper mi)
         {
-            // Unlike GetCanCreateNewGeometry, this reads the guardian without a null check.
-            if (!MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CanCreateGeometriesSetting))
+            // Like GetCanCreateNewGeometry, a missing guardian allows creation.
+            if (MainApp.App.Guardian != null && !MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CanCreateGeometriesSetting))
                 mi.Enabled = false;
             else
                 mi.Enabled = !IsInstrumentBusy;
