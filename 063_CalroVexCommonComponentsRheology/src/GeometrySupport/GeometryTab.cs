@@ -184,9 +184,11 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
                             // is called.
                             MemoryStream ms = new MemoryStream();
                             geometry.TypeImage.Save(ms);
+                            ms.Position = 0;
                             bi2.StreamSource = ms;
                             bi2.EndInit();
                             Template.headerImage.Source = bi2;
+                            Template.headerImage.Visibility = System.Windows.Visibility.Visible;
                         }
                         else
                         {
@@ -194,6 +196,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
                             // empty space.
                             Template.headerImage.Visibility = System.Windows.Visibility.Collapsed;
                         }
+                        DisposeForm();
                         ScrollViewer.Content = form as System.Windows.UIElement;
                     }
                 }
