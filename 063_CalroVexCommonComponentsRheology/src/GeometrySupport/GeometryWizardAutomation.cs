@@ -72,7 +72,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
             _codingEntry = geometryManager.DecodeGeomSerialNumber(_serialNumber);
 
             // A default geometry type means decoding failed, so nothing is created and
-            // CreateDocument saves a document with a null geometry.
+            // CreateDocument returns null.
             if (_codingEntry != null &&
                 _codingEntry.GeomType != default(CTGeometryTypeEnum))
             {
@@ -135,8 +135,14 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
                                     afPage.AutoFill(_codingEntry);
                                 }
                                 // Simulates pressing Next so page validation runs; a Cancel result
-                                // is not checked and the loop continues.
-                                WizardControlNextButtonClicked(this, new WizardPageEventArgs(geometryWizardPage, pageIndex));
+                                // stops auto-fill and leaves no geometry to save.
+                                WizardPageEventArgs nextArgs = new WizardPageEventArgs(geometryWizardPage, pageIndex);
+                                WizardControlNextButtonClicked(this, nextArgs);
+                                if (nextArgs.Cancel)
+                                {
+                                    _newGeometry = null;
+                                    return;
+                                }
                                 pageIndex++;
                             }
                         }
@@ -239,6 +245,11 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
                 // Finishing the wizard geometry must happen before it is stored in the document
                 // and saved.
                 wizardGeom.OnFinishNewGeometryWizard();
+            }
+
+            if (_newGeometry == null)
+            {
+                return null;
             }
 
             GeometryDoc geometryDoc = new GeometryDoc
