@@ -79,6 +79,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport
                     // SelectGeometry runs.
                     Enabled = false;
                     GeometryManager.SelectGeometry(doc);
+                    DialogResult = DialogResult.OK;
                     Close();
                 }
             }
