@@ -600,7 +600,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
         {
             // Without a pending rebuild, the view is only refreshed so sorting and filtering see
             // the latest values without new wrappers.
-            if (_forceUpdateList)
+            if (_forceUpdateList && !DisplayCheckBoxColumn)
                 Signals = GetRealTimeScalarList(true);
             else
                 CollectionViewSource.GetDefaultView(Signals).Refresh();
