@@ -21,6 +21,12 @@ namespace CalroVex.CommonComponents.RheologyGeneral
 			set;
 		}
 
+		IMainApp InjectedMainApp
+		{
+			get;
+			set;
+		}
+
 		System.Guid ScalarId
 		{
 			get;
@@ -33,7 +39,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
 			{
 				// Read on every access rather than cached, so a unit change by the user shows up
 				// on the next refresh.
-				return MainApp.App.WrapAsT<IVariablesApp>().Value.VariablesHandler.VariablePreferences;
+				return InjectedMainApp.WrapAsT<IVariablesApp>().Value.VariablesHandler.VariablePreferences;
 			}
 		}
 
@@ -49,6 +55,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
 			// The main app can be injected, which lets the variable lookup run without the global
 			// app instance.
 			mainApp = mainApp ?? MainApp.App;
+			InjectedMainApp = mainApp;
 
 			RealTimeScalars = realTimeScalars;
 			ScalarId = scalarId;
