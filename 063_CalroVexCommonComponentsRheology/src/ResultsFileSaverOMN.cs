@@ -126,6 +126,10 @@ namespace CalroVex.CommonComponents.RheologyGeneral
                 {
                     FileUtils.CopyTemporarySavedFileToTarget(tmpFile, _fileName, false);
                 }
+                else
+                {
+                    File.Delete(tmpFile);
+                }
 
             }
 
@@ -296,14 +300,14 @@ namespace CalroVex.CommonComponents.RheologyGeneral
                         if (varIndex[k] == -1)
                             continue;
                             
-                        // A NaN or infinite value becomes 0 and stops the loop, so the remaining
-                        // variables keep the values from the previous point.
+                        // A NaN or infinite value becomes 0 and the loop moves on to the remaining
+                        // variables of this point.
                         lastValidValue[k] = zone.Matrix.GetDouble(varIndex[k], j);
                         //note that if matrix data contains NaN, lastValidValue should clamp at 0 instead.  Keep value to zero and don't bother with the rest of this code.
                         if (double.IsNaN(lastValidValue[k]) || double.IsInfinity(lastValidValue[k]))
                         {
                             lastValidValue[k] = 0.0;
-                            break;
+                            continue;
                         }
                     }
 
@@ -311,21 +315,21 @@ namespace CalroVex.CommonComponents.RheologyGeneral
                     {
                         if (varIndex[k] == -1)
                         {
-                            // Values are written with the current culture through float ToString,
-                            // so the decimal separator depends on the machine's locale.
-                            writer.Write(((float)0.0f).ToString());
+                            // Values are written with the invariant culture through float ToString,
+                            // so the decimal separator does not depend on the machine's locale.
+                            writer.Write(((float)0.0f).ToString(CultureInfo.InvariantCulture));
                         }
                         else
                         {
                             double point = zone.Matrix.GetDouble(varIndex[k], j);
                             if (double.IsNaN(lastValidValue[k]) || double.IsInfinity(lastValidValue[k]))
                             {
-                                writer.Write(((float)0.0f).ToString()); 
+                                writer.Write(((float)0.0f).ToString(CultureInfo.InvariantCulture)); 
                             }
                             else
                             {
                                 //We need some kind of variable converter without save-ness so wizard checks for example can respond to save changes.
-                                writer.Write(((float)variables[k].ConvertToDisplay(lastValidValue[k], _preferences)).ToString());
+                                writer.Write(((float)variables[k].ConvertToDisplay(lastValidValue[k], _preferences)).ToString(CultureInfo.InvariantCulture));
                             }
                         }
                         // Columns are separated by single spaces, not tabs, and there is no
