@@ -39,8 +39,10 @@ namespace CalroVex.CommonComponents.RheologyGeneral
             {
                 // The resource name must match the assembly's default namespace plus the file name
                 // exactly. Otherwise the stream is null and the load below fails.
-                Stream str = ass.GetManifestResourceStream("CalroVex.Rheology.Common.RheologyGeneral.RheologyScalars.xml");
-                ScalarManager2.Instance.LoadFromResources(str);
+                using (Stream str = ass.GetManifestResourceStream("CalroVex.Rheology.Common.RheologyGeneral.RheologyScalars.xml"))
+                {
+                    ScalarManager2.Instance.LoadFromResources(str);
+                }
             }
             catch (Exception ex)
             {
