@@ -25,7 +25,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral
     /// <summary>
     /// A null scalar pool gives an empty list. Otherwise the standard section holds name,
     /// dimensions and notes in that order, and the extended section holds the helper's constants
-    /// for the geometry type. Both sections share one optional-parameter list.
+    /// for the geometry type followed by any additional constants. Both sections share one
+    /// optional-parameter list.
     /// </summary>
     public IParameterInformationList GetGeometryParameters(
       ScalarPool geometryScalars,
@@ -70,6 +71,11 @@ namespace CalroVex.CommonComponents.RheologyGeneral
             geometryParametersHelper.GetConstants(geometryType),
             rheologyParameters,
             optionalParameters);
+
+          if (additionalConstants != null)
+          {
+            this.AddScalars(geometryScalars, additionalConstants, rheologyParameters, optionalParameters);
+          }
         }
       }
 
