@@ -49,6 +49,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
             _listIndex = source._listIndex;
             // EnumString is not copied, so a copy starts with it null.
             EnumId = source.EnumId;
+            OverriddenName = source.OverriddenName;
             SelectedCheckBox = source.SelectedCheckBox;
             Visible = source.Visible;
         }
