@@ -756,11 +756,11 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.LS1
                         var visibility = typedStep.LabelVisibility;
 
 #pragma warning disable CS0618 // Type or member is obsolete
-                        // Yield stress is first taken from the source step's input parameter. The
-                        // next call then replaces it with output 0 of the same step.
+                        // Yield stress is taken from the source step's input parameter. The next
+                        // call fills yield strain from output 0 of the same step.
                         SetAdaptiveOutputFromInputParameterVisibility(MonotonicExtensionUnderLoadYieldStressIndexOutput, 0, visibility, typedStep);
 #pragma warning restore CS0618 // Type or member is obsolete
-                        SetAdaptiveOutputParameterVisibility(MonotonicExtensionUnderLoadYieldStressIndexOutput,          0, visibility, typedStep);
+                        SetAdaptiveOutputParameterVisibility(MonotonicExtensionUnderLoadYieldStrainIndexOutput,          0, visibility, typedStep);
                     }
                     else if (analysis is MonotonicFirstMaximumYieldModel)
                     {
@@ -1185,9 +1185,14 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.LS1
 
                 // Equality must be tested before CopyFrom, since after copying the two would
                 // compare equal.
-                if (!_options.Equals(value))
+                if (_options == null || !_options.Equals(value))
                 {
                     optionsChanged      = true;
+                }
+
+                if (_options == null)
+                {
+                    _options = new MonotonicAutoStandardOptions(MonotonicStandardMode.Custom1);
                 }
 
                 // Values are copied into the existing options object rather than replacing the
@@ -1253,11 +1258,11 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.LS1
 
         private bool FastReadContent(System.IO.BinaryReader reader, IFastSerializationLog log, byte thisVersion, int thisByteCount, object o)
         {
-            // Data older than version 2 carries no options, so it keeps Custom1 defaults and skips
+            // Data older than version 1 carries no options, so it keeps Custom1 defaults and skips
             // the base read.
             _options = new MonotonicAutoStandardOptions(MonotonicStandardMode.Custom1);
 
-            if (thisVersion >= 2)
+            if (thisVersion >= 1)
             {
                 _options.Read(reader, log, o);
 
