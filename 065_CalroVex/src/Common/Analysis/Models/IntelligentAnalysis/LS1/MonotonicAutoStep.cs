@@ -1249,7 +1249,7 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.LS1
 
             if (canContinue)
             {
-                FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                canContinue = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                 helper.PostRead();
             }
 
@@ -1264,9 +1264,9 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.LS1
 
             if (thisVersion >= 1)
             {
-                _options.Read(reader, log, o);
+                var optionsRead = _options.Read(reader, log, o);
 
-                return base.Read(reader, log, o);
+                return base.Read(reader, log, o) && optionsRead;
             }
             else
                 return true;

@@ -241,19 +241,19 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.Rheology {
 			FastSerializationReadHelper2 serializationReadHelper =
 			new FastSerializationReadHelper2(ObjectTypeId, Version, reader, log, this);
 			if (serializationReadHelper.PreRead(out byte thisVersion, out int thisByteCount)) {
-				FastReadContent(reader, log, thisVersion, thisByteCount, o);
+				bool success = FastReadContent(reader, log, thisVersion, thisByteCount, o);
 				serializationReadHelper.PostRead();
-				return true;
+				return success;
 			}
 			return false;
 		}
 		private bool FastReadContent(System.IO.BinaryReader reader, IFastSerializationLog log, byte thisVersion, int thisByteCount, object o) {
 			// Read order must match the write order: options, storage id, loss id, then the base
 			// class.
-			_options.Read(reader, log, o);
+			bool optionsRead = _options.Read(reader, log, o);
 			_storageModulusVariableId = new Guid(reader.ReadBytes(16));
 			_lossModulusVariableId = new Guid(reader.ReadBytes(16));
-			return base.Read(reader, log, o);
+			return base.Read(reader, log, o) && optionsRead;
 		}
 		
 		private byte Version => 1;
