@@ -83,7 +83,7 @@ namespace CalroVex.Common.Analysis.Models.LS1
             double lowerLimitX = matrix[lowerLimitIndex, 0];
 
             //find upper limit
-            double upperLimit = lowerLimit + (start + (max - start) * (upperLimitPercentage / 100.0));
+            double upperLimit = lowerLimit + ((max - start) * (upperLimitPercentage / 100.0));
 
             //1. determine the slope of all points above the upper limit, measured from lowerLimitX
             //2. return the index where the slope is maximum
