@@ -135,6 +135,8 @@ namespace CalroVex.Common.Analysis.Models.LS1 {
 				OutputParameters[ModulusIndexOutput].Value = _modulusLine.Slope;
 				OutputParameters[ModulusXInterceptIndexOutput].Value = _modulusLine.XIntercept;
 			} else {
+				_modulusLine = null;
+				_offsetLine = null;
 				OutputParameters[ModulusIndexOutput].Value = double.NaN;
 				OutputParameters[ModulusXInterceptIndexOutput].Value = double.NaN;
 				OutputParameters[OffsetYieldStrengthIndexOutput].Value = double.NaN;
@@ -229,7 +231,8 @@ namespace CalroVex.Common.Analysis.Models.LS1 {
             var inputData = MatrixInputData;
 
             // Data for the Modulus line
-            outputMatrix.RowCount = 3;
+            outputMatrix.RowCount = (_modulusLine != null ? 3 : 0);
+			if (_modulusLine != null) {
 			// Draws the modulus line over the X span of the points it was fitted on, with a
 			// midpoint as a third row.
 			double xMinM = _modulusLine.MinX;
@@ -242,6 +245,7 @@ namespace CalroVex.Common.Analysis.Models.LS1 {
 			outputMatrix[2, 1] = yMaxM;
             outputMatrix[1, 0] = (xMinM + xMaxM) / 2.0;
 			outputMatrix[1, 1] = (yMinM + yMaxM) / 2.0;
+			}
 			// End of modulus line
 			if (inputData.OutputData.Count < 2) {
 				inputData.OutputData.Add(new AnalysisMatrix(1, 2));
