@@ -142,8 +142,8 @@ namespace CalroVex.Common.Analysis.Models.Powder
             line1[1, 1] = topY;
             //2) second curve: ARC line
 
-            int rowCount = (int)Math.Round((angle * (180 / Math.PI))) + 1;
-            // One row per whole degree plus one, e.g. an angle of 0.4636 rad (26.6 degrees) gives
+            int rowCount = Math.Max(2, (int)Math.Round((angle * (180 / Math.PI))) + 1);
+            // One row per whole degree plus one, at least two, e.g. an angle of 0.4636 rad (26.6 degrees) gives
             // 28 rows. The matrix is replaced rather than reused because its size follows the
             // angle.
             AnalysisMatrix line2 = new AnalysisMatrix(rowCount, 2);
