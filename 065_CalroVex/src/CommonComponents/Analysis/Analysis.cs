@@ -813,7 +813,7 @@ namespace CalroVex.CommonComponents.Analysis
                 int count = result.Count;
                 Guid[] idA = result.ToArray();
                 string[] namesA = names.ToArray();
-                Array.Sort(idA, namesA);
+                Array.Sort(namesA, idA);
                 result.Clear();
                 names.Clear();
                 for (int i = 0; i < count; i++)
