@@ -65,9 +65,9 @@ namespace CalroVex.CommonComponents.Analysis
         /// </summary>
         public int YCount
         {
-            // This is the enum's numeric value, so it holds only where the value equals the Y
-            // count. SingleY and DoubleY must keep their numbering.
-            get { return (int)_type; }
+            // For the fixed variants this is the enum's numeric value, so SingleY and DoubleY must
+            // keep their numbering. Arbitrary counts the items after X.
+            get { return _type == AnalysisAxesType.Arbitrary ? Math.Max(0, TheItems.Count - 1) : (int)_type; }
         }
         
         /// <summary>
@@ -93,12 +93,13 @@ namespace CalroVex.CommonComponents.Analysis
                 }
                 else
                 {
-                    // Arbitrary grows the list by padding up to the index with value. If the index
-                    // is already within the list, nothing is stored.
+                    // Arbitrary grows the list by padding up to the index with defaults, then
+                    // stores value at the index.
                     while (TheItems.Count < axis + 1)
                     {
-                        TheItems.Add(value);
+                        TheItems.Add(new T());
                     }
+                    TheItems[axis] = value;
                 }
             }
         }
@@ -174,12 +175,19 @@ namespace CalroVex.CommonComponents.Analysis
         protected AnalysisAxesAttributes(T[] values, AnalysisAxesType type)
         {
             int valueCount = values.GetUpperBound(0) + 1;
-            // Values are added after the type's default slots, not copied over them. For example,
-            // SingleY with 2 values gives 4 items.
+            // Values are copied over the type's default slots, and any further values are added
+            // after them. For example, SingleY with 2 values gives 2 items.
             Type = type;
             for (int i = 0; i < valueCount; ++i)
             {
-                TheItems.Add(values[i]);
+                if (i < TheItems.Count)
+                {
+                    TheItems[i] = values[i];
+                }
+                else
+                {
+                    TheItems.Add(values[i]);
+                }
             }
         }
         
