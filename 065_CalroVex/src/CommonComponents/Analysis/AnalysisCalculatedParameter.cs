@@ -517,7 +517,7 @@ namespace CalroVex.CommonComponents.Analysis
                                 model.AnalysedAxes[axisIndex] != null)
                             {
                                 //Convert from axis to base
-                                model.AnalysedAxes[axisIndex].AxisValueToBaseValue(value,
+                                value = model.AnalysedAxes[axisIndex].AxisValueToBaseValue(value,
                                     model.AnalysedVariables[axisIndex]);
                             }
 
