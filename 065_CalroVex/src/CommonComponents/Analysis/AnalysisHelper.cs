@@ -173,9 +173,8 @@ namespace CalroVex.CommonComponents.Analysis
                 IVariablePreferences prefs = app.VariablesHandler.VariablePreferences;
                 IVariableDisplay heatRateVariable = app.VariablesHandler.GetVariable(VariableConstants.HeatingRate);
                 string rateStr = heatRateVariable.Format(heatRate, prefs);
-                // The units text is fixed and does not follow the user's preferred heating-rate
-                // units.
-                string rateUnits = "°C/min"; 
+                // The units text follows the user's preferred heating-rate units.
+                string rateUnits = heatRateVariable.GetCurrentUnits(prefs);
                 return string.Format("{0} [{1}]", rateStr, rateUnits);
             }
             return String.Empty;
@@ -487,9 +486,8 @@ namespace CalroVex.CommonComponents.Analysis
         public static double CalculateRSqr(TAVector ymeas, TAVector ycalc)
         {
             int count = ymeas.Count;
-            // The mean includes NaN entries that the loop skips, so any NaN in ymeas makes the
-            // mean NaN and the result NaN.
-            double mean = ymeas.Average();
+            // The mean uses only the entries that the loop keeps, so NaN entries are left out.
+            double mean = Enumerable.Range(0, count).Where(n => !double.IsNaN(ymeas[n]) && !double.IsNaN(ycalc[n])).Select(n => ymeas[n]).DefaultIfEmpty(double.NaN).Average();
 
             //Calculate square of sum to mean
             double SyySum = 0;
