@@ -81,7 +81,7 @@ namespace CalroVex.CommonComponents.Analysis
 
 				ReloadModels();
             }
-			get { return _models; }
+			get { CheckInitialized(); return _models; }
 		}
 
 		/// <summary>
@@ -275,9 +275,9 @@ namespace CalroVex.CommonComponents.Analysis
 		/// </summary>
 		private void DeleteAll()
 		{
-			IEnumerable<string> files = Directory.EnumerateFiles(LibraryDirectory, $"*.{LibraryExtension}");
 			try
 			{
+				IEnumerable<string> files = Directory.EnumerateFiles(LibraryDirectory, $"*.{LibraryExtension}");
 				foreach (string file in files)
 					File.Delete(file);
 			}
