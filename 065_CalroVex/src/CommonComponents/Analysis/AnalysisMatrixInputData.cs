@@ -444,7 +444,8 @@ namespace CalroVex.CommonComponents.Analysis
 				writer.WriteLegacyFormatOnly(_regionCount);
 				for (int ii = 0; ii < _regionCount; ii++)
 				{
-					EntityId? subEntityId = _outputData[ii].Write(writer, context);
+					AnalysisMatrix saveThis = (ii < _outputData.Count && _outputData[ii] != null) ? _outputData[ii] : new AnalysisMatrix();
+					EntityId? subEntityId = saveThis.Write(writer, context);
 					writer.WriteField(subEntityId.Value, Fields.PositionInParent, ii, TargetFormatFlags.EntityIdAndReadWrite);
 					// In order for this entity id to actually be used by the the fast serialization stuff to write the data in the new
 					// fast serializing way, it has to be written as data with this form
