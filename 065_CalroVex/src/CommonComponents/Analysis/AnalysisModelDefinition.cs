@@ -79,6 +79,7 @@ namespace CalroVex.CommonComponents.Analysis
 		public string LoadFromResources(Stream resources,string modelFileName, Assembly executingAssembly, bool isUserDefined=false )
 		{
 		    string inheritsFrom;
+			_isUserDefined = isUserDefined;
 			var regionDocument = new XmlDocument();
 			regionDocument.XmlResolver = null;
 			regionDocument.Load(resources);
