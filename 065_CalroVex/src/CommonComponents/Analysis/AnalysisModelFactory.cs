@@ -128,19 +128,18 @@ namespace CalroVex.CommonComponents.Analysis
             // the _definitions dictionary against readers on other threads.
             lock (_fileLock)
             {
-                // The file is opened and parsed outside the try block. An I/O error or malformed
-                // XML therefore propagates to the caller, and in that case the stream is not
-                // closed.
+                // The file is opened outside the try block, so an I/O error when opening it
+                // propagates to the caller. Malformed XML is reported and the stream is closed.
                 Stream userModelsStream = File.OpenRead(UserModelsFileName);
                 var doc = new XmlDocument();
                 // With the resolver set to null, external entities and DTDs referred to by the
                 // user file are not fetched.
                 doc.XmlResolver = null;
-                doc.Load(userModelsStream);
 
                 string duplicateKeyErrors = "";
                 try
                 {
+                    doc.Load(userModelsStream);
                     var node = doc.SelectSingleNode("AnalysisUserModelRepresentationList");
                     if (node != null)
                     {
@@ -252,6 +251,8 @@ namespace CalroVex.CommonComponents.Analysis
                                 // every resource has been read, so the parent can be loaded after
                                 // the child.
                                 string extendName = modelDefinition.LoadFromResources(modelStream, resourceName, assembly, false);
+                                // Only a definition that loaded without an exception is registered.
+                                _definitions.Add(modelDefinition.TypeId, modelDefinition);
                                 if (!string.IsNullOrEmpty(extendName))
                                 {
                                     toLoad.Add(modelDefinition, extendName);
@@ -260,16 +261,13 @@ namespace CalroVex.CommonComponents.Analysis
                             catch (Exception e)
                             {
                                 // The error is shown in a dialog that has MainApp.App.MainForm as
-                                // its owner, so this path depends on MainApp.App being non-null
-                                // during construction.
-                                TAMessageBox.Show(MainApp.App.MainForm, Properties.Resources.AnalysisModelFactory_LoadFromResources_Exception,
-                                    e.Message, MessageBoxIcon.Error);
+                                // its owner, so it is shown only when MainApp.App is available.
+                                if (MainApp.App != null)
+                                {
+                                    TAMessageBox.Show(MainApp.App.MainForm, Properties.Resources.AnalysisModelFactory_LoadFromResources_Exception,
+                                        e.Message, MessageBoxIcon.Error);
+                                }
                             }
-                            // The definition is added even when loading it threw an exception, so
-                            // a partly loaded definition can still be registered. Two resources
-                            // with the same TypeId make Add throw, and that aborts the rest of the
-                            // startup load.
-                            _definitions.Add(modelDefinition.TypeId, modelDefinition);
 
                             if (modelStream != null)
                             {
