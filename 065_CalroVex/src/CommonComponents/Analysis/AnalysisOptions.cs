@@ -211,9 +211,9 @@ namespace CalroVex.CommonComponents.Analysis
         {
             var fileName = DefaultsFileName;
 
-            // OpenOrCreate does not truncate, so a shorter write leaves stale bytes from the
-            // previous file after the new content.
-            using (Stream stream = new FileStream( fileName, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None ))
+            // Create truncates an existing file, so no bytes from the previous file remain
+            // after the new content.
+            using (Stream stream = new FileStream( fileName, FileMode.Create, FileAccess.Write, FileShare.None ))
             {
                 using (var writer = new BinaryWriter( stream ))
                 {
