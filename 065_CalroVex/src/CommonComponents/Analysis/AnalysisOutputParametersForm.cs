@@ -502,7 +502,7 @@ namespace CalroVex.CommonComponents.Analysis
             lockButton.Enabled = enabled && wrapper.CanLock;
             unlockButton.Enabled = enabled && wrapper.CanUnlock;
 
-            unlockWithHintButton.Enabled = enabled && wrapper.CanUnlock;
+            unlockWithHintButton.Enabled = enabled && wrapper.CanGuess;
 
             // These flags come from the last FillParametersList and are not recomputed after a
             // single lock or unlock, so they can lag until the next refill.
@@ -662,8 +662,7 @@ namespace CalroVex.CommonComponents.Analysis
         /// </summary>
         private void UnlockWithHint()
         {
-            // Unlocking with a hint is gated on CanGuess, while the button is enabled on
-            // CanUnlock, so a click can do nothing.
+            // Unlocking with a hint is gated on CanGuess, the same check that enables the button.
             if (GuessAllowed)
             {
                 IObjectList item = GetSelectedParameter();
