@@ -55,9 +55,9 @@ namespace CalroVex.CommonComponents.Analysis
         {
             var filename = DefaultsFileName;
 
-            // OpenOrCreate keeps the old length, so a shorter list can leave trailing bytes from a
+            // Create truncates an existing file, so a shorter list leaves no trailing bytes from a
             // previous save.
-            using (Stream stream = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None))
+            using (Stream stream = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None))
             {
                 using (var writer = new BinaryWriter(stream))
                 {
