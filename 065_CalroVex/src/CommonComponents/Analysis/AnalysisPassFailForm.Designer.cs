@@ -16,6 +16,9 @@ namespace CalroVex.CommonComponents.Analysis
             if( disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if( disposing )
+            {
                 pointValuesListView.SelectionChangedEvent -= PointValuesListViewOnSelectionChangedEvent;
             }
             base.Dispose( disposing );
