@@ -380,6 +380,8 @@ namespace CalroVex.CommonComponents.Analysis
         private void parameterComboBox_EditComplete(AnalysisPassFailDefinition definition)
         {
             int index = _parameterEditControl.SelectedIndex;
+            if (index < 0)
+                return;
            // The combo index maps straight into _availableParameters, which matches because both
            // were filled from that list in the same order.
            Tuple<string, AnalysisParameterType, int> parameterDefinition = _availableParameters[index];
