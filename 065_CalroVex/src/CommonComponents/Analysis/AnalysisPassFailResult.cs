@@ -67,9 +67,11 @@ namespace CalroVex.CommonComponents.Analysis
 		/// <param name="context">Passed to Read() method</param>
 		public AnalysisPassFailResult(BinaryReader reader, IFastSerializationLog log, object context)
 		{
-			// Any PreRead failure is not reported, because the Boolean returned by Read is
-			// discarded and the object is left partly unset.
-			Read(reader, log, context);
+			// Any PreRead failure is reported by throwing, so no partly unset object is returned.
+			if (!Read(reader, log, context))
+			{
+				throw new InvalidDataException("AnalysisPassFailResult could not be read.");
+			}
 		}
 
 		#endregion
