@@ -110,9 +110,9 @@ namespace CalroVex.CommonComponents.Analysis
             Stream s = null;
             try
             {
-                // OpenOrCreate does not truncate, so when the new data is shorter than the old
-                // file, trailing bytes from the old content remain after it.
-                s = new FileStream(filename, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write, System.IO.FileShare.None);
+                // Create truncates an existing file, so no trailing bytes from the old content
+                // remain after the new data.
+                s = new FileStream(filename, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.None);
                 FastBinaryFormatter fastBinaryFormatter = new FastBinaryFormatter();
                 fastBinaryFormatter.FastSerialize(s, this, null);
             }

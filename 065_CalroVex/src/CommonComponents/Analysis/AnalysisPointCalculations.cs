@@ -65,9 +65,9 @@ namespace CalroVex.CommonComponents.Analysis
             Stream s = null;
             try
             {
-                // OpenOrCreate does not truncate the file, so when the new content is shorter than
-                // the old file, stale bytes remain at the end.
-                s = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
+                // Create truncates an existing file, so no stale bytes from the old content remain
+                // at the end.
+                s = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None);
                 FastBinaryFormatter fastBinaryFormatter = new FastBinaryFormatter();
 
                 fastBinaryFormatter.FastSerialize(s, this, null);

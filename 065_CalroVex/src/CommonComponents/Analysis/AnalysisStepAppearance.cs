@@ -201,9 +201,9 @@ namespace CalroVex.CommonComponents.Analysis
         public void SaveDefaults()
         {
             var path = DefaultsFileName;
-            // With OpenOrCreate an existing file is not truncated. If the new content is shorter
-            // than the old, the old trailing bytes stay at the end of the file.
-            using (Stream stream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None))
+            // Create truncates an existing file, so no trailing bytes from the old content stay
+            // at the end of the file.
+            using (Stream stream = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.None))
             {
                 using (var writer = new BinaryWriter(stream))
                 {

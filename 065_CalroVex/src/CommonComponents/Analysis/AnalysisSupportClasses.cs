@@ -632,9 +632,9 @@ namespace CalroVex.CommonComponents.Analysis
             Stream stream = null;
             try
             {
-                // OpenOrCreate does not truncate; if the new content is shorter than an existing
-                // file, old trailing bytes remain after it.
-                stream = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
+                // Create truncates an existing file, so no old trailing bytes remain after the new
+                // content.
+                stream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.None);
                 var serializer = new FastBinaryFormatter();
                 serializer.FastSerialize(stream, this, null);
             }

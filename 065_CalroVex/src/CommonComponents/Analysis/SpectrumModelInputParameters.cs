@@ -92,9 +92,8 @@ namespace CalroVex.CommonComponents.Analysis
             Stream stream = null;
             try
             {
-                    // OpenOrCreate writes from the start of an existing file without truncating
-                    // it.
-                    stream = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
+                    // Create truncates an existing file before writing from its start.
+                    stream = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None);
 
                     FastBinaryFormatter formatter = new FastBinaryFormatter();
 
