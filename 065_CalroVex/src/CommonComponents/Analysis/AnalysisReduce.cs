@@ -74,6 +74,7 @@ namespace CalroVex.CommonComponents.Analysis
                         nextPoint += stepSize;
                         pointsToSave[p++] = (int)nextPoint;
                     }
+                    pointsToSave[_reduceTo - 1] = pointCount - 1;
                 }
                 else
                 {
@@ -99,18 +100,24 @@ namespace CalroVex.CommonComponents.Analysis
 
                     // Always keep the bad points
                     int numBadPoints = pointCount - m.RowCount;
-                    // This changes the field itself, so a second call on the same instance would
-                    // use the lowered target.
-                    _reduceTo -= numBadPoints;
-                    for (int i = 0; i < numBadPoints; ++i)
+                    // The lowered target is kept local, so each call starts from the same target.
+                    int reduceTo = _reduceTo - numBadPoints;
+                    // The bad points are the original indices that are missing from the copy.
+                    var inCopy = new bool[pointCount];
+                    for (int i = 0; i < m.RowCount; ++i)
                     {
-                        // Relies on GetOriginalIndex mapping the first rows to the bad points left
-                        // out of the copy.
-                        pointsToSave[p++] = m.GetOriginalIndex(i);
+                        inCopy[m.GetOriginalIndex(i)] = true;
+                    }
+                    for (int i = 0; i < pointCount && p < pointsToSave.Length; ++i)
+                    {
+                        if (!inCopy[i])
+                        {
+                            pointsToSave[p++] = i;
+                        }
                     }
 
                     // Now check if we've still got to save
-                    if (_reduceTo > 1)
+                    if (reduceTo > 1)
                     {
                         if (_technique == AnalysisReduceForm.Technique.EqualCurvePathRegions)
                         {
@@ -130,9 +137,9 @@ namespace CalroVex.CommonComponents.Analysis
                                 double x = m[i, 0];
                                 double y = m[i, 1];
                                 // Scaling each delta by its range makes x and y count equally in
-                                // the path length. A flat range divides by zero.
-                                double xd = (x - xLast)/xRange;
-                                double yd = (y - yLast)/yRange;
+                                // the path length. A flat range adds nothing.
+                                double xd = xRange > 0 ? (x - xLast)/xRange : 0;
+                                double yd = yRange > 0 ? (y - yLast)/yRange : 0;
                                 length += Math.Sqrt(yd*yd + xd*xd);
                                 curveLength[i] = length;
                                 xLast = x;
@@ -147,7 +154,7 @@ namespace CalroVex.CommonComponents.Analysis
                         // Walk all the points in x, moving the current one as soon as I find the first point less than it
                         double minX, maxX;
                         m.GetRange(0, out minX, out maxX);
-                        double stepSize = (maxX - minX)/(_reduceTo - 1);
+                        double stepSize = (maxX - minX)/(reduceTo - 1);
                         // Starts at the largest value and keeps a point each time the next lower
                         // row falls below the current threshold. This gives about one point per
                         // step of width.
@@ -171,7 +178,7 @@ namespace CalroVex.CommonComponents.Analysis
                         }
 
                         // Ask ourselves if the last index is in there...
-                        if (p < _reduceTo)
+                        if (p < reduceTo)
                         {
                             pointsToSave[p] = m.GetOriginalIndex(0);
                         }
