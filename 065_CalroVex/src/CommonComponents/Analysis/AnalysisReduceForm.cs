@@ -23,6 +23,8 @@ namespace CalroVex.CommonComponents.Analysis
 
         private const int YSpacing = 17;
         private int _selectedStepIndex;
+        private int _enteredReduceTo;
+        private bool _settingSelection;
 
         public int ReduceTo
         {
@@ -211,11 +213,11 @@ namespace CalroVex.CommonComponents.Analysis
             // number.
             labelMaxNumberOfPoints.Text = maxPointCount.ToString(CultureInfo.CurrentCulture);
 
-            if (_reduceTo >= maxPointCount)
+            if (_reduceTo >= maxPointCount && maxPointCount > 0)
             {
                 // Lowers the default to the largest power of ten not above the largest count, e.g.
-                // 4500 points gives 1000 and 1000 points gives 1000. With no listed steps
-                // maxPointCount stays -1, and Log10 of a negative number is NaN.
+                // 4500 points gives 1000 and 1000 points gives 1000. With no listed steps or no
+                // points the target is left as it is.
                 _reduceTo = (int)Math.Pow(10,Math.Floor(Math.Log10(maxPointCount)));
             }
             textBoxReduceTo.Text = _reduceTo.ToString(CultureInfo.CurrentCulture);
@@ -251,7 +253,7 @@ namespace CalroVex.CommonComponents.Analysis
                 errorProvider1.SetError(textBoxReduceTo, "");
                 // The text has already been checked here, so this parse gives a value between 1
                 // and the displayed maximum, or 0 when the box is empty.
-                int.TryParse(textBoxReduceTo.Text, out _reduceTo);
+                int.TryParse(textBoxReduceTo.Text, out _enteredReduceTo);
                 UpdateSelection();
             }
         }
@@ -266,7 +268,7 @@ namespace CalroVex.CommonComponents.Analysis
             {
                 if (!SingleStep || _selectedStepIndex == stepIndex)
                 {
-                    bool pointInRange = _reduceTo <= _pointCount[stepIndex];
+                    bool pointInRange = _enteredReduceTo <= _pointCount[stepIndex];
                     if (pointInRange)
                     {
                         okEnabled = true;
@@ -274,7 +276,9 @@ namespace CalroVex.CommonComponents.Analysis
                     // Highlights the steps the target can apply to. In single-step mode the only
                     // row is index 0. The selection handler below clears selections raised by the
                     // user.
+                    _settingSelection = true;
                     listViewSteps.Items[SingleStep ? 0 : stepIndex].Selected = pointInRange;
+                    _settingSelection = false;
                     // Set inside the loop, so when no step is listed the button keeps its previous
                     // state.
                     buttonOk.Enabled = okEnabled;
@@ -342,7 +346,7 @@ namespace CalroVex.CommonComponents.Analysis
         private void listViewSteps_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
         {
             // Do this in case the user manages to pick a single item in the list.  We don't want anything to be selected
-            if (e.IsSelected) e.Item.Selected = false;
+            if (e.IsSelected && !_settingSelection) e.Item.Selected = false;
         }
 
         public enum Technique
