@@ -912,6 +912,10 @@ namespace CalroVex.CommonComponents.Analysis
                             AddStandardVariable(AnalysisVariableConstants.EndY);
                             break;
                         case AnalysisRampType.StepTransition:
+                            AddStandardVariable(AnalysisVariableConstants.Midpoint);
+                            AddStandardVariable(AnalysisVariableConstants.ChangeUnsigned);
+                            AddStandardVariable(AnalysisVariableConstants.ChangeUnsignedNormalized);
+                            AddStandardVariable(AnalysisVariableConstants.OnsetX);
 
                             break;
                         case AnalysisRampType.Onset2:
