@@ -72,12 +72,12 @@ namespace CalroVex.CommonComponents.Analysis
             {
                 // The scale doubles whenever the count reaches it, so the bar never passes full:
                 // with count 150 and base 200, log10(7.5) ≈ 0.88.
-                if (iCnt >= iBase)
+                while (iCnt >= iBase)
                     iBase = iBase * 2;
 
-                // At count 0 this is log10(0), which is negative infinity; at count 10 with base
+                // At count 0 the bar stays at 0; at count 10 with base
                 // 100 it is 0.
-                statBarProgress.PercentComplete = Math.Log10(10.0 * iCnt / iBase);
+                statBarProgress.PercentComplete = iCnt > 0 ? Math.Log10(10.0 * iCnt / iBase) : 0.0;
 
                 string txt = string.Format(Resources.AnalysisStatusMsg_onIdleTick_Iteration___0__Error___1_, iCnt, new DoubleFormatter().Format(lastError));
                 statBarLabel.Text = txt;
