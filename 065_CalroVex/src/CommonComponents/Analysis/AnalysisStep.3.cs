@@ -79,9 +79,8 @@ namespace CalroVex.CommonComponents.Analysis
 			}
 
 			outputParameterIndex = 0;
-			for (int i = 0; i < Parameters.Count; i++)
+			foreach (var def in _definition.CalculatedParameterDefinitions)
 			{
-				var def = Parameters[i].Definition;
 				var variableIdSource = def.VariableIdSource;
 				var isXOrYVariableSource = variableIdSource != AnalysisParameterVariableIdSource.None &&
 				                           variableIdSource != AnalysisParameterVariableIdSource.NoneWithXYUnitString &&
