@@ -164,7 +164,6 @@ namespace CalroVex.CommonComponents.Analysis
                 yield return ParameterInformation.CreateString(analysisParameter.GetSymbolicNameText(variablePreferences, false, out unit), Schema.AnalysisPassFailResult.Parameter);
                 yield return ParameterInformation.CreateBool(passFailResult.Passed, Schema.AnalysisPassFailResult.Passed);
                 yield return ParameterInformation.CreateDouble(displayValue, Schema.AnalysisPassFailResult.Value, units:analysisParameter.GetStronglyTypedUnits(_model, variablePreferences, variables));
-                yield return ParameterInformation.CreateDouble(displayValue, Schema.AnalysisPassFailResult.Value, units:analysisParameter.GetStronglyTypedUnits(_model, variablePreferences, variables));
             }
             yield return ParameterInformation.CreateCollectionEnd(Schema.Analysis.PassFailResults);
         }
