@@ -92,11 +92,9 @@ namespace CalroVex.CommonComponents.Analysis
                             double sumY = 0.0;
                             for (int row = 0; row < size; row++)
                             {
-                                // Rows are filtered on column 1, but the mean uses the logarithm
-                                // of column yIndex. For Y columns beyond the first, a row can pass
-                                // with a non-positive Y and add NaN or negative infinity to the
-                                // mean.
-                                double xValue = experiment[row, 1];
+                                // Rows are filtered on column yIndex, the same column whose
+                                // logarithm is added to the mean.
+                                double xValue = experiment[row, yIndex];
                                 if (xValue > 0)
                                 {
                                     sumY += Math.Log(experiment[row, yIndex]);
@@ -111,8 +109,8 @@ namespace CalroVex.CommonComponents.Analysis
                                 double x = experiment[row, yIndex];
                                 double y1 = analysis[row, yIndex];
 
-                                // This loop filters on the measured Y itself, not on column 1, so
-                                // its row set can differ from the one used for the mean.
+                                // This loop filters on the measured Y itself, so its row set
+                                // matches the one used for the mean.
                                 if (x > 0)
                                 {
                                     x = Math.Log(x);
@@ -156,12 +154,12 @@ namespace CalroVex.CommonComponents.Analysis
                 {
                     for (int region = 0; region < regionCount; region++)
                     {
-                        // Regions are combined as the regionCount-th root of the sum of powers,
-                        // with no division by regionCount, unlike the per-Y step above. Two
-                        // regions at 0.9 each give sqrt(0.81 + 0.81) ≈ 1.27.
+                        // Regions are combined as the regionCount-th root of the mean of powers,
+                        // like the per-Y step above. Two regions at 0.9 each give
+                        // sqrt((0.81 + 0.81) / 2) = 0.9.
                         sumRSq += Math.Pow(RSquaredRegion[region], regionCount);
                     }
-                    sumRSq = Math.Pow(sumRSq, 1.0 / regionCount);
+                    sumRSq = Math.Pow(sumRSq / regionCount, 1.0 / regionCount);
                 }
                 // The result stays 0 when there is no matrix input data.
                 result = sumRSq;
