@@ -398,8 +398,8 @@ namespace CalroVex.CommonComponents.Analysis
                 }
             }
             _deserialized = true;
-            // MatrixInputData is dereferenced here whatever the type of o is.
-            if (MatrixInputData.InputZone != null)
+            // MatrixInputData may be null here whatever the type of o is.
+            if (MatrixInputData?.InputZone != null)
             {
                 BespokeInitializationPrologue(MatrixInputData.InputZone, MatrixInputData.Variables);
                 // Bespoke initialization runs only once an input zone is known, after
