@@ -489,7 +489,7 @@ namespace CalroVex.CommonComponents.Analysis
             State == AnalysisStepState.Finished ||
             State == AnalysisStepState.FinishedAndAdjusting ||
             State == AnalysisStepState.FinishedAndSecondaryAdjusting ||
-            _model.State == AnalysisStepState.FinishedAndTertiaryAdjusting;
+            State == AnalysisStepState.FinishedAndTertiaryAdjusting;
 
         // Gets the number of cursors used in this step
         public virtual int XCursorCount => 0;
