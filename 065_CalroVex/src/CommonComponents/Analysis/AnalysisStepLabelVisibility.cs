@@ -244,7 +244,7 @@ namespace CalroVex.CommonComponents.Analysis
 				{
 					for (int i = 0; i < strCol.Count && index == -1; i++)
 					{
-						if (strCol[i].StartsWith(p))
+						if (strCol[i].StartsWith(p + "#", StringComparison.Ordinal))
 						{
 							index = i;
 						}
