@@ -134,7 +134,7 @@ namespace CalroVex.CommonComponents.Analysis
 							yFirst = zone.Matrix.GetDouble(_yVariable, i);
 							++i;
 							// A zone whose points are all NaN makes the whole operation fail.
-							if (i == zone.Matrix.PointCount) { return false; }
+							if (i == zone.Matrix.PointCount && (double.IsNaN(xFirst) || double.IsNaN(yFirst))) { return false; }
 						} while (double.IsNaN(xFirst) || double.IsNaN(yFirst));
 						i = zone.Matrix.PointCount - 1;
 						do
@@ -142,7 +142,7 @@ namespace CalroVex.CommonComponents.Analysis
 							xLast = zone.Matrix.GetDouble(_xVariable, i);
 							yLast = zone.Matrix.GetDouble(_yVariable, i);
 							--i;
-							if (i == -1) { return false; }
+							if (i == -1 && (double.IsNaN(xLast) || double.IsNaN(yLast))) { return false; }
 						} while (double.IsNaN(xLast) || double.IsNaN(yLast));
 
 						if (xFirst > xLast)
