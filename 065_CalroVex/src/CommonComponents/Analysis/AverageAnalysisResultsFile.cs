@@ -76,6 +76,7 @@ namespace CalroVex.CommonComponents.Analysis
 			if (maxX > XMax) maxX = XMax;
 			double d = (maxX - minX) / ptCnt;
 			List<Guid> eList = buildEnabledList();
+			eList.RemoveAll(key => !splineSet.ContainsKey(key));
 			int splineCnt = eList.Count;
 
 			ResultsMatrix rmAvg = AvgZone.Matrix;
