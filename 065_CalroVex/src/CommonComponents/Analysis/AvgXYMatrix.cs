@@ -37,15 +37,15 @@ namespace CalroVex.CommonComponents.Analysis
 				TAMatrix proc = ProcessMatrix(tam);
 				double mx = proc[0].Max;
 				double mn = proc[0].Min;
-				if (mx > maxBegin) maxBegin = mx;
-				if (mn < minEnd) minEnd = mn;
+				if (mn > maxBegin) maxBegin = mn;
+				if (mx < minEnd) minEnd = mx;
 				splineSet.Add(new CubicSpline(proc, 0, 1));
 				bool OK = splineSet[splineSet.Count - 1].Succeeded;
 			}
 			// Explicit limits are kept only where they lie inside the bounds found from the
 			// inputs. NaN means no limit was given.
-			if (minEnd > minValue || double.IsNaN(minValue)) minValue = minEnd;
-			if (maxBegin < maxValue || double.IsNaN(maxValue)) maxValue = maxBegin;
+			if (maxBegin > minValue || double.IsNaN(minValue)) minValue = maxBegin;
+			if (minEnd < maxValue || double.IsNaN(maxValue)) maxValue = minEnd;
 			double stp = (maxValue - minValue) / NumberOfPoints;
 			for (int i = 0; i < NumberOfPoints; ++i)
 			{
@@ -95,7 +95,7 @@ namespace CalroVex.CommonComponents.Analysis
 		{
 			TAMatrix m = BuildDeviationMatrix(true); // relative
 			List<double> vec = new List<double> { };
-			for (int i = 0; i < ColumnCount; ++i)
+			for (int i = 0; i < splineSet.Count; ++i)
 				vec.Add(m[i + 1].Average());
 			return vec;
 		}
