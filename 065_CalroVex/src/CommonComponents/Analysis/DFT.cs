@@ -193,6 +193,10 @@ namespace CalroVex.CommonComponents.Analysis
 					{
 						phaseTemp += Math.PI * 2;
 					}
+					else if (phaseTemp > Math.PI * 1.5)
+					{
+						phaseTemp -= Math.PI * 2;
+					}
 					matrix.SetValue(VariableConstants.DFTPhaseShift, index, phaseTemp);
 					// magnitude ratio.
 					double magTemp = magnitude2 / magnitude1;
