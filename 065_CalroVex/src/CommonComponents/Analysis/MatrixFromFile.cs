@@ -65,9 +65,9 @@ namespace CalroVex.CommonComponents.Analysis
 		private bool fromClipboard(int ColumnCnt, TextDataFormat tdf){
 			if(Clipboard.ContainsText(tdf)){
 				string cb = Clipboard.GetText(tdf);
-				// In this path delim is never set, because getFormat is not called, so Split uses
-				// whatever delim holds.
+				// getFormat is not called in this path, so delim is set here from the clipboard format.
 				tf =  tdf == TextDataFormat.CommaSeparatedValue ? textFormat.csv : textFormat.whitespace;// can be a mix of whitespace and tabs
+				delim = tf == textFormat.csv ? csvDelim : wsDelim;
 				string[] lines = cb.Split(newlineDelim, StringSplitOptions.RemoveEmptyEntries);				
 				 try{
 					foreach(string l in lines)
