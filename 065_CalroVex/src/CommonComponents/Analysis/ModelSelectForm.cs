@@ -42,8 +42,9 @@ namespace CalroVex.CommonComponents.Analysis
             get
             {
                 // Read this only while a model node is selected. A group node or no selection
-                // gives null here, and AfterSelect enables OK only for model nodes.
-                return GetSelectedAnalysisModel().TypeId;
+                // gives Guid.Empty here, and AfterSelect enables OK only for model nodes.
+                AnalysisModelDefinition model = GetSelectedAnalysisModel();
+                return (model != null) ? model.TypeId : Guid.Empty;
             }
             set
             {
@@ -211,6 +212,10 @@ namespace CalroVex.CommonComponents.Analysis
                 modelNameLabel.Text = node.Model.Name;
                 modelDescriptionLabel.Text = node.Model.Description;
                 equationRichTextBox.Rtf = MakeRichText(node.Model.DisplayEquation);
+            }
+            else
+            {
+                ClearSelectedModel();
             }
             // Selecting a group node disables OK, so the dialog cannot be accepted without a
             // model.
