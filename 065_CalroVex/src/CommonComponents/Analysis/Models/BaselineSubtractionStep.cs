@@ -190,6 +190,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
 			}
 
 			int oldIndex = -1;
+			int prevIndex = -1;
 			int endIndex = baselineVector.Count;
 
 			// Ensure consistency of index
@@ -198,8 +199,9 @@ namespace CalroVex.CommonComponents.Analysis.Models
 			bool found = value.EqualishTo(baselineVector[pointIndex]);
 			// Walks one step per pass toward the value. It stops at either end without a match,
 			// which leaves the search below to finish.
-			while (!found && pointIndex >= 0 && pointIndex < endIndex - 1 && pointIndex != oldIndex)
+			while (!found && pointIndex >= 0 && pointIndex < endIndex - 1 && pointIndex != oldIndex && pointIndex != prevIndex)
 			{
+				prevIndex = oldIndex;
 				oldIndex = pointIndex;
 
 				// monotonically increasing?
