@@ -49,7 +49,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
             SolventViscosity = Math.Sqrt(4.0*ModifiedInertia*ElasticModulus)*(IsOverdamped ? 1.1 : 0.9);
             var temp = (SolventViscosity*0.5)/ModifiedInertia;
             var test = temp*temp;
-            if ((ElasticModulus/ModifiedInertia) > (test*0.99))
+            if (IsOverdamped && (ElasticModulus/ModifiedInertia) > (test*0.99))
             {
                 ElasticModulus = (test*ModifiedInertia)/2.0;
             }
@@ -79,11 +79,11 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
             var temp = solventViscosity*0.5/ModifiedInertia;
             var d = Math.Pow(temp, 2);
             var omega = elasticModulus/ModifiedInertia;
-            // The curve is evaluated only when the squared damping rate exceeds G / I; otherwise
-            // every point is set to the 1e35 sentinel.
-            if (d > omega)
+            // The curve is evaluated only when the squared damping rate exceeds G / I (overdamped)
+            // or falls below it (underdamped); otherwise every point is set to the 1e35 sentinel.
+            if (IsOverdamped ? d > omega : omega > d)
             {
-                var omega1 = Math.Sqrt(d - (omega));
+                var omega1 = Math.Sqrt(Math.Abs(d - (omega)));
 
                 for (var i = 0; i < outputMatrix.RowCount; i++)
                 {
