@@ -50,9 +50,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
             SolventViscosity = Math.Sqrt(4.0*ModifiedInertia*ElasticModulus)*(IsOverdamped?1.1:0.9);
             var temp = (SolventViscosity*0.5)/ModifiedInertia;
             var test = Math.Pow(temp,2);
-            // If the guess would still oscillate, the viscosity is raised to 2.5 · I · sqrt(G /
-            // I).
-            if ((ElasticModulus/ModifiedInertia) > test)
+            // If the overdamped guess would still oscillate, the viscosity is raised to 2.5 · I ·
+            // sqrt(G / I).
+            if (IsOverdamped && (ElasticModulus/ModifiedInertia) > test)
             {
                 SolventViscosity = Math.Sqrt(ElasticModulus/ModifiedInertia)*ModifiedInertia*2.5;
             }
@@ -90,9 +90,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
                 var temp = (solventViscosity * 0.5)/ModifiedInertia;
                 var d = Math.Pow(temp,2);
                 var omega = elasticModulus/ModifiedInertia;
-                if (d > omega)
+                if (IsOverdamped ? d > omega : d < omega)
                 {
-                    var omega1 = Math.Sqrt(d - (omega));
+                    var omega1 = Math.Sqrt(IsOverdamped ? d - (omega) : (omega) - d);
 
                     for (var i = 0; i < outputMatrix.RowCount; i++)
                     {
