@@ -127,11 +127,11 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
                 var lambda1s = Math.Pow(lambda1, 2);
                 var c3 = (ModifiedInertia*eta3)/(eta*eta1)*(2.0*lambda1/eta - 1.0/ ModifiedInertia);
                 var b2 = (eta*eta1)/(ModifiedInertia*eta3);
-                // The oscillation frequency needs b2 > lambda1²; otherwise the curve is the
-                // sentinel.
-                if (b2 > lambda1s)
+                // The frequency needs b2 > lambda1² when underdamped, and the reverse when
+                // overdamped; otherwise the curve is the sentinel.
+                if (IsOverdamped ? lambda1s > b2 : b2 > lambda1s)
                 {
-                    var b1 = Math.Sqrt(b2 - lambda1s);
+                    var b1 = Math.Sqrt(Math.Abs(b2 - lambda1s));
                     for (var i = 0; i < matrixRows; i++)
                     {
                         double j;

@@ -81,10 +81,11 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
             {
                 var omega = Math.Pow(elasticModulus,2) / (4.0 * polymericViscSquared);
                 var omega1 = elasticModulus/ ModifiedInertia;
-                // Requires G / I > G² / (4 ηp²), so the square root for omega2 is real.
-                if (omega1 > omega)
+                // Requires G / I > G² / (4 ηp²) when underdamped, and the reverse when overdamped,
+                // so the square root for omega2 is real.
+                if (IsOverdamped ? omega > omega1 : omega1 > omega)
                 {
-                    var omega2 = Math.Sqrt(omega1 - omega);
+                    var omega2 = Math.Sqrt(Math.Abs(omega1 - omega));
                     omega = (elasticModulus * 1.0) / polymericViscosity;
                     omega1 = omega - (polymericViscosity/ ModifiedInertia);
                     // omega1 is reused as G/ηp − ηp/I, which is a divisor below.
