@@ -122,9 +122,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
             // The last argument is 1 for creep-recovery data and 0 for creep data.
             Int32 returnValue = CreepToContinuousRetardationSpectrum64(x, y, numPoints, freiburgInputParameters, _j, _g, _t, _jError, _gError, ref freiburgOutputParameters, IsCreepRecovery ? (Int16)1 : (Int16)0);
 
-            // Results are accepted only when the call returns zero and at least one term comes
+            // Results are accepted only when the call returns zero and at least two terms come
             // back. Otherwise the step is marked fatal and no parameters change.
-            if (returnValue == 0 && freiburgOutputParameters.NumberOfTerms > 0)
+            if (returnValue == 0 && freiburgOutputParameters.NumberOfTerms > 1)
             {
                 Parameters[J0Index].OutputValue = freiburgOutputParameters.J0;
                 Parameters[Eta0Index].OutputValue = freiburgOutputParameters.Eta0;
