@@ -86,6 +86,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
                 }
 
                 int n = zone.Matrix.PointCount;
+                if (n == 0)
+                    continue;
                 double tBegin = zone.Matrix.GetDouble(VariableConstants.TimeSeconds, 0);
                 double tEnd = zone.Matrix.GetDouble(VariableConstants.TimeSeconds, n - 1);
                 // Trimming applies only when the offset is positive and falls within this zone's
