@@ -31,8 +31,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
         {
             int rowCount = matrix.RowCount;
             // Fits start no earlier than row 5, or the row count if that is smaller. With clipping
-            // active, only the start row rowCount is tried.
-            int startIndex = RangeActiveDuringClipping ? rowCount : Math.Min(5, rowCount);
+            // active, fits may start from row 0.
+            int startIndex = RangeActiveDuringClipping ? 0 : Math.Min(5, rowCount);
             int finishIndex = rowCount;
 
             double maxRegression = 0;
