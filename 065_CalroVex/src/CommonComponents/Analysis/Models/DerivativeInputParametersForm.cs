@@ -358,7 +358,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
       // cancelButton
       // 
       resources.ApplyResources(this.cancelButton, "cancelButton");
-      this.cancelButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+      this.cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
       this.cancelButton.Name = "cancelButton";
       this.cancelButton.UseVisualStyleBackColor = true;
       // 
