@@ -75,7 +75,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
 
         // Rows that are recalc points, hidden, or NaN in either variable are dropped, so k counts
         // only the rows kept.
-        for (int i = 0; i < matrixRows; i++)
+        for (int i = startPoint; i < matrixRows; i++)
         {
           //If the point isn't a recalc point
           if (!matrix.GetPointFlag(i, ResultsPointStoredFlags.RecalcData))
