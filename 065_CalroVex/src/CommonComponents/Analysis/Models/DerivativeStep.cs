@@ -31,6 +31,9 @@ namespace CalroVex.CommonComponents.Analysis.Models
 
       if (Technique == DerivativeTechnique.CentralDifference)
       {
+        // Fewer than two points can't give a slope, so the output is left as it was.
+        if (inputMatrix.RowCount < 2)
+          return;
         if (Type == DerivativeType.Derivative)
         {
           DoCentralDifference(inputMatrix, outputMatrix);
