@@ -32,8 +32,10 @@ namespace CalroVex.CommonComponents.Analysis.Models.Flow
 
 		protected override void DoAnalysis()
 		{
-			// Models are re-created and appended on every run, while the loop reads only the first
+			// Models are re-created on every run, and the loop reads the first
 			// OutputParameters.Count entries.
+			_models.Clear();
+			_rSquareds.Clear();
 			AddModel(AnalysisManager.Instance.Create(AnalysisModels.NewtonianFlow));
 			AddModel(AnalysisManager.Instance.Create(AnalysisModels.Bingham));
 			AddModel(AnalysisManager.Instance.Create(AnalysisModels.Casson));
