@@ -29,6 +29,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Flow
 
         protected override void DoAnalysis()
         {
+            _models.Clear();
+            _rSquareds.Clear();
+
             // The order of these calls fixes which output parameter holds which model's score,
             // since output parameter i is read from _models[i].
             AddModel(AnalysisManager.Instance.Create(AnalysisModels.Cross));
