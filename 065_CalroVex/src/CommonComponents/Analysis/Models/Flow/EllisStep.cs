@@ -61,7 +61,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Flow
             for (int i = mat.RowCount - 1; i >= 0; i--)
             {
                 double ty = mat[i, 1];
-                if (Math.Abs(ty - etaInf - 0.0) > 1e-35)
+                if (Math.Abs(ty - etaInf - 0.0) > 1e-35 && ty < eta0)
                 {
                     // (eta0 - etaInf) / (eta - etaInf) - 1 equals (k * rate)^n in this model, so
                     // its log10 is linear in log10 rate with slope n.
