@@ -79,9 +79,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Flow
 
             if (Parameters[ConsistencyIndex].IsFree)
             {
-                // The raw intercept 10^intercept is used here without the 1 / slope root taken in
-                // the Cross fit, so it is k^n rather than k.
-                Parameters[ConsistencyIndex].OutputValue = Math.Pow(10, stats.Intercept);
+                // 10^intercept is k^n, so the 1 / slope root is taken as in the Cross fit to give
+                // k.
+                Parameters[ConsistencyIndex].OutputValue = Math.Pow(10, stats.Intercept / stats.Slope);
             }
 
             if (Parameters[RateIndexIndex].IsFree)
