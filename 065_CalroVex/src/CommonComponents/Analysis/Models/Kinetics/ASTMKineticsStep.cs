@@ -191,7 +191,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 
                     for (int i = 0; i < n2pts; i++)
                     {
-                        var temperature = matrix.GetDouble(AnalysisThermalVariableConstants.OneOverPeakMaxTemp, i);
+                        var temperature = matrix.GetDouble(plotTempType != TempType.None ? fetchTempTypeVariable(plotTempType) : AnalysisThermalVariableConstants.OneOverPeakMaxTemp, i);
                         // The column holds 1/T, so this value is the temperature in kelvin even
                         // though the name suggests otherwise.
                         var iTemperature = 1.0 / temperature;
