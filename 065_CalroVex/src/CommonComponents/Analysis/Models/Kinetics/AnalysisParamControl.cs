@@ -100,6 +100,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
         /// </summary>
         private void bumpInputStatus()
         {
+            if (acp == null) return;
             int bInputStatus = (int)acp.InputStatus; 
             acp.InputStatus = (AnalysisCalculatedParameterInputStatus)(++bInputStatus % 3);
             updateUI();
@@ -148,6 +149,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
         private void OnValidateValue(object sender, CancelEventArgs e)
         {
             double x;
+            if (acp == null) { valueBox.Text = emptyValueStr; return; }
             // Unparseable text is dropped and the box is reformatted from the stored value.
             if (double.TryParse(valueBox.Text, out x))
                 acp.InputValue = x;
