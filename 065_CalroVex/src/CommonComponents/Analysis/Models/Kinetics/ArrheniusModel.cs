@@ -102,8 +102,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
         {
             get
             {
-                int index = 0;
-                while (index < MaxConvLevelCount && InputParameters[index].Value != 0) index++;
+                int index = MaxConvLevelCount;
+                while (index > 0 && InputParameters[index - 1].Value == 0) index--;
                 return index;
             }
         }
@@ -249,6 +249,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
         /// </summary>
         protected override bool BespokeInitializationPrologue(IResultsZone zone, AnalysisVariables variables)
         {
+            _lnK1 = null;
             //We stop right away because if there are main errors, they are more important and the rest of this check is area we're possibly already not passed as its attempting to do calculations below
             if (_model.Errors.Count > 0) return true;
 
