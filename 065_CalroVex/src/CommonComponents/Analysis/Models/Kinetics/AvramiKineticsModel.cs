@@ -188,9 +188,10 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
             public override bool Solve()
             {
                 // The base solver fills SolutionVector. Copying it into the step's outputs is the
-                // only thing that makes the fit visible to SetOutputParameters. The method always
-                // returns true, whatever the solver did.
-                base.Solve();
+                // only thing that makes the fit visible to SetOutputParameters. A failed solve
+                // returns false and leaves the outputs untouched.
+                if (!base.Solve())
+                    return false;
 
                 AvramiStep.Parameters[iKParam].OutputValue = SolutionVector[iKParam];
                 AvramiStep.Parameters[iNParam].OutputValue = SolutionVector[iNParam];
