@@ -198,7 +198,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
             // NaN.
             if( preExpFactor > 0 )
             {
-                _paramHelper.SetOutput( AnalysisThermalVariableConstants.LogPreExpFactor, Math.Log10( preExpFactor ) );
+                _paramHelper.SetOutput( AnalysisThermalVariableConstants.LogPreExpFactor, Math.Log10( preExpFactor / secondsPerMinute ) );
                 _paramHelper.SetOutput( AnalysisThermalVariableConstants.LnPreExpFactor, Math.Log( preExpFactor / secondsPerMinute ) );
             }
             else
