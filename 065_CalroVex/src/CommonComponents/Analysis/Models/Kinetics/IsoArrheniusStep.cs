@@ -254,9 +254,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                     // Column 4 gets a copy of the conversion.
                     this[i, 4] = ca;
 
-                    // At α ≤ 0 the rate is set to 0, which avoids α^M with a negative M, or a
+                    // At α ≤ 0 with M nonzero the rate is set to 0, which avoids α^M with a negative M, or a
                     // fractional power of a negative number.
-                    double r = ca <= 0.0 ? 0.0 : kExpTerm * Math.Pow((1.0 - ca), n) * Math.Pow(ca, m);
+                    double r = ca <= 0.0 && m != 0.0 ? 0.0 : kExpTerm * Math.Pow((1.0 - ca), n) * Math.Pow(ca, m);
                     this[i, 3] = r;
                 }
 
