@@ -135,8 +135,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 
                 for (int i = 0; i < RowCount; i++) {
                     double ca = this[i, 1];
-                    // At α ≤ 0 the rate is set to 0, which avoids α^m with a negative m.
-                    double r = ca <= 0.0 ? 0.0 : (k1 + k2 * Math.Pow(ca, m)) * Math.Pow((1.0 - ca), n);
+                    // At α < 0 the rate is set to 0 and at α = 0 it is k1, which avoids α^m with a negative m.
+                    double r = ca < 0.0 ? 0.0 : ca == 0.0 ? k1 : (k1 + k2 * Math.Pow(ca, m)) * Math.Pow((1.0 - ca), n);
                     this[i, 3] = r;
                 }
 
