@@ -63,6 +63,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 		{
 			// do the peak integration first.
             base.DoAnalysis();
+            _calcFlag = false;
 
             // At least four rows are needed before a slope or a spline is taken.
             if (matrix.RowCount > 3)
@@ -222,7 +223,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
             int nRowCount = nDataLast;
 
 			// Set appropriate limits:
-            _convMat = new TAMatrix(nRowCount + 1, 5);
+            _convMat = new TAMatrix(nRowCount, 5);
 
             double dStartTime = matrix[0,2];
 
@@ -360,9 +361,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                 int indRate = rm.GetVariableIndex(AnalysisThermalVariableConstants.ReactionRate);
                 int indTemp = rm.GetVariableIndex(Variables.VariableConstants.Temperature);
 
-                // rr leaves out the last row of _convMat, which PrepareConversionZoneData never
+                // rr covers every row of _convMat, all of which PrepareConversionZoneData
                 // fills.
-                int rr = this._convMat.RowCount - 1;
+                int rr = this._convMat.RowCount;
                 rm.AddPoint(rr);
                 rm.SetValues(indTime, 0, rr, _convMat[0].ToArray(), ResultsHandler.FromExperiment.No);
                 rm.SetValues(indConv, 0, rr, _convMat[1].ToArray(), ResultsHandler.FromExperiment.No);
