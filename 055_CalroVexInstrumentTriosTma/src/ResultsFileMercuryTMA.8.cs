@@ -180,32 +180,39 @@ namespace CalroVex.InstrumentTriosTma
                                 ScalarPool.MainBucket[ThermalScalarIds.UserSampleSize3mm].SetValue(tmaSetupSectionData.SampleSizeParam3);
 
                                 break;
-                            // The remaining cases ignore the decode result too, so each one writes
-                            // whatever the response object holds, both to the instrument scalar
-                            // and to its user copy.
+                            // The remaining cases write the decoded value both to the instrument
+                            // scalar and to its user copy, only when decoding succeeds.
                             case _100663299_CORTEX_PREFERENCES_SUBSTATUS:
                                 TmaCmdGetPreferencesCommandResponse preferencesResponse = new TmaCmdGetPreferencesCommandResponse();
-                                InstrumentItemBase.FromBinary(preferencesResponse, get_rec.Data.GetRange(4, get_rec.Data.Count() - 4), InstrumentProtocolVersion, out ex);
-                                ScalarPool.MainBucket[ScalarIds.SamplePoissonsRatio].SetValue(preferencesResponse.PoissonRatio);
-                                ScalarPool.MainBucket[ThermalScalarIds.UserPoissonRatio].SetValue(preferencesResponse.PoissonRatio);
+                                if (InstrumentItemBase.FromBinary(preferencesResponse, get_rec.Data.GetRange(4, get_rec.Data.Count() - 4), InstrumentProtocolVersion, out ex))
+                                {
+                                    ScalarPool.MainBucket[ScalarIds.SamplePoissonsRatio].SetValue(preferencesResponse.PoissonRatio);
+                                    ScalarPool.MainBucket[ThermalScalarIds.UserPoissonRatio].SetValue(preferencesResponse.PoissonRatio);
+                                }
                                 break;
                             case _100671519_GET_GEOMETRY_FACTOR_SUBSTATUS:
                                 TmaCmdGetGeometryFactorResponse geometryFactorResponse = new TmaCmdGetGeometryFactorResponse();
-                                InstrumentItemBase.FromBinary(geometryFactorResponse, get_rec.Data.GetRange(4, get_rec.Data.Count() - 4), InstrumentProtocolVersion, out ex);
-                                ScalarPool.MainBucket[ThermalScalarIds.InstrumentGeometryFactor].SetValue(geometryFactorResponse.GeometryFactor);
-                                ScalarPool.MainBucket[ThermalScalarIds.UserGeometryFactor].SetValue(geometryFactorResponse.GeometryFactor);
+                                if (InstrumentItemBase.FromBinary(geometryFactorResponse, get_rec.Data.GetRange(4, get_rec.Data.Count() - 4), InstrumentProtocolVersion, out ex))
+                                {
+                                    ScalarPool.MainBucket[ThermalScalarIds.InstrumentGeometryFactor].SetValue(geometryFactorResponse.GeometryFactor);
+                                    ScalarPool.MainBucket[ThermalScalarIds.UserGeometryFactor].SetValue(geometryFactorResponse.GeometryFactor);
+                                }
                                 break;
                             case _100671520_GET_STRAIN_FACTOR_SUBSTATUS:
                                 TmaCmdGetStrainFactorResponse strainFactorResponse = new TmaCmdGetStrainFactorResponse();
-                                InstrumentItemBase.FromBinary(strainFactorResponse, get_rec.Data.GetRange(4, get_rec.Data.Count() - 4), InstrumentProtocolVersion, out ex);
-                                ScalarPool.MainBucket[ThermalScalarIds.InstrumentStrainFactor].SetValue(strainFactorResponse.StrainFactor);
-                                ScalarPool.MainBucket[ThermalScalarIds.UserStrainFactor].SetValue(strainFactorResponse.StrainFactor);
+                                if (InstrumentItemBase.FromBinary(strainFactorResponse, get_rec.Data.GetRange(4, get_rec.Data.Count() - 4), InstrumentProtocolVersion, out ex))
+                                {
+                                    ScalarPool.MainBucket[ThermalScalarIds.InstrumentStrainFactor].SetValue(strainFactorResponse.StrainFactor);
+                                    ScalarPool.MainBucket[ThermalScalarIds.UserStrainFactor].SetValue(strainFactorResponse.StrainFactor);
+                                }
                                 break;
                             case _100671521_GET_STRESS_FACTOR_SUBSTATUS:
                                 TmaCmdGetStressFactorResponse stressFactorResponse = new TmaCmdGetStressFactorResponse();
-                                InstrumentItemBase.FromBinary(stressFactorResponse, get_rec.Data.GetRange(4, get_rec.Data.Count() - 4), InstrumentProtocolVersion, out ex);
-                                ScalarPool.MainBucket[ThermalScalarIds.InstrumentStressFactor].SetValue(stressFactorResponse.StressFactor);
-                                ScalarPool.MainBucket[ThermalScalarIds.UserStressFactor].SetValue(stressFactorResponse.StressFactor);
+                                if (InstrumentItemBase.FromBinary(stressFactorResponse, get_rec.Data.GetRange(4, get_rec.Data.Count() - 4), InstrumentProtocolVersion, out ex))
+                                {
+                                    ScalarPool.MainBucket[ThermalScalarIds.InstrumentStressFactor].SetValue(stressFactorResponse.StressFactor);
+                                    ScalarPool.MainBucket[ThermalScalarIds.UserStressFactor].SetValue(stressFactorResponse.StressFactor);
+                                }
                                 break;
                         }
                     }
