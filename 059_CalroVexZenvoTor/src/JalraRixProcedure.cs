@@ -477,7 +477,7 @@ namespace CalroVex.ZenvoTor
             }
             if (args.NewItems == null && args.OldItems != null && args.OldItems[0] is ModulateTemperatureSegment)
             {
-                if (Segments.All(x => ((Segment)x).Type != SegmentType.ModulateTemperature))
+                if (AllSegments.All(x => ((Segment)x).Type != SegmentType.ModulateTemperature))
                 {
                     List<KeyValuePair<int, string>> tempSignals = new List<KeyValuePair<int, string>>(this.Signals);
                     List<int> modulatedIds = new List<int>(this._instrumentService.Cortex.GetModulatedBasicSignals());
@@ -1137,15 +1137,19 @@ namespace CalroVex.ZenvoTor
                 return;
             }
             uint currentSegment = procStatus.CurrentSegmentIndex;
-            foreach (ISegment test1 in AllSegments)
+            var allSegments = AllSegments;
+            foreach (ISegment test1 in allSegments)
             {
                 Segment segment = (Segment)test1;
-                // The index is looked up in Segments while the loop covers AllSegments. Prep
-                // segments therefore get -1, which is below any uint index, so they are marked
-                // Completed.
-                int index = Segments.IndexOf(test1);
-                // The cast to long keeps the comparison signed, so -1 is not converted into a
-                // large unsigned value.
+                // The index is looked up in the combined list, so prep segments come first and
+                // main segments follow them, after the prep-end divider that baseline and
+                // buoyancy template procedures put on the instrument.
+                int index = allSegments.IndexOf(test1);
+                if (index >= PrepSegments.Count && (ProcedureType == MercuryProcedureType.Baseline || ProcedureType == MercuryProcedureType.BuoyancyTemplate))
+                {
+                    index++;
+                }
+                // The cast to long keeps the comparison signed.
                 if (index < (long)currentSegment)
                 {
                     segment.Status = SegmentStatus.Completed;
@@ -1449,7 +1453,7 @@ namespace CalroVex.ZenvoTor
             }
             if (args.NewItems == null && args.OldItems != null && args.OldItems[0] is ModulateTemperatureSegment)
             {
-                if (this.PrepSegments.All(x => ((Segment)x).Type != SegmentType.ModulateTemperature))
+                if (this.AllSegments.All(x => ((Segment)x).Type != SegmentType.ModulateTemperature))
                 {
                     List<KeyValuePair<int, string>> tempSignals = new List<KeyValuePair<int, string>>(this.Signals);
                     List<int> modulatedIds = new List<int>(this._instrumentService.Cortex.GetModulatedBasicSignals());
@@ -1546,7 +1550,7 @@ namespace CalroVex.ZenvoTor
             this.PrepSegments.CollectionChanged += PrepSegmentsOnCollectionChanged;
             // InitialPressure starts at 200000 in the pressure variable, and InitialTemperature
             // starts at 50. Both use the instrument's limits until the gas limits narrow them.
-            this.InitialPressure = new ValidatableVariableProperty(this._instrumentService.Limits.MinPressure, this._instrumentService.Limits.MaxPressure,
+            this.InitialPressure = new ValidatableVariableProperty(this._instrumentService.Limits.MinPressure * 100000, this._instrumentService.Limits.MaxPressure * 100000,
                 200000.0, _pressureVariable, false, 3);
             this.InitialTemperature = new ValidatableVariableProperty(this._instrumentService.Limits.MinTemperature, this._instrumentService.Limits.MaxTemperature, 50.0, _temperatureVariable, false, 2);
             this.InitialGasSelection = new ValidatableProperty(1, 3, 1);
