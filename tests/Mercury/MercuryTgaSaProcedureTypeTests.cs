@@ -118,6 +118,18 @@ namespace CalroVex.Tests.Mercury
                 Assert.NotNull(sa.GetProcedureOfType(type.Key, 600f, 0f));
         }
 
+        /// <summary>A new JalraRix procedure's initial pressure (200000 Pa) lies within its range, the instrument's pressure limits in pascal.</summary>
+        [Fact]
+        public void ANewJalraRixProceduresInitialPressureIsWithinItsRange()
+        {
+            using (new JobsHost())
+            {
+                var pressure = new CalroVex.ZenvoTor.JalraRixProcedure(StandAside.Of<IUnitsService>(), new JalraRixInstrument(),
+                    StandAside.Of<CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService.INotificationService>()).InitialPressure;
+                Assert.InRange(pressure.DoubleValue, pressure.MinValue, pressure.MaxValue);
+            }
+        }
+
         /// <summary>An SA procedure's setup section sent to a version-0 SA is read back by that version to its end.</summary>
         [Fact]
         public void ASetupSectionSentToAVersionZeroSaIsReadBackToItsEnd()
