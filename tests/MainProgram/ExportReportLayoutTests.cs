@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using ActiproSoftware.UIStudio.Dock;
 using CalroVex.Common.LegacyTriFileFormat;
@@ -18,6 +19,7 @@ using PdfSharp.Pdf.Content.Objects;
 using PdfSharp.Pdf.IO;
 using Trios.Reports.Enums;
 using TXTextControl;
+using Unity;
 using Xunit;
 using W = DocumentFormat.OpenXml.Wordprocessing;
 
@@ -155,6 +157,27 @@ namespace CalroVex.Tests.MainProgram
 
             report.Tree.Nodes.Remove(field.Id);
             Assert.Equal(new[] { "Operator" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+        }
+
+        /// <summary>A table's part of the report (058 SubTextManipulator.FindSubTextPart, which deleting, saving and refreshing
+        /// a table ask) is its own, not that of a table whose id starts with the same digits, and a table list's part is found
+        /// by its id.</summary>
+        [Fact]
+        public void ATablesPartIsItsOwnAndATableListsIsFoundByItsId()
+        {
+            using var report = NewReport();
+            var container = (IUnityContainer)report.GetType().GetField("_container", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(report);
+            Type Internal(string name) => report.GetType().Assembly.GetType("CalroVex.Common.ReportViews.Interfaces." + name);
+            var text = (ServerTextControl)container.Resolve(Internal("ICommonText"), "Back");
+            text.Create();
+            text.Selection.Text = "Results 1\nResults 2\nGrouped results\n";
+            foreach (var part in new[] { new SubTextPart("txmb_Results-120", 120, 1, 9), new SubTextPart("txmb_Results-12", 12, 11, 9), new SubTextPart("TableList_Grouped:15-40-41", 15, 21, 15) })
+                Assert.Equal(SubTextPartCollection.AddResult.OK, text.SubTextParts.Add(part));
+            var manipulator = container.Resolve(Internal("ISubTextManipulator"));
+            string Find(string method, int id) => ((SubTextPart)manipulator.GetType().GetMethod(method, new[] { Internal("ICommonText"), typeof(int) }).Invoke(manipulator, new object[] { text, id }))?.Name;
+
+            Assert.Equal("txmb_Results-12", Find("FindSubTextPart", 12));
+            Assert.Equal("TableList_Grouped:15-40-41", Find("FindSubTextPartTableList", 15));
         }
 
         /// <summary>Loading the shipped default layout (as EuphylliaAppWrap.LoadLayout does) places the
