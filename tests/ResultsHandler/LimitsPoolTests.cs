@@ -33,5 +33,15 @@ namespace CalroVex.Tests.ResultsHandler
             Assert.Null(LimitsPool.CheckValueInRange(high / 2, scalar, variable, preferences,
                 new List<ILimitsPool> { limits }, "{0}", out _));
         }
+
+        [Fact]
+        public void AValueAtTheHighWarningLimitWarnsWhenTheLimitIsSmallerThan()
+        {
+            var record = new LimitsRecord((uint)(LimitsRecord.LimitsFlags.HiWarn | LimitsRecord.LimitsFlags.SmallerThan),
+                new double[] { 0, 0, 0, 10, 0 });
+
+            Assert.Equal(LimitCheck.HiWarn, record.CheckValue(10.0));
+            Assert.Equal(LimitCheck.Ok, record.CheckValue(9.0));
+        }
     }
 }
