@@ -1872,7 +1872,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 Dictionary<int, int> pointNumberOriginalToNewMapping = new Dictionary<int, int>();
                 for (int i = 0; i < count; i++)
                 {
-                    pointNumberOriginalToNewMapping.Add(i, sortOrder[i]);
+                    pointNumberOriginalToNewMapping.Add(sortOrder[i], i);
                 }
                 _pointComments.UpdatePointNumbers(pointNumberOriginalToNewMapping);
                 _pointAttachments.UpdatePointNumbers(pointNumberOriginalToNewMapping);
@@ -2345,10 +2345,13 @@ namespace CalroVex.CommonComponents.ResultsHandler
                         {
                             _data[columnIndex].InsertDefaultValue(pointNumber, numberToInsert);
 
-                            // if forcing NaN, set the inserted value to `NaN` after insertion
+                            // if forcing NaN, set the inserted values to `NaN` after insertion
                             if ( forceNaN && _data[columnIndex].IsNumeric)
                             {
-                                _data[columnIndex].SetValue(pointNumber, Double.NaN);
+                                for (int nanIndex = 0; nanIndex < numberToInsert; nanIndex++)
+                                {
+                                    _data[columnIndex].SetValue(pointNumber + nanIndex, Double.NaN);
+                                }
                             }
                         }
 
@@ -3077,7 +3080,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 }
 
                 // Notify the calculator
-                if (_calculatorActive == true)
+                if (_calculatorActive == true && _calculator != null)
                 {
                     // The calculator receives the clipped count together with the full newValues
                     // array.
@@ -3098,6 +3101,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                         // flagged.
                         _events.Changed(new ModifiedPointValuesEventArgs(new PointRange(startPointNumber, pointCount)));
                     }
+                    RegisterDirty();
                 }
             }
         }
@@ -3126,9 +3130,12 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 }
 
                 // Notify the calculator
-                if (_calculatorActive == true)
+                if (_calculatorActive == true && _calculator != null)
                 {
-                    this._calculator.ValuesChanged(variableIndex, 0, this.PointCount, newValues, fromExperiment);
+                    for (Int32 i = 0; i < pointCount; i++)
+                    {
+                        this._calculator.ValueChanged(variableIndex, pointNumbers[i], newValues[i], fromExperiment);
+                    }
                 }
 
                 // Notify of the value chance
@@ -3144,6 +3151,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                         }
                         _events.Changed(new ModifiedPointValuesEventArgs(new PointRange(0, this.PointCount)));
                     }
+                    RegisterDirty();
                 }
             }
         }
@@ -5763,7 +5771,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 // Both columns and the display flags for a chunk are read inside one transaction.
                 using (Transaction tx = Transaction.On(this))
                 {
-                    var collection = GetColumnValuesAndIndices(columnIndexX, columnIndexY, processingPointIndex, numberOfPointsRead, ignoreHidden, hideInvalidPoints != null, hideInvalidPoints());
+                    var collection = GetColumnValuesAndIndices(columnIndexX, columnIndexY, processingPointIndex, numberOfPointsRead, ignoreHidden, hideInvalidPoints != null, hideInvalidPoints != null && hideInvalidPoints());
                     valuesAsX =  collection.Item1;
                     valuesAsY = collection.Item2;
                     indices = collection.Item3;
@@ -5887,7 +5895,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 bool[] doDisplayFlags;
                 using (Transaction tx = Transaction.On(this))
                 {
-                    var collection = GetColumnValuesAndIndices(columnIndexX, columnIndexY, startIndexForReadCache, numberOfPointsRead, ignoreHidden, hideInvalidPoints != null, hideInvalidPoints());
+                    var collection = GetColumnValuesAndIndices(columnIndexX, columnIndexY, startIndexForReadCache, numberOfPointsRead, ignoreHidden, hideInvalidPoints != null, hideInvalidPoints != null && hideInvalidPoints());
                     valuesAsX = collection.Item1;
                     valuesAsY = collection.Item2;
                     indices = collection.Item3;
