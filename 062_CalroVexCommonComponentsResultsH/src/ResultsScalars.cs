@@ -64,12 +64,13 @@ namespace CalroVex.CommonComponents.ResultsHandler
         }
 
         /// <summary>
-        /// The return value is always true; a failed read skips the merge and is shown only by an
-        /// exception or by the log, which is then discarded.
+        /// Returns false when the read fails; a failed read skips the merge, and the log is then
+        /// discarded.
         /// </summary>
         public bool LoadSpecialScalars(string fileName, bool ignoreIfPresent = false)
         {
             FastSerializationLog fsl = new FastSerializationLog();
+            bool loaded = false;
             using (Stream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.None))
             {
                 using (BinaryReader bw = new BinaryReader(fs))
@@ -77,7 +78,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
                     // The file is read into a temporary pool so that only its user bucket is
                     // merged, leaving the other buckets here untouched.
                     ScalarPool pool = new ScalarPool();
-                    if (pool.FastRead(bw, fsl, null))
+                    loaded = pool.FastRead(bw, fsl, null);
+                    if (loaded)
                     {
                         ScalarBucket bucket = pool.GetChildBucket(UserBucketId);
                         if (bucket != null)
@@ -94,7 +96,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                 }
             }
             
-            return true;
+            return loaded;
         }
 
         /// <summary>
