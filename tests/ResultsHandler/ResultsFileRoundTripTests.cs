@@ -36,5 +36,26 @@ namespace CalroVex.Tests.ResultsHandler
             Assert.Equal((int)OscillationRampType.Frequency, back[0].RampType);
             Assert.Equal(25.0, ((SuperValue)back[0].ScalarPool[ScalarIds.Temperature]).GetDouble());
         }
+
+        [Fact]
+        public void SortingAZoneKeepsEachPointCommentOnItsPoint()
+        {
+            var file = new ResultsFile();
+            file.CreateDefaultObjects();
+            var matrix = file.AddZone().Matrix;
+            var temperature = CalroVex.CommonComponents.Variables.VariableConstants.Temperature;
+            matrix.AddVariable(temperature);
+            matrix.AddPoint(3);
+            matrix.SetValue(temperature, 0, 30.0);
+            matrix.SetValue(temperature, 1, 10.0);
+            matrix.SetValue(temperature, 2, 20.0);
+            matrix.SetPointComments(0, new CommentList { new Comment("hottest") });
+
+            matrix.Sort(temperature);
+
+            Assert.Equal(30.0, matrix.GetDouble(temperature, 2));
+            Assert.Equal(0, matrix.GetPointComments(0).Count);
+            Assert.Equal("hottest", matrix.GetPointComments(2)[0].Text);
+        }
     }
 }
