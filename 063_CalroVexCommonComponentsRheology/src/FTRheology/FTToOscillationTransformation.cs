@@ -542,6 +542,10 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
 					}
 				}
 			}
+			else if (crossPointsCount == 0)
+			{
+				error = string.Format(Properties.Resources.FTRheologyNotACompleteCycle, step.Name);
+			}
 			else
 			{
 				// An odd number of crossings brackets whole cycles from the first crossing to the
@@ -1406,7 +1410,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.FTRheology
 				{
 					summaryStep.RampType = (int)OscillationRampType.Amplitude;
 				}
-				if (Math.Abs(firstAngularFrequency / firstAngularFrequency - 1.0) > 1.03)
+				if (Math.Abs(firstAngularFrequency / summaryStep.Matrix.GetDouble(VariableConstants.AngularFrequency, 1) - 1.0) > 1.03)
 				{
 					summaryStep.RampType = (int)OscillationRampType.Time;
 				}
