@@ -277,6 +277,29 @@ namespace CalroVex.Tests.TartUI
             });
         }
 
+        /// <summary>
+        /// On the AR, a double wall couette whose outer bob diameter is typed wider than its outer cup (40 mm against the
+        /// cup's 37 mm): Next keeps the wizard on its dimensions page.
+        /// </summary>
+        [Fact]
+        public void TheArsWizardKeepsADoubleWallCouetteWhoseOuterBobIsWiderThanItsCupOnItsPage()
+        {
+            On("AR", host =>
+            {
+                NewGeometry(host, form =>
+                {
+                    Pick(form, Listed(GeometryType.DoubleWallCouette));
+                    var page = Shown(form);
+                    Type(page, ("textBoxOutsideBobDiameter", "40"));
+                    Press(form, "nextButton");
+                    Assert.Same(page, Shown(form));
+                    Type(page, ("textBoxOutsideBobDiameter", "35"));
+                    Press(form, "backButton");
+                    Press(form, "cancelButton");
+                });
+            });
+        }
+
         static Func<ListView, ListViewItem> Listed(GeometryType type) => list => list.Items.Cast<ListViewItem>().Single(item => ((AvailableGeometry)item.Tag).Type == type);
 
         /// <summary>The geometry of the file Finish wrote last in the user's geometry folder, read back.</summary>
