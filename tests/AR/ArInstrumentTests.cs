@@ -597,6 +597,29 @@ namespace CalroVex.Tests.AR
             }
         }
 
+        /// <summary>The parameters an AR tribology geometry exports (its extended section) hold its friction force constant.</summary>
+        [Fact]
+        public void AnArTribologyGeometrysParametersHoldItsFrictionForceConstant()
+        {
+            using (var host = new RunningHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            {
+                ArInstrument instrument = Connect(host);
+                host.Instrument = instrument;
+                try
+                {
+                    instrument.InitializeGeometrySupport();
+                    var parameters = instrument.GeometryManager.GetAvailableGeometryParameters(GeometryType.Tribology,
+                        CalroVex.Common.RenmeDor.ParameterInformationExportMode.All, CalroVex.Common.General.DataExport.EmptyDataExportFieldByScalarIdByBucketIdContainer.Instance);
+                    Assert.Contains(parameters, p => p.Id == RheologyScalarIds.FrictionForceConstant);
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
         /// <summary>
         /// With the program initialised (as after its start) and a Peltier plate fitted, a new plate selected (the AR's default
         /// 40 mm plate, as the manager makes it when given none) is written once: its constants, mapping and geometry data,
