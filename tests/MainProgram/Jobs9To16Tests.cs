@@ -282,6 +282,29 @@ namespace CalroVex.Tests.MainProgram
         }
 
         /// <summary>
+        /// Job 14: the graph's Reduce Data (GraphTab.ReduceStep, WPF, where Mono stops) by point regions, with a count
+        /// typed in its dialog and OK, keeps the curve's first and last points: 101 points reduced to 13.
+        /// </summary>
+        [Fact]
+        public void ReducingACurveByPointRegionsKeepsItsLastPoint()
+        {
+            using var host = new JobsHost();
+            var zone = Curve()[0];
+            using (var form = new AnalysisReduceForm(new List<IResultsZone> { zone }, zone, AnalysisReduceForm.Technique.PointRegions,
+                VariableConstants.Temperature, false, VariableConstants.HeatFlow, false, host.VariablesHandler.VariablePreferences))
+            {
+                Control<TextBox>(form, "textBoxReduceTo").Text = "13";
+                typeof(AnalysisReduceForm).GetMethod("buttonOk_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(form, new object[] { null, EventArgs.Empty });
+                new AnalysisReduce(form).Reduce(zone);
+            }
+
+            Assert.Equal(13, zone.Matrix.PointCount);
+            Assert.Equal(20.0, zone.Matrix.GetDouble(VariableConstants.Temperature, 0));
+            Assert.Equal(120.0, zone.Matrix.GetDouble(VariableConstants.Temperature, 12));
+        }
+
+        /// <summary>
         /// Job 14: a graph's file transform (GraphTab.FileTransform, WPF, where Mono stops) first makes the x variable's
         /// override from its axis's overridden units as GraphTab.MakeVariableOverride makes it (units and their index, on
         /// the local layer). A date axis is formatted as a date before its scale is calculated.
