@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using CalroVex.CommonComponents.Analysis;
+using CalroVex.CommonComponents.Analysis.Models;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
@@ -199,6 +200,35 @@ namespace CalroVex.Tests.Analysis
                 }
             }
             Assert.True(failures.Count == 0, "Models that fail: " + Environment.NewLine + string.Join(Environment.NewLine, failures));
+        }
+
+        /// <summary>
+        /// Baseline subtraction by temperature, with a baseline run whose temperature turns back for a moment
+        /// (0, 1, 0.5, 3 °C): the points at 2 and 2.5 °C are found on the baseline and have it subtracted.
+        /// </summary>
+        [Fact]
+        public void ABaselineWhoseTemperatureTurnsBackIsSubtracted()
+        {
+            using var host = new JobsHost();
+            ThermalCommonVariablesLoader.Instance.EnsureLoaded();
+            var baseline = new ResultsFile();
+            baseline.CreateDefaultObjects();
+            double[] temperatures = { 0, 1, 0.5, 3 };
+            Zone(baseline, ProcedureType.NGDSC, 4, (VariableConstants.Temperature, i => temperatures[i]), (ThermalVariableConstants.NormalizedHeatFlow, i => 1.0));
+            var file = new ResultsFile();
+            file.CreateDefaultObjects();
+            var zone = Zone(file, ProcedureType.NGDSC, 2, (VariableConstants.ExperimentTimeSeconds, i => i), (VariableConstants.Temperature, i => 2.0 + i / 2.0),
+                (ThermalVariableConstants.NormalizedHeatFlow, i => 5.0));
+            var model = (BaselineSubtractionModel)AnalysisManager.Instance.Create(AnalysisModels.BaselineSubtraction);
+            var heatFlow = new List<Guid> { ThermalVariableConstants.NormalizedHeatFlow };
+            model.BaselineParameters = new BaselineSubtractionParameters { BaseLine = baseline, SelectedBaselineVariableIds = heatFlow, SelectedActiveVariableIds = heatFlow, EquivalentVariableIds = heatFlow };
+            model.SetInputData(null, zone, null, null, Axes(VariableConstants.Temperature, ThermalVariableConstants.NormalizedHeatFlow));
+
+            var run = System.Threading.Tasks.Task.Run(() => model.Start(AnalysisModelThreading.Current));
+            Assert.True(run.Wait(30000), "The subtraction never ends.");
+            var output = ((AnalysisMatrixInputData)model.Step.InputData[0]).OutputData[0];
+            Assert.Equal(4.0, output[0, 1], 6);
+            Assert.Equal(4.0, output[1, 1], 6);
         }
     }
 }
