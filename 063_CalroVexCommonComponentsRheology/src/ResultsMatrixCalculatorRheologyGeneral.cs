@@ -50,8 +50,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral
                {
                unsuitableVariables.Add(VariableConstants.AxialNormalStress);
                }
-            // Rotation hides the transient viscosity and every other procedure hides the plain
-            // viscosity, so exactly one of the two is shown.
+            // Rotation (creep and recovery ramps) hides the plain viscosity and every other
+            // procedure hides the transient viscosity, so exactly one of the two is shown.
             unsuitableVariables.Add(this.ProcedureType == ProcedureType.Rotation ? VariableConstants.Viscosity : VariableConstants.TransientViscosity);
             bool isCreepOrRecovery = false;
             // Recoverable quantities replace compliance only when a creep or recovery-type

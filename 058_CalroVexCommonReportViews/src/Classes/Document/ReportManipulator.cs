@@ -691,7 +691,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
         public ISize<float> GetImageSize(Image image)
         {
             ISize<float> result = Container.Resolve<ISize<float>>();
-            // Dividing by 1440 converts twips to inches after scaling.
+            // Twips times the scaling percentage, divided by 1440, gives hundredths of an inch.
             result.Width = image.Size.Width * image.HorizontalScaling / 1440;
             result.Height = image.Size.Height * image.VerticalScaling / 1440;
             return result;
