@@ -170,8 +170,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                     }
                     else
                     {
-                        // If time is missing, the temperature column lands at column 2 while
-                        // _tempIndex stays 3.
+                        // If time is missing, the temperature column lands in the slot time would
+                        // have used.
+                        _tempIndex = _timeIndex;
                         _timeIndex = -1;
                     }
                     //now do same but for temperature
