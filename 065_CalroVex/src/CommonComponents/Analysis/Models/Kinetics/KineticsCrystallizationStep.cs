@@ -256,7 +256,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                 TAMatrix xy = new TAMatrix(nActMaxIdx + 1, 2);
                 double initT = matrix[0, 2];
 
-                for (int i = 0; i < nActMaxIdx; i++)
+                for (int i = 0; i <= nActMaxIdx; i++)
                 {
                     xy[i, 0] = matrix[i, 2];
                     double val2 = integral[i] / integralMax;
