@@ -54,7 +54,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 			double	delt		= maxTime / (npts - 1);
 			for (int i = 0; i < npts; i++)
 			{
-				this[i, iConv]	= i * delc;
+				this[i, iConv]	= convMin + i * delc;
 				this[i, iRxnTime]	= i * delt;
 			}
 			calcFromSolutionVector();
