@@ -118,7 +118,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
             if (matrix.RowCount > 1)
             {
                 int analysisMethod = _paramHelper.GetInputInt(AnalysisThermalScalarIds.Purity_MethodType);
-                _purityMatrix = doMethodA();
+                _purityMatrix = analysisMethod == 0 ? doMethodA() : doMethodB();
                 addPurityZone(_purityMatrix);
             }
             else
@@ -129,7 +129,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                 _paramHelper.SetOutput(AnalysisThermalScalarIds.Purity_AreaCorr, double.NaN);
                 _paramHelper.SetOutput(AnalysisThermalScalarIds.Purity_TMPure, double.NaN);
                 _paramHelper.SetOutput(AnalysisThermalScalarIds.Purity_TMeltDepression, double.NaN);
-                _paramHelper.SetOutput(AnalysisThermalScalarIds.Purity_MolarImpurity, double.NaN);
+                _paramHelper.SetOutput(AnalysisThermalScalarIds.Purity_DeltaHCalc, double.NaN);
+                _paramHelper.SetOutput(AnalysisThermalScalarIds.Purity_TMCalc, double.NaN);
             }
 
             AnalysisMatrixInputData aaa = this.MatrixInputData;
@@ -311,7 +312,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
             int variableEnd = 0;
             // E.g. a total of 40 with _maxFrac 0.5 ends at the first area above 20.
             double at = _totalArea * _maxFrac;
-            for (variableEnd = 0; variableEnd < area.Count; variableEnd++)
+            for (variableEnd = 0; variableEnd < area.Count - 1; variableEnd++)
             {
                 if (at < area[variableEnd])
                 {
