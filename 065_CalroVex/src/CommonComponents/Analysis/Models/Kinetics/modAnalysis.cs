@@ -32,9 +32,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics {
         }
         
         public override void GenerateTheoreticalCurve() {
-            // Spacing over 100 points: with 0.01 to 0.99 the step is 0.0098, so the last point is
-            // 0.01 + 99 * 0.0098 = 0.9802, not ConvMax.
-            double step = (ConvMax - ConvMin) / 100.0;
+            // Spacing over 100 points, which span 99 intervals, so the last point is
+            // ConvMin + 99 * step = ConvMax.
+            double step = (ConvMax - ConvMin) / 99.0;
             AnalysisMatrixInputData mid = MatrixInputData;
             
             int outputDataPoints = 100;
