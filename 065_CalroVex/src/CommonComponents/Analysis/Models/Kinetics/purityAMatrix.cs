@@ -8,6 +8,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
         private double areaCorr;
 
         private Polynomial lastFit;
+        private double lastError = double.NaN;
 
         internal purityAMatrix(int numAreas, double totalArea, double areaCorrMin, double areaCorrMax)
             : base(numAreas, 4)
@@ -69,14 +70,15 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
         private double testAreaCorr(double c)
         {
             if (c > _areaCorrMax || c < _areaCorrMin)
-                return double.PositiveInfinity;
+                return lastError = double.PositiveInfinity;
 
             double areaTerm = _totalArea * c;
             double newArea = _totalArea + areaTerm;            
             for (int i = 0; i < this.RowCount; i++)
                 this[i, 2] = newArea/(this[i, 1] + areaTerm);
             lastFit = new Polynomial(this, 2, 0, 2);
-            return lastFit.Error;
+            lastError = lastFit.Error;
+            return lastError;
         }
 
         #region ISimplexClient Members
@@ -91,7 +93,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 
         public double CalculateStandardError()
         {
-            return lastFit != null ? lastFit.Error : double.NaN;
+            return lastError;
         }
 
         public void UpdateProgressIndicators(double value)
