@@ -177,13 +177,13 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 			// allocated here.
 			freiburgInputParameters.MaxNumberOfTerms = MaxNumberOfTerms;
 			double[] retardation = new double[MaxNumberOfTerms];
-			double[] tValues = new double[MaxNumberOfTerms];
+			double[] tValues = _t;
 			FreiburgOutputParameters outputParameters = new FreiburgOutputParameters{ NumberOfTerms = 0, Ge = 0.0 };
 			// Note that the array the native side fills as relaxation strengths g is stored under
 			// the local name retardation.
 			int result = OscillationToContinuousRelaxationSpectrum64(freiburgX, freiburgY, y5, numPoints, freiburgInputParameters, _j, retardation, tValues, _jError, _gError, ref outputParameters);
-			// A zero term count is treated as failure, the same as a nonzero error code.
-			if (result == 0 && outputParameters.NumberOfTerms > 0)
+			// Fewer than two terms are treated as failure, the same as a nonzero error code.
+			if (result == 0 && outputParameters.NumberOfTerms > 1)
 			{
 				OutputParameters[0].Value = outputParameters.NumberOfTerms;
 				Parameters[GeIndex].OutputValue = outputParameters.Ge;
