@@ -81,6 +81,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
             }
             catch
             {
+                TerminationReason = AnalysisStepTerminationReason.FatalError;
+                _model.Errors.Add(AnalysisErrorType.StepError, new object[] { Properties.Resources.SpectrumModelFailedToConverge });
             }
                         
             // Only a zero return with at least one term is treated as a usable spectrum.
