@@ -70,8 +70,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
             }
             if (Parameters[ConsistencyIndex].IsFree)
             {
-                // This takes 10^intercept as C1 directly.
-                Parameters[ConsistencyIndex].OutputValue = System.Math.Pow(10, stats.Intercept);
+                // This takes 10^(intercept/slope) as C1.
+                Parameters[ConsistencyIndex].OutputValue = System.Math.Pow(10, stats.Intercept / stats.Slope);
             }
             if (Parameters[RateIndexIndex].IsFree)
             {
