@@ -29,7 +29,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
 			{
 				// Prevents setting the control from writing back to the step.
 				_writeChangesToStep = false;
-				numericUpDownTerms.Value = _step.NumberOfTerms;
+				numericUpDownTerms.Value = Math.Max(numericUpDownTerms.Minimum, Math.Min(numericUpDownTerms.Maximum, _step.NumberOfTerms));
 				_writeChangesToStep = true;
 			}
 		}
