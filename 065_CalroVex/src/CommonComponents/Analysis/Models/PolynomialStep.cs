@@ -76,8 +76,8 @@ namespace CalroVex.CommonComponents.Analysis.Models
             if (Parameters.NoneLocked || canDoPolynomial)
             {
                 // Tries fewer terms while the leading coefficient is NaN or infinite, stopping at
-                // 3; the term count is capped at the number of rows.
-                for (int ii = NumberOfTerms; ii >= 3 && !analysisDone; ii--)
+                // 1; the term count is capped at the number of rows.
+                for (int ii = NumberOfTerms; ii >= 1 && !analysisDone; ii--)
                 {
                     Polynomial polynomial = new Polynomial(matrix, 0, 1, System.Math.Min(ii, matrix.RowCount), locked);
 
