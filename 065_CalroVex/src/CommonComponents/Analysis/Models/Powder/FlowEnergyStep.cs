@@ -129,9 +129,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Powder
             {
                 int points = inputMatrix.PointCount;
 
-                // The forward scan is bounded by the output row count while the backward scan uses
-                // the full point count.
-                for (int point = 0; point < lastIndex; point++)
+                // Both scans cover the full point count.
+                for (int point = 0; point < points; point++)
                 {
                     if (!double.IsNaN(inputMatrix.GetDouble(FlowEnergyVariable, point)))
                     {
@@ -197,8 +196,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Powder
         #region Public Methods
 
         /// <summary>
-        /// Removes the torque and flow energy columns written into the input matrix; the force
-        /// energy column is left in place.
+        /// Removes the torque, force and flow energy columns written into the input matrix.
         /// </summary>
         public override void RemoveAdditionalData()
         {
@@ -209,6 +207,10 @@ namespace CalroVex.CommonComponents.Analysis.Models.Powder
             if (resultsMatrix.ContainsVariable(TorqueEnergyVariable))
             {
                 resultsMatrix.RemoveVariable(TorqueEnergyVariable);
+            }
+            if (resultsMatrix.ContainsVariable(ForceEnergyVariable))
+            {
+                resultsMatrix.RemoveVariable(ForceEnergyVariable);
             }
             if (resultsMatrix.ContainsVariable(FlowEnergyVariable))
             {
