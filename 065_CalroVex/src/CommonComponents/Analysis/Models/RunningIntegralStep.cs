@@ -155,9 +155,9 @@ namespace CalroVex.CommonComponents.Analysis.Models {
 						avgY = fromDisplay(yVarId, avgY);
 					}
 					yPrev = y_this;
-					// The absolute step keeps the area's sign tied to the corrected signal even
+					// The signed step matches the zero-baseline branch, so the area changes sign
 					// where the integration variable decreases.
-					sum += Math.Abs(dArea) * avgY;
+					sum += dArea * avgY;
 					_vecInt[i] = sum;
 				}
 			} else {  // RunningIntBaselineType.Zero
