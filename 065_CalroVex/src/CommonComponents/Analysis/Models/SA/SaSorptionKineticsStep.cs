@@ -183,7 +183,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.SA
 		}
 
 		/// <summary>
-		/// Returns the row with the largest sensor-humidity derivative between iStart and iEnd
+		/// Returns the row with the largest absolute sensor-humidity derivative between iStart and iEnd
 		/// inclusive. This is the steepest humidity change.
 		/// </summary>
 		private int GetPeakIndex(ResultsMatrix resultsMatrix, int iStart, int iEnd)
@@ -198,8 +198,14 @@ namespace CalroVex.CommonComponents.Analysis.Models.SA
 			AnalysisMatrix derivativeMatrix = new AnalysisMatrix(sshMatrix.RowCount, sshMatrix.ColumnCount);
 			DerivativeStep.DoLeastSquaresWindow(sshMatrix, derivativeMatrix, DerivativeAndSmoothingWindowType.Fixed, 5.0, 0, 1);
 
-			int maxIndex;
-			derivativeMatrix.GetMax(1, out maxIndex);
+			int maxIndex = 0;
+			for (int i = 1; i < derivativeMatrix.RowCount; ++i)
+			{
+				if (Math.Abs(derivativeMatrix[i, 1]) > Math.Abs(derivativeMatrix[maxIndex, 1]))
+				{
+					maxIndex = i;
+				}
+			}
 
 			return maxIndex + iStart;
 		}
