@@ -43,9 +43,9 @@ namespace CalroVex.CommonComponents.Analysis.Models
             // Handle log scales on the x axis
             if (MatrixInputData.GraphAxes != null && MatrixInputData.GraphAxes[0].LogScale)
             {
-                x0 = MatrixInputData.GraphAxes[0].AxisValueToDisplayValue(x0, MatrixInputData.Variables[0]);
-                x1 = MatrixInputData.GraphAxes[0].AxisValueToDisplayValue(x1, MatrixInputData.Variables[0]);
-                ChangeX = Math.Abs(x1 - x0);
+                double displayX0 = MatrixInputData.GraphAxes[0].AxisValueToDisplayValue(x0, MatrixInputData.Variables[0]);
+                double displayX1 = MatrixInputData.GraphAxes[0].AxisValueToDisplayValue(x1, MatrixInputData.Variables[0]);
+                ChangeX = Math.Abs(displayX1 - displayX0);
                 ChangeX = MatrixInputData.GraphAxes[0].DisplayValueToAxisValue(ChangeX, MatrixInputData.Variables[0]);
             }
             OutputParameters[ChangeXIndexOutput].Value = ChangeX;
