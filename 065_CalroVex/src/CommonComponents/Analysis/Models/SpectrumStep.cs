@@ -150,7 +150,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
             bool success = ReadHelper.PreRead(out serializedVersion, out byteCount);
             if (success)
             {
-                FastReadContent(reader, log, serializedVersion, byteCount, o);
+                success = FastReadContent(reader, log, serializedVersion, byteCount, o);
                 ReadHelper.PostRead();
             }
 

@@ -340,14 +340,14 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
             bool readSuccessful = readHelper.PreRead(out legacyFileFormat, out numberOfRecords);
             if (readSuccessful)
             {
-                FastReadContent(reader, log, o);
+                readSuccessful = FastReadContent(reader, log, o);
                 
                 readHelper.PostRead();                
             }
             return readSuccessful;
         }
 
-        private void FastReadContent(BinaryReader reader, IFastSerializationLog log, object o)
+        private bool FastReadContent(BinaryReader reader, IFastSerializationLog log, object o)
         {         
             // Reads in the order FastWriteContent writes: Ge, the count, the triples, then the
             // base.
@@ -365,7 +365,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Creep
                 _gError[i] = reader.ReadDouble();
                 _t[i] = reader.ReadDouble();
             }
-            base.Read(reader, log, o);
+            return base.Read(reader, log, o);
         }
 
         private byte Version

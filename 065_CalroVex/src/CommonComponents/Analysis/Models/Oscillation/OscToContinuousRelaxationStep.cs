@@ -325,7 +325,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 			bool success = fastSerializationReadHelper.PreRead(out storedVersion, out storedSize);
 			if (success)
 			{
-				FastReadContent(reader, log, o);
+				success = FastReadContent(reader, log, o);
 				fastSerializationReadHelper.PostRead();
 			}
 			return success;
@@ -357,7 +357,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 		/// The read order must mirror the legacy write order: three scalars, a count, then j,
 		/// jError and t per term, and finally the base data.
 		/// </summary>
-		private void FastReadContent(BinaryReader reader, IFastSerializationLog log, object o)
+		private bool FastReadContent(BinaryReader reader, IFastSerializationLog log, object o)
 		{
 			_j0 = reader.ReadDouble();
 			_eta0 = reader.ReadDouble();
@@ -375,7 +375,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 					_t[i] = t;
 				}
 			}
-			base.Read(reader, log, o);
+			return base.Read(reader, log, o);
 		}
 
 		/// <summary>

@@ -261,14 +261,14 @@ namespace CalroVex.CommonComponents.Analysis.Models.StressRelax
 	        bool retVal = helper.PreRead(out version, out size);
 	        if (retVal)
 	        {
-	            FastReadContent(reader, log, o);
+	            retVal = FastReadContent(reader, log, o);
 	            helper.PostRead();
 	        }
 
 	        return retVal;
 	    }
 
-	    private void FastReadContent(BinaryReader reader, IFastSerializationLog log, object o)
+	    private bool FastReadContent(BinaryReader reader, IFastSerializationLog log, object o)
 	    {
 	        _j0 = reader.ReadDouble();
 	        _eta0 = reader.ReadDouble();
@@ -288,7 +288,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.StressRelax
 	                _t[i] = t;
 	            }
 	        }
-	        base.Read(reader, log, o);
+	        return base.Read(reader, log, o);
 	    }
 
         byte Version
