@@ -91,7 +91,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.StressRelax
             // 200 entries.
             inputParameters.MaxNumberOfTerms = MaxNumberOfTerms;
             var g = new double[MaxNumberOfTerms];
-            var t = new double[MaxNumberOfTerms];
+            var t = _t;
             var outputParameters = new FreiburgOutputParameters
             {
                 NumberOfTerms = 0,
@@ -99,9 +99,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.StressRelax
             };
             int ok = StressRelaxationToContinuousRelaxationSpectrum64(x, y, numPoints, inputParameters, _j, g, t, _jError, _gError, ref outputParameters);
 
-            // Treats a non-zero return or zero terms as failure. In that case the parameters from
+            // Treats a non-zero return or fewer than two terms as failure. In that case the parameters from
             // any previous run are left as they were.
-            if (ok == 0 && outputParameters.NumberOfTerms > 0)
+            if (ok == 0 && outputParameters.NumberOfTerms > 1)
             {
                 OutputParameters[NumberOfTermsIndex].Value = outputParameters.NumberOfTerms;
                 Parameters[GeIndex].OutputValue = outputParameters.Ge;
