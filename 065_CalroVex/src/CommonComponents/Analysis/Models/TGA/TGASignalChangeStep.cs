@@ -92,9 +92,10 @@ namespace CalroVex.CommonComponents.Analysis.Models.TGA
 
 				double weightStart = matrix[I0, _weightColumn];
 				double weightPercentStart = matrix[I0, _weightPercentColumn];
-				// Seeds the override box with the measured start percent before any override is
-				// read, so it shows a sensible default.
-				_paramHelper.SetInput(AnalysisVariableConstants.WtChng_WeightPercentOverride, weightPercentStart);
+				// Seeds the override box with the measured start percent while no override is
+				// set, so it shows a sensible default.
+				if (_paramHelper.GetInputInt(AnalysisVariableConstants.WtChng_OverrideStart) == 0)
+					_paramHelper.SetInput(AnalysisVariableConstants.WtChng_WeightPercentOverride, weightPercentStart);
 
 				weightEnd = matrix[I1, _weightColumn];
 				weightPercentEnd = matrix[I1, _weightPercentColumn];
