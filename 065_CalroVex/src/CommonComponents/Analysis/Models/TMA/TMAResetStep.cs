@@ -80,9 +80,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.TMA
                 _paramHelper.GetInputDbl(AnalysisScalarIds.TMAReset_DesiredNormalizedDimensionChange);
 
             // The adjustment is the target expressed as length, minus the corrected length at the
-            // cursor. For example, desired 0.01 with InitialLength 0.005 gives 5E-5. With length
-            // 10, offset 0 and CteFactor 1, the adjustment is 5E-5 - 10.
-            var adjustment = (desiredNormalizedDimensionChange * InitialLength - (length + DimensionOffset) * CteFactor);
+            // cursor. For example, desired 0.01 with InitialLength 0.005 (scaled to 5000) gives 50. With length
+            // 10, offset 0 and CteFactor 1, the adjustment is 50 - 10.
+            var adjustment = (desiredNormalizedDimensionChange * InitialLength * 1E6 - (length + DimensionOffset) * CteFactor);
 
             // The adjustment is stored as a scalar on the input zone rather than applied to the
             // matrix here.
@@ -231,7 +231,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.TMA
                 }
                 else
                 {
-                    ((IResultsZoneMain)MatrixInputData.OutputZones[0]).Matrix.SetValue(DimensionChangeId, 0, _paramHelper.GetInputDbl(AnalysisScalarIds.TMAReset_DesiredNormalizedDimensionChange) * InitialLength, FromExperiment.Yes);
+                    ((IResultsZoneMain)MatrixInputData.OutputZones[0]).Matrix.SetValue(DimensionChangeId, 0, _paramHelper.GetInputDbl(AnalysisScalarIds.TMAReset_DesiredNormalizedDimensionChange) * InitialLength * 1E6, FromExperiment.Yes);
                 }
             }
 
