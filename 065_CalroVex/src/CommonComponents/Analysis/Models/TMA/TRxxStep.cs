@@ -240,7 +240,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.TMA
         {
             bool visible = base.IsLabelVisible(type, index, out labelIndex,
 				out suppressText, labelVisibility);
-            if (type == AnalysisParameterType.LimitValue)
+            if (type == AnalysisParameterType.LimitValue || type == AnalysisParameterType.LimitValueX || type == AnalysisParameterType.LimitValueY)
             {
                 // Limit labels are shifted past the labels used by the three limits.
                 labelIndex += GetActiveCount();
