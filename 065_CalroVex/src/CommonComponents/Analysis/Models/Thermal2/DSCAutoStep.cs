@@ -500,7 +500,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 
             if (!Isothermal)
             {
-                double referenceSlope = new Statistics(matrix, TimeColumn, TemperatureColumn, PercentagePointCount(_temperatureNonLinearityEndpointsReferenceSlopeStartPercentage, matrix.RowCount), PercentagePointCount(_temperatureNonLinearityEndpointsReferenceSlopeEndPercentage - _temperatureNonLinearityEndpointsReferenceSlopeStartPercentage, matrix.RowCount)).Slope;
+                double referenceSlope = new Statistics(matrix, TimeColumn, TemperatureColumn, PercentagePointCount(_temperatureNonLinearityEndpointsReferenceSlopeEndPercentage - _temperatureNonLinearityEndpointsReferenceSlopeStartPercentage, matrix.RowCount), PercentagePointCount(_temperatureNonLinearityEndpointsReferenceSlopeStartPercentage, matrix.RowCount)).Slope;
                 startIndex = DetectTemperatureNonLinearity(0, _temperatureNonLinearityEndpointsWindowPointCount, _temperatureNonLinearityEndpointsWindowPointCount, referenceSlope);
                 // A negative increment and a negative window scan backwards from the last row.
                 endIndex = DetectTemperatureNonLinearity(matrix.RowCount - 1, -_temperatureNonLinearityEndpointsWindowPointCount, -_temperatureNonLinearityEndpointsWindowPointCount, referenceSlope);
@@ -621,9 +621,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                 smoothingStep.WindowType = DerivativeAndSmoothingWindowType.Percent;
                 smoothingStep.Window = smoothWindowPercentage;
                 smoothingStep.DoLeastSquares(_workMatrix, savedWorkMatrix);
-                // Later passes count turning points against the temperature column of the smoothed
-                // copy, while the first pass used the original X column.
-                tpf = new TurningPointFinder(savedWorkMatrix, TemperatureColumn, 1, _turningPointSensitivity, _turningPointEitherSideCount);
+                // Later passes count turning points against the original X column of the smoothed
+                // copy, as the first pass does.
+                tpf = new TurningPointFinder(savedWorkMatrix, OriginalXColumn, 1, _turningPointSensitivity, _turningPointEitherSideCount);
                 _turningPoints = tpf.TurningPoints;
                 smoothWindowPercentage *= _smoothMultiplier;
             }
@@ -2258,7 +2258,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                             int endWithTangentIndex = Math.Min(endIndex + manualTangentWidth, _lastValidIndex);
                             double startWithTangentX = _workMatrix[startWithTangentIndex, OriginalXColumn] - 0.01;
                             double endWithTangentX = _workMatrix[endWithTangentIndex, OriginalXColumn] + 0.01;
-                            thisModel.Step.LimitParameters[1].Value = startWithTangentX;
+                            thisModel.Step.LimitParameters[1].Value = thisModel.Step.LimitParameters[0].Value;
+                            thisModel.Step.LimitParameters[0].Value = startWithTangentX;
                             // Sigmoidal peaks need tangent cursors. The original end limit moves
                             // one slot left, and the outer cursors widen by the tangent width,
                             // clamped to the valid rows.
@@ -2720,6 +2721,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
             _transitionSigmoidalManualTangentWidths.Clear();
             _transitionTypes.Clear();
             _tips.Clear();
+            _decompositionStartIndex = -1;
         }
         #endregion
 
@@ -2753,7 +2755,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 
                 if (deserializationSuccess)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    deserializationSuccess = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                     readHelper.PostRead();
                 }
             }
