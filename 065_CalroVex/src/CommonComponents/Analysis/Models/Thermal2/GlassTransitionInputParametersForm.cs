@@ -77,7 +77,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2 {
 				this.onsetTangentComboBox.SelectedIndex = (int) this._step.OnsetTangentType;
 				this.transitionTangentComboBox.SelectedIndex = (int) this._step.TransitionTangentType;
 				this.endTangentComboBox.SelectedIndex = (int) this._step.EndTangentType;
-				this.midpointComboBox.SelectedIndex = (int) this._step.MidpointType;
+				int midpointIndex = (int) this._step.MidpointType;
+				this.midpointComboBox.SelectedIndex = midpointIndex < this.midpointComboBox.Items.Count ? midpointIndex : -1;
 				this.changeFromComboBox.SelectedIndex = (int) this._step.ChangeFromType;
 				this.changeToComboBox.SelectedIndex = (int) this._step.ChangeToType;
 
