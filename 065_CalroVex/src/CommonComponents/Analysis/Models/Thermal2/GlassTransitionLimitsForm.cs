@@ -181,9 +181,12 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 				// the box is among the first XCursorIndices.Count entries.
 				index = this._step.XCursorIndices[index];
 				double value;
-				// A failed parse leaves value at zero, and that zero is still converted and
-				// written.
-				double.TryParse(textBox.Text, out value);
+				// A failed parse writes nothing; the boxes are refreshed from the step instead.
+				if (!double.TryParse(textBox.Text, out value))
+				{
+					this.UpdateEndPoints();
+					return;
+				}
 				// This step may have a different Y axis for each of the input graphs / streams
 				value = this._model.AnalysedAxes[0].DisplayValueToAxisValue(value, this._model.AnalysedXVariable);
 				// Convert the value to the default unit for the step unless we're editing Y values.
