@@ -253,6 +253,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                     _onsetStats = DoSinglePointTangent(0, TangentWindowDirection.IncreasingIndex, windowWidth);
                     break;
                 default:
+                    _onsetStats = null;
                     break;
             }
 
@@ -289,6 +290,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                     _endStats = DoSinglePointTangent(5, TangentWindowDirection.DecreasingIndex, windowWidth);
                     break;
                 default:
+                    _endStats = null;
                     break;
             }
             //calculate the intercepts of the three tangents
@@ -479,7 +481,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                     break;
 
                 case GlassTransitionMidpointType.EqualAreas:
-                    mpoint = DoEqualAreasMidpoint();
+                    if (_onsetStats != null && _endStats != null)
+                        mpoint = DoEqualAreasMidpoint();
                     break;
 
                 default:
@@ -819,7 +822,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 
                 statPrev.GetIntersection(statNext, out double x, out double y);
 
-                if (x >= prevX && x <= testNext)
+                if (x >= prevX && x <= nextX)
                 {
                     midpointFT = x;
                 }
