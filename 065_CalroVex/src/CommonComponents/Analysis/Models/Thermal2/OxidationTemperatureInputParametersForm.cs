@@ -65,11 +65,15 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
         /// <param name="e"></param>
         private void signalThresholdTextBox_Validating(object sender, CancelEventArgs e)
         {
-            if (this._writeChangesToStep)
+            if (this._writeChangesToStep && this.signalThresholdTextBox.Modified)
             {
                 double value;
-                // A failed parse stores zero as the threshold.
-                double.TryParse(this.signalThresholdTextBox.Text, out value);
+                // A failed parse keeps the focus in the box and stores nothing.
+                if (!double.TryParse(this.signalThresholdTextBox.Text, out value))
+                {
+                    e.Cancel = true;
+                    return;
+                }
                 this._step.SignalThreshold = value;
             }
         }
