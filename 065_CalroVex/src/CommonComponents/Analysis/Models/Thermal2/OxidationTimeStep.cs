@@ -113,14 +113,14 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
             // A fourth output matrix holds the single threshold point and is added only the first
             // time, so later runs reuse it.
             if (inputData.OutputData.Count < 4) { inputData.OutputData.Add(new AnalysisMatrix(1, 2)); }
-            // Index 5 holds the same value as output 0 after DoAnalysis, so it is NaN only when
-            // the onset time is NaN.
-            bool showSignalThresholdPoint = !double.IsNaN(OutputParameters[OxidationTimeIndexOutput].Value);
+            // Index 4 holds the time at the signal threshold after DoAnalysis, so it is NaN when
+            // no crossing was found.
+            bool showSignalThresholdPoint = !double.IsNaN(OutputParameters[TimeAtSignalThresholdIndexOutput].Value);
             AnalysisMatrix signalThresholdAnalysisMatrix = inputData.OutputData[3];
             // Either branch adds the gas start time again so the point lines up with the plotted
             // data.
-            signalThresholdAnalysisMatrix[0, 0] = showSignalThresholdPoint ? OutputParameters[OxidationTimeIndexOutput].Value + oxidationGasStartTime : OutputParameters[0].Value+oxidationGasStartTime;
-            signalThresholdAnalysisMatrix[0, 1] = showSignalThresholdPoint ? GetInterpolatedValue(OutputParameters[OxidationTimeIndexOutput].Value + oxidationGasStartTime, 1) : OutputParameters[1].Value;
+            signalThresholdAnalysisMatrix[0, 0] = showSignalThresholdPoint ? OutputParameters[TimeAtSignalThresholdIndexOutput].Value + oxidationGasStartTime : OutputParameters[0].Value+oxidationGasStartTime;
+            signalThresholdAnalysisMatrix[0, 1] = showSignalThresholdPoint ? GetInterpolatedValue(OutputParameters[TimeAtSignalThresholdIndexOutput].Value + oxidationGasStartTime, 1) : OutputParameters[1].Value;
         }
         /// <summary>
         /// Return the interface allowing the setting of input parameters for this analysis type.
