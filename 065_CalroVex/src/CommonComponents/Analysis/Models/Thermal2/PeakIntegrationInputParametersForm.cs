@@ -133,7 +133,10 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 
 			AdjustVisibility();
 
-			_step.TertiaryAdjust();
+			if (_writeChangesToStep && divideRunningIntegralCheckBox.Checked)
+			{
+				_step.TertiaryAdjust();
+			}
 		}
 
 		private void divideTypeComboBox_SelectedIndexChanged(object sender, EventArgs e)
@@ -557,6 +560,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 					divideTypeComboBox.SelectedIndex = (int)PeakIntegrationDivideType.SpecificX;
 					_step.DivideIntoCount = _step.DivisionCount;
 					_step.DivideType = PeakIntegrationDivideType.SpecificX;
+					UpdateSpecificDivideAtTextBox();
 					// Parameter changes are turned back on before AdjustVisibility runs. The
 					// finally block still restores the caller's setting afterwards.
 					_step.IgnoreParameterChanges = false;
@@ -605,9 +609,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 
 					double divideAt = values[index];
 					// The conversion uses AnalysedVariables[0], but only when the model has axes.
-					// The formatting on the next line uses AnalysedAxes[0] directly.
+					// Without axes, the value is written as a plain number.
 					if (axis != null) divideAt = axis.AxisValueToBaseValue(divideAt, _model.AnalysedVariables[0]);
-					string divideAtString = _model.AnalysedAxes[0].GetFullDisplayVariable(0).Format(divideAt, _model.AnalysedAxes[0].Preferences, null, false, 0, false);
+					string divideAtString = axis != null ? axis.GetFullDisplayVariable(0).Format(divideAt, axis.Preferences, null, false, 0, false) : divideAt.ToString();
 					builder.Append(divideAtString);
 				}
 			}
@@ -729,9 +733,11 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 			if (disposing && (components != null))
 			{
 				components.Dispose();
+			}
 
-				// The model events are unsubscribed inside the components check, so they are only
-				// removed when components is not null.
+			if (disposing)
+			{
+				// The model events are unsubscribed whenever the panel is disposed.
 				if (_model != null)
 				{
 					_model.ParameterChanged -= model_ParameterChanged;
