@@ -134,7 +134,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
             }
             // Without onset cursors, the control is cut off at the onset group's left edge, hiding
             // that column.
-            int newWidth = (xEnabled.Contains(2) || xEnabled.Contains(3)) ? _originalWidth : onsetEndpointGroupBox.Left;
+            int newWidth = (_step.CalculateOnset && (xEnabled.Contains(2) || xEnabled.Contains(3))) ? _originalWidth : onsetEndpointGroupBox.Left;
             if (_owningToolWindow != null)
             {
                 // With no owning tool window yet, the width is only reported later, when
