@@ -2271,8 +2271,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                         {
                             step.DividePeak = true;
                             step.DivideType = PeakIntegrationDivideType.SpecificX;
-                            step.DivideIntoCount = drops.Count + 1;
-                            for (int dropCount = 0; dropCount < drops.Count; dropCount++)
+                            step.DivideIntoCount = Math.Min(drops.Count + 1, PeakIntegrationStep.MaxRegions);
+                            for (int dropCount = 0; dropCount < step.DivideIntoCount - 1; dropCount++)
                             {
                                 step.SetSecondaryDivideAtValue(dropCount, _workMatrix[drops[dropCount], OriginalXColumn]);
                             }

@@ -607,9 +607,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                 }
                 else if (this.DivideType == PeakIntegrationDivideType.SpecificX)
                 {
-                    // This count is not capped at MaxRegions, unlike FixedNumber. The loops below
+                    // This count is capped at MaxRegions, like FixedNumber. The loops below
                     // read DivisionCount-1 input slots.
-                    this.DivisionCount = this.DivideIntoCount;
+                    this.DivisionCount = Math.Min(this.DivideIntoCount, MaxRegions);
 
                     for (int i = 0; i < MaxRegions; i++)
                     {
@@ -1983,7 +1983,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 				areaOutput = CalculateArea(false);
 				nIterations++;
             
-			} while (nIterations < maxIterations && Math.Abs(areaOutput - stepAreaOutput) / stepAreaOutput > tolerance);
+			} while (nIterations < maxIterations && Math.Abs(areaOutput - stepAreaOutput) / Math.Abs(stepAreaOutput) > tolerance);
 
 			// The sign is judged against the straight chord between the endpoint rows, not against
 			// the sigmoid.
