@@ -396,7 +396,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 			// differ.
 			heatingRate = ( endTemp - startTemp ) / ( endTime - startTime );
 
-			if(heatingRate < 0.00016666666666666666 )
+			if(Math.Abs( heatingRate ) < 0.00016666666666666666 )
 			{
 				isoThermal = true;
 				// Isothermal runs report a rate of zero, and callers then skip the temperature
@@ -1059,7 +1059,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 
 			if(ok)
 			{
-				FastReadContent( reader, log, thisVersion, thisByteCount, o );
+				ok = FastReadContent( reader, log, thisVersion, thisByteCount, o );
 				helper.PostRead();
 			}
 
