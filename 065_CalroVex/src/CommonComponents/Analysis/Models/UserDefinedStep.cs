@@ -71,7 +71,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
                     for (int i = 0; i < a.Count; i++)
                     {
                         System.Diagnostics.Trace.WriteLine("c[" + (CoeffInts[i]).ToString() + "] = " + a[i].ToString());
-                        _model.Parameters[i].OutputValue = a[i];
+                        _model.Parameters[CoeffInts[i]].OutputValue = a[i];
                     }
                 }
                 // Curve and error are refreshed even when BuildTerms fails, using the existing
@@ -88,7 +88,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
 
         protected void DetectAnalysisSolutionMethod()
         {
-            base.DoAnalysis();
+            if (!doAnalysisLinear()) base.DoAnalysis();
         }
 
         /// <summary>
@@ -122,13 +122,13 @@ namespace CalroVex.CommonComponents.Analysis.Models
         public override void GenerateTheoreticalCurve()
         {
             AnalysisMatrixInputData inputData = MatrixInputData;
-            IAnalyseableViewAxis XAxis = MatrixInputData.GraphAxes[0];
-            Guid XVar = MatrixInputData.Variables[0];
-            IAnalyseableViewAxis YAxis = MatrixInputData.GraphAxes[1];
-            Guid YVar = MatrixInputData.Variables[1];
 
             if (inputData != null)
             {
+                IAnalyseableViewAxis XAxis = inputData.GraphAxes[0];
+                Guid XVar = inputData.Variables[0];
+                IAnalyseableViewAxis YAxis = inputData.GraphAxes[1];
+                Guid YVar = inputData.Variables[1];
                 AnalysisMatrix outputMatrix = inputData.OutputData[0];
                 int numCompiledEquations = inputData.CompiledEquations.Count;
 
