@@ -608,9 +608,8 @@ namespace CalroVex.CommonComponents.Analysis.Models
                     do
                     {
                         adding = false;
-                        // The leading edge stops one row before maxIdx, so the last row of the
-                        // range is only in the fit while the window begins at minIdx.
-                        if (incIdx < maxIdx - 1)
+                        // The leading edge stops at maxIdx, the last row of the range.
+                        if (incIdx < maxIdx)
                         {
                             double nextX = matrix[incIdx + 1, 0];
                             double length = GetVectorLengthWinUA(incIdx, xRange, yRange);
