@@ -130,6 +130,7 @@ namespace CalroVex.CommonComponents.Analysis
 			// Cleared first so log text from a previous run never leaks into this result;
 			// GetResultsLogAdditionalText only sets it again when the dialog path produced text.
 			AdditionalTextForResultsLog = null;
+			LimitsActive = false;
 			int baseFileIndex;
 			List<IResultsFile> newResults = Transform( results, out baseFileIndex );
 			// The result reads FileNameModifier, DefaultViews and the log text from this instance
@@ -148,6 +149,7 @@ namespace CalroVex.CommonComponents.Analysis
 		public virtual TransformationResult DoTransform( IResultsFile results, List<int> stepIndices )
 		{
 			AdditionalTextForResultsLog = null;
+			LimitsActive = false;
 			int baseFileIndex;
 			List<IResultsFile> newResults = Transform( results, stepIndices, out baseFileIndex );
 			TransformationResult transformationResult = new TransformationResult( this, newResults, baseFileIndex );
@@ -312,8 +314,9 @@ namespace CalroVex.CommonComponents.Analysis
 		public virtual List<IResultsFile> Transform( IResultsFile results, IResultsZone step, PointRangeCollection ranges, Guid xVariable,
 								  double xFactor, bool xLog, AnalysisLimits limits, Guid yVariable, out int baseFileIndex )
 		{
-			// LimitsActive is only ever set to true and never reset, so it stays true on later
-			// calls on the same instance even when no ranges or limits are given.
+			// LimitsActive is recomputed on every call, so it is true only when this call gives
+			// ranges or limits.
+			LimitsActive = false;
 			if ( ranges != null || ( limits != null && !limits.WholeCurve ) )
 			{
 				LimitsActive = true;
