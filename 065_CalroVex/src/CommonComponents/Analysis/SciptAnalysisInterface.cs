@@ -251,11 +251,21 @@ namespace CalroVex.CommonComponents.Analysis
         varDefaults[0] = xVarId;
         varDefaults[1] = yVarId;
         modelView = getAnalysisView();
+        if (model == null)
+          ScriptAnalysisNotify.PortErrorAbortHint(AnalysisNotifyId.ModelMissing, modelName);
+        else if (modelView == null)
+        {
+          ScriptAnalysisNotify.PortErrorAbortHint(AnalysisNotifyId.ModelDataMissing, modelName);
+          model = null;
+        }
+        else
+        {
         modelView.UseUIThreadForNextAnalysis = true;  // guarantee analysis model operations are on UI thread
         model.SetInputData(modelView, zone, null, null, varDefaults);
         // The view may hand back a different model instance, so the returned one replaces the
         // local.
         model = modelView.CreateAndInitializeAnalysis(model);
+        }
       }
       else
       { // no junk models automated...
@@ -285,7 +295,8 @@ namespace CalroVex.CommonComponents.Analysis
         varDefaults[0] = xVarId;
         varDefaults[1] = yVarId;
         // With no view, the input is bound to the zone only; nothing is shown or run.
-        model.SetInputData(null, zone, null, null, varDefaults);
+        if (model != null)
+          model.SetInputData(null, zone, null, null, varDefaults);
       }
       else
       {
@@ -296,9 +307,12 @@ namespace CalroVex.CommonComponents.Analysis
         // created but has no variables.
         varDefaults[0] = Guid.Empty;
         varDefaults[1] = Guid.Empty;
-        model.SetInputData(null, zone, null, null, varDefaults);
+        if (model != null)
+          model.SetInputData(null, zone, null, null, varDefaults);
       }
 
+      if (model == null)
+        ScriptAnalysisNotify.PortErrorAbortHint(AnalysisNotifyId.ModelMissing, modelName);
       string name = model == null ? "(null)" : model.Name;
       return new ScriptModelInterface(model, null);
     }
