@@ -66,7 +66,7 @@ namespace CalroVex.CommonComponents.Analysis
             {
                 // The start runs on the UI thread through ProxyHelpers. Any non-bool return,
                 // including null, counts as not started.
-                object objRet = ProxyHelpers.InvokeForUIRtn(new Action(() => _model.Start(AnalysisModelThreading.Current)));
+                object objRet = ProxyHelpers.InvokeForUIRtn(new Func<bool>(() => _model.Start(AnalysisModelThreading.Current)));
                 runStarted = objRet is bool ? (bool)objRet : false;
             }
             return runStarted;
@@ -78,7 +78,7 @@ namespace CalroVex.CommonComponents.Analysis
             // returns false without touching the UI thread.
             if (this.IsValid && _model.State == AnalysisStepState.Running)
             {
-                object objRet = ProxyHelpers.InvokeForUIRtn(new Action(() => _model.Accept()));
+                object objRet = ProxyHelpers.InvokeForUIRtn(new Func<bool>(() => { _model.Accept(); return true; }));
                 bool ret = objRet is bool ? (bool)objRet : false;
 
                 return ret;
