@@ -72,9 +72,9 @@ namespace CalroVex.CommonComponents.Analysis
       List<IResultsFile> results = new List<IResultsFile>();  // need to box it for new API
       foreach (IResultsFile res in resultSet)
         results.Add(res);
-      AnalysisManager.Instance.Transform(results, transformName);
-      // The transform's output is not passed on; callers always get an empty list.
-      return new List<IResultsFile>();
+      TransformationResult xForm = AnalysisManager.Instance.Transform(results, transformName);
+      // The transform's new result files are passed on to the caller.
+      return new List<IResultsFile>(xForm.NewResults);
     }
     
   }

@@ -117,7 +117,7 @@ namespace CalroVex.CommonComponents.PyThunk
       /// </summary>
       /// <param name="transformName">Name of the transformation to be run</param>
       /// <param name="dataSets">Datasets containig the data</param>
-      /// <returns>An empty list</returns>
+      /// <returns>The datasets of the new result files</returns>
       [ScriptMethod(JsonSignature = "{\"TransformName\" : \"arg0\", \"DataSets\" : \"arg1\", \"returns\" : \"arg2\"}")]
       public List<DataSet> Transform(string transformName, List<DataSet> dataSets)
       {
@@ -126,9 +126,12 @@ namespace CalroVex.CommonComponents.PyThunk
          {
             resultsList.Add(ds.Results);
          }
-         TransformationHelper.Transform(transformName, resultsList);
-         // Transform results are not collected; callers always get an empty list.
-         return new List<DataSet>();
+         List<DataSet> newDataSets = new List<DataSet>();
+         foreach (IResultsFile newResults in TransformationHelper.Transform(transformName, resultsList))
+         {
+            newDataSets.Add(new DataSet(((IResultsFileMain)newResults).Doc));
+         }
+         return newDataSets;
       }
 
 
