@@ -69,18 +69,26 @@ namespace CalroVex.CommonComponents.Analysis
             //this gets over-written by defaults in file, if there are valid ones there
             string filename = this.DefaultFileName;
             // FileShare.None makes the open fail with an IOException if another handle holds the
-            // file. Nothing here catches that, or any error from Read.
+            // file. That, or an IOException from Read, keeps the hard-coded values.
             if (File.Exists(filename))
             {
                 // If the file exists, override the defaults with what's in the file
-                using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.None))
+                try
                 {
-                    using (BinaryReader reader = new BinaryReader(fs, Encoding.UTF8))
+                    using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.None))
                     {
-                        // This reads into this instance, so call it on a variable, not on a copy
-                        // returned by a property.
-                        Read(reader, new FastSerializationLog(), null);
+                        using (BinaryReader reader = new BinaryReader(fs, Encoding.UTF8))
+                        {
+                            // This reads into this instance, so call it on a variable, not on a copy
+                            // returned by a property.
+                            SpectrumModelInputParameters loaded = this;
+                            loaded.Read(reader, new FastSerializationLog(), null);
+                            this = loaded;
+                        }
                     }
+                }
+                catch (IOException)
+                {
                 }
             }
         }
