@@ -203,11 +203,10 @@ namespace CalroVex.CommonComponents.Analysis
 			_step.SetSpectrumParameters(GetOptions());
 
 			var builder = new StringBuilder();
-			// SelectedText on a DropDownList combo is the highlighted edit text, not the chosen
-			// item, so this may be empty; the terms line below uses Text.
-			builder.Append(string.Format("{0}: {1}\r\n", this.timeRangeLabel.Text, timeRangeComboBox.SelectedText));
+			// Text on a DropDownList combo is the chosen item, as the terms line below also uses.
+			builder.Append(string.Format("{0}: {1}\r\n", this.timeRangeLabel.Text, timeRangeComboBox.Text));
 		    builder.Append(string.Format("{0}: {1}\r\n", this.calculateGeCheckBox.Text, _calculateGe ? "true" : "false"));
-			builder.Append(string.Format("{0}: {1}\r\n", this.pointsModeComboBox.SelectedText, _numberOfPoints));
+			builder.Append(string.Format("{0}: {1}\r\n", this.pointsModeComboBox.Text, _numberOfPoints));
 		    builder.Append(string.Format("{0}: {1}\r\n", this.calculateOppositeCheckBox.Text, _calculateOpposite ? "true" : "false"));
             builder.Append(string.Format("{0}: {1}\r\n", this.label1.Text, _autoNumberOfDiscreteTerms ? discreteTermsTypeComboBox.Text : numberOfDiscreteTermsTextBox.Text));
 
