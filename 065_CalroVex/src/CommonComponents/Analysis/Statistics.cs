@@ -253,6 +253,7 @@ namespace CalroVex.CommonComponents.Analysis
 				_slope = 0.0;
 				_intercept = 0.0;
 				_regression = 0.0;
+				_xIntercept = 0.0;
 				_meanX = 0.0;
 				_meanY = 0.0;
 				_sumDeviationFromMeanSquared = 0.0;
@@ -262,6 +263,7 @@ namespace CalroVex.CommonComponents.Analysis
 				// No Slope
 				_slope = 0.0;
 				_intercept = _sumY;
+				_xIntercept = System.Double.MinValue;
 				_regression = 1.0;
 				_meanX = _sumX;
 				_meanY = _sumY;
