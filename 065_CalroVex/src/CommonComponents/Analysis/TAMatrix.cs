@@ -670,6 +670,10 @@ namespace CalroVex.CommonComponents.Analysis
                 _matrix[row2, jj] = _matrix[row1, jj];
                 _matrix[row1, jj] = temp;
             }
+
+            int tempOriginal = _originalOrder[row2];
+            _originalOrder[row2] = _originalOrder[row1];
+            _originalOrder[row1] = tempOriginal;
         }
 
         /// <summary>
@@ -1597,7 +1601,7 @@ namespace CalroVex.CommonComponents.Analysis
             {
                 // d is an integer step that is always at least 1.
                 int d = RowCount / maxPointCount + 1;
-                int newCount = (np - 1) / d + 2;
+                int newCount = (np - 2) / d + 2;
                 originalIndices = new int[newCount];
                 int curIndex = 0;
                 for (int ii = 0; ii < newCount - 1; ii++)
