@@ -161,7 +161,7 @@ namespace CalroVex.CommonComponents.Analysis
         /// </summary>
         public static double operator *(TAVector v1, TAVector v2)
         {
-            v1.Count.Equals(v2.Count);
+            CheckParameter.ForEquality(v1.Count, v2.Count);
             double result = 0.0;
             for (int i = 0; i < v1.Count; i++)
                 result += v1[i] * v2[i];
