@@ -100,8 +100,8 @@ namespace CalroVex.CommonComponents.Analysis
     }
 
     /// <summary>
-    /// Any colour other than exactly Blue or Green falls back to the red bank. Copies entries by
-    /// index, so the inferred bank must be at least as long as the source bank.
+    /// Any colour other than exactly Blue or Green falls back to the red bank. Replaces the
+    /// inferred bank's entries with the source bank's, whatever its length.
     /// </summary>
     public void UpdateInferredBank(Color color)
     {
@@ -110,8 +110,10 @@ namespace CalroVex.CommonComponents.Analysis
         index = TGAAutoOptions.ColorBankIndex.Blue;
       else if (color == Color.Green)
         index = TGAAutoOptions.ColorBankIndex.Green;
-      for (int index1 = 0; index1 < this.ColorBanks[(int) index].Count; ++index1)
-        this.InferredColorBank[index1] = this.ColorBanks[(int) index][index1];
+      List<EvsaRio> sourceBank = new List<EvsaRio>(this.ColorBanks[(int) index]);
+      this.InferredColorBank.Clear();
+      for (int index1 = 0; index1 < sourceBank.Count; ++index1)
+        this.InferredColorBank.Add(sourceBank[index1]);
     }
 
     public EntityId? Write(IWriter writer, object context, EntityId? entityIdToUse = null, Keyword elementKeyword = null)
@@ -216,9 +218,8 @@ namespace CalroVex.CommonComponents.Analysis
     }
 
     /// <summary>
-    /// Throws if o is null or not a TGAAutoOptions. Bank entries are assigned by index, so each
-    /// target bank must be at least as long as the source one; the EvsaRio references are shared,
-    /// not copied.
+    /// Throws if o is null or not a TGAAutoOptions. Each target bank's entries are replaced by the
+    /// source bank's, whatever its length; the EvsaRio references are shared, not copied.
     /// </summary>
     public void CopyFrom(object o)
     {
@@ -231,9 +232,10 @@ namespace CalroVex.CommonComponents.Analysis
       this.SelectedBankIndex = tgaAutoOptions.SelectedBankIndex;
       for (int index = 0; index < tgaAutoOptions.ColorBanks.Count; ++index)
       {
-        List<EvsaRio> colorBank = tgaAutoOptions.ColorBanks[index];
+        List<EvsaRio> colorBank = new List<EvsaRio>(tgaAutoOptions.ColorBanks[index]);
+        this.ColorBanks[index].Clear();
         for (int bankIndex = 0; bankIndex < colorBank.Count; ++bankIndex)
-          this.ColorBanks[index][bankIndex] = colorBank[bankIndex];
+          this.ColorBanks[index].Add(colorBank[bankIndex]);
       }
     }
 
