@@ -199,7 +199,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 if (resultsFile != null)
                 {
                     // Corrections are applied after the reciprocal values were computed in
-                    // addData, so those reciprocals reflect the uncorrected temperatures.
+                    // addData; the correction refreshes those reciprocals from the shifted temperatures.
                     handleTempLagCorrection(resultsFile[0], lagFile);
 
                     AdditionalTextForResultsLog = null;
@@ -272,8 +272,8 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                     CubicSpline spRthermal;
                     if (TempLagTransformation.BuildLagSpline(rfLag, out spRthermal, AnalysisThermalVariableConstants.ThermalResistance))
                     {
-                        // This correction requires the onset-slope variable but reads peak height.
-                        if (rmKinetic.ContainsVariable(VariableConstants.HeatingRate) && rmKinetic.ContainsVariable(AnalysisVariableConstants.OnsetTemperatureSlope))
+                        // This correction requires the peak-height variable, which it reads.
+                        if (rmKinetic.ContainsVariable(VariableConstants.HeatingRate) && rmKinetic.ContainsVariable(AnalysisVariableConstants.PeakHeight))
                         {
                             for (int i = 0; i < rmKinetic.PointCount; i++)
                             {
@@ -290,6 +290,31 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                             }
                         }
                     }
+                    refreshReciprocalTemperatures(rmKinetic);
+                }
+            }
+        }
+
+        private void refreshReciprocalTemperatures(ResultsMatrix rm)
+        {
+            for (int i = 0; i < rm.PointCount; i++)
+            {
+                double tempK = rm.GetDouble(AnalysisVariableConstants.PeakMaxTemperature, i) - -273.15;
+                rm.SetValue(AnalysisThermalVariableConstants.OneOverPeakMaxTemp, i, tempK == 0 ? double.NaN : 1 / tempK, FromExperiment.Yes);
+
+                double tempOnK = rm.GetDouble(VariableConstants.OnsetTemperature, i) - -273.15;
+                rm.SetValue(AnalysisThermalVariableConstants.OneOverOnsetTemp, i, tempOnK == 0 ? double.NaN : 1 / tempOnK, FromExperiment.Yes);
+
+                if (KineticsMode == KineticsTempType.Conversion)
+                {
+                    double convTemp = rm.GetDouble(AnalysisThermalVariableConstants.ConversionTemperature, i);
+                    double oneOverConvTemp = double.NaN;
+                    if (!double.IsNaN(convTemp))
+                    {
+                        convTemp -= -273.15;
+                        oneOverConvTemp = convTemp == 0 ? double.NaN : 1 / convTemp;
+                    }
+                    rm.SetValue(AnalysisThermalVariableConstants.OneOverConversionTemp, i, oneOverConvTemp, FromExperiment.Yes);
                 }
             }
         }
