@@ -362,9 +362,9 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
         private void CalcOneOverPeakMax(int variableIndex, int pointNumber)
         {
             double peak = Matrix.GetDouble(AnalysisVariableConstants.PeakMaxTemperature, pointNumber);
-            // Example: a peak of 373.15 gives 1 / 100 = 0.01. A peak of exactly 273.15 divides by
+            // Example: a peak of 100 gives 1 / 373.15. A peak of exactly -273.15 divides by
             // zero and yields infinity, not an exception.
-            double oneoverpeak = 1 / (-273.15 + peak);
+            double oneoverpeak = 1 / (273.15 + peak);
 
             RegisterResult(variableIndex, pointNumber, oneoverpeak);
         }
@@ -376,9 +376,9 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
         private void CalcFromOneOverPeakMax(int pointNumber)
         {
             double oneoverpeak = InputValue.GetDouble();
-            // This is the inverse of CalcOneOverPeakMax: peak = 1 / value + 273.15, so 0.01 gives
-            // back 373.15. An input of 0 gives infinity.
-            double peak = (1 / oneoverpeak) - -273.15;
+            // This is the inverse of CalcOneOverPeakMax: peak = 1 / value - 273.15, so 1 / 373.15 gives
+            // back 100. An input of 0 gives infinity.
+            double peak = (1 / oneoverpeak) - 273.15;
             Matrix.SetValue(AnalysisVariableConstants.PeakMaxTemperature, pointNumber, peak, ActivateColumn.Yes, FromExperiment);
         }
     }
