@@ -144,10 +144,11 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                     TAVector derivs = csTimeTemp.Derivatives;
                     for (int ind=0; ind < mat.RowCount; ind++)
                         mat[ind, heatRateInd] = derivs[ind];
-                    // If the time-temperature spline fails, the rate column is left unfilled, yet
-                    // both output splines are still built.
+                    // If the time-temperature spline fails, no output splines are built.
                     mat.FFTSmooth(heatRateInd, smoothingWindow);
                 }
+                else
+                    return false;
 
                 // The sort is done on a copy so that mat keeps its time order.
                 TAMatrix matTempSortable = new TAMatrix(mat);
@@ -287,7 +288,8 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
         {
             // Matches either the English word or the localized resource string, without regard to
             // case.
-            return (rf.FullFileName.ToLower().Contains("sapphire") || rf.FullFileName.ToLower().Contains(Resources.sapphire.ToLower()));
+            string name = Path.GetFileName(rf.FullFileName).ToLower();
+            return (name.Contains("sapphire") || name.Contains(Resources.sapphire.ToLower()));
         }
         #endregion
 
@@ -360,7 +362,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 
                 heatingRate = rates.Average();
                 // If the mean is 0, this gives NaN or Infinity and the comparison fails.
-                double range = (rates.Max() - rates.Min()) / heatingRate;
+                double range = (rates.Max() - rates.Min()) / Math.Abs(heatingRate);
                 return (range < maxRange);
             }
         }
