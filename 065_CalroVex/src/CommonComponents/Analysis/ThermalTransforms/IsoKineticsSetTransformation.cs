@@ -243,7 +243,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                     // The kinetics file is returned only for these two solving modes; for any
                     // other mode the returned list stays empty.
                     if(solutionType == KineticsThreading.SimultaneousFgThrd 
-                        || solutionType == KineticsThreading.SeparateBkThrd)
+                        || solutionType == KineticsThreading.SeparateFgThrd)
                     {       
                         _resultsList.Add(_kineticsResults);
                     }
