@@ -366,9 +366,20 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
             if (this.errorProvider1.GetError(this.startTempBox) == string.Empty &&
                 this.errorProvider1.GetError(this.endTempBox) == string.Empty)
             {
-                error = this.GetNumStepsError(double.Parse(this.stepTempBox.Text),
-                                              double.Parse(this.startTempBox.Text),
-                                              double.Parse(this.endTempBox.Text));
+                double step;
+                if (double.TryParse(this.stepTempBox.Text, out step))
+                {
+                    error = this.GetNumStepsError(step,
+                                                  double.Parse(this.startTempBox.Text),
+                                                  double.Parse(this.endTempBox.Text));
+                }
+                else
+                {
+#pragma warning disable 618
+                    error = String.Format(Resources.RangeErrorGreaterThanOrEqualTo,
+                        (double.Parse(this.endTempBox.Text) - double.Parse(this.startTempBox.Text)) / maxSteps);
+#pragma warning restore 618
+                }
             }
 
             this.errorProvider1.SetError(stepTempBox, error);
@@ -405,9 +416,20 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
             if (this.errorProvider1.GetError(this.convInitBox) == string.Empty &&
                 this.errorProvider1.GetError(this.convFinalBox) == string.Empty)
             {
-                error = this.GetNumStepsError(double.Parse(this.convIncrBox.Text),
-                                              double.Parse(this.convInitBox.Text),
-                                              double.Parse(this.convFinalBox.Text));
+                double incr;
+                if (double.TryParse(this.convIncrBox.Text, out incr))
+                {
+                    error = this.GetNumStepsError(incr,
+                                                  double.Parse(this.convInitBox.Text),
+                                                  double.Parse(this.convFinalBox.Text));
+                }
+                else
+                {
+#pragma warning disable 618
+                    error = String.Format(Resources.RangeErrorGreaterThanOrEqualTo,
+                        (double.Parse(this.convFinalBox.Text) - double.Parse(this.convInitBox.Text)) / maxSteps);
+#pragma warning restore 618
+                }
             }
 
             this.errorProvider1.SetError(convIncrBox, error);
