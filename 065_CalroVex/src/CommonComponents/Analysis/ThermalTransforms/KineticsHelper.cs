@@ -77,7 +77,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
             {
                 // Points lie at 10^k - 1 + min, running from min to max; e.g. 0 to 99 with 3
                 // points gives 0, 9, 99.
-                var exp = Math.Log10(maxValue - minValue) / (numPts - 1);
+                var exp = Math.Log10(maxValue - minValue + 1) / (numPts - 1);
                 for (var rowIndex = 0; rowIndex < numPts; rowIndex++)
                     v[rowIndex] = Math.Pow(10, exp * rowIndex) - 1 + minValue;
             }
