@@ -194,9 +194,9 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 					rm.AddVariable(id);
 
 				rm.PointCount = numPts;
-				// The step divides by the point count, so the end temperature itself is never
-				// reached: 100 to 200 with 100 points gives 100, 101 … 199.
-				double dTemp = (tempEnd - tempStart) / numPts;
+				// The step divides by one less than the point count, so the end temperature itself
+				// is reached: 100 to 200 with 101 points gives 100, 101 … 200.
+				double dTemp = numPts > 1 ? (tempEnd - tempStart) / (numPts - 1) : 0.0;
 
 				int idxTemp = rm.GetVariableIndex(rateConstVariables[0]);
 				int idxRateConst = rm.GetVariableIndex(rateConstVariables[1]);
