@@ -42,7 +42,14 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
             this.calcType = calcType;
             this.mfkZones = mfkZones;
             this.conversion = conversion;
-            this.mfkMatrix = new TAMatrix(mfkZones.Count, ColCnt);
+            int rowCnt = 0;
+            foreach (MFKZone mfkZone in mfkZones)
+            {
+                double t = mfkZone.ConversionTemperature(Conversion) + 273.15;
+                if (!double.IsNaN(t) && (t != 0.0))
+                    rowCnt++;
+            }
+            this.mfkMatrix = new TAMatrix(rowCnt, ColCnt);
             int i = 0;
             foreach (MFKZone mfkZone in mfkZones)
             {
@@ -53,9 +60,9 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 // conversion may lie outside data range 
                 double rxnRate = mfkZone.ConvesionRxnRate(Conversion);
 
-                // Rows with a NaN or zero temperature are skipped. The matrix keeps mfkZones.Count
-                // rows, so any trailing rows stay at their initial values and are still read by
-                // the residual and the Aa average.
+                // Rows with a NaN or zero temperature are skipped. The matrix is sized to the
+                // usable zones only, so every row is filled and read by the residual and the Aa
+                // average.
                 if (!double.IsNaN(temp) && (temp != 0.0)) // not exactly sure why temp will be zero in some cases... it was in the original code base
                 {
                     mfkMatrix[i, iTemp] = temp;
