@@ -93,7 +93,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
         public double ConvesionRxnRate(double conv)
         {
             // Like ConversionTemperature, this returns NaN for an invalid zone.
-            return IsValid ? convRxnRateSpline.Interpolate(conv) : double.NaN;
+            return IsValid && convRxnRateSpline != null && convRxnRateSpline.Succeeded ? convRxnRateSpline.Interpolate(conv) : double.NaN;
         }
 
 
