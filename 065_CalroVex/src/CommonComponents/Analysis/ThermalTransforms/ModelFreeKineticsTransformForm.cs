@@ -67,9 +67,8 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 
             analysisFormatter.Add(lowerRateBox, VariableConstants.HeatingRate, MfkParam.RateMin);
             analysisFormatter.Add(upperRateBox, VariableConstants.HeatingRate, MfkParam.RateMax);
-            // RateIncrementMin is multiplied by 1/60 before display, while RateMin and RateMax are
-            // shown as stored. After OK, RateIncrementMin takes the box value unscaled, so
-            // repeated OKs keep shrinking the shown increment unless the box is edited.
+            // The boxes take and give the heating rate per second, as it is held internally, so
+            // RateIncrementMin, held per minute, is multiplied by 1/60 before display.
             analysisFormatter.Add(rateIncrBox, VariableConstants.HeatingRate, MfkParam.RateIncrementMin * (1.0 / secPerMinutes));
             tempChk.Checked = MfkParam.CreateTempZones;
             rateChk.Checked = MfkParam.CreateRateZones;
@@ -94,12 +93,12 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 MfkParam.TempMax = analysisFormatter.GetValue(upperTempBox);
                 MfkParam.TempIncrement = analysisFormatter.GetValue(tempIncrBox);
 
-                MfkParam.RateMinutesMin = analysisFormatter.GetValue(lowerRateBox);
-                MfkParam.RateMinutesMax = analysisFormatter.GetValue(upperRateBox);
-                MfkParam.RateIncrementMin = analysisFormatter.GetValue(rateIncrBox);
-                // Rates are held internally per second, and the boxes take them per minute, so
-                // each minute value is divided by secPerMinutes. Example: 10 per minute stored as
-                // 10 / 60 ≈ 0.1667 per second.
+                MfkParam.RateMinutesMin = analysisFormatter.GetValue(lowerRateBox) * secPerMinutes;
+                MfkParam.RateMinutesMax = analysisFormatter.GetValue(upperRateBox) * secPerMinutes;
+                MfkParam.RateIncrementMin = analysisFormatter.GetValue(rateIncrBox) * secPerMinutes;
+                // Rates are held internally per second, and the boxes give them per second, so the
+                // minute values above are divided by secPerMinutes again. Example: 10 per minute
+                // stored as 10 / 60 ≈ 0.1667 per second.
                 MfkParam.RateIncrement = MfkParam.RateIncrementMin / secPerMinutes;
                 MfkParam.RateMin = MfkParam.RateMinutesMin / secPerMinutes;
                 MfkParam.RateMax = MfkParam.RateMinutesMax / secPerMinutes;
