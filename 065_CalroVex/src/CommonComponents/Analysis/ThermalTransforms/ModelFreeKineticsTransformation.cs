@@ -139,7 +139,7 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 
                 // add zones from the lower limit to upper limit with the conversion increment added each cycle
                 var convIncr = (mfkParam.UpperConversion - mfkParam.LowerConversion) / mfkParam.NumIntervals;
-                for (var x = 0; x < mfkParam.NumIntervals; x++)
+                for (var x = 0; x <= mfkParam.NumIntervals; x++)
                 {
                     double conv = mfkParam.LowerConversion + (x * convIncr);
                     mfkm.AddConversion(conv);
