@@ -101,6 +101,13 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
             if (ok)
             {
                 Diag.Trace.WriteLine("Selected Heating rate: " + heatRate.ToString());
+                // The list names each file once, so the chosen entry is taken back to that file's
+                // first row.
+                if (itemp < hrDic.Count)
+                {
+                    string refFile = new List<string>(hrDic.Keys)[itemp];
+                    for (itemp = 0; peakmat.GetString(VariableConstants.AnalyzedFileName, itemp) != refFile; itemp++) { }
+                }
                 // 1st find the reference temperature
                 double refTemp = peakSelected[itemp, iOnsetTemp];
                 // next fill the offset column
@@ -181,8 +188,8 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 {
                     String fileName = mat.GetString(VariableConstants.AnalyzedFileName, i);
                     double ratio = mat.GetDouble(VariableConstants.HeatingRate, i);
-                    // Dictionary.Add throws if two rows share a file name.
-                    rrDic.Add(fileName, ratio);
+                    // If two rows share a file name, the later row's rate is kept.
+                    rrDic[fileName] = ratio;
                 }
             }
             return rrDic;
