@@ -5,6 +5,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.IO;
 using System.Diagnostics;
+using System.Globalization;
 using CalroVex.CommonComponents.ResultsHandler;
 
 using CalroVex.CommonComponents.Variables;
@@ -214,8 +215,8 @@ namespace CalroVex.CommonComponents.Analysis
                         {
                             double d = rm.GetDouble(colInd[k1], j1);
                             // Each row ends with a trailing ", " after the last column; the values
-                            // use G8 in the current culture.
-                            sb.Append(d.ToString("G8") + ", ");
+                            // use G8 in the invariant culture.
+                            sb.Append(d.ToString("G8", CultureInfo.InvariantCulture) + ", ");
                         }
                         sw.WriteLine(sb.ToString());
                         sb.Clear();
