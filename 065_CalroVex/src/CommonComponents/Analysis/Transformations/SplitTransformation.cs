@@ -78,9 +78,8 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
         //--------------------------------------------------------------------------------
         public override bool CanTransform(IResultsFile results, List<int> stepIndices)
         {
-            // The step-based overload accepts only overlay documents, which is the opposite of the
-            // list-based check.
-            return results.Doc.IsOverlayDoc;
+            // The step-based overload applies the same rule as the list-based check.
+            return !results.Doc.IsOverlayDoc && !results.Doc.IsReportDoc;
         }
 
         //--------------------------------------------------------------------------------
