@@ -207,10 +207,12 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                                 double exponentiation = -vIDValue / relaxationTimeIntegrated;
                                 if (exponentiation < -50) exponentiation = -50;
                                 double integrationPart = relaxationGIntegrated * System.Math.Exp(exponentiation) / relaxationTimeIntegrated;
-                                // The second trapezoid end reuses the exponent from the lower end
-                                // rather than recomputing it at the upper time.
+                                // The second trapezoid end recomputes the exponent at the upper
+                                // time.
                                 relaxationTimeIntegrated = System.Math.Pow(10, System.Math.Log10(relaxationTime) + (integrationIndex + 1) * integrationDeltaInLogValues);
                                 relaxationGIntegrated = relaxationH + (relaxationTimeIntegrated - relaxationTime) * (relaxationHNext - relaxationH) / (relaxationTimeNext - relaxationTime);
+                                exponentiation = -vIDValue / relaxationTimeIntegrated;
+                                if (exponentiation < -50) exponentiation = -50;
                                 integrationPart += relaxationGIntegrated * System.Math.Exp(exponentiation) / relaxationTimeIntegrated;
                                 memoryFunction += integrationPart * integrationDeltaInLogValues  / 2;
                             }
