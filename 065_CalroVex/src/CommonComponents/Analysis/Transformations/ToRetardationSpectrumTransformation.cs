@@ -164,15 +164,14 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
 
                 resultsZone.ScalarPool[ScalarIds.Eta0].SetValue(eta0);
 
-                double je = 0.0;
+                double je = ge;
                 for (int j = 0; j < pointCount; j++)
                 {
-                    // Ge is added once per mode inside the loop, so with Ge > 0 it counts
-                    // pointCount times in je, not once.
-                    je += ge + step.Matrix.GetDouble(VariableConstants.RelaxationG, j);
+                    // Ge is counted once through the starting value; each mode adds its G_i.
+                    je += step.Matrix.GetDouble(VariableConstants.RelaxationG, j);
                 }
 
-                // With no modes, je is zero and J0 becomes positive infinity.
+                // With no modes and Ge of zero, je is zero and J0 becomes positive infinity.
                 double J0 = 1.0 / je;
                 resultsZone.ScalarPool[ScalarIds.J0].SetValue(J0);
 
