@@ -73,15 +73,14 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
 						int zoneIndex = stepListBox.Items.Add(text);
 						int comboIndex = intoComboBox.Items.Add(text);
 						// Each list and combo entry is keyed by its list position and packs file
-						// and step into one int as file * 100 + step; file 2, step 7 gives 207.
-						// This only decodes correctly while a file has fewer than 100 steps.
-						_indexToFileAndZone.Add(comboIndex, i * 100 + index);
+						// and step into one int as step * fileCount + file.
+						_indexToFileAndZone.Add(comboIndex, index * files.Count + i);
 
 						if (_fileManagerSelectedStepIndices != null && _fileManagerSelectedStepIndices.Count > 0)
 						{
-							// A step is preselected as the target only when its position in the
-							// whole list equals the first index passed in.
-							if (zoneIndex == _fileManagerSelectedStepIndices[0])
+							// A step is preselected as the target only when its position inside
+							// its file equals the first index passed in.
+							if (index == _fileManagerSelectedStepIndices[0])
 							{
 								selectedItemId = zoneIndex;
 							}
@@ -137,13 +136,13 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
 
 		public int BaseZoneIndex
 		{
-			// Decodes the packed key; for 207, % 100 gives step 7 and / 100 gives file 2.
-			get { return _indexToFileAndZone[_selectedIndex] % 100; }
+			// Decodes the packed key; / fileCount gives the step and % fileCount gives the file.
+			get { return _indexToFileAndZone[_selectedIndex] / _files.Count; }
 		}
 
 		public int BaseFileIndex
 		{
-			get { return _indexToFileAndZone[_selectedIndex] / 100; }
+			get { return _indexToFileAndZone[_selectedIndex] % _files.Count; }
 		}
 
 		public Guid SortVariable
@@ -289,12 +288,12 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
 
 		private int GetFileIndex(int index)
 		{
-			return _indexToFileAndZone[index] / 100;
+			return _indexToFileAndZone[index] % _files.Count;
 		}
 
 		private int GetZoneIndex(int index)
 		{
-			return _indexToFileAndZone[index] % 100;
+			return _indexToFileAndZone[index] / _files.Count;
 		}
 
 		private void noneButton_Click(object sender, EventArgs e)
