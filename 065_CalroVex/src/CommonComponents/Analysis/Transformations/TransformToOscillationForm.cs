@@ -74,7 +74,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
             _preferences = (MainApp.App as IVariablesApp).VariablesHandler.VariablePreferences;
             _valueVariable = VariablesManager.Instance.FindVariable(VariableConstants.AngularFrequency);
 
-            if (!double.IsNaN(minValue))
+            if (_valueVariable != null && !double.IsNaN(minValue))
             {
                 NumberParseErrorCode numberParseErrorCode;
                 // The value is formatted and parsed back so the stored start value equals what the
@@ -82,7 +82,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                 _valueVariable.TryParse(_valueVariable.Format(minValue, _preferences, null), _preferences, (VariableOverride)null, out minValue, out numberParseErrorCode);
                 _startValue = minValue;
             }
-            if (!double.IsNaN(maxValue))
+            if (_valueVariable != null && !double.IsNaN(maxValue))
             {
                 NumberParseErrorCode numberParseErrorCode;
                 _valueVariable.TryParse(_valueVariable.Format(maxValue, _preferences, null), _preferences, (VariableOverride)null, out maxValue, out numberParseErrorCode);
@@ -139,7 +139,7 @@ namespace CalroVex.CommonComponents.Analysis.Transformations
                 }
                 else if ((!double.IsNaN(_minValue) && d < _minValue) || (!double.IsNaN(_maxValue) && d > _maxValue))
                 {
-                    errorMessage = String.Format("{0} - {1}", _valueVariable.Format(_minValue, _preferences, null), _valueVariable.Format(_maxValue, _preferences, null));
+                    errorMessage = String.Format("{0} - {1}", _valueVariable.Format(double.IsNaN(_minValue) ? 1e-35 : _minValue, _preferences, null), _valueVariable.Format(double.IsNaN(_maxValue) ? 1e35 : _maxValue, _preferences, null));
                     e.Cancel = true;
                 }
                 else if (d < 1e-35 || d > 1e35)
