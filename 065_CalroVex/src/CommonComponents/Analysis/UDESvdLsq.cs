@@ -111,7 +111,7 @@ namespace CalroVex.CommonComponents.Analysis
                     terms.Add(sBld.ToString());
                     sBld.Clear();
                 }
-                else if (((currChar == '-') && (parenCounter == 0)) && i != 0)
+                else if (((currChar == '-') && (parenCounter == 0)) && i != 0 && !isExponentSign(i))
                 {
                     terms.Add(sBld.ToString());
                     sBld.Clear();
@@ -154,6 +154,14 @@ namespace CalroVex.CommonComponents.Analysis
                     _coeff.Add(nCoeffLoc > 1 ? -1 : coeff);
             }
             return _coeff;
+        }
+
+        private bool isExponentSign(int iOff)
+        {
+            // A sign right after the 'e' of a numeric literal such as "1.5e-3" belongs to the number.
+            if (iOff < 2 || _eqnString[iOff - 1] != 'e') return false;
+            char prev = _eqnString[iOff - 2];
+            return Char.IsDigit(prev) || prev == '.';
         }
 
         private bool isCoeff(string eqnStr, int iOff, ref int iCoeff)
