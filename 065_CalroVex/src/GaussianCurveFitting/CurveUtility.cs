@@ -56,7 +56,7 @@ namespace GaussianCurveFitting
                 }
                 previousDerivative = currentDerivative;
             }
-            return (peaks, derivatives,secondDerivatives);
+            return (peaks, secondDerivatives, derivatives);
         }
 
         /// <summary>
