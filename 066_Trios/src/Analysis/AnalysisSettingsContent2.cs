@@ -307,7 +307,7 @@ namespace Trios.Analysis
         }
 
         /// <summary>
-        /// Always drops the labels form reference, even when there is no model to unsubscribe from.
+        /// Always detaches, disposes and drops the labels form, even when there is no model to unsubscribe from.
         /// </summary>
         private void DisconnectFromModel()
         {
@@ -316,6 +316,8 @@ namespace Trios.Analysis
                 _model.StateChanged -= model_StateChanged;
             }
 
+            _labelsForm?.AttachModel(null);
+            _labelsForm?.Dispose();
             _labelsForm = null;
         }
 
@@ -439,7 +441,7 @@ namespace Trios.Analysis
             // When the model has an associated auto analysis, the user may choose to save that one
             // to the library instead. The lambda supplies the answer used when the dialog runs
             // unattended. The switch goes through _view, so it depends on a view having been set.
-            if (saveModel.HasAssociatedAutoAnalysis)
+            if (saveModel.HasAssociatedAutoAnalysis && _view != null)
             {
                 if (TAMessageBox.Show(
                               MainApp.App.MainForm 
