@@ -385,12 +385,12 @@ namespace Trios.Analysis
             // With a view, accept and cancel are routed through the view for this model. Without a
             // view, accept closes the hosting form with OK when the grandparent is a Form. Cancel
             // does nothing in that case.
-            if (_view != null)
+            if (_view != null && _model != null)
             {
                 _view.SelectedAnalysisId = _model.Id;
                 _view.FinishAdjustAnalysis(false);
             }
-            else if (Parent.Parent is Form)
+            else if (_view == null && Parent.Parent is Form)
             {
                 Hide();
                 (Parent.Parent as Form).DialogResult = DialogResult.OK;
@@ -401,7 +401,10 @@ namespace Trios.Analysis
         {
             if (_view != null)
             {
-                _view.SelectedAnalysisId = _model.Id;
+                if (_model != null)
+                {
+                    _view.SelectedAnalysisId = _model.Id;
+                }
                 _view.CancelAnalysis();
             }
         }

@@ -62,7 +62,7 @@ namespace Trios.Analysis
         //-------------------------------------------------------------------------------------------------------------------
         private void buttonAccept_Click (object sender, EventArgs e)
         {
-            if (_view != null) {
+            if (_view != null && _model != null) {
                 // The selection is set before finishing, so the finish call runs with this
                 // analysis selected.
                 _view.SelectedAnalysisId = _model.Id;
@@ -74,7 +74,9 @@ namespace Trios.Analysis
         {
             if (_view != null) {
                 // The selection is set before cancelling, for the same reason as in accept.
-                _view.SelectedAnalysisId = _model.Id;
+                if (_model != null) {
+                    _view.SelectedAnalysisId = _model.Id;
+                }
                 _view.CancelAnalysis();
             }
         }
