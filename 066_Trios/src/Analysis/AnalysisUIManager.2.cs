@@ -1599,6 +1599,8 @@ public sealed partial class AnalysisUIManager
                         var mode = (MonotonicStandardMode) _ls1ModeComboBox.Items.IndexOf(_ls1ModeComboBox.SelectedItem);
                         AnalysisOptions.Instance.MonotonicAuto.DefaultMode = mode;
                     }
+
+                    handled = true;
                     break;
             }
         }
