@@ -788,8 +788,15 @@ public sealed partial class AnalysisUIManager : ICmdConsumerExtended
         }
         else
         {
-            // Without a supported view, this branch empties the analysis model combo, not the
-            // layouts menu.
+            // Without a supported view, this branch empties the layouts menu and the analysis
+            // model combo.
+            foreach (MenuItem mi in _graphPredefinedVariables.Items)
+            {
+                (EuphylliaAppWrap.Instance.MainForm as EuphylliaMainForm).DisconnectExternalMenu(mi);
+            }
+
+            _graphPredefinedVariables.Items.Clear();
+            _graphPredefinedVariableIds = new List<Guid>();
             _analysisModelCombo.SelectedItem = null;
             _analysisModelCombo.Items.Clear();
         }
@@ -949,8 +956,8 @@ public sealed partial class AnalysisUIManager : ICmdConsumerExtended
         var doc = EuphylliaAppWrap.Instance.ResultsManager.Create(ResultsDocType.Analysis, ResultsDocCreationType.Blank) as ResultsDoc;
         if (doc != null)
         {
-            // Uses the field, so the view must still be active after creation.
-            _activeView.AnalysisDatabaseId = doc.Id;
+            // Uses the saved view, since creation can clear the field.
+            activeView.AnalysisDatabaseId = doc.Id;
         }
 
         EuphylliaAppWrap.Instance.ActiveDoc = current;
