@@ -367,6 +367,10 @@ namespace Trios.Analysis
                     {
                         rheotgaautoHandler.View = Tab;
                     }
+                    else if (model is MonotonicAutoModel monotonicModel)
+                    {
+                        monotonicModel.View = Tab;
+                    }
                 }
             }
         }
