@@ -52,10 +52,11 @@ namespace Trios.Analysis
                 // Must run before FillVariableList, because that method reads Baseline from the
                 // combo box selection.
                 FillFileList();
+                Baseline = parameters.BaseLine;
                 FillVariableList(parameters.SelectedBaselineVariableIds);
 
-                // Default to matching variables by name and units
-                radioButtonNameAndUnits.Checked = true;
+                // Keep the caller's matching mode, which the list was filled for
+                DoMatchNameAndUnits = parameters.DoMatchNameAndUnits;
                 // Subscribed only after the initial fill, so checking the preselected variables
                 // does not run ClearItemsWithSameUnits.
                 variablesListView1.VariableCheckedChanged += variablesListView1_VariableCheckedChanged;
@@ -284,8 +285,8 @@ namespace Trios.Analysis
                 {
                     if (reference.File != null)
                     {
-                        // The file must not be null here, because its Id is read.
-                        if (file.Id == reference.File.Id)
+                        // A null file matches no entry.
+                        if (file != null && file.Id == reference.File.Id)
                         {
                             foundFileInList = reference;
                             break;
@@ -412,9 +413,9 @@ namespace Trios.Analysis
 
             foreach (Guid variableId in variablesToSelect)
             {
-                // Checked items are looked up in the active variable list, so ids missing from it
-                // are silently dropped.
-                checkedVariables.AddRange(AvailableVariables.Where(variable => variableId == variable.Id));
+                // Checked items are looked up among the variables added to the list, so ids missing
+                // from it are silently dropped.
+                checkedVariables.AddRange(variablesToAdd.Where(variable => variableId == variable.Id));
             }
 
             variablesListView1.SelectVariables(checkedVariables);
