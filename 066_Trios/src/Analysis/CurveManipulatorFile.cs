@@ -107,7 +107,10 @@ namespace Trios.Analysis
                         SaveAdjustedZoneY(variableId, adjustedZone);
 
                         // Update internal settings to listen for future changes
-                        YSettings.Add(new ManipulatorVariableSettings(variableId, FindAxis(variableId)));
+                        if (i == 0)
+                        {
+                            YSettings.Add(new ManipulatorVariableSettings(variableId, FindAxis(variableId)));
+                        }
                     }
 
                     // Copy the baseline variable as well
