@@ -270,7 +270,7 @@ namespace Trios.Analysis
             ManipulatorVariableSettings ySettings = YSettings[0];
             IAxis yAxis = ySettings.Axis;
             IVariableDisplay yVariable = ySettings.Variable;
-            IVariablePreferences yPreferences = XAxis.Preferences;
+            IVariablePreferences yPreferences = yAxis.Preferences;
             if (yAxis.LogScale)
             {
                IAxisConvert yAxisConvert = YAxisConvert;
