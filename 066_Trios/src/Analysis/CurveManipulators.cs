@@ -415,7 +415,7 @@ namespace Trios.Analysis
                 var ass = Assembly.GetExecutingAssembly();
                 // If the resource is missing, nothing is loaded and AdjustModelDefinition stays
                 // null for the life of the process.
-                var stream = ass.GetManifestResourceStream("Trios.Analysis.Adjust.xml");
+                using (var stream = ass.GetManifestResourceStream("Trios.Analysis.Adjust.xml"))
                 if (stream != null)
                 {
                     var adjustModelDefinition = new AnalysisModelDefinition();
@@ -624,7 +624,7 @@ namespace Trios.Analysis
 
         private void RedoAccept()
         {
-            CurveManipulator manipulator = GraphTab.CurveManipulatorHelper.FindCurveManipulator(CurveManipulatorId);
+            CurveManipulator manipulator = GraphTab.CurveManipulatorHelper.AddManipulatorIfRequired(Definition, CurveManipulatorId, FirstUndo);
             if (Command != null)
             {
                 Command.UndoableObject = manipulator.FirstOriginalZone.Matrix;
@@ -714,7 +714,7 @@ namespace Trios.Analysis
 
         public override string ToString()
         {
-            return $"CurveManipulatorCommand Action={Action} CurveManipulatorId={CurveManipulatorId} Command={Command?.ToString()} SubAction={SubAction}";
+            return $"CurveManipulatorCommand Action={Action} CurveManipulatorId={CurveManipulatorId} Command={Command?.ToString()} SubAction={Command?.Action}";
         }
     }
 }
