@@ -292,7 +292,7 @@ namespace Trios.Analysis
         }
 
         /// <summary>
-        /// On success the error text is not cleared here; the Validated handlers clear it after
+        /// On success the error text is cleared here, and the Validated handlers clear it again after
         /// storing the value. A failure returns NaN.
         /// </summary>
         private bool ValidateText(TextBox textBox, double defaultValue, out double enteredValue, bool allowZero = true)
@@ -314,6 +314,7 @@ namespace Trios.Analysis
                 if (validated)
                 {
                     enteredValue = val;
+                    errorProvider1.SetError(textBox, string.Empty);
                 }
             }
             else
