@@ -123,10 +123,9 @@ namespace Trios.Analysis
         }
 
         /// <summary>
-        /// Writes every control back into Options and assigns it to Handler.Options. The result is
-        /// always true, and forceClose is never read. A non-numeric entry in any plain-number box
-        /// makes double.Parse throw before Handler.Options is assigned. Fields written before the
-        /// throw stay changed in Options.
+        /// Writes every control back into Options and assigns it to Handler.Options. forceClose is
+        /// never read. A non-numeric entry in any plain-number box shows a message and returns
+        /// false before any field of Options is written.
         /// </summary>
         private bool WriteToOptionsAndUpdateHandler(bool forceClose = false)
         {
@@ -148,6 +147,16 @@ namespace Trios.Analysis
                     // - This code works for the reason that MonotonicStandardOptions implements the transient properties as VariableOverrides.
                     //   This means, when we update the model, it can be updated with the real strain value (in CanonicalUnits) since it is actually a normal property.
                     // - Also note that the UnitToUnitConverter will happily return values as long as the incoming value is not NaN. 
+                    if (!double.TryParse(textBoxAutoFindMaximumNormalizedNoise.Text, out double maximumNormalizedNoise) ||
+                        !double.TryParse(textBoxAutoFindMaximumQuartileResidualSlope.Text, out double maximumQuartileResidualSlope) ||
+                        !double.TryParse(textBoxAutoFindMinimumYRangePercentage.Text, out double minimumYRangePercentage) ||
+                        !double.TryParse(textBoxToeCompensationLinearInitialClimbPercentage.Text, out double linearInitialClimbPercentage) ||
+                        !double.TryParse(textBoxBreakPercentStress.Text, out double percentageOfMaximumStress))
+                    {
+                        MessageBox.Show(this, Properties.Resources.EnterAValidNumber);
+                        return false;
+                    }
+
                     VariableOverride tempOverrideForParsing = new VariableOverride();
 
                     MonotonicLinearAutoFindOptions linearAutoFindOptions = Options.LinearAutoFindOptions;
@@ -156,20 +165,20 @@ namespace Trios.Analysis
                     // SelectedIndex is -1 when nothing is selected, and that value gets cast to
                     // the enum unchanged.
                     linearAutoFindOptions.ReportingLevel = (ASTME3076ReportingLevel)comboBoxAutoFindReportingLevel.SelectedIndex;
-                    linearAutoFindOptions.MaximumNormalizedNoise = double.Parse(textBoxAutoFindMaximumNormalizedNoise.Text);
-                    linearAutoFindOptions.MaximumQuartileResidualSlopeCoefficient = double.Parse(textBoxAutoFindMaximumQuartileResidualSlope.Text);
-                    linearAutoFindOptions.MinimumYRangePercentage = double.Parse(textBoxAutoFindMinimumYRangePercentage.Text);
+                    linearAutoFindOptions.MaximumNormalizedNoise = maximumNormalizedNoise;
+                    linearAutoFindOptions.MaximumQuartileResidualSlopeCoefficient = maximumQuartileResidualSlope;
+                    linearAutoFindOptions.MinimumYRangePercentage = minimumYRangePercentage;
 
                     MonotonicToeCompensationOptions toeCompensationOptions = Options.ToeCompensationOptions;
                     toeCompensationOptions.UseAutoFoundIfPresent = checkBoxToeCompensationAutoFind.Checked;
                     toeCompensationOptions.NonAutoToeCompensationType = (MonotonicToeCompensationType)comboBoxToeCompensationTechnique.SelectedIndex;
-                    toeCompensationOptions.LinearInitialClimbPercentage = double.Parse(textBoxToeCompensationLinearInitialClimbPercentage.Text);
+                    toeCompensationOptions.LinearInitialClimbPercentage = linearInitialClimbPercentage;
 
                     MonotonicModulusOptions modulusOptions = Options.ModulusOptions;
                     modulusOptions.UseAutoFoundIfPresent = checkBoxModulusUseAutoFound.Checked;
                     modulusOptions.NonAutoModulusType = (MonotonicAutoFallbackModulusType)comboBoxModulusTechnique.SelectedIndex;
                     // A strain or stress box that fails TryParse leaves the previous model value
-                    // in place without any message. The plain-number boxes throw instead.
+                    // in place without any message. The plain-number boxes are checked above instead.
                     if (StrainVariable.TryParse(textBoxModulusStrain1.Text, VariablePreferences, tempOverrideForParsing, out double doubleStrain1, out _))
                     {
                         modulusOptions.Strain1 = doubleStrain1;
@@ -202,7 +211,7 @@ namespace Trios.Analysis
                     MonotonicBreakOptions breakOptions = Options.BreakOptions;
                     breakOptions.FindBreakPoint = checkBoxFindBreakPoint.Checked;
                     breakOptions.MarkAtPercentageOfMaximumStressIfNotFound = checkBoxMarkBreakPointAtStress.Checked;
-                    breakOptions.PercentageOfMaximumStress = double.Parse(textBoxBreakPercentStress.Text);
+                    breakOptions.PercentageOfMaximumStress = percentageOfMaximumStress;
                     breakOptions.SuppressPostBreakData = checkBoxRemoveTail.Checked;
 
                     MonotonicOtherOptions otherOptions = Options.OtherOptions;
@@ -240,7 +249,7 @@ namespace Trios.Analysis
 
         /// <summary>
         /// OnCompletion(false) signals acceptance. It is skipped only if the write returns false,
-        /// which the current code never does.
+        /// which happens when a plain-number box fails to parse.
         /// </summary>
         private void Accept(bool forceClose)
         {
@@ -363,7 +372,7 @@ namespace Trios.Analysis
 
         /// <summary>
         /// The current edits are applied to the handler before they are stored as global defaults.
-        /// If a plain-number box fails to parse, the exception skips saving and the Apply button is
+        /// If a plain-number box fails to parse, saving is skipped and the Apply button is
         /// left as it was.
         /// </summary>
         private void buttonSetAsDefaults_Click(object sender, EventArgs e)
@@ -373,8 +382,8 @@ namespace Trios.Analysis
             {
                 AnalysisOptions.Instance.MonotonicAuto.SetOptions(Options);
                 AnalysisOptions.Instance.SaveDefaults();
+                DisableApply();
             }
-            DisableApply();
             HideWorking();
         }
 
@@ -410,8 +419,10 @@ namespace Trios.Analysis
         private void buttonUpdate_Click(object sender, EventArgs e)
         {
             ShowWorking();
-            WriteToOptionsAndUpdateHandler();
-            DisableApply();
+            if (WriteToOptionsAndUpdateHandler())
+            {
+                DisableApply();
+            }
             HideWorking();
         }
 
