@@ -1591,10 +1591,9 @@ namespace Trios.Analysis.TTS
 
                                 // stream source data
                                 sb.Append(source.Name);
-                                // The source row index is used to read xDrawn from the source
-                                // zone, so the logged value comes from that row of the source
-                                // data.
-                                sb.Append(string.Format("\t{0}: {1} {2}", tempVariableDisplay.GetCurrentName(pref, "{0}", null), tempVariableDisplay.Format(source.Matrix.GetDouble(xDrawn, row), pref, null, false, 0, false), tempVariableDisplay.GetCurrentUnits(pref, null)));
+                                // The logged xDrawn value is the one stored for this source zone
+                                // in the shift zone.
+                                sb.Append(string.Format("\t{0}: {1} {2}", tempVariableDisplay.GetCurrentName(pref, "{0}", null), tempVariableDisplay.Format(ttsZone.Matrix.GetDouble(xDrawn, row), pref, null, false, 0, false), tempVariableDisplay.GetCurrentUnits(pref, null)));
                                 if (source.Id == ttsReferenceZone)
                                 {
                                     sb.Append(Resources.ResultsLogTTSMasterCurveFormatting2);
@@ -1751,6 +1750,8 @@ namespace Trios.Analysis.TTS
                                     // Temperature becomes the variable that spans the curve,
                                     // converted back from kelvin to °C.
                                     output.SetValue(VariableConstants.Temperature, row, original + -273.15, FromExperiment.Yes);
+                                    if (freqVariable == VariableConstants.AngularFrequency)
+                                        output.SetValue(freqVariable, row, frequency * 2 * Math.PI, FromExperiment.Yes);
                                 }
                                 output.Zone.RampType = 2;
 
