@@ -209,6 +209,10 @@ namespace Trios
 		/// <param name="e">event arguments.</param>
 		public void DocumentChanged(MultipleEventArgs e)
 		{
+			if (_host == null)
+			{
+				return;
+			}
 			// A swap pair of active-view events is dropped whole, so the host does not re-activate
 			// tabs in a loop.
 			if (!IsCircularViewChange(e))
