@@ -770,12 +770,14 @@ namespace Trios
 					DialogResult result = dialogSentinel.ShowDialog(() => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<ITriosModalDialogDefaultResultProvider>().Trios_AppPrintingHelper_GetPrintPdfResponse());
 					if (result == DialogResult.OK)
 					{
+						_pdfPrinter.DoAppend = false;
 						_pdfPrinter.PrintToPDF(saveNvDialog.FileName, view);
 					}
 				}
 			}
 			else
 			{
+				_pdfPrinter.DoAppend = false;
 				_pdfPrinter.PrintToPDF(fileName, view);
 			}
 		}
@@ -827,7 +829,7 @@ namespace Trios
 				try
 				{
 					// BeforePrint is called before any view prints and AfterPrint after the last
-					// one; any exception goes to HandlePrintException instead of being rethrown.
+					// one; any exception goes to HandlePrintException and is then rethrown.
 					nvHelper.BeforePrint(fileName);
 					var v = (MainApp.App as IDocViewApp).ActiveView;
 					if (v != null && v.CanPrint)
@@ -865,6 +867,7 @@ namespace Trios
 				{
 					Trace.WriteLine(e.Message);
 					nvHelper.HandlePrintException(e);
+					throw;
 				}
 			}
 		}
@@ -988,9 +991,17 @@ namespace Trios
 			return fileDeleted;
 		}
 
-		public bool PrintToPDF(string fileName, IPrintableView viewToPrint, PrintDocument documentToPrint = null) => _pdfPrinter.PrintToPDF(fileName, viewToPrint, documentToPrint);
+		public bool PrintToPDF(string fileName, IPrintableView viewToPrint, PrintDocument documentToPrint = null)
+		{
+			_pdfPrinter.DoAppend = false;
+			return _pdfPrinter.PrintToPDF(fileName, viewToPrint, documentToPrint);
+		}
 
-		public bool PrintToPDF(string fileName, FixedDocument documentToPrint, out NovaPdfPrintStage printStage, out string errorMessage) => _pdfPrinter.PrintToPDF(fileName, documentToPrint, out printStage, out errorMessage);
+		public bool PrintToPDF(string fileName, FixedDocument documentToPrint, out NovaPdfPrintStage printStage, out string errorMessage)
+		{
+			_pdfPrinter.DoAppend = false;
+			return _pdfPrinter.PrintToPDF(fileName, documentToPrint, out printStage, out errorMessage);
+		}
 	}
 }
 #endregion
