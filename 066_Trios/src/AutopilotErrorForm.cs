@@ -106,7 +106,7 @@ namespace Trios
 
             // The exception type fills the placeholder of the resource string to make the title.
             titleHeader.Text = string.Format(Properties.Resources.AutoPilotErrorForm_ExceptionMsg, exType);
-            messageBox.Text = Properties.Resources.AutoPilotErrorForm_ExceptionMsg;
+            messageBox.Text = string.Format(Properties.Resources.AutoPilotErrorForm_ExceptionMsg, exType);
 
             IsTraceBack = true;
 
