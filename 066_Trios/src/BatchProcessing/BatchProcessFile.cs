@@ -381,11 +381,10 @@ namespace Trios.BatchProcessing
 				MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 15006, string.Format("{0} {1} {2}", Trios.Properties.Resources.FailedToApplyTemplateAtEndOfExperiment, Trios.Properties.Resources.FileNotFoundTitle, fileName));
 				return false;
 			}
-			// The extension test is a substring match, so any extension containing the expected
-			// text passes.
-			if (!Path.GetExtension(fileName).Contains(fileExt))
+			// The extension must equal the expected one, ignoring letter case.
+			if (!string.Equals(Path.GetExtension(fileName), fileExt, StringComparison.OrdinalIgnoreCase))
 			{
-				MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 15006, string.Format("{0} {1} {2}", Trios.Properties.Resources.FailedToApplyTemplateAtEndOfExperiment, Trios.Properties.Resources.FileNotFoundTitle, fileName));
+				MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 15006, string.Format("{0} {1}", Trios.Properties.Resources.FailedToApplyTemplateAtEndOfExperiment, fileName));
 				return false;
 			}
 			return true; // No problems detected
