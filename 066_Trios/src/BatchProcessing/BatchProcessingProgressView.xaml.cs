@@ -69,9 +69,9 @@ namespace Trios.BatchProcessing
 			// When there's no extension, the string is copied.
 			string shortFileName = Path.GetFileName(path);
 			// Names over 60 characters are cut to the first 56 characters of the name without
-			// extension plus "...", giving 59 characters; the extension is dropped.
+			// extension plus "...", giving at most 59 characters; the extension is dropped.
 			if (shortFileName.Length > _filePathMaxWidth)
-				shortFileName = Path.GetFileNameWithoutExtension(path).Substring(0, 56) + "...";
+				shortFileName = Path.GetFileNameWithoutExtension(path).Substring(0, Math.Min(56, Path.GetFileNameWithoutExtension(path).Length)) + "...";
 
 			FileLabel.Dispatcher.Invoke(() =>
 			{
@@ -107,12 +107,18 @@ namespace Trios.BatchProcessing
 		{
 			Task.Factory.StartNew(() => 
 			{
-				_businessLogic.PerformTask(this);
-				Dispatcher.Invoke(new Action(() =>       //ON-12418
+				try
 				{
-					doneConsumer = true;
-					Close();
-				}));
+					_businessLogic.PerformTask(this);
+				}
+				finally
+				{
+					Dispatcher.Invoke(new Action(() =>       //ON-12418
+					{
+						doneConsumer = true;
+						Close();
+					}));
+				}
 			});
 			ShowDialog();
 		}
