@@ -59,6 +59,7 @@ namespace Trios.BatchProcessing
             RemoveAllDamelvoTor = new StrongDelegateCommand<object>(OnRemoveAllDamelvoTor, CanRemoveAllDamelvoTor);
             OkButton = new StrongDelegateCommand<object>(OnOkButton, CanOkButton);
             CancelButton = new StrongDelegateCommand<object>(OnCancelButton);
+            _damelvoTor.CollectionChanged += _damelvoTor_CollectionChanged;
 
             SaveChanges = false;
 
