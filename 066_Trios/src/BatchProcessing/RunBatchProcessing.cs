@@ -37,19 +37,25 @@ namespace Trios.BatchProcessing
             sw.Start();
             MainApp.App.InBatchAnalysis = true;
             List<double> times = new List<double>();
-            foreach (string filePath in Selections.DataFilePaths)
+            try
             {
-                if (!view.Cancel)
-                    BatchProcessFile.PerformBatchingOnSelection(view, Selections, filePath, ref times);
+                foreach (string filePath in Selections.DataFilePaths)
+                {
+                    if (!view.Cancel)
+                        BatchProcessFile.PerformBatchingOnSelection(view, Selections, filePath, ref times);
+                }
+
+                double totalProcessingTime = sw.Elapsed.TotalSeconds;
+                double totalAppSummariesProcessingTime = times.Sum();
             }
+            finally
+            {
+                // normal exit
+                BatchProcessingHelpers.CloseBatchingControlChart(Selections);
 
-            // normal exit
-            BatchProcessingHelpers.CloseBatchingControlChart(Selections);
-
-            double totalProcessingTime = sw.Elapsed.TotalSeconds;
-            double totalAppSummariesProcessingTime = times.Sum();
-            // This flag is not reset when a file throws, since there is no finally here.
-            MainApp.App.InBatchAnalysis = false;
+                // This flag is reset even when a file throws.
+                MainApp.App.InBatchAnalysis = false;
+            }
         }
         #endregion
 
