@@ -1100,8 +1100,9 @@ namespace Trios.Bqr
         {
             if (isDisposing)
             {
-                // The handler is removed from the method scalars when the document is disposed.
+                // The handler is removed from the method scalars and the procedure scalars when the document is disposed.
                 _methodScalars.Events.OnChanged -= ScalarChanged;
+                _procedure.ScalarPool.Events.OnChanged -= ScalarChanged;
                 base.Dispose(isDisposing);
             }
         }
