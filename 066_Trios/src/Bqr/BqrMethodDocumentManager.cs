@@ -124,6 +124,7 @@ namespace Trios.Bqr
         {
             (string methodPath, IBqrMethodDocument oldDoc) = _documentsOnTrack[methodId];
             string compatibilityMessage = string.Empty;
+            bool loadedForCopy = oldDoc == null;
 
             if (oldDoc == null &&
            !_methodDocumentFactory.TryLoadCompatible(methodPath, BqrSettings.GetResultsFileDirectory(_prefs), _procedureFactory, out oldDoc, out compatibilityMessage))
@@ -141,6 +142,10 @@ namespace Trios.Bqr
 
             //clear 'enabled' as it is unpublished
             newDoc.MethodScalars.First(x => x.Id == ARScalarIds.BqrMethodEnabled).SetValue(false);
+            if (loadedForCopy)
+            {
+                oldDoc.Dispose();
+            }
 
             newDoc.Events.OnChanged += MethodDocumentChanged;
             EuphylliaAppWrap.Instance.WindowManager.DisplayDocumentWindow(newDoc);
@@ -259,6 +264,10 @@ namespace Trios.Bqr
                             }
                             yield return (methodId, doc.DisplayFileName(), doc.Enabled);
                         }
+                        else
+                        {
+                            doc.Dispose();
+                        }
                     }
                 }
             }
@@ -286,6 +295,7 @@ namespace Trios.Bqr
                 else
                 {
                     TAMessageBox.Show(MainApp.App.MainForm, Properties.Resources.FileOpen_Title, Properties.Resources.LoadBqrMethodFileFailed, MessageBoxIcon.Error);
+                    return;
                 }
             }
 
@@ -623,8 +633,7 @@ namespace Trios.Bqr
 
         /// <summary>
         /// Two paths are equal when their directory and file name match ignoring case. The hash
-        /// ignores case over the whole string, so paths built in different forms can still hash
-        /// apart.
+        /// is built from the same two parts, ignoring case.
         /// </summary>
         private sealed class PathComparer : IEqualityComparer<string>
         {
@@ -636,7 +645,8 @@ namespace Trios.Bqr
 
             public int GetHashCode(string obj)
             {
-                return StringComparer.OrdinalIgnoreCase.GetHashCode(obj);
+                return StringComparer.OrdinalIgnoreCase.GetHashCode(Path.GetDirectoryName(obj) ?? string.Empty) ^
+                       StringComparer.OrdinalIgnoreCase.GetHashCode(Path.GetFileName(obj) ?? string.Empty);
             }
         }
     }
