@@ -215,8 +215,8 @@ namespace Trios.Bqr
 			{
 				var imageName = imageScalar.Value;
 				// ContainsKey throws on a null key for the standard immutable dictionaries, so a
-				// scalar with a null Value is not handled here.
-				if (imageResource.ContainsKey(imageName))
+				// scalar with a null Value is skipped here.
+				if ((imageName != null) && imageResource.ContainsKey(imageName))
 				{
 					SelectedImage.Source = imageResource[imageName];
 				}
@@ -246,7 +246,7 @@ namespace Trios.Bqr
 				return;
 			}
 			var imageName = imageScalar.Value;
-			if ((imageResource != null) && imageResource.ContainsKey(imageName))
+			if ((imageResource != null) && (imageName != null) && imageResource.ContainsKey(imageName))
 			{
 				That.SelectedImage.Source = imageResource[imageName];
 			}
