@@ -159,6 +159,11 @@ namespace Trios.Bqr.IntegrationTests
             {
                 rbReceiverFailureIncoming.Checked = false;
                 rbReceiverFailureOutgoing.Checked = false;
+
+                cmbReceiverFailureIncoming.Enabled = false;
+                cmbReceiverFailureOutgoing.Enabled = false;
+                cbReceiverFailureOutgoingIncludeMessage.Enabled = false;
+                txtReceiverFailureOutgoingMessageLength.Enabled = false;
             }
         }
 
