@@ -88,9 +88,9 @@ namespace Trios.Bqr.IntegrationTests
         /// </summary>
         private async void GetRequiredGeometryCalibrationsAsync()
         {
-            // The continuation after this await is not tied to the UI context. The 500 is passed
+            // The continuation after this await resumes on the UI context. The 500 is passed
             // through to the provider unchanged.
-            var schedule = await _calibrationScheduleProvider.GetGeometryCalibrationScheduleAsync(500, CancellationToken.None).ConfigureAwait(false);
+            var schedule = await _calibrationScheduleProvider.GetGeometryCalibrationScheduleAsync(500, CancellationToken.None).ConfigureAwait(true);
             IImmutableList<GeometryCalibration> geometryCalibrations = _bqrGeometryCalibrationWrapper.GetRequiredGeometryCalibrations(_instrumentAr, schedule);
 
             foreach(var calibration in geometryCalibrations)
@@ -444,7 +444,7 @@ namespace Trios.Bqr.IntegrationTests
                 }
                 if (!double.TryParse(txtSetTempDesiredTemp.Text, out double desiredTemp))
                 {
-                    timeoutInSec = -1;
+                    return;
                 }
 
                 _setTempCancellationTokenSource = new CancellationTokenSource();
