@@ -15,6 +15,7 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery.CommsAutomatedTest
         private readonly Random _random;
         private ValueTask<TestRunResult> _testRunnerTask;
         private readonly object _lock;
+        private int _suiteGeneration;
 
         public event EventHandler<ITestSuiteStatus> StatusUpdated;
 
@@ -67,18 +68,26 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery.CommsAutomatedTest
 
             return new ValueTask<TestSuiteSummary>(Task.Run(async () =>
             {
-                // With runForever the loop is bounded only by int.MaxValue and by a call to
-                // StopTestingAsync.
+                // With runForever the loop is bounded only by int.MaxValue, by a call to
+                // StopTestingAsync and by the cancellation token.
                 var maxRuns = runForever ? int.MaxValue : maxNumberOfRuns;
 
                 // Set before the loop so that a stop requested during an earlier suite does not
                 // end this one at once.
-                SetKeepRunning(true);
+                int suiteGeneration;
+                lock (_lock)
+                {
+                    SetKeepRunning(true);
+                    suiteGeneration = ++_suiteGeneration;
+                }
 
                 // The flag is checked only between runs, so a stop request lets the current send
                 // finish first.
-                for (var runNumber = 1; runNumber <= maxRuns && GetKeepRunning(); runNumber++)
+                for (var runNumber = 1;
+                     runNumber <= maxRuns && GetKeepRunning() && IsCurrentSuite(suiteGeneration) && !cancellationToken.IsCancellationRequested;
+                     runNumber++)
                 {
+                    var runRecorded = false;
                     try
                     {
                         var testRunner = _testRunnerFactory.Create();
@@ -125,6 +134,7 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery.CommsAutomatedTest
                         var testRunResult = await _testRunnerTask;
 
                         _testSuiteSummaryTracker.Update(testRunResult);
+                        runRecorded = true;
 
                         RaiseRunEndedStatus(
                             this,
@@ -134,10 +144,13 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery.CommsAutomatedTest
                     }
                     catch (Exception ex)
                     {
-                        // Any failure outside the send itself, including a status handler that
-                        // throws, is recorded as an exception run and the loop goes on to the next
-                        // run.
-                        _testSuiteSummaryTracker.Update(new TestRunResult(ex));
+                        // Any failure outside the send itself before the result is recorded,
+                        // including a status handler that throws, is recorded as an exception run
+                        // and the loop goes on to the next run.
+                        if (!runRecorded)
+                        {
+                            _testSuiteSummaryTracker.Update(new TestRunResult(ex));
+                        }
                     }
                 }
 
@@ -161,6 +174,14 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery.CommsAutomatedTest
             lock (_lock)
             {
                 _keepRunning = value;
+            }
+        }
+
+        private bool IsCurrentSuite(int suiteGeneration)
+        {
+            lock (_lock)
+            {
+                return _suiteGeneration == suiteGeneration;
             }
         }
 
