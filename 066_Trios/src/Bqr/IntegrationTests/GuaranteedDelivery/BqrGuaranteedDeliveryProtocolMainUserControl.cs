@@ -39,13 +39,15 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery
 
         /// <summary>
         /// Clears the tab's designer content before docking the new control to fill it; removed
-        /// controls are not disposed.
+        /// controls are disposed.
         /// </summary>
         void SetTabContent(TabPage tabPage, UserControl tabContent)
         {
             while (tabPage.Controls.Count > 0)
             {
+                Control removedControl = tabPage.Controls[0];
                 tabPage.Controls.RemoveAt(0);
+                removedControl.Dispose();
             }
 
             tabContent.Dock = DockStyle.Fill;

@@ -51,7 +51,9 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery
             while (tabPage.Controls.Count > 0)
             {
                 // Removing a control does not dispose it.
+                Control removedControl = tabPage.Controls[0];
                 tabPage.Controls.RemoveAt(0);
+                removedControl.Dispose();
             }
 
             tabContent.Dock = DockStyle.Fill;
