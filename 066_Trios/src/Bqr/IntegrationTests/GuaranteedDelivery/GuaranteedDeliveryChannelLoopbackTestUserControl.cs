@@ -305,22 +305,23 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery
           // Lets the wait cursor and the "Cancel Send" caption paint before the worker starts.
           Application.DoEvents();
 
-          _cancellationTokenSource = new CancellationTokenSource();
+          var cancellationTokenSource = new CancellationTokenSource();
+          _cancellationTokenSource = cancellationTokenSource;
           _sendTask = Task.Run(
             async () =>
             {
               try
               {
-                // Timeout and text are read inside the worker, so a non-numeric timeout throws
-                // there, is reported by the catch below, and the finally still restores the
-                // button.
-                var sendTimeout = int.Parse(txtTriosSendTimeout.Text);
-                var bytesToSend = GetBytes( triosSendMessageTextArea );
+                // Timeout and text are fetched from the UI thread by the worker, so a non-numeric
+                // timeout throws there, is reported by the catch below, and the finally still
+                // restores the button.
+                var sendTimeout = (int) Invoke((Func<int>) (() => int.Parse(txtTriosSendTimeout.Text)));
+                var bytesToSend = (IImmutableList<byte>) Invoke((Func<IImmutableList<byte>>) (() => GetBytes( triosSendMessageTextArea )));
 
                 // The reply from the instrument end is shown in the response box on the desktop
                 // side. The code shows "Ok" when the response's Ok flag is set, and the error code
                 // and detail otherwise.
-                var response = await _triosGuaranteedDeliveryChannel.SendAsync( bytesToSend, sendTimeout, _cancellationTokenSource.Token )
+                var response = await _triosGuaranteedDeliveryChannel.SendAsync( bytesToSend, sendTimeout, cancellationTokenSource.Token )
                                                                     .ConfigureAwait( false );
 
                 touchResponseStatusCode.Invoke((MethodInvoker)(() => { touchResponseStatusCode.Text = response.Ok ? "Ok" : response.Error.Code.ToString(); }));
@@ -332,22 +333,26 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery
               }
               finally
               {
-                // Resets the shared send slot so the next click starts a new send.
-                _sendTask = null;
-                _cancellationTokenSource?.Dispose();
-                _cancellationTokenSource = null;
+                // Resets the shared send slot so the next click starts a new send, unless the slot
+                // was already reset or now belongs to a later send.
+                if (_cancellationTokenSource == cancellationTokenSource)
+                {
+                  _sendTask = null;
+                  _cancellationTokenSource?.Dispose();
+                  _cancellationTokenSource = null;
 
-                triosSendButton.Invoke((MethodInvoker) (() => { triosSendButton.Text = "Send Message"; }));
-                Invoke((MethodInvoker) (() => { UseWaitCursor = false; }));
-                Application.DoEvents();
-                Invoke((MethodInvoker) (() => { Invalidate(); }));
+                  triosSendButton.Invoke((MethodInvoker) (() => { triosSendButton.Text = "Send Message"; }));
+                  Invoke((MethodInvoker) (() => { UseWaitCursor = false; }));
+                  Application.DoEvents();
+                  Invoke((MethodInvoker) (() => { Invalidate(); }));
+                }
               }
             });
         }
         else
         {
           // Cancel branch. It signals the token, then resets the slot and the button at once,
-          // without waiting for the worker. The worker's own finally later repeats this reset.
+          // without waiting for the worker. The worker's own finally then leaves the slot alone.
           try
           {
             _cancellationTokenSource.Cancel();
@@ -416,16 +421,17 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery
           touchSendButton.Text = "Cancel Send";
           Application.DoEvents();
 
-          _cancellationTokenSource = new CancellationTokenSource();
+          var cancellationTokenSource = new CancellationTokenSource();
+          _cancellationTokenSource = cancellationTokenSource;
           _sendTask = Task.Run(
             async () =>
             {
               try
               {
-                var sendTimeout = int.Parse(txtTouchSendTimeout.Text);
-                var bytesToSend = GetBytes( touchSendMessageTextArea );
+                var sendTimeout = (int) Invoke((Func<int>) (() => int.Parse(txtTouchSendTimeout.Text)));
+                var bytesToSend = (IImmutableList<byte>) Invoke((Func<IImmutableList<byte>>) (() => GetBytes( touchSendMessageTextArea )));
 
-                var response = await _touchGuaranteedDeliveryChannel.SendAsync( bytesToSend, sendTimeout, _cancellationTokenSource.Token )
+                var response = await _touchGuaranteedDeliveryChannel.SendAsync( bytesToSend, sendTimeout, cancellationTokenSource.Token )
                                                                     .ConfigureAwait( false );
 
                 triosResponseStatusCode.Invoke((MethodInvoker)(() => { triosResponseStatusCode.Text = response.Ok ? "Ok" : response.Error.Code.ToString(); }));
@@ -437,14 +443,17 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery
               }
               finally
               {
-                _sendTask = null;
-                _cancellationTokenSource?.Dispose();
-                _cancellationTokenSource = null;
+                if (_cancellationTokenSource == cancellationTokenSource)
+                {
+                  _sendTask = null;
+                  _cancellationTokenSource?.Dispose();
+                  _cancellationTokenSource = null;
 
-                touchSendButton.Invoke((MethodInvoker) (() => { touchSendButton.Text = "Send Message"; }));
-                Invoke((MethodInvoker) (() => { UseWaitCursor = false; }));
-                Application.DoEvents();
-                Invoke((MethodInvoker) (() => { Invalidate(); }));
+                  touchSendButton.Invoke((MethodInvoker) (() => { touchSendButton.Text = "Send Message"; }));
+                  Invoke((MethodInvoker) (() => { UseWaitCursor = false; }));
+                  Application.DoEvents();
+                  Invoke((MethodInvoker) (() => { Invalidate(); }));
+                }
               }
             });
         }
@@ -519,7 +528,7 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery
 
                            // A non-numeric timeout throws here. The finally restores the button,
                            // then the outer catch shows UnexpectedException in the status box.
-                           var sendTimeout = int.Parse(txtTriosSendTimeout.Text);
+                           var sendTimeout = (int) Invoke((Func<int>) (() => int.Parse(txtTriosSendTimeout.Text)));
                            GuaranteedDeliveryErrorResponse response = await _triosGuaranteedDeliveryChannel
                                                                         .PingAsync(sendTimeout, CancellationToken.None)
                                                                         .ConfigureAwait(false);
@@ -594,7 +603,7 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery
 
                            Application.DoEvents();
 
-                           var sendTimeout = int.Parse(txtTouchSendTimeout.Text);
+                           var sendTimeout = (int) Invoke((Func<int>) (() => int.Parse(txtTouchSendTimeout.Text)));
                            GuaranteedDeliveryErrorResponse response = await _touchGuaranteedDeliveryChannel
                                                                         .PingAsync(sendTimeout, CancellationToken.None)
                                                                         .ConfigureAwait(false);
