@@ -138,28 +138,33 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery
                 {
                     // Populate data
                     this.GenerateMessageButton_Click(this, null);
-                    this.UseWaitCursor = true;
-                    this.sendButton.Text = "Cancel Send";
-                    Application.DoEvents();
 
                     // The timeout is parsed on the UI thread before the task starts. A non-numeric
                     // value throws here and is reported by the outer catch without starting a
                     // send.
                     var timeoutMS = int.Parse(this.txtSendTimeoutMS.Text);
 
+                    this.UseWaitCursor = true;
+                    this.sendButton.Text = "Cancel Send";
+                    Application.DoEvents();
+
+                    // A fresh token source is made for each send, so a cancelled source is
+                    // never reused.
+                    var cancellationTokenSource = new CancellationTokenSource();
+                    var cancellationToken = cancellationTokenSource.Token;
+                    this._cancellationTokenSource = cancellationTokenSource;
+
+                    // Send the data
+                    var bytesToSend = GetBytes(sendMessageTextArea);
+
                     // Send data on background thread so user can press cancel
                     this._sendTask = Task.Run(async () =>
                     {
-                        // A fresh token source is made for each send, so a cancelled source is
-                        // never reused.
-                        this._cancellationTokenSource = new CancellationTokenSource();
                         try
                         {
-                            // Send the data
-                            var bytesToSend = GetBytes(sendMessageTextArea);
                             // Because of ConfigureAwait(false), the lines after this run on a pool
                             // thread, which is why every control update below goes through Invoke.
-                            var response = await this._guaranteedDeliveryChannel.SendAsync(bytesToSend, timeoutMS, this._cancellationTokenSource.Token).ConfigureAwait(false);
+                            var response = await this._guaranteedDeliveryChannel.SendAsync(bytesToSend, timeoutMS, cancellationToken).ConfigureAwait(false);
                             this.responseStatusCode.Invoke((MethodInvoker)(() =>
                             {
                                 // A successful response shows "Ok". Otherwise the error code is
@@ -178,23 +183,28 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery
                         finally
                         {
                             // Clearing the task in finally puts the button back into send mode
-                            // whether the send succeeded, failed or was cancelled.
-                            this._sendTask = null;
-                            this.sendButton.Invoke((MethodInvoker)(() =>
+                            // whether the send succeeded or failed. A cancelled send was already
+                            // reset by the cancel branch, which may since have started a new send.
+                            if (this._cancellationTokenSource == cancellationTokenSource)
                             {
-                                this.sendButton.Text = "Send Message";
-                            }));
-                            this.Invoke((MethodInvoker)(() =>
-                            {
-                                this.UseWaitCursor = false;
-                            }));
+                                this._sendTask = null;
+                                this._cancellationTokenSource = null;
+                                this.sendButton.Invoke((MethodInvoker)(() =>
+                                {
+                                    this.sendButton.Text = "Send Message";
+                                }));
+                                this.Invoke((MethodInvoker)(() =>
+                                {
+                                    this.UseWaitCursor = false;
+                                }));
 
-                            Application.DoEvents();
+                                Application.DoEvents();
 
-                            this.Invoke((MethodInvoker)(() =>
-                            {
-                                this.Invalidate();
-                            }));
+                                this.Invoke((MethodInvoker)(() =>
+                                {
+                                    this.Invalidate();
+                                }));
+                            }
                         }
                     });
                 }
@@ -273,7 +283,10 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery
                 {
                     try
                     {
-                        this.UseWaitCursor = true;
+                        this.Invoke((MethodInvoker)(() =>
+                        {
+                            this.UseWaitCursor = true;
+                        }));
                         this.btnSendPing.Invoke((MethodInvoker)(() =>
                         {
                             // Disabling the button stops a second ping from overlapping the first.
@@ -299,7 +312,7 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery
                         Application.DoEvents();
 
                         // Send a ping
-                        var timeoutMs = int.Parse(txtSendTimeoutMS.Text);
+                        var timeoutMs = (int)this.Invoke((Func<int>)(() => int.Parse(txtSendTimeoutMS.Text)));
                         // The ping is given CancellationToken.None and cannot be cancelled. The
                         // button is disabled instead, so a second ping cannot start while one is
                         // running.
@@ -327,7 +340,10 @@ namespace Trios.Bqr.IntegrationTests.GuaranteedDelivery
                             this.btnSendPing.Text = "Ping";
                             this.btnSendPing.Enabled = true;
                         }));
-                        this.UseWaitCursor = false;
+                        this.Invoke((MethodInvoker)(() =>
+                        {
+                            this.UseWaitCursor = false;
+                        }));
                         Application.DoEvents();
                     }
                 });
