@@ -193,6 +193,8 @@ Etiam sociosqu himenaeos gravida lobortis fames vulputate dui. Libero tempus gra
                     // A new token source is made for each send, because each source is disposed
                     // when its send ends or is cancelled.
                     _cancellationTokenSource = new CancellationTokenSource();
+                    CancellationTokenSource cts = _cancellationTokenSource;
+                    CancellationToken cancellationToken = cts.Token;
 
                     _sendTask = Task.Run(async () =>
                     {
@@ -205,7 +207,7 @@ Etiam sociosqu himenaeos gravida lobortis fames vulputate dui. Libero tempus gra
                             IImmutableList<byte> bytesToSend = GetBytes(triosSendMessageTextArea);
                             // ConfigureAwait(false) lets the code after the await run on a pool
                             // thread. That is why every control update below goes through Invoke.
-                            MultiMailboxErrorResponse response = await _triosMultiMailboxProtocol.SendAsync(bytesToSend, timeoutMs, _cancellationTokenSource.Token).ConfigureAwait(false);
+                            MultiMailboxErrorResponse response = await _triosMultiMailboxProtocol.SendAsync(bytesToSend, timeoutMs, cancellationToken).ConfigureAwait(false);
                             // The status of a trios-side send is shown in the touch-named
                             // controls, which sit in the trios-side response group. If the
                             // response is not Ok, its error code and detail are shown instead.
@@ -220,11 +222,15 @@ Etiam sociosqu himenaeos gravida lobortis fames vulputate dui. Libero tempus gra
                         {
                             // State is cleared before the button caption is restored, so a click
                             // after the reset starts a new send rather than trying to cancel.
-                            _sendTask = null;
-                            // The null-conditional is needed because the cancel path may already
-                            // have disposed and cleared the source.
-                            _cancellationTokenSource?.Dispose();
-                            _cancellationTokenSource = null;
+                            // The fields are only cleared while they still belong to this send,
+                            // because the cancel path may already have disposed and cleared the
+                            // source and a newer send may now own them.
+                            if (_cancellationTokenSource == cts)
+                            {
+                                _sendTask = null;
+                                _cancellationTokenSource = null;
+                                cts.Dispose();
+                            }
 
                             triosSendButton.Invoke(new MethodInvoker(() => { triosSendButton.Text = "Send Message"; }));
                             Invoke(new MethodInvoker(() => { UseWaitCursor = false; } ));
@@ -240,8 +246,8 @@ Etiam sociosqu himenaeos gravida lobortis fames vulputate dui. Libero tempus gra
                     try
                     {
                         // Only requests cancellation. The running task still reaches its own
-                        // finally block later and clears the same fields again, which the null
-                        // checks there allow.
+                        // finally block later, but leaves the fields alone once they no longer
+                        // hold its source.
                         _cancellationTokenSource.Cancel();
                     }
                     catch (Exception ex)
@@ -312,6 +318,8 @@ Etiam sociosqu himenaeos gravida lobortis fames vulputate dui. Libero tempus gra
                     Application.DoEvents();
 
                     _cancellationTokenSource = new CancellationTokenSource();
+                    CancellationTokenSource cts = _cancellationTokenSource;
+                    CancellationToken cancellationToken = cts.Token;
 
                     _sendTask = Task.Run(async () =>
                     {
@@ -323,7 +331,7 @@ Etiam sociosqu himenaeos gravida lobortis fames vulputate dui. Libero tempus gra
                             IImmutableList<byte> bytesToSend = GetBytes(touchSendMessageTextArea);
                             // The code after this await continues on a pool thread, so the status
                             // updates below are marshalled with Invoke.
-                            MultiMailboxErrorResponse response = await _touchMultiMailboxProtocol.SendAsync(bytesToSend, timeoutMs, _cancellationTokenSource.Token).ConfigureAwait(false);
+                            MultiMailboxErrorResponse response = await _touchMultiMailboxProtocol.SendAsync(bytesToSend, timeoutMs, cancellationToken).ConfigureAwait(false);
                             triosResponseStatusCode.Invoke(new MethodInvoker(() => { triosResponseStatusCode.Text = response.Ok ? "Ok" : response.Error.Code.ToString(); }));
                             triosResponseStatusMessageTextArea.Invoke(new MethodInvoker(() => { triosResponseStatusMessageTextArea.Text = response.Ok ? "<none>" : response.Error.Detail; }));
                         }
@@ -334,10 +342,13 @@ Etiam sociosqu himenaeos gravida lobortis fames vulputate dui. Libero tempus gra
                         finally
                         {
                             // Clearing the shared slot here makes both send buttons available
-                            // again, not only this one.
-                            _sendTask = null;
-                            _cancellationTokenSource?.Dispose();
-                            _cancellationTokenSource = null;
+                            // again, not only this one, while they still belong to this send.
+                            if (_cancellationTokenSource == cts)
+                            {
+                                _sendTask = null;
+                                _cancellationTokenSource = null;
+                                cts.Dispose();
+                            }
 
                             touchSendButton.Invoke(new MethodInvoker(() => { touchSendButton.Text = "Send Message"; }));
                             Invoke(new MethodInvoker(() => { UseWaitCursor = false; }));
@@ -363,8 +374,8 @@ Etiam sociosqu himenaeos gravida lobortis fames vulputate dui. Libero tempus gra
                     }
                     finally
                     {
-                        // The reset is immediate. The cancelled task's finally block will repeat
-                        // it later, so the null checks are needed.
+                        // The reset is immediate. The cancelled task's finally block later leaves
+                        // the fields alone once they no longer hold its source.
                         _sendTask = null;
                         _cancellationTokenSource?.Dispose();
                         _cancellationTokenSource = null;
