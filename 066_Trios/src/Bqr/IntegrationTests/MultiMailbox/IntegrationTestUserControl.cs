@@ -102,22 +102,24 @@ namespace Trios.Bqr.IntegrationTests.MultiMailbox
                     // The send runs on a thread-pool thread, so every control update inside it is
                     // marshalled back with Invoke. A second click while _sendTask is non-null
                     // takes the cancel branch below instead of starting another send.
+                    // The token source is created on the UI thread before the task starts, so a
+                    // cancel click always finds this send's source.
+                    var cancellationTokenSource = new System.Threading.CancellationTokenSource();
+                    _cancellationTokenSource = cancellationTokenSource;
+                    var cancellationToken = cancellationTokenSource.Token;
+                    string timeoutText = txtSendTimeoutMs.Text;
+                    var bytesToSend = GetBytes(this.sendMessageTextArea);
+
                     _sendTask = Task.Run(async () =>
                     {
-                        // The token source is created inside the task, so a cancel click that
-                        // arrives before this line finds _cancellationTokenSource still null or
-                        // holding the previous send's source.
-                        _cancellationTokenSource = new System.Threading.CancellationTokenSource();
-
                         try
                         {
-                            // The timeout text is read off the UI thread here; int.Parse throws on
+                            // The timeout text was read on the UI thread; int.Parse throws on
                             // empty or non-numeric input, and the exception lands in the catch
                             // below, so nothing is sent.
-                            int timeoutMS = int.Parse(txtSendTimeoutMs.Text);
-                            var bytesToSend = GetBytes(this.sendMessageTextArea);
+                            int timeoutMS = int.Parse(timeoutText);
 
-                            MultiMailboxErrorResponse response = await _multiMailboxProtocol.SendAsync(bytesToSend, timeoutMS, _cancellationTokenSource.Token).ConfigureAwait(false);
+                            MultiMailboxErrorResponse response = await _multiMailboxProtocol.SendAsync(bytesToSend, timeoutMS, cancellationToken).ConfigureAwait(false);
 
                             this.responseStatusCode.Invoke(new MethodInvoker(() =>
                             {
@@ -140,7 +142,10 @@ namespace Trios.Bqr.IntegrationTests.MultiMailbox
                         {
                             // Clearing the field first means the next Send click starts a fresh
                             // task even if the Invoke calls below throw.
-                            this._sendTask = null;
+                            if (_cancellationTokenSource == cancellationTokenSource)
+                            {
+                                this._sendTask = null;
+                            }
 
                             sendButton.Invoke(new MethodInvoker(() => sendButton.Text = "Send Message"));
 
@@ -196,7 +201,7 @@ namespace Trios.Bqr.IntegrationTests.MultiMailbox
         }
 
         /// <summary>
-        /// Reads Text from the given box; called from the send task, which runs off the UI thread.
+        /// Reads Text from the given box; called on the UI thread before the send task starts.
         /// </summary>
         public static IImmutableList<byte> GetBytes(TextBox textBox)
         {
