@@ -68,7 +68,10 @@ namespace Trios.Bqr.RestApi
             // Teardown runs in the reverse order of the constructor: context, then display mode,
             // then locator.
             RestApiAutomatedContext.Exit();
-            ModalDialogSentinel.SentinelStatetateChanger.SetModalDialogDisplayMode(true);
+            if (!(_previousLocator is RestApiModalDialogLocatorDecorator))
+            {
+                ModalDialogSentinel.SentinelStatetateChanger.SetModalDialogDisplayMode(true);
+            }
             // Nested scopes must be disposed in reverse order; otherwise an outer scope would
             // reinstall a locator that an inner scope has already replaced.
             ModalDialogDefaultResultProviderLocatorSingleton.Instance.Reset(_previousLocator);
