@@ -252,9 +252,9 @@ internal sealed class TriosApplicationSettingsProvider : IRestApiApplicationSett
     options.DerivativeAndSmoothingWindowType = incoming.DerivativeAndSmoothingWindowType;
     // Incoming percent values are in display units and are converted back to stored units. This is
     // the inverse of the conversion used in MapAnalysisOptionsToDto.
-    options.SmoothingWindowPercent = SmoothingInputParametersForm.ConvertFromDisplay(incoming.SmoothingWindowPercent, DerivativeAndSmoothingWindowType.Percent);
-    options.DerivativeWindowPercent = DerivativeInputParametersForm.ConvertFromDisplay(incoming.DerivativeWindowPercent, DerivativeAndSmoothingWindowType.Percent);
-    options.SecondDerivativeWindowPercent = DerivativeInputParametersForm.ConvertFromDisplay(incoming.SecondDerivativeWindowPercent, DerivativeAndSmoothingWindowType.Percent);
+    options.SmoothingWindowPercent = incoming.SmoothingWindowPercent == current.SmoothingWindowPercent ? options.SmoothingWindowPercent : SmoothingInputParametersForm.ConvertFromDisplay(incoming.SmoothingWindowPercent, DerivativeAndSmoothingWindowType.Percent);
+    options.DerivativeWindowPercent = incoming.DerivativeWindowPercent == current.DerivativeWindowPercent ? options.DerivativeWindowPercent : DerivativeInputParametersForm.ConvertFromDisplay(incoming.DerivativeWindowPercent, DerivativeAndSmoothingWindowType.Percent);
+    options.SecondDerivativeWindowPercent = incoming.SecondDerivativeWindowPercent == current.SecondDerivativeWindowPercent ? options.SecondDerivativeWindowPercent : DerivativeInputParametersForm.ConvertFromDisplay(incoming.SecondDerivativeWindowPercent, DerivativeAndSmoothingWindowType.Percent);
     options.SmoothingWindowPoints = incoming.SmoothingWindowPoints;
     options.DerivativeWindowPoints = incoming.DerivativeWindowPoints;
     options.SecondDerivativeWindowPoints = incoming.SecondDerivativeWindowPoints;
