@@ -68,6 +68,10 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.AddOperator
             {
                 return TouchscreenLinkNotificationHandler.NotifyAndReturnError(RequestCommands.AddOperator.ToString(), ErrorCodes.FileNotFound, default, fileEx);
             }
+            catch (OperationCanceledException)
+            {
+                return new CalroVex.Rheology.AR.InstrumentAR.Bqr.Communication.CommandProtocol.Models.RequestActionResponse(ErrorCodes.Cancelled);
+            }
             catch (Exception ex)
             {
                 return TouchscreenLinkNotificationHandler.NotifyAndReturnError(RequestCommands.AddOperator.ToString(), ErrorCodes.UnExpectedException, default, ex);
