@@ -55,9 +55,10 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetMethodDetails
 
                     //Method Id Validation
                     var methodId = methodIdArgs.MethodId;
-                    // The lookup is given CancellationToken.None, so neither the caller's token
-                    // nor Cancel interrupts it.
-                    var method = await _methodProvider.GetMethodByIdAsync(methodId, CancellationToken.None).ConfigureAwait(false);
+                    // The lookup is given the linked token, so either the caller's token
+                    // or Cancel interrupts it.
+                    var method = await _methodProvider.GetMethodByIdAsync(methodId, cts.Token).ConfigureAwait(false);
+                    cts.Token.ThrowIfCancellationRequested();
                     if (method == null)
                     {
                         return TouchscreenLinkNotificationHandler.NotifyAndReturnError(RequestCommands.GetMethodDetails.ToString(), ErrorCodes.MethodNotFound, string.Format(" Method Id: {0}", methodId));
