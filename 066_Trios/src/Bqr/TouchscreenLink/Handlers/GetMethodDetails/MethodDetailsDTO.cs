@@ -44,7 +44,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetMethodDetails
 
         /// <summary>
         /// Comparing the cached hashes first rejects most unequal instances cheaply. Geometry and
-        /// Procedure use the collections' own Equals, and GeometryImageId must be non-null on this
+        /// Procedure use the collections' own Equals, and GeometryImageId may be null on either
         /// side.
         /// </summary>
         public bool Equals(MethodDetailsDTO other)
@@ -53,7 +53,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetMethodDetails
                 (Description == null && other.Description == null || Description?.Equals(other.Description) == true) &&
                 (Geometry == null && other.Geometry == null || Geometry?.Equals(other.Geometry) == true) &&
                 (Procedure == null && other.Procedure == null || Procedure?.Equals(other.Procedure) == true) &&
-                GeometryImageId.Equals(other.GeometryImageId);
+                string.Equals(GeometryImageId, other.GeometryImageId);
         }
 
         public override bool Equals(object obj)
