@@ -54,12 +54,12 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetMethods
         #region ICommandArguments Members
 
         /// <summary>
-        /// This writes the whole object, so the output has the form {"Filter":{...}}, which is
-        /// nested one level deeper than the shape Deserialize reads.
+        /// This writes the filter itself, so the output has the same shape that Deserialize reads,
+        /// and a null filter is written as the JSON literal null.
         /// </summary>
         public IImmutableList<byte> Serialize()
         {
-            string jsonString = JsonConvert.SerializeObject(this);
+            string jsonString = JsonConvert.SerializeObject(Filter);
 
             return Immutable2.ImmutableList<byte>.Create(System.Text.Encoding.UTF8.GetBytes(jsonString));
         }
