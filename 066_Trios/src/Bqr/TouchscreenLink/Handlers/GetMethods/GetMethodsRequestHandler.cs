@@ -76,7 +76,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetMethods
                     // When Cancel completes the trigger, the linked token is cancelled and the
                     // running fetch stops. Cancellation from the caller's token reaches it through
                     // the same link.
-                    _cancelTrigger.Task.ContinueWith(_ => cts.Cancel());
+                    _cancelTrigger.Task.ContinueWith(_ => { try { cts.Cancel(); } catch (ObjectDisposedException) { } });
 
                     _dcrLogger.Info(() => $"Fetching matching methods in {nameof(ActionAsync)}");
                     // The filter from the arguments is not used. An empty SampleId asks for all

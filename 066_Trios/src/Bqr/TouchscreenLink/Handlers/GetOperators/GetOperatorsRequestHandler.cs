@@ -46,7 +46,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetOperators
                 {
                     // Completing the trigger cancels the linked source. The provider therefore
                     // stops on either Cancel or the caller's token.
-                    this._cancelTrigger.Task.ContinueWith(_ => cts.Cancel());
+                    this._cancelTrigger.Task.ContinueWith(_ => { try { cts.Cancel(); } catch (ObjectDisposedException) { } });
 
                     var operators = await this._operatorProvider.GetAllOperatorsAsync(timeoutMs, cts.Token).ConfigureAwait(false);
 

@@ -63,7 +63,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetProjects
                 using (var cts = CancellationTokenSource.CreateLinkedTokenSource(new[] { cancellationToken }))
                 {
                     // Completing the trigger cancels the linked token passed to the provider.
-                    _cancelTrigger.Task.ContinueWith(_ => cts.Cancel());
+                    _cancelTrigger.Task.ContinueWith(_ => { try { cts.Cancel(); } catch (ObjectDisposedException) { } });
 
                     var projects = await _projectProvider.GetAllProjectsAsync(timeoutMs, cts.Token).ConfigureAwait(false);
                     // This returns the generic RequestActionResponse rather than

@@ -79,8 +79,8 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetRequiredGeometryCalibrations
                 {
                     // Completing the trigger cancels the linked source, so Cancel() reaches awaits
                     // that only see cts.Token. The continuation is never awaited. If it runs after
-                    // the using block, it cancels a source that has already been disposed.
-                    _cancelTrigger.Task.ContinueWith(_ => cts.Cancel());
+                    // the using block, the disposed source's ObjectDisposedException is caught.
+                    _cancelTrigger.Task.ContinueWith(_ => { try { cts.Cancel(); } catch (ObjectDisposedException) { } });
                     _dcrLogger.Info(() => $"Calling GetRequiredGeometryCalibrationsAsync.");
                     var (ok, result, errorCodeDetails) = await GetRequiredGeometryCalibrationsAsync(
                         _instrumentArFactory,

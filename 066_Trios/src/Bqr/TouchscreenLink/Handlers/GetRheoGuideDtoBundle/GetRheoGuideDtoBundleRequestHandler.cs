@@ -85,7 +85,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetRheoGuideDtoBundle
                 {
                     // Completing the trigger from Cancel cancels the linked source, stopping both
                     // provider calls as well as the caller's token.
-                    _ = _cancelTrigger.Task.ContinueWith(_ => cts.Cancel());
+                    _ = _cancelTrigger.Task.ContinueWith(_ => { try { cts.Cancel(); } catch (ObjectDisposedException) { } });
 
                     _dcrLogger.Info(() => $"Fetching matching methods in {nameof(ActionAsync)}");
                     // An empty filter string is passed so every stored method is fetched

@@ -64,7 +64,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.SampleWorkflowScreenInformation
             {
                 // Completing the trigger cancels the linked source, so the provider sees both
                 // Cancel and the caller's token through one token.
-                _cancelTrigger.Task.ContinueWith((t) => cts.Cancel());
+                _cancelTrigger.Task.ContinueWith((t) => { try { cts.Cancel(); } catch (ObjectDisposedException) { } });
 
                 // The await stays inside the using block so the linked source is disposed only
                 // after the provider finishes.

@@ -72,9 +72,9 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.StartMethod
                 // Linking lets either the caller's token or Cancel stop the awaited provider and
                 // start calls.
                 using var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
-                // The continuation is not awaited; if Cancel fires after the using block ends, it
-                // cancels a disposed source.
-                _cancelTrigger.Task.ContinueWith(_ => cts.Cancel());
+                // The continuation is not awaited; if Cancel fires after the using block ends, the
+                // disposed source's ObjectDisposedException is caught.
+                _cancelTrigger.Task.ContinueWith(_ => { try { cts.Cancel(); } catch (ObjectDisposedException) { } });
 
                 Guid methodId = startMethodArgs.MethodId;
                 
