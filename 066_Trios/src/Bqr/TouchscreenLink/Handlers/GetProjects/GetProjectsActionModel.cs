@@ -68,7 +68,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetProjects
             // be reference equality rather than element-by-element comparison.
             return other != null &&
                 GetHashCode().Equals(other.GetHashCode()) &&
-                Data.Equals(other.Data);
+                object.Equals(Data, other.Data);
         }
 
         /// <summary>
