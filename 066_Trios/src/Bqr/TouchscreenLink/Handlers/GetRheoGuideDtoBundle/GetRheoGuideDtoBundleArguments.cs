@@ -53,10 +53,9 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetRheoGuideDtoBundle
         #region Instance Methods
 
         /// <summary>
-        /// Serializes the whole object, so the JSON holds a Filter property rather than the bare
-        /// filter model that Deserialize reads.
+        /// Serializes the bare filter model, matching what Deserialize reads.
         /// </summary>
-        public IImmutableList<byte> Serialize() => Immutable2.ImmutableList<byte>.Create(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(this)));
+        public IImmutableList<byte> Serialize() => Immutable2.ImmutableList<byte>.Create(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(Filter)));
 
         public bool Equals(GetRheoGuideDtoBundleArguments other)
         {
