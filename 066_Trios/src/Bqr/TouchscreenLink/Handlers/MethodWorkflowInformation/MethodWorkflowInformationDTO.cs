@@ -110,7 +110,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.MethodWorkflowInformation
         /// <param name="isHighTemperature"></param>
         public MethodWorkflowInformationDTO(GeometryInformationDTO geometry, bool needsCalibration, bool isHighTemperature)
         {
-            // Geometry may be null here, but Equals dereferences it without a check.
+            // Geometry may be null here; Equals handles a null Geometry.
             Geometry = geometry;
             NeedsCalibration = needsCalibration;
             IsHighTemperature = isHighTemperature;
@@ -137,7 +137,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.MethodWorkflowInformation
         /// <inheritdoc />
         public bool Equals(MethodWorkflowInformationDTO other) => other != null
                                                         && GetHashCode().Equals(other.GetHashCode())
-                                                        && Geometry.Equals(other.Geometry)
+                                                        && (Geometry == null && other.Geometry == null || Geometry?.Equals(other.Geometry) == true)
                                                         && NeedsCalibration.Equals(other.NeedsCalibration)
                                                         && IsHighTemperature.Equals(other.IsHighTemperature);
         /// <inheritdoc />
