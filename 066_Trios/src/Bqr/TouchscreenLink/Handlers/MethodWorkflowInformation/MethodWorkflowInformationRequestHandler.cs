@@ -102,7 +102,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.MethodWorkflowInformation
                 // Cancel() completes _cancelTrigger, and this continuation turns that into
                 // cancellation of the linked token. The caller's token can also cancel it, so
                 // either source stops the lookup.
-                _cancelTrigger.Task.ContinueWith(_ => cts.Cancel());
+                _cancelTrigger.Task.ContinueWith(_ => { try { cts.Cancel(); } catch (ObjectDisposedException) { } });
 
                 _dcrLogger.Info(() => $"Fetching method workflow information for Method Id: {methodId}");
                 var (ok, result, errorCodeDetails) = await GetMethodWorkflowInformation(_instrumentArFactory,
