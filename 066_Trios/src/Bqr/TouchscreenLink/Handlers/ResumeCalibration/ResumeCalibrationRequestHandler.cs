@@ -190,14 +190,23 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.ResumeCalibration
                 try
                 {
                     using var cts = new CancellationTokenSource();
+                    using var cancelLink = new CancellationTokenSource();
                     // Completing cancelTrigger cancels the token passed to the calibration.
                     // ExecuteSynchronously runs Cancel on the thread that completes the trigger.
-                    cancelTrigger.Task.ContinueWith(_ => cts.Cancel(), TaskContinuationOptions.ExecuteSynchronously);
+                    cancelTrigger.Task.ContinueWith(_ => { try { cts.Cancel(); } catch (ObjectDisposedException) { } },
+                        cancelLink.Token, TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
 
                     _dcrLogger.Info(() => $"Returning Geometry Calibration Status from {nameof(ResumeCalibrationsAsync)}");
                    
-                    result = await ResumeRequiredGeometryCalibrationAsync(instrument, _bqrGeometryCalibrationWrapper, _startRequiredCalibration,
-                        requiredGeometryCalibrations, zerogapTargetTemperature, timeoutMs, cts.Token).ConfigureAwait(false);
+                    try
+                    {
+                        result = await ResumeRequiredGeometryCalibrationAsync(instrument, _bqrGeometryCalibrationWrapper, _startRequiredCalibration,
+                            requiredGeometryCalibrations, zerogapTargetTemperature, timeoutMs, cts.Token).ConfigureAwait(false);
+                    }
+                    finally
+                    {
+                        cancelLink.Cancel();
+                    }
                 }
                 catch (Exception ex)
                 {

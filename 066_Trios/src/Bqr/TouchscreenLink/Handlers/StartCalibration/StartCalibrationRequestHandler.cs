@@ -226,9 +226,9 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.StartCalibration
                     // ExecuteSynchronously runs cts.Cancel on the thread that completes
                     // cancelTrigger, so the token is cancelled before TrySetResult returns in
                     // CancelCalibrationAndWaitAsync. If cancelTrigger completes after the using
-                    // block has disposed cts, Cancel would throw ObjectDisposedException inside a
-                    // discarded continuation.
-                    _ = cancelTrigger.Task.ContinueWith(_ => cts.Cancel(), TaskContinuationOptions.ExecuteSynchronously);
+                    // block has disposed cts, the run has ended and Cancel's ObjectDisposedException
+                    // is caught.
+                    _ = cancelTrigger.Task.ContinueWith(_ => { try { cts.Cancel(); } catch (ObjectDisposedException) { } }, TaskContinuationOptions.ExecuteSynchronously);
                     _dcrLogger.Info(() => $"Returning Geometry calibration Status from {nameof(StartCalibrationsAsync)}");
                     result = await StartRequiredGeometryCalibrationAsync(instrument, _bqrGeometryCalibrationWrapper, _startRequiredCalibration, requiredGeometryCalibrations, zeroGapTargetTemperature, timeoutMs, cts.Token).ConfigureAwait(false);
                 }
