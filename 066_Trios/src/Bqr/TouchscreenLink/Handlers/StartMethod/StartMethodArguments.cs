@@ -31,7 +31,9 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.StartMethod
 
         public Guid MethodId { get; private set; }
         public string SampleName { get; private set; }
+        [JsonProperty]
         public string Project { get; private set; }
+        [JsonProperty]
         public string Operator { get; private set; }
 
         #region Implement IEquatable
