@@ -98,7 +98,12 @@ namespace Trios.Bqr.TouchscreenLink.Shared
                 {
                     BqrMethodModel bqrMethodModel = await
                         ProcessFileWithRetryAsync(filePath, jsonSerializer, cancellationToken).ConfigureAwait(false);
-                    // A file that deserializes to null is added as a null entry.
+                    // A file that deserializes to null is logged and skipped.
+                    if (bqrMethodModel == null)
+                    {
+                        _dcrLogger.Error(() => $"File contains no method: {filePath}");
+                        continue;
+                    }
                     bqrMethodModels.Add(bqrMethodModel);
                 }
 
