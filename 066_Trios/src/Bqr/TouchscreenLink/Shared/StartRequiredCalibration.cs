@@ -59,8 +59,8 @@ namespace Trios.Bqr.TouchscreenLink.Shared
         /// <returns>Valuetuple which consists of the cancelled flag, the updated calibration status and the error details.</returns>
         public async ValueTask<(bool HasCancelled, GeometryCalibrationStatus Status, ErrorCodeDetails ErrorCode)> StartCalibrationAsync(IGeometryCalibrationHandlerWrapper bqrGeometryCalibrationWrapper, IInstrumentAr instrument, GeometryCalibrationStatus requiredGeometryCalibrations, double zeroGapTargetTemperature, int timeoutMs, CancellationToken token)
         {
-            // Monitoring is switched off on every return path except the early cancel before the
-            // loop and an exception thrown from a notification call.
+            // Monitoring is switched off on every return path except an exception thrown from a
+            // notification call.
             _bqrInstrument.Temperature.DoMonitorTemperature = true;
 
             // The overall status is set to Running first; each entry is marked Running on its own
@@ -79,6 +79,8 @@ namespace Trios.Bqr.TouchscreenLink.Shared
                 // become Skipped before the overall status does.
                 requiredGeometryCalibrations = ChangeCalibrationStatus(requiredGeometryCalibrations, CalibrationStatus.Skipped);
                 requiredGeometryCalibrations = ChangeAllCalibrationsStatus(requiredGeometryCalibrations, CalibrationStatus.Skipped);
+
+                _bqrInstrument.Temperature.DoMonitorTemperature = false;
 
                 return (true, requiredGeometryCalibrations, null);
             }
