@@ -53,8 +53,7 @@ namespace Trios.Bqr.TouchscreenLink.Shared
             }
             double? gapInMicrons = null;
 
-            // These steps always take the stored gap from the method, even when their GapAction is
-            // Derived.
+            // These steps take the stored gap from the method unless their GapAction is Derived.
             var requiresDerivedGap =
                 WorkflowScreen.AtZeroPrepare == workflowScreen ||
                 WorkflowScreen.AtHome == workflowScreen ||
@@ -62,7 +61,8 @@ namespace Trios.Bqr.TouchscreenLink.Shared
                 WorkflowScreen.CleanAfterSampleFailure == workflowScreen ||
                 WorkflowScreen.Finish == workflowScreen;
 
-            if (requiresDerivedGap || sampleValue.GapAction == BqrWorkFlowGapAction.Absolute)
+            if ((requiresDerivedGap && sampleValue.GapAction != BqrWorkFlowGapAction.Derived) ||
+                sampleValue.GapAction == BqrWorkFlowGapAction.Absolute)
             {
                 // Dividing by 1e-06 multiplies by one million, for example 0.0015 becomes 1500
                 // microns. A null Gap stays null.
