@@ -454,6 +454,8 @@ namespace Trios.Bqr.TouchscreenLink
             }
             catch (Exception ex)
             {
+                _touchscreenLink = null;
+
                 // The full exception text, including the stack trace, is returned to the caller
                 // rather than rethrown.
                 return (false, ex.ToString());
