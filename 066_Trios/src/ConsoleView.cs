@@ -29,16 +29,17 @@ namespace Trios
                 if (_output != null)
                 {
                     // Writes from another thread are marshalled to the control's UI thread with
-                    // BeginInvoke.
+                    // BeginInvoke, which is given its own copy of the line.
                     if (_output.InvokeRequired)
                     {
+                        var line = textLine;
                         _output.BeginInvoke(new MethodInvoker(() =>
                         {
-                            WriteTextSafely();
+                            WriteTextSafely(line);
                         }));
                     }
                     else
-                        WriteTextSafely();
+                        WriteTextSafely(textLine);
                 }
 
                 textLine = "";
@@ -49,10 +50,11 @@ namespace Trios
             }
         }
 
-        private void WriteTextSafely()
+        private void WriteTextSafely(string textLine)
         {
             // Caps the box at 100000 characters. On overflow, the oldest 10000 characters are
-            // dropped before appending, or as many as the pending line holds if that is longer.
+            // dropped before appending, or as many as the pending line holds if that is longer,
+            // but never more than the box holds.
             // Example: 95000 in the box plus a 6000-character line exceeds the cap, so 10000 go
             // and 91000 remain.
             var pendingLength = textLine.Length;
@@ -68,7 +70,7 @@ namespace Trios
                     removeLength = pendingLength;
                 }
 
-                var text = _output.Text.Remove(0, removeLength) + textLine;
+                var text = _output.Text.Remove(0, Math.Min(removeLength, _output.Text.Length)) + textLine;
 
                 _output.Text = text;
             }
