@@ -34,6 +34,8 @@ namespace Trios.DebugTesting
         private const string TextPropertyName = "Text";
         
         private Type _lastType = null;
+        private System.Drawing.Font _boldFont;
+        private readonly HashSet<Type> _instantiating = new HashSet<Type>();
         private System.Windows.Forms.TreeView treeView1;
         private System.Windows.Forms.CheckedListBox checkedListBox1;
         private System.Windows.Forms.Button buttonSelectAll;
@@ -105,7 +107,12 @@ namespace Trios.DebugTesting
             // node the entries therefore appear alphabetically.
             Array.Sort(keys, typesArray);
             // One bold font shared by all bold nodes of this pass.
-            var boldFont = new System.Drawing.Font(treeView1.Font, System.Drawing.FontStyle.Bold);
+            if (_boldFont != null)
+            {
+                _boldFont.Dispose();
+            }
+            _boldFont = new System.Drawing.Font(treeView1.Font, System.Drawing.FontStyle.Bold);
+            var boldFont = _boldFont;
             bool forms = checkBoxForms.Checked;
             bool userControls = checkBoxUserControls.Checked;
             bool panels = checkBoxPanels.Checked;
@@ -284,6 +291,7 @@ namespace Trios.DebugTesting
                     }
                     else
                     {
+                        _instantiating.Add(type);
                         int i = 0;
                         do
                         {
@@ -294,9 +302,9 @@ namespace Trios.DebugTesting
                             var parameters = new List<object>();
                             foreach (ParameterInfo par in pars)
                             {
-                                // Recursion has no depth limit: a parameter whose type again needs
-                                // itself to be built repeats until the stack overflows.
-                                object p = InstantiateType(par.ParameterType, out exception);
+                                // A parameter whose type is already being built further up is
+                                // passed as null.
+                                object p = _instantiating.Contains(par.ParameterType) ? null : InstantiateType(par.ParameterType, out exception);
                                 parameters.Add(p);
                             }
                             try
@@ -309,6 +317,7 @@ namespace Trios.DebugTesting
                             }
                         }
                         while ((retval == null) && (i < constructors.Length));
+                        _instantiating.Remove(type);
                     }
                 }
             }
