@@ -11,6 +11,7 @@ namespace Trios.DebugTesting
         private static readonly GraphLockTester LocalInstance = new GraphLockTester();
         Timer _timer;
         private bool _processing = false;
+        private readonly object _processingLock = new object();
 
         private GraphLockTester()
         {
@@ -37,10 +38,17 @@ namespace Trios.DebugTesting
 
         void timer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            // Elapsed runs on thread-pool threads, and this flag is neither locked nor volatile.
-            if (!_processing)
+            // Elapsed runs on thread-pool threads, so this flag is checked and set under a lock.
+            lock (_processingLock)
             {
+                if (_processing)
+                {
+                    return;
+                }
                 _processing = true;
+            }
+            try
+            {
                 if (null != EuphylliaAppWrap.Instance.ActiveView)
                 {
                     if (EuphylliaAppWrap.Instance.ActiveView.Settings.PhysicalView is DocTabs.GraphTab)
@@ -49,7 +57,13 @@ namespace Trios.DebugTesting
                     }
                 }
             }
-            _processing = false;
+            finally
+            {
+                lock (_processingLock)
+                {
+                    _processing = false;
+                }
+            }
         }
     }
 
