@@ -38,10 +38,12 @@ namespace Trios.DebugTesting
                     sw.WriteLine(sb.ToString());
                     sw.Close();
                 }
-                Process p = new Process();
-                p.StartInfo.FileName = "notepad.exe";
-                p.StartInfo.Arguments = tempFile;
-                p.Start();
+                using (Process p = new Process())
+                {
+                    p.StartInfo.FileName = "notepad.exe";
+                    p.StartInfo.Arguments = tempFile;
+                    p.Start();
+                }
             }
         }
 
