@@ -85,8 +85,10 @@ namespace Trios.DebugTesting
                 // Show the tester user interface.
                 try
                 {
-                    var form = new FormsTesterForm(_formTypes);
-                    form.ShowDialog(MainApp.App.MainForm);
+                    using (var form = new FormsTesterForm(_formTypes))
+                    {
+                        form.ShowDialog(MainApp.App.MainForm);
+                    }
                 }
                 finally
                 {
@@ -149,7 +151,15 @@ namespace Trios.DebugTesting
                     if (ignoreAssemblies.Any(assembly.FullName.Contains))
                         continue;
 
-                    var types = assembly.GetTypes();
+                    Type[] types;
+                    try
+                    {
+                        types = assembly.GetTypes();
+                    }
+                    catch (ReflectionTypeLoadException ex)
+                    {
+                        types = ex.Types.Where(x => x != null).ToArray();
+                    }
                     foreach (var t in types)
                     {
                         if(
