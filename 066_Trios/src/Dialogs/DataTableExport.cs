@@ -202,10 +202,10 @@ namespace Trios.Dialogs
                 CheckLimits();
                 ValidDataPoints = chkValidDataPoints.Checked;
                 IncludeTimeAndTemp = chkTimeAndTemp.Checked;
-                // All data is forced on when both the increment and points-per-decade are zero,
-                // since neither defines a spacing; e.g. a blank increment box validates as 0 and
-                // so exports every point.
-                AllData = ((_incrementBy.Equals(0) && _pointsPerDecade.Equals(0)) || chkAllData.Checked);
+                // All data is forced on when the spacing the axis uses is zero, since it then
+                // defines no spacing; e.g. a blank increment box validates as 0 and so exports
+                // every point.
+                AllData = ((IsXAxisLog ? _pointsPerDecade.Equals(0) : _incrementBy.Equals(0)) || chkAllData.Checked);
 
                 // Selected list indices map back to dictionary entries by position, so this relies
                 // on the list having been filled in the dictionary's enumeration order in
@@ -350,8 +350,8 @@ namespace Trios.Dialogs
                 string errorMessage;
                 if (ValidateDoubleData(txtIncrement.Text, false, out value, out errorMessage))
                 {
-                    // Zero is allowed as an increment and, together with zero points per decade,
-                    // turns on all data at OK.
+                    // Zero is allowed as an increment and, on a linear axis, turns on all data at
+                    // OK.
                     if (value < 0)
                     {
                         e.Cancel = true;
