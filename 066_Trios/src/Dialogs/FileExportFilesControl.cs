@@ -123,7 +123,7 @@ namespace Trios.Dialogs
 			// once, falling back to the Personal folder.
 			if (String.IsNullOrEmpty(_defaultDirectory))
 			{
-				_defaultDirectory = (string)MainApp.App.Prefs.GetUserSetting(ResultsDocuments, Directory, Environment.GetFolderPath(Environment.SpecialFolder.Personal));
+				_defaultDirectory = (string)MainApp.App.Prefs.GetUserSetting(ResultsDocuments, PreferencesText.Directory, Environment.GetFolderPath(Environment.SpecialFolder.Personal));
 			}
 
 			_ignoreEvents = false;
