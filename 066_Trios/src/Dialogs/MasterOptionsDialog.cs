@@ -272,6 +272,7 @@ namespace Trios.Dialogs
          _listReferences.Clear();
          listOfOptionForms.ClearSelected();
          listOfOptionForms.Items.Clear();
+         _guardianFormIndex = -1;
 
          // Width is measured over every group, including ones hidden while offline, so the list
          // does not change width as the connection comes and goes.
@@ -690,7 +691,7 @@ namespace Trios.Dialogs
       private void OnDrawItem(object sender, DrawItemEventArgs e)
       {
          // Zero-size rows cannot back a Bitmap, so they are skipped.
-         if (e.Bounds.Height <= 0 || e.Bounds.Width <= 0)
+         if (e.Bounds.Height <= 0 || e.Bounds.Width <= 0 || e.Index < 0)
          {
             return;
          }
@@ -698,16 +699,20 @@ namespace Trios.Dialogs
          // The row buffer and the two prerendered selector images are rebuilt only when the row
          // height changes. A width change alone keeps the old bitmaps.
          if (_buffer == null || _buffer.Height != e.Bounds.Height)
-         {  _buffer = new Bitmap(e.Bounds.Width, e.Bounds.Height); }
+         {  _buffer?.Dispose(); _buffer = new Bitmap(e.Bounds.Width, e.Bounds.Height); }
          // Each row is composed off-screen and copied in one step to avoid flicker.
          Graphics g = Graphics.FromImage(_buffer);
 
          if (_selectedButton == null || _selectedButton.Height != e.Bounds.Height)
          {
+            _selectedButton?.Dispose();
+            _hoverOverButton?.Dispose();
             _selectedButton = new Bitmap(e.Bounds.Width, e.Bounds.Height);
             _hoverOverButton = new Bitmap(e.Bounds.Width, e.Bounds.Height);
-            DrawGlassSelector(Graphics.FromImage(_hoverOverButton), new Rectangle(0, 0, _hoverOverButton.Width, _hoverOverButton.Height), true, false);
-            DrawGlassSelector(Graphics.FromImage(_selectedButton), new Rectangle(0, 0, _selectedButton.Width, _selectedButton.Height), false, false);
+            using (Graphics hg = Graphics.FromImage(_hoverOverButton))
+               DrawGlassSelector(hg, new Rectangle(0, 0, _hoverOverButton.Width, _hoverOverButton.Height), true, false);
+            using (Graphics sg = Graphics.FromImage(_selectedButton))
+               DrawGlassSelector(sg, new Rectangle(0, 0, _selectedButton.Width, _selectedButton.Height), false, false);
          }
 
          string text = listOfOptionForms.Items[e.Index].ToString();
@@ -736,6 +741,7 @@ namespace Trios.Dialogs
                new PointF(TextOffsetX, e.Bounds.Height / 2f - size.Height / 2f));
 
          e.Graphics.DrawImage(_buffer, e.Bounds.X, e.Bounds.Y);
+         g.Dispose();
       }
 
       /// <summary>
@@ -898,7 +904,7 @@ namespace Trios.Dialogs
          this.listOfOptionForms.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
          this.listOfOptionForms.FormattingEnabled = true;
          this.listOfOptionForms.Name = "listOfOptionForms";
-         this.listOfOptionForms.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
+         this.listOfOptionForms.SelectionMode = System.Windows.Forms.SelectionMode.One;
          this.listOfOptionForms.DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.OnDrawItem);
          this.listOfOptionForms.SelectedIndexChanged += new System.EventHandler(this.listBox1_SelectedIndexChanged);
          this.listOfOptionForms.MouseLeave += new System.EventHandler(this.listBox1_MouseLeave);
