@@ -330,7 +330,7 @@ namespace CalroVex.CommonComponents.UDAnalysisModelsManagementUI
         {
             string currEquation = textBoxEquation.Text;
             string newEquation;
-            // The new caret position starts from the current caret. A negative selectPosition
+            // The new caret position follows the inserted text. A negative selectPosition
             // moves it back inside the inserted text; for "sin()" with -1 the caret ends up
             // between the brackets.
             int newSelection = textBoxEquation.SelectionStart;
@@ -358,15 +358,15 @@ namespace CalroVex.CommonComponents.UDAnalysisModelsManagementUI
                 newEquation += text;
                 if (selectPosition < 0)
                 {
-                    newSelection += text.Length + selectPosition;
+                    newSelection = newEquation.Length + selectPosition;
                 }
                 else
                 {
-                    newSelection += text.Length;
+                    newSelection = newEquation.Length;
                 }
                 
                 // Add space afterward if needed
-                if (currEquation[textBoxEquation.SelectionStart] != ' ')
+                if (textBoxEquation.SelectionStart + textBoxEquation.SelectionLength < currEquation.Length && currEquation[textBoxEquation.SelectionStart + textBoxEquation.SelectionLength] != ' ')
                 {
                     newEquation += " ";
                     // Only a plain insert (0) moves the caret past the added space. A bracketed

@@ -534,15 +534,15 @@ namespace Trios.Dialogs
                 newEquation += text;
                 if (selectPosition < 0)
                 {
-                    caret += text.Length + selectPosition;
+                    caret = newEquation.Length + selectPosition;
                 }
                 else
                 {
-                    caret += text.Length;
+                    caret = newEquation.Length;
                 }
                 // A space is added when the following character is not already one, so the
                 // inserted token does not run into the text after it.
-                if (equation[textBoxEquation.SelectionStart] != ' ')
+                if (textBoxEquation.SelectionStart + textBoxEquation.SelectionLength < equation.Length && equation[textBoxEquation.SelectionStart + textBoxEquation.SelectionLength] != ' ')
                 {
                     newEquation += " ";
                     if (selectPosition == 0)
