@@ -58,8 +58,8 @@ namespace Trios.DocTabs
         {
             get
             {
-                // This returns true for every user level other than UserLevels.EngineeringMode.
-                return EuphylliaAppWrap.Instance.UserLevel != UserLevels.EngineeringMode;
+                // This returns true only for UserLevels.EngineeringMode.
+                return EuphylliaAppWrap.Instance.UserLevel == UserLevels.EngineeringMode;
             }
         }
 
@@ -96,9 +96,9 @@ namespace Trios.DocTabs
 
             //Check Samples
             allSamplesAreValid = ValidateSample(doInformUser, out message, out errorCode);
-            // Geometry is checked when the sample passed, or when the user level is not
-            // EngineeringMode. Otherwise geometry and procedure stay unchecked and false.
-            if (allSamplesAreValid || EuphylliaAppWrap.Instance.UserLevel != UserLevels.EngineeringMode)
+            // Geometry is checked when the sample passed, or when IsEngineeringMode is true.
+            // Otherwise geometry and procedure stay unchecked and false.
+            if (allSamplesAreValid || IsEngineeringMode)
             {
                 //Check Geometry
                 allGeometryAreValid = ValidateGeometry(doInformUser, out message, out errorCode);
