@@ -218,6 +218,11 @@ namespace Trios.DocTabs
         /// </summary>
         public void Dispose()
         {
+            if (TweakingEnabled)
+            {
+                EuphylliaAppWrap.Instance.IdleScheduler.RemoveClientForIdleProcessing(new EventHandler(OnIdle));
+                TweakingEnabled = false;
+            }
             if (_miniToolWindows != null)
             {
                 this.ActiveMiniToolWindow = null;
@@ -283,13 +288,13 @@ namespace Trios.DocTabs
                     toolWindowToContextMenuOffset = MiniToolWindowToContextMenuOffsetY;            // tool window is above/below context menu by this much
                     // Screen Y of the edit box top. It decides whether the menu opened above the
                     // text.
-                    toolWindowTopFromScreen = contextMenu.SourceControl.Parent.RectangleToScreen(new Rectangle(parentRichTextBox.Location, parentRichTextBox.Size)).Top;
+                    toolWindowTopFromScreen = parentRichTextBox.Parent.RectangleToScreen(new Rectangle(parentRichTextBox.Location, parentRichTextBox.Size)).Top;
 
                     if (contextMenu.Location.Y < toolWindowTopFromScreen)
                     {
                         // Menu is above the text, so the window is drawn 10 px below the menu's
-                        // top edge.
-                        toolWindowLocation = new Point(contextMenu.Location.X, contextMenu.Location.Y + toolWindowToContextMenuOffset);
+                        // bottom edge.
+                        toolWindowLocation = new Point(contextMenu.Location.X, contextMenu.Location.Y + contextMenu.Height + toolWindowToContextMenuOffset);
                     }
                     else
                     {
@@ -346,8 +351,8 @@ namespace Trios.DocTabs
 
                 if(parentRichTextBox != null)
                 {
-                    // Reconnecting on each open adds the handlers again, so one edit box can hold
-                    // several subscriptions.
+                    // Reconnecting on each open replaces the handlers, so one edit box holds a
+                    // single subscription.
                     ConnectRichTextBox(parentRichTextBox, (string)miniToolWindowForm.Tag);
                 }
             }
@@ -664,6 +669,7 @@ namespace Trios.DocTabs
         /// </summary>
         private void ConnectRichTextBox(RichTextBoxWithMiniToolWindow richTextBox, string toolWindowName)
         {
+            DisconnectRichTextBox(richTextBox);
             richTextBox.ToolWindowName = toolWindowName;
             richTextBox.VisibleChanged += RichTextBoxOnVisibleChanged;
             richTextBox.SelectionChanged += RichTextBoxOnSelectionChanged;
