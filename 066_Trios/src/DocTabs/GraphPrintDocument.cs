@@ -66,8 +66,8 @@ namespace Trios.DocTabs
 			}
 			else
 			{
-				// This branch fits to the full margin bounds, not the footer-reduced ones.
-				destinationRect = PrintHelper.MatchAspectRatio(e.Graphics, marginBounds);
+				// This branch fits to the footer-reduced margin bounds.
+				destinationRect = PrintHelper.MatchAspectRatio(e.Graphics, limitedBounds);
 			}
 
 			// Clip is restored afterwards so the footer, drawn outside the graph rectangle, is not
@@ -117,7 +117,8 @@ namespace Trios.DocTabs
 			if (key != null)
 			{
 				// A non-string BuildNumber value would throw on this cast.
-				version = (string)key.GetValue(@"BuildNumber");
+				using (key)
+					version = (string)key.GetValue(@"BuildNumber");
 			}
 
 			if (string.IsNullOrEmpty(version))
