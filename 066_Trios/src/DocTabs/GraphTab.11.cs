@@ -300,7 +300,7 @@ namespace Trios.DocTabs
                 {
                     AnalysisModel analysisModel = null;
                     // Instrument type is matched case-insensitively by substring. For TGA,
-                    // availability is still checked against the DSC kinetics conversion id.
+                    // availability is checked against the TGA kinetics conversion id.
                     if (Results.File.InstrumentTypeName.ToUpper().Contains("DSC") &&
                         guids.Contains(AnalysisModels.KineticsConversion))
                     {
@@ -308,7 +308,7 @@ namespace Trios.DocTabs
 
                     }
                     else if (Results.File.InstrumentTypeName.ToUpper().Contains("TGA") &&
-                             guids.Contains(AnalysisModels.KineticsConversion))
+                             guids.Contains(AnalysisModels.KineticsConversionTGA))
                     {
                         analysisModel = AnalysisManager.Instance.Create(AnalysisModels.KineticsConversionTGA);
                     }
@@ -399,7 +399,7 @@ namespace Trios.DocTabs
             AnalysisModel thisModel =
                 AnalysisManager.Instance.Create(analysisModelId);
             // If the model's key options are not enabled, the model is dropped and nothing runs.
-            if (!AnalysisManager.Instance.CheckKeyOptions(thisModel.OriginalTypeId))
+            if (thisModel != null && !AnalysisManager.Instance.CheckKeyOptions(thisModel.OriginalTypeId))
             {
                 thisModel = null;
             }
@@ -408,7 +408,7 @@ namespace Trios.DocTabs
             {
                 CheckIfNeedToAddDerivativeBeforeRunningAnalysis(thisModel);
                 InitializeAnalysis(thisModel,
-                    thisModel.IsLibraryDefinition && AnalysisLibraryManager.Instance.IsFixedLimits(AnalysisModelId));
+                    thisModel.IsLibraryDefinition && AnalysisLibraryManager.Instance.IsFixedLimits(analysisModelId));
                 if (thisModel != null)
                 {
                     if (thisModel.AlwaysAdjust)
