@@ -783,11 +783,17 @@ namespace Trios.DocTabs
                         requiredXVariable,
                         type == DerivativeType.SecondDerivative ? SecondDerivativeWindow : DerivativeWindow,
                         AnalysisOptions.Instance.DerivativeAndSmoothingWindowType);
-                    _ = _derivativeForm.ShowDialog();
-
-                    // The form is cleared after ShowDialog returns, so the next call starts a new
-                    // derivative instead of updating the old one.
-                    _derivativeForm = null;
+                    try
+                    {
+                        _ = _derivativeForm.ShowDialog();
+                    }
+                    finally
+                    {
+                        // The form is cleared after ShowDialog returns, so the next call starts a new
+                        // derivative instead of updating the old one.
+                        _derivativeForm?.Dispose();
+                        _derivativeForm = null;
+                    }
                 }
             }
         }
