@@ -347,7 +347,7 @@ namespace Trios.DocTabs
 
             AnalysisModel model = InitializeAnalysis(
                 controlModel, 
-                (controlModel.IsLibraryDefinition && AnalysisLibraryManager.Instance.IsFixedLimits(AnalysisModelId)),
+                (controlModel.IsLibraryDefinition && AnalysisLibraryManager.Instance.IsFixedLimits(modelId)),
                 default(Guid));
 
             if (model != null)
