@@ -364,6 +364,7 @@ public partial class GraphTab : ResultsTabBase, IViewPreferences, IPropertiesVie
                     }
                     finally
                     {
+                        _ignoreZoneChanged = false;
                         this.Graph.UnlockGraph(glock);
                     }
 
@@ -376,6 +377,11 @@ public partial class GraphTab : ResultsTabBase, IViewPreferences, IPropertiesVie
                     {
                         RegisterDocumentDirty();
                     }
+                }
+                else
+                {
+                    _ignoreZoneChanged = false;
+                    _flagDocumentDirty = true;
                 }
             }
     
@@ -585,7 +591,7 @@ public partial class GraphTab : ResultsTabBase, IViewPreferences, IPropertiesVie
                         if (ViewSettings.AssociatedViewOffset < Doc.Views.Count)
                         {
                             int indexOfCurrentView = Doc.Views.IndexOf(ViewSettings);
-                            if (indexOfCurrentView >= 0)
+                            if (indexOfCurrentView >= ViewSettings.AssociatedViewOffset)
                             {
                                 // use the offset to find back the associated view - needed for cross-document copy 	
                                 IAppViewSettings view = Doc.Views[indexOfCurrentView - ViewSettings.AssociatedViewOffset];
