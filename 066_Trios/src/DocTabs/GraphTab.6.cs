@@ -393,6 +393,7 @@ namespace Trios.DocTabs
                         {
                             var curveIndex = curveIndexes[i];
                             IAnnotation annotation = null;
+                            lineToPointModeCreated = false;
                             // A curve-attached annotation needs a curve index within
                             // OutputZoneIds. Otherwise, or if no annotation was made, a free
                             // annotation is used.
@@ -423,9 +424,8 @@ namespace Trios.DocTabs
                                     }
                                 }
                             }
-                            // lineToPointModeCreated is never reset inside the loop. Once one line
-                            // gets a curve annotation, later lines that fail to get one get no
-                            // annotation at all.
+                            // lineToPointModeCreated is reset for each line, so a line that fails
+                            // to get a curve annotation gets a free annotation.
                             if (!lineToPointModeCreated && Graph != null)
                             {
                                 annotation = Graph.Annotations.AddAnnotation(
