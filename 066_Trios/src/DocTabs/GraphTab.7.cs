@@ -96,8 +96,8 @@ namespace Trios.DocTabs
 			try
 			{
 				// A move that leaves X unchanged (within DoubleRange's equality tolerance) does no
-				// model update, so Y-only drags never reach the model.
-				if (DoubleRange.AreValuesEqual(e.OldX, e.NewX))
+				// model update, unless the model is editing Y cursors.
+				if (DoubleRange.AreValuesEqual(e.OldX, e.NewX) && !IsEditingYCursors(sender))
 				{
 					return;
 				}
@@ -285,6 +285,18 @@ namespace Trios.DocTabs
 			{
 				CalroVex.Utils.MainAppNotify.NotifyNoDialog(NotificationLevel.UnexpectedError, 10578, Properties.Resources.GraphCursorMovedFailed, eX, false);
 			}
+		}
+
+		private bool IsEditingYCursors(object sender)
+		{
+			IGraphCursor cursor = sender as IGraphCursor;
+			if (cursor == null || _hostDocument == null)
+			{
+				return false;
+			}
+
+			AnalysisModel model = GetAnalysis(cursor.Id);
+			return model != null && model.State == AnalysisStepState.RunningEditingYCursors;
 		}
 
 		/// <summary>
