@@ -59,7 +59,7 @@ namespace Trios.DocTabs
     {
         #region  Prop
 
-        public bool CanMWDDelete => CanDeleteAnalysis && SelectedAnalysis.TypeId == _mwdModel.TypeId;
+        public bool CanMWDDelete => _mwdModel != null && CanDeleteAnalysis && SelectedAnalysis.TypeId == _mwdModel.TypeId;
         public void MWDDeleteAll()
         {
             DeleteAllAnalyses();

@@ -307,7 +307,7 @@ namespace Trios.DocTabs
                     finally
                     {
                         // If LockGraph threw before returning, graphLock is still null here.
-                        graphLock.Unlock();
+                        graphLock?.Unlock();
                     }
                 }
             }
@@ -824,14 +824,13 @@ namespace Trios.DocTabs
         }
 
         /// <summary>
-        /// Reads _mwdModel.TypeId without a null check, so it depends on the MWD model having been
-        /// created first.
+        /// Reads _mwdModel.TypeId, so it is false while the MWD model has not been created.
         /// </summary>
         public bool CanMWDTransform
         {
             get
             {
-                return (CanAnalysisTransform && GetAnalysis(_selectedAnalysisId).TypeId == _mwdModel.TypeId);
+                return (_mwdModel != null && CanAnalysisTransform && GetAnalysis(_selectedAnalysisId).TypeId == _mwdModel.TypeId);
             }
         }
 
