@@ -104,7 +104,7 @@ namespace Trios.DocTabs
             _hostDocument = document as ResultsDoc;
             // When file versioning is enforced, the host document takes the save-as name so saves
             // go to the versioned file.
-            if (MainApp.App.Guardian.CurrentUser.IsEnabled(CalroVex.Common.PublicInterfaces.Guardian.SettingConstants.EnforceFileVersioning) && ((IAppDocEx)document).SaveAsFileName != _hostDocument.FileName)
+            if (_hostDocument != null && MainApp.App.Guardian.CurrentUser.IsEnabled(CalroVex.Common.PublicInterfaces.Guardian.SettingConstants.EnforceFileVersioning) && ((IAppDocEx)document).SaveAsFileName != _hostDocument.FileName)
                 _hostDocument.FileName = ((IAppDocEx)document).SaveAsFileName;
 
             _viewSettingsHandler = new GraphSettingsSupport((settings as GraphViewSettings), this);
@@ -147,8 +147,10 @@ namespace Trios.DocTabs
             // The tab icon shows whether the experiment is still running.
             Image = Settings.IsRunning ? Trios.Properties.Resources.graphTabRunning : Trios.Properties.Resources.graphTab;
             InitializeComponent();
-            this.Graph.ControlBitmapChanged += OnGraphControlBitmapChanged;
-            UpdatePreferences();
+            if (this.Graph != null)
+                this.Graph.ControlBitmapChanged += OnGraphControlBitmapChanged;
+            if (graphPanel != null)
+                UpdatePreferences();
             if (graphPanel != null)
             {
                 _variablesHelper = new GraphVariablesHelper(this, graphVariableSelectionAxisX1, graphVariableSelectionAxisY1,
@@ -421,21 +423,21 @@ namespace Trios.DocTabs
                     // A null selection is reported through CheckParameter before the guarded block
                     // runs.
                     CheckParameter.ForNull(value == null, DocumentManagers.DocumentManagerResources.GraphTab_Selection_The_selection_cannot_be_set_to_null_);
-                    try
+                    // _selectionChanging blocks re-entry: setting the selection can raise
+                    // events that set it again, and this stops the recursion.
+                    if (value != null && !_selectionChanging)
                     {
-                        // _selectionChanging blocks re-entry: setting the selection can raise
-                        // events that set it again, and this stops the recursion.
-                        if (value != null && !_selectionChanging)
+                        _selectionChanging = true;
+                        try
                         {
-                            _selectionChanging = true;
                             SetSelection(value);
                         }
-                    }
-                    finally
-                    {
-                        // The flag is cleared in finally so that an exception in SetSelection does
-                        // not block later selection changes.
-                        _selectionChanging = false;
+                        finally
+                        {
+                            // The flag is cleared in finally so that an exception in SetSelection does
+                            // not block later selection changes.
+                            _selectionChanging = false;
+                        }
                     }
                 }
             }
