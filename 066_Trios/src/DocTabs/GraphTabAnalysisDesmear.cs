@@ -104,6 +104,7 @@ namespace Trios.DocTabs
                         manipulator.AddUndo(new ResultsDocCommand(ResultsDocUndoableAction.TriggerRefreshGraphs, string.Empty), CurveManipulatorUndoableAction.None);
                         // Cleared so the next call starts a fresh analysis instead of reusing a
                         // closed form.
+                        _desmearingForm.Dispose();
                         _desmearingForm = null;
                         manipulator.UpdateCurveColor();
                     }
