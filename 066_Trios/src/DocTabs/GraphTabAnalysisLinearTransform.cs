@@ -128,9 +128,12 @@ namespace Trios.DocTabs
                 {
                     linearParameters = param as LinearTransformParameters;
                     IAxisConvert axisConvert = GetActiveAxisAndVariable(linearParameters, out var activeVariable) as IAxisConvert;
-                    // Only SubtractValue2 is turned from display units into base units here. This
-                    // throws if the selected axis has no IAxisConvert.
-                    linearParameters.SubtractValue2 = axisConvert.DisplayValueToBaseValue(linearParameters.SubtractValue2, activeVariable.Id);
+                    // Only SubtractValue2 is turned from display units into base units here. It is
+                    // left as given if the selected axis has no IAxisConvert.
+                    if (axisConvert != null)
+                    {
+                        linearParameters.SubtractValue2 = axisConvert.DisplayValueToBaseValue(linearParameters.SubtractValue2, activeVariable.Id);
+                    }
                     _showDialogs = false;
                 }
                 // With null parameters a new set is made from the saved or default values.
@@ -138,6 +141,7 @@ namespace Trios.DocTabs
 
                 if (manipulator != null)
                 {
+                    LinearTransformParametersForm parameterForm = null;
                     try
                     {
                         // The new manipulator is ignored so it does not block its own analysis.
@@ -147,7 +151,7 @@ namespace Trios.DocTabs
                             var axisRange = manipulator.GetRangeSavedValues();
 
                             IAxis activeAxis = GetActiveAxisAndVariable(linearParameters, out var activeVariable);
-                            _parameterForm = new LinearTransformParametersForm(GraphTab, manipulator, activeVariable, activeAxis, linearParameters)
+                            _parameterForm = parameterForm = new LinearTransformParametersForm(GraphTab, manipulator, activeVariable, activeAxis, linearParameters)
                             {
                                 MinValue = axisRange.Min,
                                 MaxValue = axisRange.Max,
@@ -192,6 +196,7 @@ namespace Trios.DocTabs
                         // Cleared on every path, including exceptions, so the next command opens a
                         // new form.
                         _parameterForm = null;
+                        parameterForm?.Dispose();
                         // this will release the manipulator in case of a cancel
                         if (manipulator != null)
                         {
@@ -354,7 +359,7 @@ namespace Trios.DocTabs
         private void LoadSettings(LinearTransformParameters linearParameters)
         {
             // The loaded values are converted to base units before being put into the parameters.
-            List<double> values = this.SavedParameters ?? LinearTransformParameters.GetDefaultValues();
+            List<double> values = new List<double>(this.SavedParameters ?? LinearTransformParameters.GetDefaultValues());
 
             var axis = GetActiveAxisAndVariable(linearParameters, out var variableDisplay);
             IAxisConvert axisConvert = axis as IAxisConvert;
@@ -392,8 +397,8 @@ namespace Trios.DocTabs
 
                 if (axisConvert != null)
                 {
-                    // The first displayed variable of the axis is used for the conversion.
-                    Guid variableId = activeAxis.DisplayedVariables[0].Id;
+                    // The selected variable of the axis is used for the conversion.
+                    Guid variableId = activeVariable.Id;
                     value1 = axisConvert.BaseValueToDisplayValue(value1, variableId);
                     multiplier = axisConvert.BaseValueToDisplayValue(multiplier, variableId);
                     divisor = axisConvert.BaseValueToDisplayValue(divisor, variableId);
