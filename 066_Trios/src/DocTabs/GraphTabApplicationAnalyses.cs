@@ -86,9 +86,8 @@ namespace Trios.DocTabs
 
             if (cursorCount == 1)
             {
-                // A single-cursor model takes x from the start point but y from the end point.
-                // After a swap these are the two reordered indices, not one point.
-                SetModelLimit(zone.Matrix.GetDouble(xid, startPoint), zone.Matrix.GetDouble(yid, endPoint), 0, thisModel);
+                // A single-cursor model takes both x and y from the start point.
+                SetModelLimit(zone.Matrix.GetDouble(xid, startPoint), zone.Matrix.GetDouble(yid, startPoint), 0, thisModel);
             }
             else
             {
@@ -233,7 +232,7 @@ namespace Trios.DocTabs
                         if (this.GetSelectedPointRanges(out selectedRanges, true))
                             result = KineticsConversionStep.CanConvert(matrix, selectedRanges);
                         else
-                            result = KineticsConversionStep.CanConvert(matrix, new PointRangeCollection(new List<int> { 0, matrix.PointCount - 1 }));
+                            result = matrix != null && KineticsConversionStep.CanConvert(matrix, new PointRangeCollection(new List<int> { 0, matrix.PointCount - 1 }));
                     }
                 }
                 
