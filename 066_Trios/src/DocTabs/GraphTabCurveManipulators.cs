@@ -469,8 +469,8 @@ namespace Trios.DocTabs
                         //  when it finds its zone...
                         originalZoneId = this.GraphTab.SelectedZoneId;
                         // The tab's selected zone is pointed at the definition's zone while the
-                        // adjustment is built, and put back only if the analysis input is
-                        // accepted; on failure it stays pointed at the definition's zone.
+                        // adjustment is built, and put back whether or not the analysis input is
+                        // accepted.
                         this.GraphTab.SelectedZoneId = zone.Id;
 
                         manipulator = new CurveManipulatorZone(this.GraphTab, zone, definition, _curveManipulators, manipulatorId);
@@ -493,6 +493,10 @@ namespace Trios.DocTabs
                     {
                         manipulator.Dispose();
                         manipulator = null;
+
+                        //reset the zone id...
+                        if (!definition.IsFileDefinition)
+                            this.GraphTab.SelectedZoneId = originalZoneId;
                     }
                 }
             }
