@@ -825,10 +825,12 @@ namespace Trios.DocTabs
 			// isSuperscript argument is ignored.
 			if (isSubscript)
 			{
+				ReportView.RibbonSupport.Text.IsSuperscript.Value = false;
 				ReportView.RibbonSupport.Text.IsSubscript.Value = true;
 			}
 			else
 			{
+				ReportView.RibbonSupport.Text.IsSubscript.Value = false;
 				ReportView.RibbonSupport.Text.IsSuperscript.Value = isSuperscript;
 			}
 			ReportView.RibbonSupport.Text.IsUnderline.Value = isUnderline;
