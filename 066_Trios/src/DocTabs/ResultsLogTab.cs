@@ -341,10 +341,16 @@ namespace Trios.DocTabs
                     if (dlg.ShowDialog() == DialogResult.OK && doc != null)
                     {
                         doc.ResultsLog.SuppressComment = true;
-                        (Doc as IGuardianSignable).Sign(new TriosGuardianSignature(dlg.Signature));
-                        // This runs after Sign, so the text recorded is the new signature.
-                        doc.AddResultsLogRecord(ResultsLogItemType.Signature, DocumentSignedRecordId, (Doc as IGuardianSignable).Signature.ToString(), global::Trios.Properties.Resources.GuardianDocumentSigned);
-                        doc.ResultsLog.SuppressComment = false;
+                        try
+                        {
+                            (Doc as IGuardianSignable).Sign(new TriosGuardianSignature(dlg.Signature));
+                            // This runs after Sign, so the text recorded is the new signature.
+                            doc.AddResultsLogRecord(ResultsLogItemType.Signature, DocumentSignedRecordId, (Doc as IGuardianSignable).Signature.ToString(), global::Trios.Properties.Resources.GuardianDocumentSigned);
+                        }
+                        finally
+                        {
+                            doc.ResultsLog.SuppressComment = false;
+                        }
                         bool canceled = false;
                         // The document is saved right after signing. The canceled flag is not
                         // inspected.
@@ -361,12 +367,15 @@ namespace Trios.DocTabs
             finally
             {
                 dlg.IncorrectSignature -= new ElectronicSignatureForm.IncorrectSignatureAttempt(Dlg_IncorrectSignature);
+                dlg.Dispose();
             }
         }
 
         private void Dlg_IncorrectSignature(ElectronicSignatureForm form, ElectronicSignatureEventArgs e)
         {
             ResultsDoc doc = this.Doc as ResultsDoc;
+            if (doc == null)
+                return;
             doc.ResultsLog.SuppressComment = true;
             // The failed attempt is logged with the entered user name appended to the message.
             doc.AddResultsLogRecord(ResultsLogItemType.Signature, SignAttemptFailedRecordId, global::Trios.Properties.Resources.GuardianFailedSigningDueToPassword + e.UserName, global::Trios.Properties.Resources.GuardianDocumentSignAttempt);
