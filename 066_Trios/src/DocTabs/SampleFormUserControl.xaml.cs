@@ -139,9 +139,8 @@ namespace Trios.DocTabs
             scalarList.VariablesHandler = null;
             scalarList.ICE_enabled = true;
 
-            // Limits and Preferences are assigned twice: first the kept _limits list and the
-            // document's preferences, then fresh empty objects, so the later values are the ones
-            // in effect when AdjustAndUpdate runs.
+            // Limits and Preferences are assigned twice, both times to the kept _limits list and
+            // the document's preferences, so those values are in effect when AdjustAndUpdate runs.
             _limits = new List<ILimitsPool>();
             scalarList.Limits = _limits;
             scalarList.Preferences = _resultsDoc.VariablePreferences;
@@ -150,8 +149,8 @@ namespace Trios.DocTabs
             scalarList.Scalars = _resultsDoc.Sample.UserScalars;
             scalarList.SupportUndoAndLog = true;
             scalarList.Visible = true;
-            scalarList.Preferences = new VariablePreferences();
-            scalarList.Limits = new List<ILimitsPool>();
+            scalarList.Preferences = _resultsDoc.VariablePreferences;
+            scalarList.Limits = _limits;
             // Called last, after Scalars, Limits and Preferences are all set, so the list is
             // filled from the final configuration.
             scalarList.AdjustAndUpdate();

@@ -105,10 +105,10 @@ namespace Trios.DocTabs
             scalarList.SupportUndoAndLog = true;
             scalarList.Visible = true;
 
-            // These assignments replace the document preferences and the limits list set just
-            // above, so the list ends up with fresh defaults.
-            scalarList.Preferences = new VariablePreferences();
-            scalarList.Limits = new List<ILimitsPool>();
+            // These assignments set the document preferences and the limits list again, as just
+            // above, so the list keeps them.
+            scalarList.Preferences = _resultsDoc.VariablePreferences;
+            scalarList.Limits = _limits;
 
             // Must come last so the list refreshes with all settings in place.
             scalarList.AdjustAndUpdate();
