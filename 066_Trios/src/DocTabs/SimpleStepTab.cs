@@ -1487,6 +1487,7 @@ namespace Trios.DocTabs
                 var geometryIHasScalars = _geometry as IHasScalars;
                 if (geometryIHasScalars != null && geometryScalarsEditable != null)
                 {
+                    var geometryScalarLogged = false;
                     for (var i = 0; i < e.Count; ++i)
                     {
                         var se = e[i] as ScalarChangedEventArgs;
@@ -1501,14 +1502,15 @@ namespace Trios.DocTabs
                                                                             Properties.Resources
                                                                                 .ResultsLogClampChanged,
                                                                             (ushort)MessageCodes.ResultsLogClampChanged);
-                                // The snapshot is refreshed only after a logged editable scalar. A
-                                // change to a scalar that is not editable leaves the old baseline
-                                // in place.
-                                _previousGeometryScalars =
-                                    (ScalarPool) geometryIHasScalars.ScalarPool.Clone();
+                                geometryScalarLogged = true;
                             }
                         }
                     }
+                    // The snapshot is refreshed once after the batch, only if an editable scalar
+                    // was logged. A batch with no logged scalar leaves the old baseline in place.
+                    if (geometryScalarLogged)
+                        _previousGeometryScalars =
+                            (ScalarPool) geometryIHasScalars.ScalarPool.Clone();
                 }
             }
         }
@@ -1811,6 +1813,11 @@ namespace Trios.DocTabs
 			var instance = MainApp.App as IDocViewApp;
 			var procedureDoc = instance.DocumentManager.FindOrLoadSynchronousProcedure(procFile) as ProcedureDocBase;
             var errorMessage = setResultsDocProcedure(procedureDoc);
+			if (!String.IsNullOrEmpty(errorMessage))
+			{
+				TAMessageBox.Show(MainApp.App.MainForm, Properties.Resources.FailureTitleLoadSteps, errorMessage, MessageBoxIcon.Stop);
+				EuphylliaAppWrap.Instance.NotifyNoDialog(NotificationLevel.Error, (ushort)MessageCodes.LoadProcedureStepsFailure, errorMessage, null);
+			}
 		}
 
         public void OnProcedureTypeComboChng(CDialogNode node, int selectedIndex)
