@@ -887,17 +887,19 @@ namespace Trios.DocTabs
 
                         try
                         {
-                            // Each SetDataObject replaces the clipboard contents. When both texts
-                            // exist, the plain-text object set second is the one left on the
-                            // clipboard.
+                            // Both texts are placed in one data object, so the clipboard keeps
+                            // the rich text and the plain text forms together.
+                            DataObject d = new DataObject();
                             if (!String.IsNullOrEmpty(forRtf))
                             {
-                                DataObject d = new DataObject(DataFormats.Rtf, forRtf);
-                                Clipboard.SetDataObject(d);
+                                d.SetData(DataFormats.Rtf, forRtf);
                             }
                             if (!String.IsNullOrEmpty(forTab))
                             {
-                                DataObject d = new DataObject(forTab);
+                                d.SetData(forTab);
+                            }
+                            if (!String.IsNullOrEmpty(forRtf) || !String.IsNullOrEmpty(forTab))
+                            {
                                 Clipboard.SetDataObject(d);
                             }
                         }
