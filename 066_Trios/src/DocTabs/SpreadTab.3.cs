@@ -437,9 +437,9 @@ namespace Trios.DocTabs
 
 		internal static void SavePresentationSettings(string filename, Trios.Spreadsheet.SpreadsheetPresentationSettings settings)
 		{
-			// OpenOrCreate does not truncate, so a shorter write leaves the old file's trailing
-			// bytes in place.
-			using (FileStream fs = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None))
+			// Create truncates an existing file, so no trailing bytes of an older, longer file
+			// remain.
+			using (FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None))
 			{
 				using (BinaryWriter writer = new BinaryWriter(fs))
 				{
@@ -538,7 +538,7 @@ namespace Trios.DocTabs
             // file is opened, so no file is created in that case.
             if (!CanStoreDataProcedureSettings(resultsZone)) { return; };
 
-			Stream stream = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
+			Stream stream = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None);
 			try
 			{
 				FastBinaryFormatter formatter = new FastBinaryFormatter();

@@ -109,10 +109,10 @@ namespace Trios.Graph
             CheckParameter.ForNullOrEmpty(filename, null);
             try
             {
-                // OpenOrCreate does not truncate, so if the new data is shorter than the existing
-                // file, the old trailing bytes stay after the new content.
+                // Create truncates an existing file, so no trailing bytes of an older, longer file
+                // remain.
                 using (Stream stream = new FileStream(filename,
-                    FileMode.OpenOrCreate, FileAccess.Write, FileShare.None))
+                    FileMode.Create, FileAccess.Write, FileShare.None))
                 {
                     var formatter = new FastBinaryFormatter();
                     formatter.FastSerialize(stream, settings, new AppViewSettingsBase.AppViewSave(default(AppViewSettingsSave)));
@@ -491,7 +491,7 @@ namespace Trios.Graph
             // This uses ResultsTabBase's check rather than the GraphTab one used when loading.
             if (!ResultsTabBase.CanStoreDataProcedureSettings(resultsZone)) return;
 
-            using (Stream stream = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None))
+            using (Stream stream = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None))
             {
                 var formatter = new FastBinaryFormatter();
                 formatter.FastSerialize(stream, settings, null);
