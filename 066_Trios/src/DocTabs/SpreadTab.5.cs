@@ -481,7 +481,7 @@ namespace Trios.DocTabs
                                 // shown before get default settings.
                                 if (this._zoneViewsDictionary.ContainsKey(zone.Id))
                                 {
-                                    this._viewSettings.ColumnSettings = this._zoneViewsDictionary[zone.Id];
+                                    this._viewSettings.ColumnSettings = this._zoneViewsDictionary[zone.Id].Clone();
                                 }
                                 else
                                 {
