@@ -426,8 +426,8 @@ namespace Trios.DocTabs
 				bool flag6 = cnt > 0 && this.isNumericLine(lines[startLine], out maxColumn, numArray);
 				if (flag6)
 				{
-					// Every later line is indexed up to this count, so a later line with fewer
-					// tokens than the first data line will throw.
+					// Every later line is indexed up to this count; a later line with fewer
+					// tokens than the first data line fills only as many cells as it has.
 					int pasteColumns = maxColumn;
 					int maxColumn2 = this._resultsGridData.Band.Columns.Count - StartColumn;
 					bool flag7 = pasteColumns > maxColumn2;
@@ -448,7 +448,7 @@ namespace Trios.DocTabs
 							}
 							List<string> values = this.parseLine(lines[i], numArray);
 							int j = 0;
-							while (j < pasteColumns)
+							while (j < pasteColumns && j < values.Count)
 							{
 								this._resultsGridData.SetValueForCell(j + StartColumn, row, values[j]);
 								j++;
