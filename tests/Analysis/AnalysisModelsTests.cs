@@ -203,6 +203,35 @@ namespace CalroVex.Tests.Analysis
         }
 
         /// <summary>
+        /// A weight change whose start percent the user overrides with 95 %: the end percent is 95 % less the
+        /// measured change, and the override stays as the user entered it.
+        /// </summary>
+        [Fact]
+        public void AWeightChangeWithAnOverriddenStartPercentEndsThatChangeBelowIt()
+        {
+            using var host = new JobsHost();
+            ThermalCommonVariablesLoader.Instance.EnsureLoaded();
+            var file = new ResultsFile();
+            file.CreateDefaultObjects();
+            var zone = Curve(file, ProcedureType.NGDSC, ThermalVariableConstants.Weight, i => 10.0 - 4.0 / (1 + Math.Exp(-(i - 600) / 40.0)));
+            var model = AnalysisManager.Instance.Create(AnalysisModels.TGASignalChange);
+            var variables = new AnalysisVariables(AnalysisAxesType.XYAxes);
+            variables[0] = VariableConstants.Temperature;
+            variables[1] = ThermalVariableConstants.Weight;
+            model.SetInputData(null, zone, null, null, variables);
+            var weightChange = new AnalysisParameterHelper(model.Step);
+            weightChange.SetInput(AnalysisVariableConstants.WtChng_OverrideStart, 1);
+            weightChange.SetInput(AnalysisVariableConstants.WtChng_WeightPercentOverride, 95.0);
+
+            model.Start(AnalysisModelThreading.Current);
+
+            double change = weightChange.GetOutputDbl(AnalysisVariableConstants.WtChng_WeightPercentChange);
+            Assert.True(change > 1, "No weight change was measured.");
+            Assert.Equal(95.0, weightChange.GetInputDbl(AnalysisVariableConstants.WtChng_WeightPercentOverride), 6);
+            Assert.Equal(95.0 - change, weightChange.GetOutputDbl(AnalysisVariableConstants.WtChng_WeightPercentEnd), 6);
+        }
+
+        /// <summary>
         /// Baseline subtraction by temperature, with a baseline run whose temperature turns back for a moment
         /// (0, 1, 0.5, 3 °C): the points at 2 and 2.5 °C are found on the baseline and have it subtracted.
         /// </summary>
