@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.Analysis.Models;
+using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
@@ -258,6 +259,22 @@ namespace CalroVex.Tests.Analysis
             var output = ((AnalysisMatrixInputData)model.Step.InputData[0]).OutputData[0];
             Assert.Equal(4.0, output[0, 1], 6);
             Assert.Equal(4.0, output[1, 1], 6);
+        }
+
+        /// <summary>
+        /// A discrete relaxation spectrum of two modes (1000 Pa at 1 s and at 10 s) with an equilibrium
+        /// modulus of 1000 Pa, turned into a retardation spectrum: its J0 is 1 / (Ge + G1 + G2).
+        /// </summary>
+        [Fact]
+        public void ARetardationSpectrumTakesTheEquilibriumModulusOnceIntoJ0()
+        {
+            using var host = new JobsHost();
+            var file = new ResultsFile();
+            file.CreateDefaultObjects();
+            var zone = Zone(file, ProcedureType.RelaxationSpectrum, 2, (VariableConstants.RelaxationTime, i => Math.Pow(10, i)), (VariableConstants.RelaxationG, i => 1000.0));
+            zone.ScalarPool[ScalarIds.Ge].SetValue(1000.0);
+            var result = AnalysisManager.Instance.Transform(file, new List<int> { 0 }, "ToRetardationSpectrumTransformation");
+            Assert.Equal(1.0 / 3000, result.NewResults[0][0].ScalarPool[ScalarIds.J0].GetDouble(), 12);
         }
     }
 }
