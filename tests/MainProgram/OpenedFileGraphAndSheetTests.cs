@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using CalroVex.Common.General.ModalDialogSentinel;
+using CalroVex.CommonComponents.Analysis.Models;
 using CalroVex.CommonComponents.Analysis.Transformations;
 using CalroVex.CommonComponents.ApplicationSupport;
 using CalroVex.CommonComponents.General;
@@ -375,6 +376,24 @@ namespace CalroVex.Tests.MainProgram
                 var item = ((Menu)allTransformations.PopupWidget.Items[0]).Items.Cast<WidgetBase>().Single(i => i.Text == "To Relaxation Spectrum");
                 var spectrum = Assert.Single(Added(() => graph.FileTransform(new MenuItemSandRibbonWrapper(item).MenuCmd.Substring("AnalysisManager".Length))));
                 Assert.Equal(ProcedureType.RelaxationSpectrum, Assert.Single(spectrum.Results).ProcedureType);
+            });
+        }
+
+        /// <summary>A baseline subtraction's dialog, made as the graph's baseline subtraction (GraphTabAnalysisBaselineSubtraction)
+        /// makes it for two open files, takes the baseline file its parameters name, the second.</summary>
+        [Fact]
+        public void ABaselineSubtractionsDialogTakesTheBaselineFileItsParametersName()
+        {
+            WithApp(() =>
+            {
+                var first = Opened(ProcedureType.NGDSC, (VariableConstants.Temperature, VariableConstants.HeatFlow, 20)).Results;
+                var second = Opened(ProcedureType.NGDSC, (VariableConstants.Temperature, VariableConstants.HeatFlow, 30)).Results;
+                var variables = new List<IVariableDisplay> { VariablesManager.Instance.FindVariable(VariableConstants.HeatFlow) };
+                var files = new List<BaselineFileInformation> { new BaselineFileInformation(first, variables), new BaselineFileInformation(second, variables) };
+                var parameters = new BaselineSubtractionParameters { BaseLine = second, SelectedBaselineVariableIds = new List<Guid> { VariableConstants.HeatFlow } };
+                using var form = new BaselineSubtractionParametersForm(null, null, files, variables, parameters, EuphylliaAppWrap.Instance.VariablesHandler.VariablePreferences);
+
+                Assert.Same(second, form.Parameters.BaseLine);
             });
         }
     }
