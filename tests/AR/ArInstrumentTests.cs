@@ -913,6 +913,18 @@ namespace CalroVex.Tests.AR
         }
 
         /// <summary>
+        /// A touchscreen's start request (066's StartMethodArguments, as its handler reads the request's bytes): the
+        /// sample's project and operator come through with its method and sample name.
+        /// </summary>
+        [Fact]
+        public void ATouchscreenStartRequestKeepsItsProjectAndOperator()
+        {
+            var sent = new Trios.Bqr.TouchscreenLink.Handlers.StartMethod.StartMethodArguments(Guid.NewGuid(), "Sample 1", "Project 1", "Operator 1");
+            var read = Trios.Bqr.TouchscreenLink.Handlers.StartMethod.StartMethodArguments.Deserialize(sent.Serialize());
+            Assert.Equal((sent.MethodId, "Sample 1", "Project 1", "Operator 1"), (read.MethodId, read.SampleName, read.Project, read.Operator));
+        }
+
+        /// <summary>
         /// A reading more than the tolerance off a negative set value (a velocity or torque the other way) is
         /// flagged, as one off the same positive value is (the checks of the oscillation and flow steps).
         /// </summary>
