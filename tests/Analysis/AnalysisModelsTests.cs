@@ -276,5 +276,18 @@ namespace CalroVex.Tests.Analysis
             var result = AnalysisManager.Instance.Transform(file, new List<int> { 0 }, "ToRetardationSpectrumTransformation");
             Assert.Equal(1.0 / 3000, result.NewResults[0][0].ScalarPool[ScalarIds.J0].GetDouble(), 12);
         }
+
+        /// <summary>
+        /// The log-spaced temperatures of a kinetics table (KineticsHelper.GenerateVector) run from
+        /// its minimum to its maximum: 0 to 99 in three points gives 0, 9 and 99.
+        /// </summary>
+        [Fact]
+        public void ALogSpacedKineticsTableEndsAtItsMaximum()
+        {
+            var temperatures = CalroVex.CommonComponents.Analysis.ThermalTransforms.KineticsHelper.GenerateVector(0, 99, 3, true);
+            Assert.Equal(0.0, temperatures[0], 6);
+            Assert.Equal(9.0, temperatures[1], 6);
+            Assert.Equal(99.0, temperatures[2], 6);
+        }
     }
 }
