@@ -289,5 +289,32 @@ namespace CalroVex.Tests.Analysis
             Assert.Equal(9.0, temperatures[1], 6);
             Assert.Equal(99.0, temperatures[2], 6);
         }
+
+        /// <summary>
+        /// Purity by method A over the whole peak (maximum peak fraction 1) of a melt recorded up to
+        /// its steepest point: the fit window ends at the last point and the fit runs.
+        /// </summary>
+        [Fact]
+        public void APurityOverTheWholePeakRunsItsFit()
+        {
+            using var host = new JobsHost();
+            ThermalCommonVariablesLoader.Instance.EnsureLoaded();
+            var file = new ResultsFile();
+            file.CreateDefaultObjects();
+            var melt = Zone(file, ProcedureType.NGDSC, 161, (VariableConstants.ExperimentTimeSeconds, i => 6.0 * i), (VariableConstants.Temperature, i => 150 + i / 20.0),
+                (ThermalVariableConstants.NormalizedHeatFlow, i => -0.05 - 2.0 / Math.Pow(165 - i, 1.2)));
+            var model = AnalysisManager.Instance.Create(AnalysisModels.Purity);
+            model.SetInputData(null, melt, null, null, Axes(VariableConstants.Temperature, ThermalVariableConstants.NormalizedHeatFlow));
+            var purity = new AnalysisParameterHelper(model.Step);
+            purity.SetInput(AnalysisThermalScalarIds.Purity_MethodType, 0);
+            purity.SetInput(AnalysisThermalScalarIds.Purity_NumAreas, 6);
+            purity.SetInput(AnalysisThermalScalarIds.Purity_MinPeakFrac, 0.1);
+            purity.SetInput(AnalysisThermalScalarIds.Purity_MaxPeakFrac, 1.0);
+            purity.SetInput(AnalysisThermalScalarIds.Purity_ContrainCorr, 0);
+            purity.SetInput(AnalysisThermalScalarIds.Purity_MW, 180.0);
+            model.Start(AnalysisModelThreading.Current);
+            Assert.DoesNotContain(host.Notifications, n => n.Contains(nameof(IndexOutOfRangeException)) || n.Contains(nameof(ArgumentOutOfRangeException)));
+            Assert.False(double.IsNaN(purity.GetOutputDbl(AnalysisThermalScalarIds.Purity_AreaCorr)));
+        }
     }
 }
