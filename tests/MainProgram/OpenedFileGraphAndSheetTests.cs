@@ -217,6 +217,26 @@ namespace CalroVex.Tests.MainProgram
             });
         }
 
+        /// <summary>A sheet's paste of tab-separated text whose second line has fewer values than its first: each line
+        /// fills as many cells as it has values.</summary>
+        [Fact]
+        public void APastedLineWithFewerValuesThanTheFirstFillsTheCellsItHas()
+        {
+            WithApp(() =>
+            {
+                var doc = Opened(ProcedureType.TestOscillation, (VariableConstants.Temperature, VariableConstants.HeatFlow, 20));
+                var grid = Sheet(doc, doc.Results[0]);
+                grid.Selected.Cells.Clear();
+                grid.Selected.Cells.Add(grid.Rows[0].Cells[1]);
+                var sheet = EuphylliaAppWrap.Instance.MainForm.Controls.OfType<SpreadTab>().Single();
+
+                // Paste's text step; its clipboard matrix check before it names WPF's clipboard, which Mono lacks.
+                typeof(SpreadTab).GetMethod("PasteText", Private).Invoke(sheet, new object[] { "40\t5\n41\n" });
+
+                Assert.Equal("#|A Temperature °C|B Heat Flow W|1;40.0000;5.00000|2;41.0000;1.50000|3;22.0000;2.50000", Shown(grid));
+            });
+        }
+
         [Fact]
         public void AGraphsFileTransformGivesTheUserItsDocumentNamedForItsFileWithTheTransformedData()
         {
