@@ -505,6 +505,8 @@ namespace Trios.DocTabs
                 //set clipboard to images
                 if (combined != null)
                     System.Windows.Forms.Clipboard.SetImage(combined);
+                if (imagesList.Count > 1 && combined != null)
+                    combined.Dispose();
             }
         }
 
