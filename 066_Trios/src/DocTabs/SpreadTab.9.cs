@@ -316,9 +316,8 @@ namespace Trios.DocTabs
 					if (noRowNumbers)
 					{
 						// Without row numbers, the selector is made square at the first row's
-						// height. The fallback below still runs, because width is still 0, and it
-						// overwrites this value.
-						grid.DisplayLayout.Override.RowSelectorWidth = grid.DisplayLayout.Rows[0].Height;
+						// height.
+						width = grid.DisplayLayout.Rows[0].Height;
 					}
 					else
 					{
@@ -346,8 +345,8 @@ namespace Trios.DocTabs
 						}
 					}
 				}
-				// A zero width comes from an empty grid, from a grid without row numbers, or from
-				// a measuring failure caught above. In that case the width is sized for six digits
+				// A zero width comes from an empty grid, or from a measuring failure caught
+				// above. In that case the width is sized for six digits
 				// and an assumed 18-pixel row.
 				bool noWidth = width == 0;
 				if (noWidth)
@@ -542,14 +541,14 @@ namespace Trios.DocTabs
 						bool hasSelectedColumns = this.ResultsGridWithThreadCheck.Selected.Columns.Count > 0;
 						if (hasSelectedColumns)
 						{
-							result = true;
+							return true;
 						}
 						else
 						{
 							bool hasSelectedRows = this.ResultsGridWithThreadCheck.Selected.Rows.Count > 0;
 							if (hasSelectedRows)
 							{
-								result = true;
+								return true;
 							}
 							else
 							{
@@ -709,11 +708,10 @@ namespace Trios.DocTabs
 										columnDataPersist2.StatisticsEndRow = lastRow;
 									}
 								}
+								changed = true;
 							}
-							// This is set for every column in the rectangle, tagged or not. The
-							// untagged fallback below can therefore fire only when the column list
-							// is empty.
-							changed = true;
+							// This is set only for tagged columns in the rectangle. The untagged
+							// fallback below can therefore fire when no column is tagged.
 						}
 						// A single untagged column applies statistics to every stored column over
 						// all rows.
@@ -726,6 +724,7 @@ namespace Trios.DocTabs
 								columnDataPersist3.StatisticsStartRow = -1;
 								columnDataPersist3.StatisticsEndRow = -1;
 							}
+							changed = true;
 						}
 					}
 				}
