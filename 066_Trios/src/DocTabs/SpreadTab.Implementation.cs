@@ -171,7 +171,7 @@ namespace Trios.DocTabs
             // show check-boxes in the selection mode.
             EventsGridWithThreadCheck.DisplayLayout.Override.RowSelectorHeaderStyle = Infragistics.Win.UltraWinGrid.RowSelectorHeaderStyle.SeparateElement;
             // remove the row header with the ultra's icon.
-            EventsGridWithThreadCheck.DisplayLayout.CaptionVisible = DefaultableBoolean.True;
+            EventsGridWithThreadCheck.DisplayLayout.CaptionVisible = DefaultableBoolean.False;
             // Set up out spreadsheet cell drawing filter (using the results grid
             // as the cell standard rather than the events grid).
             SpreadsheetCreationFilter cf = new SpreadsheetCreationFilter(ResultsGridWithThreadCheck);
@@ -191,9 +191,10 @@ namespace Trios.DocTabs
                 ResultsMatrix events = zoneToUse.InstrumentEvents;
                 // The old events data source is disposed before it is replaced, so two data
                 // sources are never bound to one grid. If the zone has no events, the field stays
-                // null and the grid keeps its previous DataSource.
+                // null and the grid is left without a DataSource.
                 if (_eventsGridData != null)
                 {
+                    EventsGridWithThreadCheck.DataSource = null;
                     _eventsGridData.Dispose();
                     _eventsGridData = null;
                 }
@@ -344,7 +345,10 @@ namespace Trios.DocTabs
         {
             // Tells the data source which row is now at the top, so it can load points for the
             // visible range under LoadOnDemand.
-            _eventsGridData.CheckPointsCache(e.RowScrollRegion.FirstRow.Index);
+            if (_eventsGridData != null)
+            {
+                _eventsGridData.CheckPointsCache(e.RowScrollRegion.FirstRow.Index);
+            }
         }
 
         private void eventsGrid_MouseDoubleClick(object sender, MouseEventArgs e)
