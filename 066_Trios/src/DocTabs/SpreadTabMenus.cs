@@ -83,6 +83,10 @@ namespace Trios.DocTabs
 							{
 								CloneWrappedControl(control,clonedDropdown.DropDownItems);
 							}
+							else if (child is ToolStripSeparator)
+							{
+								clonedDropdown.DropDownItems.Add(new ToolStripSeparator());
+							}
 							else
 							{
 								ToolStripMenuItem cloneChild = new ToolStripMenuItem(child.Text,child.Image) {Tag = child.Tag, Name = child.Name };
