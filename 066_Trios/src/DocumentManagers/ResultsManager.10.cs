@@ -148,6 +148,16 @@ namespace Trios.DocumentManagers {
                                                   10112,
                                                   string.Format(Trios.Properties.Resources.NotifyExportToXmlFileFailed, destinationFileName, ioexception), ioexception, false);
                             }
+                            catch (UnauthorizedAccessException ioexception)
+                            {
+                                TAMessageBox.Show(MainApp.App.MainForm, Trios.Properties.Resources.FailedToSaveExportedFile,
+                                                  ioexception.Message, MessageBoxIcon.Error);
+
+                                //send notification to Log
+                                EuphylliaAppWrap.Instance.NotifyNoDialog(NotificationLevel.Error,
+                                                  10112,
+                                                  string.Format(Trios.Properties.Resources.NotifyExportToXmlFileFailed, destinationFileName, ioexception), ioexception, false);
+                            }
                             catch (InvalidOperationException ioexception)
                             {
                                 TAMessageBox.Show(MainApp.App.MainForm, Trios.Properties.Resources.FailedToSaveExportedFile,
