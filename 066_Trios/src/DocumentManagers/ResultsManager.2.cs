@@ -1148,7 +1148,7 @@ namespace Trios.DocumentManagers
 
 					// *an exception to this rule is catching the case where an experiment contains batch samples.  To get the batch scalars to 
 					// *populate they must run first and complete before the samples can be added to the next procedure run.  In this case, we must save off the file
-					if (!enableFileVersion || (!isBackBurner && !hasBatchSamples))
+					if (!enableFileVersion || !isBackBurner || hasBatchSamples)
 					{
 						EuphylliaAppWrap.Instance.DocumentsManager.Save(document, ref cancel, SuppressSaveAs.No);
 					}
