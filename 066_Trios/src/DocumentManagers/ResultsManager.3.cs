@@ -222,7 +222,7 @@ namespace Trios.DocumentManagers {
                                 runningAddedZone = document.Results[i];
                                 if (document.ShouldAddView(runningAddedZone)) {
 									graphViewSettings.AddZone(runningAddedZone.Id);
-									if (RemovePreviousSpreadsheetsDuringRun == RemovePreviousSpreadsheetsDuringRun.RetainOldViews) {
+									if ((RemovePreviousSpreadsheetsDuringRun == RemovePreviousSpreadsheetsDuringRun.RetainOldViews) & allowSpreadsheetView) {
 										addedSpreadsheetViewSettings = AddSpreadsheetView(document, runningAddedZone);
 									}
 								}
@@ -256,15 +256,17 @@ namespace Trios.DocumentManagers {
 					case GraphViewsDuringRun.GraphPerZone:
 						//Add zones
 						if (removePreviousGraphsDuringRun == RemovePreviousGraphsDuringRun.RemovePreviousGraph) {
+							IResultsZone lastGraphZone = null;
 							for (int i = startZoneIndex; i <= lastZoneAddedIndex; ++i) {
 								runningAddedZone = document.Results[i];
 								if (document.ShouldAddView(runningAddedZone)) {
-									graphViewSettings.AddZone(runningAddedZone.Id);
+									lastGraphZone = runningAddedZone;
 									if ((RemovePreviousSpreadsheetsDuringRun == RemovePreviousSpreadsheetsDuringRun.RetainOldViews) & allowSpreadsheetView)
 										addedSpreadsheetViewSettings = AddSpreadsheetView(document, runningAddedZone);
 								}
 							}
-							graphViewSettings.AddZone(zone.Id);
+							if (lastGraphZone != null)
+								graphViewSettings.AddZone(lastGraphZone.Id);
 						}
 						else {
 							// Keeping old graphs in per-zone mode: the first qualifying zone goes
