@@ -225,7 +225,8 @@ namespace Trios.DocumentManagers
 			{
 				foreach (SelectedItem selectedItem in _selectedItemsData)
 				{
-					resultsFiles.Add(selectedItem.Document.Results);
+					if (selectedItem.Document.Results != null)
+						resultsFiles.Add(selectedItem.Document.Results);
 				}
 
 				transformationResult = AnalysisManager.Instance.Transform(resultsFiles, transformation);
@@ -669,15 +670,14 @@ namespace Trios.DocumentManagers
 				additionalInfo = transformationResult.AdditionalTextForResultsLog;
 			}
 
-			// The branch is picked by the number of files that have a named document, but the
-			// multiple-file test uses the full list count. Files without a name are left out of
-			// the listed names.
+			// The branch is picked by the number of files that have a named document. Files
+			// without a name are left out of the listed names.
 			if (selectedFilesCount == 1)
 			{
 				fileMessage = string.Format(Properties.Resources.ResultsLogFileCreatedTransformSingleFile,
 				   transformationResult.TransformationName, selectedFiles);
 			}
-			else if (resultsFiles.Count > 1)
+			else if (selectedFilesCount > 1)
 			{
 				fileMessage = string.Format(Properties.Resources.ResultsLogFileCreatedTransformMultipleFiles,
 				   transformationResult.TransformationName, selectedFiles);
