@@ -71,6 +71,7 @@ namespace Trios.DocumentManagers {
                         // block can restore it even when a step above skips with continue.
                         Cursor previousCursor = MainApp.App.MainForm.Cursor;
                         string tempSourcePath = null;
+                        bool savingCleanTarget = false;
                         try {
                             MainApp.App.MainForm.Cursor = Cursors.WaitCursor;
 
@@ -134,6 +135,7 @@ namespace Trios.DocumentManagers {
 
                             // Sample identification is kept unless the options ask for it to be
                             // cleaned.
+                            savingCleanTarget = true;
                             if (!cleanDoc.SaveToUserSelectedPath(cleanPath, syncResultsNameFromFileName: options.CleanSampleIdentification, null)) {
                                 TryDeleteCleanDataFileTarget(cleanPath);
                                 MessageBox.Show(
@@ -147,12 +149,14 @@ namespace Trios.DocumentManagers {
 
                             // The cleaned file is opened from its saved path so the user sees what
                             // was written to disk.
+                            savingCleanTarget = false;
                             App.Instance.DocumentsManager.LoadFiles(DocumentType.ResultsDocument, new string[] { cleanDoc.FileName });
                         }
                         catch (Exception ex) {
                             // A partly written target is removed so a failed clean leaves no
                             // half-saved file behind.
-                            TryDeleteCleanDataFileTarget(saveDialog.FileName);
+                            if (savingCleanTarget)
+                                TryDeleteCleanDataFileTarget(saveDialog.FileName);
                             MessageBox.Show(
                                 MainApp.App.MainForm,
                                 string.Format(Properties.Resources.CleanDataFileErrorMessage, ex.Message),
@@ -546,7 +550,7 @@ namespace Trios.DocumentManagers {
         #region Export Parameters (MethodToTextConsole...)
         private void ParameterExportText(ParameterInformationExportMode exportModes) {
             List<ResultsDoc> resultsDoc = this._selectedItemsData.Select(item => item.Document).ToList();
-            Dialogs.ParameterExportTextForm form = new Dialogs.ParameterExportTextForm(resultsDoc);
+            using Dialogs.ParameterExportTextForm form = new Dialogs.ParameterExportTextForm(resultsDoc);
 
             ExportParameter(form, exportModes);
 
@@ -555,7 +559,7 @@ namespace Trios.DocumentManagers {
         private void ParameterExportTextJelly(ParameterInformationExportMode exportModes) {
             if (EuphylliaAppWrap.Instance.ActiveDoc is ResultsDoc resultsDoc) {
                 List<ResultsDoc> resultsDocList = new List<ResultsDoc> { resultsDoc };
-                Dialogs.ParameterExportTextForm form = new Dialogs.ParameterExportTextForm(resultsDocList);
+                using Dialogs.ParameterExportTextForm form = new Dialogs.ParameterExportTextForm(resultsDocList);
                 ExportParameter(form, exportModes);
             }
         }
