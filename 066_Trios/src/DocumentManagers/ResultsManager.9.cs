@@ -174,6 +174,7 @@ namespace Trios.DocumentManagers
                 {
                     TAMessageBox.Show(MainApp.App.MainForm, Properties.Resources.FailedToSaveExportedFile, e.Message, MessageBoxIcon.Error);
                     EuphylliaAppWrap.Instance.NotifyNoDialog(NotificationLevel.Info, ErrorConstants.ErrorDomain_TriosDataAccess + ErrorConstants.NotifyExportToTextFailed, string.Format(Properties.Resources.NotifyExportToTextFileFailed, tryName), e);
+                    writer.Dispose();
                 }
             }, true, true, TaskCreationOptions.LongRunning, fileExportData.ReportProgressCallback);
         }
@@ -434,6 +435,8 @@ namespace Trios.DocumentManagers
                 return false;
             }
             xlApp.Visible = showExcel;
+            try
+            {
 
             // Create a new workbook.
             Workbook wb = xlApp.Workbooks.Add(XlWBATemplate.xlWBATWorksheet);
@@ -689,7 +692,9 @@ namespace Trios.DocumentManagers
                 TAMessageBox.Show(MainApp.App.MainForm, Properties.Resources.FailedToSaveExportedFile, ex.Message, MessageBoxIcon.Error);
                 EuphylliaAppWrap.Instance.NotifyNoDialog(NotificationLevel.Error, ErrorConstants.ErrorDomain_TriosDataAccess + ErrorConstants.NotifyExportToExcelFailed, string.Format(Properties.Resources.NotifyExportToExcelFailed, fullPath), ex);
             }
-
+            }
+            finally
+            {
             if (!showExcel)
             {
                 // A hidden Excel instance would stay running after export, so its process is found
@@ -698,6 +703,7 @@ namespace Trios.DocumentManagers
                 GetWindowThreadProcessId(new IntPtr(xlApp.Hwnd), out int pid);
                 Process proc = Process.GetProcessById(pid);
                 proc.Kill();
+            }
             }
 
             return success;
