@@ -527,6 +527,9 @@ namespace Trios.DocumentManagers
             _saveNotificationsToXml = _defaults.DefaultSaveNotificationsToXml;
             _doPromptBeforeSave = _defaults.DefaultPromptBeforeSave;
             _doCloseFileAtEndOfRun = _defaults.DefaultDoCloseFileAtEndOfRun;
+            _doSaveFileAsJsonAtEndOfRun = _defaults.DefaultDoSaveFileAsJsonAtEndOfRun;
+            _doSaveFileAsJsonAfterManualSave = _defaults.DefaultDoSaveFileAsJsonAfterManualSave;
+            _doCompressJsonExportAsGzip = _defaults.DefaultDoCompressJsonExportAsGzip;
             SaveFileNameTemplate = _defaults.DefaultSaveNameTemplate;
             RunNumber = _defaults.DefaultRunNumber;
             // The save path resets to the data directory itself, without the "Data" subfolder used
@@ -622,11 +625,12 @@ namespace Trios.DocumentManagers
                     f = hKLM.OpenSubKey(@"SOFTWARE\WOW6432Node\CalroVex\TRIOS");
                 if (f != null)
                 {
-                    var t = f.GetValueKind("Company Name");
+                    var t = f.GetValue("Company Name") != null ? f.GetValueKind("Company Name") : Microsoft.Win32.RegistryValueKind.Unknown;
                     // Only a string-kind value replaces the localized default customer name. Any
                     // other kind leaves that default in place.
                     if (t == Microsoft.Win32.RegistryValueKind.String)
                         CompanyNameForXMLExport = (string)f.GetValue("Company Name");
+                    f.Dispose();
                 }
                 // Persisting the resolved name, even when it is the default, stops the registry
                 // lookup from running again on later loads.
@@ -722,6 +726,7 @@ namespace Trios.DocumentManagers
                 }
                 catch (Exception e)
                 {
+                    globalSettings = null;
                     var notStr = string.Format(Resources.FailedLoadGlobalSettings, fileLocation);
                     // The error is reported with no dialog and not rethrown, so loading continues
                     // with the fallback path and template.
