@@ -169,6 +169,7 @@ namespace Trios
             ClearLoadingStatusLabel();
 
             _loading = false;
+            CloseThermalFileAfterOpen = false;
             // Dropping the worker lets the next LoadFiles call create a fresh one in
             // StartLoadingDocuments; while a worker exists, new requests only add to the queue and
             // are picked up by the running chain.
@@ -227,6 +228,7 @@ namespace Trios
 
                 if (result.SerializationLog.Cancelled)
                 {
+                    DisposeLoadedDocument(e);
                     return;
                 }
 
@@ -553,9 +555,12 @@ namespace Trios
         {
             FileToLoad result = null;           // Assume not found.
 
-            if (_filesToLoad.Count > 0)
+            lock (_filesToLoad)
             {
-                result = _filesToLoad.Dequeue();
+                if (_filesToLoad.Count > 0)
+                {
+                    result = _filesToLoad.Dequeue();
+                }
             }
 
             return result;
@@ -898,6 +903,8 @@ namespace Trios
             // loaded and been saved in native form if needed.
             CloseThermalFileAfterOpen = true;
             LoadFiles(type, [fileName], null, true, true);
+            if (!_loading)
+                CloseThermalFileAfterOpen = false;
         }
 
 
@@ -1049,7 +1056,10 @@ namespace Trios
             {
                 if (CanLoad(type, fileName, filter))
                 {
-                    _filesToLoad.Enqueue(new FileToLoad(type, fileName, internalFileLoad, addToMru, addToManager));
+                    lock (_filesToLoad)
+                    {
+                        _filesToLoad.Enqueue(new FileToLoad(type, fileName, internalFileLoad, addToMru, addToManager));
+                    }
                 }
             }
             else
