@@ -950,7 +950,7 @@ namespace Trios
                 qc.Left = mainForm.Location.X;
                 qc.Show();
                 if (trayToShow == QCViewTrayToShow.Scripts)
-                    qc.ShowTray(qc.GuidedMethodsTray);
+                    qc.ShowTray(qc.ScriptsTray);
                 else if (trayToShow == QCViewTrayToShow.GuidedMethods)
                     qc.ShowTray(qc.GuidedMethodsTray);
                 else 
