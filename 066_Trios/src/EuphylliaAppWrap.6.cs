@@ -97,16 +97,15 @@ namespace Trios
                // The folder is remembered before writing, so it stays stored even if the write
                // below throws.
                this._prefs.SetUserSetting(LayoutDirectoryKey, Path.GetDirectoryName(fileName));
-               // Any failure while writing the layout file is swallowed, so a failed save shows no
-               // message and the user sees no change.
+               // Any failure while writing the layout file is reported to the user in a message box.
                try
                {
                   // write layout file
                   DockManager.SaveToolWindowLayoutToFile(fileName);
                }
-               catch
+               catch (Exception ex)
                {
-                  // eat.
+                  TAMessageBox.Show(MainForm, global::Trios.Properties.Resources.Error_Title, ex.Message, MessageBoxIcon.Error);
                }
             }
          }
