@@ -592,7 +592,7 @@ namespace Trios
                         windowsGroups.Add(translation.Value.ToLower());
                     }
                 }
-                catch (UnauthorizedAccessException)
+                catch (Exception)
                 { }
             }
 
