@@ -743,6 +743,8 @@ namespace Trios
 			}
 		}
 		#endregion
+		private readonly object _autoSaveTickLock = new object();
+
 		private void scheduler_OnAutoSaveTick(object sender, EventArgs e)
 		{
 			// When file versioning is enforced for the current user, autosave does nothing.
@@ -750,7 +752,12 @@ namespace Trios
 			{
 			}
 			else
-				System.Threading.Tasks.Task.Factory.StartNew(() => scheduler_OnAutoSaveTickImplSNE(sender, e));
+				System.Threading.Tasks.Task.Factory.StartNew(() =>
+				{
+					if (!Monitor.TryEnter(_autoSaveTickLock)) return;
+					try { scheduler_OnAutoSaveTickImplSNE(sender, e); }
+					finally { Monitor.Exit(_autoSaveTickLock); }
+				});
 		}
 	
 		/// <summary>
@@ -769,8 +776,8 @@ namespace Trios
 			}
 			else return;
 
-			// While a previous save is still running, this tick does nothing. The flag is a plain
-			// field with no lock.
+			// While a previous save is still running, this tick does nothing. Ticks are
+			// serialized by the caller's lock.
 			if (_saving) return;
 
 			// Processor time for the whole process is measured here. It includes work on other
