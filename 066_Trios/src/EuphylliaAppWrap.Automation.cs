@@ -75,7 +75,7 @@ namespace Trios
 								// A command that cannot start yet is pushed back to the head of
 								// the queue, so the same command is retried on the next call
 								// instead of being dropped.
-								if (Instrument.IsRunning)
+								if (!Instrument.IsRunning)
 								{
 									// The flag keeps the observers from being registered more than
 									// once when this command is retried several times.
@@ -227,16 +227,16 @@ namespace Trios
 							}
 							if (!string.IsNullOrEmpty(tempErrorMessage))
 								errorMessages = AppendErrorMessage(tempErrorMessage, errorMessages);
-							// Any error stops all further automation in this session: the
-							// parse-failed flag is set and the classic-automation mode is switched
-							// off.
-							if (!string.IsNullOrEmpty(errorMessages))
-							{
-								AutomationParseFailed = true;
-								_isAutomatedFromClassicAutomation = false;
-								// show automation errors in a dialog
-								NotifyDialog(NotificationLevel.Error, 10124, errorMessages);
-							}
+						}
+						// Any error stops all further automation in this session: the
+						// parse-failed flag is set and the classic-automation mode is switched
+						// off.
+						if (!string.IsNullOrEmpty(errorMessages))
+						{
+							AutomationParseFailed = true;
+							_isAutomatedFromClassicAutomation = false;
+							// show automation errors in a dialog
+							NotifyDialog(NotificationLevel.Error, 10124, errorMessages);
 						}
 					}
 					finally
@@ -352,8 +352,9 @@ namespace Trios
 				// off only after a continuous 5-minute idle period.
 				if (note.info["status"] == "Idle")
 				{
-					// A new timer replaces the reference without disposing of any timer that is
-					// already pending.
+					// Any timer that is already pending is disposed before a new timer replaces
+					// the reference.
+					_logoutHandlerInstrumentIdleTimer?.Dispose();
 					_logoutHandlerInstrumentIdleTimer = new System.Threading.Timer(LogoutHandlerInstrumentIdleDurationReached, null, new TimeSpan(0, 5, 0), Timeout.InfiniteTimeSpan);
 				}
 				else
@@ -636,9 +637,11 @@ namespace Trios
 							// opened in append mode.
 							text = "\n" + text;
 						}
-						StreamWriter errorFile = new StreamWriter(ErrorFileName, true);
-						errorFile.Write(text);
-						errorFile.Close();
+						using (StreamWriter errorFile = new StreamWriter(ErrorFileName, true))
+						{
+							errorFile.Write(text);
+							errorFile.Close();
+						}
 					}
 					catch (Exception e)
 					{
@@ -727,9 +730,9 @@ namespace Trios
 		static bool IsValidFileName(string fileName)
 		{
 			string invalidChars = new string(Path.GetInvalidFileNameChars()) + new string(Path.GetInvalidPathChars());
-			// Contains tests for the whole concatenated set of characters as one substring, not
-			// for each character on its own.
-			return !fileName.Contains(invalidChars);
+			// Invalid path characters are checked across the whole name, and invalid file-name
+			// characters only in its last part, each character on its own.
+			return fileName.IndexOfAny(Path.GetInvalidPathChars()) < 0 && Path.GetFileName(fileName).IndexOfAny(invalidChars.ToCharArray()) < 0;
 		}
 
 		static bool IsValidExportType(AutomationCommand command, out string errorMessage)
