@@ -114,8 +114,8 @@ namespace Trios
             }
 
             // The post-consumer always runs after the main chain, whether or not the command was
-            // handled, and its return value becomes the result returned to the caller.
-            if (ScriptHandler != null) handled = ScriptHandler.PostCmdConsumer.HandleCmd(mi);
+            // handled, and its return value can mark the command handled but never clears an earlier result.
+            if (ScriptHandler != null) handled = ScriptHandler.PostCmdConsumer.HandleCmd(mi) || handled;
             return handled;
         }
 
@@ -519,7 +519,7 @@ namespace Trios
                     {
                         _theForm.UserScriptButtonTab.EditingContextReference = "";
                         Divelements.SandRibbon.Button userButton = new Divelements.SandRibbon.Button();
-                        userButton.Guid = new Guid();
+                        userButton.Guid = Guid.NewGuid();
                         userButton.Image = sbDialog.ToolbarButtonImage;
                         userButton.Text = sbDialog.ButtonTextTextBox.Text;
                         // The tag encodes the command and its parameter separated by '|', and the

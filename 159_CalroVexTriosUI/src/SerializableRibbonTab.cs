@@ -127,8 +127,7 @@ namespace CalroVex.TriosUI
             {
 	            // get text, tag, and image from xml
                 Button button = new Button();
-	            // new Guid() is the all-zero Guid, so every rebuilt button gets the same value.
-	            button.Guid = new Guid();
+	            button.Guid = Guid.NewGuid();
                 button.Text = element.ChildNodes[0].InnerText;
 				button.Tag = element.ChildNodes[1].InnerText;
                 // Text and Tag are read by position; Image and DescriptionText are optional.
