@@ -154,11 +154,11 @@ namespace Trios
                 if (string.IsNullOrEmpty(EuphylliaAppWrap.StartupParameters.InstSerialNo))
                     EuphylliaAppWrap.StartupParameters.InstSerialNo = "";
 
-                var fileExtension = Path.GetExtension(fileName);
+                var fileExtension = Path.GetExtension(fileName).ToLower();
 
                 // The ElectroForce check runs before the other families, so an ElectroForce header
                 // or extension overrides every name-based rule below. The extension here is
-                // compared exactly as given, without lowercasing.
+                // compared after lowercasing.
                 if (insType.ToLower().StartsWith("electroforce") || //From doc.
                     _electroForceFileExtensions.Contains(fileExtension)) //From filename.
                 {
@@ -224,15 +224,14 @@ namespace Trios
                     EuphylliaAppWrap.StartupParameters.InstSerialNo = "Offline-MercuryDSC";
                     EuphylliaAppWrap.StartupParameters.InstrumentType = "MercuryDSC";
 
-                    // This test is a separate if, not part of the else-if chain below, so a later
-                    // match in that chain replaces the values it sets.
+                    // This test heads the else-if chain below, so a multisample name is not
+                    // replaced by a later match in that chain.
                     if (insType.ToLower().Contains("multisample"))
                     {
                         EuphylliaAppWrap.StartupParameters.InstSerialNo = "Offline-MercuryDSCMultiSample";
                         EuphylliaAppWrap.StartupParameters.InstrumentType = "MercuryDSCMultiSample";
                     }
-
-                    if (insType.ToLower().Contains("tga"))
+                    else if (insType.ToLower().Contains("tga"))
                     {
                         EuphylliaAppWrap.StartupParameters.InstSerialNo = "Offline-MercuryTGA";
                         EuphylliaAppWrap.StartupParameters.InstrumentType = "MercuryTGA";
