@@ -525,7 +525,7 @@ namespace Trios {
                     }
 
                     if (msg.Contains(QUITINGAPP)) {
-                        Close();
+                        this.Invoke(new MethodInvoker(Close));
                         return;
                     }
 
@@ -542,7 +542,7 @@ namespace Trios {
                     }
 
                     if (ex.Message == QUITINGAPP) {
-                        Close();
+                        this.Invoke(new MethodInvoker(Close));
                         return;
                     }
 
