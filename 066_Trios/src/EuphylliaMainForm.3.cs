@@ -57,14 +57,20 @@ namespace Trios
             // offered only if the user confirms with OK.
             if (string.IsNullOrEmpty(reconnAccess.instSerialNo))
             {
-                _splashDialog.Close();
-                _splashDialog.Dispose();
-                _splashDialog = null;
+                this.Invoke((MethodInvoker)delegate
+                {
+                    if (_splashDialog != null)
+                    {
+                        _splashDialog.Close();
+                        _splashDialog.Dispose();
+                        _splashDialog = null;
+                    }
+                });
                 string address = EuphylliaAppWrap.StartupParameters.InstDotIP;
                 // The port is appended only when non-zero. For example, host "h" with port 8080
                 // gives "h:8080", and with port 0 it gives just "h".
                 string msg = string.Format(Properties.Resources.ConnFormConntionFailed, address + (EuphylliaAppWrap.StartupParameters.InstPortNo == 0 ? "" : ":" + Convert.ToString(EuphylliaAppWrap.StartupParameters.InstPortNo)));
-                DialogResult res = TAMessageBox.Show(this, Properties.Resources.ConnectionErrorTitle, msg, MessageBoxIcon.Warning);
+                DialogResult res = (DialogResult)this.Invoke(new Func<DialogResult>(() => TAMessageBox.Show(this, Properties.Resources.ConnectionErrorTitle, msg, MessageBoxIcon.Warning)));
                 if (res == DialogResult.OK)
                 {
                     reconnAccess = QuadaRio.ConnectionHelper.ShowInstrumentView(EuphylliaAppWrap.StartupParameters.InstSerialNo, string.Empty, EuphylliaAppWrap.Instance.AutoPilotSettings.AutoPilotEnabled);
@@ -96,6 +102,7 @@ namespace Trios
                 Process process = Process.Start(reconnArgs);
                 // Waits until the new process's UI is idle before this window updates its own UI.
                 process.WaitForInputIdle();
+                process.Dispose();
             }
 
             this.Invoke(new UpdateUiDelegate(UpdateUi), new object[] { false });
@@ -230,7 +237,7 @@ namespace Trios
             }
 
             if (!alreadyRunning)
-                Process.Start(StartupParameters.TaieNgPath);
+                Process.Start(processPath);
         }
 
         protected override void WndProc(ref System.Windows.Forms.Message message)
