@@ -253,8 +253,11 @@ namespace Trios
             // previous size, location and state are kept instead of being overwritten.
             if (WindowState != FormWindowState.Minimized)
             {
-                eu.Prefs.SetUserSetting(_settings[0], string.Format(PtFmt, ClientSize.Width, ClientSize.Height));
-                eu.Prefs.SetUserSetting(_settings[1], string.Format(PtFmt, Location.X, Location.Y));
+                Rectangle normalBounds = WindowState == FormWindowState.Maximized ? RestoreBounds : Bounds;
+                Size normalClientSize = new Size(ClientSize.Width + normalBounds.Width - Width,
+                                                 ClientSize.Height + normalBounds.Height - Height);
+                eu.Prefs.SetUserSetting(_settings[0], string.Format(PtFmt, normalClientSize.Width, normalClientSize.Height));
+                eu.Prefs.SetUserSetting(_settings[1], string.Format(PtFmt, normalBounds.X, normalBounds.Y));
                 eu.Prefs.SetUserSetting(_settings[3], (int)WindowState);
             }
 
