@@ -309,8 +309,7 @@ namespace Trios.Graph.DataTableGenerator
 
         /// <summary>
         /// Returns the largest single count and the widest min/max across all matrices. Empty
-        /// matrices are skipped, but if the first is empty the NaN bounds are carried into
-        /// Math.Min/Math.Max for the rest.
+        /// matrices are skipped, and the bounds stay NaN only when every matrix is empty.
         /// </summary>
         private static int GetXCountAndRange(List<TAMatrix> taMatrixList, out double minX, out double maxX)
         {
@@ -324,7 +323,7 @@ namespace Trios.Graph.DataTableGenerator
                 int localXCount = GetXCountAndRange(taMatrixList[i], out localMinX, out localMaxX);
                 if (localXCount > 0)
                 {
-                    if (i == 0)
+                    if (xCount == 0)
                     {
                         xCount = localXCount;
                         minX = localMinX;
