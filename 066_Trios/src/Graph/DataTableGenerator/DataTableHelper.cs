@@ -79,6 +79,7 @@ namespace Trios.Graph.DataTableGenerator
                     {
                         var sourceZone = zoneAndFile.Zone;
                         var logMessage = "";
+                        var stepCountBefore = resultsList.Count;
                         var interPolatedMatrix = CalculateData(parameters, sourceZone, thermal, out logMessage);
 
                         if (interPolatedMatrix != null)
@@ -110,10 +111,10 @@ namespace Trios.Graph.DataTableGenerator
                                 }
                             }
 
-                            // A log record is written for every zone whose calculation returned a
-                            // matrix, even when that matrix is empty or is only being collected
-                            // for averaging.
-                            AddResultsLogRecord(logMessage, zoneAndFile.ResultsFile);
+                            // A log record is written only when this zone added a step, so the
+                            // record is attached to that new step.
+                            if (resultsList.Count > stepCountBefore)
+                                AddResultsLogRecord(logMessage, zoneAndFile.ResultsFile);
                         }
                     }
 
