@@ -55,15 +55,14 @@ namespace Trios.Graph
 
           // Only notify if the variable lists have any differences in content.
           bool same = true;
-          // The comparison ignores order. It only tests that each old id appears somewhere in the
-          // new list. With equal counts, [A, A] against [A, B] counts as the same, so no event is
-          // raised.
+          // The comparison ignores order. It tests that each old id appears somewhere in the
+          // new list, and each new id appears somewhere in the old list.
           if (oldVariableIds.Count == newVariableIds.Count)
           {
             for (int i = 0; i < oldVariableIds.Count; ++i)
             {
               Guid guid = oldVariableIds[i];
-              if (!newVariableIds.Contains(guid))
+              if (!newVariableIds.Contains(guid) || !oldVariableIds.Contains(newVariableIds[i]))
               {
                 same = false;
                 break;
