@@ -69,10 +69,11 @@ namespace Trios.Graph
 
         private Dictionary<Guid, string> GetZones()
         {
-            // ToDictionary throws if two curves with a results file share a ZoneId.
+            // Curves with a results file that share a ZoneId yield a single entry.
             return _graphTab.Graph.Curves
                 .Where(curve => curve.ResultsFile != null)
-                .ToDictionary(curve => curve.ZoneId, curve => curve.Zone.Name);
+                .GroupBy(curve => curve.ZoneId)
+                .ToDictionary(group => group.Key, group => group.First().Zone.Name);
         }
 
         private DataTableParameters PromptUserForSettings()
