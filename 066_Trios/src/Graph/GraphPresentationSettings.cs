@@ -115,15 +115,17 @@ namespace Trios.Graph
 
         /// <summary>
         /// Moves the buffers instead of sharing them, leaving the source without data. The parts
-        /// masks are not copied, so a later entity-format write of this instance uses the masks
-        /// this instance already had.
+        /// masks are copied along with the buffers, so a later entity-format write of this instance
+        /// uses the masks the data was serialized with.
         /// </summary>
         public void CopySettingsFrom(GraphPresentationSettings source)
         {
             _localData = source._localData;
+            _localDataGraphPartsToStore = source._localDataGraphPartsToStore;
             source._localData = null;
 
             _objectsLocalData = source._objectsLocalData;
+            _objectsLocalDataGraphPartsToStore = source._objectsLocalDataGraphPartsToStore;
             source._objectsLocalData = null;
 
             this.IsDefault = source.IsDefault;
