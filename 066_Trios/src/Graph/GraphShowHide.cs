@@ -420,7 +420,6 @@ namespace Trios.Graph
 					int xIndex = resultsMatrix.GetVariableIndex(xVariable.Id);
 					PointRangeCollection rangeToHide = GetPointsToHide(xRange, xIndex, DoubleRange.Undefined, 0, resultsMatrix);
 					HideUnselectedPointsAllVariables(rangeToHide, resultsMatrix, hidden, xRangeText);
-					HidePointsAllVariables(rangeToHide, resultsMatrix, hidden);
 
 					// Also sets the whole-point hidden flag on every row whose X value lies
 					// outside all the ranges.
