@@ -95,7 +95,9 @@ namespace Trios.Graph
                 // Handlers are detached before Clear because Clear removes the labels without
                 // disposing them, so they would otherwise still hold references to this control.
                 DisconnectFromLabels();
+                List<Control> oldLabels = panelVariableList.Controls.Cast<Control>().ToList();
                 panelVariableList.Controls.Clear();
+                oldLabels.ForEach(c => c.Dispose());
                 List<VariableWrapper> extendedWrappers = new List<VariableWrapper>();
                 List<VariableWrapper> standardWrappers = new List<VariableWrapper>();
                 List<VariableWrapper> userWrappers = new List<VariableWrapper>();
@@ -305,7 +307,7 @@ namespace Trios.Graph
             if (sender == _rightClickMouseDownLabel)
             {
                 RotatingLabel label = sender as RotatingLabel;
-                if (label != null && label.Tag is IVariableDisplay)
+                if (label != null && label.Tag is IVariableDisplay && ActiveGraphTab != null)
                 {
                     _contextMenuVariable = label.Tag as IVariableDisplay;
                     List<string> assignedAxes = ActiveGraphTab.VariablesHelper.AxesShowingVariable(_contextMenuVariable);
