@@ -121,6 +121,7 @@ namespace Trios.Graph
                 g.DrawString(BackgroundText, f, b, new Rectangle(0, 0, bitmap.Width, bitmap.Height), format);
                 b.Dispose();
                 f.Dispose();
+                g.Dispose();
 
                 if (Angle == 90)
                 {
@@ -131,6 +132,10 @@ namespace Trios.Graph
                     bitmap.RotateFlip(RotateFlipType.Rotate90FlipNone);
                 }
 
+                if (_backgroundImage != null)
+                {
+                    _backgroundImage.Dispose();
+                }
                 _backgroundImage = bitmap;
             }
         }
@@ -147,6 +152,7 @@ namespace Trios.Graph
                 DisconnectFromLabel(label);
                 _labels.Remove(label);
                 this.Controls.Remove(label);
+                label.Dispose();
                 PositionLabels();
             }
         }
@@ -200,6 +206,7 @@ namespace Trios.Graph
             foreach (RotatingLabel label in _labels)
             {
                 DisconnectFromLabel(label);
+                label.Dispose();
             }
 
             _variableIds.Clear();
@@ -313,10 +320,12 @@ namespace Trios.Graph
                 {
                     // The path is inset once more so the 2-pixel pen stays inside the rounded clip
                     // region.
-                    GraphicsPath roundedrect = RoundedRectangle.CreateRoundedRectangle(rect.X + 1, rect.Y + 1, rect.Width - 3, rect.Height - 3, 7, RoundedRectangle.RectangleCorners.All);
-                    Graphics g = e.Graphics;
-                    g.SmoothingMode = SmoothingMode.AntiAlias;
-                    g.DrawPath(pen, roundedrect);
+                    using (GraphicsPath roundedrect = RoundedRectangle.CreateRoundedRectangle(rect.X + 1, rect.Y + 1, rect.Width - 3, rect.Height - 3, 7, RoundedRectangle.RectangleCorners.All))
+                    {
+                        Graphics g = e.Graphics;
+                        g.SmoothingMode = SmoothingMode.AntiAlias;
+                        g.DrawPath(pen, roundedrect);
+                    }
                 }
             }
         }
