@@ -537,8 +537,8 @@ namespace Trios.Graph
       }
 
       /// <summary>
-      /// Only unsubscribes the zone events; the static window and panel are left in place for
-      /// reuse.
+      /// Only unsubscribes the zone and panel button events; the static window and panel are left
+      /// in place for reuse.
       /// </summary>
       private void Dispose(Boolean disposing)
       {
@@ -549,6 +549,9 @@ namespace Trios.Graph
          {
             varDz.BecameSelected -= DropZone_Selected;
          }
+
+         if (_variablePanel != null)
+            DisconnectButtonEvents();
       }
    }
 }
