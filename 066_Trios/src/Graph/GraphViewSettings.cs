@@ -205,8 +205,8 @@ namespace Trios.Graph
         public override void AdjustZoneIds(List<Guid> oldZoneIds, List<Guid> newZoneIds, bool refreshPhysicalView = true)
         {
             // A null _localDataSettings, which happens after reading a file without data settings,
-            // throws here.
-            _localDataSettings.AdjustZoneIds(oldZoneIds, newZoneIds);
+            // is skipped here.
+            _localDataSettings?.AdjustZoneIds(oldZoneIds, newZoneIds);
 
             _analysisViewSettings.AdjustZoneIds(oldZoneIds, newZoneIds);
 
@@ -350,8 +350,12 @@ namespace Trios.Graph
             bool hasValue = reader.ReadBoolean();
             if (hasValue)
             {
-                // Reads into the existing instance. If an earlier read set it to null, a present
-                // section would throw here.
+                // Reads into the existing instance. If there is none, for example because an
+                // earlier read set it to null, a new one is created first.
+                if (_localDataSettings == null)
+                {
+                    _localDataSettings = new GraphDataSettings();
+                }
                 success = _localDataSettings.Read(reader, log, context);
             }
             else
