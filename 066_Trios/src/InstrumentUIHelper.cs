@@ -168,7 +168,10 @@ namespace Trios {
 						// Only strip layouts are merged recursively, and only when both sides are
 						// strip layouts. A matching tag of any other kind leaves the host item as
 						// it is and drops the provider item.
+						System.Collections.Generic.List<WidgetBase> providerChildren = new System.Collections.Generic.List<WidgetBase>();
 						foreach (WidgetBase item in (providerItem as StripLayout).Items)
+							providerChildren.Add(item);
+						foreach (WidgetBase item in providerChildren)
 						{
 							MergeItems(item, (hostItem as StripLayout).Items);
 						}
@@ -220,9 +223,12 @@ namespace Trios {
 					}
 					else //provider does have the tab so add each chunk.
 					{
-						for (int jj = 0; jj < tabInstr.Chunks.Count; jj++)
+						System.Collections.Generic.List<object> chunksInstr = new System.Collections.Generic.List<object>();
+						foreach (object chunk in tabInstr.Chunks)
+							chunksInstr.Add(chunk);
+						for (int jj = 0; jj < chunksInstr.Count; jj++)
 						{
-							Divelements.SandRibbon.RibbonChunk chunkInstr = tabInstr.Chunks[jj] as Divelements.SandRibbon.RibbonChunk;
+							Divelements.SandRibbon.RibbonChunk chunkInstr = chunksInstr[jj] as Divelements.SandRibbon.RibbonChunk;
 							if (chunkInstr != null)
 							{
 
@@ -239,15 +245,19 @@ namespace Trios {
 								else  //provider does have the chunk, so add each control if the provider doesn't have it. 
 								{
 									int itemCount = (chunkInstr as Divelements.SandRibbon.ParentWidgetBase).Items.Count;
+									int pos = 0;
 									for (int kk = 0; kk < itemCount; kk++)
 									{
-										// Items is read at index 0 every pass because adding the
-										// item to the host re-parents it, taking it out of the
-										// instrument chunk's Items; indexing by kk would skip
-										// every other item. itemCount is fixed before the loop for
-										// the same reason.
-										Divelements.SandRibbon.WidgetBase itemInstr = (chunkInstr as Divelements.SandRibbon.ParentWidgetBase).Items[0];
+										// Items is read at pos, which advances only when the item
+										// stays behind, because adding the item to the host
+										// re-parents it, taking it out of the instrument chunk's
+										// Items; indexing by kk would skip every other item.
+										// itemCount is fixed before the loop for the same reason.
+										int countBefore = (chunkInstr as Divelements.SandRibbon.ParentWidgetBase).Items.Count;
+										Divelements.SandRibbon.WidgetBase itemInstr = (chunkInstr as Divelements.SandRibbon.ParentWidgetBase).Items[pos];
 										MergeItems(itemInstr, chunkProvider.Items);
+										if ((chunkInstr as Divelements.SandRibbon.ParentWidgetBase).Items.Count == countBefore)
+											pos++;
 									}
 									// For a chunk that already exists, the instrument's caption
 									// overrides the host's.
