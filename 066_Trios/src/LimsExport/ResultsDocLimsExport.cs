@@ -258,9 +258,9 @@ namespace Trios.DocumentManagers
         {
             // This returns null when the file does not yet exist, so there is no size to report
             // before writing starts.
+            FileInfo?.Refresh();
             if (FileInfo != null && FileInfo.Exists)
             {
-                FileInfo.Refresh();
                 // The length is shifted right by 10 to give whole KB, so 5,000 bytes shows as 4
                 // KB. The invariant culture keeps the thousands separator the same on every
                 // locale.
