@@ -104,6 +104,7 @@ namespace Trios
 
 			memoryLast = memory;
 			memoryLastProcess = memoryProcess;
+			process.Dispose();
 
 		}
 
@@ -150,6 +151,9 @@ namespace Trios
 				{
 					components.Dispose();
 				}
+				cpuCounter.Dispose();
+				ramCounter.Dispose();
+				pageCounter.Dispose();
 			}
 			base.Dispose(disposing);
 		}
