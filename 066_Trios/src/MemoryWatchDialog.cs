@@ -98,7 +98,7 @@ namespace Trios
 				item.SetData(6, String.Format("{0:###.###}", (double)process.PrivateMemorySize64 / (double)computerInfo.TotalVirtualMemory * 100));
 				// The first NextValue() on a new counter returns 0, so the CPU value in the first
 				// row is not meaningful.
-				item.SetData(7, String.Format("{0:###.###}", cpuCounter.NextValue()));
+				item.SetData(7, String.Format("{0:0.###}", cpuCounter.NextValue()));
 				lightListView1.AddRowItemScrollTo(item);
 			}
 

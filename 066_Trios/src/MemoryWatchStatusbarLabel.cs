@@ -69,6 +69,7 @@ namespace Trios
         // 16 GB gives about 3.1.
         double percentMem = (double)(proc.PrivateMemorySize64) / computerInfo.TotalPhysicalMemory * 100;
         double vMem = (double)(proc.PrivateMemorySize64) / computerInfo.TotalVirtualMemory * 100;
+        proc.Dispose();
         // The first NextValue on a rate counter usually gives 0, so the first CPU reading is not
         // meaningful.
         float cpuPercent = cpuCounter.NextValue();
@@ -84,7 +85,7 @@ namespace Trios
         + " | "
         + String.Format(Properties.Resources.MemoryWatchStatusbarLabel_OnUpdateLabelText_Virtual__0__________, vMem)
         + " | "
-        + String.Format("CPU {0:##}%", cpuPercent);
+        + String.Format("CPU {0:0}%", cpuPercent);
       }
     }
   }
