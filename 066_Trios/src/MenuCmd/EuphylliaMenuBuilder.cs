@@ -156,7 +156,7 @@ namespace Trios.MenuCmd
 			if (caption != "Undefined")
 			{
                 MenuItemWrapper wrapper = new MenuItemWrapper(comboBox);
-                EuphylliaAppWrap.Instance.TweakMenuItem(wrapper);
+                CommandConsumer.TweakMenuItem(wrapper);
 			}
 		}
 
