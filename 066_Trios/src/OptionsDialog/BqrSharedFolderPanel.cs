@@ -105,11 +105,9 @@ namespace Trios.OptionsDialog
                     return false;
                 }
 
-                // The subfolder paths come from the labels, which SetSubfolderPaths filled from
-                // the filtered text. If GetFullPath failed there, the labels are empty and
-                // CreateDirectory("") throws ArgumentException, which ends up in the invalid-path
-                // branch below.
-                var methodPath = methodLocationValueLabel.Text;
+                // The subfolder paths come from the resolved folder location, the same one used
+                // for the config files and the stored setting.
+                var methodPath = Path.Combine(newFolderLocation, "Methods");
 
                 // The Methods folder's existence marks first use. Default methods and templates
                 // are copied only when this call created it. An existing Methods folder means
@@ -121,19 +119,19 @@ namespace Trios.OptionsDialog
                     firstMove = true;
                 }
 
-                var geoPath = geometryLocationValueLabel.Text;
+                var geoPath = Path.Combine(newFolderLocation, "Geometry");
                 if (!Directory.Exists(geoPath))
                 {
                     Directory.CreateDirectory(geoPath);
                 }
 
-                var dataPath = damelvoTorLocationValueLabel.Text;
+                var dataPath = Path.Combine(newFolderLocation, "Data");
                 if (!Directory.Exists(dataPath))
                 {
                     Directory.CreateDirectory(dataPath);
                 }
 
-                var templatePath = templateLocationValueLabel.Text;
+                var templatePath = Path.Combine(newFolderLocation, "Templates");
                 if (!Directory.Exists(templatePath))
                 {
                     Directory.CreateDirectory(templatePath);
@@ -152,13 +150,17 @@ namespace Trios.OptionsDialog
                                                                Resources.OptionsDialogRheoGuideFolderPanelTitle,
                                                                failureReason.Message),
                                                  failureReason);
+                    if (firstMove)
+                    {
+                        Directory.Delete(methodPath);
+                    }
                     return false;
                 }
                 #endregion
 
                 // This runs only after all four config files exist. A config failure returns
-                // before any defaults are copied, but the Methods folder stays created. The next
-                // save will then see it and skip the copy.
+                // before any defaults are copied and removes a Methods folder this call created,
+                // so the next save still copies them.
                 if (firstMove)
                 {
                     //Copy Default Methods AND Templates.
