@@ -80,9 +80,9 @@ namespace Trios.OptionsDialog
 		{
 			LightListObjectArrayItem item = new LightListObjectArrayItem(2);
 			// GetVersionInfo throws if the file is missing, and a file with no version resource
-			// gives a null FileVersion, which leaves an empty cell.
+			// gives a null FileVersion, which is shown as the unknown-version text.
 			System.Diagnostics.FileVersionInfo v = System.Diagnostics.FileVersionInfo.GetVersionInfo(fileNamePathString);
-			if (v==null)
+			if (v==null || string.IsNullOrEmpty(v.FileVersion))
 				item.SetData(0, Trios.Properties.Resources.OptionsDialogVersionPanelVersionUnknownVersion);
 			else
 				item.SetData(0, v.FileVersion);
