@@ -40,7 +40,7 @@ namespace Trios.OptionsDialog
     }
 
     /// <summary>
-    /// Values as loaded, compared on save so that only settings the user changed are logged.
+    /// Values as loaded or last saved, compared on save so that only settings the user changed are logged.
     /// </summary>
     private string _originalFolderPath;
     private bool _originalAutomaticExport;
@@ -68,6 +68,8 @@ namespace Trios.OptionsDialog
         MainAppNotify.NotifyNoDialog(NotificationLevel.Information, 12902,
           string.Format(Properties.Resources.SettingChangedFromTo, Properties.Resources.LimsExportSettingsAutomaticExport, _originalAutomaticExport, automaticExport));
       }
+
+      RegisterOriginalSettings(folderPath, automaticExport);
       
       return true;
     }
