@@ -206,8 +206,8 @@ namespace Trios.OptionsDialog
                 var noBreak = false;
                 for (var k = 0; k < collectionPrefs.Count && !noBreak; ++k)
                 {
+                    if (collectionPrefs[k].PreferenceKeyName != cv.Name) continue;
                     prefs = collectionPrefs[k];
-                    if (prefs.PreferenceKeyName != cv.Name) continue;
                     noBreak = true;
                 }
 
