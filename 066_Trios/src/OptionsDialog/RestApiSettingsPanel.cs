@@ -960,6 +960,8 @@ namespace Trios.OptionsDialog
                 ApplyRestApiSettings();
             }
 
+            _originalSettings = (RestApiSettings)_settings.Clone();
+
             return true;
         }
 
