@@ -35,12 +35,12 @@ namespace Trios.OptionsPanels
             comboBoxDerivative.SelectedIndex = (int)_options.DerivativeTechnique;
             comboBoxWindowType.SelectedIndex = (int)_options.DerivativeAndSmoothingWindowType;
 
-            // The stored fraction goes through ConvertToDisplay and the (int) cast truncates the
-            // result, so a display value of 12.7 appears as 12. The smoothing type is always
+            // The stored fraction goes through ConvertToDisplay and is shown in full, so a display
+            // value of 12.7 appears as 12.7. The smoothing type is always
             // passed here, whatever window type is selected.
-            textBoxSmoothWindowPercent.Text = ((int)SmoothingInputParametersForm.ConvertToDisplay(_options.SmoothingWindowPercent, DerivativeAndSmoothingWindowType.SmoothingFunction)).ToString(CultureInfo.CurrentCulture);
-            textBoxDerivativeWindowPercent.Text = ((int)DerivativeInputParametersForm.ConvertToDisplay(_options.DerivativeWindowPercent, DerivativeAndSmoothingWindowType.SmoothingFunction)).ToString(CultureInfo.CurrentCulture);
-            textBoxSecondDerivativeWindowPercent.Text = ((int)DerivativeInputParametersForm.ConvertToDisplay(_options.SecondDerivativeWindowPercent, DerivativeAndSmoothingWindowType.SmoothingFunction)).ToString(CultureInfo.CurrentCulture);
+            textBoxSmoothWindowPercent.Text = SmoothingInputParametersForm.ConvertToDisplay(_options.SmoothingWindowPercent, DerivativeAndSmoothingWindowType.SmoothingFunction).ToString(CultureInfo.CurrentCulture);
+            textBoxDerivativeWindowPercent.Text = DerivativeInputParametersForm.ConvertToDisplay(_options.DerivativeWindowPercent, DerivativeAndSmoothingWindowType.SmoothingFunction).ToString(CultureInfo.CurrentCulture);
+            textBoxSecondDerivativeWindowPercent.Text = DerivativeInputParametersForm.ConvertToDisplay(_options.SecondDerivativeWindowPercent, DerivativeAndSmoothingWindowType.SmoothingFunction).ToString(CultureInfo.CurrentCulture);
 
             textBoxSmoothWindowPoints.Text = _options.SmoothingWindowPoints.ToString(CultureInfo.CurrentCulture);
             textBoxDerivativeWindowPoints.Text = _options.DerivativeWindowPoints.ToString(CultureInfo.CurrentCulture);
