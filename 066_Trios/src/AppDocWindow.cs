@@ -622,7 +622,7 @@ namespace Trios
 			}
 			catch (Exception ex)
 			{
-				MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 10600, string.Format(Properties.Resources.NotifyFailedToActivateDocTabIndex, index), ex, false);
+				MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, Properties.NotificationNumber.NotifyFailedToActivateDocTab, string.Format(Properties.Resources.NotifyFailedToActivateDocTabIndex, index), ex, false);
 			}
 		}
 

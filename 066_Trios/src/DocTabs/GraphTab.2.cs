@@ -459,7 +459,7 @@ namespace Trios.DocTabs
             }
             catch (Exception exc)
             {
-                MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10601, Resources.NotifyFailedLoadGraphViewSettings, exc);
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Error, NotificationNumber.NotifyFailedLoadGraphViewSettings, Resources.NotifyFailedLoadGraphViewSettings, exc);
                 graphPanel.ViewSettings = null;  
             }
 

@@ -185,7 +185,7 @@ namespace Trios.DocumentManagers
             }
             catch (Exception ex)
             {
-                MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 10602,
+                MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, NotificationNumber.NotifyFailedCloseDocument,
                     string.Format(Resources.NotifyFailedCloseDocument, document.FileName), ex, false);
             }
         }
@@ -293,7 +293,7 @@ namespace Trios.DocumentManagers
                 }
                 catch (Exception ex)
                 {
-                    MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 10602,
+                    MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, NotificationNumber.NotifyFailedCloseDocument,
                         string.Format(Resources.NotifyFailedCloseDocument, documentName), ex, false);
                 }
             }
@@ -354,7 +354,7 @@ namespace Trios.DocumentManagers
             }
             catch (Exception ex)
             {
-                MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 10602,
+                MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, NotificationNumber.NotifyFailedCloseDocument,
                     string.Format(Resources.NotifyFailedCloseDocument, documentName), ex, false);
             }
         }

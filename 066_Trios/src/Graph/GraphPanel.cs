@@ -225,7 +225,7 @@ namespace Trios.Graph
             }
             catch (Exception ex)
             {
-                CalroVex.Utils.MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 10603, Properties.Resources.NotifyFailedLoadGraph, ex, false);
+                CalroVex.Utils.MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, Properties.NotificationNumber.NotifyFailedLoadGraph, Properties.Resources.NotifyFailedLoadGraph, ex, false);
             }
             finally
             {

@@ -153,7 +153,7 @@ namespace Trios.Properties
         public const ushort NotifyPageSetupFailed = 10553;
         public const ushort NotifyPrintPdfFailed = 10554;
 
-        // range from 10555 to 10586; Used by graph and ElteVanBaseView to indicate a failure
+        // range from 10555 to 10587; Used by graph and ElteVanBaseView to indicate a failure
         // ElteVanBaseView
         public const ushort NotifyOpenSettingsFileFailed = 10555;
         /// <summary>
@@ -193,16 +193,16 @@ namespace Trios.Properties
         public const ushort NotifyGraphModelAppearanceChangedFailed = 10584;
         public const ushort NotifyGraphModelPointValuesChangedFailed = 10585;
         public const ushort NotifyGraphAnnotationTextLogFailed = 10586;
-        public const ushort NotifyGraphZoneRemoveFailed = 10586;
+        public const ushort NotifyGraphZoneRemoveFailed = 10587;
 
-        // range from 10600 to 10699; used for GraphWorkspace
-        public const ushort NotifyFailedToActivateDocTab = 10600;
+        // range from 10588 to 10599; used for GraphWorkspace
+        public const ushort NotifyFailedToActivateDocTab = 10588;
         /// <summary>
         /// The graph workspace codes start at the beginning of their block.
         /// </summary>
-        public const ushort NotifyFailedLoadGraphViewSettings = 10601;
-        public const ushort NotifyFailedCloseDocument = 10602;
-        public const ushort NotifyFailedLoadGraph = 10603;
+        public const ushort NotifyFailedLoadGraphViewSettings = 10589;
+        public const ushort NotifyFailedCloseDocument = 10590;
+        public const ushort NotifyFailedLoadGraph = 10591;
 
         // Range from 10600 to 10699; used for User Log In Success and Failed Attempts
         public const ushort NotifyUserLoggedIn = 10600;

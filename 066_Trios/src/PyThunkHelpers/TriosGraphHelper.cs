@@ -508,7 +508,7 @@ namespace Trios.PyThunkHelpers
                     if (gds.ContainsZone(zoneId))
                         gds.RemoveZone(zoneId);
                     else
-                        MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10586, Properties.Resources.GraphActionZoneRemoveFailed);
+                        MainAppNotify.NotifyNoDialog(NotificationLevel.Error, Properties.NotificationNumber.NotifyGraphZoneRemoveFailed, Properties.Resources.GraphActionZoneRemoveFailed);
 
                     return true;
                 }
