@@ -97,10 +97,12 @@ namespace Trios.PyThunkHelpers
 
         internal SpreadTab getSpreadTab()
         {
-            // Throws when there is no active document; a non-spreadsheet view or one with no
-            // physical view gives null.
+            // No active document, a non-spreadsheet view or one with no physical view gives null.
+            var activeDoc = EuphylliaAppWrap.Instance.ActiveDoc;
+            if (activeDoc == null)
+                return null;
             SpreadsheetViewSettings sheet =
-                EuphylliaAppWrap.Instance.ActiveDoc.ActiveView as SpreadsheetViewSettings;
+                activeDoc.ActiveView as SpreadsheetViewSettings;
 
             if (sheet != null && sheet.PhysicalView != null)
                 return sheet.PhysicalView as SpreadTab;
