@@ -191,6 +191,7 @@ namespace Trios.PyThunkHelpers.QCView
             {
                 brushes.Add(new SolidColorBrush(buttonColor));
                 Brushes = brushes;
+                CollectionViewSource.GetDefaultView(brushes).Refresh();
             }
             return index;
         }
