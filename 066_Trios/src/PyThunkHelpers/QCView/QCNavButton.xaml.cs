@@ -60,9 +60,10 @@ namespace Trios.PyThunkHelpers.QCView
 
         void QCNavButton_IsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Re-enabling resets to the normal background, whatever hover or pressed state was
-            // showing.
-            TopGrid.Background = FindResource(IsEnabled?"UpBackground":"DisabledBackground") as ImageBrush;
+            // Re-enabling resets to the normal background (blank for an empty title), whatever hover
+            // or pressed state was showing.
+            timerBackground.Stop();
+            TopGrid.Background = FindResource(!IsEnabled ? "DisabledBackground" : string.IsNullOrEmpty(ButtonText) ? "BlankBackground" : "UpBackground") as ImageBrush;
         }
 
         private void timerBackground_Tick(object sender, EventArgs e)
@@ -98,6 +99,7 @@ namespace Trios.PyThunkHelpers.QCView
 
         private void UIElement_OnMouseDown(object sender, MouseButtonEventArgs e)
         {
+            if (string.IsNullOrEmpty(ButtonText)) return;
             TopGrid.Background = FindResource("DownBackground") as ImageBrush;
         }
 
