@@ -25,10 +25,10 @@ namespace Trios.PyThunkHelpers.QCView
         public static readonly DependencyProperty ButtonDescriptionTextProperty = DependencyProperty.Register("ButtonDescriptionTextProp", typeof(string), typeof(QCScriptButton), new PropertyMetadata(string.Empty));
         public static readonly DependencyProperty ButtonImageProperty = DependencyProperty.Register("ButtonImageProp", typeof(BitmapSource), typeof(QCScriptButton), new PropertyMetadata(null));
         /// <summary>
-        /// A null default for a Color value type; the constructor sets Transparent before anything
-        /// reads it.
+        /// A Transparent default for a Color value type; the constructor also sets Transparent
+        /// before anything reads it.
         /// </summary>
-        public static readonly DependencyProperty ButtonColorProperty = DependencyProperty.Register("ButtonColorProp", typeof(Color), typeof(QCScriptButton), new PropertyMetadata(null));
+        public static readonly DependencyProperty ButtonColorProperty = DependencyProperty.Register("ButtonColorProp", typeof(Color), typeof(QCScriptButton), new PropertyMetadata(Colors.Transparent));
 
         private const string ELLIPSETEXT = "...";
         /// <summary>
@@ -180,8 +180,7 @@ namespace Trios.PyThunkHelpers.QCView
 
         public QCScriptButton()
         {
-            // Set before InitializeComponent so the colour has a Color value, not the null
-            // default.
+            // Set before InitializeComponent so the colour has a Color value.
             SetValue(ButtonColorProperty, Colors.Transparent);
             InitializeComponent();
             
