@@ -489,9 +489,9 @@ namespace Trios.PyThunkHelpers.QCView
 
 			try
 			{
-				// The file is written with ASCII encoding, and failures are reported rather than
+				// The file is written with UTF-8 encoding, and failures are reported rather than
 				// thrown.
-				using ( var txtWrt = new XmlTextWriter( _userDefinedButtonDataFileName, Encoding.ASCII ) )
+				using ( var txtWrt = new XmlTextWriter( _userDefinedButtonDataFileName, Encoding.UTF8 ) )
 					xmlSrlzr.Serialize( txtWrt, _userDefinedButtons );
 			}
 				catch ( Exception e )
