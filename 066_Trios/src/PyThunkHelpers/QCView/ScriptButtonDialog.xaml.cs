@@ -37,7 +37,9 @@ namespace Trios.PyThunkHelpers.QCView
                         // the button has no image.
                         bitmapEncoder.Frames.Add(BitmapFrame.Create(QCScriptButton.CreateResizedImage(SampleButton.ButtonImage, 48, 48, 0)));
                         bitmapEncoder.Save(memStream);
-                        image = new System.Drawing.Bitmap(memStream);
+                        // The bitmap gets a stream of its own that stays open for its life, and
+                        // keeps its PNG format for a later save.
+                        image = new System.Drawing.Bitmap(new MemoryStream(memStream.ToArray()));
                     }
                 }
                 return image;
