@@ -76,7 +76,7 @@ namespace Trios.PyThunkHelpers.QCView
                 double secondRowDefHeight = MasterForm != null && MasterForm.RowDefinitions.Count > 2 ? MasterForm.RowDefinitions[2].ActualHeight : 0;
 
                 // The canvas is never shorter than rows 2 and 3 of MasterForm combined.
-                double totalHeight = Math.Max((newButtonSize.Height * (TopCanvas.Children.Count % rowWidth) + thirdRowDefHeight), (secondRowDefHeight + thirdRowDefHeight));
+                double totalHeight = Math.Max((newButtonSize.Height * Math.Ceiling(TopCanvas.Children.Count / BUTTONSPERROW) + thirdRowDefHeight), (secondRowDefHeight + thirdRowDefHeight));
                 TopCanvas.Height = totalHeight;
 
                 for (int i = 0; i < TopCanvas.Children.Count; ++i)
@@ -126,11 +126,11 @@ namespace Trios.PyThunkHelpers.QCView
 
             T current = null;
             DependencyObject parent = System.Windows.Media.VisualTreeHelper.GetParent(child);
-            do
+            while (parent != null)
             {
                 FrameworkElement cFE = parent as FrameworkElement;
 
-                if (cFE.Name == parentName && cFE is T)
+                if (cFE != null && cFE.Name == parentName && cFE is T)
                 {
                     current = (T)parent;
                     break;
@@ -138,7 +138,7 @@ namespace Trios.PyThunkHelpers.QCView
 
                 parent = System.Windows.Media.VisualTreeHelper.GetParent(parent);
 
-            } while (parent != null);
+            }
             return current;
         }
 
@@ -217,6 +217,7 @@ namespace Trios.PyThunkHelpers.QCView
             }
             else
             {
+                this.Visibility = Visibility.Visible;
                 this.BorderBrush = Brushes.LightBlue;
                 this.BorderThickness = new Thickness(1);
                 this.Background = Brushes.Transparent;
