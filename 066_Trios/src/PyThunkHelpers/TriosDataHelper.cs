@@ -119,7 +119,8 @@ namespace Trios.PyThunkHelpers
 					{
 						doc = EuphylliaAppWrap.Instance.ResultsManager.FindOrLoadSynchronous(fileName);
 					}
-					waitGraphInitialized(doc);
+					if (doc != null)
+						waitGraphInitialized(doc);
 				}
 			}
 			return doc;
