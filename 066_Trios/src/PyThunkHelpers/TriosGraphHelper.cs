@@ -422,7 +422,7 @@ namespace Trios.PyThunkHelpers
             IResultsDoc activeDoc = doc as IResultsDoc;
 
             //Check for the active view to be a graph. Should hava happened when the document was activate, but..
-            IAppView realView = activeDoc.ActivePhysicalView;
+            IAppView realView = activeDoc != null ? activeDoc.ActivePhysicalView : null;
             if (realView != null && realView.Settings is GraphViewSettings)
             {
                 EuphylliaAppWrap.Instance.InvokeForUI(delegate ()
