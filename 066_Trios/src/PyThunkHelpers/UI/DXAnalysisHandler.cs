@@ -105,14 +105,15 @@ namespace Trios.PyThunkHelpers.UI
                     // runs ALL the views; does not support per view
                     Trios.Reports.Classes.Helpers.AnalysisTemplateLoadHelper atlh 
                         = new Reports.Classes.Helpers.AnalysisTemplateLoadHelper(null);
-                    // The exception from the template load is discarded, so any failure only shows
-                    // up as a false return.
+                    // The exception from the template load is traced, and any failure shows up to
+                    // the caller as a false return.
                     atlh.GenerateNewReportFromTemplate(doc as IResultsDoc, analysisPath, null);
 
                     return true;
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    System.Diagnostics.Trace.TraceError("ApplyAnalysisTemplate failed for '{0}': {1}", analysisPath, ex);
                 }
             }
             return false;
