@@ -216,6 +216,13 @@ namespace Trios.PyThunkHelpers.UI
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                foreach (PictureBox pictureBox in Controls.OfType<PictureBox>())
+                {
+                    pictureBox.Image?.Dispose();
+                }
+            }
             base.Dispose(disposing);
         }
 
