@@ -56,7 +56,7 @@ namespace Trios.PyThunkHelpers.UI
                 // than these two leaves the player stopped and the dialog open.
                 if (dlg.axWindowsMediaPlayer.playState == WMPLib.WMPPlayState.wmppsStopped)
                 {
-                    if (playback == VideoPlaybackMode.CloseAfterEndOfVideo)
+                    if (playback == VideoPlaybackMode.CloseAfterEndOfVideo || dlg.exitFlag)
                         dlg.Close();
                     else if (playback == VideoPlaybackMode.AutoPlay)
                         dlg.axWindowsMediaPlayer.Ctlcontrols.play();
@@ -96,10 +96,10 @@ namespace Trios.PyThunkHelpers.UI
             // Ctrl+C
             if (e.nKeyAscii == 3)
             {
-                axWindowsMediaPlayer.Ctlcontrols.stop();
-                // Stopping first raises PlayStateChange, so the playback mode's Stopped handling
-                // also runs.
                 this.exitFlag = true;
+                // The flag is set before stopping, so the Stopped handling raised by PlayStateChange
+                // closes the dialog instead of restarting playback.
+                axWindowsMediaPlayer.Ctlcontrols.stop();
             }
         }
 
