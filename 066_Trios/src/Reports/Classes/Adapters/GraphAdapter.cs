@@ -282,11 +282,12 @@ namespace Trios.Reports.Classes.Adapters
             {
                 // The graph is drawn to a metafile at the source pixel size on a white background
                 // before it is converted to bytes.
-                Image image = graph.PrintToMetafile(sourceSize.Width, sourceSize.Height, null, Color.White, true, true);
-
-                imageScaling = GetImageScaling(sourceSize, targetImageSize);
-                ImageConverter imageConverter = new ImageConverter();
-                return (byte[])imageConverter.ConvertTo(image, typeof(byte[]));
+                using (Image image = graph.PrintToMetafile(sourceSize.Width, sourceSize.Height, null, Color.White, true, true))
+                {
+                    imageScaling = GetImageScaling(sourceSize, targetImageSize);
+                    ImageConverter imageConverter = new ImageConverter();
+                    return (byte[])imageConverter.ConvertTo(image, typeof(byte[]));
+                }
             }
 
             return null;
