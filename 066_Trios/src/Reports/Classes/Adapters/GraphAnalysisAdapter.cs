@@ -50,6 +50,11 @@ namespace Trios.Reports.Classes.Adapters
         /// Helps analysis reports
         /// </summary>
         private ReportGraphAnalysisHelper AnalysisHelper { get; set; }
+
+        /// <summary>
+        /// Model whose StateChanged event this adapter is subscribed to
+        /// </summary>
+        private AnalysisModel SubscribedModel { get; set; }
         #endregion
 
         #region Ctor
@@ -340,10 +345,10 @@ namespace Trios.Reports.Classes.Adapters
 
             if (model != null)
             {
-                // Only the first model's StateChanged is subscribed. Dispose unsubscribes from the
-                // helper's current Model, which is the same object only if that model is still
-                // first.
+                // Only the first model's StateChanged is subscribed. The model is kept so that
+                // Dispose unsubscribes from the same object.
                 model.StateChanged += ModelStateChanged;
+                SubscribedModel = model;
             }
 
             // This is a static, application-wide event, so the handler keeps the adapter alive
@@ -516,9 +521,10 @@ namespace Trios.Reports.Classes.Adapters
 
         public override void Dispose()
         {
-            if (AnalysisHelper != null && AnalysisHelper.Model != null)
+            if (SubscribedModel != null)
             {
-                AnalysisHelper.Model.StateChanged -= ModelStateChanged;
+                SubscribedModel.StateChanged -= ModelStateChanged;
+                SubscribedModel = null;
             }
             ApplicationHelper.VariablesHandler.VariablePreferences.PreferenceChanged -= VariablePreferences_PreferenceChanged;
 
