@@ -102,10 +102,9 @@ namespace Trios.Reports.Classes.Adapters
 
 			bool currentSectionIsVisible = true;
 
-			// This reuses NumVisibleRows as the running counter, so after the scan it holds the
-			// number of visible rows before the match, or the full visible count when nothing
-			// matches.
-			NumVisibleRows = 0;
+			// A local running counter holds the number of visible rows seen so far, so
+			// NumVisibleRows keeps the count fixed at construction.
+			int visibleCount = 0;
 			for (int i = 0; i < Parameters.Count; i++)
 			{
 				ParameterInformation info = Parameters[i];
@@ -123,12 +122,12 @@ namespace Trios.Reports.Classes.Adapters
 				{
 					// The match is tested before the counter is incremented, so visible row 0 maps
 					// to the first visible parameter.
-					if (NumVisibleRows == visibleRow)
+					if (visibleCount == visibleRow)
 					{
 						return i;
 					}
 
-					NumVisibleRows++;
+					visibleCount++;
 				}
 			}
 
