@@ -118,7 +118,7 @@ namespace Trios.Reports.Classes.Adapters
         else
         {
           if (EndRow < 0)
-            return Zone.Matrix.PointCount - StartRow; // If the end row is not defined (so we run to the end)
+            return Math.Max(Zone.Matrix.PointCount - StartRow, 1); // If the end row is not defined (so we run to the end)
           else
           { 
             // EndRow is clamped to the last point: with 10 points, StartRow 4 and EndRow 20 the
