@@ -113,8 +113,6 @@ namespace Trios.Reports.Classes.Elements
 			{
 				AddChildren(source, experiment, fields);
 			}
-			// This adds the same experiment node a second time after its fields.
-			source.Tree.Nodes.Add(experiment);
 		}
 
 		/// <summary>
