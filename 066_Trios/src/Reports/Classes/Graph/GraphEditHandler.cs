@@ -46,8 +46,8 @@ namespace Trios.Reports.Classes.Graph
         #region Methods
 
         /// <summary>
-        /// The request is disabled for the whole edit and enabled again only in the lost-focus
-        /// cleanup, or left disabled if bounds cannot be computed.
+        /// The request is disabled for the whole edit and enabled again in the lost-focus
+        /// cleanup, or right away if the edit cannot be started.
         /// </summary>
         public void Show(IGraphEditRequestArgs<TEnum> requestArgs)
         {
@@ -63,6 +63,8 @@ namespace Trios.Reports.Classes.Graph
             // of an unexpected type.
             Graph = (ElteVan)TwinGraphAdapter.EvilTwin;
 
+            Form FormWrapper = null;
+
             try
             {
                 CreateContextMenus();
@@ -71,7 +73,7 @@ namespace Trios.Reports.Classes.Graph
 
                 ConnectEvents();
 
-                Form FormWrapper = new Form();
+                FormWrapper = new Form();
 
                 Graph.LostFocus += new EventHandler(Graph_LostFocus);
 
@@ -97,10 +99,7 @@ namespace Trios.Reports.Classes.Graph
                 // TransForm can fail when trying to compute something.
                 if (newBounds == null)
                 {
-                    // Removing a newly created delegate still detaches the handler, because
-                    // delegates compare equal by target and method.
-                    Graph.LostFocus -= new EventHandler(Graph_LostFocus);
-                    DisconnectEvents();
+                    AbortEdit(FormWrapper);
                     return;
                 }
                 // The window stays at its default size until this point, so the measured graphics
@@ -155,9 +154,29 @@ namespace Trios.Reports.Classes.Graph
 
                 EuphylliaAppWrap.Instance.ShowRibbonContext("REPORTGRAPH");
             }
-            catch
+            catch (Exception ex)
             {
+                System.Diagnostics.Trace.WriteLine("Exception in graph edit show " + ex);
+                AbortEdit(FormWrapper);
             }
+        }
+
+        private void AbortEdit(Form formWrapper)
+        {
+            Graph.LostFocus -= Graph_LostFocus;
+            DisconnectEvents();
+            if (ActiveGraphEditing)
+                Graph.DisplayRatio = RestoreDisplayRatio;
+            TwinGraphAdapter.EndEdit();
+            if (formWrapper != null)
+            {
+                formWrapper.Controls.Remove(Graph);
+                formWrapper.Dispose();
+            }
+            ContextMenuSelected?.Dispose();
+            ContextMenuAll?.Dispose();
+            RequestArgs.Enabled = true;
+            ActiveGraphEditing = false;
         }
 
         private void CreateContextMenus()
