@@ -177,6 +177,7 @@ namespace Trios.Reports.Classes.Helpers
 
 		public void SaveAnalysisTemplate(IResultsDoc document)
 		{
+			bool reportTabCreated = false;
 			try
 			{
 				if(CanSaveAnalysisTemplate(document))
@@ -185,6 +186,7 @@ namespace Trios.Reports.Classes.Helpers
 					// make it active; the template is then read from the active view, and that
 					// view is removed after saving.
 					EuphylliaAppWrap.Instance.HandleCmd(new MenuItemWrapper("NewReportTabFromAllGraphViewsActive"));
+					reportTabCreated = true;
 					List<IAppViewSettings> viewsToSave = new List<IAppViewSettings>();
 					ReportViewSettings reportSettings = document.ActiveView as ReportViewSettings;
 					if (reportSettings != null)
@@ -204,6 +206,7 @@ namespace Trios.Reports.Classes.Helpers
 					SaveDocumentTemplate(document, viewsToSave);
 
 					// Remove the view after the serialization is complete
+					reportTabCreated = false;
 					document.RemoveView(document.ActiveView);
 				}
 			}
@@ -212,6 +215,10 @@ namespace Trios.Reports.Classes.Helpers
 				// Any failure is reported at Info level and is not rethrown, so callers cannot
 				// detect that the save failed.
 				MainAppNotify.NotifyDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Info, FileSaveFailNotification, String.Format(Properties.Resources.NotifyAnalysisSaveTemplateFailedNoFileName, ex.Message), ex, true, false);
+				if (reportTabCreated)
+				{
+					document.RemoveView(document.ActiveView);
+				}
 			}
 		}
 
