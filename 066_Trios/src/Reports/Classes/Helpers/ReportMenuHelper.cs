@@ -1040,9 +1040,9 @@ namespace Trios.Reports.Classes.Helpers
                     if (Path.HasExtension(filename))
                     {
                         // Update the template type reading the file extension
-                        string fileExtension = Path.GetExtension(filename);
-                        // The comparison is case-sensitive, so an upper-case ".TARPT" counts as
-                        // Word or PDF.
+                        string fileExtension = Path.GetExtension(filename).ToLowerInvariant();
+                        // The comparison ignores case, so an upper-case ".TARPT" counts as a
+                        // report template.
                         switch (fileExtension)
                         {
                             case ".tarpt":
