@@ -74,7 +74,7 @@ namespace Trios.Reports.Classes.Helpers
         /// </summary>
         public static bool CanSaveReportTemplate(IResultsDoc document)
         {
-            var activeView = document.ActiveView;
+            var activeView = document?.ActiveView;
 
             if ( activeView != null
                 && activeView.Type == 69
