@@ -152,6 +152,8 @@ namespace Trios.Reports.Classes.Monitors
 		{
 			// Setting Zone to null detaches the matrix handler before the base is disposed.
 			Zone = null;
+			if (View != null)
+				View.TransactionManager.OnEndTransaction -= TransactionManager_OnEndTransaction;
 			base.Dispose();
 		}
 	}
