@@ -80,9 +80,9 @@ namespace Trios.Reports.Classes.Settings
 
                 if (read)
                 {
-                    // The result of FastReadContent is discarded, so Read reports success once the
-                    // header has been read, even if a nested read failed.
-                    FastReadContent(reader, log, version, o);
+                    // The result of FastReadContent is returned, so Read reports failure if a
+                    // nested read failed.
+                    read = FastReadContent(reader, log, version, o);
                     helper.PostRead();
                 }
 
