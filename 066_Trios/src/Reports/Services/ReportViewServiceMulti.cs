@@ -75,11 +75,11 @@ namespace Trios.Reports.Services
             if (view == null)
             {
                 // Try and find it in the service...
-                ReportService.FindView(guid, out resultsDoc);
+                view = ReportService.FindView(guid, out resultsDoc);
             }
 
-            // Only the base result is returned; when the base finds nothing, the service lookup
-            // can still fill resultsDoc, but the view returned stays null.
+            // The base result is returned; when the base finds nothing, the view and resultsDoc
+            // come from the service lookup.
             return view;
         }
 
