@@ -315,6 +315,7 @@ namespace Trios
                             {
                                 graphTab.MakeActiveView(null); // no caller context needed
                                 setActiveView = true;
+                                graphTab.ReconsileViewAnalyses();
                             }
                             else
                             {
@@ -1887,6 +1888,9 @@ namespace Trios
                 graphSettings.AdjustFileIds(_adjustedFileToIds, _adjustedFileFromIds);
                 graphSettings.AdjustMatrixIds(_adjustedMatrixToIds, _adjustedMatrixFromIds);
             }
+
+            // restore references in the analysis model
+            AnalysisModels.AdjustZoneIds(_adjustedZoneToIds, _adjustedZoneFromIds);
         }
         
         protected override void RemoveProhibitedLegacyViews()
@@ -2683,6 +2687,8 @@ namespace Trios
                 control[7] = 0x00; //header block termination
 
                 BinaryWriter write = new BinaryWriter(dstFile);
+                try
+                {
 
                 // Create the bits we need to pad it all in between.
                 int frame = 0;
@@ -2712,7 +2718,7 @@ namespace Trios
                         // skipped when the last attachment has no image.
                         if (i == pointImageList.Count - 1) //end (only occurs once for last frame)
                         {
-                            write.Write(";");
+                            write.Write((byte)';');
                         }
 
                         // The memory stream is reused for every frame, so it is truncated here;
@@ -2722,9 +2728,13 @@ namespace Trios
                     }
                 }
 
-                //all done writing
-                write.Close();
-                dstFile.Close();
+                }
+                finally
+                {
+                    //all done writing
+                    write.Close();
+                    dstFile.Close();
+                }
             }
         }//ExportAnimatedGif(
 
