@@ -281,6 +281,7 @@ namespace Trios
                 var newViews = LoadDocumentTemplate(instrument, templateFilename, out loaded, ref errorMessage);
                 if (loaded)
                 {
+                    var wrapperUsed = false;
                     foreach (IAppDoc appDoc in documents)
                     {
                         // Only concrete ResultsDoc instances are processed, and other documents in
@@ -292,7 +293,13 @@ namespace Trios
                             // check if this document can be loaded into.
                             if (CanLoadTemplate(document))
                             {
-                                if (ApplyDocumentTemplate(newViews, document))
+                                // each document gets its own copy of the template's models and definitions
+                                if (wrapperUsed)
+                                {
+                                    newViews = LoadDocumentTemplate(instrument, templateFilename, out loaded, ref errorMessage);
+                                }
+                                wrapperUsed = true;
+                                if (loaded && ApplyDocumentTemplate(newViews, document))
                                 {
                                     // push the new template  file to the top of the MRU list
                                     _templatesMruList.Add(templateFilename);
@@ -347,6 +354,11 @@ namespace Trios
                 // replace the design zone ids with document zone ids in the views
                 List<int> viewsToRemove = null;
                 List<IAppViewSettings> views = ReplaceZoneIdsInViewSettings(wrapper, documentZones, addedZones, out viewsToRemove);
+                var viewsByTemplateIndex = new List<IAppViewSettings>(views);
+                foreach (var removedIndex in viewsToRemove)
+                {
+                    viewsByTemplateIndex[removedIndex] = null;
+                }
 
                 // remove the views that are not used and update the active view index as required
                 var activeViewIndex = UpdateViewList(wrapper, viewsToRemove, views);
@@ -358,7 +370,7 @@ namespace Trios
                 LoadViews(document, views, originalModelIds, newModelIds);
 
                 // apply the analyses to the views
-                ApplyAnalyses(wrapper, document, views);
+                ApplyAnalyses(wrapper, document, viewsByTemplateIndex);
 
                 // activate the view after the analyses have been loaded to ensure the correct analyses ranges are displayed
                 CompleteLoadViews(document, activeViewIndex, views);
@@ -809,11 +821,10 @@ namespace Trios
             for (int i = 0; i < modelIdsList.Count; i++)
             {
                 var modelIdList = modelIdsList[i];
-                if (modelIdList.Count > 0)
+                if (modelIdList.Count > 0 && views[i] != null)
                 {
                     // Views are activated in turn for every entry with model ids. This indexes
-                    // views by the wrapper's original positions, which no longer line up once
-                    // UpdateViewList has removed views.
+                    // views by the wrapper's original positions, and removed views are null.
                     document.ActiveView = views[i];
                     foreach (var id in modelIdList)
                     {
