@@ -380,11 +380,17 @@ namespace Trios
                     if (isLibrary)
                     {
                         // Yes and No both continue with the save; only Cancel stops it.
-                        if (CalroVex.Utils.TAMessageBox.Show(EuphylliaAppWrap.Instance.MainForm,
+                        System.Windows.Forms.DialogResult answer = CalroVex.Utils.TAMessageBox.Show(EuphylliaAppWrap.Instance.MainForm,
                                                         "Include Library Analyses?", "One or more graphs contains library analysis models. Do you want to include them in the template?",
                                                         System.Windows.Forms.MessageBoxButtons.YesNoCancel, System.Windows.Forms.MessageBoxIcon.Question,
-                                                        () => CalroVex.Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<ITriosModalDialogDefaultResultProvider>().Trios_OptionsDialog_ResultsDocTemplateSaveHelperBase_PromptIncludeLibraryAnalyses()) == System.Windows.Forms.DialogResult.Cancel)
+                                                        () => CalroVex.Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<ITriosModalDialogDefaultResultProvider>().Trios_OptionsDialog_ResultsDocTemplateSaveHelperBase_PromptIncludeLibraryAnalyses());
+                        if (answer == System.Windows.Forms.DialogResult.Cancel)
                             return false;
+                        if (answer == System.Windows.Forms.DialogResult.No)
+                        {
+                            foreach (System.Collections.Generic.List<System.Guid> ids in viewLibraryModelIds)
+                                ids.Clear();
+                        }
                     }
                 }
             }
