@@ -550,7 +550,12 @@ namespace Trios
 			try
 			{
 				intermediateFileName = RenameFile(activeFileName, activeFileName+"old");
-				CopyFile(temporaryFileName, activeFileName, 10312, Trios.Properties.Resources.CopyResultsFileListAction);
+				// CopyFile only reports its failures, so a failed copy is raised here to reach the
+				// restore branch below.
+				if (!CopyFile(temporaryFileName, activeFileName, 10312, Trios.Properties.Resources.CopyResultsFileListAction))
+				{
+					throw new IOException(string.Format(Trios.Properties.Resources.RenameCopyResultsFileListAction, temporaryFileName, activeFileName));
+				}
 			}
 			catch (Exception)
 			{
@@ -675,7 +680,7 @@ namespace Trios
 		/// <param name="toFileName"></param>
 		/// <param name="notificationNumber"></param>
 		/// <param name="action"></param>
-		static private void CopyFile(string fromFileName, string toFileName, ushort notificationNumber, string action)
+		static private bool CopyFile(string fromFileName, string toFileName, ushort notificationNumber, string action)
 		{
 			string errorMessage = null;
 			try
@@ -698,12 +703,14 @@ namespace Trios
 					Trios.Properties.Resources.CopyFileUnauthorizedAccess, ex.Message);
 			}
 
-			// Copy failures are reported and swallowed, so callers continue as if the copy had
-			// been attempted.
+			// Copy failures are only reported as warnings and never thrown, so callers learn of
+			// them only through the return value.
 			if (!string.IsNullOrEmpty(errorMessage))
 			{
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Warning, notificationNumber, errorMessage);
 			}
+
+			return string.IsNullOrEmpty(errorMessage);
 		}
 		/// <summary>
 		/// Indicates if first Trios instance.
