@@ -484,7 +484,7 @@ namespace Trios.Spreadsheet
 						Size = new Size(-1, 0),
 						Variable = variable.Id,
                         ColumnIndex = end + 1,
-						VisiblePosition = end + 1,
+						VisiblePosition = ++end,
 					};
 					if (selectedIndex < 0)
 					{ // add to end
@@ -681,6 +681,7 @@ namespace Trios.Spreadsheet
             displayedColumnsListView.BeginUpdate();
             FillDisplayedColumnsList(settings);
             displayedColumnsListView.EndUpdate();
+            EnableButtons();
         }
 
         private void SaveAsUserDefaultsButtonClick(object sender, EventArgs e)
@@ -712,6 +713,7 @@ namespace Trios.Spreadsheet
             displayedColumnsListView.BeginUpdate();
             FillDisplayedColumnsList(columns);
             displayedColumnsListView.EndUpdate();
+            EnableButtons();
         }
         #endregion
 	}
