@@ -31,8 +31,8 @@ namespace Trios.Spreadsheet.Properties
                     editorService.DropDownControl(control);
 
                     // Null when nothing was selected, so closing the drop-down without a choice
-                    // hands back null, not the original value.
-                    return control.Values;
+                    // hands back the original value.
+                    return control.Values ?? value;
                 }
             }
 
@@ -62,13 +62,15 @@ namespace Trios.Spreadsheet.Properties
             _unitsWrapper = unitsWrapper;
 
             // Handlers are attached before the list is filled. Selecting the initial unit
-            // therefore raises SelectedIndexChanged, which closes the drop-down because
-            // _initializing is already false by then.
+            // therefore raises SelectedIndexChanged, which is ignored because _initializing
+            // is set while the initial unit is selected.
             this.MeasureItem += new MeasureItemEventHandler(ColumnUnitsEditorControl_MeasureItem);
             this.DrawItem += new DrawItemEventHandler(ColumnUnitsEditorControl_DrawItem);
             this.SelectedIndexChanged += new EventHandler(ColumnUnitsEditorControl_SelectedIndexChanged);
             FillList();
+            _initializing = true;
             SelectInitialUnits();
+            _initializing = false;
         }
 
         public ColumnUnitsWrapper Values
