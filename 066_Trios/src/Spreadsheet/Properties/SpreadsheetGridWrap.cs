@@ -384,10 +384,11 @@ namespace Trios.Spreadsheet.Properties
                 if (_useAlternatingColors != value)
                 {
                     _useAlternatingColors = value;
-                    // Unlike the other setters, this one reads UltraGrid without first checking it
-                    // for null. Setting the property on an instance built with the parameterless
-                    // constructor therefore depends on UltraGrid being set.
-                    Color prevColor = UltraGrid.DisplayLayout.Override.RowAlternateAppearance.BackColor;
+                    // Like the other setters, this one reads UltraGrid only when it is set. With
+                    // no grid attached, the previous colour is taken as empty and no undo is added.
+                    Color prevColor = (UltraGrid != null)
+                        ? UltraGrid.DisplayLayout.Override.RowAlternateAppearance.BackColor
+                        : Color.Empty;
                     Color newColor = Color.Empty;
                     if (_useAlternatingColors)
                     {
