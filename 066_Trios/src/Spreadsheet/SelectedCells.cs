@@ -46,6 +46,10 @@ namespace Trios.Spreadsheet
                 }
 
                 // Range form, inclusive at both ends: rows 3 to 7 give 5.
+                if (_startRow < 0 || _endRow < 0)
+                {
+                    return 0;
+                }
                 return EndRow - StartRow + 1;
             }
         }
@@ -101,6 +105,13 @@ namespace Trios.Spreadsheet
             // Contiguous when the sorted rows have no gaps: {4,5,6} gives 4 + 3 - 1 = 6. A
             // repeated row breaks this test, so {4,4} counts as not contiguous.
             _contiguousRows = (list[0] + list.Count - 1 == list[list.Count - 1]);
+            for (int i = 1; i < list.Count; i++)
+            {
+                if (list[i] == list[i - 1])
+                {
+                    _contiguousRows = false;
+                }
+            }
         }
     }
 }
