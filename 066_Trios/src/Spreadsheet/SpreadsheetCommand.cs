@@ -75,10 +75,11 @@ namespace Trios.Spreadsheet
             {
                 using (Transaction t = Transaction.On(this.SpreadsheetData.Results))
                 {
-                    // Undo applies the commands in the same order as Do, not in reverse, so two
-                    // commands touching the same property end on the last one's Before value.
-                    foreach (BaseSpreadsheetCommand individualCommand in this.IndividualCommandList)
+                    // Undo applies the commands in reverse order of Do, so two commands touching
+                    // the same property end on the first one's Before value.
+                    for (int i = this.IndividualCommandList.Count - 1; i >= 0; i--)
                     {
+                        BaseSpreadsheetCommand individualCommand = (BaseSpreadsheetCommand)this.IndividualCommandList[i];
                         individualCommand.ApplyState(this.TheGrid, SpreadsheetData, true);
                     }
                 }
