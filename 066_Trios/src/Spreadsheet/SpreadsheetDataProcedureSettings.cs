@@ -462,7 +462,7 @@ namespace Trios.Spreadsheet
                 // ColumnDataPersist's != operator.
                 if (settings.ProcedureType == this.ProcedureType && settings.ColumnSettings.Count == this.ColumnSettings.Count)
                 {
-                    for (int i = 1; i < ColumnSettings.Count; i++)
+                    for (int i = 0; i < ColumnSettings.Count; i++)
                     {
                         ColumnDataPersist me = ColumnSettings[i];
                         ColumnDataPersist other = settings.ColumnSettings[i];
