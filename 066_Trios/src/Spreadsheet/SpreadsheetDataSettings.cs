@@ -103,8 +103,8 @@ namespace Trios.Spreadsheet
         /// <param name="zoneIdToRemove">The zone id to remove.</param>
         public void RemoveZone(Guid zoneIdToRemove)
         {
-            // The argument is ignored. Whatever zone is held gets cleared.
-            lock (Key) { ZoneId = Guid.Empty; }
+            // The held zone is cleared only when it matches the argument.
+            lock (Key) { if (_zoneId == zoneIdToRemove) { ZoneId = Guid.Empty; } }
         }
 
         /// <summary>
@@ -166,9 +166,12 @@ namespace Trios.Spreadsheet
         {
             // Maps the zone by its position in oldZoneIds, so newZoneIds must be at least as long.
             // This writes the field directly, so no Changed event is raised.
-            if (oldZoneIds.Contains(_zoneId))
+            lock (Key)
             {
-                _zoneId = newZoneIds[oldZoneIds.IndexOf(_zoneId)];
+                if (oldZoneIds.Contains(_zoneId))
+                {
+                    _zoneId = newZoneIds[oldZoneIds.IndexOf(_zoneId)];
+                }
             }
         }
 
