@@ -116,7 +116,7 @@ namespace Trios.Spreadsheet
 		private  const int ValueEntriesCount = 2;
 
 
-		private  const int RowEntriesStart = 2;
+		private  const int RowEntriesStart = ValueEntriesCount + 1;
 
 		private  const int RowEntriesCount = 64;
 
