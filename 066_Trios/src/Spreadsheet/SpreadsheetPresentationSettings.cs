@@ -80,6 +80,9 @@ namespace Trios.Spreadsheet
 				lock(Key)
 				{ 
 					CheckParameter.ForNull(value); _eventsSettings = value; 
+					ClearSubObjects();
+					AddSubObject(_eventsSettings);
+					_eventsSettings.ViewSettings = ViewSettings;
 				}
 			}
 		}
@@ -105,6 +108,9 @@ namespace Trios.Spreadsheet
 			CheckParameter.ForNull(settings);
 			_gridSettings = settings.GridSettings.Clone();
 			_eventsSettings = settings.EventsSettings.Clone();
+			ClearSubObjects();
+			AddSubObject(_eventsSettings);
+			_eventsSettings.ViewSettings = ViewSettings;
 		}
 
 		#region IWritableUsing
