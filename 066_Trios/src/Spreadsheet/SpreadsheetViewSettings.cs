@@ -206,8 +206,8 @@ namespace Trios.Spreadsheet
             set { CheckParameter.ForNull(value, null);
 
                 _localDataSettings = value;
-                // Assigning null is only possible through the field; FastReadContent passes null
-                // here when the stream has no data settings.
+                // Assigning null is only possible through the field; FastReadContent does so
+                // when the stream has no data settings.
                 DataSettings = _localDataSettings;
             }
         }
@@ -456,7 +456,8 @@ namespace Trios.Spreadsheet
                 parsed = tempLocalDataSettings.Read(reader, log, o);
             }
             // Assigned even when null so settings from a previous read do not survive.
-            LocalDataSettings = tempLocalDataSettings;
+            _localDataSettings = tempLocalDataSettings;
+            DataSettings = _localDataSettings;
 
             // After a failed part, later parts are not read and their fields keep their earlier
             // values.
