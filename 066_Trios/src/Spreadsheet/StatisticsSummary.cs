@@ -143,10 +143,12 @@ namespace Trios.Spreadsheet
             catch (ArgumentOutOfRangeException)
             {
                 EuphylliaAppWrap.Instance.NotifyNoDialog(NotificationLevel.Error, 11001, Resources.NotifySpreadsheetStatsMissingRows);
+                return string.Empty;
             }
             catch (ArgumentException)
             {
                 EuphylliaAppWrap.Instance.NotifyNoDialog(NotificationLevel.Error, 11001, Resources.NotifySpreadsheetStatsMissingRows);
+                return string.Empty;
             }
             
             // At least two valid values are needed because variance divides by count - 1.
