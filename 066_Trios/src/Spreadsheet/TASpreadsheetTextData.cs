@@ -2416,8 +2416,8 @@ namespace Trios.Spreadsheet
                 int index = IndexFromGuid(variableId);
                 if (index < 0) continue;
 
-                // Gets the header through row 0. This needs at least one row in the grid.
-                headers.Add(_ultraGridParent.Rows[0].Cells[index].Column.Header);
+                // Gets the header from the band's column, so no row is needed.
+                headers.Add(_ultraGridParent.DisplayLayout.Bands[0].Columns[index].Header);
             }
 
             if (headers.Count > 0)
@@ -2549,6 +2549,7 @@ namespace Trios.Spreadsheet
                 {
                     _alreadyDisposed = true;
                     StopDelayedUpdate();
+                    DestroyTimer();
 
                     if(Results != null)
                     Results.Events.OnChanged -= ResultsMatrix_MatrixChanged;
@@ -2565,6 +2566,7 @@ namespace Trios.Spreadsheet
 
                 // Note disposing has been done.
                 _alreadyDisposed = true;
+                base.Dispose(disposing);
             }
         }
         #endregion
