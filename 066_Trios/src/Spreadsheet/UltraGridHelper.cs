@@ -95,8 +95,8 @@ namespace Trios.Spreadsheet
                 text.Append(units);
             }
 
-            // Assumes at least one column; every column holds the same number of rows.
-            int rowCount = cellValues[0].Count;
+            // With no columns there are no rows; every column holds the same number of rows.
+            int rowCount = cellValues.Count > 0 ? cellValues[0].Count : 0;
 
             for (int iRow = 0; iRow < rowCount; iRow++)
             {
@@ -161,7 +161,7 @@ namespace Trios.Spreadsheet
             }
             sb.Append(@"</tr>");
 
-            for (int iRow = 0; iRow < cellValues[0].Count; iRow++)
+            for (int iRow = 0; iRow < (cellValues.Count > 0 ? cellValues[0].Count : 0); iRow++)
             {
                 sb.Append(@"<tr>");
                 for (int iColumn = 0; iColumn < columns.Count; iColumn++)
