@@ -172,7 +172,6 @@ namespace Trios.ToolWindows
                     DisconnectDocumentEvents();
 
                     _activeDocument = value;
-                    ConnectDocumentEvents();
 
                     // A document without an active view is stored as null, together with a null
                     // view.
@@ -187,6 +186,7 @@ namespace Trios.ToolWindows
                         _activeDocument = null;
                         SetCurrentView(null);
                     }
+                    ConnectDocumentEvents();
 
                     // Null until InitLayout creates the stored image control. Before that, a
                     // document change only updates the fields.
@@ -384,7 +384,7 @@ namespace Trios.ToolWindows
                 if (livePanel != null)
                 {
                     //panel width same as stored image panel
-                    this.Width = this.livePanel.Width;
+                    livePanel.Width = this.livePanel.Width;
                     //panel height according to live image panle's height
                     this.livePanel.Size = new System.Drawing.Size(this.livePanel.Size.Width, livePanel.Size.Height);
                     livePanel.Location = new System.Drawing.Point(0, 0);
@@ -633,6 +633,7 @@ namespace Trios.ToolWindows
             if (toolWindow != null)
             {
                 toolWindow.CanClose = ActiproSoftware.ComponentModel.DefaultableBoolean.True;
+                toolWindow.CanBecomeDocument = ActiproSoftware.ComponentModel.DefaultableBoolean.True;
             }
 
             var realTimePanel = EuphylliaAppWrap.Instance.FindToolWindow("RealTimePanel") as DockCntrlBase;
@@ -642,6 +643,7 @@ namespace Trios.ToolWindows
                 if (toolWindow != null)
                 {
                     toolWindow.CanClose = ActiproSoftware.ComponentModel.DefaultableBoolean.True;
+                    toolWindow.CanBecomeDocument = ActiproSoftware.ComponentModel.DefaultableBoolean.True;
                 }
             }
 
