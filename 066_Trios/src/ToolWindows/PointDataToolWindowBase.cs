@@ -205,9 +205,9 @@ namespace Trios.ToolWindows
             DisconnectViewEvents();
             DisconnectDocumentEvents();
 
-            if (_theApp != null)
+            if (ApplicationHelper.DocViewApp != null)
             {
-                // Runs only when the window was built with an app; a new delegate still removes
+                // Removing a handler that was never added does nothing; a new delegate still removes
                 // the earlier one because delegates compare equal by target and method.
                 ApplicationHelper.DocViewApp.ActiveDocumentChanged -= new EventHandler<DocumentEventArgs>(theApp_ActiveDocumentChanged);
             }
