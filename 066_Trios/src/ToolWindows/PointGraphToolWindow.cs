@@ -365,7 +365,6 @@ namespace Trios.ToolWindows
                 if (pointData != null)
                 {
                     ResultsMatrix resultsMatrix = pointData as ResultsMatrix;
-                    CheckParameter.ForNull(resultsMatrix, null);
                     if (resultsMatrix != null)
                     {
                         // Annotations from the previously shown point are removed before the new
