@@ -157,12 +157,12 @@ namespace Trios.ToolWindows
 		}
 
 		/// <summary>
-		/// Unlike SetCurrentView, this sets CurrentView without moving the view event handlers, so
-		/// changes raised by this view are not followed.
+		/// Sets CurrentView through SetCurrentView, so the view event handlers move to the new view
+		/// and changes raised by it are followed.
 		/// </summary>
 		public void AttachView(IPropertiesView view)
 		{
-			CurrentView = view;
+			SetCurrentView(view);
 
 			ShowAvailableObjects();
 			ShowSelectedObjects();
