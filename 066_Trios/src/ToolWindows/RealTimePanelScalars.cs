@@ -246,8 +246,8 @@ namespace Trios.ToolWindows
             // Unsubscribe from online scalar changes
             if (Instrument != null)
             {
-                // Mirrors the online condition under which ScalarsChanged was subscribed.
-                if (IsOnline)
+                // Online state may have changed since construction, so only the instrument type is checked here.
+                if (Instrument is IInstrument)
                 {
                     if (Instrument.RealTimeScalars != null && Instrument.RealTimeScalars.Scalars != null)
                     {
