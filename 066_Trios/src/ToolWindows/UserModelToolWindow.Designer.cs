@@ -97,6 +97,12 @@ namespace Trios.ToolWindows
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                _timer.Stop();
+                _timer.Tick -= TimerOnTick;
+                _timer.Dispose();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
