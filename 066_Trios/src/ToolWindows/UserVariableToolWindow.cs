@@ -69,6 +69,12 @@ namespace Trios.ToolWindows
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                _timer.Stop();
+                _timer.Tick -= TimerOnTick;
+                _timer.Dispose();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
