@@ -248,7 +248,7 @@ namespace Trios
                     logFolderPath);
 
             // This early return happens before the try/finally, so the document has to be closed
-            // here. It is closed directly, not through Invoke.
+            // here. It is closed through Invoke on the UI thread.
             if (doc.RunningState == RunningState.Procedure)
             {
                 WriteSkippedLog(
@@ -257,7 +257,7 @@ namespace Trios
                     logFolderPath,
                     filePath,
                     "Results document appears to be a procedure document for file at '" + filePath + "'");
-                doc.Close();
+                mainForm.Invoke((Action)(() => doc.Close()));
                 return SkippedResult(filePath, "Procedure-only document");
             }
 
@@ -272,7 +272,7 @@ namespace Trios
                     logFolderPath,
                     filePath,
                     "Results document has no results file inside it for file at '" + filePath + "'");
-                doc.Close();
+                mainForm.Invoke((Action)(() => doc.Close()));
                 return SkippedResult(filePath, "No results in document");
             }
 
@@ -289,7 +289,8 @@ namespace Trios
                 catch (Exception ex)
                 {
                     // This return happens before the try/finally, so if Add throws, the loaded
-                    // document is not closed here.
+                    // document is closed here.
+                    mainForm.Invoke((Action)(() => doc.Close()));
                     return FailedResult(filePath, filePath + ": " + ex, logWriter, fileIndex, logFolderPath);
                 }
             }
