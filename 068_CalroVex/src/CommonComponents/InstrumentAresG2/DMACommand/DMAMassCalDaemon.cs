@@ -101,7 +101,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
         {
             // Commits whatever toolMassNew holds, even if averaging has not finished, in which
             // case it may still be NaN.
-            doCmdState(calState.Commit);
+            lock (lockObj)
+                doCmdState(calState.Commit);
             return true;
         }
 
@@ -156,7 +157,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
             else if (bHandlerOn)
             {
                 // Set before unsubscribing so a tick already in flight does nothing further.
-                doCmdState(calState.Invalid);
+                lock (lockObj)
+                    doCmdState(calState.Invalid);
                 // A new delegate over the same target and method still matches the one added, so
                 // removal works.
                 tart.TartDic[TocDef.TOC120_DEF09].OnValueChanged -= new TartValue.ValueChanged(onForceChng);
