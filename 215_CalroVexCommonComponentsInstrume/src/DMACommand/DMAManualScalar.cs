@@ -490,9 +490,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
                         // edit fails, the register write above has still been made.
                         tart.TartScalars.SetDouble(70, finalTemp, -1);
                         tart.TartScalars.SetDouble(71, endIsoTime, -1);
-                        // The sum is truncated toward zero when cast to int, so 90.7 + 60 gives
-                        // 150.
-                        int id = (int) (timeCmdNew + endIsoTime);
+                        // The time, which already holds the end hold, is truncated toward zero
+                        // when cast to int, so 90.7 gives 90.
+                        int id = (int) timeCmdNew;
                         ((ITartWrap)tart).SetObject(
                             TocDef.AresG2_OpScriptScalar_Value_TYPE_INT,
                             6, id);

@@ -68,7 +68,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
                 tart.TartScalars.SetDouble((int)DMACommand.ScalarIds.ScalarIsoTime, endIsoTime);
 
                 // And finally, update the segment time in the segment server
-                int segTimeNew = (int)(timeCmdNew + endIsoTime);
+                int segTimeNew = (int)timeCmdNew;
                 tart.SetObject(TocDef.TOC_SEGMENT, 6, segTimeNew);
                 tart.PushObjectToServer(TocDef.TOC_SEGMENT, 6);
                 return true;
