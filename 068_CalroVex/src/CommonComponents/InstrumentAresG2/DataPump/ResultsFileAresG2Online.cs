@@ -366,8 +366,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DataPump
 
                         results.EndTransaction();
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        Trace.TraceError("processFlatPoints() ex at point " + retInd + ": " + ex.Message);
                         if (transBegins)
                         {
                             results.EndTransaction();
