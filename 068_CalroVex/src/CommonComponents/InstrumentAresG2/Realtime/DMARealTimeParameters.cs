@@ -520,7 +520,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
 						calcDmaDynamicNull();
 
 
-					if (lastProcType==ProcedureType.SimpleStep || (int)lastProcType == (int)AresTestID.DMARamp || (int)lastProcType == (int)AresTestID.DMAFreqSweep)
+					if (lastProcType==ProcedureType.SimpleStep || currentTestId == AresTestID.DMARamp || currentTestId == AresTestID.DMAFreqSweep)
 					{
 						if (isRunning)
 							calcDmaTransient();
