@@ -82,12 +82,15 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Realtime
             // be handled by the update function. For some reason, both the main and shear
             // matrices are sent with the same object, but not at the same time.
 
+            // Clearing the flag discards a change left over from an earlier logging session.
+            lock ( lockObj )
+            {
+                updateFlag = false;
+            }
+            logEnabled = true;
+
             tartDic[Toc09Def.TocDef.TOC_TART_OBJECT_POINT_WAVEFORM_Y].OnValueChanged
                 += new TartDBWrapper.TartValue.ValueChanged( OscMeasureMatrix_OnValueChanged );
-
-            // Clearing the flag discards a change left over from an earlier logging session.
-            logEnabled = true;
-            updateFlag = false;
         }
 
         public void StopLog()
