@@ -114,6 +114,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                                     if (s.StorageType == ValueStorageType.Double) tv.SetValue(AresScaling.UnTweakScaling(kvp.Key, s.GetNumericValue()));
                                     else if (s.StorageType == ValueStorageType.Float) tv.SetValue(AresScaling.UnTweakScaling(kvp.Key, (float)s.GetNumericValue()));
                                     else if (s.StorageType == ValueStorageType.Int) tv.SetValue(s.GetInt());
+                                    else if (s.StorageType == ValueStorageType.UInt) tv.SetValue(s.GetUInt());
+                                    else if (s.StorageType == ValueStorageType.String) tv.SetValue(s.GetString());
+                                    else if (s.StorageType == ValueStorageType.ULong) tv.SetValue(s.GetULong());
                                     else throw new NotImplementedException("ScalarToTart invalid type:" + s.StorageType.ToString());
                                 }
                             }
