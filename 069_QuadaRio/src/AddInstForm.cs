@@ -257,7 +257,7 @@ namespace QuadaRio
       var result = true;
       var instType = InstrumentVeiw.TypeList[this.cmbInstType.SelectedIndex + 1];
 
-      if (control.Name == "txtIP" || control.Name == "numericUpDown1")
+      if (control.Name == "txtIP")
       {
         // Clear the validation message first
         this.errorProvider1.SetError(this.txtIP, string.Empty);
@@ -453,7 +453,24 @@ namespace QuadaRio
             if (!string.IsNullOrEmpty(result))
               return true;
           }
+
+          if (HasNestedTextBoxError(errorProvider, item))
+            return true;
         }
+      }
+
+      return false;
+    }
+
+    private static bool HasNestedTextBoxError(ErrorProvider errorProvider, Control parentControl)
+    {
+      foreach (Control child in parentControl.Controls)
+      {
+        if (child is TextBox && !string.IsNullOrEmpty(errorProvider.GetError(child)))
+          return true;
+
+        if (HasNestedTextBoxError(errorProvider, child))
+          return true;
       }
 
       return false;
@@ -533,8 +550,7 @@ namespace QuadaRio
 
     private void numericUpDown1_ValueChanged(object sender, EventArgs e)
     {
-      // Every arrow click goes through the IP branch of DoValidate and queries the instrument
-      // again.
+      // Every arrow click goes through the port branch of DoValidate.
       this.DoValidate(sender as Control, true);
     }
 
