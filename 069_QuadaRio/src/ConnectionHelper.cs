@@ -776,9 +776,7 @@ namespace QuadaRio
                 return false;
 
             // With updateExistedOnly, a shortcut is only ever replaced and never newly created.
-            if (File.Exists(filePath))
-                File.Delete(filePath);
-            else if (updateExistedOnly)
+            if (!File.Exists(filePath) && updateExistedOnly)
                 return false;
 
             shortcut.WorkingDirectory = Path.GetDirectoryName(shortcut.TargetPath);
@@ -806,6 +804,8 @@ namespace QuadaRio
                 return false;
             }
 
+            if (File.Exists(filePath))
+                File.Delete(filePath);
             shortcut.Save();
             Thread.Sleep(1000);
             //rename the file to fix the disappearing shortcut issue.
