@@ -722,7 +722,7 @@ namespace QuadaRio
             var OFFSET = new DateTime( ticks + UNIX_START.Ticks, DateTimeKind.Utc );
             var iA = new INST_ACCESS(language)
             {
-                beMaster = instInfo.nMasterIP != 0,
+                beMaster = instInfo.nMasterIP != 0 && instInfo.nMasterIP != 4294967295u,
                 dotIP = new System.Net.IPAddress(instInfo.nInstIp).ToString(),
                 instSerialNo = instInfo.sInstSerial,
                 instVersion = instInfo.InstrumentVersion,

@@ -386,7 +386,7 @@ namespace QuadaRio
 				connected = new DateTime(ticks + new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).Ticks, DateTimeKind.Utc);
 			return new INST_ACCESS(language)
 			{
-				beMaster = (instInfo.nMasterIP != 0),
+				beMaster = (instInfo.nMasterIP != 0 && instInfo.nMasterIP != 4294967295u),
 				dotIP = new IPAddress(instInfo.nInstIp).ToString(),
 				instSerialNo = instInfo.sInstSerial,
 				instVersion = instInfo.InstrumentVersion,
@@ -447,17 +447,19 @@ namespace QuadaRio
 				}
 				// The 20 ms ping runs before the DNS query so an unreachable host is rejected
 				// quickly. Send blocks the calling thread for up to that timeout.
-				Ping ping = new Ping();
-				PingOptions options = new PingOptions
+				using (Ping ping = new Ping())
 				{
-					DontFragment = true
-				};
-				string @string = Encoding.ASCII.GetString(Encoding.ASCII.GetBytes("aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa"));
-				int timeout = 20;
-				IPStatus status = ping.Send(text, timeout, Encoding.ASCII.GetBytes(@string), options).Status;
-				if (status != IPStatus.Success)
-				{
-					return text;
+					PingOptions options = new PingOptions
+					{
+						DontFragment = true
+					};
+					string @string = Encoding.ASCII.GetString(Encoding.ASCII.GetBytes("aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa"));
+					int timeout = 20;
+					IPStatus status = ping.Send(text, timeout, Encoding.ASCII.GetBytes(@string), options).Status;
+					if (status != IPStatus.Success)
+					{
+						return text;
+					}
 				}
 				return ReverseIPLookup(IPAddress.Parse(text));
 			}
