@@ -396,7 +396,7 @@ namespace QuadaRio
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            if ((keyData & Keys.Tab) == Keys.Tab)
+            if ((keyData & Keys.KeyCode) == Keys.Tab)
             {
                 if (TabOnPicButtonEnalbled)
                 {
@@ -1619,7 +1619,7 @@ namespace QuadaRio
         internal List<TAPictureButton> BuildInstrumentPictures(bool favoriteOnly)
         {
             instPopupImages = new List<TAPictureButton>();
-            flowLayoutPanel1.Controls.Clear();
+            DisposePictureControls();
             try
             {
                 if (AccessedDic.Count == 0 && File.Exists(accessedPath))
@@ -1694,6 +1694,39 @@ namespace QuadaRio
             return instPopupImages;
         }
 
+        private void DisposePictureControls()
+        {
+            List<Control> oldControls = flowLayoutPanel1.Controls.Cast<Control>().ToList();
+            flowLayoutPanel1.Controls.Clear();
+            foreach (Control c in oldControls)
+            {
+                if (c == emptyPanel)
+                {
+                    continue;
+                }
+                TAPictureButton pb = c.Tag as TAPictureButton;
+                if (pb != null)
+                {
+                    foreach (object o in new object[] { pb.backBrush, pb.focusedBrush, pb.selectedBrush })
+                    {
+                        IDisposable d = o as IDisposable;
+                        if (d != null)
+                        {
+                            d.Dispose();
+                        }
+                    }
+                }
+                foreach (Control child in c.Controls)
+                {
+                    if (child is Label && child.Name == "embeddedLabel")
+                    {
+                        child.Font.Dispose();
+                    }
+                }
+                c.Dispose();
+            }
+        }
+
         private void AppendBlankPanelAtEnd(FlowLayoutPanel flowPanel)
         {
             if (flowLayoutPanel1.InvokeRequired)
@@ -1701,13 +1734,14 @@ namespace QuadaRio
                 flowLayoutPanel1.BeginInvoke(new MethodInvoker(delegate
                 {
                     flowPanel.Controls.Remove(emptyPanel);
+                    emptyPanel.Width = flowPanel.Width - 30;
                 }));
             }
             else
             {
                 flowPanel.Controls.Remove(emptyPanel);
+                emptyPanel.Width = flowPanel.Width - 30;
             }
-            emptyPanel.Width = flowPanel.Width - 30;
             if (flowLayoutPanel1.InvokeRequired)
             {
                 flowLayoutPanel1.BeginInvoke(new MethodInvoker(delegate
@@ -2111,19 +2145,23 @@ namespace QuadaRio
         {
             ToolTip newToolTip = new ToolTip()
             {
-                AutoPopDelay = toolTip1.AutoPopDelay,
                 AutomaticDelay = toolTip1.AutomaticDelay,
+                AutoPopDelay = toolTip1.AutoPopDelay,
                 InitialDelay = toolTip1.InitialDelay,
                 ReshowDelay = toolTip1.ReshowDelay,
                 ShowAlways = toolTip1.ShowAlways,
                 UseAnimation = toolTip1.UseAnimation,
                 UseFading = toolTip1.UseFading,
+                BackColor = toolTip1.BackColor,
+                OwnerDraw = true,
                 Active = true
             };
             toolTip1.Popup -= this.toolTip1_Popup;
+            toolTip1.Draw -= this.toolTip1_Draw;
             toolTip1.Dispose();
             toolTip1 = newToolTip;
             toolTip1.Popup += this.toolTip1_Popup;
+            toolTip1.Draw += this.toolTip1_Draw;
         }
 
         private void StopTooltipTimer()
@@ -2147,16 +2185,18 @@ namespace QuadaRio
                 {
                     return masterIP;
                 }
-                Ping pingSender = new Ping();
-                PingOptions options = new PingOptions();
-                options.DontFragment = true;
-                string data = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
-                byte[] buffer = Encoding.ASCII.GetBytes(data);
-                int timeout = 20;
-                PingReply reply = pingSender.Send(masterIP, timeout, buffer, options);
-                if (reply.Status == IPStatus.Success)
+                using (Ping pingSender = new Ping())
                 {
-                    return ReverseIPLookup(IPAddress.Parse(masterIP)) ?? masterIP;
+                    PingOptions options = new PingOptions();
+                    options.DontFragment = true;
+                    string data = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
+                    byte[] buffer = Encoding.ASCII.GetBytes(data);
+                    int timeout = 20;
+                    PingReply reply = pingSender.Send(masterIP, timeout, buffer, options);
+                    if (reply.Status == IPStatus.Success)
+                    {
+                        return ReverseIPLookup(IPAddress.Parse(masterIP)) ?? masterIP;
+                    }
                 }
             }
             catch
@@ -2344,7 +2384,7 @@ namespace QuadaRio
                 ConnectionHelper.dispFilter = GetInternalStringTypeFromLocalized();
             }
             ConnectionHelper.QueryInstrumentType(GetLazyInstrumentStringFromComboText());
-            flowLayoutPanel1.Controls.Clear();
+            DisposePictureControls();
             flowLayoutPanel1.Update();
             InitialHotObjectsForPictureBox();
             timerRefresh.Interval = 500;
