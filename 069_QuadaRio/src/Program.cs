@@ -193,6 +193,7 @@ namespace QuadaRio
             {
                 // The shared controller is cleared on every exit path, so it is only non-null
                 // while a start is in progress.
+                TamaService.Close();
                 TamaService = null;
             }
         }
@@ -242,7 +243,18 @@ namespace QuadaRio
                 var objVal = regKey.GetValue("ImagePath");
 
                 // This assumes a registry key that exists also has an ImagePath value.
-                string path = objVal.ToString();
+                string path = objVal.ToString().Trim();
+                if (path.StartsWith("\"", StringComparison.Ordinal))
+                {
+                    int end = path.IndexOf('"', 1);
+                    path = end > 0 ? path.Substring(1, end - 1) : path.Trim('"');
+                }
+                else
+                {
+                    int exe = path.IndexOf(".exe", StringComparison.OrdinalIgnoreCase);
+                    if (exe > 0)
+                        path = path.Substring(0, exe + 4);
+                }
                 regKey.Close();
                 return path;
             }
@@ -291,6 +303,7 @@ namespace QuadaRio
             ServiceController service = new ServiceController("Tama");
             if (service.Status == ServiceControllerStatus.Stopped)
             {
+                service.Close();
                 return true;
             }
 
@@ -428,6 +441,7 @@ namespace QuadaRio
             // collide with an older connection.
             process.StartInfo.Arguments = string.Format("use {0} /delete", QuoteArgument(shareFolder));
             process.Start();
+            WaitAndCloseStreams(process);
             // Logon onto the remote computer share folder
             process.StartInfo.Arguments = string.Format("use {0} {1} /user:{2}", QuoteArgument(shareFolder), QuoteArgument(passWord), QuoteArgument(userName));
             process.Start();
@@ -453,7 +467,17 @@ namespace QuadaRio
             {
                 logged = true;
             }
+            WaitAndCloseStreams(process);
+            process.Dispose();
             return logged;
+        }
+
+        private static void WaitAndCloseStreams(Process process)
+        {
+            process.StandardInput.Close();
+            process.WaitForExit();
+            process.StandardOutput.Close();
+            process.StandardError.Close();
         }
 
         private static string QuoteArgument(object value)
@@ -622,9 +646,11 @@ namespace QuadaRio
                 // The runtime type is used, so derived objects are serialized with all their
                 // fields. Failures are only traced, and the file may be left incomplete.
                 XmlSerializer baseTypeSerializer = new XmlSerializer(obj.GetType());
-                StreamWriter sw = new StreamWriter(filePath, false, Encoding.UTF8);
-                baseTypeSerializer.Serialize(sw, obj);
-                sw.Close();
+                using (StreamWriter sw = new StreamWriter(filePath, false, Encoding.UTF8))
+                {
+                    baseTypeSerializer.Serialize(sw, obj);
+                    sw.Close();
+                }
             }
             catch (Exception exception)
             {
