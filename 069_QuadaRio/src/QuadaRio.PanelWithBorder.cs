@@ -29,10 +29,12 @@ namespace QuadaRio
 			}
 			if (tAPictureButton == tAPictureButton.viewForm.SelectedInstPicButton || tAPictureButton == tAPictureButton.viewForm.HotInstPicButton)
 			{
-				Pen pen = new Pen(new SolidBrush(BorderColor), BorderWidth);
-				// Inset by one pixel on each side so the full border stays inside the client area.
-				Rectangle rect = new Rectangle(ClientRectangle.Left + 1, ClientRectangle.Top + 1, ClientRectangle.Width - 2, ClientRectangle.Height - 2);
-				e.Graphics.DrawRectangle(pen, rect);
+				using (Pen pen = new Pen(BorderColor, BorderWidth))
+				{
+					// Inset by one pixel on each side so the full border stays inside the client area.
+					Rectangle rect = new Rectangle(ClientRectangle.Left + 1, ClientRectangle.Top + 1, ClientRectangle.Width - 2, ClientRectangle.Height - 2);
+					e.Graphics.DrawRectangle(pen, rect);
+				}
 			}
 		}
 
