@@ -31,12 +31,13 @@ namespace QuadaRio
                 Marshal.ThrowExceptionForHR(COMHelper.E_NOINTERFACE);
 
             int nError = 0;
-            // The listener is started on every instance creation. Because InitializeListenerObject
-            // always returns true, its error code never reaches the COM caller and 0 is returned.
+            // The listener is started on every instance creation. If it fails, its error code
+            // is returned to the COM caller; otherwise 0 is returned.
             if (InitializeListenerObject(out nError))
                 return 0;
-            else
-                return nError;
+            Marshal.Release(ppvObject);
+            ppvObject = IntPtr.Zero;
+            return nError;
         }
 
         public int LockServer(bool fLock)
@@ -60,7 +61,7 @@ namespace QuadaRio
 
             errorcode = ConnectionHelper.CreateListener(false);
 
-            return true;
+            return errorcode == 0;
         }
 
     }
