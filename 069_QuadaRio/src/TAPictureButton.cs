@@ -402,6 +402,7 @@ namespace QuadaRio
                 if (_backGroundType == value)
                     return; // nothing changed - nothing to do
                 _backGroundType = value;
+                Image previousImage = BackgroundImage;
                 // swap the picture background icon
                 switch (_backGroundType)
                 {
@@ -424,6 +425,8 @@ namespace QuadaRio
                         BackgroundImage = Resources.GlassI;
                         break;
                 }
+                if (previousImage != null)
+                    previousImage.Dispose();
             }
         }
 
@@ -602,7 +605,6 @@ namespace QuadaRio
                 setEndDragging(e);
                 paintLocation = ClientRectangle;
                 Invalidate();
-                base.OnMouseUp(e);
             }
             else
             {
@@ -663,10 +665,10 @@ namespace QuadaRio
         /// <param name="e"></param>
         protected override void OnMouseLeave(EventArgs e)
         {
-            // BlockRedraw is lifted whenever the cursor is outside Bounds, so a blocked button
+            // BlockRedraw is lifted whenever the cursor is outside the client area, so a blocked button
             // still shrinks once the pointer has really gone.
             Point pOrg = PointToClient(Cursor.Position);
-            if (!Bounds.Contains(pOrg))
+            if (!ClientRectangle.Contains(pOrg))
                 BlockRedraw = false;
 
             if (BlockRedraw)
@@ -754,7 +756,7 @@ namespace QuadaRio
 
             if (Image != null)
             {
-                Image img = Image.GetThumbnailImage(paintLocation.Width, paintLocation.Width * Image.Height / Image.Height, myCallback, (IntPtr)0);
+                Image img = Image.GetThumbnailImage(paintLocation.Width, paintLocation.Width * Image.Height / Image.Width, myCallback, (IntPtr)0);
                 offScreenDC.DrawImage(img, paintLocation);
                 // The buffer is copied to the screen only inside this block, so nothing is shown
                 // while Image is null.
@@ -967,6 +969,7 @@ namespace QuadaRio
             // beneath it. Its visibility is then restored.
             Visible = false;
             Parent.Invalidate(Bounds);
+            Parent.Update();
             offScreenDC.CopyFromScreen(sr.Left, sr.Top, 0, 0, sr.Size, CopyPixelOperation.SourceCopy);
             Visible = previousState;
             // The buffer becomes the backdrop that OnPaint tiles through backImageBrush.
@@ -1067,7 +1070,7 @@ namespace QuadaRio
         {
             // A single '&' would be taken by the Label as a mnemonic marker, so it is doubled to
             // display literally. Any '@' at either end is trimmed below.
-            titleIn = titleIn.Replace("&", "&&");
+            titleIn = (titleIn ?? string.Empty).Replace("&", "&&");
             // Hiding, having no parent, or dragging disposes the label unless it is pinned. Once
             // disposed, later calls show nothing until a new label is assigned.
             if (located == TitleLocations.hide || Parent == null || dragging)
