@@ -786,7 +786,10 @@ namespace QuadaRio
 
           startInfo.Arguments = " -n 1 " + ipString;
           Trace.WriteLine(startInfo.Arguments);  
-          Process.Start(startInfo).WaitForExit();
+          using (Process ping = Process.Start(startInfo))
+          {
+            ping.WaitForExit();
+          }
           refreshArpTable = true;
         }
 
@@ -798,7 +801,12 @@ namespace QuadaRio
           startInfo.StandardOutputEncoding = Encoding.UTF8;
           startInfo.UseShellExecute = false;
 
-          foreach (string line in Process.Start(startInfo).StandardOutput.ReadToEnd().Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries))
+          string arpOutput;
+          using (Process arp = Process.Start(startInfo))
+          {
+            arpOutput = arp.StandardOutput.ReadToEnd();
+          }
+          foreach (string line in arpOutput.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries))
           {
             string[] array = line.Split(new[] { " " }, StringSplitOptions.RemoveEmptyEntries);
             // Only lines with exactly three fields (address, MAC and type) are treated as ARP
@@ -835,7 +843,14 @@ namespace QuadaRio
         {
           Program.OnlyAccessOnce = false;
           bool alive; // always alive
-          ReadInstDataFromRegistry(out alive);
+          try
+          {
+            ReadInstDataFromRegistry(out alive);
+          }
+          catch (Exception)
+          {
+            // registry not reachable on this tick; the cached data is kept.
+          }
           // alive flag would be false if Tama Service stopped after 20 seconds, it's better to just do polling instead of updateTimeout. 
           // Program.IsProcessRunning("Tama") will always return false if there's no Tama.exe module, so updateTimeout won't be set in most cases if Service installed.
           processInstData();
@@ -1001,9 +1016,10 @@ namespace QuadaRio
       try
       {
         accessMutex.WaitOne();
-        RegistryKey regKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, Program.RemoteHostName);
-        RegistryKey regKey1 =
-          regKey.OpenSubKey("SYSTEM\\CurrentControlSet\\Services\\TAMA\\InstInfo");
+        using (RegistryKey regKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, Program.RemoteHostName))
+        using (RegistryKey regKey1 =
+          regKey.OpenSubKey("SYSTEM\\CurrentControlSet\\Services\\TAMA\\InstInfo"))
+        {
         if (regKey1 == null)
         {
           regKey.Close();
@@ -1043,6 +1059,7 @@ namespace QuadaRio
         }
         regKey1.Close();
         regKey.Close();
+        }
       }
       catch (Exception) 
       {
@@ -1079,10 +1096,10 @@ namespace QuadaRio
       {
 
         byte[] byteIPv4 = ip.GetAddressBytes();
-        var ctlValue = float.Parse(byteIPv4[0].ToString(CultureInfo.InvariantCulture) + "." + byteIPv4[1].ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
-        // The first two octets are compared as a decimal number, so 239.252.x.x to 239.255.x.x are
-        // accepted; 239.25 parses as 239.25, which is below 239.252 and is rejected.
-        if (ctlValue < 239.252 || ctlValue >= 240.0) // Range of 239.252 -> 239.255.255.255 are reserve by IANA for "administratively scoped applications"
+        var ctlValue = byteIPv4[0] * 256 + byteIPv4[1];
+        // The first two octets are compared as one number, so 239.252.x.x to 239.255.x.x are
+        // accepted and every other address is rejected.
+        if (ctlValue < 239 * 256 + 252 || ctlValue >= 240 * 256) // Range of 239.252 -> 239.255.255.255 are reserve by IANA for "administratively scoped applications"
           // Use 239.252 and below for specific application and 238 and below
           // for organization wide use
         {
@@ -1193,7 +1210,10 @@ namespace QuadaRio
         }
         else
         {
-          udpListeners = GenerateUdpClients(listeningPortNo, "239.15.15.15");
+          lock (udpListenersLock)
+          {
+            udpListeners = GenerateUdpClients(listeningPortNo, "239.15.15.15");
+          }
         }
         UdpSocketOpened = true;
 
@@ -1295,10 +1315,10 @@ namespace QuadaRio
         var xmlReader = XmlReader.Create(ms1, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null });
         NGUdpData udpdata = (NGUdpData) serializer.Deserialize(xmlReader);
 
+        inst = NGUdpData.ConvertToLegcyDataStructure(udpdata, ept);
+
         try
         {
-          inst = NGUdpData.ConvertToLegcyDataStructure(udpdata, ept);
-
           accessMutex.WaitOne();
 
           // without appthumbprint
@@ -1330,7 +1350,7 @@ namespace QuadaRio
           accessMutex.WaitOne();
 
           // without appthumbprint
-          String key = ept.Address.ToString();
+          String key = ept.Address?.ToString() + ":" + inst.PortNumber.ToString(CultureInfo.InvariantCulture);
           String serNum = inst.sInstSerial;
           if (string.IsNullOrEmpty(serNum)) //Madule type Mercury64, below NG
           {
@@ -1354,6 +1374,7 @@ namespace QuadaRio
 
     public static void RecreateRefreshTimer(int dueTime, int refresheSecondsIn)
     {
+      regRefreshTimer?.Dispose();
       regRefreshTimer = new System.Threading.Timer(timerDelegate, null, dueTime, refresheSecondsIn * 1000);  // create new timer with updated refresh rate
     }
 
@@ -1690,9 +1711,12 @@ namespace QuadaRio
 
               // A client that failed once is skipped for directed sends but still tried for
               // broadcasts.
-              if (unAccessibleClients.Contains(cln) && hostAddress != "255.255.255.255")
+              lock (unAccessibleClients)
               {
-                continue;
+                if (unAccessibleClients.Contains(cln) && hostAddress != "255.255.255.255")
+                {
+                  continue;
+                }
               }
 
               try
@@ -1703,9 +1727,12 @@ namespace QuadaRio
               {
                 // A send failure marks the client as unusable instead of stopping the loop over
                 // the remaining interfaces.
-                if (!unAccessibleClients.Contains(cln))
+                lock (unAccessibleClients)
                 {
-                  unAccessibleClients.Add(cln);
+                  if (!unAccessibleClients.Contains(cln))
+                  {
+                    unAccessibleClients.Add(cln);
+                  }
                 }
               }
             }
@@ -2011,12 +2038,13 @@ namespace QuadaRio
       var udpClients = new List<UdpClient>();
       foreach (IPAddress ntAddr in GetAllNetworkIps())
       {
+        UdpClient udpClient = null;
         try
         {
           // Call Socket.IOControl passing SIO_UDP_CONNRESET to stop connection reset from events from the system.
           // https://support.microsoft.com/en-us/help/263823/connectionreset-and-connectionaborted-socket-exceptions-on-a-slow-netw
           // http://stackoverflow.com/questions/10332630/connection-reset-in-udp-socket-after-icmp-port-unreachable
-          var udpClient = new UdpClient(AddressFamily.InterNetwork);
+          udpClient = new UdpClient(AddressFamily.InterNetwork);
 
           // -1744830452 is 0x9800000C; the control is Windows' own, other systems have no such reset.
           if (Environment.OSVersion.Platform == PlatformID.Win32NT)
@@ -2032,9 +2060,11 @@ namespace QuadaRio
 
           udpClients.Add(udpClient);
         }
-        catch (Exception)
+        catch (Exception e)
         {
-          // nothing to do here.  probably a bogus network entry
+          // probably a bogus network entry; the socket is released and the interface skipped.
+          Trace.WriteLine(e.Message);
+          udpClient?.Close();
         }
       }
       return udpClients;
