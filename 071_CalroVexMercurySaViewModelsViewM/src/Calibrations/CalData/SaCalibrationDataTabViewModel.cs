@@ -50,6 +50,8 @@ namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.CalData
             // With no set chosen, the current selection stays as it is.
             if (SelectedCalSet == null) return;
 
+            var newSelectedCalibrationsList = new List<ICalibrationSummaryBase>();
+
             foreach (var cal in SelectedCalSet.Calibrations)
             {
                 // A stored calibration matches a set entry only when both its GUID (the entry
@@ -57,10 +59,12 @@ namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.CalData
                 if (Model.AllCalibrations.Any(x => ((IMercuryCalibration)x.InstrumentResponse).GUID == cal.Value &&
                                                ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == cal.Key))
                 {
-                    Model.AllCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).GUID == cal.Value &&
-                                               ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == cal.Key);
+                    newSelectedCalibrationsList.Add(Model.AllCalibrations.FirstOrDefault(x => ((IMercuryCalibration)x.InstrumentResponse).GUID == cal.Value &&
+                                               ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == cal.Key));
                 }
             }
+
+            Model.SelectedCalibrations = newSelectedCalibrationsList;
         }
 
         #endregion
