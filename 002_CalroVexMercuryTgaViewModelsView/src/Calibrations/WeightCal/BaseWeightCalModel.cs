@@ -34,7 +34,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.WeightCal
 
         private static int _count;
         protected readonly TGATransducerNode TransducerNode;
-        private bool _verifySeen;
+        private volatile bool _verifySeen;
         private float _lowError;
         private float _highError;
         /// <summary>
@@ -352,9 +352,17 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.WeightCal
                     {
 
                         // The first instance handles the change on a task so the raising thread is
-                        // not held up by logging and by the result query. The state is read again
-                        // inside the task, so it may already be newer than the change that started
-                        // it.
+                        // not held up by logging and by the result query. The state is read when
+                        // the change is raised, and the task uses that value.
+                        var state = TransducerNode.CurrentCalibrationState;
+                        // Remembers that a Verify state came before the end state. In
+                        // WeightVerification mode only then are the percent errors fetched
+                        // and a range result logged; otherwise the run is logged as a
+                        // plain calibration.
+                        if (args.PropertyName == nameof(TransducerNode.CurrentCalibrationState) && state == WeightCalibrationStates.Verify)
+                        {
+                            _verifySeen = true;
+                        }
                         Task.Factory.StartNew(() =>
                         {
                             if (args.PropertyName == nameof(TransducerNode.CurrentCalibrationState))
@@ -362,20 +370,12 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.WeightCal
 
                                 AssertCanExecuteChanges();
                                 RaisePropertyChanged(nameof(LocalizedStatus));
-                                NotificationService.LogDebugMessage("CurrentCalState status seen: Value = " + TransducerNode.CurrentCalibrationState.ToString());
-                                // Remembers that a Verify state came before the end state. In
-                                // WeightVerification mode only then are the percent errors fetched
-                                // and a range result logged; otherwise the run is logged as a
-                                // plain calibration.
-                                if (TransducerNode.CurrentCalibrationState == WeightCalibrationStates.Verify)
-                                {
-                                    _verifySeen = true;
-                                }
+                                NotificationService.LogDebugMessage("CurrentCalState status seen: Value = " + state.ToString());
 
                                 // Failures log error 4011 for calibration or 4010 with the low and
                                 // high percent errors for verification. Each is logged on its own
                                 // task.
-                                if (TransducerNode.CurrentCalibrationState == WeightCalibrationStates.Failed)
+                                if (state == WeightCalibrationStates.Failed)
                                 {
                                     // Advanced Mode:Failed
                                     // Manual Mode:Failed
@@ -422,7 +422,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.WeightCal
                                 // Success logs info 4013 for calibration or 4012 with the percent
                                 // errors for verification, using the same Verify rule as the
                                 // failure path.
-                                if (TransducerNode.CurrentCalibrationState == WeightCalibrationStates.Finished)
+                                if (state == WeightCalibrationStates.Finished)
                                 {
                                     // Advanced Mode:Finished
                                     // Manual Mode:Finished

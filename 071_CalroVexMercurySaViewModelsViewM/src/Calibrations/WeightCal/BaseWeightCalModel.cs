@@ -17,7 +17,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.WeightCal
         protected readonly INotificationService NotificationService;
         protected readonly IMercurySAAFep FepNode;
         private static int _count;
-        private bool _verifySeen;
+        private volatile bool _verifySeen;
         private float _lowError;
         private float _highError;
         private IApplicationService _applicationService;
@@ -277,24 +277,25 @@ namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.WeightCal
                 {
                     FepNode.PropertyChanged += (sender, args) =>
                     {
-                        // Runs on a thread-pool task, so the state is read again inside the task
-                        // and may already differ from the value that raised the event.
+                        // The state is read when the event is raised, and the thread-pool task
+                        // uses that value.
+                        var state = FepNode.CurrentCalibrationState;
+                        if (args.PropertyName == nameof(FepNode.CurrentCalibrationState) && state == WeightCalibrationStates.Verify)
+                        {
+                            // Marks that the Verify state was reached in this run. The
+                            // Fail and Complete handlers use it to decide whether range
+                            // errors should be fetched and reported, and they clear it
+                            // again.
+                            _verifySeen = true;
+                        }
                         Task.Factory.StartNew(() =>
                         {
                             if (args.PropertyName == nameof(FepNode.CurrentCalibrationState))
                             {
                                 AssertCanExecuteChanges();
                                 RaisePropertyChanged(nameof(LocalizedStatus));
-                                NotificationService.LogDebugMessage($"CurrentCalState status seen: Value = {FepNode.CurrentCalibrationState}");
-                                if (FepNode.CurrentCalibrationState == WeightCalibrationStates.Verify)
-                                {
-                                    // Marks that the Verify state was reached in this run. The
-                                    // Fail and Complete handlers use it to decide whether range
-                                    // errors should be fetched and reported, and they clear it
-                                    // again.
-                                    _verifySeen = true;
-                                }
-                                if (FepNode.CurrentCalibrationState == (WeightCalibrationStates.Fail))
+                                NotificationService.LogDebugMessage($"CurrentCalState status seen: Value = {state}");
+                                if (state == (WeightCalibrationStates.Fail))
                                 {
                                     // The report runs on its own task, so the mode and _verifySeen
                                     // are read when that task runs, not at the moment the state
@@ -344,7 +345,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.WeightCal
                                         return;
                                     });
                                 }
-                                if (FepNode.CurrentCalibrationState == WeightCalibrationStates.Complete)
+                                if (state == WeightCalibrationStates.Complete)
                                 {
                                     Task.Factory.StartNew(() =>
                                     {
