@@ -255,8 +255,11 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                 return;
             }
 
-            // A new control is built for the new tray type. The handlers on the old control go
-            // with it, so the view is disposed and re-subscribed below.
+            // A new control is built for the new tray type. The handlers are removed from the old
+            // control first, and the view is disposed and re-subscribed below.
+            TrayProgressControl.Tray.CenterButtonPressed -= OnStartStopFromTray;
+            TrayProgressControl.Tray.ItemCheckStateChanged -= Tray_ItemCheckStateChanged;
+            TrayProgressControl.Tray.SelectAllStateChanged -= TraySelectAllStateChanged;
             TrayProgressControl = new ProgressTrayControl(asNode.TrayType);
             TrayProgressControl.Refresh();
 
@@ -264,7 +267,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
             object view = _regionManager.Regions["PreweighRegion"].ActiveViews.FirstOrDefault();
             if (view != null)
             {
-                // Dispose drops the handlers from the old tray control and the instrument nodes.
+                // Dispose drops the handlers from the instrument nodes and stops the run timer.
                 // They are added back on the dispatcher after the region reactivates the view, so
                 // events are not handled twice.
                 this.Dispose();
@@ -276,6 +279,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
 
                     // This subscribes to the new TrayProgressControl built above.
                     SubscribeToEvents();
+                    OnTareSeqStateChanged();
                 }));
             }
         }
@@ -299,9 +303,9 @@ namespace CalroVex.MercurySaViewModels.ViewModels
 
         private void PreWeighOnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs propertyChangedEventArgs)
         {
-            // The handler runs on a worker task, so the pan state changes below do not run on the
-            // UI thread. Only OnTareSeqStateChanged goes through the dispatcher.
-            System.Threading.Tasks.Task.Factory.StartNew(() =>
+            // The handler runs through the dispatcher, so the pan state changes below run on the
+            // UI thread.
+            Dispatcher.BeginInvoke(new Action(() =>
             {
                 //Tare the pan when the state is true
                 if (propertyChangedEventArgs.PropertyName.Equals(nameof(_saFep.PreWeigh.PreWeighActive)))
@@ -352,7 +356,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                         TrayProgressControl.Tray.Pans[_saFep.PreWeigh.CurrentPanPreWeighing - 1].ActionState = PanState.Actionstate.Taring;
                     }
                 }
-            });
+            }));
         }
         #endregion
 
@@ -373,6 +377,11 @@ namespace CalroVex.MercurySaViewModels.ViewModels
         {
             Dispatcher.BeginInvoke(new Action(() =>
                 {
+                    if (_runTimerUpdate == null)
+                    {
+                        return;
+                    }
+
                     // Sequence still on going, keep the state to do some activity..
                     if (_saFep.PreWeigh.PreWeighActive)
                     {
@@ -640,6 +649,14 @@ namespace CalroVex.MercurySaViewModels.ViewModels
             // attached to asNode, which the constructor took from SaInstrument.AutoSampler.
             Model.InstrumentService.AutoSampler.PropertyChanged -= ASOnPropertyChanged;
             Model.InstrumentService.Cortex.PropertyChanged -= CortexOnPropertyChanged;
+
+            if (_runTimerUpdate != null)
+            {
+                _runTimerUpdate.Stop();
+                _runTimerUpdate.Tick -= runTimerUpdate_Tick;
+                _runTimerUpdate.Dispose();
+                _runTimerUpdate = null;
+            }
 
             base.Dispose();
         }
