@@ -578,13 +578,10 @@ namespace CalroVex.MercurySaViewModels.ViewModels
 
             Model.FEP.PropertyChanged += ( sender, args ) =>
              {
-                 var task = Task.Factory.StartNew(( ) =>
+                 if (!Model.FEP.NodeInitialized)
                  {
-                     if (!Model.FEP.NodeInitialized)
-                     {
-                         return;
-                     }
-                 });
+                     return;
+                 }
 
                  // Each MagnetTemperature change sends a synchronous SAGetMagnetCal. The displayed
                  // calibration is replaced only on SUCCESS; on any other result the previous value
