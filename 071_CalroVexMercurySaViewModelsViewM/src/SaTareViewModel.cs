@@ -59,7 +59,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
             foreach (var panItem in fepNode.TareItems)
             {
                 SetTrayControlPanState(panItem);
-                if (panItem.SelectForTare)
+                if (panItem.SelectForTare && ValidatePanTrayType(panItem))
                 {
 
                     // This relies on list position matching tray position.
@@ -161,6 +161,10 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                             _regionManager.Regions["TareRegion"].Deactivate(currentView);
                             _regionManager.Regions["TareRegion"].Activate(currentView);
                             SubscribeToEvents();
+                            if (fepNode.TareSequenceState == MercuryTareSequenceState.InProgress || _tickedOnce)
+                            {
+                                _runTimerUpdate?.Start();
+                            }
                         }),
                         new object[] { });
                 }
@@ -195,6 +199,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                     _runTimerUpdate.Interval = 1000;
                 }
                 _timeStarted = DateTime.Now;
+                _lastTaredPan = 0;
                 // Estimate is 160 s per checked pan, so 3 checked pans give a finish time 480 s
                 // after the start.
                 _timeToComplete = _timeStarted.AddSeconds(TrayProgressControl.Tray.CheckedItems * EstmateCycleSeconds);
@@ -608,6 +613,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels
             Model.InstrumentService.FEP.PropertyChanged -= FepOnPropertyChanged;
             Model.InstrumentService.AutoSampler.PropertyChanged -= ASOnPropertyChanged;
             Model.InstrumentService.Cortex.PropertyChanged -= CortexOnPropertyChanged;
+            _runTimerUpdate?.Stop();
 
             base.Dispose();
         }
