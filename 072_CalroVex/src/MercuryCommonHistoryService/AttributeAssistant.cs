@@ -43,7 +43,7 @@ namespace CalroVex.MercuryCommonHistoryService
             {
                 // A recursive update reports failures per entry through the error delegate, so one
                 // unreadable entry does not stop the rest.
-                if (doRecursive)
+                if (doRecursive && Directory.Exists(path))
                 {
                     Loop(path, attribute, operation, error);
                 }
