@@ -200,7 +200,7 @@ namespace CalroVex.MercuryCommonHistoryService
             foreach (var r in lr)
             {
                 // Each Add raises a separate CollectionChanged notification.
-                Collection.Add(r);
+                lock (_lock) Collection.Add(r);
             }
         }
 
@@ -226,6 +226,7 @@ namespace CalroVex.MercuryCommonHistoryService
 
             // Walks backwards so RemoveAt does not shift items that are still to be checked;
             // removes every entry with a matching workid.
+            lock (_lock)
             for (int i = Collection.Count - 1; i >= 0; i--)
             {
                 if (Collection[i].WorkId == workid)
@@ -620,7 +621,7 @@ namespace CalroVex.MercuryCommonHistoryService
         {
             // Clearing first means a second Initialize starts from an empty list rather than
             // adding duplicates.
-            Collection.Clear();
+            lock (_lock) Collection.Clear();
 
             try
             {
