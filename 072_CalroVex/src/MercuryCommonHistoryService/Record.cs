@@ -36,13 +36,12 @@ namespace CalroVex.MercuryCommonHistoryService
             {
                 SamplePanNumber = null;
 
-                // A non-numeric pan number becomes 0, not null, because the TryParse result is
-                // ignored.
+                // A non-numeric pan number leaves SamplePanNumber null.
                 if(ls[13] != null && ls[13].Length > 0)
                 {
                     int tmp;
-                    int.TryParse(ls[13], out tmp);
-                    SamplePanNumber = tmp;
+                    if (int.TryParse(ls[13], out tmp))
+                        SamplePanNumber = tmp;
                     
                 }
             }
@@ -58,13 +57,11 @@ namespace CalroVex.MercuryCommonHistoryService
 
             Datetime = null;     
             // Prefers the ticks column (18) and falls back to the date text column (3). If neither
-            // parses, the constructor returns here, so Datetime, Probe and pan numbers B and C
-            // stay null.
-            if(!GetDateTime(ls[18], ls[3],out DateTime dt))
+            // parses, Datetime stays null.
+            if(GetDateTime(ls[18], ls[3],out DateTime dt))
             {
-                return;
+                Datetime = dt;
             }
-            Datetime = dt;
 
             Probe = ls[19];
 
@@ -75,8 +72,8 @@ namespace CalroVex.MercuryCommonHistoryService
                 if (ls[20] != null && ls[20].Length > 0)
                 {
                     int tmp;
-                    int.TryParse(ls[20], out tmp);
-                    SamplePanNumberB = tmp;
+                    if (int.TryParse(ls[20], out tmp))
+                        SamplePanNumberB = tmp;
                 }
             }
             catch (Exception)
@@ -90,8 +87,8 @@ namespace CalroVex.MercuryCommonHistoryService
                 if (ls[21] != null && ls[21].Length > 0)
                 {
                     int tmp;
-                    int.TryParse(ls[21], out tmp);
-                    SamplePanNumberC = tmp;
+                    if (int.TryParse(ls[21], out tmp))
+                        SamplePanNumberC = tmp;
                 }
             }
             catch (Exception)
@@ -124,14 +121,13 @@ namespace CalroVex.MercuryCommonHistoryService
 
         bool FromDateString(string s, out DateTime dt)
         {
-            // Tries each exact format in the invariant culture; format strings are case-sensitive,
-            // so "YY" and "YYYY" are not year specifiers, and "mm" means minutes.
+            // Tries each exact format in the invariant culture; format strings are case-sensitive.
             return DateTime.TryParseExact(s, 
                                           new[] {
-                                                          "M/d/yyyy", "M/d/yy", "MM/dd/yy", "MM/dd/yyyy", "yy/MM/dd", "yyy-MM-dd", "dd-MMM-YY", "yyyy/mm/dd", "dd/MM/YYYY", "dd/MM/yy", // General cases
+                                                          "M/d/yyyy", "M/d/yy", "MM/dd/yy", "MM/dd/yyyy", "yy/MM/dd", "yyy-MM-dd", "dd-MMM-yy", "yyyy/MM/dd", "dd/MM/yyyy", "dd/MM/yy", // General cases
                                                           "d/M/yy", "d.M.yy", "yyyy-MM-dd", "dd.MM.yy", // Based on trios documentation for the system history column
                                                           "dddd, MMMM d, yyyy", "MMMM d, yyyy", "dddd, d MMMM, yyyy", "d MMMM, yyyy", // Based on repairs
-                                                          "dd MMMM YYYY", "d MMMM yyyy", "dddd, d MMMM yyyy", "dddd, dd MMMM yyyy", "dd.MM.yyyy",
+                                                          "dd MMMM yyyy", "d MMMM yyyy", "dddd, d MMMM yyyy", "dddd, dd MMMM yyyy", "dd.MM.yyyy",
                                                           },
                                           System.Globalization.CultureInfo.InvariantCulture,
                                           System.Globalization.DateTimeStyles.None,
