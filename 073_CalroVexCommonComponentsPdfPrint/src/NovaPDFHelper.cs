@@ -90,13 +90,21 @@ namespace CalroVex.CommonComponents.PdfPrinting
                 // A supplied PrintDocument takes priority and viewToPrint is then ignored; either
                 // way the job goes to the current default printer, which InitializePdfOptions has
                 // just set to the PDF printer.
-                if (documentToPrint != null)
+                try
                 {
-                    documentToPrint.Print();
+                    if (documentToPrint != null)
+                    {
+                        documentToPrint.Print();
+                    }
+                    else
+                    {
+                        viewToPrint.Print(false);
+                    }
                 }
-                else
+                catch
                 {
-                    viewToPrint.Print(false);
+                    AbortPdfPrint(pdfOptions, lastDefaultPrinter);
+                    throw;
                 }
 
                 // Sets printStage through its out parameter, so a failure while finishing is
@@ -136,8 +144,19 @@ namespace CalroVex.CommonComponents.PdfPrinting
                     printStage = NovaPdfPrintStage.PdfPrint;
                     // The default queue is read here because InitializePdfOptions has already made
                     // the PDF printer the default.
-                    var localPrintServer = new System.Printing.LocalPrintServer();
-                    PrintFlowDocument(localPrintServer.DefaultPrintQueue, documentToPrint.DocumentPaginator);
+                    try
+                    {
+                        using (var localPrintServer = new System.Printing.LocalPrintServer())
+                        using (var printQueue = localPrintServer.DefaultPrintQueue)
+                        {
+                            PrintFlowDocument(printQueue, documentToPrint.DocumentPaginator);
+                        }
+                    }
+                    catch
+                    {
+                        AbortPdfPrint(pdfOptions, lastDefaultPrinter);
+                        throw;
+                    }
                 }
 
                 CompletePdfPrint(pdfOptions, lastDefaultPrinter, _loggingObject, out printStage);
@@ -233,7 +252,7 @@ namespace CalroVex.CommonComponents.PdfPrinting
                 }
                 catch (Exception e)
                 {
-                    logger.NotifyNoDialogDebug("PDF PrintFailed to remove the printer after completion. Exception: " + e.InnerException);
+                    logger.NotifyNoDialogDebug("PDF PrintFailed to remove the printer after completion. Exception: " + (e.InnerException ?? e));
                 }
             }
             else
@@ -287,20 +306,23 @@ namespace CalroVex.CommonComponents.PdfPrinting
 
                 //Query system for installed printers
                 var query = new SelectQuery("select * from Win32_Printer");
-                var searcher = new ManagementObjectSearcher(scope, query);
+                using (var searcher = new ManagementObjectSearcher(scope, query))
+                using (var items = searcher.Get())
                 {
-                    var items = searcher.Get();
                     foreach (var item in items)
                     {
-                        if (item is ManagementObject printer)
+                        using (item)
                         {
-                            if (printer["Name"].ToString().Equals(PdfPrinterName, StringComparison.OrdinalIgnoreCase))
+                            if (item is ManagementObject printer)
                             {
-                                // Found existing printer of same name!
-                                logger.NotifyNoDialogDebug("PDF Printer already found (not expected) removing");
-                                printer.Delete();
+                                if (printer["Name"].ToString().Equals(PdfPrinterName, StringComparison.OrdinalIgnoreCase))
+                                {
+                                    // Found existing printer of same name!
+                                    logger.NotifyNoDialogDebug("PDF Printer already found (not expected) removing");
+                                    printer.Delete();
 
-                                break;
+                                    break;
+                                }
                             }
                         }
                     }
@@ -308,7 +330,7 @@ namespace CalroVex.CommonComponents.PdfPrinting
             }
             catch (Exception e)
             {
-                logger.NotifyNoDialogDebug("Exception occured when trying to remove existing printer before starting print to pdf: " + e.InnerException);
+                logger.NotifyNoDialogDebug("Exception occured when trying to remove existing printer before starting print to pdf: " + (e.InnerException ?? e));
             }
         }
 
@@ -398,6 +420,23 @@ namespace CalroVex.CommonComponents.PdfPrinting
         private static void PrintDocumentPaginator(XpsDocumentWriter xpsDocumentWriter, DocumentPaginator document)
         {
             xpsDocumentWriter.Write(document);
+        }
+
+        private static void AbortPdfPrint(Interop.novapiLib.NovaPdfOptions pdfOptions, string lastDefaultPrinter)
+        {
+            try
+            {
+                pdfOptions.RestoreDefaultPrinter();
+                if (!string.IsNullOrEmpty(lastDefaultPrinter) && string.CompareOrdinal(PrintHelper.GetDefaultPrinterName(), lastDefaultPrinter) != 0)
+                {
+                    PrintHelper.SetDefaultPrinter(lastDefaultPrinter);
+                }
+                pdfOptions.DeleteNovaPrinter(PdfPrinterName, PROFILE_IS_PUBLIC);
+            }
+            catch (Exception e)
+            {
+                Trace.WriteLine(e.Message);
+            }
         }
     }
 
