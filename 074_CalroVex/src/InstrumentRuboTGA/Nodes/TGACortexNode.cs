@@ -108,9 +108,9 @@ namespace CalroVex.InstrumentRuboTGA.Nodes
                     GasLine = gasLine,
                     GasNumber = gasNumber
                 });
-                // GasTypeRecords is indexed by gasNumber as a list position, not by record Id, and
+                // GasTypeRecords is searched for the record whose Id is gasNumber, and
                 // is read whether or not the command succeeded.
-                Instrument.Log.Info(2551, string.Format(Resources.LineGasChanged, gasLine, GasTypeRecords[gasNumber].Name));
+                Instrument.Log.Info(2551, string.Format(Resources.LineGasChanged, gasLine, GasTypeRecords?.FirstOrDefault(r => r.Id == gasNumber)?.Name));
           return ic.Result == InstrumentCommandResult.Success;
             });
         }
