@@ -152,7 +152,7 @@ namespace DialogWithTempAndVideoPrompt
             TimeSpan timeLeft = new TimeSpan(0, 0, (int)timeOfDialog.TotalSeconds - (int)elapsed.TotalSeconds);
             if (timeLeft.TotalSeconds > 0)
             {
-                string niceFormat = string.Format("{0:mm\\:ss}", timeLeft);
+                string niceFormat = string.Format("{0:00}:{1:00}", (int)timeLeft.TotalMinutes, timeLeft.Seconds);
                 TimerText.Text = "Time Remaining " + niceFormat;
                 double progressValue = timeOfDialog.TotalSeconds - timeLeft.TotalSeconds;
                 // Progress is elapsed time as a percentage, truncated. For example, 30 of 120
@@ -276,7 +276,7 @@ namespace DialogWithTempAndVideoPrompt
         {
             if (commandLineDictionay.ContainsKey("video") && File.Exists(commandLineDictionay["video"]))
             {
-                VideoPlayer.Source = new Uri(commandLineDictionay["video"]);
+                VideoPlayer.Source = new Uri(Path.GetFullPath(commandLineDictionay["video"]));
                 VideoPlayer.Visibility = Visibility.Visible;
                 VideoButton.Visibility = Visibility.Collapsed;
                 OKButton.Visibility = Visibility.Collapsed;
