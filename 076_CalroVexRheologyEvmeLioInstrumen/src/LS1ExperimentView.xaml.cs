@@ -80,8 +80,8 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI
         #region IDispose
 
         /// <summary>
-        /// Unsubscribe detaches only the data-provider and active-document handlers. The
-        /// load-completed, view-closed and removal handlers stay attached.
+        /// Unsubscribe detaches the data-provider, load-completed, active-document and view-closed
+        /// handlers. The removal handler stays, as a document's window is disposed before its removal.
         /// </summary>
         public void Dispose()
         {
@@ -217,10 +217,12 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI
         private void Unsubscribe()
         {
             _eventHub.Ls1GraphDataProviderChanged -= OnLs1GraphDataProviderChanged;
+            _eventHub.Ls1DataLoadCompleted -= OnLs1DataLoadCompleted;
             IDocViewApp app = MainApp.App as IDocViewApp;
             if (app != null)
             {
                 app.ActiveDocumentChanged -= OnActiveDocumentChanged;
+                app.DocumentViewClosed -= OnDocumentViewClosed;
             }
         }
 
