@@ -89,6 +89,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.Ls1GraphPanel
         {
             if (disposing)
             {
+                _eventHub.ActiveDocumentChanged -= OnActiveDocumentChanged;
                 if (components != null)
                 {
                     components.Dispose();
