@@ -104,6 +104,7 @@ public class ClampedBendingDualShapeTypeParametersViewModel : ParametersViewMode
         base.Refresh();
         NotifyPropertyChanged(nameof(Length));
         NotifyPropertyChanged(nameof(Width));
+        NotifyPropertyChanged(nameof(Thickness));
         NotifyPropertyChanged(nameof(PoissonsRatio));
         NotifyPropertyChanged(nameof(Direction));
     }
