@@ -96,7 +96,7 @@ public class FourPointBendingShapeTypeParametersViewModel : ParametersViewModelB
     }
 
     /// <summary>
-    /// outerLength is filled from Length, and Length2 is not included in the arguments sent.
+    /// outerLength is filled from Length2.
     /// </summary>
     protected override SpecimenParameterEventArgs GetSpecimenData()
     {
@@ -105,7 +105,7 @@ public class FourPointBendingShapeTypeParametersViewModel : ParametersViewModelB
            width: Width,
            thickness: Thickness,
            outerDiameter: 0,
-           outerLength: Length,
+           outerLength: Length2,
            poissonRatio: 0,
            stressConstant: 0,
            strainConstant: 0);
