@@ -19,6 +19,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel
         private IImageExportSupport _imageExportSupport;
         private IResultsDoc _resultsDoc;
         private Timer _viewValidCheckTimer;
+        private bool _disposed;
 
         private BitmapImage _graphBitmap;
 
@@ -50,6 +51,11 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel
             // from hooking the event twice and keeps the hook apart from bitmap updates.
             lock (_bitmapLock)
             {
+                if (_disposed || _imageExportSupport != null)
+                {
+                    return;
+                }
+
                 IAppView view = ((IResultsDocEx)_resultsDoc).GetRunningView(AppViewType.Graph)?.PhysicalView;
 
                 if (view != null)
@@ -70,11 +76,16 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel
 
         public void Dispose()
         {
-            // Only unhooks the graph event; if no graph view was found yet, the polling timer is
-            // left running.
-            if (_imageExportSupport != null)
+            // Stops the polling timer and unhooks the graph event if one was hooked.
+            lock (_bitmapLock)
             {
-                _imageExportSupport.BitmapChanged -= OnBitmapChanged;
+                _disposed = true;
+                _viewValidCheckTimer.Stop();
+                _viewValidCheckTimer.Dispose();
+                if (_imageExportSupport != null)
+                {
+                    _imageExportSupport.BitmapChanged -= OnBitmapChanged;
+                }
             }
         }
 
