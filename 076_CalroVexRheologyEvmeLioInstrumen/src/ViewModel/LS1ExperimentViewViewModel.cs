@@ -215,9 +215,8 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel
         /// </summary>
         private void OnWaveFormDataReceived(object sender, WaveformData e)
         {
-            // Waveform data is accepted once per view model. Any later event, even one that
-            // carries a waveform setup, is ignored, so setup data missing from the first event is
-            // never filled in from a later one.
+            // Waveform data is accepted once per view model. A later event is used only to fill
+            // in setup data that was missing from the first event.
             if (!_waveformDataReceived)
             {
                 _stepIndex++;
@@ -226,11 +225,11 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.ViewModel
                 ExperimentStepItems.Add(wavParaSTVM);
                 ExperimentTestStepsViewModel.AddExperimentStepItem(wavParaSTVM);
                 _waveformDataReceived = true;
-                // This has to run after the step is added to ExperimentStepItems, because
-                // TryGetWaveformSetupData looks the step up in that collection and does nothing if
-                // it is not there yet.
-                TryGetWaveformSetupData(e);
             }
+            // This has to run after the step is added to ExperimentStepItems, because
+            // TryGetWaveformSetupData looks the step up in that collection and does nothing if
+            // it is not there yet.
+            TryGetWaveformSetupData(e);
         }
 
         /// <summary>
