@@ -143,9 +143,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
             // plain assignment would give the same result.
             this.GUID = new Guid(other.GUID.ToByteArray());
             this.NumberofPoints = other.NumberofPoints;
-            // Clearing first matters because the list may be shared with the source calibration,
-            // and that list gets emptied as well.
-            this.DualDeltaTList.Clear();
+            // The list may be shared with the source calibration, so it is replaced, not cleared.
             this.DualDeltaTList = other.DualDeltaTList.Clone() as List<SDTDualDeltaTPoints>;
             this.TimeApplied = other.TimeApplied;
         }
@@ -156,8 +154,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         /// <returns>A clone of the set command.</returns>
         public override object Clone()
         {
-            // Passing null makes the constructor allocate an empty list, so CopyFrom has a list to
-            // clear.
+            // Passing null makes the constructor allocate an empty list before CopyFrom runs.
             SDTCmdSetDualDeltaTCalibrationCommand command = new SDTCmdSetDualDeltaTCalibrationCommand(null);
             command.CopyFrom(this);
             return command;
