@@ -36,6 +36,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         public override void ReadFromBinary(BinaryReader reader, int instrumentVersion)
         {
             DualWeightList.Clear();
+            NumberofPoints = 0;
             base.ReadFromBinary(reader, instrumentVersion);
             // An empty reply means no calibration is stored; GUID is set to empty and nothing more
             // is read.
@@ -45,8 +46,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
                 return;
             }
             GUID = new Guid(reader.ReadBytes(16));
-            // An all-zero GUID ends the read before the point count, so NumberofPoints keeps its
-            // earlier value.
+            // An all-zero GUID ends the read before the point count, so NumberofPoints stays 0.
             if (GUID == new Guid())
                 return;
             NumberofPoints = reader.ReadInt32();
@@ -118,7 +118,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         #region ICloneable Implementation
 
         /// <summary>
-        /// NumberofPoints is not copied here, so a clone keeps the default count of 0.
+        /// NumberofPoints is copied along with the list of points.
         /// </summary>
         public override void CopyFrom(object o)
         {
@@ -129,6 +129,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
 
             GUID = new Guid(original.GUID.ToByteArray());
             DualWeightList = original.DualWeightList.Clone() as List<SDTDualWeightPoints>;
+            NumberofPoints = original.NumberofPoints;
             TimeApplied = original.TimeApplied;
         }
 
