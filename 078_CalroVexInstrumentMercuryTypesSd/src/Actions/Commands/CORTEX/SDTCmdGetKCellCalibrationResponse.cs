@@ -135,7 +135,11 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
 
         public override string ToString()
         {
-            // Throws when the list is empty, since it reads the first entry without a check.
+            // Shows only the first entry, or says that there is none.
+            if (TemperatureTableList.Count == 0)
+            {
+                return "SDTCmdGetKCellCalibrationResponse: no entries";
+            }
             return "SDTCmdGetKCellCalibrationResponse: " +
             "Cell Constant = " + TemperatureTableList[0].CellConstant.ToString() +
             " Temperature = " + TemperatureTableList[0].Temperature.ToString();
