@@ -70,6 +70,7 @@ namespace Trios.Graph
                         else
                         {
                             message = string.Format(Properties.Resources.FailLoadPresentationSettings, filename, log);
+                            return false;
                         }
                     }
                 }
@@ -91,9 +92,8 @@ namespace Trios.Graph
                     throw;
                 }
 
-                // True is returned even when FastDeserialize reported failure; in that case the
-                // only sign of failure is a non-empty message, and the file is not added to the
-                // MRU list.
+                // True is returned only when FastDeserialize succeeded; a format failure returns
+                // false with the loader's message, and the file is not added to the MRU list.
                 return true;
             }
             else
@@ -763,14 +763,17 @@ namespace Trios.Graph
             {
                 string message;
                 ushort notificationNumber;
-                // A false result covers both a missing file and an unreadable one, and both show
-                // the missing-file warning. A format failure returns true and is treated as a
-                // success.
+                // A false result covers a missing file, an unreadable one and a format failure.
+                // Known I/O errors are notified with their number, a format failure shows the
+                // loader's message, and a missing file shows the missing-file warning.
                 if (!LoadPresentationSettings(PresentationSettings, filename, addToMru, out message, out notificationNumber))
                 {
-                    string msg = string.Format(Properties.Resources.GraphPanelFileMissingError, filename);
-                    TAMessageBox.Show(GraphTab, Properties.Resources.GraphPanelLoadPresentationSettings, msg,
-                        MessageBoxIcon.Warning);
+                    if (notificationNumber > 0)
+                        EuphylliaAppWrap.Instance.NotifyDialog(NotificationLevel.Error, notificationNumber, message, null, false, false, null);
+                    else
+                        TAMessageBox.Show(GraphTab, Properties.Resources.GraphPanelLoadPresentationSettings,
+                            string.IsNullOrEmpty(message) ? string.Format(Properties.Resources.GraphPanelFileMissingError, filename) : message,
+                            MessageBoxIcon.Warning);
                 }
                 else // Was successful
                 {
