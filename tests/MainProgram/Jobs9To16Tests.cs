@@ -82,6 +82,22 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(17, options.SmoothingWindowPoints);
         }
 
+        /// <summary>Job 11: the analysis page confirmed unedited keeps the stored window percents, such as the factory 1 % (shown as 44.02).</summary>
+        [Fact]
+        public void TheAnalysisPageConfirmedUneditedKeepsTheWindowPercents()
+        {
+            using var host = new JobsHost();
+            Directory.CreateDirectory(Path.Combine(host.Folder, "Analysis"));
+            var options = AnalysisOptions.Instance;
+            options.SmoothingWindowPercent = options.DerivativeWindowPercent = options.SecondDerivativeWindowPercent = 1;
+            using (var panel = new AnalysisOptionsPanel())
+                Assert.True(panel.SaveDataChanges(true));
+
+            Assert.Equal(1, options.SmoothingWindowPercent, 9);
+            Assert.Equal(1, options.DerivativeWindowPercent, 9);
+            Assert.Equal(1, options.SecondDerivativeWindowPercent, 9);
+        }
+
         /// <summary>
         /// Job 11: the units page (PropertiesSettingsPanel), laid out as LoadUnitViewInOrder lays it out over the application's
         /// units (ApplicationPreferences.Units, the variables handler's preferences; both read EuphylliaAppWrap, where Mono
