@@ -83,6 +83,32 @@ namespace CalroVex.Tests.ConnectionManager
         }
 
         [Fact]
+        public void AddingAnInstrumentKeepsOkOffWhileTheSerialNumberHasAForbiddenCharacter()
+        {
+            File.WriteAllText("InstrumentStandIn.xml", "<Document><Instrument>NGDSC</Instrument><Instrument>DHR2</Instrument></Document>");
+            try
+            {
+                using (var form = new AddInstForm(null))
+                {
+                    All(form).OfType<ComboBox>().Single().SelectedIndex = InstrumentVeiw.TypeList.IndexOf(NetworkInstrument.ThermalType) - 1;
+                    All(form).OfType<TextBox>().Single(t => t.Name == "txtIP").Text = "127.0.0.2";
+                    All(form).OfType<TextBox>().Single(t => t.Name == "txtName").Text = "DSC 2500";
+                    TextBox serial = All(form).OfType<TextBox>().Single(t => t.Name == "txtSerialNo");
+                    serial.Text = "DSC#0044";
+                    Call(form, "InputValidating", serial, new System.ComponentModel.CancelEventArgs());
+                    Assert.False(Button(form, "OK").Enabled);
+                    serial.Text = "DSC0044";
+                    Call(form, "InputValidating", serial, new System.ComponentModel.CancelEventArgs());
+                    Assert.True(Button(form, "OK").Enabled);
+                }
+            }
+            finally
+            {
+                File.Delete("InstrumentStandIn.xml");
+            }
+        }
+
+        [Fact]
         public void TheLauncherStartsNavigatorWithTheChosenRheometersAddress()
         {
             string navigator = Path.GetDirectoryName(typeof(ConnectionHelper).Assembly.Location);
