@@ -197,6 +197,23 @@ namespace CalroVex.Tests.MainProgram
             });
         }
 
+        /// <summary>A variable removed from a zone whose points are all gone: its sheet drops the variable's column.</summary>
+        [Fact]
+        public void ASheetWithNoRowsDropsTheColumnOfARemovedVariable()
+        {
+            WithApp(() =>
+            {
+                var doc = Opened(ProcedureType.TestOscillation, (VariableConstants.Temperature, VariableConstants.HeatFlow, 20));
+                var grid = Sheet(doc, doc.Results[0]);
+                var matrix = doc.Results[0].Matrix;
+                matrix.RemoveAllPoints();
+
+                matrix.RemoveVariable(VariableConstants.HeatFlow);
+
+                Assert.Equal("#|A Temperature °C|", Shown(grid));
+            });
+        }
+
         /// <summary>The sheet's Delete Row of its first two rows, of four points the second of which has a comment: the comment
         /// goes with its row, and no point left has it.</summary>
         [Fact]
