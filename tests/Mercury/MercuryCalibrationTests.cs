@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Security.Principal;
 using System.Threading.Tasks;
@@ -78,6 +80,21 @@ namespace CalroVex.Tests.Mercury
         public void ATmaTemperatureCalibrationIsAppliedToItsCortex()
         {
             AppliedOnTheCortex(new MercuryTmaInstrument(), "TMA", new TmaCmdGetTempCalResponse());
+        }
+
+        [Fact]
+        public void AClonedSdtDualWeightCalibrationWritesAllItsPoints()
+        {
+            var calibration = new SDTCmdGetDualWeightCalibrationResponse { GUID = Guid.NewGuid(), NumberofPoints = 2 };
+            calibration.DualWeightList.Add(new SDTDualWeightPoints { Temperature = 100, SampleWeight = 1, ReferenceWeight = 2 });
+            calibration.DualWeightList.Add(new SDTDualWeightPoints { Temperature = 200, SampleWeight = 3, ReferenceWeight = 4 });
+
+            var stream = new MemoryStream();
+            ((SDTCmdGetDualWeightCalibrationResponse)calibration.Clone()).WriteToBinary(new BinaryWriter(stream), 4);
+            stream.Position = 0;
+            var read = new SDTCmdGetDualWeightCalibrationResponse();
+            read.ReadFromBinary(new BinaryReader(stream), 4);
+            Assert.Equal(new float[] { 100, 200 }, read.DualWeightList.Select(p => p.Temperature));
         }
     }
 }
