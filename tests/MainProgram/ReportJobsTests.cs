@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
+using CalroVex.Common.PublicInterfaces.Reports.Model.Interfaces.Adapters;
+using CalroVex.Common.RenmeDor;
 using CalroVex.Common.ReportViews.Classes.Views;
 using CalroVex.CommonComponents.ApplicationSupport.ExperimentDetails;
 using CalroVex.CommonComponents.Graph;
@@ -110,6 +112,27 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(new[] { ElementType.Experiment, ElementType.Sample, ElementType.Procedure },
                 new[] { view.Tree.Nodes.Find(0L).ElementType, view.Tree.Nodes.Find(1L).ElementType, view.Tree.Nodes.Find(2L).ElementType });
             Assert.Equal(0L, view.Tree.Nodes.Find(1L).ParentId);
+        }
+
+        /// <summary>Job 8: a report's table of a file's visible parameters (ReportViewService's ParametersVisibleAdapter)
+        /// keeps its row count while the report reads its cells, so no row is left out when the table is filled again.</summary>
+        [Fact]
+        public void AVisibleParametersTableKeepsAllItsRowsWhileItsCellsAreRead()
+        {
+            using var host = new JobsHost();
+            var file = new ResultsFileAr();
+            file.CreateDefaultObjects();
+            var info = Activator.CreateInstance(Trios.GetType("Trios.Reports.Classes.ViewSupport.ViewInformation"), null, Guid.NewGuid(), null, new ResultsDoc(file, null));
+            var parameters = new ParameterInformationList(ParameterInformationExportMode.All,
+                ParameterInformation.CreateSection("Sample", isVisible: true), ParameterInformation.CreateString("A", name: "Name"), ParameterInformation.CreateString("1 mg", name: "Mass"));
+            var table = (ITableAdapter<ElementType>)Activator.CreateInstance(Trios.GetType("Trios.Reports.Classes.Adapters.ParametersVisibleAdapter"),
+                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { info, parameters }, null);
+
+            var names = new List<string>();
+            for (int row = 0; row < table.NumRows; row++)
+                names.Add(table.Cell(row, 0));
+            Assert.Equal(new[] { "Sample", "Name", "Mass" }, names);
+            Assert.Equal(3, table.NumRows);
         }
     }
 }
