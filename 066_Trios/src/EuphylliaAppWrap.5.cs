@@ -1039,11 +1039,10 @@ namespace Trios
                 {
                     if (!ToolWindowPresent("RealTimePanel"))
                     {
-                        // When online, calling toggle twice brings the panel to the front. Hide
-                        // does nothing for a window that is not present, so the net effect is that
-                        // the panel is shown.
+                        // When online, the toggle creates and shows the panel, and the show call
+                        // then activates it, bringing it to the front.
                         ToggleToolWindowViewState("RealTimePanel");
-                        ToggleToolWindowViewState("RealTimePanel"); // this bring the window to the front
+                        ShowToolWindow("RealTimePanel"); // this bring the window to the front
                     }
                 }
                 else
