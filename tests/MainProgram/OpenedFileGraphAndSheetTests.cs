@@ -234,6 +234,24 @@ namespace CalroVex.Tests.MainProgram
             });
         }
 
+        /// <summary>A sheet's Show Statistics, as the ribbon asks of it, with two of its rows selected and statistics not yet
+        /// shown: the item is offered.</summary>
+        [Fact]
+        public void ShowStatisticsIsOfferedForSelectedRows()
+        {
+            WithApp(() =>
+            {
+                var doc = Opened(ProcedureType.TestOscillation, (VariableConstants.Temperature, VariableConstants.HeatFlow, 20));
+                var grid = Sheet(doc, doc.Results[0]);
+                grid.Rows[0].Selected = grid.Rows[1].Selected = true;
+                var sheet = EuphylliaAppWrap.Instance.MainForm.Controls.OfType<SpreadTab>().Single();
+                var item = new MenuItemWrapper("ShowStatistics");
+
+                sheet.TweakMenuItem(item);
+                Assert.True(item.Enabled);
+            });
+        }
+
         /// <summary>A sheet's paste of tab-separated text whose second line has fewer values than its first: each line
         /// fills as many cells as it has values.</summary>
         [Fact]
