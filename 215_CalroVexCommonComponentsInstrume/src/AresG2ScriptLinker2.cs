@@ -199,6 +199,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                         // A step-level merge setting overrides the sample's setting for every
                         // later step as well, since the flag is not reset per step.
                         bMergeFlag = ((SuperValue)mergeSim).GetBool();
+                        progMain.Add(addSetInt(ScriptRegDef.MergeZones, bMergeFlag ? 1 : 0, ref seqNum));
                     }
                 }
 

@@ -369,7 +369,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
                 {
                     Scalar scalar = ((CalroVex.CommonComponents.General.IHasScalars)procedure).ScalarPool[ScalarIds.ProcedureMergeSimiliar];
                     if (scalar != null)
+                    {
                         bMergeFlag = scalar.GetBool();
+                        acsList.Add(addSetInt(ScriptRegDef.MergeZones, bMergeFlag ? 1 : 0, ref seqNum));
+                    }
                 }
                 //generate testid
                 AresTestID testId = AresTartTest.GetAresTestID(procedure.ProcedureType, procedure.RampType);
@@ -608,8 +611,8 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
             // sync with other instruments...
             binOps.Add(addSetInt(ScriptRegDef.CurrStep, -1, ref seqNum));
-            // bMergeFlag here comes from the sample only; per-step overrides are applied later,
-            // during step building.
+            // bMergeFlag here comes from the sample only; per-step overrides are written later,
+            // in the step that sets them.
             binOps.Add(addSetInt(ScriptRegDef.MergeZones, bMergeFlag ? 1 : 0, ref seqNum));
 
             GapClosureOptions(geom, binOps, tartInstr, ref seqNum);

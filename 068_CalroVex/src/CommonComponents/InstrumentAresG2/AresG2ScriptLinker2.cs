@@ -224,7 +224,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
                     // Once a step overrides the merge flag, the override carries over to all later
                     // steps that do not override it. ProgInit has already written the sample-level
                     // value at this point.
-                    if (scMergeZone != null) bMergeFlag = scMergeZone.GetBool();
+                    if (scMergeZone != null)
+                    {
+                        bMergeFlag = scMergeZone.GetBool();
+                        binOps.Add(addSetInt(ScriptRegDef.MergeZones, bMergeFlag ? 1 : 0, ref seqNum));
+                    }
                 }
 
                 AresTestID iTestID = AresTartTest.GetAresTestID(step.ProcedureType, step.RampType);
