@@ -258,7 +258,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
             // ManualFlag is set before the script is launched.
             if ( isRunning == false && dmaInstr.IsOnline ) {
                 dmaCntrl.ManualFlag = true;  // tells stateMachine
-                return dmaInstr.TartUI.DoScript(manualOscScriptName);
+                if (dmaInstr.TartUI.DoScript(manualOscScriptName))
+                    return true;
+                dmaCntrl.ManualFlag = false;
             }
             return false;
         }

@@ -207,7 +207,9 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.DMACommand
             if (!isRunning && dmaInstr.IsOnline)
             {
                 dmaCntrl.ManualFlag = true;
-                return dmaInstr.TartUI.DoScript(manualOscScriptName);
+                if (dmaInstr.TartUI.DoScript(manualOscScriptName))
+                    return true;
+                dmaCntrl.ManualFlag = false;
             }
             return false;
         }
