@@ -174,7 +174,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2 {
 
 
         public virtual void CloseConnection() {
-            SuperTart.Disconnect();
+            if ( SuperTart != null ) SuperTart.Disconnect();
             if ( SuperTart != null ) SuperTart.KillTart();
         }
 
