@@ -170,6 +170,38 @@ namespace CalroVex.Tests.TartUI
             }
         }
 
+        /// <summary>A step set to merge similar steps into a single zone, the sample leaving it off: the run sends the step's
+        /// setting to the instrument's merge register.</summary>
+        [Fact]
+        public void AStepsMergeSimilarSettingReachesTheInstrument()
+        {
+            using var host = new Host();
+            var instrument = AresG2StandIn.Start(Address);
+            try
+            {
+                var ares = Connect(host);
+                instrument.SetValue((int)TocDef.stestpwr, 0, 0);
+                instrument.SetValue((int)TocDef.CntrlAdcInputs1G, 0, 0x600);
+                instrument.SetValue((int)TocDef.StatBitsLower, 0, 1);
+                Assert.True(SpinWait.SpinUntil(() => ares.MotorControl.MotorPower && ares.TransducerControl.XducerPower, 5000));
+                var doc = new Trios.ResultsDoc(ares.CreateExperiment(), ares);
+                doc.Geometry = ares.GeometryFactory.Create(GeometryType.ParallelPlate);
+                host.ActiveDoc = doc;
+                var step = doc.Procedure.GetStep(0);
+                step.ScalarPool.MainBucket.Add(new Scalar(ScalarIds.ProcedureMergeSimiliar, Guid.Empty, Guid.Empty, ValueStorageType.Bool, false, false, "true", true, true, false, true));
+                var tart = ares.SuperTart;
+                var status = new List<int>();
+                tart.TartDic[TocDef.SEQ_1_STAT].OnValueChanged += (tw, td) => status.Add(tart.TartDic.GetTV(TocDef.SEQ_1_STAT).GetInt());
+                Assert.True(ares.RunTest(doc), string.Join("\n", host.Notifications));
+                WaitFor(() => status.Contains(Ended));
+                Assert.Equal(1.0, instrument.Variables[(int)ScriptRegDef.MergeZones][0]);
+            }
+            finally
+            {
+                AresG2StandIn.Stop(Address);
+            }
+        }
+
         /// <summary>A parallel plate typed on the geometry page as the user types it (the New Geometry wizard's dimensions page, in
         /// the units the G2 sets on connect), the stage's gap at 0.5 mm: the run sends the diameter and the measured gap in
         /// millimetres, and the stage holds its gap in metres.</summary>
