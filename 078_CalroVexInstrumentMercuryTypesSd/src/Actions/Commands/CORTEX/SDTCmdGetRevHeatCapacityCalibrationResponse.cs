@@ -62,6 +62,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
             ////Read in temperature/heatcapacity 
             ////OK to call at all times - method will handle length check
             this.RevHeatCapacityTable.Clear();
+            this.RevHeatCapacityTableRows = 0;
 
             //if there is no GUID then this is not a valid calibration.
             //length will always be >0 currently, but just checking the length now could cause problems in the future
@@ -77,7 +78,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
             // bytes.
             this.GUID = new System.Guid(reader.ReadBytes(16));
             // An all-zero GUID marks no valid calibration, and nothing after it is read, so the
-            // row count and the time applied keep their earlier values.
+            // time applied keeps its earlier value.
             if (this.GUID == Guid.Empty)
             {
                 return;
