@@ -135,7 +135,7 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
 
         public override string ToString()
         {
-            return "SDTCmdGetWeightCalibrationResponse";
+            return "SDTCmdSetWeightCalibrationCommand";
         }
 
         /// <summary>
