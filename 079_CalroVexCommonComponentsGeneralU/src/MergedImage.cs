@@ -1,4 +1,6 @@
+using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
 
 
 namespace CalroVex.CommonComponents.GeneralUI
@@ -20,7 +22,7 @@ namespace CalroVex.CommonComponents.GeneralUI
                     g.DrawImage(bitmapToMerge, new Rectangle(0, 0, 16, 16));
                 }
 
-                return new Icon(Icon.FromHandle(bitmap.GetHicon()), new Size(16, 16));
+                return IconFromBitmap(bitmap);
             }
         }
 
@@ -35,7 +37,28 @@ namespace CalroVex.CommonComponents.GeneralUI
                     g.DrawImage(bitmapToMerge, new Rectangle(0, 0, 16, 16));
                 }
 
-                return new Icon(Icon.FromHandle(bitmap.GetHicon()), new Size(16, 16));
+                return IconFromBitmap(bitmap);
+            }
+        }
+
+        [DllImport("user32.dll", SetLastError = true)]
+        private static extern bool DestroyIcon(IntPtr hIcon);
+
+        private static Icon IconFromBitmap(Bitmap bitmap)
+        {
+            IntPtr hIcon = bitmap.GetHicon();
+            try
+            {
+                using (Icon temp = Icon.FromHandle(hIcon))
+                {
+                    return new Icon(temp, new Size(16, 16));
+                }
+            }
+            finally
+            {
+                // DestroyIcon is in user32, which only Windows has.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    DestroyIcon(hIcon);
             }
         }
 
