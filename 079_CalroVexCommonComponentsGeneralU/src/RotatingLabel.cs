@@ -43,9 +43,9 @@ namespace CalroVex.CommonComponents.GeneralUI
         public int Angle
         {
             get { return _angle; }
-            // Resizes to fit the text at the new angle; a changed Size raises OnResize, which
-            // rebuilds the paint rectangles.
-            set { _angle = value; CalculateSize(); }
+            // Resizes to fit the text at the new angle and rebuilds the paint rectangles, which
+            // depend on the angle even when the size stays the same.
+            set { _angle = value; CalculateSize(); SetControlSizes(); Invalidate(); }
         }
 
         [Category("Appearance")]
@@ -53,7 +53,7 @@ namespace CalroVex.CommonComponents.GeneralUI
         public string RichTextPackage
         {
             get { return _richTextPackage; }
-            set { _richTextPackage = value; CalculateSize(); }
+            set { _richTextPackage = value; CalculateSize(); Invalidate(); }
         }
 
         [Category("Appearance")]
