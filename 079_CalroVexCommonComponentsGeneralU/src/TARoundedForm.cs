@@ -177,8 +177,8 @@ namespace CalroVex.CommonComponents.GeneralUI
             if (!loadFromFile && CenterOn != null)
             {
                 p = new Point(
-                    CenterOn.Left + CenterOn.Width / 2,
-                    CenterOn.Top + CenterOn.Height / 2);
+                    CenterOn.Width / 2,
+                    CenterOn.Height / 2);
                 p = CenterOn.PointToScreen(p);
                 p.Offset(-Width / 2, -Height / 2);
 
@@ -223,6 +223,8 @@ namespace CalroVex.CommonComponents.GeneralUI
         /// </summary>
         private void CreateRoundRegion()
         {
+            if (_regionHandle != IntPtr.Zero)
+                DeleteObject(_regionHandle);
             _regionHandle = CreateRoundRectRgn(1, 1, Width, Height, 15, 15);
             Region = System.Drawing.Region.FromHrgn(_regionHandle);
         }
@@ -341,8 +343,11 @@ namespace CalroVex.CommonComponents.GeneralUI
             if( disposing && components != null )
             {
                 components.Dispose();
-
+            }
+            if (_regionHandle != IntPtr.Zero)
+            {
                 DeleteObject(_regionHandle);
+                _regionHandle = IntPtr.Zero;
             }
             base.Dispose( disposing );
         }
