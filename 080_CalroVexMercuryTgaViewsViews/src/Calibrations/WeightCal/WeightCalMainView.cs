@@ -41,6 +41,11 @@ namespace CalroVex.MercuryTgaViews.Views.Calibrations.WeightCal
                 AutoTab.IsSelected = false;
                 SemiTab.IsSelected = true;
             }
+            else
+            {
+                SemiTab.IsSelected = false;
+                AutoTab.IsSelected = true;
+            }
         }
 
     }
