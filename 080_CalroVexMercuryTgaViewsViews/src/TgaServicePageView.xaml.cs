@@ -36,12 +36,19 @@ namespace CalroVex.MercuryTgaViews.Views
 
         private void Button_Click_1(object sender, System.Windows.RoutedEventArgs e)
         {
+            if (!float.TryParse(TotalFlowTextBox.Text, out float flowRate) || !int.TryParse(PrimaryGasComboBox.Text, out int primaryChannel)
+                || !float.TryParse(PrimaryPercentTextBox.Text, out float primaryPercent) || !int.TryParse(SecondaryGasComboBox.Text, out int secondaryChannel))
+            {
+                Utils.TAMessageBox.Show("Please enter valid numeric values for the Blending command.", "CalroVex TRIOS", System.Windows.Forms.MessageBoxIcon.Information, "");
+                return;
+            }
+
             Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.BlendingGDM.MercuryBlendingGDMSetSampleFlowRateAction _action = new Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands.BlendingGDM.MercuryBlendingGDMSetSampleFlowRateAction
             {
-                FlowRate = float.Parse(TotalFlowTextBox.Text),
-                PrimaryChannel = (Thermal.Mercury.InstrumentSupport.BlendingChannelSelectionEnum)int.Parse(PrimaryGasComboBox.Text),
-                PrimaryGasPercent = float.Parse(PrimaryPercentTextBox.Text),
-                SecondaryChannel = (Thermal.Mercury.InstrumentSupport.BlendingChannelSelectionEnum)int.Parse(SecondaryGasComboBox.Text)
+                FlowRate = flowRate,
+                PrimaryChannel = (Thermal.Mercury.InstrumentSupport.BlendingChannelSelectionEnum)primaryChannel,
+                PrimaryGasPercent = primaryPercent,
+                SecondaryChannel = (Thermal.Mercury.InstrumentSupport.BlendingChannelSelectionEnum)secondaryChannel
             };
 
             // The command is sent with a null second argument; anything but Success is reported to
@@ -57,13 +64,19 @@ namespace CalroVex.MercuryTgaViews.Views
 
         private void Button_Click_3(object sender, System.Windows.RoutedEventArgs e)
         {
-            // SelectedItem is null when nothing is chosen, and the cast to the enum then throws.
-            ViewModel.Model.BlendingGdm.Gas3Type = (Thermal.Mercury.InstrumentSupport.MercurySourceTwoGasType)Gas3TypeComboBox.SelectedItem;
+            // SelectedItem is null when nothing is chosen, and then nothing is set.
+            if (Gas3TypeComboBox.SelectedItem is Thermal.Mercury.InstrumentSupport.MercurySourceTwoGasType gas3Type)
+            {
+                ViewModel.Model.BlendingGdm.Gas3Type = gas3Type;
+            }
         }
 
         private void Button_Click_4(object sender, System.Windows.RoutedEventArgs e)
         {
-            ViewModel.Model.BlendingGdm.Gas4Type = (Thermal.Mercury.InstrumentSupport.MercurySourceTwoGasType)Gas4TypeComboBox.SelectedItem;
+            if (Gas4TypeComboBox.SelectedItem is Thermal.Mercury.InstrumentSupport.MercurySourceTwoGasType gas4Type)
+            {
+                ViewModel.Model.BlendingGdm.Gas4Type = gas4Type;
+            }
         }
     }
 }
