@@ -189,11 +189,11 @@ namespace CalroVex.Common.JsonExport
             }
             // Exists is read from the cached state, so a file created after the FileInfo was made
             // may report false until it is refreshed.
+            file?.Refresh();
             if (file != null && file.Exists)
             {
                 // FileInfo caches its length, so it must be refreshed before every read. The >> 10
                 // turns bytes into whole kilobytes, for example 5000 bytes gives 4 KB.
-                file.Refresh();
                 return string.Format(CultureInfo.InvariantCulture, "Writing file {0} ({1} KB)", path, file.Length >> 10);
             }
             return null;
