@@ -351,7 +351,7 @@ namespace CalroVex.ElsaFen.NGDSC.Calibrations
 				//
 				// type of heat flow
 				//
-				calData.heatFlowType = tciSet[0].MyHf.ToString();               
+				calData.heatFlowType = (tciSet.Count > 0) ? tciSet[0].MyHf.ToString() : TempCalType.HeatFlow.ToString();
 				//
 				// material
 				//
