@@ -158,7 +158,7 @@ namespace CalroVex.ElsaFen.NGDSC
                 bool thisSuccess = helper.PreRead(out thisVersion, out thisByteCount);
                 if (thisSuccess)
                 {
-                    FastReadContent(reader, log, thisVersion, thisByteCount, o);
+                    thisSuccess = FastReadContent(reader, log, thisVersion, thisByteCount, o);
                     // PostRead runs only after a successful PreRead, so a failed header leaves the
                     // stream where PreRead left it.
                     helper.PostRead();
