@@ -228,9 +228,8 @@ namespace CalroVex.ElsaFen.NGDSC
                     IResultsZone resultsZone = resultsFileDSCSeiko.AddZone(ProcedureType.Unknown,
                         ResultsFile.AddDefaultVariables.None);
 
-                    // The last legend entry never adds a variable; a data column of that type gets
-                    // no variable here even though values are still set for it below.
-                    for (int i = 0; i < legend.Length - 1; ++i)
+                    // Each legend entry of a known type adds one variable; other entries add none.
+                    for (int i = 0; i < legend.Length; ++i)
                     {
                         switch (legend[i])
                         {
