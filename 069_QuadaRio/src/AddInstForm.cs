@@ -187,8 +187,9 @@ namespace QuadaRio
       var instType = InstrumentVeiw.TypeList[this.cmbInstType.SelectedIndex + 1];
 
       // The IP check runs first and may fill serial, name and location from the instrument before
-      // they are checked. A failing check stops the chain, and no error icons are set.
-      return this.DoValidate(this.txtIP, false)
+      // they are checked. A failing check stops the chain. Only a typed address shows its error
+      // icon, so a bad one keeps OK off once the fields are edited again.
+      return this.DoValidate(this.txtIP, this.txtIP.Text.Length > 0)
              && (!ConnectionHelper.IsNgThermal(instType) || this.DoValidate(this.numericUpDown1, false))
              && this.DoValidate(this.txtSerialNo, false)
              && this.DoValidate(this.txtName, false)
@@ -287,7 +288,7 @@ namespace QuadaRio
             var target = GetTargetUDPIPAddress(this.txtIP.Text, instType, this.numericUpDown1.Value.ToString());
             this.iA1 = ConnectionHelper.VerifyInstrumentInfoByIp(target, string.Empty, out systemError);
 
-            if (instType.StartsWith("NG"))
+            if (instType.StartsWith("NG") && target.Contains(":"))
             {
               target = target.EndsWith("8080")
                   ? target.Replace("8080", "8081")

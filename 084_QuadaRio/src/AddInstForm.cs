@@ -188,8 +188,9 @@ namespace QuadaRio
 		{
 			string instType = InstrumentVeiw.TypeList[cmbInstType.SelectedIndex + 1];
 			// The IP and port checks each query the network, so this can block for two rounds of
-			// probes. The port is checked only when IsNgThermal holds.
-			bool b = DoValidate(txtIP, false) &&
+			// probes. The port is checked only when IsNgThermal holds. A typed address shows its
+			// error, so a bad one keeps OK off once the fields are edited again.
+			bool b = DoValidate(txtIP, txtIP.Text.Length > 0) &&
 			(!ConnectionHelper.IsNgThermal(instType) || DoValidate(numericUpDown1, false))
 				&& DoValidate(txtSerialNo, false) 
 				&& DoValidate(txtName, false) 
@@ -273,9 +274,10 @@ namespace QuadaRio
 				case "txtIP":
 				case "numericUpDown1":
 				{
-					// The field's error is cleared even when setErrorProvider is false, so a
-					// silent check can remove an error that is shown.
-					errorProvider1.SetError(txtIP, string.Empty);
+					// The field's error is cleared only when setErrorProvider is true, so a
+					// silent check leaves an error that is shown.
+					if (setErrorProvider)
+						errorProvider1.SetError(txtIP, string.Empty);
 
 					// First, check ip format (localhost won't reach)
 					if (txtIP.Text.Split('.').Length != 4)
@@ -301,7 +303,7 @@ namespace QuadaRio
 						bool busy;
 						string dotIP = GetTargetUDPIPAddress(txtIP.Text, instType, numericUpDown1.Value.ToString());
 						iA1 = ConnectionHelper.VerifyInstrumentInfoByIp(dotIP, string.Empty, out busy);
-						if (instType.StartsWith("NG"))
+						if (instType.StartsWith("NG") && dotIP.Contains(":"))
 						{
 							dotIP = dotIP.EndsWith("8080") ? dotIP.Replace("8080", "8081") : dotIP.Replace("8081", "8080");
 							iA2 = ConnectionHelper.VerifyInstrumentInfoByIp(dotIP, string.Empty, out busy);
