@@ -1071,13 +1071,14 @@ namespace QuadaRio
                 }
                 catch( Exception x )
                 {
-                    // Only the singleton violation aborts. Any other listener failure is ignored,
+                    // Only the singleton violation aborts. Any other listener failure is shown,
                     // and the dialog is shown anyway.
                     if( x.Message == "Singleton violation" )
                     {
                         TAMessageBox.Show( Properties.Resources.MultipleListener, Properties.Resources.FailedToStart, MessageBoxIcon.Hand, "" );
                         return default( INST_ACCESS );
                     }
+                    TAMessageBox.Show( x.Message, Properties.Resources.FailedToStart, MessageBoxIcon.Hand, "" );
                 }
             }
 

@@ -611,9 +611,7 @@ namespace QuadaRio
             if (shortcut.TargetPath.Length == 0)
                 return false;
 
-            if (File.Exists(shortcutFileName))
-                File.Delete(shortcutFileName);
-            else if (updateExistedOnly)
+            if (!File.Exists(shortcutFileName) && updateExistedOnly)
                 return false;
             shortcut.WorkingDirectory = Path.GetDirectoryName(shortcut.TargetPath);
 
@@ -645,11 +643,15 @@ namespace QuadaRio
             Thread.Sleep(1000); // added because rename operation sometimes fails right after creation of shortcut
             try
             {
+                if (File.Exists(shortcutFileName))
+                    File.Delete(shortcutFileName);
                 File.Move(tempShortcutFile, Path.Combine(Path.GetDirectoryName(tempShortcutFile), newShortcutName));
             }
             catch (Exception renameException)
             {
                 Console.WriteLine(renameException.Message);
+                try { File.Delete(tempShortcutFile); } catch (Exception) { }
+                return false;
             }
 
             RefreshDesktop();
@@ -861,6 +863,7 @@ namespace QuadaRio
                         MessageBox.Show(Resources.MultipleListener, Resources.FailedToStart, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return new INST_ACCESS();
                     }
+                    MessageBox.Show(ex.Message, Resources.FailedToStart, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
 
