@@ -461,7 +461,7 @@ namespace QuadaRio
 						return text;
 					}
 				}
-				return ReverseIPLookup(IPAddress.Parse(text));
+				return ReverseIPLookup(IPAddress.Parse(text)) ?? text;
 			}
 			catch
 			{

@@ -179,7 +179,8 @@ namespace QuadaRio
                     return ip_string;
                 }
 
-                Ping ping = new System.Net.NetworkInformation.Ping();
+                using (Ping ping = new System.Net.NetworkInformation.Ping())
+                {
                 PingOptions options = new PingOptions();
                 options.DontFragment = true;
                 string data = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
@@ -188,7 +189,8 @@ namespace QuadaRio
                 PingReply reply = ping.Send(ip_string, timeout, buffer, options);
                 if (IPStatus.Success != reply.Status)
                     return ip_string;
-                return ReverseIPLookup(System.Net.IPAddress.Parse(ip_string));
+                return ReverseIPLookup(System.Net.IPAddress.Parse(ip_string)) ?? ip_string;
+                }
             }
             catch
             {
