@@ -439,8 +439,8 @@ namespace QuadaRio
                 int retryCount = 20;
 
                 // The first loop waits at most about 20 × 10 ms = 200 ms. Data that is present but
-                // 10 s or older is discarded so that the loop keeps waiting for a fresh reply.
-                while (instNgData == null && retryCount-- > 0) // when instNgData is assigned, this loop will not execute
+                // 10 s or older does not end the loop, which keeps waiting for a fresh reply.
+                while (retryCount-- > 0)
                 {
                     Thread.Sleep(10);
 
@@ -448,8 +448,6 @@ namespace QuadaRio
 
                     if (instNgData != null && !(dataOld = IsOutDated(instNgData.tmRcv)))
                         break;
-                    else
-                        instNgData = null;
 
                     // fire the query off again on the fourth and twelfth retries
                     if (retryCount == 16 || retryCount == 8)
@@ -553,7 +551,9 @@ namespace QuadaRio
                     Thread.Sleep(50);
 
                     UDPMessageListener.accessMutex.WaitOne();
-                    found = InstInfo.IpSerialNoLookup.ContainsKey(ipPort);
+                    found = InstInfo.IpSerialNoLookup.ContainsKey(ipPort) &&
+                        InstInfo.SerialNoInstDataLookup.TryGetValue(InstInfo.IpSerialNoLookup[ipPort], out instData) &&
+                        instData != null && !IsOutDated(instData.tmRcv);
                     UDPMessageListener.accessMutex.ReleaseMutex();
 
                     //if the ip is found means we got serial number    

@@ -360,7 +360,7 @@ namespace QuadaRio
                 int counter = 20; //20 * 10mS = 200mS wait
                 // The short wait runs at most 20 × 10 ms = 200 ms. The query is sent again when
                 // counter reaches 16 and 8.
-                while (inst == null && counter-- > 0)
+                while (counter-- > 0)
                 {
                     Thread.Sleep(10);
                     //was found, but is it outdated and need to grab new one
@@ -382,10 +382,9 @@ namespace QuadaRio
                         //try query again, since we queried before counting down.
                         UDPMessageListener.SendQueryByInstrumentSerialNumber(instSerialNumber);
                     }
-                    // inst is cleared on every pass, so the loop keeps going while the entry is
-                    // missing or stale. It ends either through the break, with a fresh entry, or
-                    // by running out of passes, with null.
-                    inst = null;
+                    // The loop keeps going while the entry is missing or stale. It ends either
+                    // through the break, with a fresh entry, or by running out of passes, with
+                    // the stale entry or null.
                 }
             }
 
@@ -483,7 +482,9 @@ namespace QuadaRio
                 //see if response querying by IP arrived into the database, if so we have the answer
 
                 UDPMessageListener.accessMutex.WaitOne();
-                serialNoFoundOk = InstInfo.IpSerialNoLookup.ContainsKey(ipLookupAddress);
+                serialNoFoundOk = InstInfo.IpSerialNoLookup.ContainsKey(ipLookupAddress) &&
+                    InstInfo.SerialNoInstDataLookup.TryGetValue(InstInfo.IpSerialNoLookup[ipLookupAddress], out retVal) &&
+                    retVal != null && !IsOutDated(retVal.tmRcv);
                 UDPMessageListener.accessMutex.ReleaseMutex();
 
                 if (serialNoFoundOk)
@@ -529,8 +530,8 @@ namespace QuadaRio
             // time_t is in seconds since the Unix epoch, and one second is 10,000,000 ticks. For
             // example, 1 becomes 1970-01-01 00:00:01 UTC.
             DateTime stampUtc = new DateTime(time_t * 10000000L + unixEpoch.Ticks, DateTimeKind.Utc);
-            // DateTime.Now is local time, but the stamp is UTC. The subtraction compares ticks
-            // only, so the local offset from UTC is added into diffSec.
+            // tmRcv is stamped from DateTime.Now, so the stamp holds local time and the subtraction
+            // from DateTime.Now gives its true age.
             double diffSec = (DateTime.Now - stampUtc).TotalSeconds;
             // A stamp less than 10 seconds old counts as current. A stamp dated in the future also
             // counts as current.
