@@ -435,7 +435,7 @@ namespace QuadaRio
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            if ((keyData & Keys.Tab) == Keys.Tab)
+            if ((keyData & Keys.KeyCode) == Keys.Tab)
             {
                 if (TabOnPicButtonEnalbled)
                 {
@@ -1365,7 +1365,12 @@ namespace QuadaRio
 
             // The width is the longest line plus 50 px; the height is 20 px per line plus 40. Five
             // lines give 140 px. Empty text gives an empty size.
-            return longestString != null ? new Size((int)CreateGraphics().MeasureString(longestString, SystemFonts.DefaultFont).Width+50, (int)seperte.Count * 20 + 40) : new Size();
+            if (longestString == null)
+                return new Size();
+            using (Graphics g = CreateGraphics())
+            {
+                return new Size((int)g.MeasureString(longestString, SystemFonts.DefaultFont).Width+50, (int)seperte.Count * 20 + 40);
+            }
         }
 
         private void control_MouseLeave(object sender, EventArgs e)
@@ -2095,26 +2100,28 @@ namespace QuadaRio
                 // IPv6 addresses are returned unchanged because ReverseIPLookup accepts only IPv4.
                 if (hostIP.AddressFamily == AddressFamily.InterNetworkV6)
                     return masterIP;
-                Ping pingSender = new Ping();
-                PingOptions options = new PingOptions();
-
-                // Use the default Ttl value which is 128, 
-                // but change the fragmentation behavior.
-                options.DontFragment = true;
-
-                // Create a buffer of 32 bytes of data to be transmitted.
-                string data = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
-                byte[] buffer = Encoding.ASCII.GetBytes(data);
-                // A 20 ms ping gates the DNS lookup, so unreachable owners fall back to the raw IP
-                // without waiting on DNS.
-                int timeout = 20;
-                PingReply reply = pingSender.Send(masterIP, timeout, buffer, options);
-                if (reply.Status == IPStatus.Success)
+                using (Ping pingSender = new Ping())
                 {
-                    string str = ReverseIPLookup(IPAddress.Parse(masterIP));
-                    if (str == null)
-                        return masterIP;
-                    return str;
+                    PingOptions options = new PingOptions();
+
+                    // Use the default Ttl value which is 128, 
+                    // but change the fragmentation behavior.
+                    options.DontFragment = true;
+
+                    // Create a buffer of 32 bytes of data to be transmitted.
+                    string data = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
+                    byte[] buffer = Encoding.ASCII.GetBytes(data);
+                    // A 20 ms ping gates the DNS lookup, so unreachable owners fall back to the raw IP
+                    // without waiting on DNS.
+                    int timeout = 20;
+                    PingReply reply = pingSender.Send(masterIP, timeout, buffer, options);
+                    if (reply.Status == IPStatus.Success)
+                    {
+                        string str = ReverseIPLookup(IPAddress.Parse(masterIP));
+                        if (str == null)
+                            return masterIP;
+                        return str;
+                    }
                 }
             }
             catch
