@@ -29,10 +29,13 @@ namespace QuadaRio
                 (tag != null && (tag == tag.viewForm.SelectedInstPicButton || tag == tag.viewForm.HotInstPicButton))
                 )
             {
-                var pen = new Pen(new SolidBrush(BorderColor), BorderWidth);
-                var area = new Rectangle(this.ClientRectangle.Left + 1, this.ClientRectangle.Top + 1,
-                    this.ClientRectangle.Width - 2, this.ClientRectangle.Height - 2);
-                e.Graphics.DrawRectangle(pen, area);
+                using (var brush = new SolidBrush(BorderColor))
+                using (var pen = new Pen(brush, BorderWidth))
+                {
+                    var area = new Rectangle(this.ClientRectangle.Left + 1, this.ClientRectangle.Top + 1,
+                        this.ClientRectangle.Width - 2, this.ClientRectangle.Height - 2);
+                    e.Graphics.DrawRectangle(pen, area);
+                }
             }
         }
         private void InitializeComponent()
