@@ -644,7 +644,7 @@ namespace QuadaRio
             try
             {
                 // The runtime type is used, so derived objects are serialized with all their
-                // fields. Failures are only traced, and the file may be left incomplete.
+                // fields. Failures are traced and shown, and the file may be left incomplete.
                 XmlSerializer baseTypeSerializer = new XmlSerializer(obj.GetType());
                 using (StreamWriter sw = new StreamWriter(filePath, false, Encoding.UTF8))
                 {
@@ -655,6 +655,7 @@ namespace QuadaRio
             catch (Exception exception)
             {
                 Trace.WriteLine(exception.ToString());
+                TAMessageBox.Show(exception.Message);
             }
         }
 

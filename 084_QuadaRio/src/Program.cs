@@ -168,6 +168,7 @@ namespace QuadaRio
             }
             finally
             {
+                TamaService.Close();
                 TamaService = null;
             }
         }
@@ -182,7 +183,10 @@ namespace QuadaRio
             {
                 if (scTemp.ServiceName.ToUpper() == "TAMA")
                 {
-                    string strPath = GetTamaImagePath("TAMA");
+                    string strPath = GetTamaImagePath("TAMA").TrimStart('"');
+                    int exeEnd = strPath.IndexOf(".exe", StringComparison.OrdinalIgnoreCase);
+                    if (exeEnd > 0)
+                        strPath = strPath.Substring(0, exeEnd + 4);
 
                     if (!string.IsNullOrEmpty(strPath) && File.Exists(strPath))
                     {
@@ -250,6 +254,7 @@ namespace QuadaRio
 
             if (Tama.Status == ServiceControllerStatus.Stopped)
             {
+                Tama.Close();
                 return true;
             }
 
@@ -377,6 +382,7 @@ namespace QuadaRio
                  }
             };
             procDel.Start();
+            procDel.WaitForExit();
 
             // Now connect
             procDel.StartInfo.Arguments = "use " + QuoteArgument(shareFolder) + " " + QuoteArgument(passWord) + " /user:" + QuoteArgument(userName);
@@ -397,6 +403,7 @@ namespace QuadaRio
             else
                 connected = true;
 
+            procDel.Dispose();
             return connected;
         }
 
@@ -572,13 +579,16 @@ namespace QuadaRio
             {
                 Type objType = obj.GetType();
                 System.Xml.Serialization.XmlSerializer xmlSer = new XmlSerializer(objType);
-                StreamWriter writer = new StreamWriter(filePath, false, System.Text.Encoding.UTF8);
-                xmlSer.Serialize(writer, obj);
-                writer.Close();
+                using (StreamWriter writer = new StreamWriter(filePath, false, System.Text.Encoding.UTF8))
+                {
+                    xmlSer.Serialize(writer, obj);
+                    writer.Close();
+                }
             }
             catch (IOException x)
             {
                 Trace.WriteLine(x.ToString());
+                MessageBox.Show(x.Message);
             }
             catch (Exception x)
             {
