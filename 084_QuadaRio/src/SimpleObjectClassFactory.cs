@@ -40,7 +40,8 @@ namespace QuadaRio
 
             // A listener result other than zero is returned as the HRESULT, even though ppvObject
             // has already been set.
-            if (!InitializeListenerObject(out errorCode))
+            InitializeListenerObject(out errorCode);
+            if (errorCode != 0)
             {
                 return errorCode;
             }
