@@ -24,6 +24,12 @@ namespace QuadaRio
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                backImageBrush?.Dispose();
+                offScreenDC?.Dispose();
+                offScreenBmp?.Dispose();
+            }
             base.Dispose(disposing);
         }
 

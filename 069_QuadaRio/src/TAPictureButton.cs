@@ -722,10 +722,14 @@ namespace QuadaRio
             // Negative sizes are clamped to zero before they reach GetThumbnailImage.
             paintLocation.Width = paintLocation.Width >= 0 ? paintLocation.Width : paintLocation.Width = 0;
             paintLocation.Height = paintLocation.Height >= 0 ? paintLocation.Height : paintLocation.Height = 0;
-            // The off-screen buffer is created once at the client size at that moment and reused
-            // by every later paint and by CaptureBackScreen.
-            if (offScreenBmp == null)
+            // The off-screen buffer is made at the client size, made again when the client size
+            // changes, and reused by later paints and by CaptureBackScreen.
+            if (offScreenBmp == null || offScreenBmp.Size != ClientSize)
+            {
+                offScreenDC?.Dispose();
+                offScreenDC = null;
                 offScreenBmp = new Bitmap(ClientSize.Width, ClientSize.Height);
+            }
             if (offScreenDC == null)
                 offScreenDC = Graphics.FromImage(offScreenBmp);
             // Fill priority is: selected colour, then the hover brush while this is the hot button
@@ -758,11 +762,10 @@ namespace QuadaRio
             {
                 Image img = Image.GetThumbnailImage(paintLocation.Width, paintLocation.Width * Image.Height / Image.Width, myCallback, (IntPtr)0);
                 offScreenDC.DrawImage(img, paintLocation);
-                // The buffer is copied to the screen only inside this block, so nothing is shown
-                // while Image is null.
-                pe.Graphics.DrawImage(offScreenBmp, ClientRectangle);
                 img.Dispose();
             }
+
+            pe.Graphics.DrawImage(offScreenBmp, ClientRectangle);
         }
 
         protected override void OnPaintBackground(PaintEventArgs e)
@@ -956,6 +959,7 @@ namespace QuadaRio
             // captured.
             if (backImageBrush != null)
                 backImageBrush.Dispose();
+            backImageBrush = null;
             if (Parent == null) return null;
             if (offScreenBmp == null)
                 offScreenBmp = new Bitmap(Bounds.Width, Bounds.Height);

@@ -526,7 +526,6 @@ namespace QuadaRio
                 paintLocation = this.ClientRectangle;
                 this.Invalidate();
                 
-                base.OnMouseUp(e);
             }
             else
                 if (clickEffect && e.Button == MouseButtons.Left)
@@ -590,10 +589,10 @@ namespace QuadaRio
 
         protected override void OnMouseLeave(System.EventArgs e)
         {
-            // PointToClient gives client coordinates while Bounds is in parent coordinates; when
-            // the point is not in Bounds the redraw block is cleared so the leave animation runs.
+            // PointToClient gives client coordinates, tested against ClientRectangle; when the
+            // point is not in it the redraw block is cleared so the leave animation runs.
             Point cp = this.PointToClient(Cursor.Position);
-            if (!this.Bounds.Contains(cp))
+            if (!this.ClientRectangle.Contains(cp))
             {
                 BlockRedraw = false;
             }
@@ -669,10 +668,16 @@ namespace QuadaRio
                 paintLocation.Width = (paintLocation.Width >= 0) ? paintLocation.Width : (paintLocation.Width = 0);
                 paintLocation.Height = (paintLocation.Height >= 0) ? paintLocation.Height : paintLocation.Height = 0;
 
-                // The off-screen bitmap is made once at the client size of that moment; a later
-                // resize keeps the old bitmap size.
-                if (offScreenBmp == null)
+                // The off-screen bitmap is made at the client size and made again when the client
+                // size changes.
+                if (offScreenBmp == null || offScreenBmp.Size != ClientSize)
                 {
+                    if (offScreenDC != null)
+                    {
+                        offScreenDC.Dispose();
+                        offScreenDC = null;
+                    }
+
                     offScreenBmp = new Bitmap(ClientSize.Width, ClientSize.Height);
                 }
 
@@ -716,12 +721,10 @@ namespace QuadaRio
                     // paintLocation.
                     Image newImage = Image.GetThumbnailImage(paintLocation.Width, (paintLocation.Width * Image.Height) / Image.Height, myCallback, IntPtr.Zero);
                     offScreenDC.DrawImage(newImage, paintLocation);
-                    // The off-screen bitmap reaches the screen only here, so a tile with no Image
-                    // shows nothing of its fills or background image.
-                    pe.Graphics.DrawImage(offScreenBmp, this.ClientRectangle);
-
                     newImage.Dispose();
                 }
+
+                pe.Graphics.DrawImage(offScreenBmp, this.ClientRectangle);
             }
         }
 
@@ -1009,11 +1012,12 @@ namespace QuadaRio
         public System.Drawing.Image CaptureBackScreen()
         {
             System.Diagnostics.Trace.WriteLine("Capture " + this.Name + "'s back screen image. " + this.Bounds.ToString());
-            // The old brush is disposed but the field keeps it until a new one is assigned; with
-            // no parent it returns null and keeps the disposed brush.
+            // The old brush is disposed and cleared; with no parent it returns null and no brush
+            // remains.
             if (backImageBrush != null)
             {
                 backImageBrush.Dispose();
+                backImageBrush = null;
             }
 
             if (this.Parent == null)
@@ -1039,6 +1043,7 @@ namespace QuadaRio
             bool vb = this.Visible;
             this.Visible = false;
             Parent.Invalidate(this.Bounds);
+            Parent.Update();
             offScreenDC.CopyFromScreen(rectangleInParent.Left, rectangleInParent.Top, 0, 0, rectangleInParent.Size,
                                        CopyPixelOperation.SourceCopy); 
 
@@ -1142,7 +1147,7 @@ namespace QuadaRio
                 return;
             }
 
-            ShowTitle(title, located);
+            ShowTitle(title ?? string.Empty, located);
         }
 
         public void ShowTitle(string titleIn, TitleLocations located)
@@ -1366,6 +1371,27 @@ namespace QuadaRio
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+
+            if (disposing)
+            {
+                if (backImageBrush != null)
+                {
+                    backImageBrush.Dispose();
+                    backImageBrush = null;
+                }
+
+                if (offScreenDC != null)
+                {
+                    offScreenDC.Dispose();
+                    offScreenDC = null;
+                }
+
+                if (offScreenBmp != null)
+                {
+                    offScreenBmp.Dispose();
+                    offScreenBmp = null;
+                }
             }
 
             base.Dispose(disposing);
