@@ -752,8 +752,8 @@ namespace QuadaRio
 
 					psi.Arguments = " -n 1 " + ipStr;
 					Trace.WriteLine(psi.Arguments);
-					Process p = Process.Start(psi);
-					p.WaitForExit();
+					using(Process p = Process.Start(psi))
+						p.WaitForExit();
 					toUpdate = true;
 				}
 				if(toUpdate)
@@ -768,6 +768,7 @@ namespace QuadaRio
 					StreamReader sr = arpPro.StandardOutput;
 
 					string str = sr.ReadToEnd();
+					arpPro.Dispose();
 					string[] lines = str.Split(new[] {"\r\n"}, StringSplitOptions.RemoveEmptyEntries);
 
 					foreach(string line in lines)
@@ -1042,8 +1043,8 @@ namespace QuadaRio
 
 		/// <summary>
 		/// Accepts IPv6 only if the OS supports it. An IPv4 address is accepted only in
-		/// 239.252–239.255, judged by parsing the first two octets as a decimal number, e.g.
-		/// "239.253" gives 239.253.
+		/// 239.252–239.255, judged by combining the first two octets as first * 1000 + second, e.g.
+		/// 239.253 gives 239253.
 		/// </summary>
 		private bool verifyIPAddress(IPAddress ip)
 		{
@@ -1059,10 +1060,10 @@ namespace QuadaRio
 			{
 				Byte[] ipBytes = ip.GetAddressBytes();
 
-				float badValC1 = float.Parse(ipBytes[0].ToString(CultureInfo.InvariantCulture) + "." + ipBytes[1].ToString(CultureInfo.InvariantCulture));
+				float badValC1 = ipBytes[0] * 1000 + ipBytes[1];
 
 				// IP range reserved for multicast
-				if(badValC1 < 239.252 || badValC1 >= 240)
+				if(badValC1 < 239252 || badValC1 >= 240000)
 					MessageBox.Show(string.Format(Resources.BadMulticastIP , ip));
 				else
 					appRunning = true;
@@ -1247,10 +1248,9 @@ namespace QuadaRio
 				Byte[] currentXml = rdr.ReadBytes((int)(ms.Length - ms.Position - 4));
 				MemoryStream xmlStream = new MemoryStream(currentXml);
 				NGUdpData xmlReceivedData = (NGUdpData)xmlSerializer.Deserialize(xmlStream);
+				iData = NGUdpData.ConvertToLegcyDataStructure(xmlReceivedData , ept);
 				try
 				{
-					iData = NGUdpData.ConvertToLegcyDataStructure(xmlReceivedData , ept);
-
 					accessMutex.WaitOne();
 
 					string ipKeyPort = ept.Address + ":" + iData.PortNumber.ToString(CultureInfo.InvariantCulture);
@@ -1513,7 +1513,7 @@ namespace QuadaRio
 			};
 			ipThread.Start();
 			// Waits until the thread has started before continuing.
-			while(!ipThread.IsAlive)
+			while(ipThread.ThreadState == System.Threading.ThreadState.Unstarted)
 			{
 				Thread.Sleep(10);
 			}
@@ -1872,9 +1872,10 @@ namespace QuadaRio
 
 			foreach(IPAddress ip in GetAllNetworkIps())
 			{
+				UdpClient udpClient = null;
 				try
 				{
-					var udpClient = new UdpClient(AddressFamily.InterNetwork);
+					udpClient = new UdpClient(AddressFamily.InterNetwork);
 
 					//Used to prevent TAMA failure when the host sends a broadcast message. 4.1.4
 					udpClient.Client.IOControl((IOControlCode) SIO_UDP_CONNRESET , new byte[4] , null);
@@ -1886,6 +1887,7 @@ namespace QuadaRio
 				}
 				catch(Exception)
 				{
+					if(udpClient != null) udpClient.Close();
 					try
 					{
 						// 99.99% of the time, the exceptions seen are related to tama not able to connect to a port, for the test and auto study
