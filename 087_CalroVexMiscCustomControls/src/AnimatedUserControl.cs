@@ -120,6 +120,16 @@ namespace CalroVex.Misc.CustomControls
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                _animationTimer.Stop();
+                _animationTimer.Dispose();
+                if (BackgroundImageBuffer != null)
+                {
+                    BackgroundImageBuffer.Dispose();
+                    BackgroundImageBuffer = null;
+                }
+            }
             base.Dispose(disposing);
         }
 
