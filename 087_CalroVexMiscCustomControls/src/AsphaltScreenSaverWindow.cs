@@ -101,6 +101,8 @@ namespace CalroVex.Misc.CustomControls
             _locationTruck = 800;
             _truckImage = _bmpTruck[0, _currentTruck];
             _dump = false;
+            _forawardTruck = true;
+            _truckwaitCount = 0;
 
             base.Start();
         }
@@ -222,7 +224,7 @@ namespace CalroVex.Misc.CustomControls
         {
             // The road surface rises as progress grows, never above y = 65. With a 465 px parent:
             // 0% gives 400 + 10 = 410, 50% gives 210, 100% gives 10, clamped to 65.
-            int barLocation = Math.Max(65, ((this.Parent.Height-65) * (100 - (int)PercentComplete) / 100)+10);
+            int barLocation = this.Parent == null ? _lastBarLocation : Math.Max(65, ((this.Parent.Height-65) * (100 - (int)PercentComplete) / 100)+10);
             
             if (this.Parent != null)
             {
