@@ -52,7 +52,7 @@ namespace CalroVex.Misc.CustomControls
             if (Visible || DesignMode)
             {
                 Image bmpButton;
-                if (Visible)
+                if (Visible && Enabled)
                     bmpButton = this.Focused ? Resources.elementSelected : Resources.element;
                 else
                     bmpButton = Resources.elementOff;
