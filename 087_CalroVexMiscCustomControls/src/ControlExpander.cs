@@ -35,6 +35,8 @@ namespace CalroVex.Misc.CustomControls
         /// default Font and the UI culture at that time.
         /// </summary>
         private static Font _masterFont;
+        private Font _regularMenuFont;
+        private Font _regularFont;
         /// <summary>
         /// FontToUse is the font the ControlExpander draws its text with.
         /// For Chinese and Japanese UI cultures a regular style is used.
@@ -42,15 +44,23 @@ namespace CalroVex.Misc.CustomControls
         /// </summary>
         private Font FontToUse
         {
-            // For zh-CN and ja-JP a new regular Font is built on every read, instead of the bold
+            // For zh-CN and ja-JP a cached regular Font is used, instead of the bold
             // master font.
             get
             {
                 if(System.Threading.Thread.CurrentThread.CurrentUICulture.Name == "zh-CN" || System.Threading.Thread.CurrentThread.CurrentUICulture.Name == "ja-JP")
                 {   //asia CultureInfo(chinese and japanese)
 
-                    Font FontMaster = new Font(SystemFonts.MenuFont.Name, SystemFonts.MenuFont.Size, FontStyle.Regular);
-                    Font FontNotMaster = new Font(Font.Name, Font.Size, FontStyle.Regular);
+                    if( _regularMenuFont == null )
+                        _regularMenuFont = new Font(SystemFonts.MenuFont.Name, SystemFonts.MenuFont.Size, FontStyle.Regular);
+                    if( _regularFont == null || _regularFont.Name != Font.Name || _regularFont.Size != Font.Size )
+                    {
+                        if( _regularFont != null )
+                            _regularFont.Dispose();
+                        _regularFont = new Font(Font.Name, Font.Size, FontStyle.Regular);
+                    }
+                    Font FontMaster = _regularMenuFont;
+                    Font FontNotMaster = _regularFont;
                     return SimpleExpander ? FontMaster : FontNotMaster;
 
                 }
@@ -475,11 +485,13 @@ namespace CalroVex.Misc.CustomControls
 
         protected override void OnGotFocus( EventArgs e )
         {
+            base.OnGotFocus( e );
             Refresh();
         }
 
         protected override void OnLostFocus( EventArgs e )
         {
+            base.OnLostFocus( e );
             Refresh();
         }
 
@@ -632,6 +644,16 @@ namespace CalroVex.Misc.CustomControls
                     _attachedPanel.Paint -= OnPaintFormBackground;
                     _attachedPanel.SizeChanged -= OnFormSizeChanged;
                     _attachedPanel = null;
+                }
+                if( _regularMenuFont != null )
+                {
+                    _regularMenuFont.Dispose();
+                    _regularMenuFont = null;
+                }
+                if( _regularFont != null )
+                {
+                    _regularFont.Dispose();
+                    _regularFont = null;
                 }
             }
         }
