@@ -52,7 +52,7 @@ namespace CalroVex.Misc.CustomControls
 			if( Value != Maximum )
 			{
 				// Minimum 0, Maximum 100, Value 40 gives offset 60 px on the 150 px image.
-				Int32 nGradOffset = Value * 150 / ( Maximum - Minimum );
+				Int32 nGradOffset = ( Value - Minimum ) * 150 / ( Maximum - Minimum );
 
 				g.DrawImage( bmpNoProgress, new Rectangle( nGradOffset, 0, 150, 50 ),
 								new Rectangle( nGradOffset, 0, 150, 50 ), GraphicsUnit.Pixel );
