@@ -81,6 +81,26 @@ namespace CalroVex.Misc.CustomControls
         {
             this.Invalidate();
         }
+
+        protected override void OnParentChanged(EventArgs e)
+        {
+            // The timer starts again on the next paint once the label is shown.
+            if (this.Parent == null)
+                flashTimer.Stop();
+            base.OnParentChanged(e);
+        }
+
+        protected override void Dispose(Boolean disposing)
+        {
+            if (disposing)
+            {
+                flashTimer.Stop();
+                flashTimer.Dispose();
+                if (flashingBrush != null)
+                    flashingBrush.Dispose();
+            }
+            base.Dispose(disposing);
+        }
         
         protected override void OnPaint(PaintEventArgs e)
         {
@@ -102,7 +122,7 @@ namespace CalroVex.Misc.CustomControls
             // The gradient moves 10 px per paint and wraps once past the end of the centred text.
             // A 200 px label with 100 px text gives start 50 and end 150, so the offset cycles 0
             // to 150 in 16 frames.
-            flashingBrush = new LinearGradientBrush(new RectangleF(flashOffset, 0, start + flashOffset, this.DisplayRectangle.Height), Color.Green, SystemColors.Window, 0f); //horizontal
+            flashingBrush = new LinearGradientBrush(new RectangleF(flashOffset, 0, Math.Max(1, start + flashOffset), this.DisplayRectangle.Height), Color.Green, SystemColors.Window, 0f); //horizontal
             if ((flashOffset += 10) > end) flashOffset = 0;
             using (StringFormat sf = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
             {
