@@ -38,6 +38,14 @@ namespace CalroVex.Misc.CustomControls
 				imgFill.Dispose();
 			if(imgRight != null)
 				imgRight.Dispose();
+			if(disposing)
+			{
+				if(BarToolTip != null)
+					BarToolTip.Dispose();
+				if(grayBrush != null)
+					grayBrush.Dispose();
+			}
+			base.Dispose(disposing);
 		}
 		
 		/// <summary>
@@ -319,6 +327,7 @@ namespace CalroVex.Misc.CustomControls
 		{
 			if(sizeToLabel)
 			{
+				LoadImages();
 				using (Graphics g = CreateGraphics())
 				{
 					SizeF stringSize = g.MeasureString(Text, Font);
@@ -407,7 +416,8 @@ namespace CalroVex.Misc.CustomControls
 		protected virtual void DrawButtonState(Graphics g, ImageAttributes ia)
 		{
 			// Fill background
-			g.FillRectangle(new SolidBrush(Hue), new Rectangle(0,0, Width, Height));
+			using (SolidBrush hueBrush = new SolidBrush(Hue))
+				g.FillRectangle(hueBrush, new Rectangle(0,0, Width, Height));
 
 			// Draw left end cap
 			g.DrawImage(
@@ -481,6 +491,7 @@ namespace CalroVex.Misc.CustomControls
 							buttonSize, 
 							GraphicsUnit.Pixel,
 							attr);
+						attr.Dispose();
 					}
 					DrawRoundRect(g, SystemPens.GrayText, border.X, border.Y, border.Width, border.Height, borderThick);
 				}
@@ -549,7 +560,9 @@ namespace CalroVex.Misc.CustomControls
 
 					// Output pixels are always opaque, so the alpha of the source pixel is not
 					// carried over.
-					bmpOut.SetPixel(x, y, ColorFromHSV(inColorHue.GetHue(), col.GetSaturation(), col.GetBrightness()));
+					int max = Math.Max(col.R, Math.Max(col.G, col.B));
+					int min = Math.Min(col.R, Math.Min(col.G, col.B));
+					bmpOut.SetPixel(x, y, ColorFromHSV(inColorHue.GetHue(), max == 0 ? 0 : 1 - min / (double)max, max / 255.0));
 
 				}
 			}
