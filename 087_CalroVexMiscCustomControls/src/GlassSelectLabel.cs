@@ -39,7 +39,7 @@ namespace CalroVex.Misc.CustomControls
         protected override void OnPaint(PaintEventArgs pe)
         {
             // Brushes are built on the first paint from the size at that moment and kept until
-            // disposal.
+            // the size changes or disposal.
             if (this.GradientBrush == null) this.CreateBrushes();
 
             if ((this.IsOverHotTrackArea || this.BackColor == Color.LightSteelBlue) && this.GradientBrush != null && this.SelectedImage != null)
@@ -109,18 +109,35 @@ namespace CalroVex.Misc.CustomControls
             }
             else base.OnPaint(pe);
         }
+
+        protected override void OnSizeChanged(System.EventArgs e)
+        {
+            if (this.GradientBrush != null)
+            {
+                this.GradientBrush.Dispose();
+                this.GradientBrush = null;
+            }
+            if (this.GlassBrush != null)
+            {
+                this.GlassBrush.Dispose();
+                this.GlassBrush = null;
+            }
+            base.OnSizeChanged(e);
+        }
         #endregion
 
         #region Private Methods
         private void CreateBrushes()
         {
-            System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath();
+            using (System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath())
+            {
             Rectangle rect = new Rectangle(0, 0, this.Width, this.Height);
             path.AddRectangle(rect);
             // The three surround colors are spread over the rectangle outline around a lime
             // center.
             GradientBrush = new System.Drawing.Drawing2D.PathGradientBrush(path)
                 {CenterColor = Color.Lime, SurroundColors = new Color[] { Color.White, Color.LightGreen, Color.Green }};
+            }
             GlassBrush = new System.Drawing.Drawing2D.LinearGradientBrush(new Point(0, 0), new Point(0, this.Height / 2), Color.FromArgb(0, Color.White), Color.FromArgb(50, Color.White));
         }
         #endregion
