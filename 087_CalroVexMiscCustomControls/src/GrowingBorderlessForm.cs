@@ -14,7 +14,7 @@ namespace CalroVex.Misc.CustomControls
         #region Private Members
         private Timer growTimer;
         private Point basePoint;
-        private bool startup = false;
+        private bool startup = true;
         private System.ComponentModel.IContainer components = null;
         #endregion
 
