@@ -287,7 +287,7 @@ namespace CalroVex.Misc.CustomControls
                 // Turns elapsed time into the remaining sweep angle. InitialTime 60 with
                 // RemainingTime 45 gives percent 25 and theta 270. A full count gives 360 and zero
                 // remaining gives 0.
-                float percent = (float)((this.InitialTime - this.RemainingTime) / (double)this.InitialTime) * 100;
+                float percent = (this.InitialTime == 0) ? 100f : (float)((this.InitialTime - this.RemainingTime) / (double)this.InitialTime) * 100;
                 this.PaintProgress(g, (100 - percent) / 100 * 360);
                 // Prompt and digits exclude each other, and both are hidden in the off phase of a
                 // flash. Sweep and shadow always draw.
@@ -401,6 +401,8 @@ namespace CalroVex.Misc.CustomControls
             g.SetClip(r, CombineMode.Intersect);
             g.DrawImage(Images[_sweep], new RectangleF(0, 0, Images[_sweep].Width, Images[_sweep].Height));
             g.Restore(gs);
+            r.Dispose();
+            path.Dispose();
         }
 
         #region Dispose
