@@ -26,13 +26,13 @@ namespace CalroVex.Misc.CustomControls
 
         private void RestoreClick(object sender, EventArgs e)
         {
-            // Acts on the first open form, which need not be the form hosting this panel.
-            Application.OpenForms[0].WindowState = FormWindowState.Normal;
+            // Acts on the form hosting this panel.
+            this.FindForm().WindowState = FormWindowState.Normal;
         }
 
         private void MinimizeClick(object sender, EventArgs e)
         {
-            Application.OpenForms[0].WindowState = FormWindowState.Minimized;
+            this.FindForm().WindowState = FormWindowState.Minimized;
         }
 
         #region Dispose

@@ -497,9 +497,9 @@ namespace CalroVex.Asphalt.Panels
 
         private void panelForMRC_MouseMove(object sender, MouseEventArgs e)
         {
-            // The MRC box only pops up when the first open form is maximized. Nothing happens if
-            // the box is already visible.
-            if (Application.OpenForms[0].WindowState != FormWindowState.Maximized || mrcBox1.Visible)
+            // The MRC box only pops up when the form hosting this panel is maximized. Nothing
+            // happens if the box is already visible.
+            if (FindForm().WindowState != FormWindowState.Maximized || mrcBox1.Visible)
             {
                 return;
             }
@@ -531,7 +531,7 @@ namespace CalroVex.Asphalt.Panels
             }
 
             Point position = mrcBox1.PointToClient(Control.MousePosition);
-            if (Application.OpenForms[0].WindowState != FormWindowState.Maximized
+            if (FindForm().WindowState != FormWindowState.Maximized
                 || position.X <= 0
                 || position.Y >= mrcBox1.Height)
             {
