@@ -291,7 +291,7 @@ namespace CalroVex.Misc.CustomControls
                     _loNeedleColor = value;
                     // The width is in world units, so it scales with the transform in force when
                     // the pen draws.
-                    LoPen = new Pen(new SolidBrush(_loNeedleColor))
+                    LoPen = new Pen(_loNeedleColor)
                     {
                         Width = 0.1f,
                         Alignment = PenAlignment.Center
@@ -386,7 +386,7 @@ namespace CalroVex.Misc.CustomControls
                 lock (_key)
                 {
                     _hiNeedleColor = value;
-                    HiPen = new Pen(new SolidBrush(_hiNeedleColor))
+                    HiPen = new Pen(_hiNeedleColor)
                     {
                         Width = 0.1f,
                         Alignment = PenAlignment.Center
@@ -482,7 +482,7 @@ namespace CalroVex.Misc.CustomControls
                 lock (_key)
                 {
                     _safeNeedleColor = value;
-                    SafePen = new Pen(new SolidBrush(_safeNeedleColor))
+                    SafePen = new Pen(_safeNeedleColor)
                     {
                         Width = 0.1f,
                         Alignment = PenAlignment.Center
@@ -1121,14 +1121,14 @@ namespace CalroVex.Misc.CustomControls
 
         /// <summary>
         /// Snaps x to the nearest multiple of numerator/denominator, so 5 and 100 give a 0.05 step.
-        /// For example, 23.48 gives 2348 + 2.5 = 2350.5, which rounds up to 2351; removing the
-        /// remainder 1 leaves 2350, so the result is 23.50.
+        /// For example, 23.48 gives 2348 / 5 = 469.6, which rounds to 470 steps, so the result
+        /// is 23.50.
         /// </summary>
         double Round(double x, int numerator, int denominator)
         {
-            long i = (long)Math.Ceiling(x * denominator + (double)numerator / 2.0);
+            long i = (long)Math.Floor(x * denominator / numerator + 0.5);
             
-            return (i - (i % numerator)) / (double)denominator;
+            return i * numerator / (double)denominator;
         }
 
         protected override void OnSizeChanged(EventArgs e)
@@ -1146,10 +1146,15 @@ namespace CalroVex.Misc.CustomControls
                 Rectangle exclusionRect = ClientRectangle;
                 // Height of one text line in IndicatorFont. That font must already be set before
                 // the first resize, which is why the constructor resets it before assigning Size.
-                Size sz = this.CreateGraphics().MeasureString("-1.2", IndicatorFont).ToSize();
+                Size sz;
+                using (Graphics measureGraphics = this.CreateGraphics())
+                {
+                    sz = measureGraphics.MeasureString("-1.2", IndicatorFont).ToSize();
+                }
                 exclusionRect.Height -= sz.Height;
                 // The upper region is the client area minus a bottom strip one text line high. The
                 // needle is clipped to it.
+                DisposeRegions();
                 _upperRegion = new Region(exclusionRect);
 
                 // Setup frame and its boundaries
@@ -1174,6 +1179,15 @@ namespace CalroVex.Misc.CustomControls
                 // 330 px wide and the view region 310 px.
                 _viewRegion = new Region(exclusionRect);
             }
+        }
+
+        private void DisposeRegions()
+        {
+            if (_upperRegion != null) _upperRegion.Dispose();
+            if (_frameRegion != null) _frameRegion.Dispose();
+            if (_indicatorTextRegion != null) _indicatorTextRegion.Dispose();
+            if (_rangeRegion != null) _rangeRegion.Dispose();
+            if (_viewRegion != null) _viewRegion.Dispose();
         }
 
         #endregion
@@ -1599,6 +1613,7 @@ namespace CalroVex.Misc.CustomControls
                 gradientBrush.SetSigmaBellShape(0.7f);
                 g.FillPath(gradientBrush, path);
                 gradientBrush.Dispose();
+                path.Dispose();
             }
             finally
             {
@@ -1764,6 +1779,12 @@ namespace CalroVex.Misc.CustomControls
                 InRangeBrush = null;
                 ScalePen.Dispose();
                 ScalePen = null;
+
+                lock (_key)
+                {
+                    if (_indicatorFont != null) _indicatorFont.Dispose();
+                    DisposeRegions();
+                }
 
                 ResumeLayout( false );
             }
