@@ -112,7 +112,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
         }
 
         /// <summary>
-        /// GasType and TimeApplied are not copied here, so a clone keeps their default values.
+        /// GasType and TimeApplied are copied here along with the GUID and calibration points.
         /// </summary>
         public override void CopyFrom(object o)
         {
@@ -124,6 +124,8 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
 
             // The GUID is rebuilt from its bytes, which yields an equal value.
             this.GUID = new Guid(rhs.GUID.ToByteArray());
+            this.GasType = rhs.GasType;
+            this.TimeApplied = rhs.TimeApplied;
             this.CalibrationValues.Clear();
             foreach (var item in rhs.CalibrationValues)
             {
