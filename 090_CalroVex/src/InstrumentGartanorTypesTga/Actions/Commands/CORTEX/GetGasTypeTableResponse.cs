@@ -64,7 +64,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
             }
             catch (Exception)
             {
-                //swallow this exception
+                throw;
             }
 
         }
@@ -77,13 +77,16 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
         }
 
         /// <summary>
-        /// GasTypeRecords is not copied, so a clone starts with an empty list.
+        /// The entries of GasTypeRecords are copied into this instance's list.
         /// </summary>
         public override void CopyFrom(object o)
         {
             base.CopyFrom(o);
             CheckParameter.ForNull(o);
             CheckParameter.ForAsFailure(o as GetGasTypeTableResponse);
+            var other = (GetGasTypeTableResponse)o;
+            GasTypeRecords.Clear();
+            GasTypeRecords.AddRange(other.GasTypeRecords);
         }
         public override object Clone()
         {
