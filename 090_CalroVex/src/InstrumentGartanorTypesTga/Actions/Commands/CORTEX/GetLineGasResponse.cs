@@ -25,13 +25,16 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
         }
 
         /// <summary>
-        /// GasLine and GasId are not copied, so a clone holds their default values.
+        /// GasLine and GasId are copied along with the base values.
         /// </summary>
         public override void CopyFrom(object o)
         {
             base.CopyFrom(o);
             CheckParameter.ForNull(o);
             CheckParameter.ForAsFailure(o as GetLineGasResponse);
+            var other = (GetLineGasResponse)o;
+            GasLine = other.GasLine;
+            GasId = other.GasId;
         }
         public override object Clone()
         {
