@@ -28,12 +28,14 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
             return "SetLineGasCommand";
         }
         /// <summary>
-        /// Only base.CopyFrom runs here, so GasLine and GasNumber are not carried into the clone.
+        /// base.CopyFrom runs here, then GasLine and GasNumber are carried into the clone.
         /// </summary>
         public override object Clone()
         {
             var CloneCommand = new SetLineGasCommand();
             CloneCommand.CopyFrom(this);
+            CloneCommand.GasLine = GasLine;
+            CloneCommand.GasNumber = GasNumber;
             return CloneCommand;
         }
 
