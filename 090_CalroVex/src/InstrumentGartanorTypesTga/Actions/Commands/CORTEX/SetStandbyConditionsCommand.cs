@@ -63,9 +63,20 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
         }
         public override object Clone()
         {
-            // Only base.CopyFrom runs, so the condition values are not carried into the clone.
+            // base.CopyFrom copies the shared fields; the condition values are copied here.
             var CloneCommand = new SetStandbyConditionsCommand();
             CloneCommand.CopyFrom(this);
+            CloneCommand.GasLine = GasLine;
+            CloneCommand.Temperature = Temperature;
+            CloneCommand.Pressure = Pressure;
+            CloneCommand.Flow = Flow;
+            CloneCommand.HeaterOff = HeaterOff;
+            CloneCommand.PControlOff = PControlOff;
+            CloneCommand.FlowOff = FlowOff;
+            CloneCommand.RoomGasLine = RoomGasLine;
+            CloneCommand.RoomTemperature = RoomTemperature;
+            CloneCommand.RoomPressure = RoomPressure;
+            CloneCommand.RoomFlow = RoomFlow;
             return CloneCommand;
         }
 
