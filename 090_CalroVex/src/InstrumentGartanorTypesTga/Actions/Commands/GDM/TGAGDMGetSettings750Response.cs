@@ -55,9 +55,9 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.GDM
                 var flowMin = reader.ReadDouble();
                 var flowMax = reader.ReadDouble();
                 byte[] data = reader.ReadBytes(50);
-                // The 50-byte name is decoded with the system code page and is not trimmed, so any
-                // trailing '\0' padding stays in the string.
-                GasLineConfiguration[i] = System.Text.Encoding.Default.GetString(data);
+                // The 50-byte name is decoded with the system code page and any trailing '\0'
+                // padding is trimmed.
+                GasLineConfiguration[i] = System.Text.Encoding.Default.GetString(data).TrimEnd('\0');
                 var enableIso = reader.ReadInt32();
                 var justOne = reader.ReadInt32();
                 var supportedOne = reader.ReadInt32();
@@ -124,13 +124,17 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.GDM
             }
 
             // This constructor takes lines 2 to 4 only. Line 1 starts as a new default GasLine, so
-            // its Enabled and Flow values are not carried over.
+            // its Enabled and Flow values are copied afterwards.
             StandbyConditions = new Conditions750(source.StandbyConditions.Temperature, source.StandbyConditions.Pressure, source.StandbyConditions.Flow2,
                 source.StandbyConditions.Flow3, source.StandbyConditions.Flow4, source.StandbyConditions.HeaterOff, source.StandbyConditions.PControlOff,
                 source.StandbyConditions.Flow2Enabled, source.StandbyConditions.Flow3Enabled, source.StandbyConditions.Flow4Enabled);
             RoomConditions = new Conditions750(source.RoomConditions.Temperature, source.RoomConditions.Pressure, source.RoomConditions.Flow2,
                 source.RoomConditions.Flow3, source.RoomConditions.Flow4, source.RoomConditions.HeaterOff, source.RoomConditions.PControlOff,
                 source.RoomConditions.Flow2Enabled, source.RoomConditions.Flow3Enabled, source.RoomConditions.Flow4Enabled);
+            StandbyConditions.GasLines[0].Enabled = source.StandbyConditions.GasLines[0].Enabled;
+            StandbyConditions.GasLines[0].Flow = source.StandbyConditions.GasLines[0].Flow;
+            RoomConditions.GasLines[0].Enabled = source.RoomConditions.GasLines[0].Enabled;
+            RoomConditions.GasLines[0].Flow = source.RoomConditions.GasLines[0].Flow;
         }
         public override object Clone()
         {
