@@ -114,8 +114,8 @@ namespace CalroVex.InstrumentGartanorTypesTga.Segments
 		#region Fields
 
         /// <summary>
-        /// Gas1 values are read from binary data and written to the file. CopyFrom does not copy
-        /// them.
+        /// Gas1 values are read from binary data and written to the file. CopyFrom copies them
+        /// as well.
         /// </summary>
         public bool Gas1Enabled { get; set; }
         public float Gas1Flow { get; set; }
@@ -210,7 +210,10 @@ namespace CalroVex.InstrumentGartanorTypesTga.Segments
 
             var source = o as JalraRixGasLineSegment750;
             CheckParameter.ForAsFailure(source);
-            // The Gas1 fields keep the values they had before the copy.
+            // The Gas1 fields are copied along with the others.
+            Gas1Enabled = source.Gas1Enabled;
+            Gas1Flow = source.Gas1Flow;
+            Gas1Slop = source.Gas1Slop;
             Gas2Enabled = source.Gas2Enabled;
             Gas2Flow = source.Gas2Flow;
             Gas2Slop = source.Gas2Slop;
