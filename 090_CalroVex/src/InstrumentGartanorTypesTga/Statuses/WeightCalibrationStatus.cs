@@ -100,9 +100,10 @@ namespace CalroVex.InstrumentGartanorTypesTga.Statuses
             base.CopyFrom(o);
             CheckParameter.ForNull(o, "o should not be null");
             WeightCalibrationStatus other = o as WeightCalibrationStatus;
-            // Only the type is checked; _state and _failureReason are not copied, so Clone yields
-            // zeros for both.
+            // The type is checked, then _state and _failureReason are copied.
             CheckParameter.ForAsFailure(other, "expected statuscap");
+            _state = other._state;
+            _failureReason = other._failureReason;
 
         }
 
