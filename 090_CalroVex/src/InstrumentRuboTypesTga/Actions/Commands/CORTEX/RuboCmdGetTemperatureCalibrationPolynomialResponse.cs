@@ -210,9 +210,12 @@ namespace CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX
             var response = o as RuboCmdGetTemperatureCalibrationPolynomialResponse;
             CheckParameter.ForAsFailure(response);
 
-            // TimeApplied, GasType and NumberOfPoints are not copied; only the GUID and deep
-            // copies of the points are.
+            // The GUID, time, gas type and point count are copied, along with deep copies of the
+            // points.
             this.GUID = new Guid(response.GUID.ToByteArray());
+            this.TimeApplied = response.TimeApplied;
+            this.GasType = response.GasType;
+            this.NumberOfPoints = response.NumberOfPoints;
 
             this.CalibrationValues.Clear();
             foreach (var value in response.CalibrationValues)
