@@ -162,9 +162,10 @@ namespace CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX
             var response = o as RuboCmdGetTemperatureCalibrationResponse;
             CheckParameter.ForAsFailure(response);
 
-            // NumberOfPoints and TimeApplied are not copied, so a clone keeps the default values
-            // for them.
+            // NumberOfPoints and TimeApplied are copied along with the GUID and tables.
             GUID = new Guid(response.GUID.ToByteArray());
+            this.NumberOfPoints = response.NumberOfPoints;
+            this.TimeApplied = response.TimeApplied;
             // Makes a new list through the Clone extension on IList; the as cast gives null if
             // that extension does not return a List.
             this.TemperatureTableList = (response.TemperatureTableList as IList<RuboTGATemperatureOffsetTable>).Clone() as List<RuboTGATemperatureOffsetTable>;
