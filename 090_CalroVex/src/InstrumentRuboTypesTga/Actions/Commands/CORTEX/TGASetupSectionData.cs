@@ -415,10 +415,10 @@ namespace CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX
             this.mFillCoolerAtEndOfRun = reader.ReadUInt32();
             this.mSampleSize = reader.ReadSingle();
             this.mReferenceSize = reader.ReadSingle();
-            // The pan masses are read as uint and then converted to float, unlike the sample sizes
+            // The pan masses are read as floats, like the sample sizes
             // above. A reordering here would change the values that are stored.
-            this.mSamplePanMass = reader.ReadUInt32();
-            this.mReferencePanMass = reader.ReadUInt32();
+            this.mSamplePanMass = reader.ReadSingle();
+            this.mReferencePanMass = reader.ReadSingle();
             this.mSamplePanToLoad = reader.ReadUInt32();
             this.mReferencePanToLoad = reader.ReadUInt32();
             this.mPanType = reader.ReadUInt32();
@@ -595,8 +595,21 @@ namespace CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX
             TGASetupSectionData s = o as TGASetupSectionData;
             CheckParameter.ForAsFailure(s);
 
-            // Only these fields are copied here. The load, unload and other pan fields, plus
-            // mRate1, keep the values this object already had.
+            // All setup fields are copied here.
+            this.mMinLoadTemperature = s.mMinLoadTemperature;
+            this.mMaxLoadTemperature = s.mMaxLoadTemperature;
+            this.mMinUnloadTemperature = s.mMinUnloadTemperature;
+            this.mMaxUnloadTemperature = s.mMaxUnloadTemperature;
+            this.mFillCoolerAtEndOfRun = s.mFillCoolerAtEndOfRun;
+            this.mSampleSize = s.mSampleSize;
+            this.mReferenceSize = s.mReferenceSize;
+            this.mSamplePanMass = s.mSamplePanMass;
+            this.mReferencePanMass = s.mReferencePanMass;
+            this.mSamplePanToLoad = s.mSamplePanToLoad;
+            this.mReferencePanToLoad = s.mReferencePanToLoad;
+            this.mEnablePanMass = s.mEnablePanMass;
+            this.mDiscardPan = s.mDiscardPan;
+            this.mRate1 = s.mRate1;
             this.mTemperature1 = s.mTemperature1;
             this.mPressure1 = s.mPressure1;
             this.mGasLine = s.mGasLine;
