@@ -171,9 +171,9 @@ namespace CalroVex.Mercury.DSCMultiSampleUI.CalibrationDocuments.Temperature_KCe
         {
             object[] obj = new object[2];
             Single floatValue = Single.NaN;
-            // Empty text clears the value: TryParse fails and leaves NaN. Other unparsable text
+            // Empty text clears the value: TryParse fails and NaN is stored. Other unparsable text
             // also stores NaN. Parsing uses the current culture, not the culture argument.
-            if (!Single.TryParse((String)value, out floatValue) && ((String)value) != "")
+            if (!Single.TryParse((String)value, out floatValue))
             {
                 this.lastDictionary[lastHeatFlowType][(SampleLocationEnum)parameter].Float = Single.NaN;
             }
