@@ -362,9 +362,9 @@ namespace CalroVex.Mercury.MultiDSCUI.CalibrationDocuments.Temperature_KCell
                     case MercuryHeatFlowType.HFPD:
                         // Under HFPD only the KcellT1 of the first point at each location is
                         // checked; a value of exactly 1 is refused and reported as a zero offset.
-                        // Each location list must hold at least one point.
-                        if (kCellCal != null && (kCellCal.LocationAPoints[0].KcellT1.Equals(1f) || kCellCal.LocationBPoints[0].KcellT1.Equals(1f) ||
-                            kCellCal.LocationCPoints[0].KcellT1.Equals(1f)))
+                        // An empty location list is not checked.
+                        if (kCellCal != null && (kCellCal.LocationAPoints.Take(1).Any(p => p.KcellT1.Equals(1f)) || kCellCal.LocationBPoints.Take(1).Any(p => p.KcellT1.Equals(1f)) ||
+                            kCellCal.LocationCPoints.Take(1).Any(p => p.KcellT1.Equals(1f))))
                         {
                             error = MercuryTransformationErrors.InvalidValue;
                             reason = string.Format(Resources.OffsetCannotBeZero, Resources.CellConstant);
@@ -374,8 +374,8 @@ namespace CalroVex.Mercury.MultiDSCUI.CalibrationDocuments.Temperature_KCell
                     case MercuryHeatFlowType.DSC:
                         // Under DSC the KcellT4 of the first point is checked instead, with the
                         // same rule that exactly 1 is refused.
-                        if (kCellCal != null && (kCellCal.LocationAPoints[0].KcellT4.Equals(1f) || kCellCal.LocationBPoints[0].KcellT4.Equals(1f) ||
-                            kCellCal.LocationCPoints[0].KcellT4.Equals(1f)))
+                        if (kCellCal != null && (kCellCal.LocationAPoints.Take(1).Any(p => p.KcellT4.Equals(1f)) || kCellCal.LocationBPoints.Take(1).Any(p => p.KcellT4.Equals(1f)) ||
+                            kCellCal.LocationCPoints.Take(1).Any(p => p.KcellT4.Equals(1f))))
                         {
                             error = MercuryTransformationErrors.InvalidValue;
                             reason = string.Format(Resources.OffsetCannotBeZero, Resources.CellConstant);
