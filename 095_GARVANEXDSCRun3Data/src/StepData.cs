@@ -108,6 +108,7 @@ namespace GARVANEX.DSCRun3Data
 			_UsesPressure = bUsesPressure;
 			_IsHeating = IsHeating;
 			_Rate = Rate;
+			_pressureRate = 2.8;
 			_LowerTemp = LowerTemp;
 			_UpperTemp = UpperTemp;
 
@@ -246,7 +247,7 @@ namespace GARVANEX.DSCRun3Data
 				if (_Count > _Size)
 				{
 					_Size = _Count;
-					_DataPoints = new DataPoint[_Size];
+					Resize(_Size);
 				}
 			}
 		}
@@ -344,6 +345,8 @@ namespace GARVANEX.DSCRun3Data
 			}
 
 			_Size = NewSize;
+			if (_Count > NewSize)
+				_Count = NewSize;
 			_DataPoints = NewData;
 		}
 
