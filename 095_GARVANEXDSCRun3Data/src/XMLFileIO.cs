@@ -12,6 +12,9 @@ namespace GARVANEX.DSCRun3Data
 	public class XMLFileIO
 	{
 		const int version = 2;
+
+		private static readonly XmlSerializer ExperimentStepsSerializer = new XmlSerializer(typeof(ExperimentList), new XmlRootAttribute("ExperimentSteps"));
+		private static readonly XmlSerializer ExperimentSteps2Serializer = new XmlSerializer(typeof(ExperimentList2), new XmlRootAttribute("ExperimentSteps"));
  
 		public XMLFileIO()
 		{
@@ -19,12 +22,13 @@ namespace GARVANEX.DSCRun3Data
 
 		public static ExperimentList ReadDscXmlFile(string FileName)
 		{
-			XmlRootAttribute XMLRoot = new XmlRootAttribute("ExperimentSteps");
-			System.Xml.Serialization.XmlSerializer StepSerializer = new System.Xml.Serialization.XmlSerializer(typeof(ExperimentList), XMLRoot);
+			System.Xml.Serialization.XmlSerializer StepSerializer = ExperimentStepsSerializer;
 
-			TextReader a = new StreamReader(FileName);
-			ExperimentList ReadingList = (ExperimentList) StepSerializer.Deserialize(a);
-			a.Close();
+			ExperimentList ReadingList;
+			using (TextReader a = new StreamReader(FileName))
+			{
+				ReadingList = (ExperimentList) StepSerializer.Deserialize(a);
+			}
 
 			return ReadingList;
 		}
@@ -38,8 +42,7 @@ namespace GARVANEX.DSCRun3Data
 			// the info that is also needed currently for loading sample onto Autosampler Correctly.
 			try
 			{
-				XmlRootAttribute XMLRoot = new XmlRootAttribute("ExperimentSteps");
-				System.Xml.Serialization.XmlSerializer StepSerializer = new System.Xml.Serialization.XmlSerializer(typeof(ExperimentList), XMLRoot);
+				System.Xml.Serialization.XmlSerializer StepSerializer = ExperimentStepsSerializer;
 				using (TextReader a = new StreamReader(FileName))
 				{
 					ReadingList = (ExperimentList2)StepSerializer.Deserialize(a);
@@ -60,8 +63,7 @@ namespace GARVANEX.DSCRun3Data
 
 		public static void WriteDscXmlFile(string FileName, string XslPath, ExperimentList StepList)
 		{
-			XmlRootAttribute XMLRoot = new XmlRootAttribute("ExperimentSteps");
-			System.Xml.Serialization.XmlSerializer StepSerializer = new System.Xml.Serialization.XmlSerializer(typeof(ExperimentList), XMLRoot);
+			System.Xml.Serialization.XmlSerializer StepSerializer = ExperimentStepsSerializer;
 			DscXmlTextWriter XmlWriter = new DscXmlTextWriter(FileName, XslPath);
 			StepSerializer.Serialize(XmlWriter, StepList);
 			XmlWriter.Close();
@@ -69,8 +71,7 @@ namespace GARVANEX.DSCRun3Data
 
 		public static void WriteDscXmlFile2(string FileName, string XslPath, ExperimentList2 StepList)
 		{
-			XmlRootAttribute XMLRoot = new XmlRootAttribute("ExperimentSteps");
-			System.Xml.Serialization.XmlSerializer StepSerializer = new System.Xml.Serialization.XmlSerializer(typeof(ExperimentList2), XMLRoot);
+			System.Xml.Serialization.XmlSerializer StepSerializer = ExperimentSteps2Serializer;
 			DscXmlTextWriter XmlWriter = new DscXmlTextWriter(FileName, XslPath);
 			StepSerializer.Serialize(XmlWriter, StepList);
 			XmlWriter.Close();
@@ -131,8 +132,7 @@ namespace GARVANEX.DSCRun3Data
 			catch
 			{
 				// Temp method of reading compressed xml files
-				XmlRootAttribute XMLRoot = new XmlRootAttribute("ExperimentSteps");
-				System.Xml.Serialization.XmlSerializer StepSerializer = new System.Xml.Serialization.XmlSerializer(typeof(ExperimentList), XMLRoot);
+				System.Xml.Serialization.XmlSerializer StepSerializer = ExperimentStepsSerializer;
 				using (Stream ReadingStream = new FileStream(FileName, FileMode.Open, FileAccess.Read))
 				{
 					using (GZipInputStream zipReadingStream = new GZipInputStream(ReadingStream))
@@ -217,7 +217,7 @@ namespace GARVANEX.DSCRun3Data
 
 				System.Xml.XmlWriterSettings writerSettings = new System.Xml.XmlWriterSettings();
 				writerSettings.NewLineHandling = System.Xml.NewLineHandling.Entitize;
-				System.Xml.Serialization.XmlSerializer ExperimentalWaterSerializer = new System.Xml.Serialization.XmlSerializer(Type);
+				System.Xml.Serialization.XmlSerializer ExperimentalWaterSerializer = Serializer;
 
 				using (MemoryStream ms = new MemoryStream())
 				{
