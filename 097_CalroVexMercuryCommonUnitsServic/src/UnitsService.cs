@@ -16,7 +16,6 @@ namespace CalroVex.MercuryCommonUnitsService
             ThermalCommonVariablesLoader.Instance.EnsureLoaded();
 
             this.VariablesHandler = new FullVariablesHandler();
-            VariablesHandler.VariablePreferences.PreferenceChanged += VariablePreferences_PreferenceChanged;
         }
 
         #region Public Methods
