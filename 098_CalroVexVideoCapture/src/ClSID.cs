@@ -62,7 +62,7 @@ using System;
 		/// This value's last eight bytes equal those of the FindDirection values, so only the first
 		/// three fields tell them apart.
 		/// </summary>
-		public static readonly Guid Pin = new Guid(0x9b00f101, 0x1567, 0x11d3, 0xB3, 0xF1, 0x00, 0xaa, 0x00, 0x37, 0x61, 0xc5);
+		public static readonly Guid Pin = new Guid(0x9b00f101, 0x1567, 0x11d1, 0xB3, 0xF1, 0x00, 0xaa, 0x00, 0x37, 0x61, 0xc5);
 		/// <summary>
 		/// This value shares its last eight bytes with the CrossbarFilterPropertyPage run in
 		/// PropertyPages. Only the leading fields separate them, so edit those with care.
