@@ -27,6 +27,11 @@ namespace CalroVex.VideoCapture
                 private ISampleGrabber _sampleGrabber;
 
                 /// <summary>
+                /// Keeps _savedArray pinned while bitmaps point into it; freed by the finalizer.
+                /// </summary>
+                private GCHandle _pinnedHandle;
+
+                /// <summary>
                 /// Last captured frame
                 /// </summary>
                 public Bitmap LastCapturedImage { get; private set; }
@@ -49,6 +54,12 @@ namespace CalroVex.VideoCapture
 
                         // Arms capture only after the buffer exists.
                         _captured = false;
+                }
+
+                ~SnapShotCapture()
+                {
+                        if (_pinnedHandle.IsAllocated)
+                                _pinnedHandle.Free();
                 }
 
                 /// <summary>
@@ -107,7 +118,9 @@ namespace CalroVex.VideoCapture
                                 // Rows are padded to 4 bytes, e.g. 640 * 24 = 15360 bits, giving
                                 // 1920 bytes.
                                 var stride = (width * _videoInfoHeader.BmiHeader.BitCount + 31) / 32 * 4;
-                                var gcHandle = GCHandle.Alloc(_savedArray, GCHandleType.Pinned);
+                                if (!_pinnedHandle.IsAllocated)
+                                        _pinnedHandle = GCHandle.Alloc(_savedArray, GCHandleType.Pinned);
+                                var gcHandle = _pinnedHandle;
 
                                 var handle = (gcHandle.AddrOfPinnedObject()).ToInt64();
                                 // DIB rows are stored bottom-up, so start at the last row and use
@@ -117,8 +130,7 @@ namespace CalroVex.VideoCapture
                                     new nint(handle));
 
                                 // The bitmap keeps pointing into _savedArray, so the next copied
-                                // frame changes its pixels.
-                                gcHandle.Free();
+                                // frame changes its pixels. The array therefore stays pinned.
 
                                 // Swap before disposing so readers never see a disposed image.
                                 var old = LastCapturedImage;
