@@ -52,7 +52,7 @@ namespace CalroVex.VideoCapture
                         // copied and raises CaptureDone.
                         _captured = true;
                         _bufferedSize = bufferLen;
-                        if (pBuffer != nint.Zero && bufferLen > 1000 && bufferLen <= _savedArray.Length)
+                        if (pBuffer != nint.Zero && _savedArray != null && bufferLen > 1000 && bufferLen <= _savedArray.Length)
                                 System.Runtime.InteropServices.Marshal.Copy(pBuffer, _savedArray, 0, bufferLen);
                         OnCaptureDone();
                         return 0;
