@@ -195,7 +195,10 @@ namespace CalroVex.VideoCapture
 			
 			// contrast and brightness filters are applied on the cloned image (tmpImage)
 			BitmapManipulator.ApplyFilters(tmpImage, contrastTrackBar.Value, brightnessTrackBar.Value);
+			Image oldImage = pictureBox.Image;
 			pictureBox.Image = tmpImage;
+			if (oldImage != null && oldImage != _image)
+				oldImage.Dispose();
 			return;
 		}
 		
