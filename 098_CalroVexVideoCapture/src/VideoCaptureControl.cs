@@ -784,6 +784,10 @@ namespace CalroVex.VideoCapture
                                                 videoFormatInfo = new VideoFormatInfo(mediaType, videoInfoHeader);
                                                 SupportedVideoFormats.Add(videoFormatInfo);
                                             }
+                                            else
+                                            {
+                                                FreeMediaType(ref mediaType);
+                                            }
                                         }
                                     }
                                     catch (Exception)
@@ -803,6 +807,14 @@ namespace CalroVex.VideoCapture
                                             ShowInformation(Resources.Video_AM_MEDIA_TYPE_Leaked, 0, string.Empty);
                                         }
                                         throw;
+                                    }
+                                    finally
+                                    {
+                                        if (mediaTypePtrArray[0] != IntPtr.Zero)
+                                        {
+                                            Marshal.FreeCoTaskMem(mediaTypePtrArray[0]);
+                                            mediaTypePtrArray[0] = IntPtr.Zero;
+                                        }
                                     }
                                 }
                             }
@@ -1417,8 +1429,8 @@ namespace CalroVex.VideoCapture
                 Guid[] pGuid = new Guid[cauuid.cElems];
                 for (int i = 0; i < cauuid.cElems; i++)
                 {
-                    // Steps through the native GUID array; each step moves by IntPtr.Size.
-                    IntPtr ptrGuidi = new IntPtr((long)cauuid.pElems + (IntPtr.Size * i));
+                    // Steps through the native GUID array; each step moves by the size of a GUID.
+                    IntPtr ptrGuidi = new IntPtr((long)cauuid.pElems + (Marshal.SizeOf(typeof(Guid)) * i));
                     pGuid[i] = (Guid)Marshal.PtrToStructure(ptrGuidi, typeof(Guid));
                 }
 
