@@ -744,9 +744,9 @@ namespace CalroVex.InstrumentMercuryDSC
 
             if (dscFep.CoolerType == MercuryCoolerTypeEnum.LN2P)
             {
-                // An empty tank is reported before offline or not-ready. The tank level is read
-                // even when the LNP node is offline.
-                if (LNP.TankLevel < 0.01)
+                // An empty tank is reported before not-ready. The tank level is only read
+                // while the LNP node is online.
+                if (LNP.IsOnline && LNP.TankLevel < 0.01)
                 {
                     CanRunString = CalroVex.ThermalResources.Properties.Resources.LiquidNitrogenTankEmpty;
                     CanRun = false;
