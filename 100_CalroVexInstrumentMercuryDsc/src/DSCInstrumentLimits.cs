@@ -17,6 +17,8 @@ namespace CalroVex.InstrumentMercuryDSC
     /// </summary>
     public class DSCInstrumentLimits : MercuryInstrumentLimits
     {
+        private readonly object _limitsLock = new object();
+
         public DSCInstrumentLimits( IMercuryInstrument instrument)
             : base(instrument)
         {
@@ -78,6 +80,8 @@ namespace CalroVex.InstrumentMercuryDSC
         /// <summary>Update the limits based on current configuration.</summary>
         protected override void UpdateLimits()
         {
+            lock (this._limitsLock)
+            {
             // Nodes are looked up by role and cast directly, so a missing FEP, Cortex or PCA node
             // throws on first use below.
             var fep = (DSCFEPNode)this._instrument.Nodes.ToList().Find(n => n.Role == MercuryNodeRole.FEP);
@@ -227,6 +231,7 @@ namespace CalroVex.InstrumentMercuryDSC
                 this.MaxTemperature = maxBaseTemp;
                 this.MinTemperature = minBaseTemp;
                 this.RaisePropertyChanged();
+            }
             }
         }
 
