@@ -255,8 +255,11 @@ namespace CalroVex.InstrumentMercuryDSC
             // write min stabilize runs
             writer.Write(this._minMfgStabilizeRuns );
 
-            // Always written last so readers of version 2 find it after the run counts.
-            writer.Write( this.AutoDiscardPan);
+            // Written last, only for version 2 or later, so readers find it after the run counts.
+            if( instrumentVersion >= 2)
+            {
+                writer.Write( this.AutoDiscardPan);
+            }
             
         }
 
