@@ -415,9 +415,9 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
                 }
 
                 // This runs only after all three unloads succeeded. The arm is left over the tray
-                // and the lid is closed once at the end instead of after each move.
+                // and, when asked, the lid is closed once at the end instead of after each move.
                 _lastKnownArmPosition = AutosamplerArmPosition.OverTray;
-                LidStatus = MercuryMoveLidState.Close;
+                if (closeLid) LidStatus = MercuryMoveLidState.Close;
                 return true;
             }, onCompletion);
         }
