@@ -90,7 +90,7 @@ namespace CalroVex.InstrumentMercuryDsc.Nodes
 
                 IsShutterHome = dSCPCAStatus.IsShutterHome;
 
-                IsLampReady = dSCPCAStatus.IsLampOn;
+                IsLampReady = dSCPCAStatus.IsLampReady;
 
                 IsFrontPanelLocked = dSCPCAStatus.IsFrontPanelLocked;
 
