@@ -368,11 +368,6 @@ namespace CalroVex.Mercury.General
                 // The file record was truncated -- treat the trailing fields as absent.
                 ClearVersionedPreambleFieldsAfterTruncation();
             }
-            catch( NullReferenceException )
-            {
-                // The file record was truncated -- treat the trailing fields as absent.
-                ClearVersionedPreambleFieldsAfterTruncation();
-            }
         }
 
         /// <summary>
