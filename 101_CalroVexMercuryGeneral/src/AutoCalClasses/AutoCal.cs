@@ -66,7 +66,7 @@ namespace CalroVex.Mercury.General.AutoCalClasses
             {
                 NotificationService?.LogDebugMessage("Continue Calibration returned FALSE due to resultFile.LastStatusInFile is NULL");
                 if (resultsFile.Doc != null)
-                    resultsFile.Doc.DeferDispose = true;
+                    resultsFile.Doc.DeferDispose = false;
                 _resultFiles.Remove(resultsFile);
                 return false;
             }
