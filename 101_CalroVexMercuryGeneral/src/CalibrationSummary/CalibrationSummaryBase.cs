@@ -439,7 +439,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary
                 catch (Exception e)
                 {
                 // ReSharper disable once UseStringInterpolation
-                    _testService.NotificationService.LogDebugMessage("Test failed toInstrument inside " + (InstrumentResponse as IMercuryCalibration).CalibrationType, false, null);
+                    _testService.NotificationService.LogDebugMessage("Test failed toInstrument inside " + (InstrumentResponse as IMercuryCalibration)?.CalibrationType, false, null);
                     _testService.NotificationService.LogDebugMessage("Exception Details: " + e.InnerException, false, null);
                     _testService.NotificationService.LogDebugMessage("Using default procedure", false, null); 
                     // If conversion throws, the instrument's default procedure is written in its
@@ -603,6 +603,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary
                     Dependencies.Add(dep.Key, dep.Value);
                 }
                 Date = other.Date;
+                CreatedFromInstrument = other.CreatedFromInstrument;
                 // A null response stays null. Otherwise the clone gets its own response copy.
                 InstrumentResponse = (IMercuryCalibrationBinaryReadableWritable)other.InstrumentResponse?.Clone();
             }
