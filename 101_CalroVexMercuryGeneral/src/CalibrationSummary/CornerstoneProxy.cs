@@ -611,6 +611,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary {
 					Float = reader.ReadSingle()
 				});
 			}
+			this.TempMeasured = this.TempMeasured;
 			this.Standard = new CalroVex.Thermal.Mercury.InstrumentSupport.MercuryTemperatureKCellStandard();
 			// The standard is stored as a nested record and must be read here, between the
 			// temperatures and the cell constants.
@@ -622,6 +623,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary {
 					Float = reader.ReadSingle()
 				});
 			}
+			this.KCellMeasured = this.KCellMeasured;
 			this.ApplyTempOffset = reader.ReadBoolean();
 			this.ApplyKCell = reader.ReadBoolean();
 			this.ResultFileProcedureGuid = new System.Guid(reader.ReadBytes(16));
@@ -664,6 +666,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary {
 						Float = reader.ReadSingle()
 					});
 				}
+				this.OnsetSlope = this.OnsetSlope;
 			}
 		}
 
