@@ -366,9 +366,9 @@ namespace CalroVex.Mercury.General.CalibrationSummary
         void FastReadContent(BinaryReader reader, IFastSerializationLog log, byte thisVersion, object o)
         {
             int tempMeasuredCount = reader.ReadInt32();
-            // Each map is assigned through its property while still empty, so the setter
-            // subscribes to nothing. Wrappers added afterwards get no PropertyChanged handler, and
-            // edits to loaded values raise no change notification.
+            // Each map is assigned through its property while still empty, then assigned again
+            // once filled, so the setter subscribes every loaded wrapper and edits to loaded
+            // values raise change notifications.
             this.TempMeasured = new Dictionary<MercuryHeatFlowType, Dictionary<SampleLocationEnum, FloatPropertyChangeWrapper>>();
             for (var i = 0; i < tempMeasuredCount; ++i)
             {
@@ -385,6 +385,8 @@ namespace CalroVex.Mercury.General.CalibrationSummary
                     });
                 }
             }
+
+            this.TempMeasured = this.TempMeasured;
 
             this.Standard = new MercuryTemperatureKCellStandard();
             ((MercuryStandard)this.Standard).ReadFromBinary(reader, 1);
@@ -406,6 +408,8 @@ namespace CalroVex.Mercury.General.CalibrationSummary
                     });
                 }
             }
+
+            this.KCellMeasured = this.KCellMeasured;
 
             this.ApplyTempOffset = reader.ReadBoolean();
             this.ApplyKCell = reader.ReadBoolean();
@@ -443,6 +447,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary
                     }
                 }
             }
+            this.OnsetSlope = this.OnsetSlope;
 
 
         }
