@@ -114,9 +114,13 @@ namespace CalroVex.Mercury.General
                 cmbCameraResolution.SelectedIndexChanged -= cmbCameraResolution_SelectedIndexChanged;
                 // The cached index is -1 when nothing was stored; any other value must fall within
                 // the populated list or the assignment throws.
-                cmbCameraResolution.SelectedIndex = _cachedCameraResolutionIndex;
-                _videoControl.SetVideoFormatIndex(_cachedCameraResolutionIndex);
+                if (_cachedCameraResolutionIndex < cmbCameraResolution.Items.Count)
+                {
+                    cmbCameraResolution.SelectedIndex = _cachedCameraResolutionIndex;
+                    _videoControl.SetVideoFormatIndex(_cachedCameraResolutionIndex);
+                }
                 cmbCameraResolution.SelectedIndexChanged += cmbCameraResolution_SelectedIndexChanged;
+                SaveLayout();
             }
 
 
