@@ -1,6 +1,7 @@
 using CommonServiceLocator;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CalroVex.Common.ResultsHandler.InstrumentGeneral;
 
 using CalroVex.Common.RenmeDor.PyThunk;
@@ -147,6 +148,8 @@ namespace CalroVex.Mercury.General
             // Signal IDs are treated as 1-based positions in SignalList. For example, key 3 reads
             // SignalList[2]. Zero, a negative key, or a key past the list length falls outside the
             // list.
+            if (status == null || key < 1 || key > status.SignalList.Count())
+                return double.NaN;
             return status.SignalList[key-1];
         }
 
