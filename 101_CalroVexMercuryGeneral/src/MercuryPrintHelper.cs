@@ -52,9 +52,8 @@ namespace CalroVex.Mercury.General
                 // The test is refetched first so the printed text reflects the results file that
                 // is open now, not an earlier one.
                 GetCurrentTest();
-                // PrepPrint only builds text when CurrentTest is set, and this method does not
-                // refresh it first. A preview made before any call that fetches the test prints an
-                // empty page.
+                // PrepPrint only builds text when CurrentTest is set, so both print and preview
+                // refresh it first.
                 PrepPrint();
                 printer.PrintList(showPrintDialog, _sbPrintText.ToString());
             }
@@ -66,6 +65,7 @@ namespace CalroVex.Mercury.General
         {
             using (var printer = new RalveNo())
             {
+                GetCurrentTest();
                 PrepPrint();
                 printer.PrintPreview(_sbPrintText.ToString());
             }
