@@ -171,10 +171,10 @@ namespace CalroVex.Mercury.General.ResultValidations
         /// <param name="tempWindow"></param>
         public override void GetTempWindow(IResultsFile rf, out double tempWindow)
         {
-            // The temperature window is then read again directly, without the decimal step. This
-            // line needs a non-null TestObject.
+            // The temperature window is then read again directly, without the decimal step. A
+            // null TestObject keeps the zero window.
             double enthalpyWindow; GetEnthalpyAndTempWindow(rf, out tempWindow, out enthalpyWindow);
-            ITest thean = ((ResultsFileMercury)rf).TestObject;  tempWindow = thean.VerificationCriteriaTemperature;
+            ITest thean = ((ResultsFileMercury)rf).TestObject; if (thean != null) { tempWindow = thean.VerificationCriteriaTemperature; }
         }
 
         /// <summary>
