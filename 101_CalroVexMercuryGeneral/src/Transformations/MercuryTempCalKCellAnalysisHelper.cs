@@ -69,10 +69,13 @@ namespace CalroVex.Mercury.General.Transformations
             double rampRate = GetRampRate(rf);
             //Whenever we are ramping from ambient below 180 seconds
             double rampStartTimeLimit = GetStartTemp(rf) + (rampRate * MinTimeBeforeLowerOffset);
-            MercuryPanTypesEnum panType;
-            // When parsing fails, panType keeps the enum's default value, so the check below takes
-            // the non-coin-cell branch.
-            Enum.TryParse(((SampleThermal)rf.Sample).PanTypeId, out panType);
+            MercuryPanTypesEnum panType = default(MercuryPanTypesEnum);
+            // When parsing fails or the sample is not thermal, panType keeps the enum's default
+            // value, so the check below takes the non-coin-cell branch.
+            if (rf.Sample is SampleThermal)
+            {
+                Enum.TryParse(((SampleThermal)rf.Sample).PanTypeId, out panType);
+            }
             if (panType == MercuryPanTypesEnum.CoinCell)
             {
                 // A coin-cell pan analyses the whole ramp, from the settling limit up to the
