@@ -61,10 +61,10 @@ namespace CalroVex.Mercury.General.Transformations
                 return false;
             }
 
-            // This rejection leaves LastResult unchanged, so the wrapper can report a stale reason
-            // from an earlier call.
+            // A user without calibration permission is rejected with a failure reason.
             if (!MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CalibrateInstrumentSetting))
             {
+                LastResult = AutoCalResult.CalibrationFailed;
                 return false;
             }
 
@@ -110,9 +110,8 @@ namespace CalroVex.Mercury.General.Transformations
                     return false;
                 }
 
-                // The instrument checks always look at the first file, not the current one, so
-                // they give the same outcome on every iteration.
-                if ((results[0].Doc.Instrument == null) || !(results[0].Doc.Instrument is TriosMercuryCommonInstrument))
+                // The instrument checks look at the current file on every iteration.
+                if ((file.Doc.Instrument == null) || !(file.Doc.Instrument is TriosMercuryCommonInstrument))
                 {
                     if (CanTransformLoggingEnabled)
                         MainAppNotify.NotifyNoDialogDebug("Calibration options disabled, Results file instrument is not a Trios Mercury Common Instrument");
@@ -120,7 +119,7 @@ namespace CalroVex.Mercury.General.Transformations
                     return false;
                 }
 
-                if (instrument.Instrument.InstrumentType != (results[0].Doc.Instrument as TriosMercuryCommonInstrument).InstrumentType)
+                if (instrument.Instrument.InstrumentType != (file.Doc.Instrument as TriosMercuryCommonInstrument).InstrumentType)
                 {
                     if (CanTransformLoggingEnabled)
                         MainAppNotify.NotifyNoDialogDebug("Calibration options disabled, Connected instrument type does not match result file instrument type");
