@@ -101,7 +101,7 @@ namespace CalroVex.Mercury.General
                 else
                 {
                     // Several type strings map to the same model, including older names such as
-                    // MercuryDSC and MercuryTGA. Every multi-sample DSC string gives DSC25M here.
+                    // MercuryDSC and MercuryTGA. Multi-sample DSC strings map to their own model.
                     switch (InstAccess.type)
                     {
                         case @"DSC2500":
@@ -138,9 +138,11 @@ namespace CalroVex.Mercury.General
                         case @"HPTGA7500":
                             return InstrumentModels.HPTGA7500;
                         case @"DSC250M":
+                            return InstrumentModels.DSC250M;
+                        case @"DSC2500M":
+                            return InstrumentModels.DSC2500M;
                         case @"DSC25M":
                         case @"X3DSC":
-                        case @"DSC2500M":
                         case @"MercuryDSCMultiSample":
                             return InstrumentModels.DSC25M;
                         case @"TMA450":
@@ -277,6 +279,9 @@ namespace CalroVex.Mercury.General
 
         }
 
+        // Results file that already has the change handler below attached.
+        private object _changeHandlerFile;
+
         public virtual void ProcedureStarbrisaTopecific(IMercuryProcedure procedure, ITest test, bool resume)
         {
         }
@@ -401,6 +406,10 @@ namespace CalroVex.Mercury.General
 
                 RunState = RunState.Running;
             }
+
+            if (ReferenceEquals(_changeHandlerFile, _resultsFile))
+                return;
+            _changeHandlerFile = _resultsFile;
 
             // Runs on every change to the results file. The _initialFileSave flag makes only the
             // first change after ProcedureStart schedule an auto-save and save the file. When the
