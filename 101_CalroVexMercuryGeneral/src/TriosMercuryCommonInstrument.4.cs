@@ -89,13 +89,13 @@ namespace CalroVex.Mercury.General
 
                 }
 
-                // Sample goes to index 1 whether or not an Environment node exists. Without one,
-                // Sample lands after whatever node is first.
+                // Sample goes to index 1 whether or not an Environment node exists, or to index 0
+                // when it is the only node. Without one, Sample lands after whatever node is first.
                 if (mercuryInstrumentNodeBases.Any(x => x.Role == MercuryNodeRole.Sample))
                 {
                     var mercuryInstrumentNodeBase = mercuryInstrumentNodeBases.FirstOrDefault(x => x.Role == MercuryNodeRole.Sample);
                     mercuryInstrumentNodeBases.Remove(mercuryInstrumentNodeBase);
-                    mercuryInstrumentNodeBases.Insert(1, mercuryInstrumentNodeBase);
+                    mercuryInstrumentNodeBases.Insert(Math.Min(1, mercuryInstrumentNodeBases.Count), mercuryInstrumentNodeBase);
 
                 }
                 //Loop through the nodes, add an item to the status bar for each node
