@@ -303,8 +303,8 @@ namespace CalroVex.Mercury.General
     }
 
     /// <summary>
-    /// Replaces the instrument's caldata with a file that holds only the Int32 count from
-    /// AllCalibrations. No summary bodies are written.
+    /// Replaces the instrument's caldata with a file that holds only an Int32 count of zero.
+    /// No summary bodies are written.
     /// </summary>
     public bool ClearCalibrationSummaries()
     {
@@ -316,7 +316,7 @@ namespace CalroVex.Mercury.General
           using (var writer = new BinaryWriter(stream))
           {
             // Write number of summaries
-            writer.Write(this.TheCalibrationService.AllCalibrations.Count);
+            writer.Write(0);
           }
         }
 
