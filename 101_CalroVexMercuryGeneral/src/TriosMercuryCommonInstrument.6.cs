@@ -129,7 +129,7 @@ namespace CalroVex.Mercury.General
                         {
                             var tCals = TheCalibrationService.AllCalibrations.Where(_ => ((IMercuryCalibration)_.InstrumentResponse).CalibrationType == CalibrationTypes.StrainGainFactor);
                             var toCals = new List<MercuryCommonCalibrationService.ICalibrationSummaryBase>(tCals.OrderBy(_ => _.Date));
-                            tempCals = toCals.Count;
+                            tempCals = toCals.Count - 1;
                             TheCalibrationService.AllCalibrations.Remove(toCals.First());
                         }
                     }
@@ -176,7 +176,7 @@ namespace CalroVex.Mercury.General
                     {
                         var filtered = TheCalibrationService.AllCalibrations.Where(_ => ((IMercuryCalibration)_.InstrumentResponse).CalibrationType == ((IMercuryCalibration)calibration.InstrumentResponse).CalibrationType);
                         var toRemove = new List<MercuryCommonCalibrationService.ICalibrationSummaryBase>(filtered.OrderBy(_ => _.Date));
-                        actuatorCals = toRemove.Count;
+                        actuatorCals = toRemove.Count - 1;
                         TheCalibrationService.AllCalibrations.Remove(toRemove.First());
                     }
                     break;
