@@ -162,6 +162,11 @@ namespace CalroVex.Mercury.General
 
                     _firstChanceExceptionHandler = null;
 
+                    if (_theMercuryInstrument != null)
+                    {
+                        _theMercuryInstrument.ConnectionStateChanged -= OnConnectionStateChanged;
+                    }
+
                     foreach (var nodeStatusBarItem in _nodeStatusBarItemMap)
                     {
                         // Item 0 of each node status bar menu is assumed to be the one that was
@@ -271,10 +276,19 @@ namespace CalroVex.Mercury.General
             // Connected is called once here for the current state, because the handler added below
             // only sees later changes.
             Connected(TheMercuryInstrument.ConnectionState);
-            // An anonymous delegate cannot be unsubscribed, so each successful Connect on the same
-            // instance adds another handler.
-            _theMercuryInstrument.ConnectionStateChanged += delegate (InstrumentConnectionState state)
-            {
+            // Each handler is removed before it is added, so repeated Connect calls on the same
+            // instance keep a single subscription.
+            _theMercuryInstrument.ConnectionStateChanged -= OnConnectionStateChanged;
+            _theMercuryInstrument.ConnectionStateChanged += OnConnectionStateChanged;
+
+            _theMercuryInstrument.Cortex.PropertyChanged -= CortexOnPropertyChanged;
+            _theMercuryInstrument.Cortex.PropertyChanged += CortexOnPropertyChanged;
+
+            return result;
+        }
+
+        private void OnConnectionStateChanged(InstrumentConnectionState state)
+        {
                 switch (state)
                 {
                     case InstrumentConnectionState.Connected:
@@ -293,11 +307,6 @@ namespace CalroVex.Mercury.General
                             Resources.DisconnetError);
                         break;
                 }
-            };
-
-            _theMercuryInstrument.Cortex.PropertyChanged += CortexOnPropertyChanged;
-
-            return result;
         }
 
         protected virtual void CortexOnPropertyChanged(object sender, PropertyChangedEventArgs args)
@@ -631,11 +640,11 @@ namespace CalroVex.Mercury.General
                 this._procedurePreamble = null; // Disable writing the preamble file since we dont resume..
 
                 // When the run is at RQ_PRS_IDLE_BUSY_DE_BUSY and all data is already in the file,
-                // the resumed document is marked clean and the run is treated as stopped. The code
-                // assumes Results is non-null at this point.
+                // the resumed document, if any, is marked clean and the run is treated as stopped.
                 if (status.ProcedureRunStatus == MercuryProcedureRunStatus.RQ_PRS_IDLE_BUSY_DE_BUSY)
                 {
-                    ((IDirty)((IResultsFileMain)Results).Doc).Dirty = false;
+                    if (Results != null)
+                        ((IDirty)((IResultsFileMain)Results).Doc).Dirty = false;
 
                     this.RunState = RunState.Stopped;
                 }
