@@ -209,12 +209,13 @@ namespace CalroVex.Mercury.General
             }
 
 
-            // An empty autocal only shows a message; execution continues and still adds results
-            // and runs the calibration on it.
+            // An empty autocal shows a message and stops; no results are added and no calibration
+            // runs.
             IAutoCalInterface autoCal = CreateAutoCalFromProcedureType(myType, autoCalGuid);
             if (autoCal is EmptyAutoCal)
             {
                 TAMessageBox.Show("Cannot perform autocal as returned autocal type for the procedure was empty", "Error", MessageBoxIcon.Error, "Procedure Type: " + myType);
+                return;
             }
             // The direct cast is safe here only because the loop above already checked that every
             // document is a Mercury results file.
