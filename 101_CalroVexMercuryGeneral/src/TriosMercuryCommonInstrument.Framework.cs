@@ -184,7 +184,7 @@ namespace CalroVex.Mercury.General
 				}
 				catch (Exception ex)
 				{
-					TheNotificationService.LogDebugMessage("EXCEPTION reading syslog message: " + ex.InnerException, false);
+					TheNotificationService.LogDebugMessage("EXCEPTION reading syslog message: " + ex, false);
 				}
 			}
 		}
@@ -302,6 +302,14 @@ namespace CalroVex.Mercury.General
 					_records =
 						new BlockingCollection<IMercuryRecord>(new ConcurrentQueue<IMercuryRecord>());
 
+					// The done event for this test exists before the worker starts, so FinalResults
+					// never waits on an older one. The previous event is released once it is set.
+					var previousDoneEvent = _doneProcessingRecordsEvent;
+					var doneEvent = new ManualResetEvent(false);
+					_doneProcessingRecordsEvent = doneEvent;
+					if (previousDoneEvent != null && previousDoneEvent.WaitOne(0))
+						previousDoneEvent.Dispose();
+
 					Task.Factory.StartNew(() =>
 						{
 
@@ -309,9 +317,8 @@ namespace CalroVex.Mercury.General
 							// the results doc so that returning the startup results method will be correct
 							bool isFirstResult = true;
 
-							// This event is created on the worker thread when the loop starts, not
-							// when the test is set up. FinalResults waits on this field.
-							_doneProcessingRecordsEvent = new ManualResetEvent(false);
+							// The done event was created when the test was set up, before this
+							// worker started. FinalResults waits on it.
 							while (true)
 							{
 								// ReSharper disable once AccessToModifiedClosure
@@ -422,7 +429,7 @@ namespace CalroVex.Mercury.General
 							}
 
 							TheNotificationService.LogDebugMessage("plugin: setting record processing loop done event");
-							_doneProcessingRecordsEvent.Set();
+							doneEvent.Set();
 
 						}, _tokenSource.Token);
 
