@@ -346,7 +346,7 @@ namespace CalroVex.Mercury.General
                     return false;
                 }
 
-                file = new FileStream(path, FileMode.Open);
+                file = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read);
                 reader = new BinaryReader(file);
             }
 
@@ -459,9 +459,11 @@ namespace CalroVex.Mercury.General
                         byte[] data = stream.ToArray();
                         // FileMode.Create truncates an existing file, so a previous tray file is
                         // fully replaced.
-                        FileStream fileout = new FileStream(path, FileMode.Create, FileAccess.Write);
-                        fileout.Write(data, 0, data.Length);
-                        fileout.Close();
+                        using (FileStream fileout = new FileStream(path, FileMode.Create, FileAccess.Write))
+                        {
+                            fileout.Write(data, 0, data.Length);
+                            fileout.Close();
+                        }
                     }
                     catch (Exception e)
                     {
