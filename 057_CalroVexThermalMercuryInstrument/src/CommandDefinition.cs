@@ -66,14 +66,17 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
 
             CommandType = commandType;
             CommandKey = commandKey;
-            // This value is always replaced by the responseTimeout argument a few lines below,
-            // which defaults to int.MaxValue.
+            // Kept unless a responseTimeout argument other than the int.MaxValue default is given
+            // a few lines below.
             ResponseTimeout = StandardResponseTimeout;
             CommandParameters = commandParameters;
             CommandResponse = commandResponse;
             SubCommandId = subCommandId;
             RequiredLevel = requiredLevel;
-            ResponseTimeout = responseTimeout;
+            if (responseTimeout != int.MaxValue)
+            {
+                ResponseTimeout = responseTimeout;
+            }
 
             // uint.MaxValue means no sub-command id was given, so the id of the parameter item is
             // used; CommandParameters must then be non-null or this throws.

@@ -41,7 +41,10 @@ namespace CalroVex.MercuryDeviceSupport
             CommandResponse = commandResponse;
             SubCommandId = subCommandId;
             RequiredLevel = requiredLevel;
-            ResponseTimeout = responseTimeout;
+            if (responseTimeout != Int32.MaxValue)
+            {
+                ResponseTimeout = responseTimeout;
+            }
             // UInt32.MaxValue (MercuryCommsCommonCommandId.Default) means the sub-command id is
             // taken from the parameters, so commandParameters must then be non-null.
             if (subCommandId == UInt32.MaxValue)
