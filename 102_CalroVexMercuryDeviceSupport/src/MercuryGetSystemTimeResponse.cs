@@ -74,10 +74,18 @@ namespace CalroVex.MercuryDeviceSupport
         public override string ToString()
         {
             // DateTime throws ArgumentOutOfRangeException if the instrument sends an invalid date,
-            // such as month 0 or day 31 in April, so this debug output can fail on bad data.
-            DateTime dt = new DateTime(Year, Month, Day, Hour, Minute, Second, Milliseconds);
+            // such as month 0 or day 31 in April, so the raw field values are printed in that case.
+            try
+            {
+                DateTime dt = new DateTime(Year, Month, Day, Hour, Minute, Second, Milliseconds);
 
-            return dt.ToString("MM/dd/yyyy HH:mm:ss.fff");
+                return dt.ToString("MM/dd/yyyy HH:mm:ss.fff");
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                return string.Format("{0:00}/{1:00}/{2:0000} {3:00}:{4:00}:{5:00}.{6:000}",
+                    Month, Day, Year, Hour, Minute, Second, Milliseconds);
+            }
         }
 
         /// <summary>

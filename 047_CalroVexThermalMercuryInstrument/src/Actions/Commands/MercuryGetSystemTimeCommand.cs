@@ -50,14 +50,22 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
     }
 
     /// <summary>
-    /// DateTime throws if the fields are out of range, for example a zero month from an unread
-    /// response. DayOfWeek is not used here.
+    /// Fields out of range for DateTime, for example a zero month from an unread response, are
+    /// printed raw in the same layout. DayOfWeek is not used here.
     /// </summary>
     public override string ToString()
     {
-      System.DateTime dateTime = new System.DateTime(Year, Month, Day, Hour, Minute, Second, Milliseconds);
-      // Example: 2024, 3, 5, 14, 7, 9, 45 prints as "03/05/2024 14:07:09.045".
-      return dateTime.ToString("MM/dd/yyyy HH:mm:ss.fff");
+      try
+      {
+        System.DateTime dateTime = new System.DateTime(Year, Month, Day, Hour, Minute, Second, Milliseconds);
+        // Example: 2024, 3, 5, 14, 7, 9, 45 prints as "03/05/2024 14:07:09.045".
+        return dateTime.ToString("MM/dd/yyyy HH:mm:ss.fff");
+      }
+      catch (System.ArgumentOutOfRangeException)
+      {
+        return string.Format("{0:00}/{1:00}/{2:0000} {3:00}:{4:00}:{5:00}.{6:000}",
+          Month, Day, Year, Hour, Minute, Second, Milliseconds);
+      }
     }
 
     public override void CopyFrom(object o)
