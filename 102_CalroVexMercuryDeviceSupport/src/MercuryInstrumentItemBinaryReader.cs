@@ -35,9 +35,11 @@ namespace CalroVex.MercuryDeviceSupport
 
                 var numberOfBytes = reader.ReadInt32();
                 var itemData = reader.ReadBytes(numberOfBytes);
-                // The result and exception of FromBinary are discarded, and the item is returned
-                // whether decoding worked or not.
-                InstrumentItemBase.FromBinary(instrumentItem, new List<byte>(itemData), instrumentVersion, out _);
+                // A decode failure from FromBinary is reported to the caller together with its exception.
+                if (!InstrumentItemBase.FromBinary(instrumentItem, new List<byte>(itemData), instrumentVersion, out var exception))
+                {
+                    throw new InvalidDataException("Failed to read versioned instrument item.", exception);
+                }
             }
             else
             {
