@@ -184,9 +184,9 @@ namespace CalroVex.MercuryDeviceSupport
             var other = o as MessageInfo;
             CheckParameter.ForAsFailure(other);
 
-            // The parameter list reference is shared with the source, so a change to one object's
-            // list shows in the other.
-            MessageParameters = other.MessageParameters;
+            // The parameter list is copied, so a change to one object's list does not show in the
+            // other.
+            MessageParameters = other.MessageParameters == null ? null : new List<string>(other.MessageParameters);
             Level = other.Level;
             InstrumentId = other.InstrumentId;
             GroupIdName = other.GroupIdName;
