@@ -155,8 +155,9 @@ namespace CalroVex.MercuryDeviceSupport
             // Find the correct command
             var def = Find(commandType, subCommandId);
 
-            // This id-based Find returns null for an unknown id, so the dereference of def throws
-            // NullReferenceException instead of the key error the string overload gives.
+            // This id-based Find returns null for an unknown id, so the key is checked here as the
+            // string overload does.
+            CheckParameter.ForNull(def, $"Unknown command type and sub command id {commandType} {subCommandId}");
             return def.CommandResponse != null ? def.CommandResponse.Clone() as IInstrumentItemBinaryReadable : null;
         }        
 
@@ -218,8 +219,9 @@ namespace CalroVex.MercuryDeviceSupport
             // Find the correct command
             var def = Find(commandType, subCommandId);
 
-            // As with GetResponse by id, an unknown subCommandId makes def null and this line
-            // throws.
+            // As with GetResponse by id, an unknown subCommandId makes def null, so it is checked
+            // here.
+            CheckParameter.ForNull(def, $"Unknown command type and sub command id {commandType} {subCommandId}");
             return def.ResponseTimeout;
         }
 
