@@ -691,7 +691,7 @@ namespace Fressian
             }
             if (tokenType == TokenType.ObjectArray)
             {
-                return TryDecodeObjectArrayAsync();
+                return TryDecodeDataWithElementDepthCheckAsync(static d => d.TryDecodeObjectArrayAsync());
             }
             if (tokenType == TokenType.SingleArray)
             {
