@@ -273,11 +273,11 @@ namespace Fressian {
                throw CreateInvalidCustomElementEncoderException( elementKey );
             }
             var actualType = genericArguments[ 1 ];
-            if ( actualType == typeof( bool ) || actualType == typeof( double ) || actualType == typeof( sbyte ) || actualType == typeof( short ) || actualType == typeof( int ) || actualType == typeof( long )
+            if ( actualType.IsValueType || actualType == typeof( bool ) || actualType == typeof( double ) || actualType == typeof( sbyte ) || actualType == typeof( short ) || actualType == typeof( int ) || actualType == typeof( long )
                || actualType == typeof( byte ) || actualType == typeof( ushort ) || actualType == typeof( uint ) || actualType == typeof( ulong ) || actualType == typeof( float )
                || actualType == typeof( BigInteger ) || actualType == typeof( DateTime ) || actualType == typeof( Guid ) ) {
-               // The fourteen built-in value types keep a strongly typed delegate, so they can be
-               // encoded without boxing. Every other type gets a wrapper that casts from object.
+               // Value types keep a strongly typed delegate, so they can be encoded without
+               // boxing. Every other type gets a wrapper that casts from object.
                return ImmutableDictionary.Empty.Associate( actualType, s_createValueTypeCustomElementEncoderTupleMethodInfo.MakeGenericMethod( actualType ).Invoke( null, new object[] { elementKey, elementCount, del } ) );
             } else {
                return ImmutableDictionary.Empty.Associate( actualType, new Tuple<object, int, Func<IFressianCustomElementEncoder, object, ROME>>( elementKey, elementCount, (Func<IFressianCustomElementEncoder, object, ROME>) s_createEncodeBoxedValueCustomElementMethodInfo.MakeGenericMethod( actualType ).Invoke( null, new object[] { del } ) ) );
@@ -337,7 +337,7 @@ namespace Fressian {
                // example, a 2500-byte chunk is written as 1024, 1024 and then 452 bytes.
                var bytesToCopy = Math.Min( 1024, chunkPointer.Length );
                chunkPointer.Slice( 0, bytesToCopy ).CopyTo( writingBuffer.AsMemory() );
-               await stream.WriteAsync( writingBuffer, 0, bytesToCopy ).ConfigureAwait( false );
+               await stream.WriteAsync( writingBuffer, 0, bytesToCopy, cancellationToken ).ConfigureAwait( false );
                chunkPointer = chunkPointer.Slice( bytesToCopy );
             }
          }
@@ -350,7 +350,7 @@ namespace Fressian {
             while ( chunkPointer.Length > 0 ) {
                var bytesToCopy = Math.Min( 1024, chunkPointer.Length );
                chunkPointer.Slice( 0, bytesToCopy ).CopyTo( writingBuffer.AsMemory() );
-               await stream.WriteAsync( writingBuffer, 0, bytesToCopy ).ConfigureAwait( false );
+               await stream.WriteAsync( writingBuffer, 0, bytesToCopy, cancellationToken ).ConfigureAwait( false );
                chunkPointer = chunkPointer.Slice( bytesToCopy );
             }
          }
