@@ -606,12 +606,12 @@ namespace Fressian
         {
             // 0.0 and 1.0 get one byte opcodes. The == test also matches -0.0, so negative zero is
             // written as 0xFB and its sign is lost.
-            if (value == 0.0)
+            if (value == 0.0 && buffer.Length >= 1)
             {
                 buffer[0] = 0xFB;
                 return (true, 1);
             }
-            else if (value == 1.0)
+            else if (value == 1.0 && buffer.Length >= 1)
             {
                 buffer[0] = 0xFC;
                 return (true, 1);
