@@ -271,6 +271,7 @@ namespace CalroVex.CommonComponents.Wizard
 
             e.Graphics.DrawString(this.title, pageHeaderTitleFont, SystemBrushes.WindowText, title, textFormat);
             e.Graphics.DrawString(this.description, pageHeaderFont, SystemBrushes.WindowText, text, textFormat);
+            textFormat.Dispose();
         }
 
         protected int GetInnerPageHeaderHeight(Graphics graphics)
@@ -330,6 +331,7 @@ namespace CalroVex.CommonComponents.Wizard
 
             e.Graphics.DrawString(this.welcomeTitle, welcomeTitleFont, SystemBrushes.WindowText, header, textFormat);
             e.Graphics.DrawString(this.welcomeText, welcomeFont, SystemBrushes.WindowText, text, textFormat);
+            textFormat.Dispose();
         }
 
         #region Component Designer generated code
