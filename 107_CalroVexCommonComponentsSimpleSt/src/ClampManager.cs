@@ -25,9 +25,10 @@ namespace CalroVex.CommonComponents.SimpleStep
          /// </summary>
          public static void ShowClampManager( IInstrument instr )
         {
-            ClampManager managerDialog = new ClampManager( instr );
-
-            managerDialog.ShowDialog( App.MainForm );
+            using ( ClampManager managerDialog = new ClampManager( instr ) )
+            {
+                managerDialog.ShowDialog( App.MainForm );
+            }
         }
 
 
