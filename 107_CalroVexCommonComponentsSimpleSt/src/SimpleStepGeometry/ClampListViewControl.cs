@@ -29,6 +29,7 @@ namespace CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry
         /// </summary>
         private List<string> geomNameIcon = new List<string>();
         private List<Icon> geomIcon = new List<Icon>();
+        private Font activeFont;
 
         /// <summary>
         ///     Constructor
@@ -56,6 +57,11 @@ namespace CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry
             // rebuilt.
             clampListView.BeginUpdate();        // refreshing the widget display
             clampListView.Items.Clear();
+            if (activeFont != null)
+            {
+                activeFont.Dispose();
+                activeFont = null;
+            }
 
             geomNameIcon.Clear();
             geomIcon.Clear();
@@ -75,8 +81,9 @@ namespace CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry
                     {
                         listItem.SelectFlag = true;
                         // Despite the name, the active clamp is shown in italics.
-                        Font boldFont = new Font( this.Font, FontStyle.Italic );
-                        listItem.Font = boldFont;
+                        if (activeFont == null)
+                            activeFont = new Font( this.Font, FontStyle.Italic );
+                        listItem.Font = activeFont;
                     }
                     clampListView.Items.Add( listItem );
                 }
@@ -262,6 +269,11 @@ namespace CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry
             if (disposing && ( components != null ))
             {
                 components.Dispose();
+            }
+            if (disposing && activeFont != null)
+            {
+                activeFont.Dispose();
+                activeFont = null;
             }
             base.Dispose( disposing );
         }
