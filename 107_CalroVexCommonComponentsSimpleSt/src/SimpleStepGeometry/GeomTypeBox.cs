@@ -23,8 +23,17 @@ namespace CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry
                 _geomType = value;
 
                 // Look up the icon corresponding to the geometry we want to show
-                Image image = new Icon(SimpleStepGeometryImage.GetIcon(_geomType, _set), 48, 48).ToBitmap();
+                Image image;
+                using (Icon icon = new Icon(SimpleStepGeometryImage.GetIcon(_geomType, _set), 48, 48))
+                {
+                    image = icon.ToBitmap();
+                }
+                Image oldImage = this.geomBox.Image;
                 this.geomBox.Image = image;
+                if (oldImage != null)
+                {
+                    oldImage.Dispose();
+                }
             }
         }
 
