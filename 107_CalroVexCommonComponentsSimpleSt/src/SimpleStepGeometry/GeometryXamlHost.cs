@@ -118,8 +118,8 @@ namespace CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry
             // fails here.
             initializeForm(dlgPanel, geomScalars, geometry as IScalarsEditable, geometry.Limits);
             ConnectPanel();
-            // The old dialog is never removed from the stack panel, so each load adds another
-            // dialog below the ones already there.
+            // The old dialog is removed from the stack panel, so only the latest dialog is shown.
+            contentXamlPanel.Children.Clear();
             contentXamlPanel.Children.Add(dlgPanel);
         }
 
@@ -191,6 +191,7 @@ namespace CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry
             var additionalLimitsPools = new System.Collections.Generic.List<ILimitsPool> { additionalLimits };
             // The single-element list puts the geometry's own limits alongside the variable
             // limits. FormHelper.Form is set before UpdateForm reads dlgPanel.
+            formHelper?.Dispose();
             formHelper = new WPFScalarFormControlHelper(scalarPool, AppVariablesHelper.VariablesHandler, AppVariablesHelper.VariablePreferences,
                                             additionalLimitsPools, scalarsEditable, 1, parentFormControl) { Form = form };
             UpdateForm();
