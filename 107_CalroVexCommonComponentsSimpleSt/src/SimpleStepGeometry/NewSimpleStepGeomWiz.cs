@@ -231,38 +231,39 @@ namespace CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry {
             // 2 shows Compression in the standard set and 3-point bending in the submersion set.
             _pbList = new List<PictureBox>() 
                       { geomPic0, geomPic1, geomPic2, geomPic3, geomPic4, geomPic5, geomPic6, geomPic7, geomPic8 };
+            disposeGeomPictures();
 
             if (GeomSet == SimpleStepGeomSet.Standard) {
                 _pbList[0].Image =
-                    new Icon(Resources.DualCantilever, 32, 32).ToBitmap();
+                    iconBitmap(new Icon(Resources.DualCantilever, 32, 32));
                 _pbList[1].Image =
-                    new Icon(Resources.TensionFilm, 32, 32).ToBitmap();
+                    iconBitmap(new Icon(Resources.TensionFilm, 32, 32));
                 _pbList[2].Image =
-                    new Icon(Resources.Compression, 32, 32).ToBitmap();
+                    iconBitmap(new Icon(Resources.Compression, 32, 32));
                 _pbList[3].Image =
-                    new Icon(Resources.ShearSandwich, 32, 32).ToBitmap();
+                    iconBitmap(new Icon(Resources.ShearSandwich, 32, 32));
                 _pbList[4].Image =
-                    new Icon(Resources.SingleCantilever, 32, 32).ToBitmap();
+                    iconBitmap(new Icon(Resources.SingleCantilever, 32, 32));
                 _pbList[5].Image =
-                    new Icon(Resources._3PointBending, 32, 32).ToBitmap();
+                    iconBitmap(new Icon(Resources._3PointBending, 32, 32));
                 _pbList[6].Image =
-                    new Icon(Resources.TensionFiber, 32, 32).ToBitmap();
+                    iconBitmap(new Icon(Resources.TensionFiber, 32, 32));
                 _pbList[7].Image =
-                    new Icon(Resources.penetration, 32, 32).ToBitmap();
+                    iconBitmap(new Icon(Resources.penetration, 32, 32));
                 _pbList[8].Image =
-                    new Icon(Resources.manualFactor, 32, 32).ToBitmap();
+                    iconBitmap(new Icon(Resources.manualFactor, 32, 32));
             }
             else {
                 _pbList[0].Image =
-                    new Icon(Resources.SubCompression, 32, 32).ToBitmap();
+                    iconBitmap(new Icon(Resources.SubCompression, 32, 32));
                 _pbList[1].Image =
-                    new Icon(Resources.SubFilm, 32, 32).ToBitmap();
+                    iconBitmap(new Icon(Resources.SubFilm, 32, 32));
                 _pbList[2].Image =
-                    new Icon(Resources.Sub3PointBending, 32, 32).ToBitmap();
+                    iconBitmap(new Icon(Resources.Sub3PointBending, 32, 32));
                 _pbList[3].Image =
-                    new Icon(Resources.SubFiber, 32, 32).ToBitmap();
+                    iconBitmap(new Icon(Resources.SubFiber, 32, 32));
                 _pbList[4].Image =
-                    new Icon(Resources.manualFactor, 32, 32).ToBitmap();
+                    iconBitmap(new Icon(Resources.manualFactor, 32, 32));
                 // The submersion set has only five types, so the remaining slots are cleared to
                 // stop standard icons from staying visible.
                 _pbList[5].Image =
@@ -273,6 +274,25 @@ namespace CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry {
                     null;
                 _pbList[8].Image =
                     null;
+            }
+        }
+
+        private static Image iconBitmap(Icon ico) {
+            using (ico) {
+                return ico.ToBitmap();
+            }
+        }
+
+        private void disposeGeomPictures() {
+            if (_pbList == null) {
+                return;
+            }
+            foreach (PictureBox pb in _pbList) {
+                Image old = pb.Image;
+                pb.Image = null;
+                if (old != null) {
+                    old.Dispose();
+                }
             }
         }
 
@@ -627,6 +647,7 @@ namespace CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry {
                 // The error-change handler is removed so that the form helper does not keep this
                 // form alive or call it after disposal.
                 DisconnectFormHelper();
+                disposeGeomPictures();
                 components.Dispose();
             }
             base.Dispose(disposing);
