@@ -259,6 +259,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             this.GUID               = new Guid(r.GUID.ToByteArray());
             this.KcellEntry         = (KCellEntryOld)r.KcellEntry.Clone();
             this.AdditionalEntries  = r.AdditionalEntries.Select(item => (KCellPoint)item.Clone()).ToList();
+            this.TimeApplied        = r.TimeApplied;
 
             // Both nested members are dereferenced, so a source with a null KcellEntry or
             // AdditionalEntries throws here.
