@@ -141,7 +141,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             return "DSCCmdGetHeatCapacityCalibrationResponse";
         }
         /// <summary>
-        /// TimeApplied is not copied here, so a clone keeps the default DateTime.
+        /// TimeApplied is copied here along with the table.
         /// </summary>
         public override void CopyFrom(object o)
         {
@@ -154,6 +154,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             // the source.
             HeatCapacityTable = response.HeatCapacityTable.Clone() as List<HeatCapacityValues>;
             HeatCapacityTableRows = response.HeatCapacityTableRows;
+            TimeApplied = response.TimeApplied;
         }
         public override object Clone()
         {
