@@ -129,7 +129,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             return "DSCCmdGetMultiSampleHeatCapacityCalibrationResponse";
         }
         /// <summary>
-        /// TimeApplied is not copied, so clones carry the default DateTime.
+        /// Copies GUID, TimeApplied and the heat-capacity table from another response.
         /// </summary>
         public override void CopyFrom(object o)
         {
@@ -138,6 +138,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             DSCCmdGetMultiSampleHeatCapacityCalibrationResponse response = o as DSCCmdGetMultiSampleHeatCapacityCalibrationResponse;
             CheckParameter.ForAsFailure(response, null);
             GUID = response.GUID;
+            TimeApplied = response.TimeApplied;
             // The list is copied but its rows are the same objects as in the source.
             HeatCapacityTable = response.HeatCapacityTable.Clone() as List<MultiSampleHeatCapacityValues>;
             HeatCapacityTableRows = response.HeatCapacityTableRows;

@@ -131,12 +131,12 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         }
         public override void CopyFrom(object o)
         {
-            // TimeApplied is not among the copied values, so a clone has the default DateTime.
             base.CopyFrom(o);
             CheckParameter.ForNull(o, null);
             DSCCmdGetMultiSampleRevHeatCapacityCalibrationResponse response = o as DSCCmdGetMultiSampleRevHeatCapacityCalibrationResponse;
             CheckParameter.ForAsFailure(response, null);
             GUID = response.GUID;
+            TimeApplied = response.TimeApplied;
             // A new list that still shares its row objects with the source.
             HeatCapacityTable = response.HeatCapacityTable.Clone() as List<MultiSampleHeatCapacityValues>;
             HeatCapacityTableRows = response.HeatCapacityTableRows;
