@@ -125,9 +125,8 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         #region ICloneable Members
         public override string ToString()
         {
-            // Returns the same text as the multi-sample response, so the two types cannot be told
-            // apart by this string.
-            return "DSCCmdGetMultiSampleHeatCapacityCalibrationResponse";
+            // Returns the name of this response type.
+            return "DSCCmdGetMultiSampleRevHeatCapacityCalibrationResponse";
         }
         public override void CopyFrom(object o)
         {
