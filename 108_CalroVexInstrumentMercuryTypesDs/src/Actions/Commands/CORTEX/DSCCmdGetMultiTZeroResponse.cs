@@ -297,14 +297,14 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             this.GUID = new Guid(other.GUID.ToByteArray());
             
             this.TimeApplied = other.TimeApplied;
-            // Delta-T objects are shared by reference with the source, not duplicated.
-            this.DeltaTuVA = other.DeltaTuVA;
-            this.DeltaTuVB = other.DeltaTuVB;
-            this.DeltaTuVC = other.DeltaTuVC;
-            this.DeltaT0uVR = other.DeltaT0uVR;
-            this.DeltaT0uVA = other.DeltaT0uVA;
-            this.DeltaT0uVB = other.DeltaT0uVB;
-            this.DeltaT0uVC = other.DeltaT0uVC;
+            // Delta-T objects are duplicated, not shared by reference with the source.
+            this.DeltaTuVA = other.DeltaTuVA.Clone() as DeltaTCoefficients;
+            this.DeltaTuVB = other.DeltaTuVB.Clone() as DeltaTCoefficients;
+            this.DeltaTuVC = other.DeltaTuVC.Clone() as DeltaTCoefficients;
+            this.DeltaT0uVR = other.DeltaT0uVR.Clone() as DeltaTCoefficients;
+            this.DeltaT0uVA = other.DeltaT0uVA.Clone() as DeltaTCoefficients;
+            this.DeltaT0uVB = other.DeltaT0uVB.Clone() as DeltaTCoefficients;
+            this.DeltaT0uVC = other.DeltaT0uVC.Clone() as DeltaTCoefficients;
 
             this.NumberOfCalibrationPoint = other.NumberOfCalibrationPoint;
             // The getter already returns a clone, and this clones again; the table is re-validated
