@@ -128,9 +128,8 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
         public override object Clone()
         {
-            // Passes the stored flag to the constructor that takes isMultiSample, not the one
-            // whose flag means single sample.
-            var procedureAction = new DSCCmdGetProcedureAction(_isMultiSample);
+            // Passes the inverted stored flag to the constructor whose flag means single sample.
+            var procedureAction = new DSCCmdGetProcedureAction(!_isMultiSample);
             procedureAction.CopyFrom(this);
             return procedureAction;
         }
