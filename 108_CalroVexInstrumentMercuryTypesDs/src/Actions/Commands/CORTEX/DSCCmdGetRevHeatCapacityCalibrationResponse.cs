@@ -52,6 +52,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         {
             base.ReadFromBinary(reader, instrumentVersion);
             HeatCapacityTable.Clear();
+            RevHeatCapacityTableRows = 0;
 
             // An empty reply means no calibration is stored; the table stays empty and the GUID is
             // reset.
@@ -162,6 +163,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             // The table is cloned so the copy does not share its list with the source.
             HeatCapacityTable = source.HeatCapacityTable.Clone() as List<HeatCapacityValues>;
             RevHeatCapacityTableRows = source.RevHeatCapacityTableRows;
+            TimeApplied = source.TimeApplied;
         }
 
         public override object Clone()
