@@ -161,9 +161,9 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         {
             base.ReadFromBinary(reader, instrumentVersion);
 
-            // This clears only a copy returned by the getter, so the stored table and flags stay
-            // as they were on the early returns.
-            TZeroCoefficientsTable.Clear();
+            // Reset the stored table and its point count; a reply with points replaces both below.
+            SetTzeroCoefficientsTable(new List<TZeroMultiCoefficients>());
+            NumberOfCalibrationPoint = 0;
             if (reader.BaseStream.Length == 0)
             {
                 this.GUID = Guid.Empty;

@@ -106,9 +106,9 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         public override void ReadFromBinary(BinaryReader reader, int instrumentVersion)
         {
             base.ReadFromBinary(reader, instrumentVersion);
-            // This clears only a clone; the stored table is replaced later by
-            // SetTzeroCoefficientsTable.
-            TZeroCoefficientsTable.Clear();
+            // Reset the stored table and its point count; a reply with points replaces both below.
+            SetTzeroCoefficientsTable(new List<TzeroCoefficients>());
+            NumberOfCalibrationPoint = 0;
 
             if (reader.BaseStream.Length == 0)
                 GUID = Guid.Empty;
@@ -235,6 +235,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             // Routed through the setter so the copy's validity flags are recomputed from its own
             // table.
             SetTzeroCoefficientsTable(source.TZeroCoefficientsTable.Clone() as List<TzeroCoefficients>);
+            TimeApplied = source.TimeApplied;
         }
 
         public override object Clone()
