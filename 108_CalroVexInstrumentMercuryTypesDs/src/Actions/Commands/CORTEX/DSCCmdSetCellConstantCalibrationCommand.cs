@@ -112,7 +112,8 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
 			GUID = compSrc.GUID;
 			// Entry and points are cloned so the copy does not share them with the source.
-			// TimeApplied is not copied here.
+			// TimeApplied is copied as well.
+			TimeApplied = compSrc.TimeApplied;
 			KcellEntry = (KCellEntryOld)compSrc.KcellEntry.Clone();
 			AdditionalEntries = compSrc.AdditionalEntries.Select(item => (KCellPoint)item.Clone()).ToList();
 		}
