@@ -93,7 +93,8 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
       CheckParameter.ForAsFailure(typedO);
 
       this.GUID = typedO.GUID;
-      // The rows are shared with the source and not copied; TimeApplied is left as it was.
+      this.TimeApplied = typedO.TimeApplied;
+      // The rows are shared with the source and not copied.
       this.HeatCapacityTable.Clear();
       this.HeatCapacityTable.AddRange(typedO.HeatCapacityTable);
       this.HeatCapacityTableRows = typedO.HeatCapacityTableRows;
