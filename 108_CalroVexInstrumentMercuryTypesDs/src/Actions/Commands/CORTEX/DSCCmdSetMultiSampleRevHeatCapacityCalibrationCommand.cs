@@ -96,9 +96,9 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
       CheckParameter.ForAsFailure(typedO);
 
       this.GUID = typedO.GUID;
+      this.TimeApplied = typedO.TimeApplied;
       // The list is cleared and refilled in place, so it must already exist; Clone makes sure of
-      // that by using the null constructor. The rows are shared with the source, not copied, and
-      // TimeApplied is not copied.
+      // that by using the null constructor. The rows are shared with the source, not copied.
       this.HeatCapacityTable.Clear();
       this.HeatCapacityTable.AddRange(typedO.HeatCapacityTable);
       this.HeatCapacityTableRows = typedO.HeatCapacityTableRows;
