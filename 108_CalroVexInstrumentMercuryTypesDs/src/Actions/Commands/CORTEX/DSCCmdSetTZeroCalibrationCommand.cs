@@ -173,6 +173,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             // The table is copied through a Clone extension and cast with "as". If that cast does
             // not yield a List, the table becomes null.
             TZeroCoefficientsTable = cmd.TZeroCoefficientsTable.Clone() as List<TzeroCoefficients>;
+            TimeApplied = cmd.TimeApplied;
         }
 
         /// <summary>
