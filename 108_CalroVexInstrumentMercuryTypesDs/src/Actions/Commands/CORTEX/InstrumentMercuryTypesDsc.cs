@@ -380,6 +380,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             HeatCapacityTable.Clear();
             HeatCapacityTable.AddRange(DSCCmdSetRevHeatCapacityCalibrationCommandObj.HeatCapacityTable);
             RevHeatCapacityTableRows = DSCCmdSetRevHeatCapacityCalibrationCommandObj.RevHeatCapacityTableRows;
+            TimeApplied = DSCCmdSetRevHeatCapacityCalibrationCommandObj.TimeApplied;
         }
 
         public override object Clone()
@@ -518,6 +519,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             HeatCapacityTable.Clear();
             HeatCapacityTable.AddRange(DSCCmdSetHeatCapacityCalibrationCommandObj.HeatCapacityTable);
             HeatCapacityTableRows = DSCCmdSetHeatCapacityCalibrationCommandObj.HeatCapacityTableRows;
+            TimeApplied = DSCCmdSetHeatCapacityCalibrationCommandObj.TimeApplied;
         }
 
         public override object Clone()
@@ -852,6 +854,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             QuadraticA = DSCCmdSetT1CalibrationCommandObj.QuadraticA;
             QuadraticB = DSCCmdSetT1CalibrationCommandObj.QuadraticB;
             QuadraticC = DSCCmdSetT1CalibrationCommandObj.QuadraticC;
+            TimeApplied = DSCCmdSetT1CalibrationCommandObj.TimeApplied;
         }
 
         public override object Clone()
