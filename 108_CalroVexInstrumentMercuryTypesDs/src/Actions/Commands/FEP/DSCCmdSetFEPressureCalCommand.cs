@@ -137,8 +137,8 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
             CheckParameter.ForNull(o, null);
             DSCCmdSetFEPressureCalCommand removeNative = o as DSCCmdSetFEPressureCalCommand;
             CheckParameter.ForAsFailure(removeNative, null);
-            // GUID is not copied here, so a clone keeps the fresh GUID made by the parameterless
-            // constructor.
+            // GUID is copied here, so a clone identifies the same calibration as its source.
+            GUID = removeNative.GUID;
             TimeApplied = removeNative.TimeApplied;
              LowerBoundCellmV = removeNative.LowerBoundCellmV;
             UpperBoundRefMPa = removeNative.UpperBoundRefMPa;
@@ -152,7 +152,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.FEP
         /// <inheritdoc />
         public override object Clone()
         {
-            // The parameterless constructor assigns a new GUID, which CopyFrom leaves in place.
+            // The parameterless constructor assigns a new GUID, which CopyFrom replaces with this one.
             DSCCmdSetFEPressureCalCommand clone = new DSCCmdSetFEPressureCalCommand();
             clone.CopyFrom(this);
             return clone;
