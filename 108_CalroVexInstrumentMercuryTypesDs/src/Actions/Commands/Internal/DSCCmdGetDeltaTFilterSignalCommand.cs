@@ -57,6 +57,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.Internal
             CheckParameter.ForMismatchedType(newObject, this);
 
             newObject.CopyFrom(this);
+            newObject.Signal = this.Signal;
             return newObject;
         }
     }
