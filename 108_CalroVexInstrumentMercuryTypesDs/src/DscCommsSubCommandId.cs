@@ -314,10 +314,10 @@ namespace CalroVex.InstrumentMercuryTypesDsc
 
         DSCCmdModifyProcedureCommand = 16842763,
         /// <summary>
-        /// This literal, 1048576, is not the value given to the like-named constant in
-        /// DSCCommsSubCommandId, which is 16777228.
+        /// 16777216 + 12 = 16777228, the same value as the like-named constant in
+        /// DSCCommsSubCommandId.
         /// </summary>
-        DSCCmdGetModifyProcedureCommand = 1048576,
+        DSCCmdGetModifyProcedureCommand = 16777216 + 12,
         DSCCmdSetProcedureAction = 16842752,
         DSCCmdGetProcedureAction = 16842752 - 65536,
 
