@@ -68,14 +68,21 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Statuses
         }
 
         /// <summary>
-        /// Only checks that the source is a CameraStatus; this class copies none of its own
-        /// properties here.
+        /// Checks that the source is a CameraStatus, then copies its camera and video properties.
         /// </summary>
         public override void CopyFrom( object o )
         {
             base.CopyFrom( o );
             CheckParameter.ForNull( o );
             CheckParameter.ForAsFailure( o as CameraStatus );
+            CameraStatus other = (CameraStatus)o;
+            this.CameraImageState = other.CameraImageState;
+            this.CameraImageInterval = other.CameraImageInterval;
+            this.CameraImageId = other.CameraImageId;
+            this.CameraVideoState = other.CameraVideoState;
+            this.VideoCaptureOn = other.VideoCaptureOn;
+            this.VideoFileOpen = other.VideoFileOpen;
+            this.DynVideoOn = other.DynVideoOn;
         }
 
         public override object Clone()
