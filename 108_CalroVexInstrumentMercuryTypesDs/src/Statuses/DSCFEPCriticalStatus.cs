@@ -171,7 +171,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Statuses
             }
             catch(Exception)
             {
-
+                throw;
             }
         }
 
