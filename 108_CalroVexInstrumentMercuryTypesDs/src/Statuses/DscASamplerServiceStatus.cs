@@ -57,7 +57,8 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Statuses
             DscASamplerServiceStatus rhs = o as DscASamplerServiceStatus;
             CheckParameter.ForAsFailure( rhs );
             // Builds a new list holding the same MotorPositionStatus objects, so the two statuses
-            // share those items; SequenceNumber is not copied.
+            // share those items; SequenceNumber is copied by value.
+            this.SequenceNumber = rhs.SequenceNumber;
             this.MotorPositions = new List<MotorPositionStatus>( rhs.MotorPositions );
         }
 
