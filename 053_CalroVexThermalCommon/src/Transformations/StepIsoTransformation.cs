@@ -155,7 +155,7 @@ namespace CalroVex.ThermalCommon.Transformations
                     }
                     else
                     {
-                        MainAppNotify.NotifyDialog(NotificationLevel.Error, (ushort)2575,
+                        MainAppNotify.NotifyDialog(NotificationLevel.Error, (ushort)CalroVex.ThermalResources.NotificationNumber.FileHasNoEnoughPoints,
                             String.Format(Resources.FileHasNoEnoughPoints, result.Name));
                     }
                 }

@@ -328,7 +328,7 @@ namespace CalroVex.ThermalResources
       public const int FileHasNoStepHumidity = 2535;
       public const int ZoneDoesNotHaveAllVariables = 2536;
       public const int MatrixHasNoPoint = 2537;
-      public const int FileHasNoEnoughPoints = 2575;
+      public const int FileHasNoEnoughPoints = 2579;
 
       // DSC Design View Parameter Change Event Step Range
       public const int ExothermDirectionChanged = 2538;
@@ -467,16 +467,16 @@ namespace CalroVex.ThermalResources
       public const int DatabaseBackupFailed = 10705;
       public const int DatabaseBackupSucceed = 10706;
 
-      public const int DatabaseRestoreFailed = 10705;
-      public const int DatabaseRestoreSucceed = 10706;
+      public const int DatabaseRestoreFailed = 10712;
+      public const int DatabaseRestoreSucceed = 10713;
       // error from instrument for post calibration action
       public const int PostCalibrationActionFailed = 10707;
       // after sending cal actions to instrument this is a failed result
       public const int PostCalibrationFailed = 10708;
 
-      public const int PostCalibrationActionSucceeded = 10707;
+      public const int PostCalibrationActionSucceeded = 10714;
       // In GUI after sending cal actions to instrument this is all OK
-      public const int PostCalibrationSucceeded = 10708;
+      public const int PostCalibrationSucceeded = 10715;
 
       // If there was a problem during post calibration have the user dismiss
       // shakedown still running message box - proceed with calibration procedure
@@ -579,8 +579,8 @@ namespace CalroVex.ThermalResources
       public const int TGATempOffsetCalDbEx = 10905;
       #endregion
       #region SDT
-      public const int SDTCalFileSaveOk = 11000;
-      public const int SDTCalFileSaveFailed = 11001;
+      public const int SDTCalFileSaveOk = 11100;
+      public const int SDTCalFileSaveFailed = 11101;
       public const int SDTCalFileSaveEx = 11102;
       #region Temperature Offset Calibration
       public const int SDTTempOffsetCalDbOk = 10903;
