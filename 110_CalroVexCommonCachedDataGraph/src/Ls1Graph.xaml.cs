@@ -34,6 +34,7 @@ namespace CalroVex.Common.CachedDataGraph
         private double _scrollCoef;
         private const double LABEL_PRECISE_ZOOM_FACTOR = 1.1;
         private const double USE_PRECISION_LABELS_RATIO = 0.7;
+        private const string Y_AXIS2_KEY = "Y2";
         private long _xAxisRangeTicks;
         private long _defaultXAxisRangeTicks;
         private bool _isXAxisZoomedOrPanned;
@@ -175,6 +176,7 @@ namespace CalroVex.Common.CachedDataGraph
                 _dataProvider = dataProvider;
                 _yAxisName = _dataProvider?.Settings.YAxisName;
                 _yAxis2Name = _dataProvider?.Settings.YAxis2Name;
+                _isUsing2YAxes = !string.IsNullOrEmpty(_yAxis2Name);
 
                 if (_xAxis != null)
                 {
@@ -526,7 +528,7 @@ namespace CalroVex.Common.CachedDataGraph
 
             if (_isUsing2YAxes)
             {
-                _yAxis2 = new LinearAxis();
+                _yAxis2 = new LinearAxis { Key = Y_AXIS2_KEY };
                 SetupYAxis(_dataProvider?.Settings.YAxis2Name, _yAxis2, initialYAxisExtents, AxisPosition.Right,
                     new EventHandler<AxisChangedEventArgs>(OnYAxis2Changed), FormatYAxis2Label);
             }
@@ -684,7 +686,9 @@ namespace CalroVex.Common.CachedDataGraph
             if (yAxis != null)
             {
                 // Expand/contract Y axis based on data span
-                double span = _dataProvider.MaxY - _dataProvider.MinY;
+                double dataMax = isPrimaryAxis ? _dataProvider.MaxY : _dataProvider.MaxY2;
+                double dataMin = isPrimaryAxis ? _dataProvider.MinY : _dataProvider.MinY2;
+                double span = dataMax - dataMin;
                 if (span == 0)
                 {
                     // A flat signal would give a zero-height axis, so a span of 5 is assumed. For
@@ -695,8 +699,8 @@ namespace CalroVex.Common.CachedDataGraph
                 // There is 10 % headroom on each side. For data from 0 to 100 the axis runs from
                 // -10 to 110.
                 double padding = span * 0.1;
-                double max = _dataProvider.MaxY + padding;
-                double min = _dataProvider.MinY - padding;
+                double max = dataMax + padding;
+                double min = dataMin - padding;
 
                 // keep the middle in the same place
                 double delta = (max - min) * 0.5;
@@ -715,7 +719,7 @@ namespace CalroVex.Common.CachedDataGraph
                 }
 
                 // whole dynamic range
-                yAxis.MaximumRange = _yAxis.Maximum - _yAxis.Minimum;
+                yAxis.MaximumRange = yAxis.Maximum - yAxis.Minimum;
                 yAxis.AbsoluteMaximum = yAxis.Maximum;
                 yAxis.AbsoluteMinimum = yAxis.Minimum;
                 // don't allow zero size [very bad]
@@ -833,6 +837,11 @@ namespace CalroVex.Common.CachedDataGraph
             // The scroll offset is always derived from the default span, not from any shrunk one.
             // At 12 s and 85 % it is 10.2 s.
             _scrollTicks = (long)(_defaultXAxisRangeTicks * _scrollCoef);
+            if (_xAxis != null)
+            {
+                _xAxis.AxisChanged -= OnXAxisChanged;
+                PlotModel.Axes.Remove(_xAxis);
+            }
             SetupXAxis();
             ComputeScrollBarRange();
             if (_curve?.Points.Count > 0)
@@ -1134,6 +1143,7 @@ namespace CalroVex.Common.CachedDataGraph
                     if (_curve2 == null)
                     {
                         InitAndAddCurve(out _curve2);
+                        _curve2.YAxisKey = Y_AXIS2_KEY;
                     }
                 }
 
@@ -1230,11 +1240,13 @@ namespace CalroVex.Common.CachedDataGraph
 
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
+                _scrollBarValueChangedFromCode = true;
                 scrollBar.Maximum = rightSide;
                 if (resetPosition)
                 {
                     scrollBar.Value = 0;
                 }
+                _scrollBarValueChangedFromCode = false;
                 ComputeScrollBarRange();
             }));
         }
@@ -1291,6 +1303,7 @@ namespace CalroVex.Common.CachedDataGraph
                     PlotModel.Series.Remove(_curve2);
                 }
                 InitAndAddCurve(out _curve2);
+                _curve2.YAxisKey = Y_AXIS2_KEY;
             }
         }
 
