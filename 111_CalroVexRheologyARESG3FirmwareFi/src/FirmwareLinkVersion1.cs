@@ -179,16 +179,20 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
         {
             get
             {
+                bool acquired = false;
                 try
                 {
-                    // The result of Wait is not checked, so the state is read whether or not the
-                    // lock was obtained within DEFAULT_TIMEOUT.
-                    _lockSemaphore.Wait(DEFAULT_TIMEOUT);
+                    // The state is read whether or not the lock was obtained within
+                    // DEFAULT_TIMEOUT.
+                    acquired = _lockSemaphore.Wait(DEFAULT_TIMEOUT);
                     return IsConnectedUnsafe;
                 }
                 finally
                 {
-                    _lockSemaphore.Release();
+                    if (acquired)
+                    {
+                        _lockSemaphore.Release();
+                    }
                 }
             }
         }
@@ -623,6 +627,22 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
         /// a value that may go stale.
         /// </summary>
         private bool IsConnectedUnsafe => _firmwareTransport?.IsConnected ?? false;
+
+        private static bool ChecksumsEqual(IImmutableList<byte> first, IImmutableList<byte> second)
+        {
+            if (first.Count != second.Count)
+            {
+                return false;
+            }
+            for (int i = 0; i < first.Count; i++)
+            {
+                if (first[i] != second[i])
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
         
         /// <summary>
         /// Used only for error text. For example, bytes 0x0A and 0xFF render as "[0x0A,0xFF]". A
@@ -911,7 +931,7 @@ namespace CalroVex.Rheology.ARES.G3.Firmware.FirmwareLink
                 // together with the error.
                 IImmutableList<byte> calculatedChecksum = checksumCalculator.CalculateChecksum(payload);
 
-                if (calculatedChecksum != checksum)
+                if (!ChecksumsEqual(calculatedChecksum, checksum))
                 {
                     return new FirmwareLinkDataResponse<RequestResponse>(
                         new RequestResponse(
