@@ -138,7 +138,10 @@ namespace CalroVex.CommonComponents.InstrumentNano
             else
             {
                 // Only numbers need this... they may have trailing/leading blanks...
-                Double.TryParse(text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out result);
+                if (!Double.TryParse(text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out result))
+                {
+                    result = Double.NaN;
+                }
                 result *= factor;
             }
             return result;
@@ -169,7 +172,7 @@ namespace CalroVex.CommonComponents.InstrumentNano
                 bool success = helper.PreRead(out readVersion, out readByteCount);
                 // Content is read only when PreRead accepts the header; PostRead then runs after
                 // the base data is read.
-                if (success) { FastReadContent(reader, log, readVersion, readByteCount, o); helper.PostRead(); }
+                if (success) { success = FastReadContent(reader, log, readVersion, readByteCount, o); helper.PostRead(); }
                 helper = null;
                 return success;
             }
