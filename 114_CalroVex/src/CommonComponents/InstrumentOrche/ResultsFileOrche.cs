@@ -35,7 +35,7 @@ namespace CalroVex.CommonComponents.InstrumentOrche
 		/// </summary>
 		private const Int32 paramSize = 100;
 		/// <summary>
-		/// Raw values at or above this threshold are stored as NaN rather than scaled.
+		/// Raw values whose magnitude is at or above this threshold are stored as NaN rather than scaled.
 		/// </summary>
 		private const float orcheNANStart = 1.1E+37f;
 
@@ -58,10 +58,10 @@ namespace CalroVex.CommonComponents.InstrumentOrche
 			OrcheInstrDefinitions.Instance.EnsureLoaded();
 			theLoader = loader;
 			InstrumentType = InstrumentType.Orche;
-			OrcheProxy.Instance.LoadFile(fileName, this);
 			Sample = new Sample();
 			Sample.Operator = "Orchestrator";
 			Sample.Notes = "Results imported from Orchestrator";
+			OrcheProxy.Instance.LoadFile(fileName, this);
 			theLoader.UpdateProgress(headerSize);
 		}
 
@@ -235,7 +235,7 @@ namespace CalroVex.CommonComponents.InstrumentOrche
 								{
 									// On older Orche, we saw -1.1e+37 values in real data. The proper
 									// value should be NaN to be consistent with Ares V4 and Chinook
-									dataCol[i] = pF[i] >= orcheNANStart ? Double.NaN : pF[i] * tconv;
+									dataCol[i] = Math.Abs(pF[i]) >= orcheNANStart ? Double.NaN : pF[i] * tconv;
 								}
 								(rz as IResultsZoneMain).Matrix.SetValues(iVar++, 0, npts, dataCol,
 																FromExperiment.Yes);
