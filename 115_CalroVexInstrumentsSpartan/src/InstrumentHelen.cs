@@ -145,6 +145,7 @@ namespace CalroVex.Instruments.Spartan
                 return false;
 
             simulator?.Stop();
+            simulator?.Dispose();
             simulator = null;
             runningFile = null;
             return true;

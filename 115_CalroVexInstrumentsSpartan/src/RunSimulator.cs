@@ -12,7 +12,7 @@ using CalroVex.CommonComponents.Variables;
 namespace CalroVex.Instruments.Spartan
 {
     // Integration Test Helper 
-    class RunSimulator
+    class RunSimulator : IDisposable
     {
         #region Members
 
@@ -63,6 +63,13 @@ namespace CalroVex.Instruments.Spartan
                 worker = null;
             }
 
+        }
+
+        public void Dispose()
+        {
+            cpuCounter.Dispose();
+            ramCounter.Dispose();
+            pageCounter.Dispose();
         }
 
         #endregion
