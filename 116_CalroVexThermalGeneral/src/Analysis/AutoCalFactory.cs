@@ -202,9 +202,9 @@ namespace CalroVex.ThermalGeneral.Analysis
             foreach (IAppDoc doc in docs)
             {
                 Guid procId = fetchProcId(doc);
-                // Documents with no procedure id are skipped. Two documents sharing an id make Add
-                // throw.
-                if (procId != Guid.Empty)
+                // Documents with no procedure id are skipped. Only the first document for an id is
+                // kept.
+                if (procId != Guid.Empty && !procIdDict.ContainsKey(procId))
                     procIdDict.Add(procId, doc);
             }
             return procIdDict;
