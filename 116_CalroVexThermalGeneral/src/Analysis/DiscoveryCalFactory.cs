@@ -117,8 +117,9 @@ namespace CalroVex.ThermalGeneral.Analysis
             }
             else
             {
-                // An instrument with no standards table makes this loop throw on a null
-                // dictionary.
+                // An instrument with no standards table skips this loop, and the default item is
+                // returned.
+                if (items != null)
                 foreach (SampleStandardItem item in items.Values)
                 {                    
                     string nameId = item.NameID;
