@@ -78,9 +78,9 @@ namespace CalroVex.ThermalGeneral.Analysis
 
         private static bool canTransform(NGDataFileInfoSet dfi, out AutoCalResult autoCal)
         {
-            // The result is set to Success first; when the template or method check fails, false
-            // is returned with Success still set, and only a failed authorization or missing
-            // calibration data sets a failure code.
+            // The result is set to Success first; when the template, method or standard check
+            // fails, or calibration data is missing, false is returned with a generic failure
+            // code, and a failed authorization sets its own code.
             autoCal = AutoCalResult.Success;
             // requires the calibrate instrument authorization
             if (!MainApp.App.Guardian.CurrentUser.IsEnabled(Common.PublicInterfaces.Guardian.SettingConstants.CalibrateInstrumentSetting))
@@ -106,6 +106,7 @@ namespace CalroVex.ThermalGeneral.Analysis
                     return true;
                 }
             }
+            autoCal = AutoCalResult.CalGenericFail;
             return false;
         }
 
@@ -130,7 +131,11 @@ namespace CalroVex.ThermalGeneral.Analysis
 
             double tMin, tMax, rr;
             bool isExoDown;
-            GetCpMethodParameters(dfi, out tMin, out tMax, out rr, out isExoDown);
+            if (!GetCpMethodParameters(dfi, out tMin, out tMax, out rr, out isExoDown))
+            {
+                MainAppNotify.NotifyDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 10818, Resources.HeatCapCal_DataRangeFailed);
+                return new List<IResultsFile>();
+            }
 
             TAMatrix m;
             string refDesc;
@@ -345,8 +350,7 @@ namespace CalroVex.ThermalGeneral.Analysis
         /// <summary>
         /// Combines all runs into the range they share, the highest Tmin and the lowest Tmax. Every
         /// run must have about the same ramp rate and the same exotherm direction, or false is
-        /// returned. The result of Transform's call to this method is ignored there, so on failure
-        /// the out values may be NaN or only partly set.
+        /// returned. On failure the out values may be NaN or only partly set.
         /// </summary>
         public bool GetCpMethodParameters(NGDataFileInfoSet dfis, out double Tmin, out double Tmax, out double rampRate, out bool isExoDown)
         {
