@@ -83,7 +83,7 @@ namespace CalroVex.ThermalGeneral.Analysis
 
             foreach(INGDataFileInfoPeeker info in dfis)
             {
-                // The last zone is checked, while Transform later reads zone 0 of each file.
+                // The last zone is checked, and Transform later reads the last zone of each file.
                 int zoneIndex = info.Results.Count - 1; 
                 if (!TZUtils.hasCalData(info, zoneIndex, 100))
                     return null;
@@ -142,7 +142,8 @@ namespace CalroVex.ThermalGeneral.Analysis
 
             // Calls the set overload, which narrows the range to what all three runs cover and
             // requires one shared ramp rate.
-            getWtCalMethodParameters(dfis, out double tMin, out double tMax, out double rate);
+            if (!getWtCalMethodParameters(dfis, out double tMin, out double tMax, out double rate))
+                return retval;
 
             List<CubicSpline> splines = new List<CubicSpline>();
 
@@ -151,7 +152,7 @@ namespace CalroVex.ThermalGeneral.Analysis
             for (int ind = 0; ind < 3; ind++)
             {
                 IResultsFile f = dfis[ind].Results;
-                ResultsMatrix rm = f[0].Matrix;
+                ResultsMatrix rm = f[f.Count - 1].Matrix;
                 CubicSpline spline;
                 analysisHelper.BuildInterpolateMatrix(rm,
                                                        RequiredSignalsWtCal[indTemp],
