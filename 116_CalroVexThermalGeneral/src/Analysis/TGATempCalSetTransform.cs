@@ -71,7 +71,7 @@ namespace CalroVex.ThermalGeneral.Analysis
 
 			// Only MTGA Discovery instruments qualify; any other or missing thermal instrument
 			// returns false.
-			var thermalInstrument = (MainApp.App as IHasInstrument).Instrument as IThermalInstrument;
+			var thermalInstrument = MainApp.App is IHasInstrument ? (MainApp.App as IHasInstrument).Instrument as IThermalInstrument : null;
 
 			if (thermalInstrument != null)
 			{
@@ -111,7 +111,7 @@ namespace CalroVex.ThermalGeneral.Analysis
         {
             if (files.Count == 0) return false;
 
-			var thermalInstrument = (MainApp.App as IHasInstrument).Instrument as IThermalInstrument;
+			var thermalInstrument = MainApp.App is IHasInstrument ? (MainApp.App as IHasInstrument).Instrument as IThermalInstrument : null;
 
 			if (thermalInstrument != null)
             {

@@ -56,10 +56,9 @@ namespace CalroVex.ThermalGeneral.Analysis {
                 return false;
             }
 
-            // MainApp.App is cast with "as" and dereferenced directly, so this assumes the
-            // application always implements IHasInstrument; only a non-thermal instrument is
-            // handled, by falling through to NotSupported.
-            IThermalInstrument thermalInst = (MainApp.App as IHasInstrument).Instrument as IThermalInstrument;
+            // An application without an instrument, or with a non-thermal one, falls through to
+            // NotSupported.
+            IThermalInstrument thermalInst = MainApp.App is IHasInstrument ? (MainApp.App as IHasInstrument).Instrument as IThermalInstrument : null;
             if (thermalInst != null) {
                 InstrumentType myInstType = thermalInst.InstrumentType;
                 // Only the Sidius2 instrument type is supported; any other thermal instrument
@@ -108,7 +107,7 @@ namespace CalroVex.ThermalGeneral.Analysis {
             if (files.Count == 0)
                 return false;
 
-            IThermalInstrument thermalInst = (MainApp.App as IHasInstrument).Instrument as IThermalInstrument;
+            IThermalInstrument thermalInst = MainApp.App is IHasInstrument ? (MainApp.App as IHasInstrument).Instrument as IThermalInstrument : null;
             if (thermalInst != null && thermalInst.InstrumentType == InstrumentType.Sidius2Instrument) {
                 foreach (string fileName in files) {
                     INGDataFileInfoPeeker peeker = new NGDataFileInfoPeeker(new NGDataFileInfo(fileName, true));
