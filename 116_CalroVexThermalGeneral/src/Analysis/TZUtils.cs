@@ -105,9 +105,9 @@ namespace CalroVex.ThermalGeneral.Analysis
             if (osname.StartsWith("Signal_DSC_"))
             {
               var dotname = osname.Replace('_', '.');
-              // Add throws if two variables, or two languages of one variable, share the same
-              // alternative name.
-              ownsignals.Add(dotname, v.Id);
+              // If two variables, or two languages of one variable, share the same
+              // alternative name, the later entry replaces the earlier one.
+              ownsignals[dotname] = v.Id;
             }
           }
         }
@@ -166,7 +166,7 @@ namespace CalroVex.ThermalGeneral.Analysis
             if (osname.StartsWith("Signal_DSC_") || osname.StartsWith("Signal_Common_") || osname.StartsWith("Signal_TGA_") || osname.StartsWith("Signal_SA_"))
             {
               var dotname = osname.Replace('_', '.');
-              ownsignals.Add(dotname, v.Id);
+              ownsignals[dotname] = v.Id;
             }
           }
         }
