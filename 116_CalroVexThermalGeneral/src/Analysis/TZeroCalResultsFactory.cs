@@ -246,7 +246,7 @@ namespace CalroVex.ThermalGeneral.Analysis
             ref string csvFile)
         {
 
-            RegistryKey tztweaker = Registry.CurrentUser.OpenSubKey(@"Software\CalroVex\Trios\1.0\NGDSCTZero");
+            using (RegistryKey tztweaker = Registry.CurrentUser.OpenSubKey(@"Software\CalroVex\Trios\1.0\NGDSCTZero"))
             if (tztweaker != null)
             {
 
@@ -407,10 +407,12 @@ namespace CalroVex.ThermalGeneral.Analysis
                 TZCalResults calResults;
                 if (hasPans)
                 {
+                    var massPanRef0 = ((SampleThermal)rf0.Sample).ReferencePanMass;
+                    var massPanSpl0 = ((SampleThermal)rf0.Sample).SamplePanMass;
                     var massPanRef = ((SampleThermal)rf1.Sample).ReferencePanMass;
                     var massPanSpl = ((SampleThermal)rf1.Sample).SamplePanMass;
 
-                    calResults = new TZCalResults(ptsOut, sampleSize, refSize, massPanSpl, massPanRef, massPanSpl, massPanRef, baselineMatrix, sapphireMatrix);
+                    calResults = new TZCalResults(ptsOut, sampleSize, refSize, massPanSpl0, massPanRef0, massPanSpl, massPanRef, baselineMatrix, sapphireMatrix);
                 }
                 else
                     calResults = new TZCalResults(ptsOut, sampleSize, refSize, baselineMatrix, sapphireMatrix);
