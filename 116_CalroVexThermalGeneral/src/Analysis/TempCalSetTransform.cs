@@ -218,9 +218,9 @@ namespace CalroVex.ThermalGeneral.Analysis {
         public override List<IResultsFile> Transform(List<IResultsFile> results, out int baseFileIndex) {
             List<IResultsFile> theList = base.Transform(results, out baseFileIndex);
 
-            // LastCalSet was just set by the base call when it produced a set; otherwise this
-            // edits the items of an earlier set.
-            if (LastCalSet != null) {
+            // LastCalSet was just set by the base call when it produced a set; its items are
+            // edited only in that case.
+            if (LastCalSet != null && theList.Count > 0) {
                 foreach (tempCalItem ct in LastCalSet) {
                     // Temperature-only set: cell constants are computed but flagged unused.
                     ct.UseKCell = false;
@@ -254,7 +254,7 @@ namespace CalroVex.ThermalGeneral.Analysis {
         public override List<IResultsFile> Transform(List<IResultsFile> results, out int baseFileIndex) {
             List<IResultsFile> theList = base.Transform(results, out baseFileIndex);
 
-            if (LastCalSet != null) {
+            if (LastCalSet != null && theList.Count > 0) {
                 foreach (tempCalItem ct in LastCalSet) {
                     // All items keep their cell constant in use.
                     ct.UseKCell = true;
