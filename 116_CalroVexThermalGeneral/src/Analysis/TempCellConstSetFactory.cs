@@ -102,6 +102,7 @@ namespace CalroVex.ThermalGeneral.Analysis {
                         }
                     }
                 }
+                key.Close();
             }
 
 
