@@ -277,13 +277,21 @@ namespace CalroVex.ThermalGeneral.Analysis
       {
         for (var i = 0; i < Size; ++i)
         {
-          tempMeas[i] /= countTemp;
-          hfMeas[i] /= countKCell;
-          onsetSlope[i] /= countTemp;
-          tempLeft[i] /= countData;
-          tempRight[i] /= countData;
+          if (countTemp > 0)
+          {
+            tempMeas[i] /= countTemp;
+            onsetSlope[i] /= countTemp;
+          }
+          if (countKCell > 0)
+            hfMeas[i] /= countKCell;
+          if (countData > 0)
+          {
+            tempLeft[i] /= countData;
+            tempRight[i] /= countData;
+          }
         }
-        SampleMass = sampleMass / countKCell;
+        if (countKCell > 0)
+          SampleMass = sampleMass / countKCell;
       }
     }
 
@@ -312,7 +320,7 @@ namespace CalroVex.ThermalGeneral.Analysis
 
     public void SetTmRef(double tm, TempCalType tct)
     {
-      tempMeas[(int)tct] = tm;
+      TMeltRef = tm;
     }
 
     public double GetSlope(TempCalType tct)
@@ -616,6 +624,9 @@ namespace CalroVex.ThermalGeneral.Analysis
         {
           SetTm(double.NaN, tct);
           SetHf(double.NaN, tct);
+          tempLeft[(int)tct] = leftTemp;
+          tempRight[(int)tct] = rightTemp;
+          return false;
         }
 
         // The results are read back from the zone's scalar pool after the enthalpy calculation has
