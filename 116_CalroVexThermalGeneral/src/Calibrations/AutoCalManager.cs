@@ -246,10 +246,10 @@ namespace CalroVex.ThermalGeneral.Calibrations
                     }
                 i++;
             }
-            // The wait succeeds only if every file closed before the counter reached 600, so the
+            // The wait succeeds only if every file closed within the polling passes, so the
             // ceiling is about 600 × 200 ms, roughly two minutes, before the user sees the
             // open-file error.
-            bool retval = (i < 600);
+            bool retval = done;
             return retval;
         }
 
