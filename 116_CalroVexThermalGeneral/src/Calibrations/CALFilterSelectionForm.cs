@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.Globalization;
 using System.Text;
 using System.Windows.Forms;
 
@@ -149,8 +150,8 @@ namespace CalroVex.ThermalGeneral.Calibrations
 
 		private void dateTimePicker1_ValueChanged(object sender, EventArgs e)
 		{
-			// The date is formatted with the current culture's short date pattern.
-			this.Filter = String.Format(" datetime >= '{0}' ", dateTimePicker1.Value.ToShortDateString());
+			// The date is formatted as an ISO date so it reads the same in every culture.
+			this.Filter = String.Format(" datetime >= '{0}' ", dateTimePicker1.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
 			this.fillList();
 		}
 
@@ -219,7 +220,7 @@ namespace CalroVex.ThermalGeneral.Calibrations
 			{
 				// This pattern has to match the display text stored in the Tag, for example
 				// "3/7/2021 2:05:09 PM".
-				deletionSQStr = $"delete from {tableName} where (to_char(datetime, 'FMMM/FMDD/YYYY FMHH12:FMMI:FMSS AM') = '{safeCalibrationID}')";
+				deletionSQStr = $"delete from {tableName} where (to_char(datetime, 'FMMM/FMDD/YYYY FMHH12:MI:SS AM') = '{safeCalibrationID}')";
 			}
 			return deletionSQStr;
 		}
