@@ -27,6 +27,7 @@ namespace CalroVex.ThermalGeneral
 		public ClockStatPanel( IStatusBarLabel theLabelIn ) : base( theLabelIn )
 		{
 			State = 0;
+			originalColor = TheLabel.TextColor;
 			
 			if (!(iiAccessor.ConnectInfoFromMainApp.offline) )
 			{
@@ -55,7 +56,7 @@ namespace CalroVex.ThermalGeneral
 					lastSuccessfullUpdate = DateTime.Now;
 					LastLabelText = LastUpdateFromInstrument;
 
-					// Captures the label's normal color once, on the first update, so later red or
+					// Captures the label's normal color here only if construction did not, so later red or
 					// yellow text can be reverted to it.
 					if ( originalColor == Color.Empty )
 						originalColor = TheLabel.TextColor;
