@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Data;
 using System.Text;
+using System.Globalization;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
 using Infragistics.Win;
@@ -276,6 +277,8 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
                 return;
             if (ProcedureHistoryAccessor.BadOleDBDriver)
                   return;
+            if (this.historyView == null)
+                return;
             this.Cursor = Cursors.WaitCursor;
             // Counters such as "(11)" are stripped so the path matches navigation-bar keys and the
             // query text. "Root(40)\Method(12)" becomes "Root\Method".
@@ -315,7 +318,8 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
                 this.historyView.ultraToolbarsManager1.Visible = showTreeView;
             this.Cursor = Cursors.WaitCursor;
             this.monthCalendar1_DateSelected(this.monthCalendar1, new DateRangeEventArgs(monthCalendar1.SelectionStart, monthCalendar1.SelectionEnd));
-            this.historyView.clearSearchTextEntry();
+            if (this.historyView != null)
+                this.historyView.clearSearchTextEntry();
             this.Cursor = Cursors.Default;
         }
         private void OnClickButtonTreeView(object sender, EventArgs e)
@@ -330,7 +334,8 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
                 // The tree-click handler is reused to re-run the query for the active node.
                 this.OnTreeNodeClicked(ultraTree1, EventArgs.Empty);
             }
-            this.historyView.clearSearchTextEntry();
+            if (this.historyView != null)
+                this.historyView.clearSearchTextEntry();
             this.Cursor = Cursors.Default;
         }
         private void monthCalendar1_DateSelected(object sender, DateRangeEventArgs e)
@@ -345,11 +350,11 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
             string where = ProcedureHistoryAccessor.GetLocalSelectFilterString("All", TAHistoryView.SelectedInstSerialNo);
 
             DateTime end = e.End;
-            // if the start and end date are the same, 'End' has 00:00
-            // effectively disabling the search result for this day.
-            // here one day is added to the end for querying the same day
-            // as the start.
-            if (e.Start == e.End)
+            // if 'End' has 00:00, the search result for the last day
+            // is effectively disabled.
+            // here one day is added to the end for querying the whole
+            // last day of the selection.
+            if (e.End == e.End.Date)
             {
                 end = e.End.AddDays(1);
             }
@@ -360,7 +365,7 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
             // bounds are inclusive and use the invariant "yyyy-MM-dd HH:mm:ss" pattern.
             string wherePrmt = (!string.IsNullOrEmpty(TAHistoryView.SelectedInstSerialNo) &&
                 (TAHistoryView.SelectedInstSerialNo != "Offline") ? " WHERE " : " AND ")
-                + String.Format(TAHistoryView.IsLocal? "System.DateCreated >= '{0}' AND System.DateCreated <= '{1}'" : "A.[Date Time] >= '{0}' AND A.[Date Time] <= '{1}'", e.Start.ToString("yyyy-MM-dd HH:mm:ss"), end.ToString("yyyy-MM-dd HH:mm:ss"));
+                + String.Format(TAHistoryView.IsLocal? "System.DateCreated >= '{0}' AND System.DateCreated <= '{1}'" : "A.[Date Time] >= '{0}' AND A.[Date Time] <= '{1}'", e.Start.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), end.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
             if (historyView != null)
             {
                 this.historyView.SetQueryResultsBySQLString(where + wherePrmt);
@@ -428,6 +433,11 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
                 if (posStart >= 0)
                 {
                     int posEnd = leafText.IndexOf(')', posStart + 1);
+                    if (posEnd < 0)
+                    {
+                        nodeData += leafText;
+                        break;
+                    }
                     if (posEnd == leafText.Length-1 && nodeData.EndsWith("Pan Type"))
                     {
                         nodeData += leafText;
@@ -469,6 +479,7 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
                     this.historyView.ultraToolbarsManager1.AfterNavigation -= new Infragistics.Win.UltraWinToolbars.AfterNavigationEventHandler(this.ultraToolbarsManager1_AfterNavigation);
                     this.historyView = null;
                 }
+                ProcedureHistoryAccessor.HistorySynchronized -= ProcedureHistoryAccessor_HistorySynchronized;
                 components.Dispose();
             }
             base.Dispose(disposing);
