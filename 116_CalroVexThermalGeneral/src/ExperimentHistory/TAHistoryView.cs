@@ -104,7 +104,7 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
         private void OnContextMenuOpening(object sender, CancelEventArgs e)
         {
             // hide the calibration menu if this is not a users in calibration config group
-            if (MainApp.App.Guardian != null && MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CalibrateInstrumentSettingGuid)) calibrationToolStripMenuItem1.Visible = false;
+            if (MainApp.App.Guardian != null && !MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CalibrateInstrumentSettingGuid)) calibrationToolStripMenuItem1.Visible = false;
             else calibrationToolStripMenuItem1.Visible = true;
 
             // selected procedure GUID's
@@ -333,14 +333,20 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
             // Otherwise a sync with the instrument starts.
             if (accessor.Startup.InstOffline || IsLocal)
             {
-                rfNaviForm.lblPrompt.Visible = false;
-                rfNaviForm.pgbSync.Visible = false;
+                if (rfNaviForm != null)
+                {
+                    rfNaviForm.lblPrompt.Visible = false;
+                    rfNaviForm.pgbSync.Visible = false;
+                }
             }
             else
             {
                 MainApp.App.MainForm.Cursor = Cursors.WaitCursor;
-                rfNaviForm.lblPrompt.Visible = true;
-                rfNaviForm.pgbSync.Visible = true;
+                if (rfNaviForm != null)
+                {
+                    rfNaviForm.lblPrompt.Visible = true;
+                    rfNaviForm.pgbSync.Visible = true;
+                }
                 iiAccessor.SynchronizeHistoryData(accessor, this);
             }
         }
@@ -729,18 +735,20 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
             //instead of creating a copy of the procedure file here in ProcedureHistoryAccessor, I changed the code so the serialize method returns a string since
             // we are saving a procedure file and send_to_design_view sends the intruction as an xml node!
             int successCount = 0;
-            // The writer opens and truncates the file before the write. A failed write is ignored,
-            // so the file is left empty and no message is shown.
-            using (StreamWriter sw = new StreamWriter(destination))
+            // The writer opens and truncates the file before the write. A failed write is
+            // reported as an error.
+            try
             {
-                try
+                using (StreamWriter sw = new StreamWriter(destination))
                 {
                     sw.Write(strProceduree);
-                    ++successCount;
                 }
-                catch
-                {
-                }
+                ++successCount;
+            }
+            catch (Exception ex)
+            {
+                string msg = string.Format(Resources.NotifySavedProcedureFileFailed, destination) + ": " + ex.Message;
+                MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 1013, msg, ex, false);
             }
 
             if (successCount > 0)
@@ -1497,8 +1505,9 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
                     ultraGrid1.DataSource = null;
                     return;
                 }
-                catch
+                catch (Exception e)
                 {
+                    MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 1107, e.Message, e, false);
                 }
 
                 ultraGrid1.DataSource = dataTable;
@@ -2243,6 +2252,7 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
                 SaveLayout();
                 components.Dispose();
             }
+            ProcedureHistoryAccessor.HistorySynchronized -= ProcedureHistoryAccessor_HistorySynchronized;
             base.Dispose(disposing);
         }
 
