@@ -160,8 +160,8 @@ namespace CalroVex.ThermalGeneral
         public void ResetToDefaults()
         {
 
-            sampleBarColor = new EvsaRio(Color.DarkOrange);
-            procedureBarColor = new EvsaRio(Color.DodgerBlue);
+            sampleBarColor = new EvsaRio(Color.Lavender);
+            procedureBarColor = new EvsaRio(Color.SteelBlue);
             barFontColor = new EvsaRio(Color.Black);
 
             // The fields are assigned above so these calls push the new values.
