@@ -188,6 +188,9 @@ namespace CalroVex.ThermalGeneral
             TAXmlRpcProxyBase.InstAsmFilePath  = dir;
             string asmFilePath     = dir; 
 
+            if (!System.IO.File.Exists(asmFilePath))
+                return new StandardValuesCollection (new string[]{string.Format(ThermalResources.Properties.Resources.FieldNameConverter_FillInterfaceFieldInfoDictionary_Cannot_find__0___Please_generate_one_, asmFilePath)});
+
             Assembly asm = null;
             FieldNameConverter.AsmInstInterfaceDic.TryGetValue(asmFilePath,out asm);
             if (asm == null)
