@@ -96,7 +96,7 @@ namespace CalroVex.ThermalGeneral
                 setType = dataSet.GetType().Name;
                 // When value equals default(T), the declared field type is used instead of the
                 // runtime type.
-                valueType = (value.CompareTo(default(T)) != 0) ? value.GetType() : dataSet.GetType().GetField("value").FieldType;
+                valueType = (value.CompareTo(default(T)) != 0) ? value.GetType() : (dataSet.GetType().GetField("value") != null ? dataSet.GetType().GetField("value").FieldType : typeof(T));
                 valueText = ToString(value, precision);
                 // Example: min 0, max 100, precision "9.3", units "C" gives "0.000 - 100.000 C".
                 tooltipText = string.Format(CultureInfo.CurrentCulture,"{0} - {1} {2}", ToString(min, precision), ToString(max, precision), engUnit);
