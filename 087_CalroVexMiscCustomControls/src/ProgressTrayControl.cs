@@ -171,6 +171,14 @@ namespace CalroVex.Misc.CustomControls
             {
                 pulseTimer.Dispose();
             }
+            if (disposing)
+            {
+                lightGreenPen.Dispose();
+                darkGreenPen.Dispose();
+                pulseBrush.Dispose();
+                if (progressBrush != null)
+                    progressBrush.Dispose();
+            }
             base.Dispose(disposing);
         }
 

@@ -180,6 +180,14 @@ namespace CalroVex.MercuryCommonViewModels.WinFormControlsFromDiscovery
             {
                 pulseTimer.Dispose();
             }
+            if (disposing)
+            {
+                lightGreenPen.Dispose();
+                darkGreenPen.Dispose();
+                pulseBrush.Dispose();
+                if (progressBrush != null)
+                    progressBrush.Dispose();
+            }
             base.Dispose (disposing);
         }
 
