@@ -209,6 +209,28 @@ namespace CalroVex.Tests.Mercury
             Assert.IsType<MultiTempCalData>(file.AnalysisSummaries[1]);
         }
 
+        /// <summary>Job: a multi-sample analysis row read back from its file reports an edit of a measured temperature, as its view shows it.</summary>
+        [Fact]
+        public void AMultiSampleAnalysisRowReadBackReportsAnEditOfItsMeasuredTemperature()
+        {
+            var row = new MultiTempCalKCellAnalysis
+            {
+                Standard = new MercuryTemperatureKCellStandard { Standard = DefaultStandardsEnum.Indium },
+                KCellMeasured = Measured(28.0f), OnsetSlope = Measured(1.0f), TempMeasured = Measured(156.9f),
+            };
+            var stream = new System.IO.MemoryStream();
+            using (var writer = new CalroVex.Common.General.EAVDataFormat.LegacyTriFileFormatWriter(new System.IO.BinaryWriter(stream), true))
+                row.Write(writer, null);
+            stream.Position = 0;
+            var back = new MultiTempCalKCellAnalysis();
+            Assert.True(back.Read(new System.IO.BinaryReader(stream), new CalroVex.CommonComponents.General.FastSerialization.FastSerializationLog(), null));
+
+            var changed = new List<string>();
+            back.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            back.TempMeasured.First().Value[SampleLocationEnum.A].Float = 157.2f;
+            Assert.Contains("TempMeasured", changed);
+        }
+
         /// <summary>Job: the multi-sample DSC's summary of the temperature calibration it holds gives each position's temperature back.</summary>
         [Fact]
         public void TheMultiSampleTemperatureCalibrationOnTheInstrumentIsSummarised()
