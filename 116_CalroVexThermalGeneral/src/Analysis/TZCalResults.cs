@@ -295,9 +295,8 @@ namespace CalroVex.ThermalGeneral.Analysis
         { get; set; }
 
         /// <summary>
-        /// After the common range is intersected, Tmin is replaced by the baseline temperature at
-        /// its first row whose time is later than row 0. This can move Tmin below the sapphire
-        /// run's minimum.
+        /// After the common range is intersected, Tmin is raised to the baseline temperature at
+        /// its first row whose time is later than row 0, if that temperature is higher.
         /// </summary>
         private void getTempRange(TZCalMatrix baseMat, TZCalMatrix saphMat)
         {
