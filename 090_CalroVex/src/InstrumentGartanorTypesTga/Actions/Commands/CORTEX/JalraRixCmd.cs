@@ -216,7 +216,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
         }
 
         /// <summary>
-        /// TimeApplied is not copied, so clones send the default date unless it is set again.
+        /// TimeApplied is copied along with the calibration values.
         /// </summary>
         public override void CopyFrom(object o)
         {
@@ -229,6 +229,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
             this.GUID = rhs.GUID;
             this.Correct = rhs.Correct;
             this.Measured = rhs.Measured;
+            this.TimeApplied = rhs.TimeApplied;
         }
 
         public override Object Clone()
@@ -270,9 +271,8 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
             CheckParameter.ForAsFailure(rhs);
 
             this.Correct = rhs.Correct;
-            // The dictionary is shared by reference, so a copy and its source see the same
-            // entries.
-            this.MeasuredAtPressure = rhs.MeasuredAtPressure;
+            // The dictionary is copied, so a copy and its source hold separate entries.
+            this.MeasuredAtPressure = rhs.MeasuredAtPressure == null ? null : new Dictionary<float, float>(rhs.MeasuredAtPressure);
         }
 
         public object Clone()
@@ -379,6 +379,7 @@ namespace CalroVex.InstrumentGartanorTypesTga.Actions.Commands.CORTEX
             // The result of Clone is cast with "as"; if that cast fails, TemperatureTableList is
             // left null.
             this.TemperatureTableList = rhs.TemperatureTableList.Clone() as List<JalraRixTemperatureOffsetTable>;
+            this.TimeApplied = rhs.TimeApplied;
         }
 
         public override Object Clone()
