@@ -144,5 +144,22 @@ namespace CalroVex.Tests.Mercury
                 Assert.Equal(stream.Length, stream.Position);
             }
         }
+
+        /// <summary>A JalraRix procedure's setup section is read back with the pan masses it was written with.</summary>
+        [Fact]
+        public void AJalraRixSetupSectionIsReadBackWithItsPanMasses()
+        {
+            using (var stream = new System.IO.MemoryStream())
+            {
+                var writer = new System.IO.BinaryWriter(stream);
+                new InstrumentRuboTypesTga.Actions.Commands.CORTEX.TGASetupSectionData { mSamplePanMass = 12.5f, mReferencePanMass = 3.25f }.WriteToBinary(writer, 0);
+                writer.Flush();
+                stream.Position = 0;
+                var read = new InstrumentRuboTypesTga.Actions.Commands.CORTEX.TGASetupSectionData();
+                read.ReadFromBinary(new System.IO.BinaryReader(stream), 0);
+                Assert.Equal(12.5f, read.mSamplePanMass);
+                Assert.Equal(3.25f, read.mReferencePanMass);
+            }
+        }
     }
 }
