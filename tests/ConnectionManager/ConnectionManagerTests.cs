@@ -109,6 +109,34 @@ namespace CalroVex.Tests.ConnectionManager
         }
 
         [Fact]
+        public void AddingAnInstrumentKeepsOkOffForABadAddressAfterTheOfflineBoxIsTickedAndCleared()
+        {
+            File.WriteAllText("InstrumentStandIn.xml", "<Document><Instrument>NGDSC</Instrument><Instrument>DHR2</Instrument></Document>");
+            try
+            {
+                using (var form = new AddInstForm(null))
+                {
+                    All(form).OfType<ComboBox>().Single().SelectedIndex = InstrumentVeiw.TypeList.IndexOf(NetworkInstrument.ThermalType) - 1;
+                    TextBox ip = All(form).OfType<TextBox>().Single(t => t.Name == "txtIP");
+                    ip.Text = "127.0.0";
+                    Call(form, "InputValidating", ip, new System.ComponentModel.CancelEventArgs());
+                    All(form).OfType<TextBox>().Single(t => t.Name == "txtSerialNo").Text = "DSC0044";
+                    CheckBox offline = All(form).OfType<CheckBox>().Single(c => c.Name == "checkBoxOffline");
+                    offline.Checked = true;
+                    offline.Checked = false;
+                    TextBox name = All(form).OfType<TextBox>().Single(t => t.Name == "txtName");
+                    name.Text = "DSC 2500";
+                    Call(form, "InputValidating", name, new System.ComponentModel.CancelEventArgs());
+                    Assert.False(Button(form, "OK").Enabled);
+                }
+            }
+            finally
+            {
+                File.Delete("InstrumentStandIn.xml");
+            }
+        }
+
+        [Fact]
         public void TheLauncherStartsNavigatorWithTheChosenRheometersAddress()
         {
             string navigator = Path.GetDirectoryName(typeof(ConnectionHelper).Assembly.Location);
