@@ -62,6 +62,19 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(40, matrix.PointCount);
         }
 
+        [Fact]
+        public void ASeikoDscFileImportsTheSignalOfItsLastColumn()
+        {
+            using var host = new ImportingHost();
+            string file = Path.Combine(host.Folder, "seiko.txt");
+            File.WriteAllLines(file, new[] { "<<<MAS-TA-DSC-1>", "<Raw Data>", "TIME TEMP DSC", "s C uW" }
+                .Concat(Enumerable.Range(0, 5).Select(i => $"{i * 10} {25 + i} 2500000")));
+
+            var matrix = new Instruments.NGDSC.ResultsFileFactory().LoadResultsFile(file, new FastSerializationLog())[0].Matrix;
+            Assert.True(matrix.ContainsVariable(VariableConstants.HeatFlow));
+            Assert.Equal(2.5, matrix.GetDouble(VariableConstants.HeatFlow, 4), 6);
+        }
+
         // The program with a current instrument (the host of the other jobs has none).
         private sealed class ImportingHost : JobsHost, IHasInstrument
         {
