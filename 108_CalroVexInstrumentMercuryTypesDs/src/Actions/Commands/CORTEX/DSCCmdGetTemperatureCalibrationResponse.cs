@@ -191,6 +191,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
             // The GUID is copied through its bytes.
             GUID = new Guid(temperatureCalibrationResponse.GUID.ToByteArray());
             NumberOfPoints = temperatureCalibrationResponse.NumberOfPoints;
+            TimeApplied = temperatureCalibrationResponse.TimeApplied;
             TemperatureTableList.Clear();
             TemperatureTableList = temperatureCalibrationResponse.TemperatureTableList.Clone() as List<DSCTemperatureOffsetTable>;
         }
