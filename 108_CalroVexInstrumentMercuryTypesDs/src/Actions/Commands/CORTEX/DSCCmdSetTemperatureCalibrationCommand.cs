@@ -89,6 +89,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
 
 			GUID = new Guid(compSrc.GUID.ToByteArray());
 			NumberOfPoints = compSrc.NumberOfPoints;
+			TimeApplied = compSrc.TimeApplied;
 			TemperatureTableList = compSrc.TemperatureTableList.Clone() as List<DSCTemperatureOffsetTable>;
 		}
 
