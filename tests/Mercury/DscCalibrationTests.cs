@@ -178,6 +178,35 @@ namespace CalroVex.Tests.Mercury
             }
         }
 
+        /// <summary>Job: each multi-T-zero calibration read from the instrument goes into a clone of its definition's response (as CommandDefinitions.GetResponse makes it) and keeps its own delta-T coefficients.</summary>
+        [Fact]
+        public void EachMultiTZeroCalibrationReadKeepsItsOwnDeltaT()
+        {
+            var definition = new DSCCmdGetMultiTZeroResponse();
+            DSCCmdGetMultiTZeroResponse Read(float slope)
+            {
+                var reply = new System.IO.MemoryStream();
+                var writer = new System.IO.BinaryWriter(reply);
+                writer.Write(Guid.NewGuid().ToByteArray());
+                writer.Write(DateTime.Now.ToBinary());
+                for (int i = 0; i < 7; i++)
+                {
+                    writer.Write(25f);
+                    writer.Write(0f);
+                    writer.Write(slope);
+                }
+                writer.Write(0u);
+                var response = (DSCCmdGetMultiTZeroResponse)definition.Clone();
+                Assert.True(InstrumentItemBase.FromBinary(response, new List<byte>(reply.ToArray()), 10, out _));
+                return response;
+            }
+
+            var first = Read(2f);
+            var second = Read(3f);
+            Assert.Equal(2f, first.DeltaTuVA.Slope);
+            Assert.Equal(3f, second.DeltaT0uVC.Slope);
+        }
+
         /// <summary>Job: the Calibration data tab offers a stored cell constant, recorded against both the T-zero and the T1 calibration the DSC holds, once.</summary>
         [Fact]
         public void TheCalibrationDataTabOffersAStoredCellConstantOnce()
