@@ -70,8 +70,11 @@ namespace CalroVex.ThermalGeneral
             Rectangle rect = this.ClientRectangle;
             rect.Inflate(new Size(-2, -2));
             // A 3-pixel pen centered on a rectangle inset by 2 pixels reaches the panel edge
-            // without clipping. The pen is not disposed.
-            e.Graphics.DrawRectangle(new Pen(Color.Black, 3f), rect);
+            // without clipping. The pen is disposed after drawing.
+            using (Pen pen = new Pen(Color.Black, 3f))
+            {
+                e.Graphics.DrawRectangle(pen, rect);
+            }
         }
     }
 }
