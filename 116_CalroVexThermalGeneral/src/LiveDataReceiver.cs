@@ -321,7 +321,7 @@ namespace CalroVex.ThermalGeneral
 					{
 						reader.BaseStream.Seek(0, System.IO.SeekOrigin.Begin);
 						counter = reader.Read(fileContents, 0, fileContents.Length);
-						if (fileContents.Length < InstFileReadHeaderBytes)
+						if (counter < InstFileReadHeaderBytes)
 							System.Threading.Thread.Sleep(100);
 					}
 
@@ -339,6 +339,8 @@ namespace CalroVex.ThermalGeneral
 					}
 					if (fInfo.InstFileOffset == 0)
 					{
+						reader.Close();
+						fs.Close();
 						return;
 					}
 				}
@@ -354,6 +356,8 @@ namespace CalroVex.ThermalGeneral
 			catch (Exception ex)
 			{
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 1129, ex.Message, ex);
+				reader.Close();
+				fs.Close();
 				return;
 			}
 
@@ -372,6 +376,8 @@ namespace CalroVex.ThermalGeneral
 
 			MainAppNotify.NotifyNoDialog(NotificationLevel.Debug, 1133, ThermalResources.Properties.Resources.LiveDataReceiver_GetLiveDataFromInstrument_The_live_data_receiving_thread_has_started_);
 
+			try
+			{
 			procTestType = iiAccessor.GetProcedureTestType(fInfo.Procedure);
 			curProcGuid = new Guid(fInfo.ProcGuid);
             //Add procedure to list if auto calibrations are a part of the procedure
@@ -434,6 +440,13 @@ namespace CalroVex.ThermalGeneral
 
 			// Same whole-row rounding as above. A header that yields zero columns throws here.
 			fInfo.byteBlockSize = BlockSize / numOfColumns / 4 * numOfColumns * 4;
+			}
+			catch
+			{
+				reader.Close();
+				fs.Close();
+				throw;
+			}
 
 			DateTime startTime;
 
