@@ -122,6 +122,10 @@ namespace CalroVex.ThermalGeneral
                     catch
                     {
                     }
+                    finally
+                    {
+                        ping.Dispose();
+                    }
                 }
                 if (CurrentState == DSCSTATES.WaitingForINST)
                 {
@@ -130,8 +134,15 @@ namespace CalroVex.ThermalGeneral
                         // InstOffline is cleared only for the endpoint lookup and set again right
                         // after.
                         Startup.InstOffline = false;
-                        EndpointTestStru testEndpoint = BrivoTo.GetEndpointIPsByUrl(Startup.GetUrl());
-                        Startup.InstOffline = true;
+                        EndpointTestStru testEndpoint;
+                        try
+                        {
+                            testEndpoint = BrivoTo.GetEndpointIPsByUrl(Startup.GetUrl());
+                        }
+                        finally
+                        {
+                            Startup.InstOffline = true;
+                        }
                         // With no endpoint, or a login still in progress, the loop waits 15
                         // seconds and checks again.
                         if (testEndpoint.RemoteIp == null || InvokingUIThreadLogin)
