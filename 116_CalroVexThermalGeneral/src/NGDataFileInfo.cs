@@ -846,10 +846,11 @@ namespace CalroVex.ThermalGeneral
         private object GetHeaderObjectFromFile(string fileName, InstrumentType type, int headerSize0)
         {
             FileInfo fi = new FileInfo(fileName);
-            FileStream fs = fi.Open(FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-            object header = GetHeaderObjectFromFileStream(fs, type, headerSize0);
-            fs.Close();
-            return header;
+            using (FileStream fs = fi.Open(FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            {
+                object header = GetHeaderObjectFromFileStream(fs, type, headerSize0);
+                return header;
+            }
         }
 
         private object GetHeaderObjectFromFileStream(FileStream fs, InstrumentType type, int headerSizeIn)
@@ -1007,9 +1008,10 @@ namespace CalroVex.ThermalGeneral
             headerSizeOut = -1;
             try
             {
-                FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                type = GetFileInstrumentType(fs, out headerSizeOut, out triosFormat);
-                fs.Close();
+                using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                {
+                    type = GetFileInstrumentType(fs, out headerSizeOut, out triosFormat);
+                }
             }
             catch (FieldAccessException fae)
             {
@@ -1061,7 +1063,7 @@ namespace CalroVex.ThermalGeneral
         public static string GetXmlHeaderInTriosFormat(string fileName)
         {
             string header;
-            using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+            using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 using (BinaryReader reader = new BinaryReader(fs))
                 {
@@ -1371,16 +1373,17 @@ namespace CalroVex.ThermalGeneral
         public void LoadDataFile(string fileName, bool headerOnly)
         {
             this.LoadFailed = false;
+            FileStream fs = null;
             try
             {
-                FileStream fs = File.Open(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
+                fs = File.Open(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
                 try
                 {
                     bool triosFormat;
                     InstrumentType type = GetFileInstrumentType(fs, out this.headerSize, out triosFormat);
                     if (type == InstrumentType.None)
                     {
-                        // Returning here leaves fs open. LoadFailed stays false even though
+                        // LoadFailed stays false even though
                         // nothing was loaded.
                         return;
                     }
@@ -1435,7 +1438,7 @@ namespace CalroVex.ThermalGeneral
                 }
 
                 BinaryReader dataXtr = new System.IO.BinaryReader(fs);
-                if (dataXtr.BaseStream.Length >= this.binaryDataPosition)
+                if (this.binaryDataPosition > 0 && dataXtr.BaseStream.Length >= this.binaryDataPosition)
                 {
                     // The byte just before the binary data holds the column count that
                     // SaveHeaderToFile wrote, so a mismatch with NumOfColumns means the header and
@@ -1493,6 +1496,11 @@ namespace CalroVex.ThermalGeneral
             {
                 Notify(NotificationLevel.Exception, 1008, ex.Message);
                 this.LoadFailed = true;
+            }
+            finally
+            {
+                if (fs != null)
+                    fs.Close();
             }
         }
 
