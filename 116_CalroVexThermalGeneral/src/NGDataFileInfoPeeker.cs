@@ -600,7 +600,7 @@ namespace CalroVex.ThermalGeneral
                     // Tzero calibration do not cause a mismatch.
                     if (id == Guid.Empty)
                         id = ngdfipItem.TZeroId;
-                    else if (id != ngdfipItem.TZeroId)
+                    else if (ngdfipItem.TZeroId != Guid.Empty && id != ngdfipItem.TZeroId)
                         return Guid.Empty;
                 }
 
