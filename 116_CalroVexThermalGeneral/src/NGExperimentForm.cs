@@ -101,13 +101,15 @@ namespace CalroVex.ThermalGeneral {
                                                     : ((IResultsFileMain)this.resultsFile).Doc.Instrument as IThermalInstrument);
 			}
 
-			// This runs even when methodForm was never built (the app has no instrument), and then
-			// methodForm.Visible below would throw.
-			pnlMethod.WatchSize (methodForm);
+			// The method form is watched and shown only when it was built (the app has an
+			// instrument).
+			if (methodForm != null)
+				pnlMethod.WatchSize (methodForm);
 			// Growing the height by one pixel forces a resize pass so the watched panels size to
 			// the forms just embedded.
 			Height += 1;
-			methodForm.Visible = true;
+			if (methodForm != null)
+				methodForm.Visible = true;
 
 			// Both side panels start collapsed; OnFormShown later restores the saved splitter
 			// distances, but the collapsed state is kept.
@@ -122,7 +124,8 @@ namespace CalroVex.ThermalGeneral {
                 pnlMethod.SetReadOnly(2, true);
             }
             else if (MainApp.App.Guardian != null && !MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.Modify_SaveProceduresSettingGuid)) {
-                pnlMethod.WatchedForm.Enabled = false;
+                if (pnlMethod.WatchedForm != null)
+                    pnlMethod.WatchedForm.Enabled = false;
                 pnlMethod.SetReadOnly(1, true);
             }
         }
@@ -206,6 +209,7 @@ namespace CalroVex.ThermalGeneral {
 			splitRightVContainer.SplitterDistance = Properties.Settings.Default.rightSplitterDistance;
 
 			Visible = true;
+			Opacity = 1D;
 
 			// store the orginal bounds of the watched controls
 			this.OrgSampleBounds = pnlSample.Bounds;
@@ -274,7 +278,7 @@ namespace CalroVex.ThermalGeneral {
 			if (mf != null) {
 				((ITATableViewEvents)mf).HookTableViewEvent (tableView);
 			}
-			else {
+			else if (Debugger.IsAttached) {
 				Debugger.Break ();
 			}
 
@@ -282,7 +286,7 @@ namespace CalroVex.ThermalGeneral {
 			if ( sif as ITATableViewEvents != null ) {
 				(sif as ITATableViewEvents).HookTableViewEvent (tableView);
 			}
-			else {
+			else if (Debugger.IsAttached) {
 				Debugger.Break ();
 			}
 		}
@@ -355,9 +359,13 @@ namespace CalroVex.ThermalGeneral {
         public void RunStateChanged() {
             if (sampleForm != null && accessor.SelectedProcedureGuid == accessor.ScheduledProcGuid
                 && accessor.Startup.InstrumentState != CalroVex.XmlRpc.BaseInterface.ProcedureState.IdleState) {
-                // This lock is applied on the calling thread; only the unlock goes through
-                // BeginInvokeForUI.
-                SetFormsReadOnly(true);
+                // The lock, like the unlock, goes through BeginInvokeForUI when needed.
+                if (MainApp.App.InvokeRequiredForUI) {
+                    MainApp.App.BeginInvokeForUI(new SetFormsReadOnlyDelegate(SetFormsReadOnly), true);
+                }
+                else {
+                    SetFormsReadOnly(true);
+                }
             }
             else {
                 if (sampleForm != null) {
@@ -460,9 +468,8 @@ namespace CalroVex.ThermalGeneral {
         /// <param name="e"></param>
         private void pnlSample_ButtonClicked(object sender, FormButtonClickEventArgs e) {
             // Without the modify-experiment right, every sample-bar button is ignored, including
-            // refresh. This line assumes the Guardian is present, unlike the constructor, which
-            // checks it for null.
-            if (!MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.FileModifyExperimentParamsSetting)) {
+            // refresh. Like the constructor, no Guardian means no restriction.
+            if (MainApp.App.Guardian != null && !MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.FileModifyExperimentParamsSetting)) {
                 return;
             }
 
