@@ -48,7 +48,7 @@ namespace CalroVex.ThermalGeneral
             {
                 if (EmbeddedUpgrade.embeddedUpgradeAvailable)
                 {
-                    this.buttonUpgrade.Enabled = MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.UpdateFirmwareSettingGuid);
+                    this.buttonUpgrade.Enabled = MainApp.App.Guardian?.CurrentUser.IsEnabled(SettingConstants.UpdateFirmwareSettingGuid) ?? true;
                 }
             }
 
@@ -295,6 +295,7 @@ namespace CalroVex.ThermalGeneral
 
                             // pd_PrintPage reads printFont, so the font must be assigned before
                             // Print is called.
+                            printFont?.Dispose();
                             printFont = new Font("Arial", 10);
                             printDoc.PrintPage += pd_PrintPage;
                             printDoc.Print();
@@ -360,7 +361,7 @@ namespace CalroVex.ThermalGeneral
                     foreach (var value in values)
                     {
                         ev.Graphics.DrawString(value, printFont, System.Drawing.Brushes.Black, xPos,
-                            yPos, new StringFormat());
+                            yPos, StringFormat.GenericDefault);
                         // Tab-separated fields are placed at fixed 60-unit steps, so a field
                         // longer than that runs into the next column.
                         xPos += 60;
@@ -369,7 +370,7 @@ namespace CalroVex.ThermalGeneral
                 else
                 {
                     ev.Graphics.DrawString(line, printFont, System.Drawing.Brushes.Black, leftMargin,
-                        yPos, new StringFormat());
+                        yPos, StringFormat.GenericDefault);
                 }
                 count++;
             }
