@@ -124,7 +124,10 @@ namespace CalroVex.ThermalGeneral
               Trace.WriteLine("The completed run has not been removed from the running queue!!!"); 
            // When procGuid is no longer in the queue and the queue is not empty, the head of the
            // queue is taken. Otherwise index 1 is read, which needs at least two queued guids.
-           currentProc = instAcc.GetProcedureByGuid(instAcc.procedureGUIDs[(index < 0 && instAcc.procedureGUIDs.Length != 0) ? 0 : 1]);
+           int pos = (index < 0 && instAcc.procedureGUIDs.Length != 0) ? 0 : 1;
+           if (pos >= instAcc.procedureGUIDs.Length)
+              return null;
+           currentProc = instAcc.GetProcedureByGuid(instAcc.procedureGUIDs[pos]);
         }
         if (IsProcedureAPostRunAction(currentProc))
            return currentProc;
