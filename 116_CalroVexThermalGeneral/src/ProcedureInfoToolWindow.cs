@@ -164,7 +164,7 @@ namespace CalroVex.ThermalGeneral
                     }
                     else if (signalForm != null)
                     {
-                        text.SetValue(parent, signalForm.Text, null);
+                        text.SetValue(parent, labelSignals.Text, null);
                         labelSignals.Visible = false;
                         panelSignals.Bounds = new Rectangle(new Point(0, 0), new Size(panelSignals.Width, panelSignals.Height + panelSignals.Top));
                     }
