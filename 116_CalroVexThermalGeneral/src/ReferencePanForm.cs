@@ -134,7 +134,7 @@ namespace CalroVex.ThermalGeneral
 			Size = new Size( 0, 0 );
 			Visible = false;
 			// Refresh the host so the area this embedded form covered is repainted at once.
-			Parent.Refresh();
+			Parent?.Refresh();
 		}
 
 		private void dataGridView1_RowHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
