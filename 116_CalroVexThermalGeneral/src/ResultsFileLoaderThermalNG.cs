@@ -593,10 +593,11 @@ namespace CalroVex.ThermalGeneral
                                 rowIndex += row;
                             }
 
-                            // The loop ends when the file has been read to its end. The unparsed
+                            // The loop ends when the block was read to the end of the file, also
+                            // when a segment there is not yet complete. The unparsed
                             // tail of the block is then rewound so it is read again on the next
                             // pass or event.
-                            endOfData = readerIn.BaseStream.Position == readerIn.BaseStream.Length;
+                            endOfData = pos == readerIn.BaseStream.Length;
                             var lastBytesLength = byteBlockStreamReader.BaseStream.Length - byteBlockStreamReader.BaseStream.Position;
                             if (lastBytesLength > 0)
                             {
