@@ -187,6 +187,7 @@ namespace CalroVex.ThermalGeneral {
 
             int previousPercent = 0;
             bool methodLogStarts = false;
+            int storedRows = 0;
 
             try
             {
@@ -242,6 +243,7 @@ namespace CalroVex.ThermalGeneral {
                                 {
                                     // we need to process results before with new matrix...                                        
                                     CopyDataToResults(resultsData, count, pos, matrix);
+                                    storedRows += pos;
 
                                     count = 0;
                                     pos = 0;
@@ -332,6 +334,7 @@ namespace CalroVex.ThermalGeneral {
 
                             pos = 0;
                             count += readSize;
+                            storedRows += readSize;
                         }
                     }
                 } // for : rows
@@ -342,6 +345,7 @@ namespace CalroVex.ThermalGeneral {
                 {
                     CopyDataToResults(resultsData, count, pos, matrix);
                     count += pos;
+                    storedRows += pos;
                 }
 
                 // A trailing step with no points, for example one opened by a final separator, is
@@ -366,9 +370,8 @@ namespace CalroVex.ThermalGeneral {
             
             OnUpdateProgress(100);
 
-            // Returns the row count of the matrix that was filled last. When a new step was
-            // started, this is that step's count, not a total for the file.
-            return count;
+            // Returns the total row count read so far, across all steps of the file.
+            return pointToStart + storedRows;
         }
                 
 		void SetVariables( Dictionary<string, string> parameters, int numOfColumns )
@@ -489,7 +492,7 @@ namespace CalroVex.ThermalGeneral {
                 numberOfRows =
                     ReadQSDataEx(
                     reader,
-                    resultsFile[0].Matrix,
+                    resultsFile[resultsFile.Count - 1].Matrix,
                     fInfo,
                     numberOfRows,
                     actualReadSize);
@@ -501,6 +504,12 @@ namespace CalroVex.ThermalGeneral {
             {
                 fInfo.DataFileLength = reader.BaseStream.Length;
                 resultsFile.QSFileWatcher.Changed -= QSFileSizeChanged;
+                resultsFile.QSFileWatcher.Dispose();
+                resultsFile.FileWatching = false;
+                reader.Close();
+                fs.Close();
+                reader = null;
+                fs = null;
             }
 
             // Remember where the method log record starts for the next watcher notification.
