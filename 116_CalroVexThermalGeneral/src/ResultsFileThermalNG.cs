@@ -341,13 +341,13 @@ namespace CalroVex.ThermalGeneral {
 						// get their own resource-name lookups. They are passed no field
 						// dictionary.
 						if (aInfo.Name == "SampleInfo")				// don't recurse sub-containers to watch out for Empty infinite recursion
-							ReflectClassToNodes(fieldName, friendlyName, subObject, aInfo, list, null, "S");
+							ReflectClassToNodes(fieldName, friendlyName, subObject, aInfo, list, null, prefix: "S");
 						else if (aInfo.Name == "TestInfo")
-							ReflectClassToNodes(fieldName, friendlyName, subObject, aInfo, list, null, "T");
+							ReflectClassToNodes(fieldName, friendlyName, subObject, aInfo, list, null, prefix: "T");
 						else if (aInfo.Name == "PostTestParams")
-							ReflectClassToNodes(fieldName, friendlyName, subObject, aInfo, list, null, "TT");
+							ReflectClassToNodes(fieldName, friendlyName, subObject, aInfo, list, null, prefix: "TT");
 						else if (aInfo.Name == "PreTestParams")
-							ReflectClassToNodes(fieldName, friendlyName, subObject, aInfo, list, null, "ET");
+							ReflectClassToNodes(fieldName, friendlyName, subObject, aInfo, list, null, prefix: "ET");
 						else if (aInfo.Name == "FilePath") {
 							continue;
 						}
@@ -364,8 +364,8 @@ namespace CalroVex.ThermalGeneral {
 				//vZero Factors should be added in this list: no because: EHSens temp separatley set
 				if(parts[0].IndexOf("referencepaninfo", StringComparison.OrdinalIgnoreCase) == - 1)
 				{
-					string rId = parts[2].Trim();
-					list.Add(ParameterInformation.CreateString(parts[1].Trim(), fieldByResourceId.Get(rId), parts[0].Trim(),
+					string rId = parts.Length > 2 ? parts[2].Trim() : key;
+					list.Add(ParameterInformation.CreateString(parts[1].Trim(), fieldByResourceId?.Get(rId, null), parts[0].Trim(),
 						resourceId: rId));
 				}
 			}
@@ -723,13 +723,13 @@ namespace CalroVex.ThermalGeneral {
 							if (dataLength > fileSize)
 							{
 								try {
-									var fileStreamNew = new FileStream(
+									using (var fileStreamNew = new FileStream(
 										currentInfo.DataFileName,
 										FileMode.Open, 
 										FileAccess.Read,
 										FileShare.ReadWrite
-									); //Use fileStream to set FileShare readwrite
-									var binReaderClosed = new BinaryReader(fileStreamNew);
+									)) //Use fileStream to set FileShare readwrite
+									using (var binReaderClosed = new BinaryReader(fileStreamNew)) {
 									resultsFile.DatafileInfo.HeaderSize = currentInfo.HeaderSize;
 									resultsFile.DatafileInfo.BinaryDataPosition = currentInfo.BinaryDataPosition;
 									// Resume straight after the bytes already held. HeaderSize and
@@ -739,6 +739,7 @@ namespace CalroVex.ThermalGeneral {
 									loader.ReadNGDataExV1(binReaderClosed, resultsFile);
 									binReaderClosed.Close();
 									fileStreamNew.Close();
+									}
 									resultsFile.datafileInfo.FileUpdated = true;
 								} catch (Exception e) {
 									MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 1063,
@@ -760,8 +761,8 @@ namespace CalroVex.ThermalGeneral {
 								try {
 									// FileShare.ReadWrite lets this open the data file while
 									// another process still has it open for writing.
-									var fileStreamNew = new FileStream(currentInfo.DataFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite); //Use fileStream to set FileShare readwrite
-									var binReaderClosed = new BinaryReader(fileStreamNew);
+									using (var fileStreamNew = new FileStream(currentInfo.DataFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)) //Use fileStream to set FileShare readwrite
+									using (var binReaderClosed = new BinaryReader(fileStreamNew)) {
 									// Skip past the points already held. With 150 points and 5
 									// columns, reading starts at BinaryDataPosition + 150 * 5 * 4
 									// = BinaryDataPosition + 3000.
@@ -772,6 +773,7 @@ namespace CalroVex.ThermalGeneral {
 									resultsFile.DatafileInfo.NumOfDataPoints = loader.ReadNGDataEx(binReaderClosed, resultsFile.DatafileInfo, resultsFile.NumOfDataPoints, diff, true);
 									binReaderClosed.Close();
 									fileStreamNew.Close();
+									}
 								} catch (Exception e) {
 									MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 1064,
 										string.Format(Resources.ResultsFileThermalNG_FillAdditionalDataPoints_Failed_to_stream_ResultsFileLoaderThermalNG_file_in_file__0___Error__1_, currentInfo.DataFileName, e.Message), e);
@@ -812,7 +814,7 @@ namespace CalroVex.ThermalGeneral {
 							DateTime startTime = DateTime.MinValue;
 							// Each log line is expected as "time; description; id". Lines with any
 							// other number of ';' parts are skipped. Times are made relative to
-							// the first log line.
+							// the first log line whose time parses.
 							for (int i = 0; i < log.Length; i++)
 							{
 								var logDetails = log[i].Split(';');
@@ -820,8 +822,10 @@ namespace CalroVex.ThermalGeneral {
 								{
 									DateTime eventTime;
 									bool parsed = DateTime.TryParse(logDetails[0].Trim(), out eventTime);
+									if (!parsed)
+										continue;
 
-									if (i == 0)
+									if (startTime == DateTime.MinValue)
 										startTime = eventTime;
 									//So Data file Info logs id offset with Header_start_time == Header_start_time, for each Zone, need to Binary select the zone that this time should be in
 									int zoneId = -1;
@@ -1304,8 +1308,8 @@ namespace CalroVex.ThermalGeneral {
 				
 			for (int i = 0; i < dataFileInfo.NumOfColumnsAdvanced; i++) {
 				var id = dataFileInfo.Signals.items[dataFileInfo.Signals.selections[i]];
-				columnNames[i] = id.Replace(".", "_");
-				columnUnits[i] = GetUnit(id);
+				columnNames[dataFileInfo.NumOfColumnsBasic + i] = id.Replace(".", "_");
+				columnUnits[dataFileInfo.NumOfColumnsBasic + i] = GetUnit(id);
 			}
 			AddVariablesToResultsZone(thermalDoc, columnNames, columnUnits);
 		}
