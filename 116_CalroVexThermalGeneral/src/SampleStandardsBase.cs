@@ -225,8 +225,9 @@ namespace CalroVex.ThermalGeneral
             {
                 TAMessageBox.Show(MainApp.App.MainForm, CalroVex.ThermalResources.Properties.Resources.ErrorTitle, ex.ToString(), MessageBoxIcon.Error);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                TAMessageBox.Show(MainApp.App.MainForm, CalroVex.ThermalResources.Properties.Resources.ErrorTitle, ex.ToString(), MessageBoxIcon.Error);
             }
             finally
             {
