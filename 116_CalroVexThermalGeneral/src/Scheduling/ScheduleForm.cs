@@ -123,7 +123,7 @@ namespace CalroVex.ThermalGeneral.Scheduling
                 this.tbSequenceName.Text = Item.Sequence;
             else if (this.cmbSequenceName.Visible)
             {
-                tbSequenceName.Text = Item.Sequence;
+                cmbSequenceName.Text = Item.Sequence;
             }
 
             cmbFrequency.Text = Item.Frequence;
@@ -132,7 +132,10 @@ namespace CalroVex.ThermalGeneral.Scheduling
             // values beyond its MaxDate range.
             dtpTime.Value = Item.BeginDate;
             dtpBeginDate.Value = Item.BeginDate;
-            dtpEndDate.Value = Item.EndDate;
+            if (Item.EndDate == DateTime.MaxValue)
+                chkNoEndDate.Checked = true;
+            else
+                dtpEndDate.Value = Item.EndDate;
         }
 
         private void cmbSequenceName_DropDown(object sender, EventArgs e)
