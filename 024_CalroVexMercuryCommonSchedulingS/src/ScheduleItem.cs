@@ -351,13 +351,12 @@ namespace CalroVex.MercuryCommonSchedulingService
 
                 if (Frequency == ScheduleFrequencies.Once)
                 {
-                    // A Once schedule whose begin has passed is placed at today's run time. If
-                    // that time has also passed, the past time today is still returned unless it
-                    // lies beyond EndDate.
-                    var newDate = new DateTime(now.Year, now.Month, now.Day, Time.Hour, Time.Minute, 0);
+                    // The only run of a Once schedule is at BeginDate; once that has passed no run
+                    // is left.
+                    var newDate = BeginDate;
                     if (now <= newDate)
                         return newDate;
-                    if (newDate > EndDate)
+                    if (newDate < now || newDate > EndDate)
                     {
                         Enabled = false;
                         return DateTime.MaxValue;

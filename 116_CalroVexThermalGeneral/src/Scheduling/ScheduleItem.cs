@@ -52,12 +52,11 @@ namespace CalroVex.ThermalGeneral.Scheduling
                 DateTime scheduledDateTime;
                 if (Frequence == ThermalResources.Properties.Resources.Once)//一次性
                 {
-                    // For Once after the begin time, the candidate is today at Time; a time
-                    // already past today is still returned unless it falls after EndDate.
-                    scheduledDateTime = new DateTime(now.Year, now.Month, now.Day, Time.Hour, Time.Minute, 0);
+                    // For Once the only run is at BeginDate; once that has passed no run is left.
+                    scheduledDateTime = BeginDate;
                     if (now <= scheduledDateTime)
                         return scheduledDateTime;
-                    else if (scheduledDateTime > EndDate)
+                    else if (scheduledDateTime < now || scheduledDateTime > EndDate)
                     {
                         this.Enabled = false;
                         return DateTime.MaxValue;
