@@ -320,14 +320,12 @@ namespace CalroVex.ThermalGeneral.Scheduling
         }
 
         /// <summary>
-        /// The timer is started before the XML is read. It is stopped on a failed calibrate start
-        /// and on the verify-only path; otherwise it keeps running until OnWeightCalStatusChanged
-        /// stops it.
+        /// The timer is started once the XML is read. It is stopped on a failed calibrate start,
+        /// on the calibrate-only path and on the verify-only path; otherwise it keeps running until
+        /// OnWeightCalStatusChanged stops it.
         /// </summary>
         private void LoadAndRunAutoWeightCal(string weightCalFile)
         {
-            _timer.Tick += TimerTick;
-            _timer.Start();
             WeightStatus = iiAccessor.GetObjectField("InstrumentState", iiAccessor.StatusBlockParameters) as TAStringSet;
 
             //Load saved weight calibration
@@ -338,6 +336,9 @@ namespace CalroVex.ThermalGeneral.Scheduling
             using (XmlReader reader = XmlReader.Create(weightCalFile))
             {
                 _weightCalInfo = (SavedWeightCal)xmlSerializer.Deserialize(reader);
+                _timer.Tick -= TimerTick;
+                _timer.Tick += TimerTick;
+                _timer.Start();
                 //pan1
                 var intSet = new TAIntSet(_weightCalInfo.PanFixture1);
                 // Pan numbers, weight differential and verify criteria are sent to the instrument
@@ -388,13 +389,17 @@ namespace CalroVex.ThermalGeneral.Scheduling
                         _timer.Stop();
                         _timer.Tick -= TimerTick;
                     }
-
                     // For calibrate plus verify, verification is started later from the
                     // state-change handler once the instrument is idle again, not here.
-                    if (_weightCalInfo.Calibrate && _weightCalInfo.Verify)
+                    else if (_weightCalInfo.Calibrate && _weightCalInfo.Verify)
                     {
                         if (WeightStatus != null)
                             WeightStatus.ValueChanged += OnWeightCalStatusChanged;
+                    }
+                    else
+                    {
+                        _timer.Stop();
+                        _timer.Tick -= TimerTick;
                     }
                 }
                 else if (_weightCalInfo.Verify)
@@ -510,11 +515,12 @@ namespace CalroVex.ThermalGeneral.Scheduling
                                                      });
                 // The append-mode writer already starts at the end of the file; the Seek leaves
                 // the position where it is.
-                var streamWriter = new StreamWriter(LogFileName, true);
-                streamWriter.BaseStream.Seek(0, SeekOrigin.End);
-                streamWriter.WriteLine(logNotify);
-                streamWriter.WriteLine();
-                streamWriter.Close();
+                using (var streamWriter = new StreamWriter(LogFileName, true))
+                {
+                    streamWriter.BaseStream.Seek(0, SeekOrigin.End);
+                    streamWriter.WriteLine(logNotify);
+                    streamWriter.WriteLine();
+                }
             }
             catch (Exception e)
             {
@@ -527,6 +533,7 @@ namespace CalroVex.ThermalGeneral.Scheduling
                 // The mutex is released even when the write fails, so other writers are not
                 // blocked.
                 mutex.ReleaseMutex();
+                mutex.Close();
             }
             if (UpdateLogViewEvent != null)
                 UpdateLogViewEvent();       
