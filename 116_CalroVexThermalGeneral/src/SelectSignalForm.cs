@@ -16,6 +16,8 @@ namespace CalroVex.ThermalGeneral
 		private TAListSet<string> signals;
 		private iiAccessor accessor;
 		private bool mouseClickedOnCheckBox;
+		private Control toolWindow;
+		private IAccessorEvents accessorEvents;
 		private System.ComponentModel.IContainer components = null;
 
 		public SelectSignalForm(iiAccessor accessor, Control parentForm)
@@ -31,7 +33,10 @@ namespace CalroVex.ThermalGeneral
 				// are unsaved edits.
 				if (parentControl.Parent != null && parentControl.Parent.Parent != null)
 					if (parentControl.Parent.Parent is ProcedureInfoToolWindow)
-						parentControl.Parent.Parent.VisibleChanged += Parent_Disposed;
+					{
+						toolWindow = parentControl.Parent.Parent;
+						toolWindow.VisibleChanged += Parent_Disposed;
+					}
 			}
 
 			// Inside a non-Form control the form is embedded as a borderless child filling the
@@ -242,10 +247,9 @@ namespace CalroVex.ThermalGeneral
 				isDirty = true;
 				if (!e.Item.Checked)
 				{
-					// Only the extended list shows checkboxes, so this index lookup assumes list
-					// rows line up with signals.items, which holds only while every signal is
-					// shown.
-					if (signals.items[e.Item.Index] == "Signal.Common.Time" || signals.items[e.Item.Index] == "Signal.Common.Temperature")
+					// Only the extended list shows checkboxes; each row's Tag holds its index into
+					// signals.items, so the lookup also holds while the list is filtered.
+					if (signals.items[(int)e.Item.Tag] == "Signal.Common.Time" || signals.items[(int)e.Item.Tag] == "Signal.Common.Temperature")
 					{
 						// Re-checking raises ItemChecked again; the flag is cleared before
 						// returning so that second event is treated as a change made in code.
@@ -314,13 +318,10 @@ namespace CalroVex.ThermalGeneral
 					
 					break;
 				case CheckState.Indeterminate:
-					foreach (int ind in selected)
+					foreach (ListViewItem lvItem in lvSignals.Items)
 					{
-						if (lvSignals.Items.Count > ind)
-						{
-							// Flips each remembered row; rows past the current count are skipped.
-							lvSignals.Items[ind].Checked = !lvSignals.Items[ind].Checked;
-						}
+						// Only the remembered rows end up checked.
+						lvItem.Checked = selected.Contains(lvItem.Index);
 					}
 					break;
 			}
@@ -441,7 +442,7 @@ namespace CalroVex.ThermalGeneral
 			var signalList = iiAccessor.GetSignalList("SignalList", accessor);
 
 			//combine lists
-			var items = new string[(basicList == null ? 0 : basicList.selections.Length) + signalList.selections.Length];
+			var items = new string[(basicList == null ? 0 : basicList.selections.Length) + (signalList == null ? 0 : signalList.selections.Length)];
 			var selections = new int[items.Length];
 
 			for (int i = 0; i < selections.Length; i++)
@@ -456,9 +457,12 @@ namespace CalroVex.ThermalGeneral
 					items[_i++] = basicList.items[s];
 				}
 			}
-			foreach (var s in signalList.selections)
+			if (signalList != null)
 			{
-				items[_i++] = signalList.items[s];
+				foreach (var s in signalList.selections)
+				{
+					items[_i++] = signalList.items[s];
+				}
 			}
 
 			signals = new TAListSet<string>() { items = items, selections = selections };
@@ -586,11 +590,10 @@ namespace CalroVex.ThermalGeneral
 				acc.SelectedSequenceChanged -= accessor_SelectedSequenceChanged;
 				acc.SelectedProcedureChanged -= accessor_SelectedProcedureChanged;
 			}
-			// The method form is looked up by name; if it has closed, its parent's handler is not
-			// removed here.
-			TAMethodEditor.TAMethodForm methodForm = Application.OpenForms["TAMethodForm"] as TAMethodEditor.TAMethodForm;
-			if (methodForm != null && methodForm.ParentForm is IAccessorEvents)
-				(methodForm.ParentForm as IAccessorEvents).InstAccessorChanged -= SelectSignalForm_InstAccessorChanged;
+			// The parent that received the handler is remembered, so it is removed even after the
+			// method form has closed.
+			if (accessorEvents != null)
+				accessorEvents.InstAccessorChanged -= SelectSignalForm_InstAccessorChanged;
 		}
 
 		private void SubscribeEvents(iiAccessor accessorIn, Control parentForm)
@@ -617,7 +620,10 @@ namespace CalroVex.ThermalGeneral
 
 			TAMethodEditor.TAMethodForm methodForm = Application.OpenForms["TAMethodForm"] as TAMethodEditor.TAMethodForm;
 			if (methodForm != null && methodForm.ParentForm is IAccessorEvents)
-				(methodForm.ParentForm as IAccessorEvents).InstAccessorChanged += SelectSignalForm_InstAccessorChanged;
+			{
+				accessorEvents = methodForm.ParentForm as IAccessorEvents;
+				accessorEvents.InstAccessorChanged += SelectSignalForm_InstAccessorChanged;
+			}
 		}
 
 		#endregion
@@ -631,6 +637,8 @@ namespace CalroVex.ThermalGeneral
 				// Unsubscribing sits inside the components check, so it only runs when components
 				// was created.
 				UnsubscribeEvents();
+				if (toolWindow != null)
+					toolWindow.VisibleChanged -= Parent_Disposed;
 				// Clears the method form's static reference to this form.
 				TAMethodEditor.TAMethodForm.selectSignalForm = null;
 			}
