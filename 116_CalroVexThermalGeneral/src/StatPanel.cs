@@ -134,8 +134,8 @@ namespace CalroVex.ThermalGeneral
                     val = StatusDescText + ":" + text;
 
                     // The gas panel in the status bar needs extra handling to include the linked read for the MFC as well
-                    if ((Accessor.IsInstAccessor() && Accessor.Startup.InstType == "NGTGA" && StatusItemText == "GasSelectChannel2") 
-                        || StatusItemText == "GasSelectChannel3")
+                    if (Accessor.IsInstAccessor() && Accessor.Startup.InstType == "NGTGA"
+                        && (StatusItemText == "GasSelectChannel2" || StatusItemText == "GasSelectChannel3"))
                     {
                         // This is a remote call made on every status refresh of these channels. A
                         // missing or non-TAIntSet result leaves blendingLine null, and the text
