@@ -177,9 +177,9 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 
             // Clears the area behind the controls in the row's current color before they are
             // placed.
-            Graphics g = CreateGraphics();
-            Brush br = new SolidBrush(GetItemBackColor(itemIndex));
-            g.FillRectangle(br, backRect.X + 1, backRect.Y, backRect.Width - 1, backRect.Height - 1);
+            using (Graphics g = CreateGraphics())
+            using (Brush br = new SolidBrush(GetItemBackColor(itemIndex)))
+                g.FillRectangle(br, backRect.X + 1, backRect.Y, backRect.Width - 1, backRect.Height - 1);
 
 
             // position is passed from one control to the next. Each add method returns the X just
@@ -189,8 +189,8 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
             for (; i < Arguments.Count; i++)
             {
                 // Labels and arguments share the index i, so label i is placed just before
-                // argument i. Because blank text between placeholders is not stored, a step whose
-                // text starts with a placeholder shifts every label one slot to the left.
+                // argument i. Blank text before a placeholder is stored as an empty slot, so the
+                // labels stay aligned with their arguments.
                 position = addLabelCtrlFromLblArray(segmentLabelSets, i, position, sID + "Begin", backColor);
 
                 var arg = Arguments[i];
@@ -256,8 +256,9 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
         {
             var tmpList = new TAList<TAStringSet>();
 
-            // Splits the format string into the literal text between "{...}" placeholders,
-            // dropping empty pieces. For "Ramp {0} to {1} C" the result is ["Ramp", "to", "C"]. An
+            // Splits the format string into the literal text before each "{...}" placeholder,
+            // with a null entry where that text is blank, plus any trailing text. For
+            // "Ramp {0} to {1} C" the result is ["Ramp", "to", "C"]. An
             // unmatched '{' makes IndexOf return -1, so the rest of the string, '{' included, is
             // dropped.
             while (formatString.Length > 0)
@@ -267,8 +268,10 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
                 {
                     if (formatString.Substring(0, i).Trim().Length > 0)
                         tmpList.Add(new TAStringSet(formatString.Substring(0, i).Trim()));
+                    else
+                        tmpList.Add(null);
                     i = formatString.IndexOf('}', i);
-                    formatString = formatString.Substring(i + 1).Trim();
+                    formatString = i >= 0 ? formatString.Substring(i + 1).Trim() : "";
                 }
                 else
                 {
@@ -584,8 +587,8 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
             else if (tagType == typeof(TAStringSet))
             {
                 var dataSet = txt.Tag as TAStringSet;
-                // For text arguments only the length is checked; the text itself is never written
-                // back here. For example, with min 0 and max 10, an 11-character entry is an
+                // For text arguments the length is checked, and text of a valid length is written
+                // back. For example, with min 0 and max 10, an 11-character entry is an
                 // error.
                 int textLen = txt.Text.ToString(CultureInfo.InvariantCulture).Length;
                 if (dataSet != null)
@@ -593,6 +596,8 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
                              dataSet.TooltipText == ""
                         ? ""
                         : string.Format(CultureInfo.CurrentCulture, Resources.TAEditableListView_OnValidateData_Number_of_characters_in_string_is_out_of_the_range___0____, dataSet.TooltipText);
+                if (dataSet != null && errMsg == "")
+                    dataSet.value = txt.Text;
             }
             // SetError is always called, so a valid entry clears any earlier error on this box.
             // The host form's error string holds only the most recent result.
@@ -701,6 +706,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
                         }
 
                     Controls.Remove(ctrl);
+                    ctrl.Dispose();
                 }
             }
         }
@@ -726,9 +732,8 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
                 else if (ctrl is ComboBox)
                     (ctrl as ComboBox).SelectedIndexChanged -= cmb_SelectedIndexChanged;
 
-                // Tags of a known type are disposed; they are the step's argument objects. Any
-                // other non-null Tag causes the control itself to be disposed. Labels have no Tag,
-                // so they are only removed, not disposed.
+                // Tags of a known type are disposed; they are the step's argument objects. Every
+                // control, labels included, is disposed once it has been removed.
                 if (ctrl.Tag != null)
                 {
                     Type tagType = ctrl.Tag.GetType();
@@ -776,6 +781,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
                         ctrl.Dispose();
                 }
                 Controls.Remove(ctrl);
+                ctrl.Dispose();
             }
         }
         #endregion

@@ -2364,8 +2364,8 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 		private static TAList<TAStringSet> getLabelsFromFormatString(string formatString)
 		{
 			TAList<TAStringSet> tSetArray = new TAList<TAStringSet>();
-			// Drops every {...} placeholder and keeps the trimmed text between them; empty pieces
-			// are skipped.
+			// Drops every {...} placeholder and keeps the trimmed text before each one, with a null
+			// entry where that text is blank, so labels stay aligned with their arguments.
 			while (formatString.Length > 0)
 			{
 				var braceStart = formatString.IndexOf('{');
@@ -2373,8 +2373,10 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 				{
 					if (formatString.Substring(0, braceStart).Trim().Length > 0)
 						tSetArray.Add(new TAStringSet(formatString.Substring(0, braceStart).Trim()));
+					else
+						tSetArray.Add(null);
 					braceStart = formatString.IndexOf('}', braceStart);
-					formatString = formatString.Substring(braceStart + 1).Trim();
+					formatString = braceStart >= 0 ? formatString.Substring(braceStart + 1).Trim() : "";
 				}
 				else
 				{
