@@ -176,7 +176,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
             // The timer ticks every 200 ms, so the counters below measure time: more than 2 ticks
             // inside (about 600 ms) before editing starts, more than 5 ticks outside (about 1.2 s)
             // before editing is committed.
-            bool isEntered = this.RectangleToScreen(this.Bounds).Contains(pt);
+            bool isEntered = this.RectangleToScreen(this.ClientRectangle).Contains(pt);
             bool onEditButton = this.RectangleToScreen(btnEditing.Bounds).Contains(pt);
 
             // Crossing the form edge resets the count, so a cursor that only passes over the form
@@ -218,7 +218,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
                     }
                 }
             }
-            else if (!enteredForm && !lvSegments.ErrorBoxShown && timerCount > 5 && string.IsNullOrEmpty(lvSegments.ErrorString))
+            else if (!enteredForm && !lvSegments.ErrorBoxShown && timerCount > 5 && string.IsNullOrEmpty(lvSegments.ErrorString) && lvSegments.Items.Count > 0)
             {
                 // Included error validation check not to commit changes as leaving if there is an error not to show the Message box again and again.
                 OnEditing(btnEditing, EventArgs.Empty);
