@@ -34,6 +34,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 		private ToolStripMenuItem			lvMenuItemDeleteAll;
 		private iiAccessor					accessor;
 		private Form						initiateForm;
+		private iiAccessor					subscribedAccessor;
 		private ListViewItem[]				col;
 		private bool						cutClicked,
 											copyClicked;
@@ -886,6 +887,12 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 					// is written back.
 					TAMethodHelper.FillSegmentList(TheSegments, methodModified, false, accessor.Startup, this, this);
 					Editing = false;
+					form = Parent as TARunningMethodForm;
+					if (form != null)
+					{
+						form.updateButtons();
+						form.SetRunningStatusItem(iiAccessor.RunningSegmentID);
+					}
 					return;
 				}
 				
@@ -944,6 +951,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 		public virtual void SubscribeEvents(iiAccessor accessorIn, Form initiateFormIn)
 		{
 			accessor = accessorIn;
+			subscribedAccessor = accessorIn;
 			initiateForm = initiateFormIn;
 			if (Columns.Count > 0)
 				Columns[1].Width = ClientRectangle.Width - Columns[0].Width;
@@ -966,14 +974,14 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 
 		public virtual void UnsubscribeEvents()
 		{
-			// Handlers are removed from the accessor that is current now. That may differ from the
-			// one given to SubscribeEvents if Accessor was set since.
-			if (accessor != null)
+			// Handlers are removed from the accessor that was given to SubscribeEvents, even if
+			// Accessor was set since.
+			if (subscribedAccessor != null)
 			{
-				accessor.SelectedSequenceChanged -= OnSelectedSequenceChanged;
-				accessor.SelectedProcedureChanged -= OnSelectedProcedureChanged;
-				accessor.ProcContentChanged -= accessor_ProcContentChanged;
-				var localAccessor = accessor.Startup.InstOffline ? iiAccessor.GetInstAccessor(accessor.Startup) : iiAccessor.GetDesignAccessor(accessor.Startup);
+				subscribedAccessor.SelectedSequenceChanged -= OnSelectedSequenceChanged;
+				subscribedAccessor.SelectedProcedureChanged -= OnSelectedProcedureChanged;
+				subscribedAccessor.ProcContentChanged -= accessor_ProcContentChanged;
+				var localAccessor = subscribedAccessor.Startup.InstOffline ? iiAccessor.GetInstAccessor(subscribedAccessor.Startup) : iiAccessor.GetDesignAccessor(subscribedAccessor.Startup);
 				if (localAccessor != null)
 				{
 					localAccessor.SelectedSequenceChanged -= OnSelectedSequenceChanged;
