@@ -36,6 +36,10 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
         List<ControlObj> orgLayout;
         Timer timerSegmentFocusViewCheck;
         private bool validating;
+        private TAStringSet procedureStatus;
+        private iiAccessor instEventSource;
+        private iiAccessor designEventSource;
+        private IAccessorEvents accessorEventsForm;
 
         private readonly IThermalInstrument instrument;
         private string lastMode = "";
@@ -198,6 +202,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
                 if (iiAccessor.GetStatusObject("ProcedureStatus") is TAStringSet status)
                 {
                     status.ValueChanged += status_ValueChanged;
+                    procedureStatus = status;
                 }
             }
 
@@ -210,6 +215,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
                     iistend.SelectedProcedureChanged += OnSelectedProcedureChanged;
                     iistend.ProcContentChanged += accessor_ProcContentChanged;
                     iistend.ProcedureListModified += AccessorProcedureListModified;
+                    instEventSource = iistend;
                 }
                 iistend = iiAccessor.GetDesignAccessor(accessor.Startup);
                 if (iistend != null)
@@ -217,11 +223,13 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
                     iistend.SelectedSequenceChanged += OnSelectedSequenceChanged;
                     iistend.SelectedProcedureChanged += OnSelectedProcedureChanged;
                     iistend.ProcContentChanged += accessor_ProcContentChanged;
+                    designEventSource = iistend;
                 }
 
                 if (ParentForm is IAccessorEvents frm)
                 {
                     frm.InstAccessorChanged += TAMethodForm_InstAccessorChanged;
+                    accessorEventsForm = frm;
                 }
 
             }
@@ -387,7 +395,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
             {
                 string errString = "";
                 bool hasErr = false;
-                ErrorProvider errorProvider = new ErrorProvider();
+                ErrorProvider errorProvider = this.errorProvider;
                 Control c = sender as Control;
                 if (c != null)
                 {
@@ -952,6 +960,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
             }
             if (procedure == null)
             {
+                Cursor = Cursors.Default;
                 return;
             }
 
@@ -1229,9 +1238,11 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 
         void InstrumentProcedureSaveOrLoad()
         {
-            InstrumentProcedureFiles dlg = 
-                new InstrumentProcedureFiles(accessor.Startup.InstDotIP, accessor);//instru progam files
-            dlg.ShowDialog();
+            using (InstrumentProcedureFiles dlg = 
+                new InstrumentProcedureFiles(accessor.Startup.InstDotIP, accessor))//instru progam files
+            {
+                dlg.ShowDialog();
+            }
         }
 
         //window-based procedures
@@ -1370,8 +1381,6 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
                     object segs_in_file;
                     using (StreamReader reader = new StreamReader(selectedPath))
                     {
-                        if (segs != null && iiAccessor.CollectionGetCount(segs) > 0)
-                            iiAccessor.CallObjectMethod("Clear", segs, null);
                         segs_in_file = accessor.GetSegmentsFromXmlMethodString(reader.ReadToEnd());
                     }
 
@@ -1384,6 +1393,8 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
                         return;
                     }
 
+                    if (segs != null && iiAccessor.CollectionGetCount(segs) > 0)
+                        iiAccessor.CallObjectMethod("Clear", segs, null);
                     CalroVex.Utils.MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Normal, 10703, string.Format(ThermalResources.Properties.Resources.NotifyMethodLoadedSuccessfully, selectedPath));
                     int count = iiAccessor.CollectionGetCount(segs_in_file);
                     for (int i = 0; i < count; ++i)
@@ -1891,7 +1902,11 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
             lvSegments.SuspendLayout();//prevent  flick!
             lvSegments.Items.Clear();
             lvSegments.ClearEmbeddedObjects();
-            if (procedure == null || segments == null) return;
+            if (procedure == null || segments == null)
+            {
+                lvSegments.ResumeLayout();
+                return;
+            }
             object segs = segments;
             int index = 0;
             int count = iiAccessor.CollectionGetCount(segs);
@@ -2116,6 +2131,26 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 
         protected override void Dispose( bool disposing )
 		{
+            if (disposing)
+            {
+                if (procedureStatus != null)
+                    procedureStatus.ValueChanged -= status_ValueChanged;
+                if (instEventSource != null)
+                {
+                    instEventSource.SelectedSequenceChanged -= OnSelectedSequenceChanged;
+                    instEventSource.SelectedProcedureChanged -= OnSelectedProcedureChanged;
+                    instEventSource.ProcContentChanged -= accessor_ProcContentChanged;
+                    instEventSource.ProcedureListModified -= AccessorProcedureListModified;
+                }
+                if (designEventSource != null)
+                {
+                    designEventSource.SelectedSequenceChanged -= OnSelectedSequenceChanged;
+                    designEventSource.SelectedProcedureChanged -= OnSelectedProcedureChanged;
+                    designEventSource.ProcContentChanged -= accessor_ProcContentChanged;
+                }
+                if (accessorEventsForm != null)
+                    accessorEventsForm.InstAccessorChanged -= TAMethodForm_InstAccessorChanged;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
