@@ -39,8 +39,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 
 		public static void CallOnDragEnter(DragEventArgs e, TAListView lvSegments)
 		{
-			string[] formats = e.Data.GetFormats();
-			if (e.Data.GetDataPresent(formats[0]))
+			if (e.Data.GetDataPresent("System.Windows.Forms.ListView+SelectedListViewItemCollection"))
 			{
 				ListView.SelectedListViewItemCollection col;
 				if (IsDragItemFromSourceListView(e, out col)
@@ -786,6 +785,11 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 		// select a run to perform if result is on run x
 		private static void ShowSelectRunMenu(Button btn, TAMethodForm form, ContextMenuStrip menu)
 		{
+			if (form == null)
+			{
+				menu.Dispose();
+				return;
+			}
 			int index = 0;
 			// Finds the current run. If it isn't found, the index runs to the end, no items are
 			// added and no menu is shown.
@@ -805,8 +809,11 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 			}
 			if (menu.Items.Count > 0)
 			{
+				menu.Closed += (s, a) => btn.BeginInvoke(new Action(menu.Dispose));
 				menu.Show(btn.Parent.PointToScreen(new Point(btn.Right - menu.Right, btn.Bottom)));
 			}
+			else
+				menu.Dispose();
 		}
 
 		// select a run to perform if result is on run x
@@ -967,7 +974,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 				iiAccessor.CallObjectMethod("SetControlObject", form, obj, actualTag);
 
 			// Segment list refresh is only needed for edits on the template's test panel.
-			if (form.GetType().ToString().EndsWith(".ProcedureTemplate") && (sender as Control).Parent.Name == "pnlTest")
+			if (form.GetType().ToString().EndsWith(".ProcedureTemplate") && (sender as Control).Parent?.Name == "pnlTest")
 			{
 				iiAccessor.CallObjectMethod("RefreshSegmentList", form);
 			}
@@ -1246,7 +1253,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 						// mask color from an earlier load. The color then decides its state again.
 						if (ctrl.BackColor == ColorHideMask)
 						{
-							ctrl.Visible = !editing;
+							ctrl.Visible = editing;
 						}
 						else if (ctrl.BackColor == ColorDisableMask)
 						{
@@ -1264,8 +1271,11 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 					{
 						if (container.Parent is TabPage)
 						{
-							ctrl.Validating -= mForm.OnValidateData;
-							ctrl.Validating += mForm.OnValidateData;
+							if (mForm != null)
+							{
+								ctrl.Validating -= mForm.OnValidateData;
+								ctrl.Validating += mForm.OnValidateData;
+							}
 						}
 						else
 						{
@@ -1379,6 +1389,8 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 		private static void EditRunList(ListView lv)
 		{
 			TAMethodForm accessorForm = System.Windows.Forms.Application.OpenForms[nameof(TAMethodForm)] as TAMethodForm;
+			if (accessorForm == null)
+				return;
 			var obj = GetAControlObject(lv.Name, accessorForm.Accessor.CurrentMethod);
 
 			// The button toggles the list. In check mode, pressing it keeps only checked items and
@@ -1399,7 +1411,8 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 
 				str = str.TrimEnd(';');
 
-				obj.Items = str;
+				if (obj != null)
+					obj.Items = str;
 				lv.CheckBoxes = false;
 				accessorForm.OnValidateData(lv, new System.ComponentModel.CancelEventArgs());
 			}
@@ -2260,6 +2273,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 				ctrl.Tag = null;                    // break circular reference 
 			}
 			editSpace.Controls.Remove(ctrl);
+			ctrl.Dispose();
 
 		}
 
@@ -2530,6 +2544,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 				tB.Location = new Point(position.X, position.Y);
 
 				position = new Point(position.X + tB.Width + 4, position.Y);
+				tB.Enabled = segIndex >= lv.getRunningSegmentIndex();
 			}
 
 			if (!string.IsNullOrEmpty(unitText) && tB != null)
@@ -2537,7 +2552,6 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 				// The unit label sits next to its box, so C_2_3 gets L_2_3_UNIT.
 				string varName = tB.Name.Replace("C_", "L_") + "_UNIT";
 				position = createUnitLabelForTextBox(position, segIndex, unitText, varName, labelBackColor, lv, editSpace);
-				tB.Enabled = segIndex >= lv.getRunningSegmentIndex();
 			}
 			return position;
 		}
@@ -3052,7 +3066,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 			if (!string.IsNullOrEmpty(cmd) &&
 				(cmd.Contains(":") && cmd.Contains("|") && cmd.Contains(";")))
 			{
-				string values = ctrl.AccessibleDefaultActionDescription.Split('|')[1]; // E_LFrequency,E_HFrequency;E_LAmplitude,E_HAmplitude
+				string values = cmd.Split('|')[1]; // E_LFrequency,E_HFrequency;E_LAmplitude,E_HAmplitude
 				string[] ctrlNames1 = values.Split(';')[0].Split(',');
 				string[] ctrlNames2 = values.Split(';')[1].Split(',');
 				var lFreCtrl = ctrl.Parent.Controls[ctrlNames1[0]].Tag as TADoubleSet;
@@ -3099,7 +3113,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 			// "CalculateRepeatTimes:C_RepeatTimes|C_5_3"
 			if (!string.IsNullOrEmpty(cmd) && (cmd.Contains(":") && cmd.Contains("|")))
 			{
-				string values = ctrl.AccessibleDefaultActionDescription.Split(':')[1];
+				string values = cmd.Split(':')[1];
 				string ctrlName = values.Split('|')[1];
 
 				int timesValue;
