@@ -17,6 +17,8 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
     public sealed class TARunningMethodForm : Form
     {
         iiAccessor accessor = null;
+        TADataSet<string> currentSegmentIdSet = null;
+        TADataSet<string> procedureStatusSet = null;
 
         /// <summary>
         /// Constant false, so EditingMode always reports false. The live editing state is
@@ -92,8 +94,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
             lvSegments.Accessor = accessor;
             this.Visible = true;
 
-            // The subscription is never removed in Dispose, so the accessor keeps a reference to
-            // this form.
+            // The subscription is removed in Dispose.
             accessor.ScheduledProcedureGuidChanged += new iiAccessor.ScheduledProcedureChanged(OnScheduledProcedureChanged);
             lvSegments.SelectedIndexChanged += new System.EventHandler(this.lvSegments_SelectedIndexChanged);
             lvSegments.HideSelection = true;
@@ -115,6 +116,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
                 {
                     (pair as TADataSet<string>).Name = "CurrentSegmentId";
                     (pair as TADataSet<string>).ValueChanged += OnCurrentSegmentIdChanged;
+                    currentSegmentIdSet = pair as TADataSet<string>;
                 }
 
                 TADataSet<string> pair1 = iiAccessor.GetObjectField("ProcedureStatus", iiAccessor.StatusBlockParameters) as TADataSet<string>;
@@ -122,6 +124,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
                 {
                     pair1.Name = "ProcedureStatus";
                     pair1.ValueChanged += procStatus_ValueChanged;
+                    procedureStatusSet = pair1;
                 }
 
             }
@@ -268,8 +271,9 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
         private void btnAddSegments_Click(object sender, EventArgs e)
         {
 
-            // Each click creates a new source form and overwrites the stored reference. Dispose
-            // closes only the most recent one.
+            // Each click closes the previous source form and creates a new one.
+            if (segmentSourceForm != null && !segmentSourceForm.IsDisposed)
+                segmentSourceForm.Close();
             segmentSourceForm = new TAMethodSourceForm(iiAccessor.GetInstAccessor(accessor.Startup), lvSegments);
             segmentSourceForm.Show();
 
@@ -347,6 +351,8 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
             TAMethodHelper.DeleteAllControlsFromEditSpace(lvSegments, lvSegments);
             // Get the current procedure
             Procedure = accessor.GetProcedure(accessor.ScheduledProcGuid, accessor.ScheduledSequence, true);
+            TAMethodHelper.FillSegmentList(accessor.ScheduledSegments, false, false, accessor.Startup, lvSegments, lvSegments);
+            SetRunningStatusItem(iiAccessor.RunningSegmentID);
 
             UpdateRunningState();
         }
@@ -354,7 +360,9 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 
         private void btnShowInProcedureView_Click(object sender, EventArgs e)
         {
-            // Always jumps to the first procedure guid. This throws if procedureGUIDs is empty.
+            // Always jumps to the first procedure guid. Does nothing if procedureGUIDs is empty.
+            if (accessor.procedureGUIDs.Length == 0)
+                return;
             iiAccessor.GotoProcedureInExperimentView("ExperimentQueue", accessor.procedureGUIDs[0], accessor);
 
         }
@@ -500,6 +508,16 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
             {
                 segmentSourceForm.Close();
                 segmentSourceForm = null;
+            }
+
+            if (disposing)
+            {
+                if (accessor != null)
+                    accessor.ScheduledProcedureGuidChanged -= new iiAccessor.ScheduledProcedureChanged(OnScheduledProcedureChanged);
+                if (currentSegmentIdSet != null)
+                    currentSegmentIdSet.ValueChanged -= OnCurrentSegmentIdChanged;
+                if (procedureStatusSet != null)
+                    procedureStatusSet.ValueChanged -= procStatus_ValueChanged;
             }
 
             if (disposing && (components != null))
