@@ -24,6 +24,7 @@ namespace CalroVex.ThermalGeneral
         private int _lastSelectedProcIndex = 0;
         private bool _appending = false;
         private bool _moving = false;
+        private TAIntSet _shutterStatus;
 
         private System.Windows.Forms.ColumnHeader Header;
         private TAListView lvProcedures;
@@ -667,6 +668,7 @@ namespace CalroVex.ThermalGeneral
                         }
                         finally
                         {
+                            BlockFillProcedureList = false;
                             // Always runs, so after an exception the accessor holds the last list
                             // returned, or an empty one if nothing was inserted.
                             _accessor.procedureGUIDs = currentSequenceReferenceGuids;                            
@@ -1858,7 +1860,7 @@ namespace CalroVex.ThermalGeneral
         {
             string ret = string.Empty;
             string test = string.Empty;
-            int pan = 0;
+            int pan = -1;
 
             object proc = _accessor.GetProcedureByGuid(procId);
             if (proc != null)
@@ -1872,9 +1874,8 @@ namespace CalroVex.ThermalGeneral
                 object sampleInfo = iiAccessor.GetObjectField("SampleInfo", proc);
                 if (sampleInfo != null)
                 {
-                    // The pan is shown only when sample info has the pan property; pan stays 0
-                    // otherwise, so the pan format is used for pan 0 too, and the bare format only
-                    // for a negative pan.
+                    // The pan is shown only when sample info has the pan property; pan stays -1
+                    // otherwise, so the bare format is used for a missing or negative pan.
                     if (iiAccessor.IsObjectExist("_SamplePanNumber", sampleInfo, BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty))
                         pan = (int) iiAccessor.GetObjectProperty("_SamplePanNumber", sampleInfo);
                 }
@@ -1976,6 +1977,7 @@ namespace CalroVex.ThermalGeneral
                 if (shutterStatus != null)
                 {
                     shutterStatus.ValueChanged += new TADataSet<int>.DataSetValueChangedHandler(shutterStatus_ValueChanged);
+                    _shutterStatus = shutterStatus;
                 }
             }
         }
@@ -2109,6 +2111,11 @@ namespace CalroVex.ThermalGeneral
                 if (components != null)
                 {
                     components.Dispose();
+                }
+                if (_shutterStatus != null)
+                {
+                    _shutterStatus.ValueChanged -= new TADataSet<int>.DataSetValueChangedHandler(shutterStatus_ValueChanged);
+                    _shutterStatus = null;
                 }
 			}
 			base.Dispose( disposing );
