@@ -23,6 +23,7 @@ namespace CalroVex.ThermalGeneral
     {
         const int HundredMs = 14;
         iiAccessor _accessor;
+        iiAccessor _designAccessor;
         ListViewItem[] _col = null;
         private static readonly Dictionary<string, TAProcedureListForm> dicSequenceForms = new Dictionary<string, TAProcedureListForm>();
         private bool _cutClicked;
@@ -90,7 +91,7 @@ namespace CalroVex.ThermalGeneral
             if (Thread.CurrentThread.CurrentUICulture.Name == "zh-CN" ||
                 Thread.CurrentThread.CurrentUICulture.Name == "ja-JP")
             {
-                foreach (Control item in Controls)
+                foreach (Control item in AllControls(this))
                 {
                     Label label = item as Label;
                     if (label != null)
@@ -100,6 +101,16 @@ namespace CalroVex.ThermalGeneral
                             FontStyle.Regular);
                     }
                 }
+            }
+        }
+
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control nested in AllControls(child))
+                    yield return nested;
             }
         }
 
@@ -116,7 +127,7 @@ namespace CalroVex.ThermalGeneral
                 {
                     if (accessorTemp.selectedSequenceGuid == "ExperimentQueue")
                     {
-                        panel1.Visible = !_accessor.procedureGUIDs.Any();
+                        panel1.Visible = !accessorTemp.procedureGUIDs.Any();
                     }
                 }
             }
@@ -1253,7 +1264,7 @@ namespace CalroVex.ThermalGeneral
             DirectoryInfo directory = new DirectoryInfo(iiAccessor.LocalDesignSequencePath);
             var fileInfos = directory.GetFiles("*" + _accessor.Startup.InstSerial + "*design",
                     System.IO.SearchOption.AllDirectories)
-                .OrderBy(t => t.LastWriteTime)
+                .OrderByDescending(t => t.LastWriteTime)
                 .ToList();
             if (!fileInfos.Any()) return new string[0];
             this.Cursor = Cursors.WaitCursor;
@@ -1307,6 +1318,7 @@ namespace CalroVex.ThermalGeneral
             FillDesignSequenceListView();
 
             _accessor.SelectedSequenceChanged += OnSelectedSequenceChanged;
+            _designAccessor = _accessor;
 
             iiAccessor accessor = iiAccessor.GetInstAccessor(_accessor.Startup);
             if (accessor != null)
@@ -1354,7 +1366,6 @@ namespace CalroVex.ThermalGeneral
             if (string.IsNullOrEmpty(item.Text)) item.Text = seqGuid;
             string fileDesc = iiAccessor.GetSequenceSettings(_accessor, seqGuid).Description;
             item.ToolTipText = string.IsNullOrEmpty(fileDesc) ? item.Name : fileDesc;
-            item.ToolTipText = seqGuid;
             return item;
         }
 
@@ -1545,6 +1556,7 @@ namespace CalroVex.ThermalGeneral
         protected override void Dispose(bool disposing)
         {
             if (_accessor != null) _accessor.SelectedSequenceChanged -= OnSelectedSequenceChanged;
+            if (_designAccessor != null) _designAccessor.SelectedSequenceChanged -= OnSelectedSequenceChanged;
             if (disposing && (components != null))
             {
                 components.Dispose();
