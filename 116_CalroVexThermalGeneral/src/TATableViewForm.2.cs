@@ -147,10 +147,11 @@ namespace CalroVex.ThermalGeneral
 
                     var row = dataTable.NewRow();
                     dataTable.Rows.InsertAt(row, a);
-                    // FillingProcGuid is set before the row is filled. It is left unchanged
-                    // afterwards, unlike in FillDataRows and OnProcContentChanged.
+                    // FillingProcGuid is set before the row is filled and cleared afterwards, as
+                    // in FillDataRows and OnProcContentChanged.
                     FillingProcGuid = accProcGuidList[a];
                     FillADataRow(row, a, accProcGuidList[a]);
+                    FillingProcGuid = string.Empty;
                     ultraGrid1.Rows[a].Tag = accProcGuidList[a];
                 }
                 // Integer percent for the label and double fraction for the bar. For example, a =
@@ -279,13 +280,14 @@ namespace CalroVex.ThermalGeneral
 
         private void accessor_SelectedProcedureChanged(object sender, GUIDChangedEventArgs e)
         {
-            if (!ultraGrid1.Visible || ultraGrid1.Rows == null || ultraGrid1.Rows.Count == 0) return;
+            if (!ultraGrid1.Visible || ultraGrid1.Rows == null) return;
             // Repopulates a grid that is visible with no display rows while the accessor still has
             // procedures.
             if (ultraGrid1.DisplayLayout.Rows.Count == 0 && _accessor.procedureGUIDs.Length != 0)
             {
                 UpdateDataRows(ultraGrid1, _accessor.procedureGUIDs);
             }
+            if (ultraGrid1.Rows.Count == 0) return;
 
             TAProcedureListForm form = GetProcedureListFormBySeqID(_sequenceGuid);
             if (form != null)
