@@ -524,9 +524,9 @@ namespace CalroVex.ThermalGeneral
 				//Make sure if data has changed
 
 				var oldValue = iiAccessor.GetObjectProperty(propertyName, orgDataSet);
-				// This is a reference comparison on objects, so equal boxed values still count as
-				// a change and raise the events.
-				if (newValue != oldValue)
+				// Values are compared with Equals, so equal boxed values or strings do not count
+				// as a change.
+				if (!Equals(newValue, oldValue))
 				{
 					iiAccessor.SetObjectProperty(propertyName, orgDataSet,
 						new[] { newValue });
