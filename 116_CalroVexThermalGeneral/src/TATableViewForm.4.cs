@@ -411,7 +411,7 @@ namespace CalroVex.ThermalGeneral
                         {
                             string errorMessage;
                             ValidateCellData(_table.Rows[e.Cell.Row.Index], _table.Columns["Procedure.SampleInfo.PanType"],
-                                _accessor.GetInstString(listSet.items[listSet.selections[0]]), out errorMessage);
+                                _accessor.GetInstString(listSet.items[selectedIndex]), out errorMessage);
                         }
                     }
                 }
