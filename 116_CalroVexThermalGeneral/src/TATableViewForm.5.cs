@@ -47,7 +47,7 @@ namespace CalroVex.ThermalGeneral
                if (e.Column.DataType == typeof(String))
                   e.ProposedValue = "";
                else if (e.Column.DataType == typeof(double))
-                  e.ProposedValue = 0f;
+                  e.ProposedValue = 0d;
                else if (e.Column.DataType == typeof(int))
                   e.ProposedValue = 0;
                else
@@ -57,7 +57,7 @@ namespace CalroVex.ThermalGeneral
             if (e.Column.ColumnName == "Procedure.SampleInfo.ReferencePanNumber")
             {
                string panNumber = e.ProposedValue as string;
-               if (panNumber != null)
+               if (!string.IsNullOrEmpty(panNumber))
                {
                   // The reference pan cell holds a string whose first character is the pan number,
                   // so "3..." gives 3. Only one digit is read, so this assumes fewer than ten
@@ -75,7 +75,7 @@ namespace CalroVex.ThermalGeneral
                if (e.Column.ColumnName == "Procedure.SampleInfo.ReferencePanNumber" && _accessor.IsASEnabled)
                {
                   string panNumber = e.ProposedValue as string;
-                  if (panNumber != null)
+                  if (!string.IsNullOrEmpty(panNumber))
                   {
                      int number = Convert.ToInt32(panNumber.Substring(0, 1));
                      // The pan number from the cell is used directly as the index into the
