@@ -179,7 +179,7 @@ namespace CalroVex.ThermalGeneral
                 // their original order.
                 if (dropIndexIn >= 0 && dropIndexIn < selRows[0].Index) // if the dropIndex below the item, i.e. drag a upper item to a low position.
                 {
-                    for (int i = guids.Length - 1; i >= 0; i--) // reverse the movement
+                    for (int i = rows.Length - 1; i >= 0; i--) // reverse the movement
                     {
                         grid.Rows.Move(rows[i], dropIndexIn);
                     }
@@ -369,6 +369,7 @@ namespace CalroVex.ThermalGeneral
                 var column = (UltraGridColumn) element.GetContext(typeof (UltraGridColumn));
                 columnSelector.selectedColumn = column;
                 columnSelector.ShowDialog();
+                columnSelector.Dispose();
             }
         }
         #endregion
