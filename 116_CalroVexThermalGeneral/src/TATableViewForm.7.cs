@@ -71,11 +71,11 @@ namespace CalroVex.ThermalGeneral
         {
             if (_refPaneForm != null)
             {
-                // No selected row means the user picked nothing; returning leaves the popup
-                // reference set, so the next toggle closes it.
+                // No selected row means the user picked nothing; the popup reference is cleared
+                // so the next request opens a new popup.
                 var selectedRow = _refPaneForm.DataGridView1.SelectedRows.Count == 0 ? -1 : _refPaneForm.DataGridView1.SelectedRows[0].Index;
 
-                if(selectedRow < 0) return;
+                if(selectedRow < 0) { _refPaneForm = null; return; }
 
                 if (TableViewDataChanged == null) return;
 
@@ -148,8 +148,8 @@ namespace CalroVex.ThermalGeneral
                     IToolWindowHost host = MainApp.App as IToolWindowHost;
                     if (host != null)
                     {
-                        if (host.ToolWindowPresent("TableViewSegments")) host.HideToolWindow("TableViewSegments");
-                        if (host.ToolWindowPresent("TableViewSignals")) host.HideToolWindow("TableViewSignals");
+                        if (host.ToolWindowPresent("TableViewProperties.Segments")) host.HideToolWindow("TableViewProperties.Segments");
+                        if (host.ToolWindowPresent("TableViewProperties.Signals")) host.HideToolWindow("TableViewProperties.Signals");
                         host.ToggleToolWindowViewState("TableViewProperties");
                     }
                 }
@@ -253,8 +253,8 @@ namespace CalroVex.ThermalGeneral
                     IToolWindowHost host = MainApp.App as IToolWindowHost;
                     if (host != null)
                     {
-                        if (host.ToolWindowPresent("TableViewSegments")) host.HideToolWindow("TableViewSegments");
-                        if (host.ToolWindowPresent("TableViewSignals")) host.HideToolWindow("TableViewSignals");
+                        if (host.ToolWindowPresent("TableViewProperties.Segments")) host.HideToolWindow("TableViewProperties.Segments");
+                        if (host.ToolWindowPresent("TableViewProperties.Signals")) host.HideToolWindow("TableViewProperties.Signals");
                         host.ToggleToolWindowViewState("TableViewProperties");
                     }
                 }
@@ -263,8 +263,9 @@ namespace CalroVex.ThermalGeneral
 
         private void cutToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // Cut only copies the selected text; it does not remove it from the cell.
+            // Cut copies the selected text and removes it from the cell.
             Clipboard.SetText(ultraGrid1.ActiveCell.SelText);
+            ultraGrid1.ActiveCell.SelText = "";
         }
 
         private void copyToolStripMenuItem1_Click(object sender, EventArgs e)
