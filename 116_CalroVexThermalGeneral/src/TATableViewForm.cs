@@ -173,7 +173,7 @@ namespace CalroVex.ThermalGeneral
                 // horizontal scroll bar would be drawn. HitTest takes screen coordinates, so the
                 // point is converted first. The bar height is cached as a side effect and reset to
                 // 0 when no bar is found.
-                var screen = new Point(5, ultraGrid1.Bottom - 5);
+                var screen = new Point(5, ultraGrid1.ClientSize.Height - 5);
                 screen = ultraGrid1.PointToScreen(screen);
                 var accessibleObj = ultraGrid1.DisplayLayout.UIElement.HitTest(screen.X, screen.Y);
                 if (accessibleObj != null
@@ -198,7 +198,7 @@ namespace CalroVex.ThermalGeneral
                 // The test point sits 5 px inside the right edge and 30 px down, below the column
                 // headers, where a vertical scroll bar would be. The bar width is cached, or reset
                 // to 0 when no bar is found.
-                var screen = new Point(ultraGrid1.Right - 5, 30);
+                var screen = new Point(ultraGrid1.ClientSize.Width - 5, 30);
 
                 screen = ultraGrid1.PointToScreen(screen);
                 var accessibleObj = ultraGrid1.DisplayLayout.UIElement.HitTest(screen.X, screen.Y);
@@ -343,7 +343,7 @@ namespace CalroVex.ThermalGeneral
                 Point pt = Cursor.Position;
                 Point pg = ultraGrid1.PointToClient(pt);
 
-                if (ultraGrid1.Bounds.Contains(pg)) // mouse is in the grid
+                if (ultraGrid1.ClientRectangle.Contains(pg)) // mouse is in the grid
                 {
                     AccessibleObject accessibleObj = ultraGrid1.DisplayLayout.UIElement.HitTest(pt.X, pt.Y);
                     if (accessibleObj != null && (
@@ -438,10 +438,10 @@ namespace CalroVex.ThermalGeneral
             // Delete and Insert are disabled while the selected procedure is the one the online
             // instrument is running, when nothing is selected, and when the last row has no
             // procedure guid. When the instrument is offline only the other two conditions apply.
-            if (!_accessor.Startup.InstOffline && ((_accessor.Startup.InstrumentState == ProcedureState.RunningProcedure
+            if ((!_accessor.Startup.InstOffline && _accessor.Startup.InstrumentState == ProcedureState.RunningProcedure
                 && _accessor.ScheduledProcGuid == _accessor.SelectedProcedureGuid)
                 || selectedRows.Length == 0
-                || ultraGrid1.Rows[ultraGrid1.Rows.Count - 1].Tag == null))
+                || ultraGrid1.Rows[ultraGrid1.Rows.Count - 1].Tag == null)
             {
                 btnDelete.Enabled = false;
                 btnInsert.Enabled = false;
@@ -463,10 +463,12 @@ namespace CalroVex.ThermalGeneral
         {
             // FileMode.Create truncates any existing layout file. A newly created stream is
             // already at position 0, so the Seek does nothing here.
-            FileStream fs = new FileStream(LayoutFilePath, FileMode.Create);
-            fs.Seek(0, SeekOrigin.Begin);
-            ultraGrid1.DisplayLayout.SaveAsXml(fs, PropertyCategories.All);
-            fs.Close();
+            using (FileStream fs = new FileStream(LayoutFilePath, FileMode.Create))
+            {
+                fs.Seek(0, SeekOrigin.Begin);
+                ultraGrid1.DisplayLayout.SaveAsXml(fs, PropertyCategories.All);
+                fs.Close();
+            }
         }
 
         /// <summary>
@@ -479,10 +481,12 @@ namespace CalroVex.ThermalGeneral
             // applied in both cases, since a loaded layout may carry other activation settings.
             if (System.IO.File.Exists(LayoutFilePath))
             {
-                FileStream fs = new FileStream(LayoutFilePath, FileMode.Open);
-                fs.Seek(0, SeekOrigin.Begin);
-                ultraGrid1.DisplayLayout.LoadFromXml(fs, PropertyCategories.All);
-                fs.Close();
+                using (FileStream fs = new FileStream(LayoutFilePath, FileMode.Open))
+                {
+                    fs.Seek(0, SeekOrigin.Begin);
+                    ultraGrid1.DisplayLayout.LoadFromXml(fs, PropertyCategories.All);
+                    fs.Close();
+                }
                 isLoaded = true;
                 // Value lists restored from the XML are dropped, so the lists in use are only
                 // those built in code.
