@@ -143,7 +143,8 @@ namespace CalroVex.ThermalGeneral
                 Rectangle rect;
                 Rectangle rectangle = GetDraggingRectangle( AnchorRow, DragOverRow, out rect);
                 e.Graphics.Clear(BackColor);
-                    e.Graphics.DrawRectangle(new Pen( pictureBox1.BackColor, 3), rectangle);
+                    using (Pen pen = new Pen( pictureBox1.BackColor, 3))
+                        e.Graphics.DrawRectangle(pen, rectangle);
             }
         }
 
