@@ -89,11 +89,11 @@ namespace CalroVex.ThermalGeneral
                 MemoryStream memStream = new MemoryStream();
                 // Closing the writer before ToArray flushes buffered output, otherwise the string
                 // could be cut short.
-                XmlTextWriter xmlWriter = new XmlTextWriter(memStream, System.Text.Encoding.UTF8);
+                XmlTextWriter xmlWriter = new XmlTextWriter(memStream, new System.Text.UTF8Encoding(false));
                 ser.Serialize(xmlWriter, objTobeSerialized);
                 xmlWriter.Close();
-                // The bytes may begin with a UTF-8 byte order mark, which this decode keeps as a
-                // leading character in the string.
+                // The writer's encoding emits no UTF-8 byte order mark, so the string starts with
+                // the XML itself.
                 string xmlString = new System.Text.UTF8Encoding().GetString(memStream.ToArray());
                 return xmlString;
             }
