@@ -274,8 +274,9 @@ namespace CalroVex.ThermalGeneral
 
 				lvColumns.SelectedIndices.CopyTo(items, 0);
 				int idx = -1;
-				foreach (ListViewItem n in lvColumns.SelectedItems)
+				for (int k = items.Length - 1; k >= 0; k--)
 				{
+					ListViewItem n = lvColumns.Items[items[k]];
 					// idx is the old index + 2, and the insert below uses idx - 1. After removal,
 					// that puts the item one slot lower. If the result would be past the end, the
 					// item is appended instead. For example, with 5 items, the item at 3 gives idx
@@ -456,7 +457,7 @@ namespace CalroVex.ThermalGeneral
 		void OnFormLoad(object sender, EventArgs e)
 		{
 			// The window is centred horizontally over the grid, 10 pixels below its top.
-			Location = ultraGrid.PointToScreen(new Point(ultraGrid.Left + ultraGrid.Width / 2 - this.Width / 2, ultraGrid.Top + 10));
+			Location = ultraGrid.PointToScreen(new Point(ultraGrid.Width / 2 - this.Width / 2, 10));
 			OnShowChecked(ckShowCheckedOnly, EventArgs.Empty);
 			SelectAColumn(selectedColumn, true);
 		}
