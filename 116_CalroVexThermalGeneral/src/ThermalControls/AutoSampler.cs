@@ -123,13 +123,20 @@ namespace CalroVex.ThermalGeneral.ThermalControls
                 path = @"/TABin/" + this.instrumentType + "/src/linux/" + this.instrumentType;
                 try
                 {
-                    this.sftp.ChangeDirectory(path);
-                    var stream = File.OpenRead(fileSelectionLabel.Text.ToString());
-                    this.sftp.UploadFile(stream, "DefaultAutoSampler.conf");
-                    stream.Close();
+                    if (!this.sftp.IsConnected)
+                    {
+                        this.sftp.Connect();
+                    }
 
-                    // The SFTP client is disconnected after a successful upload, and nothing shown
-                    // reconnects it, so a second upload in the same panel goes to the catch.
+                    this.sftp.ChangeDirectory(path);
+                    using (var stream = File.OpenRead(fileSelectionLabel.Text.ToString()))
+                    {
+                        this.sftp.UploadFile(stream, "DefaultAutoSampler.conf");
+                        stream.Close();
+                    }
+
+                    // The SFTP client is disconnected after a successful upload and is connected
+                    // again before the next upload in the same panel.
                     this.sftp.Disconnect();
                     CalroVex.Utils.TAMessageBox.Show(
                         CalroVex.Utils.MainApp.App.MainForm,
@@ -328,6 +335,12 @@ namespace CalroVex.ThermalGeneral.ThermalControls
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
+            }
+
+            if (disposing)
+            {
+                this.sftp?.Dispose();
+                this.ssh?.Dispose();
             }
 
             base.Dispose(disposing);
