@@ -51,8 +51,8 @@ namespace CalroVex.ThermalGeneral.ThermalControls
         }
 
         /// <summary>
-        /// Set by UpgradeEmbeddedIfNecessary when any listed module matches. Nothing shown sets it
-        /// back to false.
+        /// Set by UpgradeEmbeddedIfNecessary when any listed module matches, and cleared by each
+        /// successful check before matching.
         /// </summary>
         public static bool embeddedUpgradeAvailable = false;
         public static bool dllException = false;
@@ -67,6 +67,8 @@ namespace CalroVex.ThermalGeneral.ThermalControls
         /// the errors itself, because no dialog will call NotifyErrors.
         /// </summary>
         public static bool userOffline = false;
+
+        private static readonly object upgradeStateLock = new object();
 
         /// <summary>
         /// Written by the check, then by CheckUpgrade through ref, then by the upgrade task.
@@ -140,6 +142,7 @@ namespace CalroVex.ThermalGeneral.ThermalControls
                         MainAppNotify.NotifyNoDialog(Common.PublicInterfaces.Utils.Enums.NotificationLevel.Warning,
                            2009,
                            Properties.Resources.EmbeddedUpgrade_UpgradeEmbeddedIfNecessary_Trios_failed_to_check_for_firmware_updates___Exception_Occured, ex);
+                        Instance.Disconnect();
                         return;
                     }
 
@@ -148,6 +151,7 @@ namespace CalroVex.ThermalGeneral.ThermalControls
 
                     if (errorCode == DiscoveryThermalFirmware.InstallationErrors.NONE)
                     {
+                        embeddedUpgradeAvailable = false;
                         foreach (string s in instrumentList)
                         {
                             // The instrument type is lowercased before matching. Entries
@@ -246,6 +250,7 @@ namespace CalroVex.ThermalGeneral.ThermalControls
                     openForm.timer1.Enabled = false;
                 }
 
+                installComplete = false;
                 //It would be safer to also queue this on the UI thread but i felt it would be unthreadsafe to do so twice
                 Task<DiscoveryThermalFirmware.InstallationErrors> newthread = Task.Factory.StartNew(() => Instance.UpgradeFirmware(EmbeddedUpgradeDirectory));
 
@@ -283,13 +288,18 @@ namespace CalroVex.ThermalGeneral.ThermalControls
                 // Runs only when UpgradeFirmware returned, so Result does not throw.
                 newthread.ContinueWith((result) =>
                         {
-                            errorCode = newthread.Result;
+                            bool offlineAlready;
+                            lock (upgradeStateLock)
+                            {
+                                errorCode = newthread.Result;
 
-                            installComplete = true;
+                                installComplete = true;
+                                offlineAlready = userOffline;
+                            }
 
                             // When the user has already gone offline, errors are reported from
                             // here instead of after the dialog.
-                            if (userOffline)
+                            if (offlineAlready)
                             {
                                 if (errorCode != DiscoveryThermalFirmware.InstallationErrors.NONE)
                                 {
@@ -301,6 +311,7 @@ namespace CalroVex.ThermalGeneral.ThermalControls
 
                 // Status events only post progress text; the install result always comes from the
                 // task.
+                Instance.StatusUpdated -= LogStatus;
                 Instance.StatusUpdated += LogStatus; //delegate and shd be used only for status update, cannot accompany any results
 
                 using (DialogWrapper<WaitForInstrumentRestart> dialog = DialogWrapper.CreateFromForm(new WaitForInstrumentRestart(startup, true)))
@@ -335,8 +346,8 @@ namespace CalroVex.ThermalGeneral.ThermalControls
 
                                     ProcessStartInfo processHandle = new ProcessStartInfo("trios.exe");
                                     processHandle.UseShellExecute = false;
-                                    processHandle.Arguments = String.Format("--hideconnform true", args,
-                                        instStartup.InstrumentType, instStartup.Language, instStartup.BeMaster, instStartup.UserLevel, connection, versionNumber);
+                                    processHandle.Arguments = String.Format(args, connection,
+                                        instStartup.InstrumentType, instStartup.Language, instStartup.BeMaster, instStartup.UserLevel, versionNumber);
                                     Process toaGo = Process.Start(processHandle);
                                     // Waits until the new copy accepts input before the running
                                     // copy is killed.
@@ -353,7 +364,18 @@ namespace CalroVex.ThermalGeneral.ThermalControls
                     else
                     {
                         //drop the user offline
-                        userOffline = true;
+                        bool installDone;
+                        lock (upgradeStateLock)
+                        {
+                            userOffline = true;
+                            installDone = installComplete;
+                        }
+
+                        // The task may already have finished before the dialog closed.
+                        if (installDone && errorCode != DiscoveryThermalFirmware.InstallationErrors.NONE)
+                        {
+                            NotifyErrors();
+                        }
                     }
                 }
             }
