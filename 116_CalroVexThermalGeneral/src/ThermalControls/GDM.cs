@@ -167,7 +167,7 @@ namespace CalroVex.ThermalGeneral.ThermalControls
             if (gasTabControl.TabCount == 2)
             {
                 startIndex = 2;
-                endIndex = 3;
+                endIndex = 2;
             }
             for (int index = startIndex; index <= endIndex; index++)
             {
@@ -420,10 +420,12 @@ namespace CalroVex.ThermalGeneral.ThermalControls
             DataGridView view = viewGrids[rowIndex, colIndex];
             // The grid is printed as an image of its on-screen size, so only the rows visible on
             // screen appear.
-            Bitmap bitmap = new Bitmap(view.Width, view.Height);
-            view.DrawToBitmap(bitmap, new Rectangle(0, 0, view.Width, view.Height));
-            yPos = topMargin + (count * printFont.GetHeight(ev.Graphics));
-            ev.Graphics.DrawImage(bitmap, new Point(ev.MarginBounds.Left, (int)yPos));
+            using (Bitmap bitmap = new Bitmap(view.Width, view.Height))
+            {
+                view.DrawToBitmap(bitmap, new Rectangle(0, 0, view.Width, view.Height));
+                yPos = topMargin + (count * printFont.GetHeight(ev.Graphics));
+                ev.Graphics.DrawImage(bitmap, new Point(ev.MarginBounds.Left, (int)yPos));
+            }
 
             // Get ready to print next page. There are totally 6 pages here.
             if (pageNumber++ < (isDSC ? 1 : 5))
@@ -589,10 +591,15 @@ namespace CalroVex.ThermalGeneral.ThermalControls
                                 {
                                     // Only lines starting with a digit are data rows in the form
                                     // channel,gas,request,measured. A line with fewer than four
-                                    // fields, or numbers that do not parse, throws here, and
-                                    // nothing on this path catches it.
+                                    // fields, or numbers that do not parse, stops the import with
+                                    // an error.
                                     if (char.IsDigit(parsedLine[0], 0))
                                     {
+                                        if (parsedLine.Length < 4 || !double.TryParse(parsedLine[2], out double csvRequest) || !double.TryParse(parsedLine[3], out double csvMeasured))
+                                        {
+                                            TAMessageBox.Show(CalroVex.Utils.MainApp.App.MainForm, Resources.ErrorTitle, Resources.InvalidFileNotLoaded, MessageBoxIcon.Error);
+                                            return;
+                                        }
                                         string curFlowChannel = parsedLine[0];
                                         string curGasType = parsedLine[1];
                                         if (!calibrationPoints.ContainsKey(curFlowChannel))
@@ -602,7 +609,7 @@ namespace CalroVex.ThermalGeneral.ThermalControls
                                         // Points are grouped first by channel, then by gas,
                                         // keeping file order, so each channel and gas pair becomes
                                         // one table.
-                                        calibrationPoints[curFlowChannel][curGasType].Add(new double[] { double.Parse(parsedLine[2]), double.Parse(parsedLine[3]) });
+                                        calibrationPoints[curFlowChannel][curGasType].Add(new double[] { csvRequest, csvMeasured });
                                     }
                                     else if (parsedLine[0].ToLower() == @"gdmtype")
                                     {
@@ -626,12 +633,18 @@ namespace CalroVex.ThermalGeneral.ThermalControls
                                         calCmdString += @".Table";
 
                                         TADoubleArraySet calSet = new TADoubleArraySet();
-                                        calSet.Correct = new TADoubleSet[15];
-                                        calSet.Measured = new TADoubleSet[15];
-                                        // Points.value is always 15 however many rows the file
-                                        // held, so unused slots stay null. A pair with more than
-                                        // 15 rows overflows the array.
-                                        calSet.Points.value = 15;
+                                        int pointCount = calibrationPoints[flowCh][gasType].Count;
+                                        if (pointCount > MAXPOINTS)
+                                        {
+                                            TAMessageBox.Show(CalroVex.Utils.MainApp.App.MainForm, Resources.ErrorTitle, Resources.GDMSendingValuesExceedsLimit, MessageBoxIcon.Error);
+                                            continue;
+                                        }
+                                        calSet.Correct = new TADoubleSet[pointCount];
+                                        calSet.Measured = new TADoubleSet[pointCount];
+                                        // Points.value is the number of rows the file held for
+                                        // this pair. A pair with more than MAXPOINTS rows is
+                                        // skipped with an error.
+                                        calSet.Points.value = pointCount;
                                         int i = 0;
                                         foreach (double[] testGas in calibrationPoints[flowCh][gasType])
                                         {
@@ -657,10 +670,10 @@ namespace CalroVex.ThermalGeneral.ThermalControls
             //obligatory null checks
             if (MainApp.App is IHasInstrument thermalApp && thermalApp.Instrument is IThermalInstrument thermalInstrument)
             {
-                // The confirmation prompt appears only when the instrument type starts with "ng"
-                // plus the file's type. A blank type, or one that does not match, is accepted
+                // The confirmation prompt appears only when the instrument type does not start
+                // with "ng" plus the file's type. A blank type, or one that matches, is accepted
                 // without asking. Only a "No" answer to the prompt rejects the file.
-                if (!string.IsNullOrWhiteSpace(gdmType) && thermalInstrument.InstrumentType.ToString().ToLower().StartsWith(@"ng" + gdmType.ToLower()))
+                if (!string.IsNullOrWhiteSpace(gdmType) && !thermalInstrument.InstrumentType.ToString().ToLower().StartsWith(@"ng" + gdmType.ToLower()))
                 {
                     if (TAMessageBox.Show(this, Resources.ServiceGDMLoadCalFileTitle, Resources.ServiceGDMLoadCalFileDescription, MessageBoxButtons.YesNo, MessageBoxIcon.Warning, Resources.ServiceGDMLoadCalFileInfo, () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IThermal_Discovery_ThermalGeneral_ModalDialogDefaultResultProvider>().ThermalGeneral_ThermalControls_GDM_PromptServiceGDMLoadCalFile()) != DialogResult.Yes)
                     {
@@ -721,7 +734,7 @@ namespace CalroVex.ThermalGeneral.ThermalControls
                     {
                         errorProvider1.SetError(sender as Control, string.Empty); // clean up
                         errorProvider1.SetError(sender as Control, string.Empty);
-                        int gasBFlow = percent;
+                        int gasBFlow = (sender == blendBPercentTextBox) ? 100 - percent : percent;
 
                         // Each box updates the other only when it is not already the complement,
                         // which ends the loop started by setting Text. Example: A=30 sets B to 70,
@@ -1086,6 +1099,7 @@ namespace CalroVex.ThermalGeneral.ThermalControls
             this.dataGridViewNitrogen3.EditMode = System.Windows.Forms.DataGridViewEditMode.EditOnKeystroke;
             this.dataGridViewNitrogen3.MultiSelect = false;
             this.dataGridViewNitrogen3.Name = "dataGridViewNitrogen3";
+            this.dataGridViewNitrogen3.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.OnGDMTableEdit);
             // 
             // dataGridViewTextBoxColumn7
             // 
@@ -1127,6 +1141,7 @@ namespace CalroVex.ThermalGeneral.ThermalControls
             this.dataGridViewHelium3.EditMode = System.Windows.Forms.DataGridViewEditMode.EditOnKeystroke;
             this.dataGridViewHelium3.MultiSelect = false;
             this.dataGridViewHelium3.Name = "dataGridViewHelium3";
+            this.dataGridViewHelium3.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.OnGDMTableEdit);
             // 
             // dataGridViewTextBoxColumn10
             // 
