@@ -51,14 +51,15 @@ namespace CalroVex.ThermalGeneral.ThermalControls
                     if (percentFillObj is TADoubleSet)
                     {
                         TADoubleSet percentFill = percentFillObj as TADoubleSet;
-                        // Unlike the change handler, this first value is not clamped to 100, so a
-                        // reading above 100 reaches the progress bar unchanged.
-                        LNPProgressBar.Value = (int)(percentFill.value);
+                        // As in the change handler, this first value is capped at 100 so an
+                        // overfill reading stays within the bar's range.
+                        LNPProgressBar.Value = Math.Min(100, (int)(percentFill.value));
                         labelGasLevel.Text = string.Format("{0:0.##}%", percentFill.value);
                         percentFill.Name = "LNPFillPercent";
 
                         // Add an event handler
                         percentFill.ValueChanged += new TADataSet<double>.DataSetValueChangedHandler(OnPercentFillChanged);
+                        this.Disposed += (s, ev) => percentFill.ValueChanged -= new TADataSet<double>.DataSetValueChangedHandler(OnPercentFillChanged);
                     }
 
                     // Add an event handler to respond when the user toggles the self vent valve of the LNP.
@@ -173,7 +174,7 @@ namespace CalroVex.ThermalGeneral.ThermalControls
 
                         // The serial is written only when it differs from the instrument's value
                         // after trimming. An unchanged value keeps the Apply button visible.
-                        if (lnpSerNo.Trim() != serialNo.value.Trim())
+                        if (serialNo != null && lnpSerNo.Trim() != serialNo.value.Trim())
                         {
                             // The object read back from the instrument is reused as the write
                             // payload, holding the trimmed text.
