@@ -46,8 +46,9 @@ namespace CalroVex.ThermalGeneral
             fontName = "";
             fontSize = 0;
             fontColor = Color.Empty;
-            // Unlike the setters, viewObject is not null-checked here, so this throws when no view
-            // object was created.
+            // As in the setters, the defaults are kept when no view object was created.
+            if (viewObject == null)
+                return;
             Type t = viewObject.GetType();
             MethodInfo m = t.GetMethod("GetBarFont");
             if (null != m)
@@ -75,6 +76,8 @@ namespace CalroVex.ThermalGeneral
         {
             barColor1 = Color.Transparent;
             barColor2 = Color.Transparent;
+            if (viewObject == null)
+                return;
             Type t = viewObject.GetType();
             MethodInfo m = t.GetMethod("GetBarColors");
             if (null != m)
@@ -212,7 +215,7 @@ namespace CalroVex.ThermalGeneral
                                 }
                             }
                             // When there is no results file, viewObject stays null, and the bar
-                            // getters will throw.
+                            // getters return their defaults.
                             viewObject = instrument.CreateInstrumentObject(this, "NGExperimentForm", out _,
                                                                         new object[] { docAcc, resultsFile});
                         }
@@ -276,7 +279,7 @@ namespace CalroVex.ThermalGeneral
         private void ThermalRunTab_VisibleChanged(object sender, EventArgs e)
         {
             DocTabBase tab = sender as DocTabBase;
-            if (tab != null)
+            if (tab != null && tab.Visible)
             {
                 // The cast assumes every document shown in this tab implements IAppDocMain.
                 ThermalExperimentDoc.ActiveDocumentName = ((IAppDocMain)tab.Doc).FileName;
