@@ -21,9 +21,16 @@ namespace CalroVex.ThermalGeneral
         {
             startup = startupIn;
             InitializeComponent();
-            // The handler stays subscribed to the singleton until the stay-offline button is
-            // clicked; closing any other way leaves it attached.
+            // The handler stays subscribed to the singleton until the form closes.
             EmbeddedUpgrade.Instance.StatusUpdated += UpdateStatusChanged;
+            FormClosed += (s, args) =>
+            {
+                EmbeddedUpgrade.Instance.StatusUpdated -= UpdateStatusChanged;
+                updateUITimer.Stop();
+                updateUITimer.Dispose();
+                updateCheckTimer.Stop();
+                updateCheckTimer.Dispose();
+            };
 
             if (!enableStayOffline)
             {
