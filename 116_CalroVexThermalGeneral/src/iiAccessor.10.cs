@@ -259,6 +259,7 @@ namespace CalroVex.ThermalGeneral
                                                string.Format(global::CalroVex.ThermalResources.Properties.Resources.FailedToLoadDesignSequence, xmlFileName, errorMessage)
                                             :  string.Format(global::CalroVex.ThermalResources.Properties.Resources.FailedToLoadSequence, xmlFileName, errorMessage),
                                             x);
+                return procedureGUIDs;
             }
             finally
             {
@@ -277,9 +278,8 @@ namespace CalroVex.ThermalGeneral
                     else
                     {
                         var fromProc = GetObjectField("Procedures", newOfflineSeq);
-                        // Appending goes to CurrentSequence, which is the first GUID in
-                        // sequenceGUIDs, not necessarily SequenceGuid.
-                        var toProc = GetObjectField("Procedures", CurrentSequence);
+                        // Appending goes to the sequence registered under SequenceGuid.
+                        var toProc = GetObjectField("Procedures", GetSequenceByGuid(SequenceGuid));
                         var procCounts = CollectionGetCount(fromProc);
                         for (var procIdx = 0; procIdx < procCounts; procIdx++)
                         {
@@ -336,9 +336,8 @@ namespace CalroVex.ThermalGeneral
                     MainApp.App.MainForm.Cursor = Cursors.Default;
                 }
             }
-            // This uses selectedSequenceGuid, which is only set on the offline path, and not the
-            // SequenceGuid argument.
-            procedureGUIDs = GetProcedureGuidList(selectedSequenceGuid);
+            // This uses the SequenceGuid argument, the sequence that was just loaded.
+            procedureGUIDs = GetProcedureGuidList(SequenceGuid);
 
             MainAppNotify.NotifyNoDialog(NotificationLevel.Info, 1014, string.Format(
                                                                      global::CalroVex.ThermalResources.Properties.Resources.NotifyLoadedProcedureFileSuccessfully,
@@ -406,12 +405,14 @@ namespace CalroVex.ThermalGeneral
             }
 
             // Verify that it is a valid file based on some string parsing...
-            TextReader tr = new StreamReader(xmlFileName);
             char[] buffer = new char[4096];
-            // Reads at most 4095 characters; a type marker or attribute beyond that window is not
-            // seen, and unread buffer slots stay as null characters.
-            tr.ReadBlock(buffer, 0, buffer.Length - 1);
-            tr.Close();
+            using (TextReader tr = new StreamReader(xmlFileName))
+            {
+                // Reads at most 4095 characters; a type marker or attribute beyond that window is not
+                // seen, and unread buffer slots stay as null characters.
+                tr.ReadBlock(buffer, 0, buffer.Length - 1);
+                tr.Close();
+            }
             var tempXmlFileStr = new string(buffer);
             var fileTypeAndVersion = string.Format("<{0} ", fileType);
             var firstTypeIndex = tempXmlFileStr.IndexOf(fileTypeAndVersion, StringComparison.Ordinal);
@@ -492,9 +493,11 @@ namespace CalroVex.ThermalGeneral
             {
                 try
                 {
-                    TextWriter tw = new StreamWriter(xmlFileName);
-                    tw.Write(xmlMessage);
-                    tw.Close();
+                    using (TextWriter tw = new StreamWriter(xmlFileName))
+                    {
+                        tw.Write(xmlMessage);
+                        tw.Close();
+                    }
                     MainAppNotify.NotifyNoDialog(NotificationLevel.Info, 1012, string.Format(
                                                                    global::CalroVex.ThermalResources.Properties.Resources.NotifySavedProcedureFileSuccessfully,
                                                                    xmlFileName));
