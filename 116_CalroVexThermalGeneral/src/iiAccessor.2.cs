@@ -394,8 +394,10 @@ namespace CalroVex.ThermalGeneral
         public static string GetOfflineSegmentFileName(InstStartupInfo startup)
         {
             string offlineFilenameFmt = GetOfflineProcedureTemplateFilePath() + "\\{0}_OfflineSegment_{1}.xml";
-            // Unlike the sibling methods, this one does not default an empty UserLevel, so
-            // GetUserLevelName receives it as is.
+            // As in the sibling methods, an empty UserLevel defaults to "Normal" before
+            // GetUserLevelName receives it.
+            if (string.IsNullOrEmpty(startup.UserLevel))
+                startup.UserLevel = "Normal";
             string userLevelName = GetUserLevelName(startup);
             string offFilename = string.Format(offlineFilenameFmt, startup.InstType, userLevelName);
             if (!File.Exists(offFilename))
