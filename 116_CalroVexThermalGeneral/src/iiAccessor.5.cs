@@ -402,10 +402,9 @@ namespace CalroVex.ThermalGeneral
                             // begins at index 2 of the instrument type string.
                             if (oTestType != null && oTestType.IndexOf('.') == 3)
                                 return acc.startup.InstType.IndexOf(oTestType.Substring(0, 3), StringComparison.Ordinal) == 2;
-                            // The attributes are compared for equality with ReadOnly alone, so a
-                            // file carrying ReadOnly together with other flags still counts as
-                            // matching.
-                            return attribs != FileAttributes.ReadOnly;
+                            // The ReadOnly flag is tested on its own, so a file carrying ReadOnly
+                            // together with other flags does not count as matching.
+                            return (attribs & FileAttributes.ReadOnly) != FileAttributes.ReadOnly;
                         }
                     }
                 }
@@ -539,7 +538,7 @@ namespace CalroVex.ThermalGeneral
                     if (proc == null)
                     {
                         // load from file.
-                        proc = GetInstAccessor(null).GetProcedure(procGuids[i], sequence, true);
+                        proc = (sequenceGuid == "ExperimentQueue" ? GetInstAccessor(null) : GetDesignAccessor(null)).GetProcedure(procGuids[i], sequence, true);
                     }
                     accessor.SetCalibrationSetInProcedure(proc);
                 }
