@@ -320,6 +320,8 @@ namespace CalroVex.ThermalGeneral
             CheckArgument.EnsureNotNull(source);
 
             int begin = source.IndexOf("lastmodified time ", 0, StringComparison.CurrentCultureIgnoreCase);
+            if (begin < 0)
+                return DateTime.MinValue;
             int end = source.IndexOf('\n', begin);
             string lastmodifiedPattern = source.Substring(begin, end - begin);
 
