@@ -145,10 +145,11 @@ namespace CalroVex.ThermalGeneral
             {
                 Type intType = procedureAssembly.GetType("CalroVex.ThermalGeneral.Procedure");
                 XmlSerializer xmlsi = new XmlSerializer(intType);
-                TextWriter writeri = new StreamWriter(fileName);
-
-                xmlsi.Serialize(writeri, procedure);
-                writeri.Close();
+                using (TextWriter writeri = new StreamWriter(fileName))
+                {
+                    xmlsi.Serialize(writeri, procedure);
+                    writeri.Close();
+                }
             }
         }
 
@@ -156,9 +157,10 @@ namespace CalroVex.ThermalGeneral
         {
             object testInfo = GetObjectField("TestInfo", procedure);
             object method = GetObjectField("Test", procedure);
-            // TestInfo is cloned so that the clears below do not touch the live test info. The
-            // method's Layout, however, is cleared on the live object.
+            // TestInfo and the method are cloned so that the clears below do not touch the live
+            // objects.
             testInfo = Helpers.CloneObjectBin(testInfo);
+            method = Helpers.CloneObjectBin(method);
             SetObjectField("Layout", method, new object[1]);
             SetObjectField("Name", testInfo, new object[1]);
             SetObjectField("PostTestParams", testInfo, new object[1]);
@@ -172,9 +174,11 @@ namespace CalroVex.ThermalGeneral
             string fileNamei = GetOfflineSignalListXmlFileName(startup, inst);
 
             XmlSerializer xmlsi = new XmlSerializer(testInfo.GetType());
-            TextWriter writeri = new StreamWriter(fileNamei);
-            xmlsi.Serialize(writeri, testInfo);
-            writeri.Close();
+            using (TextWriter writeri = new StreamWriter(fileNamei))
+            {
+                xmlsi.Serialize(writeri, testInfo);
+                writeri.Close();
+            }
         }
         public static object GetTemplateProcedure(iiAccessor accessor, string templateName)
         {
@@ -663,6 +667,7 @@ namespace CalroVex.ThermalGeneral
             }
             else
             {
+                CalroVex.Utils.MainApp.App.MainForm.Cursor = System.Windows.Forms.Cursors.Default;
                 return;
             }
 
