@@ -497,10 +497,10 @@ namespace CalroVex.ThermalGeneral
 		{
 			object copySource = GetSequenceByGuid(copyFromWithGuid) ?? offlineSequenceTemplate;
 			copySource = CloneSequenceObject(copySource, startup.InstOffline, Guid.NewGuid().ToString());
-			// The insert position passed on is the copy source's GUID; insertAtGuid is not used.
+			// The copy is inserted at insertAtGuid.
 			InsertSequenceAtGuid
 				(
-					copyFromWithGuid,
+					insertAtGuid,
 					CreateExperimentObject("Sequence", startup.InstOffline, copySource)
 				);
 			refreshOfflineSequenceGuid();
@@ -548,13 +548,12 @@ namespace CalroVex.ThermalGeneral
 				// into the procedure.
 				object proceduretoLoad = DeserializeXmlStringToObject(testInfoForLoad.GetType(), strSignalListAsXml, Startup.InstType, IsDataFileAccessor());
 
-				string mode = GetInstString(GetObjectProperty("_InstrumentMode", testInfoForLoad) as string, startupIn);
-				if (string.IsNullOrEmpty(ins))
-					ins = "Common.InstrumentMode.Standard";
-				string[] insSplitAgian = ins.Split('.');
+				string mode = GetInstString(GetObjectProperty("_InstrumentMode", proceduretoLoad ?? testInfoForLoad) as string, startupIn);
+				if (string.IsNullOrEmpty(mode))
+					mode = "Common.InstrumentMode.Standard";
+				string[] insSplitAgian = mode.Split('.');
 				mode = insSplitAgian.Last();//Last() method is only valid for .net framework3.5+.
-				// Both values here come from ins, so this comparison is always equal and the
-				// mismatch message does not show.
+				// The mode stored in the file is compared with the procedure's mode.
 				if (mode != ins)
 				{
 					TAMessageBox.Show(MainApp.App.MainForm, Resources.FileAccessFailed, string.Format(Resources.OfflineSignalListFileDoesnotMatch, strFileName), MessageBoxIcon.Exclamation);
@@ -645,11 +644,10 @@ namespace CalroVex.ThermalGeneral
 		{
 			object copySource = GetProcedureByGuid(copyFromWithGuid) ?? OfflineProcedureTemplate;
 			copySource = CloneProcedureObject(copySource, startup.InstOffline);
-			// As with sequences, the copy source's GUID sets the position; insertAtGuid is not
-			// used.
+			// As with sequences, the copy is inserted at insertAtGuid.
 			InsertProcedureAtGuid
 			(
-				copyFromWithGuid,
+				insertAtGuid,
 				CreateExperimentObject("Procedure", startup.InstOffline, copySource)
 			);
 			refreshOfflineProcedureGuid();
@@ -676,7 +674,7 @@ namespace CalroVex.ThermalGeneral
 
 		/// <summary>
 		/// The instrument parses the file and returns the new GUIDs, or an empty array when it
-		/// returns nothing. The reader is not closed.
+		/// returns nothing.
 		/// </summary>
 		public string[] InsertSequenceFromXmlFile(string insertAtGuid, string xmlFileName)
 		{
@@ -685,6 +683,7 @@ namespace CalroVex.ThermalGeneral
 
 			StreamReader reader = new StreamReader(xmlFileName);
 			string sequenceText = reader.ReadToEnd();
+			reader.Close();
 
 			//                                                        GUID                  Xml file content
 			string[] guid = CastTo<string[]>.From(TAXmlRpcProxyBase.CallRemoteMethod("Instrument.Sequences.InsertFromXml", typeof(string[]), startup, new object[] { insertAtGuid, sequenceText })) ?? new string[0];
@@ -700,6 +699,7 @@ namespace CalroVex.ThermalGeneral
 
 			StreamReader reader = new StreamReader(xmlFileName);
 			string sequenceText = reader.ReadToEnd();
+			reader.Close();
 
 			TAXmlRpcProxyBase.CallRemoteMethod("Instrument.Sequences.xml", typeof(string),
 					 startup, // data source
@@ -754,6 +754,7 @@ namespace CalroVex.ThermalGeneral
 			StreamReader reader = new StreamReader(xmlFileName);
 			// get file content
 			string message = reader.ReadToEnd();
+			reader.Close();
 
 			//load from string
 			string procedureGUIDInstCmd = string.Format("Instrument.Sequences.{0}.Procedures.xml", SequenceGuid);
