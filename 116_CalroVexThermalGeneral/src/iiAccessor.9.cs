@@ -328,6 +328,7 @@ namespace CalroVex.ThermalGeneral
 										autoCalOnVerFailCalibration)
 									{
 										bool found_calib = true;
+										string lastDeletedId = null;
 
 										// The queue is read again after each delete because the
 										// head moves; the loop stops at the first procedure that
@@ -344,8 +345,13 @@ namespace CalroVex.ThermalGeneral
 											{
 												//delete
 												object id = GetObjectField("id", first_proc);
-												if (id != null)
+												if (id != null && id.ToString() != lastDeletedId)
+												{
+													lastDeletedId = id.ToString();
 													procedureGUIDs = DeleteProcedure(id.ToString(), "ExperimentQueue");
+												}
+												else
+													found_calib = false;
 											}
 											else
 												found_calib = false;
@@ -370,8 +376,9 @@ namespace CalroVex.ThermalGeneral
 									{
 										autoCalProcList.Clear();
 
-										if (GetProcedureTestType(first_proc).Contains("CalibrationTypes.Temperature") ||
-											GetProcedureTestType(first_proc).Contains("CalibrationTypes.CuriePoint"))
+										if (first_proc != null &&
+											(GetProcedureTestType(first_proc).Contains("CalibrationTypes.Temperature") ||
+											GetProcedureTestType(first_proc).Contains("CalibrationTypes.CuriePoint")))
 											TAXmlRpcProxyBase.CallRemoteMethod("Instrument.Sequences.ExperimentQueue.Start",
 												typeof(bool), inst_Accessor.Startup);
 									}
