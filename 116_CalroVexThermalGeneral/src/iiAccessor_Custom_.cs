@@ -90,7 +90,7 @@ namespace CalroVex.ThermalGeneral
                     return;
                 // A position of -1 means no binary data has been placed for these results yet. The
                 // file is loaded from the path of the receiver's live stream.
-                if (results.BinaryDataPosition == -1)
+                if (results.BinaryDataPosition == -1 && results.DatafileInfo != null)
                     results.DatafileInfo.LoadDataFile(
                         NGDataFileInfo.DataReceiver.fs.Name,
                         true);
@@ -357,9 +357,8 @@ namespace CalroVex.ThermalGeneral
         /// regenreated file will be in its original path and name 
         public static void SaveDataFileAsTriosFormat(string fileName)
         {
-            // This saves only when the document is not found as loaded, and in that case appDoc is
-            // null when it is passed to SaveThermalFile.
-            if (!IsDocumentLoaded(fileName, out IAppDoc appDoc))
+            // This saves only when the document is found as loaded in the Results pane.
+            if (IsDocumentLoaded(fileName, out IAppDoc appDoc))
             {
                 if (MainApp.App is IDocViewApp)
                 {
@@ -622,7 +621,7 @@ namespace CalroVex.ThermalGeneral
             bool accessorSaysSelected = idSelected >= 0;
 
             TASequenceViewForm sequenceView = Application.OpenForms["TASequenceViewForm"] as TASequenceViewForm;
-            string activeSequenceGuid = accessor.selectedProcedureGuid;
+            string activeSequenceGuid = sequenceGuid;
             // These two special views are keyed by their view name, not by a GUID, in
             // DicSequenceForms.
             if (sequenceView != null && (sequenceView.ActiveSeqName == "IncompleteView" || sequenceView.ActiveSeqName == "ExperimentQueue"))
@@ -851,12 +850,12 @@ namespace CalroVex.ThermalGeneral
                 TAListSet<string> panType = CastTo<TAListSet<string>>.From(GetData(accessor.CurrentSampleInfo, "PanType", out ltype));
 
                 // An empty table is filled with 6 entries. Entry 0 is the "None" pan, and entries
-                // 1 to 5 use the first available pan type.
+                // 1 to 5 use the first available pan type, or Tzero aluminum as in the defaults.
                 refSettings.Array = new ReferenceData[6];
                 refSettings.Array[0] = new ReferenceData(0, "DSC.PanType.None");
 
                 for (int i = 1; i < refSettings.Array.Length; i++)
-                    refSettings.Array[i] = new ReferenceData(i, panType.items[0]);
+                    refSettings.Array[i] = new ReferenceData(i, panType != null ? panType.items[0] : "DSC.PanType.TzeroAluminum");
 
                 SetReferenceSettings(refSettings, accessor);
             }
