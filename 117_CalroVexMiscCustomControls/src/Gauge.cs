@@ -337,6 +337,8 @@ namespace CalroVex.Misc.CustomControls
         protected override void CreateForegroundImage()
         {
             // Rebuilt from the rim each time so old markers do not remain.
+            if (foregroundImage != null)
+                foregroundImage.Dispose();
             foregroundImage = (Image)rimRaw.Clone();
 
             if (TattleTail)
@@ -368,6 +370,7 @@ namespace CalroVex.Misc.CustomControls
 
                 gr.DrawLine(tattleTailOutside, new Point(5, 100), new Point(22, 100));
                 gr.DrawLine(tattleTailIndex, new Point(10, 100), new Point(22, 100));
+                gr.Dispose();
             }
         }
         protected override void DrawGauge(float value)
@@ -378,6 +381,8 @@ namespace CalroVex.Misc.CustomControls
 				Graphics gr = null;
 				// Each draw starts from a fresh copy of the background, so nothing from the
 				// previous value remains.
+				if (doubleBufferedImage != null)
+					doubleBufferedImage.Dispose();
 				doubleBufferedImage = (Image)backgroundImage.Clone();
 				gr = Graphics.FromImage(doubleBufferedImage);
 				gr.SmoothingMode = SmoothingMode.HighQuality;
@@ -422,6 +427,7 @@ namespace CalroVex.Misc.CustomControls
 				}
 
 				gr.DrawImage(foregroundImage, new Point(0, 0));
+				gr.Dispose();
 			}
 			// Called outside the lock; OnPaint takes the same lock to draw the result.
 			Refresh();
@@ -435,6 +441,21 @@ namespace CalroVex.Misc.CustomControls
 			if( disposing && (components != null) )
 			{
 				components.Dispose();
+			}
+			if( disposing )
+			{
+				if (digitalReadout != null) digitalReadout.Dispose();
+				if (guageReadout != null) guageReadout.Dispose();
+				if (tattleTailIndex != null) tattleTailIndex.Dispose();
+				if (tattleTailOutside != null) tattleTailOutside.Dispose();
+				if (backgroundRaw != null) backgroundRaw.Dispose();
+				if (backgroundFullRaw != null) backgroundFullRaw.Dispose();
+				if (rimRaw != null) rimRaw.Dispose();
+				if (backgroundImage != null) backgroundImage.Dispose();
+				if (foregroundImage != null) foregroundImage.Dispose();
+				if (indicatorTrailsRaw != null)
+					foreach (Bitmap trail in indicatorTrailsRaw)
+						if (trail != null) trail.Dispose();
 			}
 			base.Dispose( disposing );
 		}

@@ -228,6 +228,15 @@ namespace CalroVex.Misc.CustomControls
 			{
 				components.Dispose();
 			}
+			if( disposing )
+			{
+				if (digitalReadout != null) digitalReadout.Dispose();
+				if (guageReadout != null) guageReadout.Dispose();
+				if (backgroundRaw != null) backgroundRaw.Dispose();
+				if (indicatorRaw != null) indicatorRaw.Dispose();
+				if (backgroundImage != null) backgroundImage.Dispose();
+				if (foregroundImage != null) foregroundImage.Dispose();
+			}
 			base.Dispose( disposing );
 		}
 
