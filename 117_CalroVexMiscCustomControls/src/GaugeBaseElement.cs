@@ -47,6 +47,10 @@ namespace CalroVex.Misc.CustomControls
 		protected virtual void LoadBrushesFromResourcesByColor()
 		{
 			// Text and scale lines contrast with the theme: black on White, white otherwise.
+			if( scalePen != null )
+				scalePen.Dispose();
+			if( scaleTextBrush != null )
+				scaleTextBrush.Dispose();
 			if( ControlColor == ControlColors.White )
 				scaleTextBrush = new SolidBrush(Color.Black);
 			else
@@ -154,6 +158,11 @@ namespace CalroVex.Misc.CustomControls
 				{
 					// Each enable restarts the walk at 0 with a new timer.
 					testValue = 0.0f;
+					if( testTimer != null )
+					{
+						testTimer.Stop();
+						testTimer.Dispose();
+					}
 					testTimer = new Timer();
 					testTimer.Tick += new EventHandler(testTimer_Tick);
 					testTimer.Interval = 100;
@@ -162,7 +171,10 @@ namespace CalroVex.Misc.CustomControls
 				else
 				{
 					if( testTimer != null )
+					{
 						testTimer.Stop();
+						testTimer.Dispose();
+					}
 					testTimer = null;
 				}
 				simulateRun=value;
@@ -178,6 +190,21 @@ namespace CalroVex.Misc.CustomControls
 			if( disposing && (components != null) )
 			{
 				components.Dispose();
+			}
+			if( disposing && (testTimer != null) )
+			{
+				testTimer.Stop();
+				testTimer.Dispose();
+				testTimer = null;
+			}
+			if( disposing )
+			{
+				if( scalePen != null )
+					scalePen.Dispose();
+				if( scaleTextBrush != null )
+					scaleTextBrush.Dispose();
+				if( doubleBufferedImage != null )
+					doubleBufferedImage.Dispose();
 			}
 			base.Dispose( disposing );
 		}
