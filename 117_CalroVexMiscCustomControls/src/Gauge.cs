@@ -215,16 +215,28 @@ namespace CalroVex.Misc.CustomControls
 			{
 				Stream imageStream = ass.GetManifestResourceStream("CalroVex.Common.VisualDisplayElements.Resources.Gauge." + ControlColor + ".Background.png");
 				if( imageStream != null )
+				{
+					if (backgroundRaw != null) backgroundRaw.Dispose();
 					backgroundRaw = new Bitmap(imageStream);
+				}
 
 				imageStream = ass.GetManifestResourceStream("CalroVex.Common.VisualDisplayElements.Resources.Gauge." + ControlColor + ".BackgroundFull.png");
 				if (imageStream != null)
+				{
+					if (backgroundFullRaw != null) backgroundFullRaw.Dispose();
 					backgroundFullRaw = new Bitmap(imageStream);
+				}
 
 				imageStream = ass.GetManifestResourceStream("CalroVex.Common.VisualDisplayElements.Resources.Gauge." + ControlColor + ".Rim.png");
 				if( imageStream != null )
+				{
+					if (rimRaw != null) rimRaw.Dispose();
 					rimRaw = new Bitmap(imageStream);
+				}
 
+				if (indicatorTrailsRaw != null)
+					foreach (Bitmap trail in indicatorTrailsRaw)
+						if (trail != null) trail.Dispose();
 				indicatorTrailsRaw = new Bitmap[MaxBlurDisplay];
 				for (int i = 0; i < indicatorTrailsRaw.Length; ++i)
 				{

@@ -34,6 +34,7 @@ namespace CalroVex.Misc.CustomControls
             {
 				startValue = value;
 				CreateBackgroundImage();
+				DrawGauge(valueGap);
 			}
 		}
 
@@ -45,6 +46,7 @@ namespace CalroVex.Misc.CustomControls
             {
 				endValue = value;
 				CreateBackgroundImage();
+				DrawGauge(valueGap);
 			}
 		}
 
@@ -56,6 +58,7 @@ namespace CalroVex.Misc.CustomControls
             {
 				minorTick = value;
 				CreateBackgroundImage();
+				DrawGauge(valueGap);
 			}
 		}
 
@@ -67,6 +70,7 @@ namespace CalroVex.Misc.CustomControls
             {
 				majorTick = value;
 				CreateBackgroundImage();
+				DrawGauge(valueGap);
 			}
 		}
 
@@ -125,11 +129,19 @@ namespace CalroVex.Misc.CustomControls
 				// resource keeps the previous bitmap.
 				Stream imageStream = ass.GetManifestResourceStream("CalroVex.Common.VisualDisplayElements.Resources.Stage." + ControlColor + ".Background.png");
 				if( imageStream != null )
+				{
+					if (backgroundRaw != null)
+						backgroundRaw.Dispose();
 					backgroundRaw = new Bitmap(imageStream);
+				}
 
 				imageStream = ass.GetManifestResourceStream("CalroVex.Common.VisualDisplayElements.Resources.Stage." + ControlColor + ".Needle.png");
 				if( imageStream != null )
+				{
+					if (indicatorRaw != null)
+						indicatorRaw.Dispose();
 					indicatorRaw = new Bitmap(imageStream);
+				}
 			}
 		}
 
@@ -185,6 +197,8 @@ namespace CalroVex.Misc.CustomControls
 
 		protected override void CreateForegroundImage()
 		{
+			if (foregroundImage != null)
+				foregroundImage.Dispose();
 			foregroundImage = (Image)indicatorRaw.Clone();
 		}
 		protected override void DrawGauge(float value)
@@ -192,6 +206,8 @@ namespace CalroVex.Misc.CustomControls
 			lock( key )
 			{
 				Graphics gr = null;
+				if (doubleBufferedImage != null)
+					doubleBufferedImage.Dispose();
 				doubleBufferedImage = (Image)backgroundImage.Clone();
 				gr = Graphics.FromImage(doubleBufferedImage);
 				gr.SmoothingMode = SmoothingMode.HighQuality;
@@ -207,14 +223,15 @@ namespace CalroVex.Misc.CustomControls
 					value = endValue;
 				if( value < startValue )
 					value = startValue;
-				// The per-tick gap times the value's distance from startValue. Value 50 with
+				// The pixels per unit of value times the value's distance from startValue. Value 50 with
 				// defaults moves 1.45 × 50 = 72.5 pixels.
-				float scaleGap = (endPoint.Y - startPoint.Y)/((float)(endValue-startValue)/(float)minorTick)*(value - startValue);
+				float scaleGap = (endPoint.Y - startPoint.Y)/(float)(endValue-startValue)*(value - startValue);
 				gr.TranslateTransform(0, scaleGap);
 
 				// The needle moves only vertically; the bitmap's own pixels place the pointer at
 				// startValue.
 				gr.DrawImage(foregroundImage, new Point(0, 0));
+				gr.Dispose();
 			}
 			Refresh();
 		}
