@@ -67,13 +67,13 @@ namespace CalroVex.Misc.CustomControls
 			// Seven pens, matching the seven pixel columns of the fluid in DrawGauge.
 			indicatorPens = new Pen[7];
 			int i = 0;
-			indicatorPens[i++] = new Pen(new SolidBrush(Color.FromArgb(100, 12, 12)));
-			indicatorPens[i++] = new Pen(new SolidBrush(Color.FromArgb(141, 17, 17)));
-			indicatorPens[i++] = new Pen(new SolidBrush(Color.FromArgb(163, 20, 20)));
-			indicatorPens[i++] = new Pen(new SolidBrush(Color.FromArgb(164, 20, 20)));
-			indicatorPens[i++] = new Pen(new SolidBrush(Color.FromArgb(164, 20, 20)));
-			indicatorPens[i++] = new Pen(new SolidBrush(Color.FromArgb(147, 18, 18)));
-			indicatorPens[i++] = new Pen(new SolidBrush(Color.FromArgb(108, 13, 13)));
+			indicatorPens[i++] = new Pen(Color.FromArgb(100, 12, 12));
+			indicatorPens[i++] = new Pen(Color.FromArgb(141, 17, 17));
+			indicatorPens[i++] = new Pen(Color.FromArgb(163, 20, 20));
+			indicatorPens[i++] = new Pen(Color.FromArgb(164, 20, 20));
+			indicatorPens[i++] = new Pen(Color.FromArgb(164, 20, 20));
+			indicatorPens[i++] = new Pen(Color.FromArgb(147, 18, 18));
+			indicatorPens[i++] = new Pen(Color.FromArgb(108, 13, 13));
 
 			FontFamily fontFamilyDigital = new FontFamily("Arial");
 			digitalReadout = new Font(fontFamilyDigital, 10, FontStyle.Regular);
@@ -83,28 +83,36 @@ namespace CalroVex.Misc.CustomControls
 			CreateBackgroundImage();
 		}
 
+		private static Bitmap ReplaceBitmap(Bitmap old, System.IO.Stream stream)
+		{
+			Bitmap bitmap = new Bitmap(stream);
+			if (old != null)
+				old.Dispose();
+			return bitmap;
+		}
+
 		protected override void LoadImagesFromResourcesByColor(System.Reflection.Assembly ass)
 		{
 			if (ass != null)
 			{
 				System.IO.Stream stream = ass.GetManifestResourceStream("CalroVex.Common.VisualDisplayElements.Resources.Temp." + ControlColor.ToString() + ".Background.png");
 				if (stream != null)
-					backgroundRaw = new Bitmap(stream);
+					backgroundRaw = ReplaceBitmap(backgroundRaw, stream);
 				stream = ass.GetManifestResourceStream("CalroVex.Common.VisualDisplayElements.Resources.Temp." + ControlColor.ToString() + ".Bracket.png");
 				if (stream != null)
-					bracketRaw = new Bitmap(stream);
+					bracketRaw = ReplaceBitmap(bracketRaw, stream);
 				stream = ass.GetManifestResourceStream("CalroVex.Common.VisualDisplayElements.Resources.Temp." + ControlColor.ToString() + ".RangerRed.png");
 				if (stream != null)
-					rangerRedRaw = new Bitmap(stream);
+					rangerRedRaw = ReplaceBitmap(rangerRedRaw, stream);
 				stream = ass.GetManifestResourceStream("CalroVex.Common.VisualDisplayElements.Resources.Temp." + ControlColor.ToString() + ".RangerBlue.png");
 				if (stream != null)
-					rangerBlueRaw = new Bitmap(stream);
+					rangerBlueRaw = ReplaceBitmap(rangerBlueRaw, stream);
 				stream = ass.GetManifestResourceStream("CalroVex.Common.VisualDisplayElements.Resources.Temp." + ControlColor.ToString() + ".RangerGreen.png");
 				if (stream != null)
-					rangerGreenRaw = new Bitmap(stream);
+					rangerGreenRaw = ReplaceBitmap(rangerGreenRaw, stream);
 				stream = ass.GetManifestResourceStream("CalroVex.Common.VisualDisplayElements.Resources.Temp." + ControlColor.ToString() + ".Glass.png");
 				if (stream != null)
-					glassRaw = new Bitmap(stream);
+					glassRaw = ReplaceBitmap(glassRaw, stream);
 			}
 		}
 
@@ -233,6 +241,8 @@ namespace CalroVex.Misc.CustomControls
 			{
 				Graphics gr = null;
 
+				if (doubleBufferedImage != null)
+					doubleBufferedImage.Dispose();
 				doubleBufferedImage = (Image)backgroundImage.Clone();
 
 				gr = Graphics.FromImage(doubleBufferedImage);
@@ -280,6 +290,7 @@ namespace CalroVex.Misc.CustomControls
 						gr.DrawImage(rangerGreenRaw, new PointF(0, usePixel));
 				}
 				gr.DrawImage(bracketRaw, new Point(0, 0));
+				gr.Dispose();
 			}
 			// Refresh is outside the lock so painting does not run while holding it.
 			this.Refresh();
@@ -373,9 +384,13 @@ namespace CalroVex.Misc.CustomControls
 				// A left double click near the indicator moves the setpoint there
 				if (e.X > (pixelIndicatorLeft - pixelIndicatorBuffer) && e.X < (pixelIndicatorLeft + pixelIndicatorWidth + pixelIndicatorBuffer))
 				{
-					// Not clamped here, unlike dragging, so a double-click can set a value outside
-					// the range and hide the marker.
-					TemperatureSetPoint = PixelToUnits(e.Y + pixelIndicatorAdjustToEnd);
+					// Clamped like dragging, so the setpoint stays within the range.
+					float value = PixelToUnits(e.Y + pixelIndicatorAdjustToEnd);
+					if (value < bottomRangeValue)
+						value = bottomRangeValue;
+					else if (value > topRangeValue)
+						value = topRangeValue;
+					TemperatureSetPoint = value;
 					if (TemperatureSetPointChanged != null)
 					{
 						TemperatureSetPointChanged(TemperatureSetPoint);
@@ -396,6 +411,21 @@ namespace CalroVex.Misc.CustomControls
 			if (disposing && (components != null))
 			{
 				components.Dispose();
+			}
+			if (disposing)
+			{
+				if (indicatorPens != null)
+					foreach (Pen pen in indicatorPens)
+						pen.Dispose();
+				if (digitalReadout != null) digitalReadout.Dispose();
+				if (guageReadout != null) guageReadout.Dispose();
+				if (backgroundImage != null) backgroundImage.Dispose();
+				if (backgroundRaw != null) backgroundRaw.Dispose();
+				if (bracketRaw != null) bracketRaw.Dispose();
+				if (rangerRedRaw != null) rangerRedRaw.Dispose();
+				if (rangerBlueRaw != null) rangerBlueRaw.Dispose();
+				if (rangerGreenRaw != null) rangerGreenRaw.Dispose();
+				if (glassRaw != null) glassRaw.Dispose();
 			}
 			base.Dispose(disposing);
 		}
