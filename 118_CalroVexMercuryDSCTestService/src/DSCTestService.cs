@@ -184,8 +184,8 @@ namespace CalroVex.MercuryDSCTestService
 
         protected override void UpdateSampleInfoFromAppend(FilterType filterType, ITest clone)
         {
-            // The base receives the FilterType property, not the filterType parameter.
-            base.UpdateSampleInfoFromAppend(FilterType, clone);
+            // The base receives the filterType parameter.
+            base.UpdateSampleInfoFromAppend(filterType, clone);
             IDscMultiSampleSupport sample = (IDscMultiSampleSupport)clone;
             // An appended test keeps its B and C samples, but their sample and pan masses are
             // reset to zero.
