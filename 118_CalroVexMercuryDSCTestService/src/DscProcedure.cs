@@ -336,8 +336,11 @@ namespace CalroVex.MercuryDSCTestService
             MaxLoadTemperature = (IValidatableVariableProperty)thatDSCProcedure.MaxLoadTemperature.Clone();
             MinUnloadTemperature = (IValidatableVariableProperty)thatDSCProcedure.MinUnloadTemperature.Clone();
             MaxUnloadTemperature = (IValidatableVariableProperty)thatDSCProcedure.MaxUnloadTemperature.Clone();
-            // Sample flags are copied in A, B, C order against the all-true starting state;
-            // clearing a flag is rejected if no other flag is set at that moment.
+            // Sample flags are first all set true, then copied in A, B, C order; clearing a
+            // flag is rejected if no other flag is set at that moment.
+            UseSampleA = true;
+            UseSampleB = true;
+            UseSampleC = true;
             UseSampleA = thatDSCProcedure.UseSampleA;
             UseSampleB = thatDSCProcedure.UseSampleB;
             UseSampleC = thatDSCProcedure.UseSampleC;
