@@ -576,9 +576,8 @@ namespace CalroVex.InstrumentSupportComms
       }
       // Only covers the send itself. The ack/nak wait below can override it.
       r = isMessageSent ? InstrumentCommandResult.Ok : InstrumentCommandResult.ConnectionLost;
-      // The wait runs even if the send failed. With no ack, a lost connection becomes Timeout
-      // after 5000 ms.
-      if (!ackNakEvent.WaitOne(5000))
+      // The wait runs only if the send succeeded. A failed send keeps ConnectionLost.
+      if (isMessageSent && !ackNakEvent.WaitOne(5000))
       {
         // Drops the pending entry, so a late ack or reply for this sequence number is not
         // delivered.
