@@ -107,6 +107,8 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.AresFileClient
                 }
                 catch (AuthenticationException)
                 {
+                    sslStream.Dispose();
+                    throw;
                 }
                 catch
                 {
