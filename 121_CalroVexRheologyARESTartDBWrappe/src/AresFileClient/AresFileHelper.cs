@@ -175,6 +175,10 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.AresFileClient
                             }
                             fileMode = FileMode.Append;
                         }
+                        else
+                        {
+                            return FileStatusCode.MISC_FAIL;
+                        }
                     }
                 }
                 catch (Exception ex)
@@ -183,8 +187,9 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.AresFileClient
                     return FileStatusCode.MISC_FAIL;
                 }
                 data = null;
+                return FileStatusCode.SUCCESS;
             }
-            return FileStatusCode.SUCCESS;
+            return FileStatusCode.MISC_FAIL;
         }
     }
 }
