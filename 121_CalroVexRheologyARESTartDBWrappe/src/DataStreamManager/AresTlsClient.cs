@@ -157,6 +157,9 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
                 catch (AuthenticationException _)
                 {
                     // e.g., certificate was revoked, expired, or CA list has changes
+                    sslStream.Dispose();
+                    client.Dispose();
+                    throw;
                 }
                 catch(Exception _)
                 {
