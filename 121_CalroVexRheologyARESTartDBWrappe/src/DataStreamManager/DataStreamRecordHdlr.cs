@@ -151,7 +151,10 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
                             break;
                         }
                         else
+                        {
+                            lastProcessedRecord = index + start;
                             count++;
+                        }
                     }
                     else
                     {
@@ -162,6 +165,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             catch (Exception exc)
             {
                 FileState = RemoteFileState.Error;
+                throw;
             }
 
             return count;
@@ -197,7 +201,6 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             if (zones.Count < 1)
                 return false;
 
-            lastProcessedRecord = recordIndex;
             int zoneIndex = -1;
             ZoneRec? zone = null;
 
