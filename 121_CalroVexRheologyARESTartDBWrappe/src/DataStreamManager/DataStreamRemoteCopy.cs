@@ -102,12 +102,12 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             {
                 state = RemoteFileState.Error;
             }
-            // Closed replaces Error or Idle whenever a live connection is dropped here, so callers
-            // only see Error when it was already disconnected.
+            // Closed replaces any state but Error whenever a live connection is dropped here, so
+            // callers still see Error when the loop ended on an exception.
             if (sftp.IsConnected())
             {
                 sftp.Disconnect();
-                state = RemoteFileState.Closed;
+                if (state != RemoteFileState.Error) state = RemoteFileState.Closed;
             }
             return state;
         }
