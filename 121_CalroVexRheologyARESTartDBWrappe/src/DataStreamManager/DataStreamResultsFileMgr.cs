@@ -34,9 +34,8 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             channelId = channel;
             this.hostName = hostName;
             string curRoot1 = Path.GetTempPath();
-            // Path.Combine returns the second path when it is rooted, so the temp path is ignored
-            // and the file goes under c:\temp.
-            readFileName = Path.Combine(curRoot1, (channel == DataChannel.One ? @"c:\temp\stream1Data.tdb" : @"c:\temp\stream2Data.tdb"));
+            // The file goes under the temp path.
+            readFileName = Path.Combine(curRoot1, (channel == DataChannel.One ? "stream1Data.tdb" : "stream2Data.tdb"));
          }
 
 
@@ -52,14 +51,12 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             var writer = new DataStreamRemoteCopy(hostName, channelId, username, password, port);
             var walker = new DataStreamTextFileWalker(nrw);
 
-            Task.Run(() => { copyState = writer.ReadRemote(nrw, cancel).Result; });
+            await Task.Run(() => { copyState = writer.ReadRemote(nrw, cancel).Result; });
 
-            // Cancel follows right after the copy starts, so the copy loop stops at its next
-            // check.
+            // Cancel follows once the copy has ended, on its own or through Cancel().
             cancel.Cancel();
             await Task.Delay(1000);
-            // The handle is closed after a one-second grace period while the copy task may still
-            // be running.
+            // The handle is closed after a one-second grace period once the copy task has ended.
             nrw.Dispose();
             nrw = null;
         }
@@ -75,7 +72,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             var writer = new DataStreamRemoteCopy(hostName, channelId, username, password, port);
             var walker = new DataStreamTextFileWalker(nrw);
 
-            Task.Run(() => { copyState = writer.ReadRemote(nrw, cancel).Result; });
+            await Task.Run(() => { copyState = writer.ReadRemote(nrw, cancel).Result; });
 
             cancel.Cancel();
             await Task.Delay(1000);
