@@ -87,21 +87,9 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             // FileSize is ensured of at least one header block
             Reader.ThrowOnCancel();
             IdentType type;
-            // Records share a block, so the offset inside the current block is the position of the
-            // record's type byte.
-            int blockIndex = (int)(offset % (long)zoneBufferSize);
-            // probe for record type at current offset if new block then capture and cache block
-            if ((offset % zoneBufferSize) > 0)
-            {
-                type = (IdentType)zoneBuffer[blockIndex];
-            }
-            else
-            {
-                // Only a block-aligned offset reloads the buffer; any other offset reuses the
-                // block already cached.
-                Reader.ReadContents(offset, zoneBuffer);
-                type = (IdentType)zoneBuffer[0];
-            }
+            // Each record is read from its own offset, so the buffer starts at the record.
+            Reader.ReadContents(offset, zoneBuffer);
+            type = (IdentType)zoneBuffer[0];
             if (type == IdentType.Zone)
             {
                 long lastOffset = offset;
@@ -143,9 +131,15 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
                     }
                 }
             }
-            // Data and event records return the same offset, so only zone records move the walk
+            // Data and event records start with the same header, so its DataSize moves the walk
             // forward.
-            return offset;
+            unsafe
+            {
+                fixed (byte* pBuffer = zoneBuffer)
+                {
+                    return offset + (((TdbRecordHeader*)pBuffer)->DataSize * 4);
+                }
+            }
         }
 
 
