@@ -64,7 +64,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             }
             catch (Exception _)
             {
-
+                throw;
             }
             finally
             {
@@ -104,7 +104,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             }
             catch (Exception _)
             {
-
+                throw;
             }
             finally
             {
