@@ -100,17 +100,9 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             // FileSize is ensured of at least one header block
             Reader.ThrowOnCancel();
             IdentType type;
-            int blockIndex = (int)(offset % (long)zoneBufferSize);
-            // probe for record type at current offset if new block then capture and cache block
-            if ((offset % zoneBufferSize) > 0)
-            {
-                type = (IdentType)zoneBuffer[blockIndex];
-            }
-            else
-            {
-                Reader.ReadContents(offset, zoneBuffer);
-                type = (IdentType)zoneBuffer[0];
-            }
+            // Each record is read from its own offset, so the buffer starts at the record.
+            Reader.ReadContents(offset, zoneBuffer);
+            type = (IdentType)zoneBuffer[0];
             if (type == IdentType.Zone)
             {
                 long lastOffset = offset;
@@ -136,6 +128,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
                     {
                         TdbDataDef* zd = (TdbDataDef*)pBuffer;
                         handleData(sw, zd, zoneIndex, zoneDescriptors);
+                        offset = offset + (zd->Header.DataSize * 4);
                     }
 
                 }
@@ -149,10 +142,11 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
                     {
                         TdbEventDef* zd = (TdbEventDef*)pBuffer;
                         handleEvent(sw, zd);
+                        offset = offset + (zd->Header.DataSize * 4);
                     }
                 }
             }
-            // Only zone records move the offset forward; other record types return it unchanged.
+            // Data and event records have moved the offset past themselves above.
             return offset;
         }
 
@@ -245,9 +239,14 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
             StringBuilder sb = new StringBuilder();
             foreach (var val in toc)
             {
-                // zoneElement only holds entries of the last zone read, so a record of an earlier
-                // zone with other entries throws here.
-                var z = zoneElement[val];
+                // zoneElement only holds entries of the last zone read, so entries of an earlier
+                // zone are looked up from the Tart instance.
+                Tuple<TartCast, int> z;
+                if (!zoneElement.TryGetValue(val, out z))
+                {
+                    z = new Tuple<TartCast, int>(tInst.GetObjType(val), tInst.GetObjSize(val) * tInst.GetObjQty(val));
+                    zoneElement.Add(val, z);
+                }
                 var type = z.Item1;
                 var len = z.Item2;
 
