@@ -75,8 +75,8 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3.DataStreamManager
         public async Task CancelAsync()
         {
 
-            // Throws when no RunAsync has run, since dm1 is then null.
-            var c1 = dm1.Cancel();
+            // Does nothing for channel one when no RunAsync has run, since dm1 is then null.
+            var c1 = dm1?.Cancel();
             if (dm2 != null)
             {
                 var c2 = dm2.Cancel();
