@@ -44,6 +44,8 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
         }
         public void WriteTail()
         {
+            if (!Valid)
+                return;
             uint version = 0x1;
             List<uint> tail = new List<uint>() { 
                 AresG2ProcedureTartWrapper, 

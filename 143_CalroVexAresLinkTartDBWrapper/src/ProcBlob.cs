@@ -44,11 +44,13 @@ namespace CalroVex.AresLink.TartDBWrapper
 
         /// <summary>
         /// Writes 7 uints (28 bytes) directly after the end marker: marker, tail size, tail
-        /// version, body size, checksum and two fill words. Call this only after the constructor
-        /// succeeded, because tailPosition is otherwise 0.
+        /// version, body size, checksum and two fill words. Does nothing when the constructor found
+        /// no end marker, because tailPosition is then 0.
         /// </summary>
         public void WriteTail()
         {
+            if (!Valid)
+                return;
             uint tailVersion = 1;
             var itemsWrite = new List<uint>
             {
