@@ -83,13 +83,14 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
         
         /// <summary>
         /// Reads the type and value from the instrument. The existing-id case returns null from
-        /// Add, so calling FromTart on it would throw.
+        /// Add, and that null is returned without reading.
         /// </summary>
         public RegValue Add(int id)
         {
             TartCast tc = tartWrap.GetRegOpId(id);
             RegValue s = this.Add(id, tc);
-            s.FromTart();
+            if (s != null)
+                s.FromTart();
             return s;
         }
         public RegValue Add(int id, ValueStorageType vst)
