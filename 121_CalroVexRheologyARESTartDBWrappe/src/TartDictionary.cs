@@ -548,9 +548,11 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
 					{
 
-						// Each member is removed by its TocDef, which walks every index of that
-						// TocDef again.
-						Remove(tv.TD);   // Removes all List members
+						// Each member is removed by its own key; a member sharing the root key is
+						// removed with the root below.
+						TartDicKey mk = TartDicKey.Key(tv);
+						if (!mk.Equals(rootKey))
+							Remove(mk);   // Removes all List members
 
 					}
 

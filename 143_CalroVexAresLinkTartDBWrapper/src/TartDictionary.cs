@@ -221,7 +221,10 @@ namespace CalroVex.AresLink.TartDBWrapper
                     TartList tlOld = tvOld as TartList;
                     foreach (ITartValue tv in tlOld)
                     {
-                        Remove(tv.TD);
+                        // A member sharing the root key is removed with the root below.
+                        TartDicKey mk = TartDicKey.Key(tv);
+                        if (!mk.Equals(rootKey))
+                            Remove(mk);
                     }
                 }
                 else if (tvOld is TartValue)
