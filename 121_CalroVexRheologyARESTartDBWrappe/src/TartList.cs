@@ -160,8 +160,10 @@ public TartList(TartList tl)
 
 {
 
-	// The clone takes the parent dictionary but not the cast, the flags or the parent value.
+	// The clone takes the parent dictionary and the cast but not the flags or the parent value.
 	ix = tl.ix;
+
+	tc = tl.TC;
 
 	parentDic = tl.ParentDic;
 

@@ -68,11 +68,12 @@ namespace CalroVex.AresLink.TartDBWrapper
             }
         }
         /// <summary>
-        /// Deep copies nested values and lists. TC is not copied and stays at its default.
+        /// Deep copies nested values and lists, and takes the cast.
         /// </summary>
         public TartList(TartList tl)
         {
             this.ix = tl.ix;
+            this.tc = tl.TC;
             this.parentDic = tl.ParentDic;
             this.td = tl.TD;
             this.name = tl.name;
