@@ -554,6 +554,9 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
 		{
 
+			if (!IsEnabled)
+				return false;
+
 			// Each table is pushed and then awaited before the next one, so the transfers go one
 			// after another.
 			foreach (TocDef td in tdIntList)
@@ -576,7 +579,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
 
 
-			// Always returns true, whatever the pushes did.
+			// When enabled, always returns true, whatever the pushes did.
 			return true;
 
 		}
@@ -609,7 +612,8 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
 				//Only one object will be affected so we don't use the LockExecute realization, it is small enough using the 300 numbers.
 
-				SetInt(scalarId, iValue, iZone);
+				if (!SetInt(scalarId, iValue, iZone))
+					return false;
 
 
 
@@ -619,7 +623,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
 
 
-				// Returns the result of the transfer wait, not of SetInt.
+				// Returns the result of the transfer wait once SetInt has succeeded.
 				return ((ITartWrap)tart).WaitTx(TocDef.SCALAR_INT, scalarId, scalarId); // Serialize to ensure counts are available to first server request, this is a MARBLE table...
 
 			}
@@ -646,7 +650,10 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
 		{
 
-			foreach (TocDef td in tdIntList)
+			if (!IsEnabled)
+				return false;
+
+			foreach (TocDef td in tdIntList.Concat(new[] { TocDef.SCALAR_FLOAT }))
 
 			{
 
@@ -671,8 +678,11 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
 		{
 
-			// A zeroed array of 100 elements overwrites each int table.
-			int[] ints = new int[maxScalarId];
+			if (!IsEnabled)
+				return false;
+
+			// A zeroed array of 101 elements overwrites each int table.
+			int[] ints = new int[maxScalarId + 1];
 
 			foreach (TocDef td in tdIntList)
 
@@ -688,9 +698,9 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
 
 
-			float[] floats = new float[maxScalarId];
+			float[] floats = new float[maxScalarId + 1];
 
-			((ITartWrap)tart).SetObject(TocDef.SCALAR_FLOAT, ints);
+			((ITartWrap)tart).SetObject(TocDef.SCALAR_FLOAT, floats);
 
 			((ITartWrap)tart).PushObjectToServer(TocDef.SCALAR_FLOAT, 0, maxScalarId);
 

@@ -214,6 +214,9 @@ namespace CalroVex.AresLink.TartDBWrapper
         /// </summary>
         public bool PushScalarsToInstrument()
         {
+            if (!this.IsEnabled)
+                return false;
+
             foreach (Toc09Def.TocDef td in this.tdIntList)
             {
                 ((ITartWrap)this.tart).PushObjectToServer(td, 0, maxScalarId);
@@ -226,13 +229,15 @@ namespace CalroVex.AresLink.TartDBWrapper
         }
 
         /// <summary>
-        /// Writes locally, pushes the single index, then waits. The result reflects the wait only.
+        /// Writes locally, pushes the single index, then waits. A failed local write returns false
+        /// without pushing.
         /// </summary>
         public bool PushScalarIntToInstrument(int scalarId, int iValue, int iZone = -1)
         {
             if (this.IsEnabled)
             {
-                this.SetInt(scalarId, iValue, iZone);
+                if (!this.SetInt(scalarId, iValue, iZone))
+                    return false;
                 ((ITartWrap)this.tart).PushObjectToServer(Toc09Def.TocDef.SCALAR_INT, scalarId);
                 return ((ITartWrap)this.tart).WaitTx(Toc09Def.TocDef.SCALAR_INT, scalarId, scalarId);
             }
@@ -241,15 +246,21 @@ namespace CalroVex.AresLink.TartDBWrapper
         }
 
         /// <summary>
-        /// Pulls only the integer objects, never SCALAR_FLOAT.
+        /// Pulls the integer objects, then SCALAR_FLOAT.
         /// </summary>
         public bool Refresh(int iStart, int iEnd)
         {
+            if (!this.IsEnabled)
+                return false;
+
             foreach (Toc09Def.TocDef td in this.tdIntList)
             {
                 ((ITartWrap)this.tart).PullObjectFromServer(td, iStart, iEnd);
                 ((ITartWrap)this.tart).WaitTx(td, iStart, iEnd);
             }
+
+            ((ITartWrap)this.tart).PullObjectFromServer(Toc09Def.TocDef.SCALAR_FLOAT, iStart, iEnd);
+            ((ITartWrap)this.tart).WaitTx(Toc09Def.TocDef.SCALAR_FLOAT, iStart, iEnd);
 
             return true;
         }
@@ -259,7 +270,10 @@ namespace CalroVex.AresLink.TartDBWrapper
         /// </summary>
         public bool ClearScalars()
         {
-            int[] i_array = new int[TartScalarPool.maxScalarId];
+            if (!this.IsEnabled)
+                return false;
+
+            int[] i_array = new int[TartScalarPool.maxScalarId + 1];
             foreach (Toc09Def.TocDef td in this.tdIntList)
             {
                 ((ITartWrap)this.tart).SetObject(td, i_array);
@@ -267,8 +281,8 @@ namespace CalroVex.AresLink.TartDBWrapper
                 ((ITartWrap)this.tart).WaitTx(td, 0, TartScalarPool.maxScalarId);
             }
 
-            float[] f_array = new float[TartScalarPool.maxScalarId];
-            ((ITartWrap)this.tart).SetObject(Toc09Def.TocDef.SCALAR_FLOAT, i_array);
+            float[] f_array = new float[TartScalarPool.maxScalarId + 1];
+            ((ITartWrap)this.tart).SetObject(Toc09Def.TocDef.SCALAR_FLOAT, f_array);
             ((ITartWrap)this.tart).PushObjectToServer(
                 Toc09Def.TocDef.SCALAR_FLOAT, 
                 0, 
