@@ -389,7 +389,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
         private object getObject() { return getObject(0); }
 
         /// <summary>
-        /// Types not listed here, including UINT16 and UINT64, throw NotImplementedException.
+        /// Types not listed here throw NotImplementedException.
         /// </summary>
         private object getObject(int i)
         {
@@ -411,6 +411,10 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
                     return GetString(i);
                 case TartCast.UINT32:
                     return GetUInt(i);
+                case TartCast.UINT16:
+                    return (ushort) GetUInt(i);
+                case TartCast.UINT64:
+                    return GetULong(i);
                 case TartCast.INT8:
                     // INT8 is kept as a byte locally and reinterpreted as signed only when it is
                     // sent.

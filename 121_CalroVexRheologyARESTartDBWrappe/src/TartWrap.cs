@@ -844,6 +844,11 @@ public class TartWrap : ITartWrap
 				result = (TartDBResult)TartDBX.SetInt16((int)td, ix, (Int16)obj);
 				break;
 
+			case TartCast.UINT16:
+				ushort u16val = (ushort)obj;
+				result = (TartDBResult)TartDBX.SetUInt16((int)td, ix, 1, &u16val);
+				break;
+
 			case TartCast.INT32:
 				if(obj is Array)
 					{

@@ -379,7 +379,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 
 		/// <summary>
 		/// INT8 is read as a byte and then cast to sbyte, so 200 becomes -56. Casts not listed
-		/// here, such as UINT16 or UINT64, throw.
+		/// here, such as UINT16, throw.
 		/// </summary>
 		private object getObject(int i)
 		{
@@ -401,6 +401,8 @@ namespace CalroVex.AresLink.TartDBWrapper
 					return GetString(i);
 				case TartCast.UINT32:
 					return GetUInt(i);
+				case TartCast.UINT64:
+					return GetULong(i);
 				case TartCast.INT8:
 					return (sbyte)GetByte(i);
 				default:
