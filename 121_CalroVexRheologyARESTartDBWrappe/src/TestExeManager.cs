@@ -118,8 +118,8 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 			var totalPoints = 0;
 			var totalTime = 0f;
 			var enabledProcedureSteps = 0;
-			// StepCount must not exceed MaxSteps, or the zone array writes go out of range.
-			for (var i = 0; i < CurrProc.StepCount; i++)
+			// Steps beyond MaxSteps have no zone on the instrument and are not written.
+			for (var i = 0; i < CurrProc.StepCount && i < MaxSteps; i++)
 			{
 				var stp = CurrProc.GetStep(i);
 
@@ -155,6 +155,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 		/// <param name="sample"></param>
 		public void HandleSample(Sample sample)
 		{
+			if (tart == null) return;
 			var pgLen = tart.GetObjQty(TocDef.INFO_PAGENAME);
 			// The page name is sent only when it is strictly shorter than the database capacity;
 			// otherwise the old value is left in place.

@@ -72,9 +72,8 @@ namespace CalroVex.AresLink.TartDBWrapper
 			resetArrays();
 			setProcedureList();
 
-			// Steps beyond MaxSteps would overrun the arrays, which are sized from the table
-			// rather than the procedure.
-			for (int i = 0; i < CurrProc.StepCount; i++)
+			// Steps beyond MaxSteps have no zone on the instrument and are not written.
+			for (int i = 0; i < CurrProc.StepCount && i < MaxSteps; i++)
 			{
 				IProcedure step = CurrProc.GetStep(i);
 				ZoneIndex[i] = i;
@@ -102,6 +101,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 
 		public void HandleSample(Sample sample)
 		{
+			if (tart == null) return;
 			tart.PushStringObject(TocDef.INFO_SAMPLE, sample.Name);
 			tart.PushStringObject(TocDef.INFO_OPERATOR, sample.Operator);
 		}
