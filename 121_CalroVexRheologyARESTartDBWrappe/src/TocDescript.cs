@@ -29,6 +29,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
             }
 
             writeText(dirName);
+            loadFlag = true;
         }
 
         public void Load()

@@ -36,6 +36,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 				}
 			}
 			writeText(dirName);
+			loadFlag = true;
 		}
 
 		/// <summary>
