@@ -103,7 +103,9 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
             if (td == TocDef.TRACE_HEAD)
             {
-                iHead = (int)tart.GetObject(TocDef.TRACE_HEAD);
+                int head = (int)tart.GetObject(TocDef.TRACE_HEAD);
+                lock (lockFlag)
+                    iHead = head;
 
 
                 var tasks = new Task[]
@@ -121,7 +123,8 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
                         {
                             if (Task.WaitAny(Task.WhenAll(tasks), Task.Delay(3000)) == 0)
                             {
-                                updateFlag = true;
+                                lock (lockFlag)
+                                    updateFlag = true;
                             }
                         }
                     }

@@ -60,9 +60,11 @@ namespace CalroVex.AresLink.TartDBWrapper
 
             {
                 // Head is read from the local copy that has just been received, not pulled again.
-                iHead = (int)tart.GetObject(TocDef.TRACE_HEAD);
+                int head = (int)tart.GetObject(TocDef.TRACE_HEAD);
+                lock (lockFlag)
+                    iHead = head;
 
-                System.Diagnostics.Trace.WriteLine("traceUpdate: head = " + iHead.ToString());
+                System.Diagnostics.Trace.WriteLine("traceUpdate: head = " + head.ToString());
 
                 // GET ALL THE TRACE OBJECTS
                 
@@ -80,7 +82,8 @@ namespace CalroVex.AresLink.TartDBWrapper
                         // This waits on TRACE_TBL, which is not among the objects pulled just
                         // above.
                         if (tart.WaitTx(TocDef.TRACE_TBL))
-                            updateFlag = true;
+                            lock (lockFlag)
+                                updateFlag = true;
                     }
                 }
             }
@@ -226,8 +229,7 @@ namespace CalroVex.AresLink.TartDBWrapper
                 }
 
                 this.lastCount = this.traceDic.Count;
-                // Clears the flag under the lock that the trace trigger does not take when it sets
-                // it.
+                // Clears the flag under the lock that the trace trigger also takes when it sets it.
                 this.updateFlag = false;
                 return true;
             }
