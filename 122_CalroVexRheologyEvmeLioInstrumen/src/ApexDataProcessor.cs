@@ -430,10 +430,10 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 				else if (setup.WaveformData != null && setup.WaveformData.TryGetWaveformSetup(out var waveformSetup))
 				{
 					var numberOfCycles = waveformSetup.Cycles;
-					// Samples per second (1/td) times the frequency. For example, td 0.001 s and
-					// 10 Hz gives 10,000 points per cycle. With 500 cycles that is 5,000,000
+					// Samples per second (1/td) divided by the frequency. For example, td 0.001 s and
+					// 10 Hz gives 100 points per cycle. With 50,000 cycles that is 5,000,000
 					// points and a skip interval of 5.
-					var pointsPerCycle = 1.0 / td * waveformSetup.Frequency;
+					var pointsPerCycle = 1.0 / td / waveformSetup.Frequency;
 					var totalPointsEstimate = (long)(numberOfCycles * pointsPerCycle);
 					if (totalPointsEstimate <= rowCountLimit)
 					{
@@ -526,7 +526,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 		/// <summary>
 		/// The time delta is the spacing of the first two time points in the block. For example,
 		/// times 0.000 and 0.002 give 0.002. If the block has only one point, the delta is taken
-		/// from the last time in the last retained block. Returns false when neither source is
+		/// from the last time in the last retained block with points. Returns false when neither source is
 		/// available.
 		/// </summary>
 		private bool CanExtractReductionParameters(List<Ls1Data> retainedData, Ls1Data zoneData, out double timeDelta)
@@ -540,9 +540,10 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 				return true;
 			}
 
-			if (retainedData.Any() && zoneData.ExperimentTime.Any())
+			var lastRetainedWithPoints = retainedData.LastOrDefault(HasNewPoints);
+			if (lastRetainedWithPoints != null && zoneData.ExperimentTime.Any())
 			{
-				timeDelta = zoneData.ExperimentTime.First() - retainedData.Last().ExperimentTime.Last();
+				timeDelta = zoneData.ExperimentTime.First() - lastRetainedWithPoints.ExperimentTime.Last();
 
 				return true;
 			}
@@ -1448,9 +1449,9 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 			var variables1 = variablesManager.FindVariableExactMatchingName(mover, false);
 			if (variables1.Count > 0)
 			{
-				if (!moverIdsTarget.Contains(id))
+				var variable = variables1.First();
+				if (!moverIdsTarget.Contains(variable.Id))
 				{
-					var variable = variables1.First();
 					moverIdsTarget.Add(variable.Id);
 				}
 			}
