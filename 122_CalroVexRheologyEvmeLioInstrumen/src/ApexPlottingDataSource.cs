@@ -694,11 +694,11 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
                 _logger.NotifyNoDialog(NotificationLevel.Level2, 50020,
                     $"{nameof(LimitedFindRangeYAxis_CalculateScale)}: point count {pointCount} over limit {_dataWindowPointCountLimit}.");
             }
-            // Here the window's start and inclusive end are passed in the positions the inner call
-            // names valueOffset and cachedNumberOfPoints.
+            // Here the window's start and exclusive end (inclusive end plus one) are passed in the
+            // positions the inner call names valueOffset and cachedNumberOfPoints.
             return _getWrappedDataSource().RecalculateYAxisScale(mainAxisResultsVariableIndex,
                 otherAxisResultsVariableIndex,
-                startIndex, endIndex, bufferSize, args, valueRange);
+                startIndex, endIndex + 1, bufferSize, args, valueRange);
         }
 
         private DoubleRange FallbackFindRangeYAxis_CalculateScaleArgs(int mainAxisResultsVariableIndex,
@@ -793,8 +793,8 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
             Func<double[]> shallowCloneXValues,
             Func<double[]> shallowCloneYValues)
         {
-            // Below the threshold or an unordered x axis: cache everything as usual.
-            if (!(ShouldWindowRange(columnIndexX, numberOfPointsToCache)))
+            // Below the threshold, an unordered x axis or not live: cache everything as usual.
+            if (!(ShouldWindowRange(columnIndexX, numberOfPointsToCache) && IsLive))
             {
                 // Same as unmodified implementation - all other cases standard caching.
                 FallbackCachePoints(columnIndexX, columnIndexY, ignoreHidden, startIndex, numberOfPointsToCache,
