@@ -56,8 +56,8 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI
 
             // Subscribing before the existing-file check means readings that arrive during
             // construction go straight into the cache.
-            Subscribe();
             ResetMinMaxXY();
+            Subscribe();
 
             // When the existing file is kept, the first and last points come from its first and
             // last records.
@@ -146,9 +146,9 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI
 
         public void Dispose()
         {
-            ((IDisposable)_dataSource)?.Dispose();
-
             UnSubscribe();
+
+            ((IDisposable)_dataSource)?.Dispose();
         }
 
         /// <summary>
@@ -193,7 +193,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI
 
         /// <summary>
         /// Starting each maximum at MinValue and each minimum at MaxValue means the first reading
-        /// sets both limits. Y2 limits are not reset here.
+        /// sets both limits. Y2 limits are reset the same way.
         /// </summary>
         public void ResetMinMaxXY()
         {
@@ -202,6 +202,9 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI
 
             _maxY = double.MinValue;
             _minY = double.MaxValue;
+
+            _maxY2 = double.MinValue;
+            _minY2 = double.MaxValue;
         }
 
         private void SetFirstDataPoint(GraphDataPoint point)
