@@ -184,7 +184,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 
             if (recordingComplete)
             {
-                _apexDataProcessor.Finish();
+                FinishProcessing();
             }
 
             return recordingComplete;
