@@ -114,6 +114,16 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
         {
             try
             {
+                CancellationToken token;
+                lock (_cancellationSourceLock)
+                {
+                    if (_connectionCancellationSource == null)
+                    {
+                        return;
+                    }
+                    token = _connectionCancellationSource.Token;
+                }
+
                 using (var comms = _createComms())
                 {
                     // The first callback resolves the context for an experiment the instrument
@@ -123,7 +133,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
                         () => RunStateChanged?.Invoke(
                                   this,
                                   new RunStateEventArgs(RunState.Running, RunState.Idle)),
-                        _connectionCancellationSource.Token);
+                        token);
 
                     // A closed experiment ends polling with Idle to End, while a transfer
                     // error is reported as Running to End.
