@@ -37,8 +37,8 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
     private bool? _strainExtensometerPresent;
 
     /// <summary>
-    /// Cached once and not cleared by ResetGeometryVariables, so a change of specimen direction
-    /// after the first read is not picked up here.
+    /// Cached on first read and cleared by ResetGeometryVariables, so a change of specimen direction
+    /// is picked up on the next read.
     /// </summary>
     private double? _constantSign;
 
@@ -520,6 +520,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
       _strainCorrection = double.NaN;
       _stressAdjustment = double.NaN;
       _strainAdjustment = double.NaN;
+      _constantSign = null;
     }
 
     #endregion
