@@ -35,8 +35,8 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
       ElectroForceVariablesLoader.Instance.EnsureLoaded();
 
       var fi = new FileInfo(filename);
-      // The extension test is case sensitive, so ".EFD" goes down the raw recording path.
-      if (fi.Extension == ".efd")
+      // The extension test ignores case, so ".EFD" is also loaded through the ELF factory.
+      if (string.Equals(fi.Extension, ".efd", StringComparison.OrdinalIgnoreCase))
         return LoadEfdFile(filename, log);
       return LoadApexFile(filename, fi);
     }
@@ -49,9 +49,9 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
     private IResultsFile LoadApexFile(string filename, FileInfo fi)
     {
       using var fileStream = fi.Open(FileMode.Open, FileAccess.Read, FileShare.Read);
-      // The return value is ignored, so testSetupSection is assumed to be filled in for a readable
-      // file.
-      DataLoggingExperimentContext.TryGetTestSetup(fileStream, out var testSetupSection);
+      // If the test setup header cannot be read, no results file is produced.
+      if (!DataLoggingExperimentContext.TryGetTestSetup(fileStream, out var testSetupSection))
+        return null;
       // Everything after the header counts as data; this length is what the reducer is chosen by.
       var dataSectionLength = fileStream.Length - testSetupSection.LengthOfHeaderSection;
       var cyclicDataSource = new CyclicDataSource(new FileInfoWrapper(fi), testSetupSection);
