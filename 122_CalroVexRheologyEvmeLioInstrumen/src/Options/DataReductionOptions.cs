@@ -68,9 +68,9 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1.Options
 
         public void SaveDefaults()
         {
-            // OpenOrCreate does not truncate, so a shorter new payload leaves stale bytes from a
-            // longer old file after it.
-            var settings = new FileStream(GetDefaultsFileName(), FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
+            // Create truncates an existing file, so no bytes from a longer old file remain after
+            // the new payload.
+            var settings = new FileStream(GetDefaultsFileName(), FileMode.Create, FileAccess.Write, FileShare.None);
             using (var writer = new BinaryWriter(settings))
             {
                 using (var legacyWriter = new LegacyTriFileFormatWriter(writer, true))
