@@ -1425,7 +1425,11 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 					_parsedMoverVariableIds.Add(newType.Id);
 				}
 
-				variablesManager.SaveGlobalUserVariables(out _);
+				variablesManager.SaveGlobalUserVariables(out Exception saveError);
+				if (saveError != null)
+				{
+					_logger.NotifyNoDialog(NotificationLevel.Warning, Ls1NotificationCodes.ErrorFailedToProcessData, $"New mover variables could not be saved to the global user variables: {saveError.Message}");
+				}
 			}
 
 			return _parsedChannelVariableIds.Count == channels.Count
@@ -1540,7 +1544,11 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
 					moverNameToVariableId.Add(newType.Name, newType.Id);
 				}
 
-				variablesManager.SaveGlobalUserVariables(out _);
+				variablesManager.SaveGlobalUserVariables(out Exception saveError);
+				if (saveError != null)
+				{
+					_logger.NotifyNoDialog(NotificationLevel.Warning, Ls1NotificationCodes.ErrorFailedToProcessData, $"New mover variables could not be saved to the global user variables: {saveError.Message}");
+				}
 			}
 		}
 

@@ -187,7 +187,11 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
                     variablesManager.AddVariable(userMover);
                     _parsedPeakValleyMoverVariableIds.Add(userMover.Id);
                 }
-                variablesManager.SaveGlobalUserVariables(out Exception _);
+                variablesManager.SaveGlobalUserVariables(out Exception saveError);
+                if (saveError != null)
+                {
+                    _logger.NotifyNoDialog(NotificationLevel.Warning, (ushort)ExperimentContextProxyErrors.PvMissingData, $"New mover variables could not be saved to the global user variables: {saveError.Message}");
+                }
             }
             // True only when every channel and every mover resolved to exactly one id.
             return _parsedPeakValleyChannelVariableIds.Count == channels.Count && _parsedPeakValleyMoverVariableIds.Count == movers.Count;
