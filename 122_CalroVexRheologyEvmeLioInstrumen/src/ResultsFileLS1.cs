@@ -781,7 +781,7 @@ public class ResultsFileLS1 : ResultsFile, ILs1DataRouterSource, IExperimentSamp
         var result = this.GetListOfParametersWithId(doc, exportModes, excludedSections);
 
         // Report mode rewrites entries in place; an empty list skips this and yields null below.
-        if (result.Count > 0 && (exportModes & ParameterInformationExportMode.ForReports) == ParameterInformationExportMode.ForReports)
+        if (result?.Count > 0 && (exportModes & ParameterInformationExportMode.ForReports) == ParameterInformationExportMode.ForReports)
         {
             // The first entry is tagged as the file-parameters heading for reports.
             result.ReplaceAt(0, result[0].UpdateWith(
@@ -819,7 +819,7 @@ public class ResultsFileLS1 : ResultsFile, ILs1DataRouterSource, IExperimentSamp
         }
 
         // Callers get null rather than an empty list when there is nothing to show.
-        return result.Count <= 0 ? null : result;
+        return result is null || result.Count <= 0 ? null : result;
     }
 
     /// <summary>
