@@ -702,9 +702,9 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
                     var yVal = rawValues[yIdx] * scanInfo.ScanChannels[yIdx].ConversionFactor;
                     lock (_metadataLock)
                     {
-                        // Every point in the block updates the X range with the same value: the
+                        // Each point updates the X range with its own time, counted back from the
                         // end time of the last indexed block.
-                        UpdateMinMax((long)(_index.LastTimeSec * TimeSpan.TicksPerSecond), ref _minX, ref _maxX);
+                        UpdateMinMax((long)((_index.LastTimeSec - ((pointCount - 1 - i) * (scanInfo.ScanTime / scanInfo.PointsPerScan))) * TimeSpan.TicksPerSecond), ref _minX, ref _maxX);
                         UpdateMinMax(yVal, ref _minY, ref _maxY);
                         if (hasY2)
                         {
