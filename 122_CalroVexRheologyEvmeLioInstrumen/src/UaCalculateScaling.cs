@@ -58,8 +58,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
             // this routine adjusts the ends, so that our range is never too low or high
             MakeValidAxisRange(ref _axisMin, ref _axisMax);
 
-            // TickCount and MajorTickInterval are never assigned here, so they keep their
-            // defaults.
+            // TickCount and MajorTickInterval are assigned once the final ends are known.
             double majorTickInterval;
             double range;
 
@@ -113,6 +112,8 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1
                 _axisMin = round_down(_axisMin / majorTickInterval) * majorTickInterval;
                 _axisMax = round_up(_axisMax / majorTickInterval) * majorTickInterval;
             }
+            MajorTickInterval = majorTickInterval;
+            TickCount = (int)Math.Round((_axisMax - _axisMin) / majorTickInterval);
             return (AxisMin, AxisMax);
         }
 
