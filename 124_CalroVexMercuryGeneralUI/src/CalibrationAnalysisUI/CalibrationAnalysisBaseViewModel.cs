@@ -114,16 +114,17 @@ namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
 
             // The file name is taken from the first summary only, so the list must hold at least
             // one entry. When a result file is loaded and the calibration is not yet applied, the
-            // constructor sets that name to the document's file name.
+            // constructor sets that name to the document's full file name, so only the part after
+            // the last folder or drive separator is kept and the file is saved in the calibration
+            // folder.
             var fileName = CalibrationSummaries[0].Name; //get from cal page
+            fileName = fileName.Substring(fileName.LastIndexOfAny(new[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar, Path.VolumeSeparatorChar }) + 1);
 
             //check if it has bad characters
 
             string noGoodChars = new string(Path.GetInvalidFileNameChars());
-            // string.Contains with this argument matches only when the whole run of invalid
-            // characters appears together in that order, not when any single invalid character is
-            // present. A name carrying just one of them passes this check.
-            if (fileName.Contains(noGoodChars))
+            // The name is rejected when any single invalid file name character is present.
+            if (fileName.IndexOfAny(noGoodChars.ToCharArray()) >= 0)
             {
                 return false;
             }
@@ -149,9 +150,8 @@ namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
             fullPathName = System.IO.Path.Combine(folder, fileName);
 
             noGoodChars = new string(Path.GetInvalidPathChars());
-            // Same whole-run match as the file name check: true only if the complete sequence of
-            // invalid path characters appears in order in the combined path.
-            return !fullPathName.Contains(noGoodChars);
+            // The combined path is rejected when any single invalid path character is present.
+            return fullPathName.IndexOfAny(noGoodChars.ToCharArray()) < 0;
         }
 
         /// <summary>
@@ -368,7 +368,7 @@ namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
             }
 
             // Never allow apply if the instrument is disconnected
-            if (!TriosMercuryCommonPlugin.TheMercuryInstrument.IsConnected)
+            if (TriosMercuryCommonPlugin == null || !TriosMercuryCommonPlugin.TheMercuryInstrument.IsConnected)
             {
                 return false;
             }
@@ -645,9 +645,9 @@ namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
                         // for sinlge or forced CAL, we should disable edit on the curve.
                         if (ShouldDisableCalibrationEditAfterGoTo())
                         {
-                            // The curve is used here before the null check below, so a null
-                            // analysis fails at this point.
-                            curve.EditingDisabled = true;
+                            // A null analysis is skipped here, as it is below.
+                            if (curve != null)
+                                curve.EditingDisabled = true;
                         }
                         else
                         {
@@ -819,7 +819,8 @@ namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
                         // for sinlge or forced CAL, we should disable edit on the curve.
                         if (ShouldDisableCalibrationEditAfterGoTo())
                         {
-                            curve.EditingDisabled = true;
+                            if (curve != null)
+                                curve.EditingDisabled = true;
                         }
                         else
                         {
@@ -882,7 +883,8 @@ namespace CalroVex.Mercury.GeneralUI.CalibrationAnalysisUI
                         // for sinlge or forced CAL, we should disable edit on the curve.
                         if (ShouldDisableCalibrationEditAfterGoTo())
                         {
-                            curve.EditingDisabled = true;
+                            if (curve != null)
+                                curve.EditingDisabled = true;
                         }
                         else
                         {
