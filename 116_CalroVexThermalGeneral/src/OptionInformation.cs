@@ -207,13 +207,14 @@ namespace CalroVex.ThermalGeneral
 
                 // A blank version prints as "1.0", the same default that
                 // GebrisaTooftwareVersions shows in the list.
+                string version = string.IsNullOrWhiteSpace(item.SubItems[1].Text) ? "1.0" : item.SubItems[1].Text;
                 string line = string.Format(versionEntryTemplate, item.Text,
-                    string.IsNullOrWhiteSpace(item.SubItems[1].Text) ? "1.0" : item.SubItems[1].Text,
+                    version,
                     item.SubItems.Count < 3 ? "" : item.SubItems[2].Text) + "\n";
                 //redo the formattor so it only shows the 2 columns at the most
 
                 if ((item.SubItems.Count < 3) || ((item.SubItems.Count > 2) && string.IsNullOrWhiteSpace(item.SubItems[2].Text)))
-                    line = line.Substring(0, line.IndexOf(item.SubItems[1].Text, StringComparison.Ordinal) + item.SubItems[1].Text.Length) + "\n";
+                    line = line.Substring(0, line.IndexOf(version, StringComparison.Ordinal) + version.Length) + "\n";
 
                 sb.Append(line);
             }

@@ -204,9 +204,16 @@ namespace CalroVex.Mercury.GeneralUI.Options
                 else
                     this.hiResLabel.Visible = this._mercuryInstrument.Cortex.IsHiResEnabled;
             }
+            if (propertyChangedEventArgs.PropertyName == "IsDtaEnabled" && this._mercuryInstrument.GetInstrumentType == MercuryInstrumentTypes.DMA)
+            {
+                if (this.InvokeRequired)
+                    this.BeginInvoke((Delegate)(MethodInvoker)(() => this.label7.Visible = this._mercuryInstrument.Cortex.IsDtaEnabled));
+                else
+                    this.label7.Visible = this._mercuryInstrument.Cortex.IsDtaEnabled;
+            }
             // The "none" label depends only on these option flags, so other property changes stop
             // here.
-            if (!(propertyChangedEventArgs.PropertyName == "IsModulationEnabled") && !(propertyChangedEventArgs.PropertyName == "IsHiResEnabled"))
+            if (!(propertyChangedEventArgs.PropertyName == "IsModulationEnabled") && !(propertyChangedEventArgs.PropertyName == "IsHiResEnabled") && !(propertyChangedEventArgs.PropertyName == "IsDtaEnabled"))
                 return;
             if (this.InvokeRequired)
                 this.BeginInvoke((Delegate)(MethodInvoker)this.SetNoneLabelVisibility);
@@ -421,12 +428,13 @@ namespace CalroVex.Mercury.GeneralUI.Options
             string str1 = CalroVex.ThermalResources.Properties.Resources.VersionTableEntry.Replace("\\n", "\n").Replace("\\t", "\t");
             foreach (ListViewItem listViewItem in this.swList.Items)
             {
-                string str2 = string.Format(str1, (object)listViewItem.Text, (object)(string.IsNullOrWhiteSpace(listViewItem.SubItems[1].Text) ? "1.0" : listViewItem.SubItems[1].Text), (object)(listViewItem.SubItems.Count < 3 ? "" : listViewItem.SubItems[2].Text)) + "\n";
+                string version = string.IsNullOrWhiteSpace(listViewItem.SubItems[1].Text) ? "1.0" : listViewItem.SubItems[1].Text;
+                string str2 = string.Format(str1, (object)listViewItem.Text, (object)version, (object)(listViewItem.SubItems.Count < 3 ? "" : listViewItem.SubItems[2].Text)) + "\n";
                 // When there is no bootloader text, the line is cut right after the version. For
                 // example, "Cortex\t2.3\t" plus a line break becomes "Cortex\t2.3" plus a line
                 // break, so no trailing empty column is printed.
                 if (listViewItem.SubItems.Count < 3 || listViewItem.SubItems.Count > 2 && string.IsNullOrWhiteSpace(listViewItem.SubItems[2].Text))
-                    str2 = str2.Substring(0, str2.IndexOf(listViewItem.SubItems[1].Text, StringComparison.Ordinal) + listViewItem.SubItems[1].Text.Length) + "\n";
+                    str2 = str2.Substring(0, str2.IndexOf(version, StringComparison.Ordinal) + version.Length) + "\n";
                 stringBuilder.Append(str2);
             }
             return stringBuilder.ToString();
