@@ -43,6 +43,8 @@ namespace CalroVex.CommonComponents.TartUI.G3.Calibration
         /// </summary>
         protected CalDocRunState docState = CalDocRunState.Idle;
 
+        private readonly bool setsCalibrating;
+
         /// <remarks>
         /// Set to invalid zero unless overridden.
         /// </remarks>
@@ -57,7 +59,8 @@ namespace CalroVex.CommonComponents.TartUI.G3.Calibration
         {            
             this.DocState = CalDocRunState.Idle;
             // Parameter and dictionary documents pass false because they only view data; Dispose
-            // still clears the flag either way.
+            // clears the flag only for documents that set it.
+            this.setsCalibrating = setCalibrating;
             if(setCalibrating)
                 CalDaemonBase.SetCalibrating(true);
             // Runs after CalDaemonBase is set, and the call reads the virtual CalType from a
@@ -158,12 +161,13 @@ namespace CalroVex.CommonComponents.TartUI.G3.Calibration
         public IResultsFile ResultsDest { get; set; }
 
         /// <summary>
-        /// Always clears the daemon's calibrating flag, even for documents that never set it, and
+        /// Clears the daemon's calibrating flag only for documents that set it, and
         /// moves to Done so listeners see the close before base cleanup runs.
         /// </summary>
         protected override void Dispose(bool isDisposing)
         {
-            CalDaemonBase.SetCalibrating(false);
+            if (setsCalibrating)
+                CalDaemonBase.SetCalibrating(false);
             this.DocState = CalDocRunState.Done;
             base.Dispose(isDisposing);
         }
