@@ -108,9 +108,8 @@ namespace CalroVex.CommonComponents.TartUI.G3.Calibration
 		{
 			TorsionFixture torsionFixture = ActiveGeom as TorsionFixture;
 			bool valid = torsionFixture != null && ((SolidSample)torsionFixture).IsRectangular;
-			// This line calls ActiveGeom.GetType(), so it needs ActiveGeom to be non-null even
-			// though the check above allows for null.
-			MainAppNotify.NotifyNoDialogDebug(String.Format("PhaseCalDoc.checkGeometry() valid: {0} {1}", valid, ActiveGeom.GetType()), null, false);
+			// This line reports the type of ActiveGeom, or nothing when no fixture is attached.
+			MainAppNotify.NotifyNoDialogDebug(String.Format("PhaseCalDoc.checkGeometry() valid: {0} {1}", valid, ActiveGeom != null ? ActiveGeom.GetType() : null), null, false);
 			if (!valid)
 				MessageBox.Show(Resources.AresCalPhaseBadGeomAres, buildTitle(Resources.AresCalPhaseTitle), MessageBoxButton.OK, MessageBoxImage.Hand);
 			return valid;
