@@ -169,7 +169,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.ControlPanels
                 // example, a 3 px border and an 18 px caption give 6 px extra width and 24 px
                 // extra height.
                 chromeSize.Height = SystemInformation.ToolWindowCaptionHeight +
-                                   (2 * SystemInformation.FrameBorderSize.Height);
+                                   (2 * SystemInformation.FrameBorderSize.Width);
 
                 // 'base.Size' is the client size of control panel, the floating window
                 // will consider this size as the clientsize+ chromesize.

@@ -138,7 +138,7 @@ namespace CalroVex.CommonComponents.TartUI.ControlPanels
                 // border and a 20px caption, the window becomes 208x128.
                 Size floatingSize = Size;
                 floatingSize.Width += 2 * SystemInformation.FrameBorderSize.Width;
-                floatingSize.Height += SystemInformation.ToolWindowCaptionHeight + 2 * SystemInformation.FrameBorderSize.Height;
+                floatingSize.Height += SystemInformation.ToolWindowCaptionHeight + 2 * SystemInformation.FrameBorderSize.Width;
                 tw.FloatingSize = floatingSize;
             }
         }
