@@ -87,9 +87,10 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
 
                     RunCriticalSection(_lock, GET_MANIFEST_DELTA_TIMEOUT_MS, UpdateSynchState);
                 }
-                catch
+                catch (Exception ex)
                 {
                     cancellationTokenSource.Cancel();
+                    MainAppNotify.NotifyNoDialogDebug($"{ex}");
                 }
                 finally
                 {
@@ -536,8 +537,9 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MainAppNotify.NotifyNoDialogDebug($"{ex}");
                 return null;
             }
         }
@@ -565,6 +567,10 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
             }
 
             var (ok, manifestFilePath, errorMessage) = await GetManifestFilePathAsync(_firmwareFolderPath, _fileProvider, _timeoutHelperFactory.CreateNew(timeoutMs), cancellationToken);
+            if (!ok)
+            {
+                MainAppNotify.NotifyNoDialogDebug(errorMessage);
+            }
             __manifestFilePath = ok ? manifestFilePath : null;
             return __manifestFilePath;
         }
@@ -575,7 +581,7 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
         private void UpdateSynchState()
         {
             _firmwareComponentNameMap = BuildComponentNameMap(GetScalarVariableHelper(), FIRMWARE_COMPONENT_TO_SCALARID_MAP);
-            SynchStatus = GetSynchState(_manifestDelta, SynchState.Current);
+            SynchStatus = GetSynchState(_manifestDelta, SynchState.Unknown);
             PICUpdateCount = _manifestDelta?.ComponentDeltas.Where(x => x.Key != FirmwareComponents.Core && ShouldUploadComponent(x.Value)).Count() ?? 0;
             UpdateList =
                 _manifestDelta == null
