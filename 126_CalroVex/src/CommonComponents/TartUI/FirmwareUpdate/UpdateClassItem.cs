@@ -154,9 +154,8 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
         /// <see langword="false"/> if the objects are not equal.</returns>
         public bool Equals(UpdateClassItem other)
         {
-            // Compares the cached hash codes first to rule out unequal items quickly. Because the
-            // hash is cached once, the progress fields can change later while the stored hash
-            // stays the same.
+            // Compares the cached hash codes first to rule out unequal items quickly. The hash
+            // covers only the fields that never change, so it stays valid when progress changes.
             return other != null
                 && GetHashCode().Equals(other.GetHashCode())
                 && FirmwareComponentId.Equals(other.FirmwareComponentId)
@@ -175,10 +174,9 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
         /// <returns>A 32-bit signed integer hash code.</returns>
         public override int GetHashCode()
         {
-            // Computed on first use from all fields, including the mutable progress, and never
-            // recomputed afterwards.
+            // Computed on first use from the fields that never change, and never recomputed afterwards.
             return _hashCode ?? (_hashCode = HashCodeHelper.Combine(FirmwareComponentId, Name, FileName, CurrentVersion, NewVersion,
-                       UpdateComponent, UpdateCompleted, PercentComplete)).Value;
+                       UpdateComponent)).Value;
         }
 
         /// <summary>
