@@ -167,7 +167,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.Forms
 
         /// <summary>
         /// The slope is written, then the offset is written as zero. Both are recorded in
-        /// calValidate first. The return value is the result of the offset transfer wait.
+        /// calValidate first. The return value is true only when both transfer waits succeed.
         /// </summary>
         public bool Commit(Rheology.ARES.TartDBWrapperG3.ICalValidate calValidate)
         {
@@ -181,14 +181,16 @@ namespace CalroVex.CommonComponents.TartUI.G3.Forms
 
                 tart.TartDic.GetTV(tdSlope).SetValue(slopeNew);
                 tart.PushObjectToServer(tdSlope);
-                // The previous-value box is updated before the slope transfer is confirmed.
-                slopeBoxOld.Text = slopeBoxNew.Text;	// update stored cal display
-                // This wait result is not used. Only the offset wait decides the return value.
-                tart.WaitTx(tdSlope);
+                // Both the slope and the offset wait decide the return value.
+                bool slopeOk = tart.WaitTx(tdSlope);
+                // The previous-value box is updated only after the slope transfer is confirmed.
+                if (slopeOk)
+                    slopeBoxOld.Text = slopeBoxNew.Text;	// update stored cal display
 
                 tart.TartDic.GetTV(tdOffset).SetValue(0.0);
                 tart.PushObjectToServer(tdOffset);
-                return tart.WaitTx(tdOffset);
+                bool offsetOk = tart.WaitTx(tdOffset);
+                return slopeOk && offsetOk;
             }
         }
 
