@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using CalroVex.Common.RenmeDor;
 using CalroVex.CommonComponents.ApplicationSupport.ExperimentDetails;
 using CalroVex.CommonComponents.ApplicationSupport.Instrument;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
@@ -64,6 +65,30 @@ namespace CalroVex.Tests.MainProgram
             Assert.True(opened.ShouldAddExperimentView() && offline is IOwnerDrawInstrument);
             Assert.Equal("CalroVex.ThermalGeneral.ThermalRunViewSettings", OpenedFileViewsTests.Reached(offline.AppViewFactory.CreateViewSettings, new ExperimentDetailsViewSettings()));
             Assert.Equal((int)AppViewType.ExperimentDetails, new ThermalRunViewSettings().Type);
+        }
+
+        /// <summary>
+        /// The parameters of an opened Discovery data file list its procedure's test information, each
+        /// field under the test prefix (T), as the results' parameter view and export show them.
+        /// </summary>
+        [Fact]
+        public void ADiscoveryDataFilesParametersListItsTestInformation()
+        {
+            using var discovery = new DiscoveryInstrumentTests();
+            string file = Path.Combine(discovery.host.Folder, "test.dsk");
+            string header = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<DataFileHeader xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" " +
+                "xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" HeaderBytes=\"{0:D10}\" TypeID=\"CalroVex Thermal Experiment File\" FileID=\"" + Guid.NewGuid() +
+                "\" FileState=\"CLOSED\" Language=\"en-US\" InstrumentModel=\"DSC.InstrumentType.Discovery\" InstrumentSerialNumber=\"DSC1-0042\" " +
+                "ExperimentTimeStamp=\"2026-12-14 09:00:00\">\r\n  <ExperimentProcedure>\r\n    <TestInfo>\r\n      <Name>\r\n        <value>Indium melt</value>\r\n      </Name>\r\n" +
+                "    </TestInfo>\r\n  </ExperimentProcedure>\r\n  <Preferences />\r\n  <Configuration />\r\n</DataFileHeader>";
+            header = string.Format(header, Encoding.UTF8.GetByteCount(string.Format(header, 0)));
+            var written = new NGDataFileInfo { DataHeader = header };
+            written.SaveHeaderToFile(file);
+            written.Clear();
+
+            var opened = new ResultsFileThermalNG(new NGDataFileInfo(file, true));
+            var parameters = opened.GetListOfParameters(new Trios.ResultsDoc(opened, null), ParameterInformationExportMode.All);
+            Assert.Contains(parameters, parameter => parameter.ResourceId == "TName" && parameter.Value == "Indium melt");
         }
     }
 }
