@@ -562,9 +562,9 @@ namespace CalroVex.ThermalGeneral
             if (ParentForm == null)
 				throw new ArgumentNullException( "sender", CalroVex.ThermalResources.Properties.Resources.MustAssignParentFormInDesigner);
 
-			// Handlers are attached again on load. Since += adds a handler each time, running this
-			// after the ParentForm setter has already wired a control makes the Validating handler
-			// run more than once.
+			// Handlers are attached again on load. Any handler wired by the ParentForm setter is
+			// removed first, so each control's Validating handler runs only once.
+			DisconnectEvents();
 			InitializeEvents();
 
             Load?.Invoke(this, EventArgs.Empty);
@@ -782,6 +782,7 @@ namespace CalroVex.ThermalGeneral
             }
             catch (Exception ex)
             {
+                errorPrompt = Resources.TARpcDataLink_ValidateData_ + ex.Message;
                 MainAppNotify.NotifyNoDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Error, 1074, Resources.TARpcDataLink_ValidateData_ + ex.Message, ex, false);
             }
             finally 
@@ -796,8 +797,8 @@ namespace CalroVex.ThermalGeneral
                 errProvider.SetError(ctrl, !string.IsNullOrEmpty(errorPrompt) ? errorPrompt
                                                   + Resources.TARpcDataLink_ValidateData_The_data_cannot_been_sent_to_the_instrument_ : "");
 
-            // An empty prompt means valid. If an exception left the prompt empty, the method still
-            // returns true.
+            // An empty prompt means valid. An exception sets the prompt, so the method then
+            // returns false.
             return string.IsNullOrEmpty(errorPrompt);
         }
 
@@ -1398,10 +1399,10 @@ namespace CalroVex.ThermalGeneral
                     ctrl.Tag = controlInfoDic[ctrl].RpcMethodResult;
 
                     // When the reference pan number changes, the mass, size and pan type are set
-                    // from that pan's table entry. A selected index of -1 throws on the array.
+                    // from that pan's table entry. Nothing is set when no pan is selected.
                     if (ctrl.Name == "cmbRefPanNo" && !accessorIn.IsDataFileAccessor())
                     {
-                        if (ctrl is ComboBox comboBox)
+                        if (ctrl is ComboBox comboBox && comboBox.SelectedIndex >= 0)
                         {
                             int key = comboBox.SelectedIndex;
                             var info = iiAccessor.GetReferncePanInfoArray(accessorIn)[key];
