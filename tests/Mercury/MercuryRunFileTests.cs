@@ -556,5 +556,26 @@ namespace CalroVex.Tests.Mercury
                 Assert.Equal(new object[] { "indium", "tin", true, true, false }, new object[] { sample.Name, sample.BName, sample.UseSampleA, sample.UseSampleB, sample.UseSampleC });
             });
         }
+
+        /// <summary>
+        /// Job: a test type filled down the test list copies the current test's procedure into each other row
+        /// (DesignViewModel), its sample positions with it: a row using A only, given a procedure using C only, uses C only.
+        /// </summary>
+        [Fact]
+        public void AProcedureCopiedIntoAnotherTestTakesItsSamplePositions()
+        {
+            WithRun((trios, newTest, host) =>
+            {
+                var current = newTest();
+                var positions = (IDscProcedure)current.Procedure;
+                positions.UseSampleC = true;
+                positions.UseSampleA = false;
+                var t = newTest();
+                var row = (IDscProcedure)t.Procedure;
+                Assert.Equal(new[] { true, false, false }, new[] { row.UseSampleA, row.UseSampleB, row.UseSampleC });
+                t.Procedure.CopyFrom(current.Procedure);
+                Assert.Equal(new[] { false, false, true }, new[] { row.UseSampleA, row.UseSampleB, row.UseSampleC });
+            });
+        }
     }
 }
