@@ -88,6 +88,20 @@ namespace CalroVex.Tests.LS1
             }
         }
 
+        [Fact]
+        public void ALiveCyclicTestWithoutAnEstimatedSizeKeepsEveryPointOfCyclesUnderTheRowLimit()
+        {
+            // 10 Hz sampled every millisecond is 100 points a cycle: its 500 cycles are 50,000 points, under the
+            // 1,000,000 row limit, so none is dropped.
+            var setup = new ApexTestSetup
+            {
+                TestType = Ls1TestType.Cyclic,
+                WaveformData = new WaveformData(WaveType.Sine, 3, 8, 1, 1, 0, new WaveformSetup(1, -1, 10, 500, 10, 10, 0)),
+            };
+
+            Assert.IsType<CalroVex.Rheology.EvmeLio.InstrumentLS1.DataReduction.UnreducedDataHandler>(ApexDataProcessor.SelectReducerByTestSetup(setup, 0.001));
+        }
+
         /// <summary>
         /// A context for a test the instrument does not hold; it stops the poll when marked missing.
         /// </summary>
