@@ -52,6 +52,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
         {
             tartInstr = instrument;
             outVarList = varList;
+            TdInfoDate = TocDef.ti_CalOsc_d1_CalSplinesDt1;
             ISuperTartDB sTart = tartInstr.SuperTart;
             // When the instrument is offline, LastSplineMatrix stays null, so ValidSplineMatrix
             // reports false.

@@ -43,8 +43,8 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
       this.sourceMatrix = new TAMatrix( rm, outVarList, false );
       this.tartInstr = instrument;
       this.LastSplineMatrix = new TAMatrix(); //< We haven't built this matrix yet
-      // A matrix built from calibration results carries the correction timestamp descriptor. The
-      // instrument-read constructor leaves TdInfoDate unset.
+      // A matrix built from calibration results carries the correction timestamp descriptor, as
+      // does one read from the instrument.
       this.TdInfoDate = Toc09.NAresCorStampDateLongLong;
       this.DtCurrentCalibration = DateTime.MinValue;
       }
@@ -59,6 +59,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
       {
       this.tartInstr = instrument;
       this.outVarList = varList;
+      this.TdInfoDate = Toc09.NAresCorStampDateLongLong;
       ISuperTartDB tartDb = tartInstr.SuperTart;
       if (tartInstr.IsOnline)
         {
