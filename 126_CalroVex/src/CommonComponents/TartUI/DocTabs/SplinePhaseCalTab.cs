@@ -402,7 +402,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
                 int iTq = rmSrc.GetVariableIndex(aresVarsT[3]);
                 int iDis = rmSrc.GetVariableIndex(aresVarsT[4]);
 
-                int iLimitFreq = -1, iFullScaleFreq = 0;
+                int iLimitFreq = -1, iFullScaleFreq = -1;
                 double freqFullScaleMEM = double.NegativeInfinity;
 
                 for (int x = 0; x < rmSrc.PointCount; ++x)
@@ -422,11 +422,10 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
                     }
                 }
 
-                // When no frequency exceeds the limit, the copy stops at the highest frequency
-                // seen. Because the copy loop below uses x < iLimitFreq, that top point itself is
-                // left out of the output.
+                // When no frequency exceeds the limit, the copy stops just after the highest
+                // frequency seen, so that top point is kept.
                 if (iLimitFreq == -1)
-                    iLimitFreq = iFullScaleFreq;
+                    iLimitFreq = iFullScaleFreq + 1;
 
                 ResultsMatrix rmOut = rz.Matrix;
                 using (Transaction to = Transaction.On(rmOut))

@@ -715,13 +715,12 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
                 // -1 marks that no point passed the frequency limit during the scan.
                 int validPointCount = -1;
                 double maxFrequencyFound = Double.NegativeInfinity;
-                int validPointCountMax=0;
+                int validPointCountMax=-1;
 
                 // The scan stops at the first point whose frequency exceeds the limit, so only the
-                // points before it are used; if none exceeds it, the count is the index of the
-                // highest frequency seen. Example: frequencies 10, 300, 700 with limit 680 give a
-                // count of 2; frequencies 10, 300, 500 give 2 as well, so the top point is left
-                // out in that case.
+                // points before it are used; if none exceeds it, the count is one past the index
+                // of the highest frequency seen. Example: frequencies 10, 300, 700 with limit 680
+                // give a count of 2; frequencies 10, 300, 500 give 3, so the top point is kept.
                 for (int i = 0; i < rm.PointCount; i++)
                 {
                     double freq = rm.GetDouble(freqIndex, i);
@@ -737,7 +736,7 @@ namespace CalroVex.CommonComponents.TartUI.DocTabs
                     }
                 }
                 if (validPointCount == -1)
-                    validPointCount = validPointCountMax;
+                    validPointCount = validPointCountMax + 1;
 
                 ResultsMatrix m = rzSource.Matrix;
                 // Now build data set
