@@ -29,6 +29,7 @@ namespace CalroVex.CommonComponents.TartUI
             {
                 components.Dispose();
             }
+            if (disposing) boldFont?.Dispose();
             base.Dispose(disposing);
         }
 

@@ -517,6 +517,7 @@ namespace CalroVex.CommonComponents.TartUI.FirmwareUpdate
                 components.Dispose();
             }
 
+            if (disposing) _boldFont?.Dispose();
             base.Dispose(disposing);
         }
 
