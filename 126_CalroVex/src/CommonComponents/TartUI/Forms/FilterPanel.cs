@@ -122,7 +122,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.Forms
                 bool retval = tart.WaitTx(tdSlope);
                 if (retval)
                 {
-                    calValidate.AddValidate(this.tdSlope, (float)(int)this.tdSlope);
+                    calValidate.AddValidate(this.tdSlope, (float)this.slopeNew);
                 }
                 return retval;
             }
@@ -167,8 +167,9 @@ namespace CalroVex.CommonComponents.TartUI.G3.Forms
                     maxShear = freqList[row];
                 }
             }
-            // octavesTotal is a field and is never lowered, so once five octaves are chosen, later
-            // calls also read 50 rows.
+            // octavesTotal is chosen afresh on each call, so an earlier five-octave run does not
+            // carry over to later calls.
+            octavesTotal = 4;
             if (maxShear > 630.0)
             { // need to permit 5
                 octavesTotal = 5;
