@@ -10,8 +10,8 @@ using CalroVex.Rheology.ARES.TartDBWrapperG3;
 namespace CalroVex.CommonComponents.TartUI.G3.Forms
 {
     /// <summary>
-    /// Progress dialog that runs a CalFileWorker and closes with OK on completion or on timeout.
-    /// Callers tell the two apart by CalState, and something outside this form must set it to Done.
+    /// Progress dialog that runs a CalFileWorker and closes with OK on completion, error or timeout.
+    /// Callers tell them apart by CalState, and something outside this form must set it to Done.
     /// </summary>
     public sealed class PutAresCalBox : Form
     {
@@ -68,7 +68,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.Forms
             this.progressBar1.Value += this.progressBar1.Step;
             // Done is tested first, so completion on the tick that reaches the limit is not
             // reported as a timeout.
-            if (this.CalState == PutCalState.Done)
+            if (this.CalState == PutCalState.Done || this.CalState == PutCalState.Error)
             {
                 shouldQuit = true;
             }
