@@ -277,7 +277,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
             llv.ClearList();
             if (tempSet == null || offsetSet == null)
             {
-                tableState = TempTableState.Empty;
+                State = TempTableState.Empty;
                 return;
             }
             int len = offsetSet.Length;
@@ -291,7 +291,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
                     llv.AddRowItem(lloai);
                 }
             }
-            tableState = TempTableState.Clean;
+            State = TempTableState.Clean;
         }
 
         /// <summary>

@@ -241,7 +241,7 @@ namespace CalroVex.CommonComponents.TartUI {
         private void onPullDone(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e) {
             llv.ClearList();
             if (tempSet == null || offsetSet == null) {
-                tableState = TempTableState.Empty;
+                State = TempTableState.Empty;
                 return;
             }
 
@@ -257,8 +257,7 @@ namespace CalroVex.CommonComponents.TartUI {
                 }
             }
 
-            // The field is set directly, so OnTableStateChanged is not raised when loading ends.
-            tableState = TempTableState.Clean;
+            State = TempTableState.Clean;
         }
 
         private void onDoPush(object sender, System.ComponentModel.DoWorkEventArgs e) {
