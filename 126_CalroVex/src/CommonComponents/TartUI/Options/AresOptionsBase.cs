@@ -18,6 +18,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.Options
         protected bool InUpdate { get; set; }
 
         private System.ComponentModel.IContainer components = null;
+        private readonly ToolTip toolTip = new ToolTip();
 
         public AresOptionsBase()
         {
@@ -73,15 +74,15 @@ namespace CalroVex.CommonComponents.TartUI.G3.Options
         }
 
         /// <summary>
-        /// Does nothing when the control is null. Each call adds a new tooltip and another Leave
-        /// handler for limit checking.
+        /// Does nothing when the control is null. Each call sets the text on the shared tooltip and
+        /// attaches the Leave handler for limit checking once.
         /// </summary>
         protected void MakeToolTip(Control textbox, string text)
         {
             if (textbox != null)
             {
-                ToolTip t = new ToolTip();
-                t.SetToolTip(textbox, text);
+                toolTip.SetToolTip(textbox, text);
+                textbox.Leave -= new EventHandler(Textbox_Leave_CheckLimits);
                 textbox.Leave += new EventHandler(Textbox_Leave_CheckLimits);
             }
         }
@@ -129,6 +130,10 @@ namespace CalroVex.CommonComponents.TartUI.G3.Options
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                toolTip.Dispose();
             }
             base.Dispose(disposing);
         }
