@@ -61,8 +61,8 @@ namespace CalroVex.CommonComponents.TartUI.G3.Panels
         // Step users would get error of invalid temp's onto the screen
         public bool CheckTempValid()
         {
-            // The range is inclusive here, but onLeave accepts only values strictly inside it. A
-            // typed value equal to MinTemp or MaxTemp is therefore never stored.
+            // The range is inclusive here, as it is in onLeave, so a typed value equal to MinTemp
+            // or MaxTemp is stored.
             bool valid = (Temp <= MaxTemp) && (Temp >= MinTemp);
 
             return valid;
@@ -132,8 +132,8 @@ namespace CalroVex.CommonComponents.TartUI.G3.Panels
             if (Double.TryParse(textBox1.Text, out d))
             {
                 if (
-                    (d > MinTemp) &&
-                    (d < MaxTemp)
+                    (d >= MinTemp) &&
+                    (d <= MaxTemp)
                     )
                 {
                     Temp = d;

@@ -40,8 +40,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
         }
 
         /// <summary>
-        /// Inclusive bounds, while onLeave only accepts values strictly between MinTemp and
-        /// MaxTemp.
+        /// Inclusive bounds, as in onLeave.
         /// </summary>
         public bool CheckTempValid()
         {
@@ -98,7 +97,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
             double dTemp = double.NaN;
             if (double.TryParse(textBox1.Text, out dTemp))
             {
-                if (dTemp > MinTemp && dTemp < MaxTemp)
+                if (dTemp >= MinTemp && dTemp <= MaxTemp)
                 {
                     // The Temp setter already reformats the text box, so this also raises
                     // TextChanged and sets TextChangedFlag.
