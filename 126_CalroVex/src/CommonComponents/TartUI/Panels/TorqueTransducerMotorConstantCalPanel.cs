@@ -150,6 +150,10 @@ namespace CalroVex.CommonComponents.TartUI.G3.Panels
         /// </param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing) {
+                _torqueXducerMotorCalDaemon?.Close();
+                _torqueXducerMotorCalDaemon = null;
+            }
             if (disposing && (components != null)) {
                 components.Dispose();
             }
