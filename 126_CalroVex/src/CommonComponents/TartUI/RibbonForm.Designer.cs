@@ -1097,6 +1097,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
             this.button2.Tag = "ViewCompiler";
             resources.ApplyResources(this.button2, "button2");
             this.button2.TextContentRelation = Divelements.SandRibbon.TextContentRelation.TextUnderImage;
+            this.button2.Activate += new System.EventHandler(this.item_Activate);
             // 
             // button29
             // 
@@ -1105,6 +1106,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
             this.button29.Tag = "AbortAcq";
             resources.ApplyResources(this.button29, "button29");
             this.button29.TextContentRelation = Divelements.SandRibbon.TextContentRelation.TextUnderImage;
+            this.button29.Activate += new System.EventHandler(this.item_Activate);
             // 
             // button43
             // 
