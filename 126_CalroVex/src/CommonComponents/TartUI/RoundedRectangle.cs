@@ -71,6 +71,8 @@ namespace CalroVex.CommonComponents.TartUI.G3 {
                 path.AddLine(topLeftS.Right + 1, topLeftS.Top, topRightS.Left - 1, topRightS.Top);
                 if (corners.HasFlag(RectangleCorners.TopRight)) {
                     path.AddArc(topRight, -90, 45);
+                } else {
+                    path.AddLine(topRightS.Left, topRightS.Top, topRightS.Right, topRightS.Top);
                 }
             }
             // The bottom-right half picks up at the middle of the top-right corner, so with Both

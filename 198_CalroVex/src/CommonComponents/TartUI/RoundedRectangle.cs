@@ -95,6 +95,9 @@ namespace CalroVex.CommonComponents.TartUI
                 // TOP RIGHT
                 if (corners.HasFlag(RectangleCorners.TopRight))
                     path.AddArc(TopRight, -90, 45);
+                else
+                    path.AddLine(TopRight_S.Left, TopRight_S.Top,
+                      TopRight_S.Right, TopRight_S.Top);
             }
 
             // The bottom-right half picks up the remaining 45 degrees of those two arcs, so
