@@ -112,9 +112,10 @@ namespace CalroVex.CommonComponents.TartUI.G3
             // update calibration file creation time (i.e., last calibration)
             tart.SetObject(tdLog, (ulong)DateTime.Now.ToFileTime());
             tart.PushObjectToServer(tdLog);
-            // Blocks until the instrument confirms or the wait ends; the result is ignored, so
-            // this method always reports success.
-            tart.WaitTx(tdLog);
+            // Blocks until the instrument confirms or the wait ends; an unconfirmed push
+            // reports failure.
+            if (!tart.WaitTx(tdLog))
+                return false;
 
             Notify(tartMsgId, msg);
             return true;

@@ -80,15 +80,16 @@ namespace CalroVex.CommonComponents.TartUI
 		public IGeometryDoc Geomdoc { get; set; }
 
 		/// <summary>
-		/// Stamps the log entry with the current time as a Windows file time, pushes it and waits,
-		/// then notifies regardless of the transfer result; it always returns true.
+		/// Stamps the log entry with the current time as a Windows file time, pushes it and waits;
+		/// an unconfirmed push reports failure without notifying.
 		/// </summary>
 		protected bool UpdateCal(TocDef tdLog, TartInstrError tartMsgId, string msg)
 		{
 			Trace.WriteLine("UpdateCal(" + tdLog.ToString() + ")");
 			tart.SetObject(tdLog, ((ulong)DateTime.Now.ToFileTime()));
 			tart.PushObjectToServer(tdLog);
-			tart.WaitTx(tdLog);
+			if (!tart.WaitTx(tdLog))
+				return false;
 			Notify(tartMsgId, msg);
 			return true;
 		}
