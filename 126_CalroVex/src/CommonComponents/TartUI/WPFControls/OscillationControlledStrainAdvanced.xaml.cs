@@ -32,7 +32,7 @@ namespace CalroVex.CommonComponents.TartUI.WPFControls
         }
         else // signal control
         {
-          // No line break follows the initial stress text, so it runs straight into the lower
+          // The initial stress text ends in a line break, separating it from the lower
           // torque limit text.
           builder.Append(InitialStressCombo.ToString());
           builder.Append(LowerTorqueLimit.ToString());
