@@ -15,7 +15,7 @@ namespace CalroVex.Rheology.ARES.TartUI
         {
             Task.Run(() =>
             {
-                string tempFile = Path.GetTempFileName();
+                string tempFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".txt");
                 File.WriteAllText(tempFile, s);
                 Process p = Process.Start(tempFile);
             });
