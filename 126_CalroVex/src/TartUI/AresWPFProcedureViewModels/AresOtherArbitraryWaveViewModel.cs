@@ -207,12 +207,27 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
 
         /// <summary>
         /// Both SetTextScalar and SetImageTextScalar must have been called before Dispose, or the
-        /// unsubscribe throws. The wave scalar handlers from SetTotalLengthOfSignal are not
+        /// unsubscribe throws. The wave scalar handlers from SetTotalLengthOfSignal are also
         /// detached here.
         /// </summary>
         public override void Dispose()
         {
             base.Dispose();
+            if (_ProcedureWave6 != null)
+            {
+                _ProcedureWave1Time.SuperValueChanged -= RecalculateTotalLengthOfSignal;
+                _ProcedureWave1.SuperValueChanged -= RecalculateTotalLengthOfSignal;
+                _ProcedureWave2Time.SuperValueChanged -= RecalculateTotalLengthOfSignal;
+                _ProcedureWave2.SuperValueChanged -= RecalculateTotalLengthOfSignal;
+                _ProcedureWave3Time.SuperValueChanged -= RecalculateTotalLengthOfSignal;
+                _ProcedureWave3.SuperValueChanged -= RecalculateTotalLengthOfSignal;
+                _ProcedureWave4Time.SuperValueChanged -= RecalculateTotalLengthOfSignal;
+                _ProcedureWave4.SuperValueChanged -= RecalculateTotalLengthOfSignal;
+                _ProcedureWave5Time.SuperValueChanged -= RecalculateTotalLengthOfSignal;
+                _ProcedureWave5.SuperValueChanged -= RecalculateTotalLengthOfSignal;
+                _ProcedureWave6Time.SuperValueChanged -= RecalculateTotalLengthOfSignal;
+                _ProcedureWave6.SuperValueChanged -= RecalculateTotalLengthOfSignal;
+            }
             _textScalar.SuperValueChanged -= TextScalarChanged;
             _textScalar = null;
             _imageTextScalar.SuperValueChanged -= ImageTextScalarChanged;
