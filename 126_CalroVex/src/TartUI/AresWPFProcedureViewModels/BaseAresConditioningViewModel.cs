@@ -716,7 +716,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
 
             sb.AppendFormat("{0} {1}{2}", CalroVex.RheologyWpfControls.Properties.RheologyWpfControls.ConditioningAutoTrim_MoveUpAfterProcedure, BooleanProperties["ProcedureAutoTrimMoveUpAfterProcedure"].Value.ToString(), Environment.NewLine);
 
-            sb.AppendFormat("{0} {1}{2}", CalroVex.RheologyWpfControls.Properties.RheologyWpfControls.ConditioningAutoTrim_MoveUpAfterProcedure, BooleanProperties["ProcedureAutoTrimEnableMotorLock"].Value.ToString(), Environment.NewLine);
+            sb.AppendFormat("{0} {1}{2}", CalroVex.RheologyWpfControls.Properties.RheologyWpfControls.ConditioningAutoTrim_EnableMotorLock, BooleanProperties["ProcedureAutoTrimEnableMotorLock"].Value.ToString(), Environment.NewLine);
         }
 
         /// <summary>
