@@ -257,7 +257,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
                     sb.AppendFormat(Resources.ToStringFormat_to_2, PropVariable("ProcedureInitialShearRate").ToString(), inheritRate, ((IValidatableProperty)ValidatableProperties["ProcedureFinalShearRate"]).Value.ToString() + " 1/s", Environment.NewLine);
                     break;
                 case (int)enumInitialShearRateInheritType.ArInitialShearRateSweepTypeStress:
-                    sb.AppendFormat(Resources.ToStringFormat_to_2, PropVariable("ProcedureInitialStress").ToString(), inheritRate, ((IValidatableProperty)ValidatableProperties["ProcedureFinalStress"]).Value.ToString() + @"rad/s", Environment.NewLine);
+                    sb.AppendFormat(Resources.ToStringFormat_to_2, PropVariable("ProcedureInitialStress").ToString(), inheritRate, ((IValidatableProperty)ValidatableProperties["ProcedureFinalStress"]).Value.ToString() + " " + PropUnits("ProcedureFinalStress"), Environment.NewLine);
                     break;
                 case (int)enumInitialShearRateInheritType.ArInitialShearRateSweepTypeFrequency:
                     sb.AppendFormat(Resources.ToStringFormat_to_2, PropVariable("ProcedureAngularVelocity").ToString(), inheritRate, ((IValidatableProperty)ValidatableProperties["ProcedureEndAngularVelocity"]).Value.ToString() + @"rad/s", Environment.NewLine);
@@ -417,7 +417,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
                         sb.AppendFormat("{0} {1}{2}", PropVariable("ProcedureStress").ToString(), PropValueUnits("ProcedureStress"), Environment.NewLine);
                     else
                     {                        
-                        sb.AppendFormat(Resources.ToStringFormat_to_2, PropVariable("ProcedureStress").ToString(), PropValueUnits("ProcedureStress"), ((IValidatableProperty)ValidatableProperties["ProcedureEndStress"]).Value.ToString() + " 1/s", Environment.NewLine);
+                        sb.AppendFormat(Resources.ToStringFormat_to_2, PropVariable("ProcedureStress").ToString(), PropValueUnits("ProcedureStress"), ((IValidatableProperty)ValidatableProperties["ProcedureEndStress"]).Value.ToString() + " " + PropUnits("ProcedureEndStress"), Environment.NewLine);
                         if (sweepType == (int)enumAmplitudeRampSweepTypeENUM.ArSweepTypeLinear)
                             BuildStringForRateLinearPointCountTypeSuperComboBox(sb);
                     }
