@@ -1642,7 +1642,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
             var linearGeometry = BooleanProperties["ProcedureLinearGeometryMode"].Value;
 
             // The rotational switch returns in every case, so the axial switch below runs only
-            // when linear geometry is on. Stress and torque have no thumbnail case and throw.
+            // when linear geometry is on. Any unhandled value throws.
             if (linearGeometry == false)
             {
                 switch (oscillationControlledVariable)
@@ -1662,6 +1662,14 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
                     //Strain Rate
                     case 3:
                         return PropValueUnits("ProcedureOscillatoryStrainRate");
+
+                    //Stress
+                    case 4:
+                        return PropValueUnits("ProcedureOscillatoryStress");
+
+                    //Torque
+                    case 5:
+                        return PropValueUnits("ProcedureOscillatoryTorque");
 
                     default:
                         throw CreateUnhandledSwitchException(oscillationControlledVariable);
@@ -1683,7 +1691,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
                     return PropValueUnits("ProcedureOscillatoryAxialDisplacement");
 
                 default:
-                    throw CreateUnhandledSwitchException(oscillationControlledVariable);
+                    throw CreateUnhandledSwitchException(oscillationAxialControlledVariable);
             }
         }
 
@@ -1814,7 +1822,7 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
                                 PropValueUnits("ProcedureEndOscillatoryAxialDisplacement"));
 
                         default:
-                            throw CreateUnhandledSwitchException(oscillationControlledVariable);
+                            throw CreateUnhandledSwitchException(oscillationAxialControlledVariable);
                     }
                 //Discrete Sweep
                 case 2:
