@@ -462,8 +462,8 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
         }
         
         /// <summary>
-        /// Used only for RampType 1. It accepts only 1 (stress) and 3 (torque). Any other value
-        /// throws here, including 0, which ToString prints as shear rate.
+        /// Used only for RampType 1. It accepts 0 (shear rate), 1 (stress) and 3 (torque). Any
+        /// other value throws here.
         /// </summary>
         private string BuildThumbnailStringForFlowControlledVariableSuperComboBox()
         {
@@ -471,6 +471,10 @@ namespace CalroVex.TartUI.AresWPFProcedureViewModels
 
             switch (variable)
             {
+                case 0:
+                {
+                    return PropValueUnits("ProcedureShearRate");
+                }
                 case 1:
                 {
                     return PropValueUnits("ProcedureStress");
