@@ -38,11 +38,10 @@ namespace CalroVex.AresLog.AresLogControls {
                             byte byteobj = (byte)obj;
                             return UseHex ? string.Format("0x{0}", byteobj.ToString("X")) : byteobj.ToString();
                         }
-                    // A USHORT is unboxed as uint, so this only works if the value arrives boxed
-                    // as uint; a boxed ushort gives "CastEx".
+                    // A USHORT is unboxed as ushort and then widened to uint.
                     case TartCast.UINT32: 
                     case TartCast.UINT16: {
-                            uint intobj = (uint)obj;
+                            uint intobj = (tc == TartCast.UINT16) ? (ushort)obj : (uint)obj;
                             return UseHex ? string.Format("0x{0}", intobj.ToString("X")) : intobj.ToString();
                         }
                     case TartCast.UINT64: {

@@ -69,9 +69,9 @@ namespace CalroVex.AresLog.AresLogControlsG3
                                 : ub.ToString();
                         case TartCast.UINT16: //-- ushort
                         case TartCast.UINT32: //-- uint
-                            // UInt16 shares this case and unboxes as uint, so a boxed ushort lands
-                            // in the InvalidCastException handler and shows "CastEx".
-                            uint ui = (uint)obj;
+                            // UInt16 shares this case; a boxed ushort is unboxed as ushort and then
+                            // widened to uint.
+                            uint ui = (tc == TartCast.UINT16) ? (ushort)obj : (uint)obj;
                             return (UseHex)
                                 ? String.Format("0x{0}", ui.ToString("X"))
                                 : ui.ToString();
