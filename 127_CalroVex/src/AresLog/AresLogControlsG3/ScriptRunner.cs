@@ -50,13 +50,15 @@ namespace CalroVex.AresLog.AresLogControlsG3
 		/// </summary>
 		public static void LaunchScript(ISuperTartDB tart, string scriptFileName)
 		{
-			// Stays null unless a .ise file compiles, and File.Exists(null) is false, so picking a
-			// .isi file directly runs nothing.
+			// Stays null unless a .ise file compiles or a .isi file is given directly, and
+			// File.Exists(null) is false.
 			string isiFile = null;
 
 			// Compile file.
 			if ((Path.GetExtension(scriptFileName).ToLower() == ".ise") && compileFile(scriptFileName))
 				isiFile = Path.ChangeExtension(scriptFileName, "ISI");
+			else if (Path.GetExtension(scriptFileName).ToLower() == ".isi")
+				isiFile = scriptFileName;
 
 			// Run file.
 			if (File.Exists(isiFile))
