@@ -39,6 +39,7 @@ namespace CalroVex.AresLog.AresLogControls
                     string path = System.IO.Path.GetDirectoryName(sfd.FileName);
                     // Everything below runs while holding lockFlag, including disk writes, so
                     // callers sharing it wait for the whole save.
+                    string combinedError = null;
                     lock (lockFlag)
                     {
                         // first save one matrix file:  <basename>.rad
@@ -52,9 +53,10 @@ namespace CalroVex.AresLog.AresLogControls
                             ZedPlotMatrix zpm = new ZedPlotMatrix(ppd);
                             zpm.SaveToRadFile(fn, deltaTime);
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
-                            // for now, ignore this
+                            // reported to the user once the lock is released
+                            combinedError = ex.Message;
                         }
 
                         // now save the buffers as individual files
@@ -66,6 +68,10 @@ namespace CalroVex.AresLog.AresLogControls
                             fn = System.IO.Path.Combine(path, name);
                             saveBuffer(fn, TartWrap.GetName(td), ppd[td]);
                         }
+                    }
+                    if (combinedError != null)
+                    {
+                        System.Windows.Forms.MessageBox.Show("The combined file " + radBaseName + ".rad could not be written: " + combinedError);
                     }
                 }
             }

@@ -38,6 +38,7 @@ namespace CalroVex.AresLog.AresLogControlsG3
                     string path = System.IO.Path.GetDirectoryName(sfd.FileName);
                     // Everything below runs while holding lockFlag, including disk writes, so
                     // callers sharing it wait for the whole save.
+                    string combinedError = null;
                     lock (lockFlag)
                     {
                         // first save one matrix file:  <basename>.rad
@@ -51,9 +52,10 @@ namespace CalroVex.AresLog.AresLogControlsG3
                             ZedPlotMatrix zpm = new ZedPlotMatrix(ppd);
                             zpm.SaveToRadFile(fn, deltaTime);
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
-                            // for now, ignore this
+                            // reported to the user once the lock is released
+                            combinedError = ex.Message;
                         }
 
                         // now save the buffers as individual files
@@ -65,6 +67,10 @@ namespace CalroVex.AresLog.AresLogControlsG3
                             fn = System.IO.Path.Combine(path, name);
                             saveBuffer(fn, TartWrap.GetName(td), ppd[td]);
                         }
+                    }
+                    if (combinedError != null)
+                    {
+                        System.Windows.Forms.MessageBox.Show("The combined file " + radBaseName + ".rad could not be written: " + combinedError);
                     }
                 }
             }
