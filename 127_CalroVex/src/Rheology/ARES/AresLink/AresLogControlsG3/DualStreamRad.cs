@@ -62,6 +62,8 @@ namespace CalroVex.Rheology.ARES.AresLink.AresLogControlsG3
       // Channel 0 reads the first stream file; any other channel value reads the second.
       string sourceFile = channel == 0 ? dataFile1 : dataFile2;
       string destFile = Path.GetTempFileName();
+      try
+      {
       // The point count is read before downloading and is passed on as the end of the range to
       // write.
       long pts = (Int64)tart.GetObject(channel == 0 ? TocDef.TRS_FLAT_POINT_COUNT1 : TocDef.TRS_FLAT_POINT_COUNT2);
@@ -74,7 +76,8 @@ namespace CalroVex.Rheology.ARES.AresLink.AresLogControlsG3
 
       // Connect blocks the calling UI thread until connected or timed out.
       sftp.Client.Connect();   // this is setup as a blocking call but does have a timeout.
-
+      try
+      {
 
       // Read file attributes to get the size
       long readFileSize = sftp.Client.GetAttributes(sourceFile).Size;
@@ -124,10 +127,23 @@ namespace CalroVex.Rheology.ARES.AresLink.AresLogControlsG3
         pd.DumpRangeRad(radFileName, destFile);  // write the whole file
 
       });
+      }
+      finally
+      {
+        sftp.CloseConnector();
+      }
+      }
+      catch (Exception ex)
+      {
+        msg.Append("Save to RAD failed: " + ex.Message);
+      }
+      finally
+      {
       // Runs after the background task finishes, because the temp file is still being read while
       // the data file is written.
       File.Delete(destFile);
       msg.Append("Delete temp file: " + destFile);
+      }
     }
   
   }
