@@ -116,9 +116,9 @@ namespace CalroVex.Rheology.ARES.AresLink.AresLogControlsG3
             }
             watch.Stop();
             long elapsedTime = (long)watch.ElapsedMilliseconds;
-            // Divides by whole milliseconds, so a write taking under 1 ms throws
-            // DivideByZeroException.
-            long rate = 1000 * iCount / elapsedTime ;
+            // Divides by whole milliseconds, counting a write taking under 1 ms as
+            // 1 ms.
+            long rate = 1000 * iCount / Math.Max(1L, elapsedTime) ;
 
             Msg.Append("Filewrite Elapsed time: " + (0.001 * watch.ElapsedMilliseconds).ToString() + " [s] for " + iCount.ToString("N0") + " points rate: " + rate.ToString("N0") + " pps");
 
