@@ -332,9 +332,11 @@ namespace CalroVex.TextImport
                 valueGuid = DummyGuid;
             }
 
-            // A GUID not in the list passed to SetHeaderDataSource has no row in the drop-down's
-            // data table, so it is stored as the dummy instead.
-            if (valueGuid != DummyGuid && !_variableGuidList.Contains(valueGuid))
+            // A GUID not in the list passed to SetHeaderDataSource, or unknown to the variable
+            // manager, has no row in the drop-down's data table, so it is stored as the dummy
+            // instead.
+            if (valueGuid != DummyGuid &&
+                (!_variableGuidList.Contains(valueGuid) || VariablesManager.Instance.FindVariable(valueGuid) == null))
             {
                 valueGuid = DummyGuid;
             }
