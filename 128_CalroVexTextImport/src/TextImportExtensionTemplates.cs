@@ -24,6 +24,7 @@ namespace CalroVex.TextImport
         private static Dictionary<string, ExtensionTemplateSet> _cache;
         private static readonly object CacheLock = new object();
         private static readonly object UsedExtensionsLock = new object();
+        private static readonly object UpdateLock = new object();
 
         /// <summary>Returns the shared file path used for saving and loading (2-template format).</summary>
         public static string GetSharedFilePath()
@@ -72,7 +73,7 @@ namespace CalroVex.TextImport
                     }
                 }
                 catch (SerializationException) { /* ignore */ }
-                catch (IOException) { /* ignore */ }
+                catch (IOException) { return new Dictionary<string, ExtensionTemplateSet>(); /* busy: no migration, nothing cached */ }
                 catch (InvalidCastException) { /* ignore: file may be old format */ }
             }
 
@@ -229,36 +230,39 @@ namespace CalroVex.TextImport
             // replaces "Template 1" and takes the new spelling.
             var name = string.IsNullOrWhiteSpace(templateName) ? "Default" : templateName.Trim();
 
-            var dict = Load();
-            dict.TryGetValue(key, out var existingSet);
-            var newTemplates = new List<NamedTemplateEntry>();
-            if (existingSet?.Templates != null)
+            lock (UpdateLock)
             {
-                foreach (var e in existingSet.Templates)
+                var dict = Load();
+                dict.TryGetValue(key, out var existingSet);
+                var newTemplates = new List<NamedTemplateEntry>();
+                if (existingSet?.Templates != null)
                 {
-                    // Null entries are dropped when the list is rebuilt.
-                    if (e == null) continue;
-                    if (string.Equals(e.Name, name, StringComparison.OrdinalIgnoreCase))
-                        newTemplates.Add(new NamedTemplateEntry { Name = name, Template = template });
-                    else
-                        newTemplates.Add(new NamedTemplateEntry { Name = e.Name, Template = e.Template });
+                    foreach (var e in existingSet.Templates)
+                    {
+                        // Null entries are dropped when the list is rebuilt.
+                        if (e == null) continue;
+                        if (string.Equals(e.Name, name, StringComparison.OrdinalIgnoreCase))
+                            newTemplates.Add(new NamedTemplateEntry { Name = name, Template = template });
+                        else
+                            newTemplates.Add(new NamedTemplateEntry { Name = e.Name, Template = e.Template });
+                    }
                 }
+                // Adds the template when no entry with this name was replaced above; new names go at
+                // the end of the list.
+                if (!newTemplates.Any(e => string.Equals(e.Name, name, StringComparison.OrdinalIgnoreCase)))
+                    newTemplates.Add(new NamedTemplateEntry { Name = name, Template = template });
+
+                var set = new ExtensionTemplateSet { Templates = newTemplates };
+                // The saved template becomes the default when asked or when it is the only one;
+                // otherwise the previous default is kept even if it is null, and the first entry is
+                // used only when there was no previous set.
+                set.DefaultTemplateName = setAsDefault || newTemplates.Count == 1
+                    ? name
+                    : existingSet?.DefaultTemplateName ?? (newTemplates.Count > 0 ? newTemplates[0].Name : null);
+
+                dict[key] = set;
+                return TrySave(dict);
             }
-            // Adds the template when no entry with this name was replaced above; new names go at
-            // the end of the list.
-            if (!newTemplates.Any(e => string.Equals(e.Name, name, StringComparison.OrdinalIgnoreCase)))
-                newTemplates.Add(new NamedTemplateEntry { Name = name, Template = template });
-
-            var set = new ExtensionTemplateSet { Templates = newTemplates };
-            // The saved template becomes the default when asked or when it is the only one;
-            // otherwise the previous default is kept even if it is null, and the first entry is
-            // used only when there was no previous set.
-            set.DefaultTemplateName = setAsDefault || newTemplates.Count == 1
-                ? name
-                : existingSet?.DefaultTemplateName ?? (newTemplates.Count > 0 ? newTemplates[0].Name : null);
-
-            dict[key] = set;
-            return TrySave(dict);
         }
 
         /// <summary>
@@ -278,31 +282,34 @@ namespace CalroVex.TextImport
             var key = NormalizeExtension(extension);
             if (string.IsNullOrEmpty(key) || string.IsNullOrWhiteSpace(templateName))
                 return false;
-            var dict = Load();
-            // Returns false for a missing extension or a name not found, so callers cannot tell
-            // "not found" from a failed save by the result alone.
-            if (!dict.TryGetValue(key, out var set) || set?.Templates == null)
-                return false;
-            var name = templateName.Trim();
-            var newTemplates = set.Templates.Where(t => t != null && !string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();
-            if (newTemplates.Count == set.Templates.Count)
-                return false; // Not found
-            // Removing the last template drops the extension entirely, so it no longer counts as
-            // having templates.
-            if (newTemplates.Count == 0)
+            lock (UpdateLock)
             {
-                dict.Remove(key);
+                var dict = Load();
+                // Returns false for a missing extension or a name not found, so callers cannot tell
+                // "not found" from a failed save by the result alone.
+                if (!dict.TryGetValue(key, out var set) || set?.Templates == null)
+                    return false;
+                var name = templateName.Trim();
+                var newTemplates = set.Templates.Where(t => t != null && !string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();
+                if (newTemplates.Count == set.Templates.Count)
+                    return false; // Not found
+                // Removing the last template drops the extension entirely, so it no longer counts as
+                // having templates.
+                if (newTemplates.Count == 0)
+                {
+                    dict.Remove(key);
+                }
+                else
+                {
+                    // When the removed template was the default, the first remaining entry becomes the
+                    // default.
+                    var newDefault = string.Equals(set.DefaultTemplateName, name, StringComparison.OrdinalIgnoreCase)
+                        ? newTemplates[0].Name
+                        : set.DefaultTemplateName;
+                    dict[key] = new ExtensionTemplateSet { Templates = newTemplates, DefaultTemplateName = newDefault };
+                }
+                return TrySave(dict);
             }
-            else
-            {
-                // When the removed template was the default, the first remaining entry becomes the
-                // default.
-                var newDefault = string.Equals(set.DefaultTemplateName, name, StringComparison.OrdinalIgnoreCase)
-                    ? newTemplates[0].Name
-                    : set.DefaultTemplateName;
-                dict[key] = new ExtensionTemplateSet { Templates = newTemplates, DefaultTemplateName = newDefault };
-            }
-            return TrySave(dict);
         }
 
         private static bool TrySave(Dictionary<string, ExtensionTemplateSet> dict)
