@@ -43,7 +43,7 @@ namespace CalroVex.RheologyWpfControls.TrueWPFBindings.WPFControls
     /// </summary>
     private void OnTargetUpdated(object sender, DataTransferEventArgs args)
 		{
-			if (this.LimitScalar != null)
+			if (this.LimitScalar != null && this.Scalar != null)
 			{
 				TextBoxControl.Text = LimitScalar.SelectedScalar.Format(Scalar.DoubleValue, this.Preference, null, false);
 			}

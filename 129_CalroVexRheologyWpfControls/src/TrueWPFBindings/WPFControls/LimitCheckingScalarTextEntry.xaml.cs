@@ -45,8 +45,8 @@ namespace CalroVex.RheologyWpfControls.TrueWPFBindings.WPFControls {
         /// </summary>
         private void OnTargetUpdated(object sender, System.Windows.Data.DataTransferEventArgs args) {
             
-            // Scalar is not checked for null here, so a set LimitScalar with a null Scalar throws.
-            if (LimitScalar != null) {
+            // The text is refreshed only when both LimitScalar and Scalar are set.
+            if (LimitScalar != null && Scalar != null) {
                 TextBoxControl.Text = FormatDouble(Scalar.DoubleValue);
             }
         }

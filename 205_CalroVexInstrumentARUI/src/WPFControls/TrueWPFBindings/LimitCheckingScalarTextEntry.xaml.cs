@@ -98,7 +98,7 @@ namespace CalroVex.InstrumentARUI.WPFControls.TrueWPFBindings
         /// </summary>
         private void OnTargetUpdated(object sender, DataTransferEventArgs args)
         {
-            if (this.LimitScalar != null)
+            if (this.LimitScalar != null && this.Scalar != null)
             {
                 IVariableDisplay variableDisplay = this.LimitScalar.SelectedScalar;
                 if (variableDisplay != null)
