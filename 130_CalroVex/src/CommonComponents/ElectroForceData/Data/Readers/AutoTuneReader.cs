@@ -74,10 +74,10 @@ public static class AutoTuneReader
 
         var remainingBytes = expectedSize - size;
         // The byte count of the sweep array. For example, 5 sweeps need 40 bytes.
-        var requiredBytes = freqSweepCount * sizeof(double);
+        var requiredBytes = (long)freqSweepCount * sizeof(double);
         // The count comes from the file, so it is checked against the remaining bytes before the
         // array is allocated.
-        if (remainingBytes < requiredBytes)
+        if (freqSweepCount < 0 || remainingBytes < requiredBytes)
         {
             throw new ArgumentException($"Failed to read frequency sweep data. Expected {requiredBytes}b, found {remainingBytes}b.", nameof(block.Data));
         }
