@@ -92,6 +92,11 @@ public static class DataAcqSetupBlockWaveReader
         DataReadHelper.AssertMinimumBytes(sizeof(int), "LevelCrossingChannelSetup", reader);
 
         var count = reader.ReadInt32();
+        if (count < 0 || count > (reader.BaseStream.Length - reader.BaseStream.Position) / (sizeof(int) + sizeof(double)))
+        {
+            throw new InvalidDataException($"Invalid LevelCrossingChannelSetup channel count {count}.");
+        }
+
         // For example, 3 channels need 12 bytes of modes plus 24 bytes of thresholds, 36 in all.
         var outputModeSize = count * sizeof(int);
         var enabledThresholdSize = count * sizeof(double);
