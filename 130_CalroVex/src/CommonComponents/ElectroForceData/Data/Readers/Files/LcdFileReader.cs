@@ -184,8 +184,8 @@ namespace CalroVex.CommonComponents.ElectroForceData.Data.Readers.Files
         /// </summary>
         private void ClearData()
         {
-            _experimentData = new List<List<double>>(_scanInfo.ChannelCount);
-            for (int i=0; i<_scanInfo.ChannelCount; i++)
+            _experimentData = new List<List<double>>(_scanInfo?.ChannelCount ?? 0);
+            for (int i=0; i<(_scanInfo?.ChannelCount ?? 0); i++)
             {
                 _experimentData.Add(new List<double>());
             }

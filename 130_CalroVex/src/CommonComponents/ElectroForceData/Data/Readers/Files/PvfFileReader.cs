@@ -86,8 +86,8 @@ namespace CalroVex.CommonComponents.ElectroForceData.Data.Readers.Files
 
         private void ClearData()
         {
-            _experimentData = new List<List<double>>(2*_scanInfo.ChannelCount);
-            for (int i = 0; i < _scanInfo.ChannelCount; i++)
+            _experimentData = new List<List<double>>(2*(_scanInfo?.ChannelCount ?? 0));
+            for (int i = 0; i < (_scanInfo?.ChannelCount ?? 0); i++)
             {
                 _experimentData.Add(new List<double>());
                 _experimentData.Add(new List<double>());

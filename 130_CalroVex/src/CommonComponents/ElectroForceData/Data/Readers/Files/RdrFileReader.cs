@@ -68,17 +68,17 @@ namespace CalroVex.CommonComponents.ElectroForceData.Data.Readers.Files
 
         private void ClearData()
         {
-            // Needs scan info; with no scan info block, this throws after the data has been
-            // collected. The time seed is not reset, so a second call continues the previous time
-            // axis.
-            _experimentData = new List<List<double>>(_scanInfo.ChannelCount);
+            // With no scan info block, the data lists are left empty. The time seed is reset, so a
+            // second call starts its time axis at zero.
+            _experimentData = new List<List<double>>(_scanInfo?.ChannelCount ?? 0);
 
-            for (var i = 0; i < _scanInfo.ChannelCount; i++)
+            for (var i = 0; i < (_scanInfo?.ChannelCount ?? 0); i++)
             {
                 _experimentData.Add(new List<double>());
             }
 
             _experimentTime = new List<double>();
+            _experimentTimeSeed = 0;
         }
 
         private void ReadChannelData(EsgDataBlock block)
@@ -104,9 +104,10 @@ namespace CalroVex.CommonComponents.ElectroForceData.Data.Readers.Files
 
             _experimentTime.AddRange(timeSeries);
             
-            // Last() throws when nothing has been collected yet, such as a first block with zero
+            // Skipped when nothing has been collected yet, such as a first block with zero
             // points.
-            _experimentTimeSeed = _experimentTime.Last() + timePerPoint;
+            if (_experimentTime.Count > 0)
+                _experimentTimeSeed = _experimentTime.Last() + timePerPoint;
 
             // "data" contains one dataset per channel.
             // We need one dataset per channel in the final output (e.g. 1 channel, 1 dataset)
