@@ -111,12 +111,17 @@ namespace CalroVex.CommonComponents.ElectroForceData.Data.Readers.Files
             if (data != null)
             {
                 // The reader may return null when the bytes so far hold no complete point; then
-                // neither counter moves.
+                // the point counter does not move.
                 GatherPartialData(data, _totalPointsProcessed.Value);
                 _totalPointsProcessed += data.DataColumns.First().Count;
-                // Only bytes that produced data are counted, so bytes held back by a null result
-                // are not counted until a later read returns data.
-                _totalBytesProcessed += block.Data.Length;
+            }
+
+            // Every byte handed to the reader is counted, whether or not it produced data yet.
+            _totalBytesProcessed += block.Data.Length;
+
+            if (_totalBytesProcessed == _totalBlockLength)
+            {
+                FinishPartialRead();
             }
         }
 
@@ -140,14 +145,15 @@ namespace CalroVex.CommonComponents.ElectroForceData.Data.Readers.Files
             {
                 GatherPartialData(data, _totalPointsProcessed.Value);
                 _totalPointsProcessed += data.DataColumns.First().Count;
-                _totalBytesProcessed += block.Data.Length;
+            }
 
-                // The sequence only closes on an exact match of the byte count; buffered cycles
-                // stay in use for every piece until then.
-                if (_totalBytesProcessed == _totalBlockLength)
-                {
-                    FinishPartialRead();
-                }
+            _totalBytesProcessed += block.Data.Length;
+
+            // The sequence only closes on an exact match of the byte count; buffered cycles
+            // stay in use for every piece until then.
+            if (_totalBytesProcessed == _totalBlockLength)
+            {
+                FinishPartialRead();
             }
         }
 
@@ -400,10 +406,11 @@ namespace CalroVex.CommonComponents.ElectroForceData.Data.Readers.Files
 
         private void BufferCycleCounts(uint[] cycles)
         {
+            _bufferedCycles.Clear();
             for (var i = 0; i < cycles.Length; i++)
             {
-                // Stored 1-based: the first element of cycles becomes mover 1. Cycles add up if
-                // several time stamp blocks come before a data block.
+                // Stored 1-based: the first element of cycles becomes mover 1. The latest time
+                // stamp block replaces any cycles buffered before it.
                 _bufferedCycles.Add((i + 1, cycles[i]));
             }
         }
