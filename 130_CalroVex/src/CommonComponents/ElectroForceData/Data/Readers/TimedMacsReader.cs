@@ -13,8 +13,8 @@ namespace CalroVex.CommonComponents.ElectroForceData.Data.Readers
         /// This is the size the block must reach before any field is read. The read below pulls
         /// fields one after another, so the stored layout and this size must change together.
         /// </summary>
-        public const uint MinimumSize = 87;
-        private const uint TotalBoolSize = 3;
+        public const uint MinimumSize = 88;
+        private const uint TotalBoolSize = 4;
         private const uint TotalFloatSize = 80;
         private const uint TotalIntSize = 4;
 
