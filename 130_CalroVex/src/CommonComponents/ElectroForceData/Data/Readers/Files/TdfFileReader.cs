@@ -118,6 +118,8 @@ namespace CalroVex.CommonComponents.ElectroForceData.Data.Readers.Files
         private void ReadCountStamp(EsgDataBlock block)
         {
             (short moverNumber, uint cycleCount) = new CountStampReader(block).ReadCountStamp();
+            // A later count for the same mover replaces the one still buffered.
+            _bufferedCycleCounts.RemoveAll(c => c.moverNumber == moverNumber);
             _bufferedCycleCounts.Add((moverNumber, cycleCount));
         }
 

@@ -87,7 +87,10 @@ namespace CalroVex.CommonComponents.ElectroForceData.Data.Readers.V2
                         {
                             // Counts are only buffered here. They are applied to the next appended
                             // points and discarded when a chunk is emitted.
-                            _bufferedCycleCounts.Add(new CountStampReader(block).ReadCountStamp());
+                            (short, uint) countStamp = new CountStampReader(block).ReadCountStamp();
+                            // A later count for the same mover replaces the one still buffered.
+                            _bufferedCycleCounts.RemoveAll(c => c.Item1 == countStamp.Item1);
+                            _bufferedCycleCounts.Add(countStamp);
                             break;
                         }
                     case EsgBlockType.Time_Stamp:

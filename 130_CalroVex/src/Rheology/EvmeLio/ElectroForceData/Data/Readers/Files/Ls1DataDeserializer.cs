@@ -277,7 +277,9 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data.Readers.Files
         {
             (short index, uint cycleCount) count = new CountStampReader(block).ReadCountStamp();
             // Counts are buffered until the next channel data arrives. They are then repeated once
-            // per data point for their mover.
+            // per data point for their mover. A later count for the same mover replaces the one
+            // still buffered.
+            _bufferedCycleCounts.RemoveAll(c => c.Item1 == count.index);
             _bufferedCycleCounts.Add(count);
         }
 
