@@ -29,8 +29,8 @@ namespace CalroVex.CommonComponents.ElectroForceData.Readers.V2;
 /// thread-safe. Create one instance per stream you intend to read.
 /// </para>
 /// <para>
-/// The reader never seeks backwards and never modifies the input stream's position
-/// outside the documented behavior. This means it is safe to call repeatedly on a
+/// The reader seeks backwards only to the start of an incomplete non-data block and never
+/// modifies the input stream's position outside the documented behavior. This means it is safe to call repeatedly on a
 /// stream as new bytes arrive.
 /// </para>
 /// </remarks>
@@ -156,8 +156,9 @@ public sealed class EsgBlockStreamReader
                 }
                 else
                 {
-                    // Non-data blocks can't be forwarded piecemeal. Report the start
+                    // Non-data blocks can't be forwarded piecemeal. Rewind to and report the start
                     // of this block so the consumer can resume there.
+                    stream.Position = absoluteBlockStart;
                     yield return BlockStreamResult.ForHalt(HaltReason.NeedMoreBytesForBlock, absolutePosition);
                 }
 
