@@ -74,7 +74,15 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
         {
             _cachedData.Clear();
             _totalCachedChunks = 0;
-            _phase = PeakValleyAlgorithmStep.Finished;
+            _cycleCount = 0;
+            IsBufferLimitExceeded = false;
+            _nextSearchValue = 0;
+            _nextSearchLocation = default(CacheLocation);
+            _lowerBoundCycleLocation = default(CacheLocation);
+            _lastCommandPeakLocation = null;
+            _lastCommandValleyLocation = null;
+            _searchingForPeak = false;
+            _phase = PeakValleyAlgorithmStep.Start;
         }
 
         /// <summary>
@@ -149,12 +157,24 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
             _cachedData.Last.Value.Sections.Add(data);
             _totalCachedChunks++;
 
-            // When the limit is passed, buckets before the current search bucket are dropped
-            // first. Analysis is abandoned only if the data still exceeds the limit after that,
+            // When the limit is passed, buckets before the earliest bucket still referenced by the
+            // search cursor, the cycle lower bound or a stored turning point are dropped first.
+            // Analysis is abandoned only if the data still exceeds the limit after that,
             // which means a single unfinished search spans too many chunks.
             if (_totalCachedChunks > MaxBufferedChunks)
             {
-                ClearSurpassedData(_nextSearchLocation.BucketId);
+                int keepBucketId = Math.Min(_nextSearchLocation.BucketId, _lowerBoundCycleLocation.BucketId);
+                if (_lastCommandPeakLocation.HasValue)
+                {
+                    keepBucketId = Math.Min(keepBucketId, _lastCommandPeakLocation.Value.BucketId);
+                }
+
+                if (_lastCommandValleyLocation.HasValue)
+                {
+                    keepBucketId = Math.Min(keepBucketId, _lastCommandValleyLocation.Value.BucketId);
+                }
+
+                ClearSurpassedData(keepBucketId);
                 RecountCachedChunks();
 
                 if (_totalCachedChunks > MaxBufferedChunks)

@@ -52,9 +52,12 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
         {
             _cachedData.Clear();
             _totalCachedChunks = 0;
-            // Leaves the phase at Finished, so later reads cache data but emit nothing. The
-            // cursor, bounds, cycle counter and buffer-limit flag are not reset here.
-            _phase = PeakValleyAlgorithmStep.Finished;
+            // The next chunk seeds the cursor and lower bound again, and Start sets the direction.
+            _cycleCount = 0;
+            IsBufferLimitExceeded = false;
+            _bounds.LastCommandPeakLocation = null;
+            _bounds.LastCommandValleyLocation = null;
+            _phase = PeakValleyAlgorithmStep.Start;
         }
         
         public IEnumerable<CycleAnalysisResults?> ReadPvCycleData(ICycleData data)
@@ -470,7 +473,7 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
                 rawData,
                 channelPvPoints);
 
-            // Cycle numbers start at zero and keep counting across Clear.
+            // Cycle numbers start at zero, and again after Clear.
             var emittedCycleNo = _cycleCount;
             _cycleCount++;
             return new CycleAnalysisResults((pvData, stamp, rawData), emittedCycleNo);
