@@ -127,9 +127,9 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
 
             if (_totalCachedChunks > MaxBufferedChunks)
             {
-                // Keeps the cursor's bucket and everything after it, because those rows are still
-                // needed by the search.
-                ClearSurpassedData(_cursor.BucketId);
+                // Keeps the current cycle's lower-bound bucket and everything after it, because
+                // those rows are still needed by the search and the next emit.
+                ClearSurpassedData(_bounds.LowerBound.BucketId);
                 RecountCachedChunks();
                 if (_totalCachedChunks > MaxBufferedChunks)
                 {
