@@ -311,7 +311,7 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data
         /// </summary>
         public void FinishIndex()
         {
-            if (!_stopIndexing)
+            if (!_stopIndexing && _previousStamp.HasValue)
             {
                 // Flushes the group still open when indexing ends. This runs only if at least one
                 // stamp was recorded and indexing was not stopped.
