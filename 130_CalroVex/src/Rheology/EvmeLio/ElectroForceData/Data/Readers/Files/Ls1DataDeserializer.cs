@@ -80,6 +80,13 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data.Readers.Files
                         break;
                     case EsgBlockType.Data_Block_Begin:
                         BeginReadingChannelData(block);
+                        if(_totalBytesProcessed == _totalBlockLength)
+                        {
+                            FinishPartialRead();
+                            var beginData = CollectData();
+                            ClearData();
+                            yield return beginData;
+                        }
                         break;
                     case EsgBlockType.Data_Block_Partial:
                         ContinueReadingPartialChannelData(block);
