@@ -13,9 +13,9 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Data.Readers
 
         public static RectangularSpecimen Read(EsgDataBlock block)
         {
-            // The minimum size passed here is 0, so a short block gets through this check and
-            // fails only when BinaryReader runs past the end of the data.
-            DataReadHelper.ValidateBlock(block, EsgBlockType.RectangularGeom, 0);
+            // The minimum size passed here is the expected block size, so a short block is
+            // rejected by this check before any data is read.
+            DataReadHelper.ValidateBlock(block, EsgBlockType.RectangularGeom, ExpectedSize);
 
             var buffer = block.Data;
             
