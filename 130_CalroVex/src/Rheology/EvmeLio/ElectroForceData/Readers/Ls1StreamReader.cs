@@ -124,7 +124,7 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Readers
                             byte[] data = reader.ReadBytes(bytesToRead);
                             // Whole block in one piece. The last argument is the block's declared
                             // data length.
-                            yield return new EsgDataBlock(blockType, data, _currentBlockOffset.Value, bytesToRead);
+                            EsgDataBlock wholeBlock = new EsgDataBlock(blockType, data, _currentBlockOffset.Value, bytesToRead);
 
                             // The block is complete, so the per-block fields are reset before the
                             // next header is read.
@@ -132,14 +132,16 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Readers
                             _currentBlockId = null;
                             _currentBlockLength = null;
                             _currentBlockOffset = null;
+                            yield return wholeBlock;
                         }
                         else if (CanForwardPartialData(blockType)) {
                             //The block's data length exceeds the current stream, see if we can retrieve and return partial data
                             byte[] data = reader.ReadBytes((int)bytesRemainingInStream);
-                            yield return new EsgDataBlock(EsgBlockType.Data_Block_Begin, data, _currentBlockOffset.Value, _currentBlockLength.Value);
+                            EsgDataBlock beginBlock = new EsgDataBlock(EsgBlockType.Data_Block_Begin, data, _currentBlockOffset.Value, _currentBlockLength.Value);
 
                             _currentBlockBytesRead = _currentBlockBytesRead.Value + data.Length;
                             _state = Ls1StreamState.InsidePartialData;
+                            yield return beginBlock;
                         }
                         else {
                             //If we can't forward the output block as partial data, we need to build up
@@ -186,12 +188,13 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Readers
                             // The emitted block takes the buffer array itself. The field is then
                             // set to null, so the next block gets a new array rather than
                             // overwriting this one.
-                            yield return new EsgDataBlock(blockType, _dataBuffer, _currentBlockOffset.Value, _currentBlockLength.Value);
+                            EsgDataBlock bufferedBlock = new EsgDataBlock(blockType, _dataBuffer, _currentBlockOffset.Value, _currentBlockLength.Value);
 
                             //Reset the stream state to processing the next block
                             ClearBlockState();
                             _dataBuffer = null;
                             _state = Ls1StreamState.OutsideBlock;
+                            yield return bufferedBlock;
                         }
                         else {
                             //We have enough stream data to continue buffering, but we've not yet buffered enough to satisfy
@@ -216,7 +219,7 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Readers
                         byte[] partialData = reader.ReadBytes((int)totalBytesToRead);
                         // Every partial chunk carries the full declared block length, so the
                         // consumer can tell when the block is complete.
-                        yield return new EsgDataBlock(EsgBlockType.Data_Block_Partial, partialData, currentBlockOffset, _currentBlockLength.Value);
+                        EsgDataBlock partialBlock = new EsgDataBlock(EsgBlockType.Data_Block_Partial, partialData, currentBlockOffset, _currentBlockLength.Value);
 
                         //Increment the bytes read for the current block
                         _currentBlockBytesRead = _currentBlockBytesRead.Value + partialData.Length;
@@ -228,6 +231,7 @@ namespace CalroVex.Rheology.EvmeLio.ElectroForceData.Readers
                             ClearBlockState();
                             _state = Ls1StreamState.OutsideBlock;
                         }
+                        yield return partialBlock;
                     }
 
                 }
