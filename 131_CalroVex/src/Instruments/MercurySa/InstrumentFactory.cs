@@ -23,9 +23,9 @@ namespace CalroVex.Instruments.MercurySa
                     throw new Exception(Resources.InstrumentConnectionError);
                 }
 
-                // Online, a connection that has a user level but is not a monitor session is
+                // Online, a connection that has a user level but only a monitor session is
                 // rejected as a second master.
-                if (instAccess.offline == false && instrument.UserLevel != UserLevels.None && instrument.TheMercuryInstrument.ConnectedAs != MercuryDeviceSupport.ConnectAs.Monitor)
+                if (instAccess.offline == false && instrument.UserLevel != UserLevels.None && instrument.TheMercuryInstrument.ConnectedAs == MercuryDeviceSupport.ConnectAs.Monitor)
                 {
                     instrument.TheMercuryInstrument.Disconnect();
                     throw new Exception("A MASTER CONNECTION ALREADY EXISTS!");
