@@ -205,9 +205,9 @@ namespace CalroVex.Mercury.SAUI.CalibrationDocuments.HumidityCalibration
                 stb.Append(Resources.Standard).Append(" : ").AppendLine(element.Value.Standard.UserName);
                 stb.Append("User Deliq Pt").Append(" : ").AppendLine(element.Value.Standard.UserDeliquescencePoint.ToString(CultureInfo.CurrentCulture));
                 stb.Append("Measured Deliq Pt").Append(" : ").AppendLine(element.Value.MeasuredDeliqPt.ToString(CultureInfo.CurrentCulture));
-                // The printed error is user minus measured, the opposite sign of ErrorMeasured set
-                // after a rerun (measured minus user).
-                stb.Append("Error Measured").Append(" : ").AppendLine((element.Value.Standard.UserDeliquescencePoint - element.Value.MeasuredDeliqPt).ToString(CultureInfo.CurrentCulture));
+                // The printed error is measured minus user, the same sign as ErrorMeasured set
+                // after a rerun.
+                stb.Append("Error Measured").Append(" : ").AppendLine((element.Value.MeasuredDeliqPt - element.Value.Standard.UserDeliquescencePoint).ToString(CultureInfo.CurrentCulture));
             }
             return stb.ToString();
         }
@@ -245,9 +245,9 @@ namespace CalroVex.Mercury.SAUI.CalibrationDocuments.HumidityCalibration
 
             // Expects a zone comment holding "Humidity" with at least three comma fields, the
             // second and third being the left and right limits; a missing comment or a short list
-            // throws. Parsing uses the current culture.
+            // throws. Parsing uses the invariant culture.
             var startAndEnd =(zone.GetComments().Find((x) => x.Contains("Humidity"))).Split(new char[] { ',' });
-            ShowSignalMaxExperiment(xVariable , yVariable, humidCalData.ResultFileProcedureGuid, Double.Parse(startAndEnd[1]), Double.Parse(startAndEnd[2]));
+            ShowSignalMaxExperiment(xVariable , yVariable, humidCalData.ResultFileProcedureGuid, Double.Parse(startAndEnd[1], CultureInfo.InvariantCulture), Double.Parse(startAndEnd[2], CultureInfo.InvariantCulture));
         }
 
         private void ShowSignalMaxExperiment(Guid xVariable, Guid yVariable, Guid fileProcedureId, double leftLimit, double rightLimit)
@@ -348,7 +348,7 @@ namespace CalroVex.Mercury.SAUI.CalibrationDocuments.HumidityCalibration
                     }
                     // InstrumentService can be null here when neither instrument cast in the
                     // constructor matched.
-                    if (InstrumentService.IsConnected)
+                    if (InstrumentService != null && InstrumentService.IsConnected)
                     {
                         AppliedPressed = false;
                     }
