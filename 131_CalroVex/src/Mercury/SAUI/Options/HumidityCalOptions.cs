@@ -75,6 +75,7 @@ namespace CalroVex.Mercury.SAUI.Options
                     TAMessageBox.Show(CalroVex.Utils.MainApp.App.MainForm, Resources.BadStandardNameTitle,
                         Resources.DuplicateStandardName, MessageBoxIcon.Error);
                 });
+                FillRow(e.RowIndex, mainPanel.ModifiedList.ElementAt(e.RowIndex));
                 return;
             }
             var valObj = standardsGrid[e.ColumnIndex, e.RowIndex].Value;
@@ -184,11 +185,13 @@ namespace CalroVex.Mercury.SAUI.Options
 
         private void paintHidden(DataGridViewCellPaintingEventArgs e)
         {
-            e.Graphics.FillRectangle(new SolidBrush(standardsGrid.BackgroundColor), e.CellBounds);
+            using (var brush = new SolidBrush(standardsGrid.BackgroundColor))
+                e.Graphics.FillRectangle(brush, e.CellBounds);
             var borderRect = e.CellBounds;
             borderRect.Width -= 1;
             borderRect.Height -= 1;
-            e.Graphics.DrawRectangle(new Pen(standardsGrid.GridColor), borderRect);
+            using (var pen = new Pen(standardsGrid.GridColor))
+                e.Graphics.DrawRectangle(pen, borderRect);
             e.Handled = true;
         }
 
@@ -294,16 +297,16 @@ namespace CalroVex.Mercury.SAUI.Options
                                 var src = mainPanel.ModifiedList.ElementAt(iRow);
                                 mainPanel.ModifiedList.Remove(src);
                                 mainPanel.ModifiedList.Add(ms);
+                                FillStandards();
+                                return;
                             }
                         }
                         break;
 
                     case iDeliqPt:
                         float nv;
-                        // When parsing fails, nv is 0 and that 0 is stored, because TryParse never
-                        // gives NaN on failure.
-                        float.TryParse(valStr, out nv);
-                        if (!float.IsNaN(nv))
+                        // When parsing fails, nothing is stored and the row shows the old point again.
+                        if (float.TryParse(valStr, out nv) && !float.IsNaN(nv))
                         {
                             ms.UserDeliquescencePoint = nv;
                             if (isUserRow(iRow))
