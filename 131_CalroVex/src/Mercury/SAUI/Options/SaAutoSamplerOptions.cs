@@ -193,9 +193,9 @@ namespace CalroVex.Mercury.SAUI.Options
         {
             if (_panPunchCBModified)
             {
-                // A disabled checkbox means a 10-pan tray is selected; in that case pan punch is
-                // always saved as disabled, whatever the box shows.
-                _asNode.PanPunchDisable = PanPunchCB.Enabled ? PanPunchCB.Checked : true;
+                // When a 10-pan tray is selected, pan punch is always saved as disabled, whatever
+                // the box shows.
+                _asNode.PanPunchDisable = (string)TrayTypeCombo.SelectedItem != Resources.Pan10 ? PanPunchCB.Checked : true;
 
                 _notificationService.LogDebugMessage("Options Changed: Pan Punch enable to: " + !_asNode.PanPunchDisable, false, null);
             }
@@ -229,7 +229,10 @@ namespace CalroVex.Mercury.SAUI.Options
             if (disposing)
             {
                 components?.Dispose();
-                _saInstrument.Cortex.PropertyChanged -= CortexOnPropertyChanged;
+                if (_saInstrument != null)
+                {
+                    _saInstrument.Cortex.PropertyChanged -= CortexOnPropertyChanged;
+                }
             }
             base.Dispose(disposing);
         }
