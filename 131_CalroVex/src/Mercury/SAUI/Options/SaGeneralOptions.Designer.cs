@@ -906,7 +906,10 @@ namespace CalroVex.Mercury.SAUI.Options
                 this.lowWeightRB.CheckedChanged -= this.lowWeightRB_CheckedChanged;
                 this.highWeightRB.CheckedChanged -= this.highWeightRB_CheckedChanged;
 
-                _saInstrument.Cortex.PropertyChanged -= CortexOnPropertyChanged;
+                if (_saInstrument != null)
+                {
+                    _saInstrument.Cortex.PropertyChanged -= CortexOnPropertyChanged;
+                }
             }
 
             base.Dispose(disposing);
