@@ -62,8 +62,8 @@ namespace CalroVex.Mercury.SAUI
             button2.Activate += handler;
             button3.Activate += handler;
 
-            // button4 is not subscribed, so clicking its main part raises nothing here; only its
-            // popup items route through ItemActivate.
+            // button4's main part and its popup items all route through ItemActivate.
+            button4.Activate += handler;
             tareButton.Activate += handler;
             preweighButton.Activate += handler;
             autoCalTestButton.Activate += handler;
