@@ -78,6 +78,11 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.CTECal
         /// </summary>
         bool _skipUpdatingAverage;
 
+        /// <summary>
+        /// Detaches the state-change handler from each analysis model opened by this view model.
+        /// </summary>
+        readonly List<Action> _analysisHandlerDetachers = new List<Action>();
+
 		ITmaCTECalData _CTECalSummary;
         /// <summary>
 		/// CTE Cal Summary
@@ -467,7 +472,8 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.CTECal
                         // editing.
                         if (AppliedPressed)
                         {
-                            createdModel.EditingDisabled = true;
+                            if (createdModel != null)
+                                createdModel.EditingDisabled = true;
                         }
                         else
                         {
@@ -477,7 +483,10 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.CTECal
                         // The handler keeps the file's CTE values in step with later edits to this
                         // analysis.
                         if (createdModel != null)
+                        {
                             createdModel.StateChanged += this.OnCalibrationAnalysisChng;
+                            _analysisHandlerDetachers.Add(() => createdModel.StateChanged -= this.OnCalibrationAnalysisChng);
+                        }
                     }
                 }
             }
@@ -529,6 +538,12 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.CTECal
                     file.PropertyChanged -= File_PropertyChanged;
                 }
             }
+
+            foreach (var detach in _analysisHandlerDetachers)
+            {
+                detach();
+            }
+            _analysisHandlerDetachers.Clear();
 
             base.Dispose();
         }
