@@ -12,7 +12,10 @@ namespace CalroVex.Mercury.TmaUI.CalibrationDocuments.TemperatureCal
 	{
 		public new void SpecialDispose(bool disposing)
 		{
-			((TempCalView)this.elementHost1.Child).Dispose();
+			if (this.elementHost1 == null)
+				return;
+			if (this.elementHost1.Child != null)
+				((TempCalView)this.elementHost1.Child).Dispose();
 			this.elementHost1.Child = null;
 
 			elementHost1.Dispose();
