@@ -60,7 +60,7 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.TemperatureCalCal
 
                 // An online TMA instrument is preferred; otherwise the instrument stored with the
                 // results document is used. If neither matches, InstrumentService stays null and
-                // UpdateAverage below would throw.
+                // is treated as not connected.
                 if (instrumentBase is IInstrument realInstrument && realInstrument.IsOnline && realInstrument.InstrumentType == InstrumentType.TMA_INSTRUMENT)
                 {
                     if(realInstrument is TriosMercuryCommonInstrument mercuryInstrument)
@@ -286,7 +286,7 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.TemperatureCalCal
         {
             // When connected, averages are refreshed only for a MercuryTmaInstrument; when offline
             // they are always refreshed.
-            if (this.InstrumentService.IsConnected)
+            if (this.InstrumentService?.IsConnected == true)
             {
                 if (this.InstrumentService is MercuryTmaInstrument)
                 {
@@ -434,7 +434,7 @@ namespace CalroVex.Mercury.TMAUI.CalibrationDocuments.TemperatureCalCal
 
                     // Editing a result while connected clears AppliedPressed, so the new value
                     // must be applied again.
-                    if (this.InstrumentService.IsConnected)
+                    if (this.InstrumentService?.IsConnected == true)
                     {
                         this.AppliedPressed = false;
                     }
