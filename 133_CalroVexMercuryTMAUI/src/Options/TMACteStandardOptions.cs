@@ -316,7 +316,8 @@ namespace CalroVex.Mercury.TmaUI.Options
                 {
                     if (!activeCpi.ReadOnly)
                     {
-                        activeCpi.UserName = cb.Text;
+                        bool nameTaken = mainPanel.ModifiedStandardList.Any(x => x != null && x != activeCpi && x.UserName.ToLower().Equals(cb.Text.ToLower()));
+                        activeCpi.UserName = nameTaken ? uniqueSampleName(cb.Text) : cb.Text;
                         // Refill so the combo shows the new name, then reselect it. The comparison
                         // above is case-sensitive, so a change of case alone is applied.
                         FillStandards(activeCpi.UserName);
@@ -349,17 +350,27 @@ namespace CalroVex.Mercury.TmaUI.Options
 
         private bool fromMatrix(MercuryCTEStandard standard, TAMatrix m)
         {
-            // Returns false and leaves the table untouched when the standard is read-only or the
-            // matrix does not have exactly two columns.
+            // Returns false and leaves the table untouched when the standard is read-only, the
+            // matrix does not have exactly two columns, or the matrix repeats a temperature.
             if ((!standard.ReadOnly) && (m.ColumnCount == 2))
             {
-                // The old table is cleared first. Temperatures are dictionary keys, so a repeated
-                // temperature in the matrix makes Add throw partway through.
-                standard.TemperatureCteDict.Clear();
+                // Temperatures are dictionary keys, so the rows are checked for repeats before the
+                // old table is cleared.
+                var table = new Dictionary<float, float>();
                 int n = m.RowCount;
                 for (int i = 0; i < n; i++)
                 {
-                    standard.TemperatureCteDict.Add((float) m[i, 0], (float) m[i, 1]);
+                    float temp = (float) m[i, 0];
+                    if (table.ContainsKey(temp))
+                    {
+                        return false;
+                    }
+                    table.Add(temp, (float) m[i, 1]);
+                }
+                standard.TemperatureCteDict.Clear();
+                foreach (var row in table)
+                {
+                    standard.TemperatureCteDict.Add(row.Key, row.Value);
                 }
                 cpGrid.Standard = standard;
                 mainPanel.Dirty = true;
@@ -466,6 +477,7 @@ namespace CalroVex.Mercury.TmaUI.Options
             // For example, a highest temperature of 200 gives a new row at 250.
             activeCpi.TemperatureCteDict.Add(activeCpi.TemperatureCteDict.Keys.Max() + 50f, 1f);
             cpGrid.Standard = activeCpi;
+            mainPanel.Dirty = true;
             if (activeCpi.TemperatureCteDict.Count > 1)
             {
                 removeButton.Enabled = true;
