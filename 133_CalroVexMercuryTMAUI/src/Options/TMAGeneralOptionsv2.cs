@@ -320,7 +320,7 @@ namespace CalroVex.Mercury.TmaUI.Options
             }
 
             // Formatted with three decimals in the current culture, e.g. 0.3 shows as "0.300".
-            // Convert.ToSingle in SaveDataChanges parses it with the same culture.
+            // float.TryParse in SaveDataChanges parses it with the same culture.
             poissonsTB.Text = _cortex.PoissonRatio.ToString("n3");
         }
 
@@ -347,11 +347,11 @@ namespace CalroVex.Mercury.TmaUI.Options
                 }
             }
 
-            if(_poissonModified)
+            if(_poissonModified && float.TryParse(poissonsTB.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out float poissonRatio))
             {
                 // The value is read back from the cortex for the log, so the log shows what the
                 // cortex holds after the set.
-                _cortex.PoissonRatio = Convert.ToSingle(poissonsTB.Text);
+                _cortex.PoissonRatio = poissonRatio;
 
                 _notificationService.LogDebugMessage("Options Changed: PoissonRatio to: " +
                                                       _cortex.PoissonRatio, false, null);
