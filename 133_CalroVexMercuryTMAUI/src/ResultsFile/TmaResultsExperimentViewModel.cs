@@ -125,7 +125,7 @@ namespace CalroVex.Mercury.TmaUI.ResultsFile
                 {
                     _originalSize1 = (Results.ScalarPool.MainBucket[ThermalScalarIds.SampleSize1mm] as SuperValue).GetDouble();
                 }
-                else
+                else if (Results.Records.OfType<MercuryGetRecord>().Any(x => x.Substatus == 0x0600_0001))
                 {
                     var setupSection = new TMACmdGetProcedureAction();
                     var records = Results.Records.OfType<MercuryGetRecord>().Select(item => item);
@@ -160,7 +160,7 @@ namespace CalroVex.Mercury.TmaUI.ResultsFile
                 {
                     _originalSize2 = (Results.ScalarPool.MainBucket[ThermalScalarIds.SampleSize2mm] as SuperValue).GetDouble();
                 }
-                else
+                else if (Results.Records.OfType<MercuryGetRecord>().Any(x => x.Substatus == 0x0600_0001))
                 {
                     var setupSection = new TMACmdGetProcedureAction();
                     var records = Results.Records.OfType<MercuryGetRecord>().Select(item => item);
@@ -191,7 +191,7 @@ namespace CalroVex.Mercury.TmaUI.ResultsFile
                 {
                     _originalSize3 = (Results.ScalarPool.MainBucket[ThermalScalarIds.SampleSize3mm] as SuperValue).GetDouble();
                 }
-                else
+                else if (Results.Records.OfType<MercuryGetRecord>().Any(x => x.Substatus == 0x0600_0001))
                 {
                     var setupSection = new TMACmdGetProcedureAction();
                     var records = Results.Records.OfType<MercuryGetRecord>().Select(item => item);
@@ -352,10 +352,18 @@ namespace CalroVex.Mercury.TmaUI.ResultsFile
                             }
                             else
                             {
+                                _originalCteConstant = 1;
                                 (Results.ScalarPool[ThermalScalarIds.InstrumentCTEConstant] as SuperValue).SetValue(1);
                                 (Results.ScalarPool[ThermalScalarIds.UserCteConstant] as SuperValue).SetValue(1);
                                 OnPropertyChanged(nameof(UserCteScalar));
                             }
+                        }
+                        else
+                        {
+                            _originalCteConstant = 1;
+                            (Results.ScalarPool[ThermalScalarIds.InstrumentCTEConstant] as SuperValue).SetValue(1);
+                            (Results.ScalarPool[ThermalScalarIds.UserCteConstant] as SuperValue).SetValue(1);
+                            OnPropertyChanged(nameof(UserCteScalar));
                         }
                     }
                 }
