@@ -25,6 +25,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
         /// it cycles 0, 1, 2, then back to 1.
         /// </summary>
         int counter;
+        private readonly object handlerLock = new object();
         private readonly INotificationService NotificationService;
 
         /// <summary>
@@ -61,13 +62,15 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
             ((INotifyPropertyChanged)Model.FEP).PropertyChanged += (sender, args) =>
                 Task.Factory.StartNew(() =>
                 {
+                    lock (handlerLock)
+                    {
                     // Notifications raised while the node is still initializing are dropped, so
                     // the screen only follows the status once the node is ready.
                     if (!((IMercuryNodeBase)Model.FEP).NodeInitialized)
                     {
                         return;
                     }
-                    // The handler runs on a thread-pool task, so several handlers can overlap and
+                    // The handler runs on a thread-pool task, serialized by handlerLock, and
                     // the UI properties are raised off the UI thread. ContinueActiveButton runs
                     // before UIState, so UIState's own W1toW2 branch has the final say on the
                     // buttons.
@@ -90,6 +93,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
                     {
                         Weight2 = new ValidatableProperty(MinWeightLimit, MaxWeightLimit, fepNode.Weight2, Precision);
                         AssertCanExecuteChanges();
+                    }
                     }
                 });
         }
@@ -576,9 +580,9 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
                     if (fepNode.ForceWeightPhase == ForceWeightPhaseEnum.Weight0)
                     {
                         Progress1Visibility = true;
-                        // Unlike the other steps, this one does not set Percentage1, so the label
-                        // keeps its previous text, which is 9.
+                        // As in the other steps, Percentage1 is kept equal to bar 1.
                         CurrentProgress1 = 18.00;
+                        Percentage1 = "18";
                         CurrentProgress2 = 0.00;
                         CurrentProgress3 = 0.00;
                     }
