@@ -24,6 +24,8 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
     public class PhaseCalViewModel : ViewModel<IMercuryInstrument>, IPhaseCalViewModel
     {
         TMAFEPNode fepNode;
+        private readonly object _fepChangeLock = new object();
+        private Task _fepChangeTask = Task.FromResult(0);
 
         private double _calCoeff1;
         private double _calCoeff2;
@@ -112,11 +114,13 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
             // UIState runs after both checks. If FurnaceMotion mode is set it forces FurnaceOpen
             // back to false and the text to "moving", overriding the position read above.
             UIState();
-            // The handler moves each change onto a thread-pool task, so several changes can be
-            // handled at once and in any order. Every setter below can therefore raise
+            // The handler queues each change onto a thread-pool task that runs after the previous
+            // one, so changes are handled one at a time and in order. Every setter below can therefore raise
             // PropertyChanged from a background thread, not the UI thread.
             Model.FEP.PropertyChanged += (sender, args) =>
-                Task.Factory.StartNew(() =>
+            {
+                lock (_fepChangeLock)
+                _fepChangeTask = _fepChangeTask.ContinueWith(previous =>
                 {
                     // Changes that arrive before the FEP node is initialized are dropped. The
                     // screen keeps the state the constructor worked out until later changes
@@ -236,6 +240,7 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
                        
                     }
                   } );
+            };
         }
 
         #endregion
@@ -818,22 +823,21 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
                     Percentage1 = "100";
                     Percentage2 = "100";
                     break;
-                // This status returns the buttons to the ready-to-start layout, like PhaseCalOff,
-                // while the bars stay at 100. Message 10915 is logged every time UIState runs
-                // while this status holds.
+                // This status shows the same layout as the other error statuses. The failure
+                // message is logged every time UIState runs while this status holds.
                 case PhaseCalStateEnum.PhaseCalCoeff3Error:
-                    StartButtonVisibility = true;
-                    StopButtonVisibility = false;
+                    StartButtonVisibility = false;
+                    StopButtonVisibility = true;
                     ContButtonVisibility = false;
                     CloseButtonVisibility = false;
-                    Progress1Visibility = false;
+                    Progress1Visibility = true;
                     Progress2Visibility = false;
                     Progress3Visibility = false;
                     CurrentProgress2 = 100;
                     CurrentProgress3 = 100;
                     Percentage1 = "100";
                     Percentage2 = "100";
-                    NotificationService.LogInfoMessage(10915, Properties.Resources.TMAPhaseCalSuccess, true);
+                    NotificationService.LogErrorMessage(10909, Properties.Resources.TMAPhaseCalFailed, true);
                     break;
                 // Going resets the buttons and the progress values but leaves the bar visibility
                 // flags as they were.
