@@ -447,11 +447,18 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.AutoCalibrations
             ITest selectedItem = (string)arg == "CalibrationRadioDataGrid" || (string)arg == "CalibrationCheckBoxDataGrid" ? this.SelectedItemGrid1 : this.SelectedItemGrid2;
             List<ITest> tempTestList = new List<ITest>();
 
-            // When the list is empty the template clone becomes the copy source, and the result
-            // holds one test: the clone of the template or selected row.
+            // When the list is empty the template clone, set to the grid's procedure type, becomes
+            // the copy source, and the result holds one test: the clone of the template or selected row.
             if (tests.Count == 0)
             {
                 tests = new List<ITest> { (ITest)this.CommonTest.Clone() };
+                if (!((string)arg == "CalibrationRadioDataGrid" || (string)arg == "CalibrationCheckBoxDataGrid"))
+                {
+                    tests[0].TestTypeField(MercuryProcedureType.StandardVerifyTemperature);
+                    tests[0].ProcedureName =
+                        this.TestService.TriosPluginDelegate.GetTestTypeName(MercuryProcedureType.StandardVerifyTemperature);
+                    tests[0].Procedure.Signals = this._verificationSignals.ToArray();
+                }
             }
             else
             {
