@@ -234,6 +234,14 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.CalData
                     }
                 }
             }
+            else
+            {
+                if (AvailableCTECalData == null || AvailableCTECalData.Count == 0)
+                    SelectedCTECalData = null;
+                else
+                    SelectedCTECalData = ValidateLastUnsetCal(CalibrationTypes.CTE) ? LastUnsetCal : Model.AllCalibrations.FirstOrDefault(
+                        x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.CTE);
+            }
 
             //MTMACTE Cal
             if (cortex.Calibrations.ContainsKey(CalibrationTypes.MTMACTE))
@@ -250,12 +258,6 @@ namespace CalroVex.TmaViewModels.ViewModels.Calibrations.CalData
             }
             else
             {
-                if (AvailableCTECalData == null || AvailableCTECalData.Count == 0)
-                    SelectedCTECalData = null;
-                else
-                    SelectedCTECalData = ValidateLastUnsetCal(CalibrationTypes.CTE) ? LastUnsetCal : Model.AllCalibrations.FirstOrDefault(
-                        x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType == CalibrationTypes.CTE);
-
                 if (AvailableMTMACTECalData == null || AvailableMTMACTECalData.Count == 0)
                     SelectedMTMACTECalData = null;
                 else
