@@ -1329,8 +1329,23 @@ namespace CalroVex.TmaViewModels.ViewModels
         /// </summary>
         public override void Dispose()
         {
-            // The base is disposed first, and then each wrapper that was created. StandbyHumidity
-            // exists only on humidity instruments.
+            // The event handlers are removed first, then the base is disposed, and then each
+            // wrapper that was created. StandbyHumidity exists only on humidity instruments.
+            ((INotifyPropertyChanged)_unitsService).PropertyChanged -= OperatorPreferencesPropertyChanged;
+            Model.Cortex.RealTimeSignalStatusChanged -= CortexRealTimeSignalStatusChanged;
+            ((INotifyPropertyChanged)Model.Cortex).PropertyChanged -= CortexPropertyChanged;
+            if (Model.GDM != null)
+            {
+                ((INotifyPropertyChanged)Model.GDM).PropertyChanged -= GDMPropertyChanged;
+            }
+            if (Model.FEP != null)
+            {
+                ((INotifyPropertyChanged)Model.FEP).PropertyChanged -= FepPropertyChanged;
+            }
+            if (Model.HA != null)
+            {
+                ((INotifyPropertyChanged)Model.HA).PropertyChanged -= HaPropertyChanged;
+            }
             base.Dispose();
             if (StandbyTemperature != null)
             {
@@ -1364,7 +1379,13 @@ namespace CalroVex.TmaViewModels.ViewModels
                     // because its range is fixed at construction. The current value is carried
                     // over. For example, 80 stays 80 under the new 0..60 range and is then
                     // validated against that range.
-                    if (_tmaFepNode.CoolerType == MercuryTMACoolerTypeEnum.TMF38)
+                    var previousStandbyTemperature = StandbyTemperature;
+                    if (Model.GetInstrumentType == MercuryInstrumentTypes.MercuryInstrumentTma_Humidity)
+                    {
+                        StandbyTemperature = new ValidatableVariableProperty(0, 120,
+                            StandbyTemperature.DoubleValue, _temperatureVariable.VariableDisplay.Id, false, 2);
+                    }
+                    else if (_tmaFepNode.CoolerType == MercuryTMACoolerTypeEnum.TMF38)
                     {
                         StandbyTemperature = new ValidatableVariableProperty(0, 100,
                             StandbyTemperature.DoubleValue, _temperatureVariable.VariableDisplay.Id, false, 2);
@@ -1374,6 +1395,7 @@ namespace CalroVex.TmaViewModels.ViewModels
                         StandbyTemperature = new ValidatableVariableProperty(0, 60,
                             StandbyTemperature.DoubleValue, _temperatureVariable.VariableDisplay.Id, false, 2);
                     }
+                    (previousStandbyTemperature as IDisposable)?.Dispose();
                 }
 
                 if (args.PropertyName == nameof(IMercuryTMAFEP.IsOnline))
