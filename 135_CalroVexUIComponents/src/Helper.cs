@@ -13,10 +13,12 @@ namespace CalroVex.UIComponents
         {
             using (Graphics g = Ctrl.CreateGraphics())
             {
-                // This font is never disposed.
-                Font font = new Font(Ctrl.Font.FontFamily, Ctrl.Font.Size);
-                SizeF stringSize = g.MeasureString(text, font);
-                return new Size((int)Math.Round(stringSize.Width), (int)Math.Round(stringSize.Height));
+                // This font is disposed after measuring.
+                using (Font font = new Font(Ctrl.Font.FontFamily, Ctrl.Font.Size))
+                {
+                    SizeF stringSize = g.MeasureString(text, font);
+                    return new Size((int)Math.Round(stringSize.Width), (int)Math.Round(stringSize.Height));
+                }
             }
         }
     }
