@@ -130,13 +130,16 @@ namespace CalroVex.UIComponents
         {
             get
             {
-                return UIComponents.Properties.Settings.Default.ListViewSortColumn;
+                return this.sortColumn;
             }
             set
             {
+                this.sortColumn = value;
                 UIComponents.Properties.Settings.Default.ListViewSortColumn = value;
             }
         }
+        private int sortColumn = UIComponents.Properties.Settings.Default.ListViewSortColumn;
+        private SortOrder order;
         /// <summary>
         /// Gets or sets the order of sorting to apply (for example, 'Ascending' or 'Descending').
         /// </summary>
@@ -144,10 +147,11 @@ namespace CalroVex.UIComponents
         {
             get
             {
-                return (SortOrder)UIComponents.Properties.Settings.Default.ListViewSortOrder;
+                return this.order;
             }
             set
             {
+                this.order = value;
                 UIComponents.Properties.Settings.Default.ListViewSortOrder = (int)value;
             }
         }
