@@ -177,14 +177,14 @@ namespace CalroVex.UIComponents
             colors = new List<Color>(NumberOfSegments);
             // The integer division comes first, so each channel steps by a whole number; white to
             // black over 18 segments gives a step of 255 / 18 = 14.
-            int baseR = Math.Abs((PenColor.R - PenColor2.R) / NumberOfSegments);
-            int baseG = Math.Abs((PenColor.G - PenColor2.G) / NumberOfSegments);
-            int baseB = Math.Abs((PenColor.B - PenColor2.B) / NumberOfSegments);
+            int baseR = (PenColor.R - PenColor2.R) / NumberOfSegments;
+            int baseG = (PenColor.G - PenColor2.G) / NumberOfSegments;
+            int baseB = (PenColor.B - PenColor2.B) / NumberOfSegments;
             // Rescales both radii to the current size, so the spinner grows and shrinks with the
             // panel.
             OuterRadius = (float)(radiusRatio * (Math.Min(this.Width, this.Height) / 2d));
             InnerRadius = lengthRatio * OuterRadius;
-            if (newDC) { offScreenBmp = new Bitmap(this.Width, this.Height); gDC = Graphics.FromImage(offScreenBmp); }
+            if (newDC) { gDC.Dispose(); offScreenBmp.Dispose(); offScreenBmp = new Bitmap(this.Width, this.Height); gDC = Graphics.FromImage(offScreenBmp); gDC.SmoothingMode = SmothMode; }
             double UnitRadians = (2 * Math.PI) / NumberOfSegments;
             for (int segment = 0; segment < NumberOfSegments; segment++)
             {
@@ -197,7 +197,7 @@ namespace CalroVex.UIComponents
                 rf.Height = CenterPt.Y + ((float)Math.Sin(segment * UnitRadians) * OuterRadius);
                 cords.Add(rf);
                 if (colors != null)
-                { colors.Add(Color.FromArgb(255, baseR * segment, baseG * segment, baseB * segment)); }
+                { colors.Add(Color.FromArgb(255, PenColor2.R + baseR * segment, PenColor2.G + baseG * segment, PenColor2.B + baseB * segment)); }
             }
             // Reversed so that the colour offset walks around the ring in the opposite direction
             // to the angles.
@@ -239,7 +239,7 @@ namespace CalroVex.UIComponents
             if (this.BackgroundImage != null)
             {
                 Image im = this.BackgroundImage.GetThumbnailImage(this.Width, this.Height, myCallback, IntPtr.Zero);
-                gDC.DrawImage(im, this.Location);
+                gDC.DrawImage(im, new Point(0, 0));
                 im.Dispose();
             }
         }
@@ -262,6 +262,7 @@ namespace CalroVex.UIComponents
             bool back = Visible;
             this.Visible = false;
             Parent.Invalidate(this.Bounds);
+            Parent.Update();
             gDC.CopyFromScreen(r.Left, r.Top, 0, 0, r.Size, CopyPixelOperation.SourceCopy);
             Visible = back;
             backImageBrush = new TextureBrush(offScreenBmp);
