@@ -73,11 +73,13 @@ namespace CalroVex.UIComponents
             set
             {
                 sizingBar = value;
+                SizeChanged -= new EventHandler(OnSizeChanged);
                 if (value == null)
                     return;
                 Controls.Add(sizingBar);
                 sizingBar.MouseMove += new MouseEventHandler(OnMouseMoveOnSizingBar);
                 sizingBar.MouseDown += new MouseEventHandler(OnMouseDownOnSizingBar);
+                SizeChanged += new EventHandler(OnSizeChanged);
             }
         }
 
@@ -160,7 +162,7 @@ namespace CalroVex.UIComponents
         int collapsedHeight = 80;
         [Browsable(true)]
         [EditorBrowsable]
-        [DefaultValue(35)]
+        [DefaultValue(80)]
         [Description("The height of the collaped panel")]
         [Category("TA Control Settings")]
         public int CollapsedHeight
@@ -190,6 +192,9 @@ namespace CalroVex.UIComponents
             }
             set
             {
+                Move -= new EventHandler(TACollapsiblePanel_Move);
+                if (parentControl != null)
+                    parentControl.Resize -= new EventHandler(parentControl_Resize);
                 parentControl = value;
                 // Move is hooked even when the value is null, so a panel without a parent still
                 // reacts to being moved.
@@ -293,7 +298,7 @@ namespace CalroVex.UIComponents
                     orgBounds = Bounds;
                 // When a form is watched, expanding uses its height instead of the recorded
                 // bounds.
-                Size = value ? new Size(Width, WatchedForm == null ? orgBounds.Height : WatchedForm.Height)
+                Size = value ? new Size(Width, WatchedForm == null ? orgBounds.Height : btnExpand.Location.Y + WatchedForm.Height)
                     : new Size(Width, btnExpand.Location.Y + btnExpand.Height);
             }
         }
@@ -376,6 +381,11 @@ namespace CalroVex.UIComponents
         {
             // Handlers are detached so the timer and the parent stop referring to this panel.
             expandTimer.Tick -= new EventHandler(OnTimer);
+            if (disposing)
+            {
+                expandTimer.Stop();
+                expandTimer.Dispose();
+            }
             if (LastPanel && sizingBar != null)
                 Move -= new EventHandler(TACollapsiblePanel_Move);
             if (parentControl != null)
@@ -426,7 +436,7 @@ namespace CalroVex.UIComponents
         {
             // A panel collapsed through its title bar is not stretched, so it keeps its collapsed
             // height.
-            if (TitleBar.Tag as string == "down" || lastPanelIn == null || parentControl == null)
+            if (lastPanelIn == null || parentControl == null || lastPanelIn.TitleBar.Tag as string == "down")
                 return;
             int heightInfluence = GetCollapsiblePanelHeights(lastPanelIn);
             // The last panel takes whatever height the other visible panels leave. For example, a
