@@ -231,6 +231,7 @@ namespace CalroVex.UIComponents
                 if (pb != null && pb.Name != "picAdd" && pb.Name != "picLoad")
                 {
                     this.Controls.Remove(pb);
+                    if (pb.ContextMenuStrip != null) pb.ContextMenuStrip.Dispose();
                     pb.Dispose();
                 }
             }
