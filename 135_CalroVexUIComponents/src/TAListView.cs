@@ -90,8 +90,8 @@ namespace CalroVex.UIComponents
             // Bug fix 20190619: some control is shared by multiple forms instances. Without this implementation,
             // last instance set the color for all instances. This change enable each instance to have its
             // own color
-            get;
-            set;
+            get { return sortIndicatorColor; }
+            set { sortIndicatorColor = value; }
         }
 
         public SolidBrush BrshSortIndicator
@@ -489,7 +489,8 @@ namespace CalroVex.UIComponents
 
                 Rectangle rect = new Rectangle(e.Bounds.X, e.Bounds.Y + 4, e.Bounds.Width, e.Font.Height);
 
-                e.Graphics.DrawString(e.Header.Text, lv.Font, new SolidBrush(e.ForeColor), rect, ItemFormats[e.Header.Index]);
+                using (SolidBrush headerBrush = new SolidBrush(e.ForeColor))
+                    e.Graphics.DrawString(e.Header.Text, lv.Font, headerBrush, rect, ItemFormats[e.Header.Index]);
             }
 
         }
@@ -616,12 +617,13 @@ namespace CalroVex.UIComponents
                         Rectangle rect = new Rectangle(e.Bounds.X + offset, e.Bounds.Y + 2, e.Bounds.Width - 3, e.Bounds.Height);
 
                         // Change 20170608: to match the draw format of the header, especially for Right alignment
-                        StringFormat format = itemFormats[e.ColumnIndex];
+                        StringFormat format = ItemFormats[e.ColumnIndex];
                         // This sets NoWrap on the shared StringFormat instance. It stays set for
                         // every later header and row drawn with the same column's format.
                         format.FormatFlags |= StringFormatFlags.NoWrap;                      
                 
-                        e.Graphics.DrawString(e.SubItem.Text, lv.Font, new SolidBrush(foreColor), rect, format);
+                        using (SolidBrush textBrush = new SolidBrush(foreColor))
+                            e.Graphics.DrawString(e.SubItem.Text, lv.Font, textBrush, rect, format);
                     }
                 }
                 // Bug fix 20170628 - ends
@@ -676,6 +678,8 @@ namespace CalroVex.UIComponents
             }  
             else
                 g.DrawString("  ", f, brshSortIndicator, indicatorRect);
+
+            f.Dispose();
         }
 
         // Handle Column draw
@@ -870,6 +874,7 @@ namespace CalroVex.UIComponents
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TAListView));
             this.tmScroll = new System.Windows.Forms.Timer(this.components);
+            this.tmScroll.Tick += new System.EventHandler(this.OnAutoScrollTimer);
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
             this.SuspendLayout();
             // 
@@ -942,17 +947,21 @@ namespace CalroVex.UIComponents
             // The four black copies offset by 2 pixels around the foreground copy at (1,1) form a
             // one-pixel outline on every side. The foreground copy must be drawn last so it sits
             // on top.
-            e.Graphics.DrawString (this.Text, this.Font, new SolidBrush(System.Drawing.Color.Black), 
-                0, 0, System.Drawing.StringFormat.GenericDefault);
-            e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(System.Drawing.Color.Black), 
-                2, 2, System.Drawing.StringFormat.GenericDefault);
-            e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(System.Drawing.Color.Black),
-                 0, 2, System.Drawing.StringFormat.GenericDefault);
-            e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(System.Drawing.Color.Black), 
-                2, 0, System.Drawing.StringFormat.GenericDefault);            
-            
-            e.Graphics.DrawString (this.Text, this.Font, new SolidBrush(this.ForeColor), 
-                1, 1, System.Drawing.StringFormat.GenericDefault);
+            using (SolidBrush outlineBrush = new SolidBrush(System.Drawing.Color.Black))
+            using (SolidBrush textBrush = new SolidBrush(this.ForeColor))
+            {
+                e.Graphics.DrawString (this.Text, this.Font, outlineBrush,
+                    0, 0, System.Drawing.StringFormat.GenericDefault);
+                e.Graphics.DrawString(this.Text, this.Font, outlineBrush,
+                    2, 2, System.Drawing.StringFormat.GenericDefault);
+                e.Graphics.DrawString(this.Text, this.Font, outlineBrush,
+                     0, 2, System.Drawing.StringFormat.GenericDefault);
+                e.Graphics.DrawString(this.Text, this.Font, outlineBrush,
+                    2, 0, System.Drawing.StringFormat.GenericDefault);
+
+                e.Graphics.DrawString (this.Text, this.Font, textBrush,
+                    1, 1, System.Drawing.StringFormat.GenericDefault);
+            }
         }
 
         protected override void OnLocationChanged(EventArgs e)
@@ -960,7 +969,8 @@ namespace CalroVex.UIComponents
             base.OnLocationChanged(e);
             // The background can only be captured while the label has a non-zero size. Capturing
             // at zero size would make an empty bitmap.
-            if (this.Bounds.Width > 0 && this.Bounds.Height > 0)
+            // A hidden label is not captured, so it stays hidden.
+            if (this.Visible && this.Bounds.Width > 0 && this.Bounds.Height > 0)
                 CaptureBackScreen();
         }
 
@@ -987,10 +997,9 @@ namespace CalroVex.UIComponents
                 offScreenDC = Graphics.FromImage(offScreenBmp);
 
             Rectangle rectf = this.Bounds;
-            // The screen capture needs screen coordinates. This adds the parent's location to the
-            // label's bounds, which is exact only when the parent's own coordinates are screen
-            // coordinates.
-            rectf.Offset(this.Parent.Bounds.Location);
+            // The screen capture needs screen coordinates. This converts the label's location
+            // from the parent's client coordinates to screen coordinates.
+            rectf.Location = this.Parent.PointToScreen(rectf.Location);
 
            
             // The label is hidden and the parent is repainted synchronously, so the screen shows
