@@ -29,6 +29,7 @@ namespace CalroVex.UIComponents
             this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
             this.SetStyle(ControlStyles.ResizeRedraw, true);
             this.SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+            this.BorderWidth = 1;
             InitializeComponent();
 
         }
@@ -132,9 +133,14 @@ namespace CalroVex.UIComponents
                         opacity = parentForm.Opacity;
                         parentForm.Opacity = 1;
                     }
-                    CaptureBackScreen(e);
-
-                    if (parentForm != null) parentForm.Opacity = opacity;
+                    try
+                    {
+                        CaptureBackScreen(e);
+                    }
+                    finally
+                    {
+                        if (parentForm != null) parentForm.Opacity = opacity;
+                    }
                 }
 
             }
@@ -190,11 +196,14 @@ namespace CalroVex.UIComponents
                 }
                 else
                 {
-                    LinearGradientBrush lgBrush = new LinearGradientBrush(rShadow, GradientBeginColor, GradientEndColor, LinearGradientMode.BackwardDiagonal);
-                    e.Graphics.FillPath(lgBrush, gpShadow);
+                    using (LinearGradientBrush lgBrush = new LinearGradientBrush(rShadow, GradientBeginColor, GradientEndColor, LinearGradientMode.BackwardDiagonal))
+                        e.Graphics.FillPath(lgBrush, gpShadow);
 
-                     e.Graphics.DrawPath(new Pen(Color.FromArgb(180, BorderColor), BorderWidth), gpShadow);
+                    using (Pen borderPen = new Pen(Color.FromArgb(180, BorderColor), BorderWidth))
+                        e.Graphics.DrawPath(borderPen, gpShadow);
                 }
+                gpFill.Dispose();
+                gpShadow.Dispose();
             }
         }
 
@@ -304,6 +313,21 @@ namespace CalroVex.UIComponents
             }
         }
         
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                if (backImageBrush != null) backImageBrush.Dispose();
+                if (offScreenDC != null) offScreenDC.Dispose();
+                if (offScreenBmp != null) offScreenBmp.Dispose();
+                backImageBrush = null;
+                offScreenDC = null;
+                offScreenBmp = null;
+                _backWindowImage = null;
+            }
+            base.Dispose(disposing);
+        }
+
         private System.Drawing.TextureBrush backImageBrush;
         private Image _backWindowImage;
 
