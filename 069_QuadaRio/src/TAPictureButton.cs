@@ -817,9 +817,9 @@ namespace QuadaRio
             // While dragging, only fast (non-animated) hiding is allowed, so animations do not
             // fight the move.
             if (obj == null || (dragging && !fast)) return;
-            // Only an exact object[] is treated as a list. Any other object is shown as a single
-            // item.
-            if (obj.GetType() == typeof(object[]))
+            // Any object array, such as an array of picture buttons, is treated as a list. Any
+            // other object is shown as a single item.
+            if (obj is object[])
             {
                 object[] objs = (object[])obj;
                 // Items are shown first-to-last and hidden last-to-first, so the collapse mirrors

@@ -531,7 +531,6 @@ namespace CalroVex.UIComponents
                 setEndDragging(e);
                 paintLocation = ClientRectangle;
                 Invalidate();
-                base.OnMouseUp(e);
             }
             else if (clickEffect)
             {
@@ -610,11 +609,17 @@ namespace CalroVex.UIComponents
             }
             paintLocation.Width = paintLocation.Width >= 0 ? paintLocation.Width : paintLocation.Width = 0;
             paintLocation.Height = paintLocation.Height >= 0 ? paintLocation.Height : paintLocation.Height = 0;
-            // The off-screen bitmap is sized once. A later size change does not recreate it, so it
-            // keeps its first dimensions.
-            if (offScreenBmp == null)
+            // The off-screen bitmap is recreated whenever the client size changes.
+            if (offScreenBmp == null || offScreenBmp.Size != ClientSize)
+            {
+                if (offScreenDC != null)
+                    offScreenDC.Dispose();
+                offScreenDC = null;
+                if (offScreenBmp != null)
+                    offScreenBmp.Dispose();
                 offScreenBmp = new Bitmap(ClientSize.Width,
                                       ClientSize.Height);
+            }
             if (offScreenDC == null)
                 offScreenDC = Graphics.FromImage(offScreenBmp);
             // The captured background is tiled first, so transparent parts of the image show what
@@ -635,11 +640,11 @@ namespace CalroVex.UIComponents
                 Image img = Image.GetThumbnailImage(paintLocation.Width, paintLocation.Height,
                                                                     myCallback, IntPtr.Zero);
                 offScreenDC.DrawImage(img, paintLocation);
-                // The off-screen bitmap reaches the screen only when Image is set. Without an
-                // Image, nothing from the buffer is drawn.
-                pe.Graphics.DrawImage(offScreenBmp, ClientRectangle);
                 img.Dispose();
             }
+            // The off-screen bitmap reaches the screen when Image or BackgroundImage is set.
+            if (Image != null || BackgroundImage != null)
+                pe.Graphics.DrawImage(offScreenBmp, ClientRectangle);
             #endregion
         }
         
@@ -752,7 +757,7 @@ namespace CalroVex.UIComponents
             // While dragging, only fast (non-animated) changes are allowed.
             if (obj == null || (dragging && !fast))
                 return;
-            if (obj.GetType() == typeof (object[]))
+            if (obj is object[])
             {
                 object[] objects = (object[]) obj;
                 // Objects are shown first to last and hidden last to first, so hiding reverses the
@@ -911,10 +916,11 @@ namespace CalroVex.UIComponents
         public Image CaptureBackScreen()
         {
             Trace.WriteLine("Capture "+Name+"'s back screen image. " + Bounds);
-            // The old brush is disposed before the early return on a null parent, so with no
-            // parent the field still holds a disposed brush.
+            // The old brush is disposed before the early return on a null parent, and the field
+            // is cleared.
             if (backImageBrush != null)
                 backImageBrush.Dispose();
+            backImageBrush = null;
             if (Parent == null)
                 return null;
 
@@ -929,6 +935,7 @@ namespace CalroVex.UIComponents
             bool temp = Visible;
             Visible = false;
             Parent.Invalidate(Bounds);
+            Parent.Update();
             // CopyFromScreen reads the live desktop, so any window covering this area at that
             // moment ends up in the capture.
             offScreenDC.CopyFromScreen(rcBounds.Left, rcBounds.Top, 0, 0, rcBounds.Size, CopyPixelOperation.SourceCopy);
@@ -1055,6 +1062,7 @@ namespace CalroVex.UIComponents
                     TextAlign = ContentAlignment.TopCenter,
                     Visible = true
                 };
+                embeddedLabel.MouseClick += embeddedLabel_MouseClick;
             }
             embeddedLabel.Text = titleIn;
             // Every call multiplies the label width by 4 and the height by 1.5 before AutoSize
@@ -1317,6 +1325,20 @@ namespace CalroVex.UIComponents
             MultiDrawnStarted=null ;
             if (disposing && (components != null)) {
                 components.Dispose();
+            }
+            if (disposing) {
+                if (offScreenDC != null)
+                    offScreenDC.Dispose();
+                if (offScreenBmp != null)
+                    offScreenBmp.Dispose();
+                if (backImageBrush != null)
+                    backImageBrush.Dispose();
+                if (embeddedLabel != null) {
+                    Font labelFont = embeddedLabel.Font;
+                    embeddedLabel.Dispose();
+                    if (labelFont != null)
+                        labelFont.Dispose();
+                }
             }
             base.Dispose(disposing);
         }
