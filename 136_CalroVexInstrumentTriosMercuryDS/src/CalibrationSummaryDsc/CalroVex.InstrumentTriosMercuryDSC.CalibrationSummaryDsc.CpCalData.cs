@@ -42,7 +42,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
             }
             else
             {
-                SelectedStandard = null;
+                SelectedStandard = new MercuryHeatCpStandard(DefaultStandardsEnum.Unknown, Resources.Unknown, 0f, 0f, new Dictionary<float, float>());
             }
             if (type == CalibrationTypes.HeatCapacity) // build the table from the analysis file matrix.
             {
@@ -299,8 +299,8 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
         private void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
             base.Write(writer, context, entityId);
-            // SelectedStandard must not be null here; the analysis-file constructor can leave it
-            // null.
+            // SelectedStandard must not be null here; the analysis-file constructor falls back to
+            // an Unknown standard.
             var standardId = SelectedStandard.Write(writer, 0);
             writer.WriteField(entityId, Common.LegacyTriFileFormat.Fields.MercuryHeatCpStandard, standardId);
         }
