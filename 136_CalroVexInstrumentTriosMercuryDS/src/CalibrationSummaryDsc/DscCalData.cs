@@ -544,6 +544,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
                 LidType = other.LidType;
                 CoolerType = other.CoolerType;
                 SelectedHeatFlowType = other.SelectedHeatFlowType;
+                IsMultiSample = other.IsMultiSample;
             }
         }
         #endregion Cloneable, DeepClonable
