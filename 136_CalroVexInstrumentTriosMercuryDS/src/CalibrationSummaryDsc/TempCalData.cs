@@ -364,7 +364,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
                 // Rebuilds the dictionaries and lists and clones each Standard, so edits to the
                 // copy's row structure do not affect the source. The dictionary constructors copy
                 // the entries, but they keep references to the same FloatPropertyChangeWrapper
-                // objects. OnsetSlope is not copied.
+                // objects. OnsetSlope is copied the same way when present.
                 foreach (var standard in source.TemperatureKCellInputAnalysis.Keys)
                 {
                     newInputs.Add(standard, new List<TempCalKCellAnalysis>());
@@ -375,6 +375,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
                                                         Standard = (MercuryTemperatureKCellStandard)analysis.Standard.Clone(), // Copy
                                                         TempMeasured = new Dictionary<MercuryHeatFlowType, FloatPropertyChangeWrapper>(analysis.TempMeasured),
                                                         KCellMeasured = new Dictionary<MercuryHeatFlowType, FloatPropertyChangeWrapper>(analysis.KCellMeasured),
+                                                        OnsetSlope = analysis.OnsetSlope != null ? new Dictionary<MercuryHeatFlowType, FloatPropertyChangeWrapper>(analysis.OnsetSlope) : null,
                                                         ApplyTempOffset = analysis.ApplyTempOffset,
                                                         ApplyKCell = analysis.ApplyKCell,
                                                         ResultFileProcedureGuid = analysis.ResultFileProcedureGuid

@@ -737,6 +737,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample.CalibrationSummary
                         Standard = (MercuryTemperatureKCellStandard)multiTempCalKCellAnalysis.Standard.Clone(),
                         TempMeasured = CopyMeasured(multiTempCalKCellAnalysis.TempMeasured),
                         KCellMeasured = CopyMeasured(multiTempCalKCellAnalysis.KCellMeasured),
+                        OnsetSlope = multiTempCalKCellAnalysis.OnsetSlope != null ? CopyMeasured(multiTempCalKCellAnalysis.OnsetSlope) : null,
                         ApplyTempOffset = multiTempCalKCellAnalysis.ApplyTempOffset,
                         ApplyKCell = multiTempCalKCellAnalysis.ApplyKCell,
                         ResultFileProcedureGuid = multiTempCalKCellAnalysis.ResultFileProcedureGuid
