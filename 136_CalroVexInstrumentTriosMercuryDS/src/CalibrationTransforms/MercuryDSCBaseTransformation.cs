@@ -209,10 +209,13 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
                 return MercuryHeatFlowType.HF90mW;
             }
 
-            // A decode error is not checked here, so the heat flow type is whatever the command
-            // holds after FromBinary, not the 90 mW fallback used for a null file or missing
+            // A decode error returns the same 90 mW fallback used for a null file or missing
             // record.
             command.FromBinary(record.Data.GetRange(4, record.Data.Count() - 4), file.InstrumentProtocolVersion, out Exception ex);
+            if (ex != null)
+            {
+                return MercuryHeatFlowType.HF90mW;
+            }
 
             return command.HeatFlowType;
         }
