@@ -309,7 +309,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
             cpMatrix.AddVariable(ThermalVariableConstants.NormalizedHeatCapStd);
             cpMatrix.AddPoint(PtCount);
 
-            double dt = (MaxTemp - MinTemp) / PtCount;
+            double dt = (MaxTemp - MinTemp) / (PtCount - 1);
 
             for ( int i = 0; i < PtCount; i++)
             {
