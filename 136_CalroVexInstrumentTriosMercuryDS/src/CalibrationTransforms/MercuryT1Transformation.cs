@@ -154,15 +154,14 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
                 return false; 
             }
 
-            // The calibration ramp is taken as the second-to-last zone and must have at least 200
-            // points. The transform itself reads zone 1, so the two agree only when the file has
-            // exactly three zones.
-            var dataZone = results[0].Count - 2;
+            // The calibration ramp is taken as zone 1 and must have at least 200
+            // points. The transform itself reads zone 1 as well.
+            var dataZone = 1;
             if (!MercuryTransformationBase.HasCalData(results[0], dataZone, 200))
             {
                 if (verbose)
                 {
-                    MainAppNotify.NotifyNoDialogDebug("Calibration options disabled, Data file second to last zone is not a ramp or does not have at least 200 points ");
+                    MainAppNotify.NotifyNoDialogDebug("Calibration options disabled, Data file zone 1 is not a ramp or does not have at least 200 points ");
                 }
 
                 LastResult = AutoCalResult.InputFileWrongNumberofPoints;
@@ -363,10 +362,10 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
 
             var temperatureCalAnls = AnalysisManager.Instance.Create(AnalysisModels.StraightLine);
 
-            // The fit runs only when the zone has more points than the trim count. Otherwise every
+            // The fit runs only when the zone has more than twice the trim count plus one points. Otherwise every
             // output is zero, and the caller still stores those zeros as calibration scalars.
             if (temperatureCalAnls != null
-                && limiter < zone.PointCount)
+                && 2 * limiter + 1 < zone.PointCount)
             {
                 temperatureCalAnls.SetInputData(null, zone.Zone, null, null, axisInfoT1);
 
