@@ -124,6 +124,13 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
                 if (success != null)
                 {
                     hf.FromBinary(success.Data.GetRange(4, success.Data.Count() - 4), res.InstrumentProtocolVersion, out error);
+                    if (error != null)
+                    {
+                        MainAppNotify.NotifyNoDialogDebug(
+                            "Calibration options disabled: Selected Files missing heat flow selection");
+                        LastResult = AutoCalResult.UserDataMissingRequired;
+                        return false;
+                    }
 
                 }
                 else
@@ -159,6 +166,13 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
                     if (success != null)
                     {
                         t1Cal.FromBinary(success.Data.GetRange(4, success.Data.Count() - 4), res.InstrumentProtocolVersion, out error);
+                        if (error != null)
+                        {
+                            MainAppNotify.NotifyNoDialogDebug(
+                                "Calibration options disabled: Selected Files missing T1 calibration");
+                            LastResult = AutoCalResult.SelectedFilesMissingCalibration;
+                            return false;
+                        }
                     }
                     else
                     {
@@ -194,6 +208,13 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
                     if (success != null)
                     {
                         tzeroCal.FromBinary(success.Data.GetRange(4, success.Data.Count() - 4), res.InstrumentProtocolVersion, out error);
+                        if (error != null)
+                        {
+                            MainAppNotify.NotifyNoDialogDebug(
+                                "Calibration options disabled: Selected Files missing TZero calibration");
+                            LastResult = AutoCalResult.SelectedFilesMissingCalibration;
+                            return false;
+                        }
                     }
                     else
                     {
