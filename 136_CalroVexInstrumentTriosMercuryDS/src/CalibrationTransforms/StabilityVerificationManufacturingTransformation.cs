@@ -87,9 +87,9 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms
 
             if (MainApp.App.UserLevel == UserLevels.Service || MainApp.App.UserLevel == UserLevels.Manufacturing || MainApp.App.UserLevel == UserLevels.TA)
             {
-                // Count is never negative, so this only checks the user level. An empty list
-                // returns true from CanTransform.
-                if (results.Count >= 0)
+                // At least one results file is required. An empty list returns false from
+                // CanTransform.
+                if (results.Count > 0)
                 {
                     result = true;
 
