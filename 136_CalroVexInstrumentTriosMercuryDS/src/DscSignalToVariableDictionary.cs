@@ -76,7 +76,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
          tSignalsService.Add(MercuryInstrumentTypes.MercuryDSC, (int)DSCSignalIds.T0mV, tVariablesHandler, ThermalVariableConstants.T0MV, "mV",                
                              new DSCVariableAssociations(DSCSignalIds.T0mV) { IsRaw = true, Node = MercuryNodeRole.Control, IsServiceDiagnostic = true });
          tSignalsService.Add(MercuryInstrumentTypes.MercuryDSC, (int)DSCSignalIds.T0C, tVariablesHandler, ThermalVariableConstants.T0C, "°C",                
-                             new DSCVariableAssociations(DSCSignalIds.T0UncorrectedC) { IsRaw = true, Node = MercuryNodeRole.Control, IsServiceDiagnostic = true});
+                             new DSCVariableAssociations(DSCSignalIds.T0C) { IsRaw = true, Node = MercuryNodeRole.Control, IsServiceDiagnostic = true});
          tSignalsService.Add(MercuryInstrumentTypes.MercuryDSC, (int)DSCSignalIds.T0UncorrectedC, tVariablesHandler, ThermalVariableConstants.T0UncorrectedC, "°C",                
                              new DSCVariableAssociations(DSCSignalIds.T0UncorrectedC) { IsRaw = true, Node = MercuryNodeRole.Control});
          // Reference °C is a required raw signal from the control node.
@@ -173,7 +173,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                           new DSCVariableAssociations(DSCSignalIds.SetTemperatureC) { IsRaw = true, Node = MercuryNodeRole.Control, NormalUserPermitted = true, IsServiceDiagnostic = true });
          // Delivered power is the required raw signal from the Fcm node.
          tSignalsService.Add(MercuryInstrumentTypes.MercuryDSC, (int)DSCSignalIds.PowerDeliveredW, tVariablesHandler, ThermalVariableConstants.PowerDeliveredW, "W",
-                                    new DSCVariableAssociations(DSCSignalIds.PowerSuppliedW) { IsRaw = true, Node = MercuryNodeRole.Fcm, IsRequired = true });
+                                    new DSCVariableAssociations(DSCSignalIds.PowerDeliveredW) { IsRaw = true, Node = MercuryNodeRole.Fcm, IsRequired = true });
          tSignalsService.Add(MercuryInstrumentTypes.MercuryDSC, (int)DSCSignalIds.DeltaT0ADC, tVariablesHandler, ThermalVariableConstants.DeltaT0ADC, "Counts",
                              new DSCVariableAssociations(DSCSignalIds.DeltaT0ADC) { IsRaw = true, Node = MercuryNodeRole.Control });
          tSignalsService.Add(MercuryInstrumentTypes.MercuryDSC, (int)DSCSignalIds.DeltaT0mV, tVariablesHandler, ThermalVariableConstants.DeltaT0MV, "mV",
@@ -399,7 +399,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
          tSignalsService.Add(MercuryInstrumentTypes.MercuryDSC, (int)DSCSignalIds.SampleHeatFlow, tVariablesHandler, ThermalVariableConstants.SampleHeatFlow, "mW",
             new DSCVariableAssociations(DSCSignalIds.SampleHeatFlow) { IsModulation = true, IsServiceDiagnostic = true });
          tSignalsService.Add(MercuryInstrumentTypes.MercuryDSC, (int)DSCSignalIds.ReferenceHeatFlowRate, tVariablesHandler, ThermalVariableConstants.ReferenceHeatFlowRate, "mW/s",
-             new DSCVariableAssociations(DSCSignalIds.SampleHeatFlow) { IsModulation = true });
+             new DSCVariableAssociations(DSCSignalIds.ReferenceHeatFlowRate) { IsModulation = true });
          // The phase, sine and cosine entries carry the unit "Rad".
          tSignalsService.Add(MercuryInstrumentTypes.MercuryDSC, (int)DSCSignalIds.ModulatedTemperatureFilt, tVariablesHandler, ThermalVariableConstants.Modulated_TemperatureFilt, "°C",
             new DSCVariableAssociations(DSCSignalIds.ModulatedTemperatureFilt) { IsModulation = true });
@@ -491,7 +491,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
          tSignalsService.Add(MercuryInstrumentTypes.MercuryDSC, (int)DSCSignalIds.ModulatedBaselineSubtractedReferencePanTemperatureCosine, tVariablesHandler, MercuryMDSCVariableConstants.IdModulatedBaselineSubtractedReferencePanTemperatureCosine, 
              new DSCVariableAssociations(DSCSignalIds.ModulatedBaselineSubtractedReferencePanTemperatureCosine) { IsModulation = true });
          tSignalsService.Add(MercuryInstrumentTypes.MercuryDSC, (int)DSCSignalIds.ModulatedHeatFlowAmplitudeFiltered, tVariablesHandler, ThermalVariableConstants.Modulated_HeatFlowAmplitudeFilt, "mW", 
-             new DSCVariableAssociations(DSCSignalIds.ModulatedAverageBaselineSubtractedTemperatureCosine) { IsModulation = true });
+             new DSCVariableAssociations(DSCSignalIds.ModulatedHeatFlowAmplitudeFiltered) { IsModulation = true });
          tSignalsService.Add(MercuryInstrumentTypes.MercuryDSC, (int)DSCSignalIds.ModulatedHeatFlowAmplitude, tVariablesHandler, MercuryMDSCVariableConstants.IdModulatedHeatFlowAmplitude, 
              new DSCVariableAssociations(DSCSignalIds.ModulatedHeatFlowAmplitude) { IsModulation = true });
          tSignalsService.Add(MercuryInstrumentTypes.MercuryDSC, (int)DSCSignalIds.ModulatedHeatFlowPhaseFilt, tVariablesHandler, ThermalVariableConstants.Modulated_HeatFlowPhaseFilt, "Rad",
