@@ -109,8 +109,13 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
                 var instrument = doc.Instrument as TriosMercuryCommonInstrument;
 
-				// The instrument cast may give null, and then CreateTestService and the delegate
-				// cast below fail. The created service is cached for later calls.
+				// The instrument cast may give null, and then no test service is returned. The
+				// created service is cached for later calls.
+				if (instrument == null)
+				{
+					return null;
+				}
+
 				_testService = CreateTestService(instrument);
 
 				_testService.TriosPluginDelegate = (ITestServiceTriosPluginDelegate )instrument;
@@ -384,7 +389,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
             // falls back to its enum name below.
             var variablesApp = MainApp.App as IVariablesApp;
 
-            if (variablesApp != null)
+            if (variablesApp != null && SignalsService != null)
             {
                 var prefs = variablesApp.VariablesHandler.VariablePreferences;
 
