@@ -2286,9 +2286,10 @@ namespace CalroVex.InstrumentTriosMercuryTGA
             value = (double) floatValue;
             return true;
           }
-          // Text parses with the current culture, so a decimal comma or point depends on the
-          // machine settings.
-          return double.TryParse(keyValuePair.Value.ToString(), out value);
+          // Text parses with the invariant culture, so the decimal separator is always a dot,
+          // whatever the machine settings.
+          return double.TryParse(Convert.ToString(keyValuePair.Value, CultureInfo.InvariantCulture),
+            NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
         }
       }
       return false;

@@ -1055,7 +1055,8 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 			}
 			// Only the first key that matches case-insensitively and is non-null is considered;
 			// text that fails to parse returns false instead of going on to later keys.
-			return double.TryParse(item.Value.ToString(), out value);
+			return double.TryParse(Convert.ToString(item.Value, CultureInfo.InvariantCulture),
+				NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
 		}
 		return false;
 	}

@@ -10,6 +10,7 @@ using CalroVex.Utils;
 using static CalroVex.Utils.MainApp;
 using CalroVex.Common.RenmeDor.PyThunk.EnvironmentSettings;
 using System.IO;
+using System.Globalization;
 using System.Collections;
 using CalroVex.Common.Variables;
 using CalroVex.MercuryDSCTestService;
@@ -686,9 +687,10 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                         value = f;
                         return true;
                     default:
-                        // double.TryParse without a culture argument uses the current culture, so
-                        // the decimal separator follows the machine's locale.
-                        return double.TryParse(kv.Value.ToString(), out value);
+                        // Parsed with the invariant culture, so the decimal separator is always a
+                        // dot, whatever the machine's locale.
+                        return double.TryParse(Convert.ToString(kv.Value, CultureInfo.InvariantCulture),
+                            NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
                 }
             }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using System.Threading;
 using System.Windows.Forms;
 using System.Windows.Threading;
@@ -300,7 +301,8 @@ namespace CalroVex.InstrumentTriosMercurySDT
                         value = f;
                         return true;
                     default:
-                        return double.TryParse(kv.Value.ToString(), out value);
+                        return double.TryParse(Convert.ToString(kv.Value, CultureInfo.InvariantCulture),
+                            NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
                 }
             }
 
