@@ -315,6 +315,10 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                 {
                     errorCode = mergeErr;
                     errorMessage = mergeMsg;
+                    if (mergedRef)
+                    {
+                        base.SaveTray(testService.Tray, "");
+                    }
                     return;
                 }
 
@@ -447,11 +451,20 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                 }
 
                 // When the flag is missing or null, the whole reference table is replaced.
-                // Convert.ToBoolean throws on a value it cannot convert.
+                // A value Convert.ToBoolean cannot convert is answered with INVALID_PARAMETER.
                 bool replaceEntireTable = true;
                 if (request.InfoEx.TryGetValue(InfoExReplaceEntireReferencePans, out object replaceObj) && replaceObj != null)
                 {
-                    replaceEntireTable = Convert.ToBoolean(replaceObj);
+                    try
+                    {
+                        replaceEntireTable = Convert.ToBoolean(replaceObj);
+                    }
+                    catch
+                    {
+                        request.InfoEx["ErrorCode"] = "INVALID_PARAMETER";
+                        request.InfoEx["ErrorMessage"] = "Replace flag must be a boolean.";
+                        return true;
+                    }
                 }
 
                 string applyErrorCode = null;

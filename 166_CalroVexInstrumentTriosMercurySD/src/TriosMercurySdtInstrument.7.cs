@@ -221,7 +221,16 @@ namespace CalroVex.InstrumentTriosMercurySDT
                 if (request.InfoEx.TryGetValue(InfoExReplaceEntireReferencePans, out object replaceObj)
                     && replaceObj != null)
                 {
-                    replaceEntireTable = Convert.ToBoolean(replaceObj);
+                    try
+                    {
+                        replaceEntireTable = Convert.ToBoolean(replaceObj);
+                    }
+                    catch
+                    {
+                        request.InfoEx["ErrorCode"] = "INVALID_PARAMETER";
+                        request.InfoEx["ErrorMessage"] = "Replace flag must be a boolean.";
+                        return true;
+                    }
                 }
 
                 string applyErrorCode = null;
