@@ -66,6 +66,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
                 // Success needs both the wait to end and the callback to report true.
                 res = mre.WaitOne() && success;
+                mre.Dispose();
 
                 return (res);
             }
@@ -89,6 +90,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                 true);
 
                 res = mre.WaitOne() && success;
+                mre.Dispose();
 
                 return (res);
             }
@@ -112,6 +114,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                 true);
 
                 res = mre.WaitOne() && success;
+                mre.Dispose();
 
                 return (res);
             }
