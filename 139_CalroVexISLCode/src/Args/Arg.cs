@@ -628,6 +628,14 @@ namespace CalroVex.ISLCode.Args
                     {
                         a.Error = CodeError.Format;
                     }
+                    catch (ArgumentException)
+                    {
+                        a.Error = CodeError.Format;
+                    }
+                    catch (OverflowException)
+                    {
+                        a.Error = CodeError.Format;
+                    }
                 }
                 else if (toks.Length == 1)
                 {
