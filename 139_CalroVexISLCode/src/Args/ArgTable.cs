@@ -261,7 +261,7 @@ namespace CalroVex.ISLCode.Args
                 }
                 else if (opArgs.Length < prevArgs.Length)
                     op.LineError = CodeError.ArgExtra;
-                else
+                if (opArgs.Length >= prevArgs.Length)
                 {
                     for (int i = 0; i < prevArgs.Length; i++)
                     {
@@ -351,8 +351,10 @@ namespace CalroVex.ISLCode.Args
                                             op.Args[2].ArgType == ArgValueType.IntTable)
                                             cErr = CodeError.None;
                                     }
-                                    else
+                                    else if (op.Args.Count == 2)
                                         cErr = CodeError.None;
+                                    else
+                                        cErr = CodeError.ArgExtra;
                             }
                             }
                     }
