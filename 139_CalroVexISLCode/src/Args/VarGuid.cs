@@ -100,15 +100,16 @@ namespace CalroVex.ISLCode.Args
     private bool readText(string fileName)
     {
       Clear();
-      StreamReader sr = new StreamReader(fileName);
-      string s;
-      while ((s = sr.ReadLine()) != null)
+      using (StreamReader sr = new StreamReader(fileName))
       {
-        string[] keyValue = s.Split(delimChar, StringSplitOptions.RemoveEmptyEntries);
-        if (keyValue.Length == 2)
-          this.Add(keyValue[0], new Guid(keyValue[1]));
+        string s;
+        while ((s = sr.ReadLine()) != null)
+        {
+          string[] keyValue = s.Split(delimChar, StringSplitOptions.RemoveEmptyEntries);
+          if (keyValue.Length == 2)
+            this.Add(keyValue[0], new Guid(keyValue[1]));
+        }
       }
-      sr.Close();
       return true;
     }
     /// <summary>
