@@ -21,18 +21,21 @@ namespace CalroVex.ISLCode.BinOp
             FileName = fileName;
 
             FileStream fs = null;
-            // Every failure leaves isLoaded false and records a CodeError. Errors during Read are
-            // caught inside Read and do not reach this constructor.
+            // Every failure leaves isLoaded false and records a CodeError. Read stops quietly where
+            // the stream ends, so a file without its end-of-file record is an IO error here.
             this.isLoaded = false;
 
 
             BinaryReader r = null;
             try
             {
-                fs = new FileStream (FileName, FileMode.Open);
+                fs = new FileStream (FileName, FileMode.Open, FileAccess.Read);
                 r = new BinaryReader (fs);
                 Read (r);
-                this.isLoaded = true;
+                if (Count == 0 || this[Count - 1].ID != OpId.ENDOFFILE)
+                    fileError = CodeError.FileIOError;
+                else
+                    this.isLoaded = true;
             }
             catch (FileNotFoundException)
             {
