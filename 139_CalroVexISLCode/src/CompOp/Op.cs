@@ -281,8 +281,9 @@ namespace CalroVex.ISLCode.CompOp
             }
             catch (Exception)
             {
-                // A parse exception leaves args as it was. From the string constructors it can
-                // stay null, and then HasErrors fails when it walks the arguments.
+                // A parse exception leaves args as it was, or empty if it was never set.
+                if (args == null)
+                    args = new List<IArg> ();
                 LineError = CodeError.ParseEx;
             }
         }
