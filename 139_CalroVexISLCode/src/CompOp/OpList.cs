@@ -20,6 +20,11 @@ namespace CalroVex.ISLCode.CompOp
         protected int lastReadCount;
 
         /// <summary>
+        /// Full names of the files whose import is currently being read.
+        /// </summary>
+        private readonly HashSet<string> importsInProgress = new HashSet<string> ();
+
+        /// <summary>
         /// Create an empty op list
         /// </summary>
         public OpList () : base ()
@@ -67,7 +72,7 @@ namespace CalroVex.ISLCode.CompOp
                 if (AddSrc)
                     base.Add (sourceRef (lineCount, codeSrc));
 
-                lineCount++;
+                lineCount += 1 + continueLines;
             }
         }
 
@@ -98,14 +103,15 @@ namespace CalroVex.ISLCode.CompOp
                     TraceOn = true;
                 else if (op.ID == OpId.TRACEOFF)
                 {
-                    // This assignment is overwritten on line 834, and since TraceOn is now false,
-                    // TRACEOFF ends up untraced.
+                    // TRACEOFF takes the trace flag below while TraceOn is still set; TraceOn is
+                    // cleared after that.
                     op.IsTrace = true;
-                    TraceOn = false;
                 }
 
                 // TRACEON itself is not traced; only the ops after it are.
                 op.IsTrace = TraceOn && (op.ID != OpId.TRACEON);									// everything that follows gets traced until TRACEOFF
+                if (op.ID == OpId.TRACEOFF)
+                    TraceOn = false;
             }
 
             base.Add (op);
@@ -123,6 +129,7 @@ namespace CalroVex.ISLCode.CompOp
             int continueLines;
             int totalLines = 0;         // when source insertion is active, this is not necessarily the line number
             int lineCount = 0;
+            int startCount = Count;
 
             while ((codeSrc = readCodeLine (r, out continueLines)) != null)
             {
@@ -136,10 +143,10 @@ namespace CalroVex.ISLCode.CompOp
 
                 // Counts source lines including the folded continuation lines, but not SRCREF ops.
                 totalLines += 1 + continueLines;
-                lineCount++;
+                lineCount += 1 + continueLines;
             }
 
-            lastReadCount = totalLines;
+            lastReadCount = Count - startCount;
             // Imports are appended before the base is applied, so imported ops are numbered as
             // well.
             HandleImport ();
@@ -284,6 +291,12 @@ namespace CalroVex.ISLCode.CompOp
                 if (File.Exists (fileName))			// verify
                 {
                     StreamReader r = null;
+                    string fullName = Path.GetFullPath (fileName);
+                    if (!importsInProgress.Add (fullName))
+                    {
+                        op.Args [0].Error = CodeError.FileMiscEx;
+                        continue;
+                    }
                     try
                     {
                         // Marker ops are added around the imported ops; Read inside the import can
@@ -309,6 +322,7 @@ namespace CalroVex.ISLCode.CompOp
                     {
                         if (r != null)
                             r.Close ();
+                        importsInProgress.Remove (fullName);
                     }
                 }
                 else
@@ -325,8 +339,8 @@ namespace CalroVex.ISLCode.CompOp
         protected virtual bool HandleImport ()
         {
             Dictionary<Op, string> importDictionary = new Dictionary<Op, string> ();
-            // The scan starts after the ops from the previous read. lastReadCount counts source
-            // lines, not ops, so with SRCREF ops added the start index moves.
+            // The scan starts after the ops from the previous read. lastReadCount counts the ops
+            // added by that read, SRCREF ops included.
             int argsWanted = this.Count - this.lastReadCount;
             for (int i = argsWanted; i < Count; i++)
             {
