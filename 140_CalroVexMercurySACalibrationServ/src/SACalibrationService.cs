@@ -119,6 +119,24 @@ namespace CalroVex.MercurySACalibrationService
                     // catch below.
                     var count = br.ReadInt32();
                     
+                    // Import the tests in the new stack
+                    var tempTests = new List<ITest>();
+                    try
+                    {
+                        for (int i = 0; i < count; i++)
+                        {
+                            tempTests.Add(ReadTestFromStream(br));
+                        }
+                    }
+                    catch
+                    {
+                        foreach (var test in tempTests)
+                        {
+                            test.Dispose();
+                        }
+                        throw;
+                    }
+
                     // Dump all old shapes/tests down the black hole
                     if (HumidityVerifyTests != null && HumidityVerifyTests.Count > 0)
                     {
@@ -126,14 +144,6 @@ namespace CalroVex.MercurySACalibrationService
                         {
                             test.Dispose();
                         }
-                    }
-                    
-
-                    // Import the tests in the new stack
-                    var tempTests = new List<ITest>();
-                    for (int i = 0; i < count; i++)
-                    {
-                        tempTests.Add(ReadTestFromStream(br));
                     }
 
                     // set to ViewModel
