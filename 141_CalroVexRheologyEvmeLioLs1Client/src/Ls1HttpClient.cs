@@ -190,6 +190,11 @@ namespace CalroVex.Rheology.EvmeLio.Ls1ClientComms
                 {
                     if (!validResponse)
                     {
+                        if (cancellationToken.IsCancellationRequested)
+                        {
+                            break;
+                        }
+
                         experimentContext.Fail();
 
                         return DataRetrievalStatus.FailedToTransferData;
@@ -853,7 +858,7 @@ namespace CalroVex.Rheology.EvmeLio.Ls1ClientComms
                     await Task.Delay(_waitInterval - elapsed, cancellationToken).ConfigureAwait(false);
                 }
 
-                _lastRequestTime = requestTime;
+                _lastRequestTime = DateTime.UtcNow;
             }
             else
             {
