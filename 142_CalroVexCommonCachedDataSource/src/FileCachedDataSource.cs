@@ -54,8 +54,9 @@ namespace CalroVex.Common.CachedDataSource
         {
             Filename = fileName;
             _objectSizeBytes = objectSizeBytes;
+            ItemSizeBytes = objectSizeBytes;
             // For a new file this starts as numItems * objectSizeBytes, e.g. 100 items of 16 bytes
-            // gives 1600, even though the file is still empty.
+            // gives 1600, and the new file is extended to that length.
             CapacityBytes = (numItems * _objectSizeBytes);
             Count = numItems;
             FileStream fileStream = null;
@@ -104,9 +105,7 @@ namespace CalroVex.Common.CachedDataSource
                     // or update Count.
                     _isUsingExistingFile = true;
                 }
-                // This returns before the reader and writer are created, so an opened existing
-                // file leaves both null, and every read and write then does nothing.
-                return;
+                // The reader and writer are created below, as for a new file.
                 #endregion
             }
             else
@@ -117,6 +116,7 @@ namespace CalroVex.Common.CachedDataSource
                     // If this fails, fileStream stays null, the reader and writer are never
                     // created, and all later operations quietly return defaults or zero.
                     fileStream = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite, 4096, FileOptions.None | FileOptions.DeleteOnClose);
+                    fileStream.SetLength(CapacityBytes);
                 }
                 catch (Exception exception)
                 {
@@ -235,10 +235,9 @@ namespace CalroVex.Common.CachedDataSource
                         _binaryWriter.Write(writeData, 0, _objectSizeBytes);
                         if (!_isUsingExistingFile)
                         {
-                            // Count is taken from capacity before capacity grows, so after the
-                            // first write to a new file it stays one step behind the item total.
+                            // Capacity grows to cover the written record, and Count follows it.
+                            CapacityBytes = Math.Max(CapacityBytes, byteIndex + _objectSizeBytes);
                             Count = (CapacityBytes / _objectSizeBytes);
-                            CapacityBytes += _objectSizeBytes;
                         }
                     }
                 }
@@ -292,15 +291,14 @@ namespace CalroVex.Common.CachedDataSource
                     {
                         _binaryWriter.BaseStream.Position = byteIndex;
                         _binaryWriter.Write(rawBuffer, 0, bytesToWrite);
-                    }
 
-                    // Update counts
-                    if (!_isUsingExistingFile)
-                    {
-                        // Count and capacity grow by the full count even when the range overwrites
-                        // existing records.
-                        Count += count;
-                        CapacityBytes = capacity = capacity + bytesToWrite;
+                        // Update counts
+                        if (!_isUsingExistingFile)
+                        {
+                            // Capacity grows only as far as the end of the written range.
+                            CapacityBytes = capacity = Math.Max(CapacityBytes, byteIndex + bytesToWrite);
+                            Count = CapacityBytes / _objectSizeBytes;
+                        }
                     }
 
                     // Calculate items writtern
@@ -326,7 +324,7 @@ namespace CalroVex.Common.CachedDataSource
             if (_binaryReader != null)
             {
                 // Size of data type as byte count
-                int dataTypeSize = System.Runtime.InteropServices.Marshal.SizeOf(typeof(T));
+                int dataTypeSize = _objectSizeBytes;
 
                 // Calculate first byte to read
                 long firstByte = srcIndex * dataTypeSize;
