@@ -113,17 +113,18 @@ namespace CalroVex.AresLink.TartDBWrapper
 				request.Credentials = aresCred;
 				request.Method = "NLST";
 
-				WebResponse resp = request.GetResponse();
-
-				Stream stream = resp.GetResponseStream();
-				if (stream != null)
+				using (WebResponse resp = request.GetResponse())
 				{
-					using (StreamReader tr = new StreamReader(stream))
+					Stream stream = resp.GetResponseStream();
+					if (stream != null)
 					{
-						string s;
-						while ((s = tr.ReadLine()) != null)
-							// lower case to permit caseinsensitive comparison
-							fileListRemote.Add(s.ToLower());
+						using (StreamReader tr = new StreamReader(stream))
+						{
+							string s;
+							while ((s = tr.ReadLine()) != null)
+								// lower case to permit caseinsensitive comparison
+								fileListRemote.Add(s.ToLower());
+						}
 					}
 				}
 
@@ -144,55 +145,59 @@ namespace CalroVex.AresLink.TartDBWrapper
 		const int bufferLength=4096;
 
 		/// <summary>
-		/// Exceptions are not caught here, so a failed upload leaves the busy flag set.
+		/// Exceptions are not caught here; the busy flag is cleared in every case.
 		/// </summary>
 		public bool UploadFile(string fileName)
 		{
 			OnUpdateStatusChanged?.Invoke(UpdateSyncStatus.Upload, fileName);
 
 			setBusy = true;
-
-			// external files must have a _ prepended to satisfy DAL
-			string aresFileName = "_" + fileName;
-
-			lastPercentDone = -1;
-			setActiveFileName = fileName;
-
-			//Get the file info (like file size) for uploading
-			FileInfo fileInf = new FileInfo(Path.Combine(localPath, fileName));
-
-			// Create the request to store the file on the server
-			string uri = aresUri + Path.GetFileName(aresFileName);
-			FtpWebRequest request = (FtpWebRequest)WebRequest.Create(uri);
-			request.Credentials = aresCred;
-			request.KeepAlive = false;
-			request.UseBinary = true;
-			request.Method = "STOR";
-			request.ContentLength = fileInf.Length;
-
-			//Read the file
-			byte[] buffer = new byte[bufferLength];
-			int totalBytesRead = 0;
-			using (FileStream fs = fileInf.OpenRead())
+			try
 			{
-				using (Stream strm = request.GetRequestStream())
+				// external files must have a _ prepended to satisfy DAL
+				string aresFileName = "_" + fileName;
+
+				lastPercentDone = -1;
+				setActiveFileName = fileName;
+
+				//Get the file info (like file size) for uploading
+				FileInfo fileInf = new FileInfo(Path.Combine(localPath, fileName));
+
+				// Create the request to store the file on the server
+				string uri = aresUri + Path.GetFileName(aresFileName);
+				FtpWebRequest request = (FtpWebRequest)WebRequest.Create(uri);
+				request.Credentials = aresCred;
+				request.KeepAlive = false;
+				request.UseBinary = true;
+				request.Method = "STOR";
+				request.ContentLength = fileInf.Length;
+
+				//Read the file
+				byte[] buffer = new byte[bufferLength];
+				int totalBytesRead = 0;
+				using (FileStream fs = fileInf.OpenRead())
 				{
-					// we don't know how the file will be partitioned, so read the stream and write as available
-					int bytesRead;
-					while ((bytesRead = fs.Read(buffer, 0, bufferLength)) != 0)
+					using (Stream strm = request.GetRequestStream())
 					{
-						strm.Write(buffer,0,bytesRead);
-						totalBytesRead += bytesRead;
-						// Uses long arithmetic so large files do not overflow; an empty file never
-						// enters the loop, so no division by zero happens.
-						setPercentDone = (int)(totalBytesRead * 100L / fileInf.Length);
+						// we don't know how the file will be partitioned, so read the stream and write as available
+						int bytesRead;
+						while ((bytesRead = fs.Read(buffer, 0, bufferLength)) != 0)
+						{
+							strm.Write(buffer,0,bytesRead);
+							totalBytesRead += bytesRead;
+							// Uses long arithmetic so large files do not overflow; an empty file never
+							// enters the loop, so no division by zero happens.
+							setPercentDone = (int)(totalBytesRead * 100L / fileInf.Length);
+						}
 					}
 				}
+
+				OnUpdateStatusChanged?.Invoke(UpdateSyncStatus.UploadDone, fileName);
 			}
-
-			OnUpdateStatusChanged?.Invoke(UpdateSyncStatus.UploadDone, fileName);
-
-			setBusy = false;
+			finally
+			{
+				setBusy = false;
+			}
 			return true;
 		}
 
@@ -251,6 +256,8 @@ namespace CalroVex.AresLink.TartDBWrapper
 								if (!renameFile(fileName, aresFileName))
 									ret = FileSynchStatus.RenameFailed;
 							}
+							else
+								ret = FileSynchStatus.RenameFailed;
 						}
 					}
 				}
@@ -389,8 +396,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 			// a failed download leaves an empty or partial file.
 			using (FileStream fs = fileInf.Create())
 			{
-				FtpWebResponse resp = (FtpWebResponse)request.GetResponse();
-
+				using (FtpWebResponse resp = (FtpWebResponse)request.GetResponse())
 				using (Stream respStream = resp.GetResponseStream())
 				{
 					if (respStream != null)
@@ -479,8 +485,8 @@ namespace CalroVex.AresLink.TartDBWrapper
 		byte[] getHash(string fileName)
 		{
 			FileInfo file = new FileInfo(fileName);
-			System.Security.Cryptography.SHA1 sha = new System.Security.Cryptography.SHA1CryptoServiceProvider();
 			byte[] hash;
+			using (System.Security.Cryptography.SHA1 sha = new System.Security.Cryptography.SHA1CryptoServiceProvider())
 			using (FileStream fs = file.Open(FileMode.Open, FileAccess.Read))
 			{
 				fs.Position = 0;
