@@ -25,7 +25,7 @@ namespace CalroVex.AresLink.TartDBWrapper
             Valid = false;
             reader = br;
             ObjId = reader.ReadInt16();
-            byte ver = reader.ReadByte();
+            ProcVersion = reader.ReadByte();
             ProcSize = reader.ReadInt32();
             var buf = reader.ReadBytes(ProcSize);
 
