@@ -46,7 +46,7 @@ namespace CalroVex.AresLink.TartDBWrapper
         {
             IBinOpList ops = new BinOpList();
             // The parameter is located by its GUID inside the named subroutine, and only PROCARG
-            // ops whose first UVar equals 1 are considered.
+            // ops whose first UVar equals the requested step are considered.
             if (FindSub("P.Method06.1", ref ops))
             {
                 // The loop stops one before the end because a match reads the following op.
@@ -57,7 +57,7 @@ namespace CalroVex.AresLink.TartDBWrapper
                     {
                         var iStepOld = op.UVars[0].I;
                         var idOld = UVar.FromGuid(op.UVars[2], op.UVars[3], op.UVars[4], op.UVars[5]);
-                        if (iStepOld == 1)
+                        if (iStepOld == iStep)
                         {
                             if (idOld == id)
                             {
@@ -75,6 +75,7 @@ namespace CalroVex.AresLink.TartDBWrapper
                                 OpHdrBuilder.SetChksum(opParam);
                                 opParam.ChksumStatus = true;
                                 this.tart.PutOpCode(opParam);
+                                return true;
                             }
                         }
                     }
