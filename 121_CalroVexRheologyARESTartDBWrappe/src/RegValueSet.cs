@@ -139,11 +139,15 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
                 }
                 else
                 {
-                    // A register outside the set is read into a temporary object and is not added,
-                    // so bSomeNewRegs stays false.
+                    // A register outside the set is read and added to the set, so bSomeNewRegs
+                    // is set.
                     TartCast tc = tartWrap.GetRegOpId(ix);
                     RegValue ts = new RegValue(ix,tartWrap,tc);
                     ts.FromTart();
+                    this.Add(ix, ts);
+                    bSomeNewRegs = true;
+                    if (ts.SegCnt > 1)
+                        ix += ts.SegCnt - 1;
                 }
             }
             if (OnValueChanged != null)

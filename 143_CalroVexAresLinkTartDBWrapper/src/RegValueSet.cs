@@ -130,11 +130,15 @@ namespace CalroVex.AresLink.TartDBWrapper
                 }
                 else
                 {
-                    // A register that is not tracked is read once but not added to the dictionary,
-                    // so bAddingReg stays false.
+                    // A register that is not tracked is read once and added to the dictionary,
+                    // so bAddingReg is set.
                     TartCast tc = tartWrap.GetRegOpId(iReg);
                     RegValue valNew = new RegValue(iReg, this.tartWrap, tc);
                     valNew.FromTart();
+                    this.Add(iReg, valNew);
+                    bAddingReg = true;
+                    if (valNew.SegCnt > 1)
+                        iReg += valNew.SegCnt - 1; // Advance index for multi entry values.
                 }
             }
 
