@@ -164,7 +164,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
                         int cntCodeTiks = GetObjQty(TocDef.CODE_TBL);
                         if (procLen < cntCodeTiks)
                         {
-                            byte[] emitObj = ms.GetBuffer();
+                            byte[] emitObj = ms.ToArray();
 
                             SetObject(TocDef.CODE_TBL, emitObj);
                             PushObjectToServer(TocDef.CODE_TBL);

@@ -231,9 +231,9 @@ namespace CalroVex.AresLink.TartDBWrapper
                     if (bytes != null)
                     {
                         // The string representation of the cmdTrace buffer will have embedded '\0' caused
-                        // by conversion of wide chars.  We need to convert to Unicode before decoding into 
-                        // string representation.
-                        byte[] bytesUniCode = Encoding.Convert(Encoding.ASCII, Encoding.Unicode, bytes);
+                        // by conversion of wide chars.  The bytes are already Unicode, so they are decoded
+                        // into string representation directly.
+                        byte[] bytesUniCode = bytes;
                         string uniCode = Encoding.Unicode.GetString(bytesUniCode);
                         int endTrim = uniCode.IndexOf('\0'); // Trim at null terminator.
                         if (endTrim >= 0)
@@ -279,9 +279,9 @@ namespace CalroVex.AresLink.TartDBWrapper
                         // sent and the method returns false.
                         if (procLen < cntCodeTiks)
                         {
-                            // GetBuffer can be longer than ms.Length; the extra bytes are sent
-                            // with the object.
-                            byte[] emitObj = ms.GetBuffer();
+                            // Only the ms.Length bytes that were written are sent with the
+                            // object.
+                            byte[] emitObj = ms.ToArray();
 
                             SetObject(TocDef.CODE_TBL, emitObj);
                             PushObjectToServer(TocDef.CODE_TBL);
