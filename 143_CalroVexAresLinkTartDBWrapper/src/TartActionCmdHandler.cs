@@ -151,7 +151,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 		{
 			// Array test is mostly to ensure not reading a non character array as utf8 out of bond string
 			string retStr = null;
-			if (obj is System.Array)
+			if (obj is byte[])
 			{
 				byte[] buf = obj as byte[];
 				// With no terminating zero the whole buffer is decoded.
