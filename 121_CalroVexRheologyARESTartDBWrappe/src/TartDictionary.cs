@@ -1005,10 +1005,9 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
 
 
-									// Dictionary.Add throws when the key exists, so loading into a
-									// dictionary that already holds the key stops the load with an
-									// exception.
-									Add(tk, tv);
+									// A key already present is kept and the line is skipped.
+									if (!ContainsKey(tk))
+										Add(tk, tv);
 
 								}
 

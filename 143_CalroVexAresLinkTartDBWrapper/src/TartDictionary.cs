@@ -384,9 +384,10 @@ namespace CalroVex.AresLink.TartDBWrapper
                                 try
                                 {
                                     TartValue tvOld = new TartValue(td, ix, tc, this, line[2]);
-                                    // Uses base.Add, so no triggers are registered and a duplicate
-                                    // key throws ArgumentException.
-                                    base.Add(tdk, tvOld);
+                                    // Uses base.Add, so no triggers are registered. A key already
+                                    // present is kept and the line is skipped.
+                                    if (!this.ContainsKey(tdk))
+                                        base.Add(tdk, tvOld);
                                 }
                                 catch (VSuperValueException) { }
                             }
