@@ -27,7 +27,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
 		// allow for shutting off trace.
 
-		bool updateFlag;
+		volatile bool updateFlag;
 
 
 
@@ -189,15 +189,15 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 		public bool CheckMsg()
 
 		{
-			// The flag is cleared after pulling, so an update that arrives during pushMsg may only
-			// be picked up by the next trigger.
+			// The flag is cleared before pulling, so an update that arrives during pushMsg is
+			// picked up by the next call.
 			if (updateFlag)
 
 			{
 
-				pushMsg();
-
 				updateFlag = false;
+
+				pushMsg();
 
 				return true;
 

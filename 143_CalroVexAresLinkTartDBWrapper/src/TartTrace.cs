@@ -15,7 +15,7 @@ namespace CalroVex.AresLink.TartDBWrapper
         public delegate void ListChanged(int offset, int count);
         public event ListChanged OnListChanged;
         private readonly TartWrap.RxTrig rxTrig;
-        private bool updateFlag;
+        private volatile bool updateFlag;
         private readonly TartWrap tart;
         private readonly object lockFlag;
         private readonly char[] traceDelim = {'\n','\r'};
@@ -73,8 +73,8 @@ namespace CalroVex.AresLink.TartDBWrapper
         {
             if (this.updateFlag)
             {
-                this.pushMsg();
                 this.updateFlag = false;
+                this.pushMsg();
                 return true;
             }
             return false;
