@@ -56,7 +56,10 @@ namespace CalroVex.AresLink.TartDBWrapper
             int qty = this.tart.GetObjQty(TocDef.ZONEDEF_APPEND);
 
             // The array is sized to the server object's size, so a list longer than qty - 1
-            // entries overflows it.
+            // entries cannot be pushed.
+            if (this.tds.Count >= qty)
+                return false;
+
             int[] ia = new int[qty];
 
             ia[0] = this.tds.Count;
