@@ -612,8 +612,11 @@ namespace CalroVex.Mercury.CoinCellDSCUI.CalibrationDocuments.IsothermalKCell
                 _instrument.TheCalibrationService.UpdateDefaultSet();
                 _instrument.SaveCalibrationSummaries(_instrument.TheCalibrationService.AllCalibrations, "");
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Task.Factory.StartNew(() => MainAppNotify.NotifyDialog(
+                    NotificationLevel.Error, ErrorLogIdDef.Calibration,
+                    ex.Message, null, false, false));
             }
         }
 
