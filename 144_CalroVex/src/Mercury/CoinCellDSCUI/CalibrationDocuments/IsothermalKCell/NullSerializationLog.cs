@@ -73,10 +73,10 @@ namespace CalroVex.Mercury.CoinCellDSCUI.CalibrationDocuments.IsothermalKCell
             return false;
         }
 
-        /// <summary>Always returns null — no enumerator since nothing is stored.</summary>
+        /// <summary>Always returns an empty enumerator since nothing is stored.</summary>
         public IEnumerator GetEnumerator()
         {
-            return null;
+            return new object[0].GetEnumerator();
         }
     }
 }
