@@ -454,9 +454,9 @@ namespace DiscoveryThermalFirmwareDLL
                 if (key.Contains("boot") || key.Contains("usb") || key.Contains("rtp"))
                 {
                     firmwareVersions[key] = GetCommonVersion(key);
-                    if (key.Contains("boot"))
+                    if (key.Contains("boot") && firmwareVersions["bootscript"] != "Not Installed")
                     {
-                        // Throws if the bootscript reads "Not Installed", because Version cannot
+                        // Skipped if the bootscript reads "Not Installed", because Version cannot
                         // parse that string.
                         var bootVersion = new Version(firmwareVersions["bootscript"]);
                         if (bootVersion < bootscriptLimit)
@@ -529,7 +529,8 @@ namespace DiscoveryThermalFirmwareDLL
             }
             if (output != null)
             {
-                return StripVersion(output);
+                output = StripVersion(output);
+                return output != "" ? output : "Not Installed";
             }
             return null;
         }
@@ -547,8 +548,13 @@ namespace DiscoveryThermalFirmwareDLL
             InstallationErrors error = BeginLogFile();
             if (error != InstallationErrors.None)
             { return error; }
+            // Versions that were never read are read here before they are used.
+            if (firmwareVersions.ContainsValue(null))
+            {
+                MainGetAllVersions();
+            }
             Log("Debug: Firmware Versions on the Instrument");
-            // Logs the versions cached by the last version read. They are not read again here.
+            // Logs the versions cached by the last version read.
             foreach (KeyValuePair<string, string> pair in firmwareVersions)
             {
                 Log("Debug: " + pair.Key + " " + pair.Value);
@@ -885,6 +891,7 @@ namespace DiscoveryThermalFirmwareDLL
                 // One retry on a new SFTP client. If the retry throws, the exception goes to the
                 // caller instead of an error code.
                 Log("Attempt second SFTP");
+                sftp.Dispose();
                 sftp = new SftpClient(ipAddress, "rdeng", "YOUR_PASSWORD");
                 sftp.Connect();
                 sftp.ChangeDirectory(installFolder);
@@ -1000,6 +1007,7 @@ namespace DiscoveryThermalFirmwareDLL
                 }
                 catch
                 { }
+                pingSender.Dispose();
                 
                 if (loopCount == 60)
                 {
@@ -1035,6 +1043,7 @@ namespace DiscoveryThermalFirmwareDLL
                 }
                 catch
                 { }
+                pingSender.Dispose();
                 if (loopCount == 40)
                 {
                     UpdateStatus("Firmware Install Failed");
@@ -1110,6 +1119,7 @@ namespace DiscoveryThermalFirmwareDLL
             {
                 // One retry on a new SSH client. A second failure throws to the caller.
                 Log("Trying Second Time to send SSH command");
+                ssh.Dispose();
                 ssh = new SshClient(ipAddress, "rdeng", "YOUR_PASSWORD");
                 ssh.Connect();
                 Log("SSH Command = " + input.Replace("YOUR_PASSWORD", "*****"));
