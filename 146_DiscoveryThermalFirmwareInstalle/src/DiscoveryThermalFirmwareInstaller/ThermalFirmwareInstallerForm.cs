@@ -100,8 +100,10 @@ namespace DiscoveryThermalFirmwareInstaller
             // Disconnect
             else
             {
-                // Disconnect leaves fileButton, installButton and the version labels as they were.
+                // Disconnect leaves the version labels as they were.
                 upgrades.Disconnect();
+                fileButton.Enabled = false;
+                installButton.Enabled = false;
                 connectButton.Text = "Connect";
                 IPEntry.Enabled = true;
                 statusUpdatesLabel.Text = "Not Connected";
