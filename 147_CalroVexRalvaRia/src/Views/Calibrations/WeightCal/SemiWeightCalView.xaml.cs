@@ -15,13 +15,15 @@ namespace CalroVex.RalvaRia.Views.Calibrations.WeightCal
         public SemiWeightCalView()
         {
             InitializeComponent();
+            Unloaded += (s, args) => { if (ViewModel != null) ViewModel.PropertyChanged -= ViewModel_PropertyChanged; };
         }
 
         #region Loaded
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // This subscription is added on every Loaded and is never removed, so a repeated load
-            // delivers each change more than once.
+            // This subscription is added on every Loaded and removed on Unloaded, so a repeated load
+            // delivers each change only once.
+            ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
             // The start button is enabled only while the furnace is open.
             StartButton.IsEnabled = ViewModel.IsFurnaceOpen;
