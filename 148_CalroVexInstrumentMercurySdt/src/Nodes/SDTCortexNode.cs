@@ -800,15 +800,16 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
                 {
                     SDTCmdGetSoftTempLimitsResponse response = resp.Response as SDTCmdGetSoftTempLimitsResponse;
 
+                    _highSoftLimit = (response.High == 1.01e+37f) ? 1500.0f : response.High;
+
                     // A value of 1.01e+37 from the instrument is treated as "no limit set", so a
                     // default of 25 is used instead. Comparing with == works only because the
                     // value arrives as the exact same float.
                     if (response.Low == 1.01e+37f)
                     {
                         // This assignment goes through the property setter, so it sends the limit
-                        // back to the instrument together with the current high limit. Setting low
-                        // before high means the first send still carries the old high value, which
-                        // starts at Single.MaxValue.
+                        // back to the instrument together with the current high limit. The high
+                        // field is filled in beforehand, so that send carries the high limit above.
                         LowSoftLimit = 25f;
                     }
                     else
@@ -825,6 +826,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
                     {
                         HighSoftLimit = response.High;
                     }
+                    RaisePropertyChanged(nameof(HighSoftLimit));
 
                 }
                 else
