@@ -44,7 +44,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes.Transducer
             // The local item is updated before the send, so on a failed command it keeps the new
             // pan type even though false is returned.
             theItem.PanType = panType;
-            var result = Instrument.SendCommand(new MercuryTransducerSetPanTypeForTareCommand
+            var result = Instrument.SendCommand(new SDTTransducerSetPanTypeForTareCommand
                     { TrayLocation = theItem.TrayLocation, PanType = theItem.PanType });
             return result.Result == InstrumentCommandResult.Success;
         }
