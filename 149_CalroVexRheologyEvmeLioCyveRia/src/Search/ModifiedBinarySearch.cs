@@ -51,7 +51,7 @@ public static class ModifiedBinarySearch
         // choosing the higher half. 
         if( dataAtIndexToCheck.X < inputTicks )
         {
-            result = GetOffsetBinarySearch( dataSource, inputTicks, indexToCheck, half, cutOffSize, takeLeftIndex );
+            result = GetOffsetBinarySearch( dataSource, inputTicks, indexToCheck, count - half, cutOffSize, takeLeftIndex );
 
         }
         // otherwise, choose the lower half of the search space.
