@@ -217,6 +217,13 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                     return CreateErrorResponse(context, "Invalid token: username not found", 401);
                 }
 
+                // Ensure the user is still configured and enabled
+                if (_settings?.ApiUsers == null || !_settings.ApiUsers.Any(u =>
+                        string.Equals(u.Username, username, StringComparison.OrdinalIgnoreCase) && u.Enabled))
+                {
+                    return CreateErrorResponse(context, "Invalid or expired token. Cannot refresh.", 401);
+                }
+
                 // Generate new token
                 var newToken = _jwtService.GenerateToken(username);
 
