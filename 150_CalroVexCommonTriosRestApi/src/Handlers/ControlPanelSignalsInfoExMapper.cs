@@ -75,7 +75,8 @@ namespace CalroVex.Common.TriosRestApi.Handlers
             {
                 try
                 {
-                    return Convert.ToDouble(value, CultureInfo.InvariantCulture);
+                    var c = Convert.ToDouble(value, CultureInfo.InvariantCulture);
+                    return double.IsNaN(c) || double.IsInfinity(c) ? null : (double?)c;
                 }
                 catch
                 {
@@ -91,7 +92,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 value.ToString(),
                 NumberStyles.Any,
                 CultureInfo.InvariantCulture,
-                out var parsed)
+                out var parsed) && !double.IsNaN(parsed) && !double.IsInfinity(parsed)
                 ? parsed
                 : (double?)null;
         }
