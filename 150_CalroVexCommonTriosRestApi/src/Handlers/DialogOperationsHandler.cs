@@ -95,6 +95,19 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                     return CreateErrorResponse(context, new ArgumentException("Invalid JSON format in request body.", ex));
                 }
 
+                if (request == null)
+                {
+                    return CreateErrorResponse(context, new ArgumentException("Request body is required."));
+                }
+                if (!InputValidator.ValidateMessage(request.Message, "Message", out string requestMessageError))
+                {
+                    return CreateErrorResponse(context, new ArgumentException(requestMessageError));
+                }
+                if (!InputValidator.ValidateNotificationCode(request.Code, out string requestCodeError))
+                {
+                    return CreateErrorResponse(context, new ArgumentException(requestCodeError));
+                }
+
                 // Handle notification in background task to avoid blocking
                 _ = Task.Run(delegate
                     {
@@ -105,14 +118,6 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                             if (request.Level != null)
                             {
                                 Enum.TryParse(request.Level, true, out level);
-                            }
-                            if (!InputValidator.ValidateMessage(request.Message, "Message", out string messageValidationError))
-                            {
-                                throw new ArgumentException(messageValidationError);
-                            }
-                            if (!InputValidator.ValidateNotificationCode(request.Code, out string codeValidationError))
-                            {
-                                throw new ArgumentException(codeValidationError);
                             }
 
                             appProxy.ShowNotification(level, request.Code, request.Message, request.ShowDialog ?? false);
