@@ -321,7 +321,7 @@ namespace CalroVex.CommonComponents.TartUI.G3
         void onPushDone(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
             Trace.WriteLine("onPushDone....");
-            tableState = e.Error == null ? TempTableState.Clean : TempTableState.Dirty;
+            State = e.Error == null ? TempTableState.Clean : TempTableState.Dirty;
         }
         #endregion
 
@@ -338,6 +338,9 @@ namespace CalroVex.CommonComponents.TartUI.G3
                     break;
                 case "sort":
                     llv.UpdateSort(0);
+                    break;
+                case "clearall":
+                    DoClearAll();
                     break;
                 default:
                     break;

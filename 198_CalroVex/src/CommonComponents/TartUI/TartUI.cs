@@ -131,8 +131,8 @@ namespace CalroVex.CommonComponents.TartUI {
             }
             set {
                 tableState = value;
-                // Unlike the workers, this setter raises OnTableStateChanged; the editor uses it
-                // to mark the table Dirty.
+                // The workers and the editor set the state through here, so OnTableStateChanged
+                // is raised.
                 if (null != OnTableStateChanged) OnTableStateChanged.Invoke(tableState);
             }
         }
@@ -285,8 +285,7 @@ namespace CalroVex.CommonComponents.TartUI {
 
         private void onPushDone(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e) {
             Trace.WriteLine("onPushDone....");
-            // As in onPullDone, the field is set directly and no change event is raised.
-            tableState = e.Error == null ? TempTableState.Clean : TempTableState.Dirty;
+            State = e.Error == null ? TempTableState.Clean : TempTableState.Dirty;
         }
 
         private void onItemClick(object sender, ToolStripItemClickedEventArgs e) {
@@ -303,6 +302,10 @@ namespace CalroVex.CommonComponents.TartUI {
 
                 case "sort":
                     llv.UpdateSort(0);
+                break;
+
+                case "clearall":
+                    DoClearAll();
                 break;
             }
         }
