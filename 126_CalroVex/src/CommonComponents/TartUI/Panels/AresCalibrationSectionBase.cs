@@ -416,6 +416,8 @@ namespace CalroVex.CommonComponents.TartUI.G3.Panels
         /// </summary>
         protected void Disconnect()
         {
+            if (calWrapper == null)
+                return;
             Trace.WriteLine(" Disconnect: " + this.GetType().ToString() + " Geom: " + Geometry.Name);
             if (calWrapper !=null)
                 calWrapper.OnCalStateChanged -= new TartGeometryCalWrapper.CalStateChanged(calWrapper_OnCalStateChanged);
