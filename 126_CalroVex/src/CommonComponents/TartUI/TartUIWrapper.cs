@@ -2061,10 +2061,12 @@ namespace CalroVex.CommonComponents.TartUI.G3
 
         private void DoOspInertiaCal()
         {
-            var frm = new OspInertiaCalForm(_aresG3Instrument);
-            if (frm.ShowDialog(CalroVex.Utils.MainApp.App.MainForm) == DialogResult.OK)
+            using (var frm = new OspInertiaCalForm(_aresG3Instrument))
             {
-                frm.CommitCalibration();
+                if (frm.ShowDialog(CalroVex.Utils.MainApp.App.MainForm) == DialogResult.OK)
+                {
+                    frm.CommitCalibration();
+                }
             }
         }
 

@@ -2229,6 +2229,7 @@ namespace CalroVex.CommonComponents.TartUI
             {
                 form.CommitCalibration();
             }
+            form.Dispose();
         }
 
         private void doDMAInertiaMassCal()
