@@ -27,9 +27,14 @@ namespace CalroVex.Tests.TartUI
 
         static AresRibbonTests() { AR.ArInstrumentTests.AnswerPresentationFramework(); }
 
-        private sealed class Host : JobsHost, IHasInstrument, IOptionsHost
+        private sealed class Host : JobsHost, IHasInstrument, IOptionsHost, ICmdConsumer, IMainApp
         {
             public IInstrument Instrument { get; set; }
+            public UserLevels Level { get; set; } = UserLevels.Administrator;
+            UserLevels IMainApp.UserLevel => Level;
+            public List<string> Commands { get; } = new List<string>();
+            public bool TweakMenuItem(MenuItemWrapper mi) => false;
+            public bool HandleCmd(MenuItemWrapper mi) { Commands.Add(mi.MenuCmd); return true; }
             public bool CanLoadProcedure(InstrumentType instrumentType) => Instrument?.InstrumentType == instrumentType;
             public List<IOptionItem> OptionList { get; } = new List<IOptionItem>();
             public void AddOptionItem(IOptionItem itemToAdd) => OptionList.Add(itemToAdd);
@@ -83,6 +88,32 @@ namespace CalroVex.Tests.TartUI
                 var ribbon = Assert.IsType<Divelements.SandRibbon.Ribbon>(ares.GetUIRequest());
                 Assert.IsType<CalroVex.CommonComponents.TartUI.G3.RibbonForm>(ribbon.Parent);
                 Assert.IsType<CalroVex.CommonComponents.TartUI.G3.AresG3Options>(host.OptionList.Single());
+            }
+            finally
+            {
+                AresG3StandIn.Stop(G3Address);
+            }
+        }
+
+        /// <summary>The G3 ribbon's engineering tab sends its compiler view and abort acquisition buttons' commands to the program.</summary>
+        [Fact]
+        public void TheG3sEngineeringTabSendsItsCompilerViewAndAbortCommands()
+        {
+            CalroVex.Tests.Dmc.DmcInstrumentTests.RunAsProgram();
+            // The engineering tab is shown to service users.
+            using var host = new Host { Level = UserLevels.Service };
+            AresG3StandIn.Start(G3Address, Path.GetTempPath());
+            try
+            {
+                var ares = (AresG3Instrument)new CalroVex.Instruments.Tart.G3.InstrumentFactory().CreateInstrument(new INST_ACCESS { type = "ARES-G3", dotIP = G3Address });
+                host.Instrument = ares;
+                ares.InitializeGeometrySupport();
+                ares.OnInitializationComplete();
+                var ribbon = Assert.IsType<Divelements.SandRibbon.Ribbon>(ares.GetUIRequest());
+                foreach (var chunk in ribbon.FindTab("ribbonTabEngineering").Chunks.OfType<Divelements.SandRibbon.RibbonChunk>())
+                    foreach (var button in chunk.Items.Where(b => b.Tag as string == "ViewCompiler" || b.Tag as string == "AbortAcq"))
+                        button.PerformActivate();
+                Assert.Equal(new[] { "ViewCompiler", "AbortAcq" }, host.Commands);
             }
             finally
             {
