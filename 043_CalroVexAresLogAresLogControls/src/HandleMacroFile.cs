@@ -29,8 +29,8 @@ namespace CalroVex.AresLog.AresLogControls
             foreach ( string bigLine in macroString.Split( lineSplitter, StringSplitOptions.RemoveEmptyEntries ) )
             {
                 string aLine = bigLine.Trim();
-                // An exception only logs and moves on to the next line; only a false result from a
-                // handler stops the macro.
+                if ( aLine.Length == 0 ) continue;
+                // An exception or a false result from a handler stops the macro.
                 try
                 {
                     bool handled = true;
@@ -52,8 +52,7 @@ namespace CalroVex.AresLog.AresLogControls
                     // not a command, so assume it's a TocDef string presumably setting some EMF value
                     else
                     {
-                        // A line left empty after chopping a trailing comment still reaches here
-                        // and throws on its missing fields, which is logged and skipped.
+                        // A line with a missing field throws, which is logged and stops the macro.
                         handled = handleLine( tart, log, aLine );
                     }
                     // if we failed some part of the above, clean up and break
@@ -68,6 +67,7 @@ namespace CalroVex.AresLog.AresLogControls
                 catch ( Exception ex )
                 {
                     log.Append( "HandleMacroFile Exception: " + ex.Message );
+                    break;
                 }
             }
             log.Append( "HandleMacroFile done\n" );
@@ -85,8 +85,7 @@ namespace CalroVex.AresLog.AresLogControls
         {
             char[] tabSpaceSep = new char[] { '\t', ' ' };
             string[] cf = macroLine.Split( tabSpaceSep, StringSplitOptions.RemoveEmptyEntries );
-            // A line with a name and no value throws here; the caller logs it and carries on with
-            // the next line.
+            // A line with a name and no value throws here; the caller logs it and stops the macro.
             string tdName = cf[ 0 ];
             string tdValue = cf[ 1 ];
             TocDef tocD = TocDef.None;
@@ -177,7 +176,7 @@ namespace CalroVex.AresLog.AresLogControls
                     }
                     break;
                 case TartCast.FLOAT:
-                    if ( float.TryParse( valueStr, out var foo1 ) )
+                    if ( float.TryParse( valueStr, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out var foo1 ) )
                     {
                         obj = foo1;
                     }
@@ -246,9 +245,8 @@ namespace CalroVex.AresLog.AresLogControls
                     tdbSave( tart );
                     break;
                 case "waitzero":
-                    // The result is ignored, so a value that never reaches zero or an unknown name
-                    // still lets the macro continue.
-                    waitZero( tart, dm[ 1 ] );
+                    // A value that never reaches zero or an unknown name stops the macro.
+                    handled = waitZero( tart, dm[ 1 ] );
                     break;
                 case "pause":
                     break;

@@ -18,6 +18,8 @@ namespace CalroVex.AresLog.AresLogControlsG3
             foreach (string line in macroLines)
             {
                 string trimLine = line.Trim();
+                if (trimLine.Length == 0)
+                    continue;
 
                 try
                 {
@@ -42,8 +44,7 @@ namespace CalroVex.AresLog.AresLogControlsG3
                     else
                         bOk = handleLine(tart, log, trimLine);
 
-                    // A failing line stops the script, but an exception is only logged and the
-                    // next line still runs.
+                    // A failing line or an exception stops the script.
                     if (!bOk)
                     {
                         log.Append("HandleMacroFile line Failed");
@@ -53,6 +54,7 @@ namespace CalroVex.AresLog.AresLogControlsG3
                 catch (Exception ex)
                 {
                     log.Append("HandleMacroFile Exception: " + ex.Message);
+                    break;
                 }
             }
             log.Append("HandleMacroFile done\n");
@@ -63,7 +65,7 @@ namespace CalroVex.AresLog.AresLogControlsG3
             string[] splitString = macroLine.Split(splitLine, StringSplitOptions.RemoveEmptyEntries);
 
             // A line with a single token throws IndexOutOfRangeException here, which the caller
-            // logs before moving on.
+            // logs before stopping the script.
             string tocDefStr = splitString[0];
             string valueStr = splitString[1];
             TocDef td = TocDef.NO_TOC;
@@ -137,7 +139,8 @@ namespace CalroVex.AresLog.AresLogControlsG3
                     }
                     break;
                 case TartCast.FLOAT: //--float
-                    if (Single.TryParse(valueStr, out float f))
+                    if (Single.TryParse(valueStr, NumberStyles.Float | NumberStyles.AllowThousands,
+                        CultureInfo.InvariantCulture, out float f))
                         o = f;
                     break;
                 case TartCast.STRING:
@@ -185,8 +188,8 @@ namespace CalroVex.AresLog.AresLogControlsG3
                     tdbSave(tart);
                     break;
                 case "waitzero":
-                    // The waitZero result is dropped, so a timeout never stops the script.
-                    waitZero(tart, splitString[1]);
+                    // A waitZero timeout stops the script.
+                    bOk = waitZero(tart, splitString[1]);
                     break;
                 case "pause":
                     break;
