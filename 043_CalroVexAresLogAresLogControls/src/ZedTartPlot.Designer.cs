@@ -6,6 +6,16 @@ namespace CalroVex.AresLog.AresLogControls
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && tart != null)
+            {
+                killFlag = true;
+                tart.TartDic[CalroVex.AresLink.Toc09Def.TocDef.AnlzSeqMasterSig].OnValueChanged -= onSeq1StatChng;
+                lock (lockFlag)
+                {
+                    foreach (var td in ppd.Keys)
+                        tart.TartDic[td].OnValueChanged -= TartPlot_OnValueChanged;
+                }
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

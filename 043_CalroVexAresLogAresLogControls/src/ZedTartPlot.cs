@@ -199,6 +199,11 @@ namespace CalroVex.AresLog.AresLogControls
 
         private void SetStatus(string statusStr)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action<string>(SetStatus), statusStr);
+                return;
+            }
             statusLabel.Text = statusStr;
             Form emw = Application.OpenForms[0];
             if (emw is ILogMsg)
@@ -210,8 +215,8 @@ namespace CalroVex.AresLog.AresLogControls
         private void doAutoSave()
         {
             DateTime dtNow = DateTime.Now;
-            // The file name has minute resolution with unpadded fields. Two saves in the same
-            // minute write to the same path.
+            // The file name has minute resolution with unpadded fields. If that file already
+            // exists a counter is added, for example AutoSave-2024-3-5-9-7-1.rad.
             string fileName = @"AutoSave-" +
                 dtNow.Year + @"-" +
                 dtNow.Month + @"-" +
@@ -220,6 +225,8 @@ namespace CalroVex.AresLog.AresLogControls
                 dtNow.Minute + @".rad";
 
             string sfn = Path.Combine(autoSavePath, fileName);
+            for (int iDup = 1; File.Exists(sfn); iDup++)
+                sfn = Path.Combine(autoSavePath, Path.GetFileNameWithoutExtension(fileName) + @"-" + iDup + @".rad");
             bool res = false;
             // The buffers are snapshotted under lockFlag so that values added during the save
             // cannot change the lists mid-copy.
@@ -567,8 +574,9 @@ namespace CalroVex.AresLog.AresLogControls
 
                 }
                 // Points closer than minDeltaTime (0.01 s) to the last plotted point of the same
-                // signal are dropped. The last-seen time advances only when a point is added.
-                if (tv_sec - lastTVal > minDeltaTime)
+                // signal are dropped, unless the time origin was restarted. The last-seen time
+                // advances only when a point is added.
+                if (tv_sec - lastTVal > minDeltaTime || tv_sec < lastTVal)
                 {
                     pb.Add(tv_sec, val);
                     ppLastX[tdChng] = tv_sec;
@@ -725,8 +733,9 @@ namespace CalroVex.AresLog.AresLogControls
                 {
                     if (aDouble > minX && !double.IsPositiveInfinity(aDouble)) minX = aDouble;
                 }
-                if (double.IsNegativeInfinity(minX)) return;
             }
+            // With every buffer empty, as right after a flush, there is no range to show.
+            if (double.IsInfinity(minX) || double.IsInfinity(maxX)) return;
 
             GraphPane gp = chartPanel.GraphPane;
             gp.XAxis.Scale.Max = maxX;

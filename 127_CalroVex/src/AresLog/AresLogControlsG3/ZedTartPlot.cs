@@ -79,6 +79,11 @@ namespace CalroVex.AresLog.AresLogControlsG3
 
         private void SetStatus(string statusStr)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action<string>(SetStatus), statusStr);
+                return;
+            }
             statusLabel.Text = statusStr;
 
             // This reads the first open form as the main window. It throws if no form is open.
@@ -90,8 +95,8 @@ namespace CalroVex.AresLog.AresLogControlsG3
         }
 
         /// <summary>
-        /// The name is built from the date and time to the minute, without zero padding. Two saves
-        /// in the same minute produce the same file name, for example AutoSave-2024-3-5-9-7.rad.
+        /// The name is built from the date and time to the minute, without zero padding. If that
+        /// file already exists a counter is added, for example AutoSave-2024-3-5-9-7-1.rad.
         /// </summary>
         private void doAutoSave()
         {
@@ -99,6 +104,9 @@ namespace CalroVex.AresLog.AresLogControlsG3
             string sFileNamePrefix = "AutoSave-" + dt.Year.ToString() + "-" + dt.Month.ToString() + "-" + dt.Day.ToString() + "-" + dt.Hour.ToString() + "-" + dt.Minute.ToString();
             string baseFileName = sFileNamePrefix + ".rad";
             string saveFileName = System.IO.Path.Combine(autoSavePath, baseFileName);
+            int iDup = 1;
+            while (File.Exists(saveFileName))
+                saveFileName = System.IO.Path.Combine(autoSavePath, sFileNamePrefix + "-" + (iDup++).ToString() + ".rad");
             bool isOk = false;
             // The lock keeps samples from arriving while the buffer is being copied and written.
             // Any exception is reported in the status bar and the save then counts as failed.
@@ -396,8 +404,9 @@ namespace CalroVex.AresLog.AresLogControlsG3
                 }
 
                 // Thins the data. A point is kept only if more than 10 ms have passed since the
-                // last kept point for that reading. ppLastX is updated only when a point is added.
-                if ((xpos - lastXPos) > minDeltaTime)
+                // last kept point for that reading, or if the time origin was restarted.
+                // ppLastX is updated only when a point is added.
+                if ((xpos - lastXPos) > minDeltaTime || xpos < lastXPos)
                 {
                     pointPairData.Add(xpos, value);
                     ppLastX[tdChng] = xpos;
@@ -525,7 +534,7 @@ namespace CalroVex.AresLog.AresLogControlsG3
         /// <summary>
         /// In Scroll mode the x range runs from the oldest point to the newest point overall. In
         /// Newest mode the lower bound is the largest of the per-reading minimum x values, so every
-        /// curve has data across the whole visible span. Despite its name, axisNewest holds each
+        /// curve with data covers the whole visible span. Despite its name, axisNewest holds each
         /// reading's smallest x.
         /// </summary>
         private void setXScale()
@@ -539,7 +548,7 @@ namespace CalroVex.AresLog.AresLogControlsG3
             double xOldest = Double.PositiveInfinity;
             double xNewest = Double.NegativeInfinity;
 
-            // An empty buffer leaves its entry at +Infinity, and Newest mode skips such entries.
+            // An empty buffer leaves its entry at +Infinity, and such entries are skipped below.
             double[] axisNewest = new double[ppd.Count];
             int idx = 0;
             foreach (TocDef td in ppd.Keys)
@@ -573,9 +582,11 @@ namespace CalroVex.AresLog.AresLogControlsG3
                     if (axNewest > xOldest && !double.IsPositiveInfinity(axNewest))
                         xOldest = axNewest;
                 }
-                if (double.IsNegativeInfinity(xOldest))
-                    return;
             }
+
+            // With every buffer empty, as right after a flush, there is no range to show.
+            if (double.IsInfinity(xOldest) || double.IsInfinity(xNewest))
+                return;
 
             GraphPane myPane = chartPanel.GraphPane;
 
@@ -837,6 +848,16 @@ namespace CalroVex.AresLog.AresLogControlsG3
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && tart != null)
+            {
+                killFlag = true;
+                tart.TartDic[TocDef.TOD_TEST_SEQ1_STAT].OnValueChanged -= onSeq1StatChng;
+                lock (lockFlag)
+                {
+                    foreach (TocDef td in ppd.Keys)
+                        tart.TartDic[td].OnValueChanged -= TartPlot_OnValueChanged;
+                }
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
