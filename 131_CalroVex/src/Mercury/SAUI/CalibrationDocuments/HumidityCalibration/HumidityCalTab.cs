@@ -49,7 +49,7 @@ namespace CalroVex.Mercury.SAUI.CalibrationDocuments.HumidityCalibration
         {
             ((HumidityCalView)elementHost1.Child).Dispose();
             // The child is detached before the host is disposed; afterwards elementHost1 is null,
-            // so a second call would throw.
+            // so Dispose calls this only while the host is still present.
             elementHost1.Child = null;
             elementHost1.Dispose();
             elementHost1.Parent = null;
@@ -62,9 +62,9 @@ namespace CalroVex.Mercury.SAUI.CalibrationDocuments.HumidityCalibration
             {
                 components.Dispose();
             }
-            // Runs only when disposing is true, so the finalizer path never touches the managed
-            // hosted view.
-            if (disposing)
+            // Runs only when disposing is true and the host is still present, so the finalizer
+            // path never touches the managed hosted view and a second Dispose does nothing here.
+            if (disposing && elementHost1 != null)
             {
                 SpecialDispose(disposing);
             }
