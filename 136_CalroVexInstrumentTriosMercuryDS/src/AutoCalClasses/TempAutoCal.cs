@@ -183,7 +183,8 @@ namespace CalroVex.InstrumentTriosMercuryDSC.AutoCalClasses
             catch (Exception e1)
             {
                 // An exception during verification is logged and returns false, and
-                // lastVerificationResult keeps its earlier value.
+                // lastVerificationResult no longer reports success.
+                lastVerificationResult = AutoCalResult.NoResultsFound;
                 NotificationService.LogDebugMessage("AutoCal verification failed: " + e1);
                 return false;
             }
