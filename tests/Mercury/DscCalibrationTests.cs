@@ -178,6 +178,32 @@ namespace CalroVex.Tests.Mercury
             }
         }
 
+        /// <summary>Job: a copied temperature calibration (as a copied analysis file or a test's applied calibrations keep it) averages its rows' onset slopes as the original does.</summary>
+        [Fact]
+        public void ACopiedTemperatureCalibrationAveragesItsOnsetSlopes()
+        {
+            var heatFlow = MercuryHeatFlowType.HeatFlowT4P;
+            var temperature = new TempCalData
+            {
+                InstrumentResponse = new DSCCmdGetTemperatureCalibrationResponse(),
+                TemperatureKCellInputAnalysis = new Dictionary<DefaultStandardsEnum, List<CalroVex.Mercury.General.CalibrationSummary.TempCalKCellAnalysis>>
+                {
+                    [DefaultStandardsEnum.Indium] = new List<CalroVex.Mercury.General.CalibrationSummary.TempCalKCellAnalysis>
+                    {
+                        new CalroVex.Mercury.General.CalibrationSummary.TempCalKCellAnalysis
+                        {
+                            Standard = new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Indium, "Indium", 156.6f, 28.71f),
+                            TempMeasured = new Dictionary<MercuryHeatFlowType, FloatPropertyChangeWrapper> { [heatFlow] = new FloatPropertyChangeWrapper { Float = 157f } },
+                            OnsetSlope = new Dictionary<MercuryHeatFlowType, FloatPropertyChangeWrapper> { [heatFlow] = new FloatPropertyChangeWrapper { Float = 2f } },
+                            ApplyTempOffset = true,
+                        },
+                    },
+                },
+            };
+            var averaged = ((TempCalData)temperature.Clone()).FillResponseWithAverageApplied(heatFlow);
+            Assert.Equal(2f, Assert.Single(averaged).OnsetSlope[heatFlow].Float);
+        }
+
         /// <summary>Job: each multi-T-zero calibration read from the instrument goes into a clone of its definition's response (as CommandDefinitions.GetResponse makes it) and keeps its own delta-T coefficients.</summary>
         [Fact]
         public void EachMultiTZeroCalibrationReadKeepsItsOwnDeltaT()
