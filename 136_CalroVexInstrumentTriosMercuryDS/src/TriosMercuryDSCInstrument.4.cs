@@ -57,7 +57,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
             {
                 if (TheApplicationService.UserLevel <= ApplicationUserLevel.Production)
                 {
-                    return base.ApplyCalibration(summaries);
+                    return base.ApplyCalibration(summaries, displayError);
                 }
                 var filtered = summaries.Where(
                     x => ((IMercuryCalibration)x.InstrumentResponse).CalibrationType != CalibrationTypes.T1).
@@ -154,7 +154,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                         var selectedDocs = (MainApp.App as IDocViewApp).GetSelectedDocuments();
                         if (selectedDocs != null && selectedDocs.Count > 0)
                         {
-                            if (!selectedDocs.All(x => ((IResults)x).Results is ResultsFileMercuryDSC))
+                            if (!selectedDocs.All(x => x is IResults && ((IResults)x).Results is ResultsFileMercuryDSC))
                             {
                                 interceptMenuCommand = true;
                             }
@@ -334,7 +334,11 @@ namespace CalroVex.InstrumentTriosMercuryDSC
         {
             List<IResultsFile> results = new List<IResultsFile>();
             for (int i = 0; i < docs.Count; ++i)
-                results.Add((docs[i] as IResults).Results);
+            {
+                IResults resultsDoc = docs[i] as IResults;
+                if (resultsDoc != null)
+                    results.Add(resultsDoc.Results);
+            }
 
             if (command == DSCCommands.ResultsManagerTZeroCalibrationTransformation)
             {
