@@ -1626,9 +1626,9 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       string errorMessage = (string) null;
       CalroVex.Utils.MainApp.App.InvokeForUI((Delegate) new Action(() =>
       {
-        // Position 0 is the head of the queue; with a running test there, inserting ahead of it is
-        // refused up front.
-        if (position == 0 && testService.Tests.Any<ITest>((Func<ITest, bool>) (x => x.Status == MercuryTestStatus.Running)))
+        // Position 0 is the head of the running queue; with a running test there, inserting ahead of
+        // it is refused up front.
+        if (position == 0 && targetStatus != MercuryTestStatus.Design && testService.Tests.Any<ITest>((Func<ITest, bool>) (x => x.Status == MercuryTestStatus.Running)))
         {
           errorCode = "INVALID_PARAMETER";
           errorMessage = "Cannot insert at queue position 1 while an experiment is running.";

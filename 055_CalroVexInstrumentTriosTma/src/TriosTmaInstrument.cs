@@ -715,9 +715,9 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 		string errorMessage = null;
 		MainApp.App.InvokeForUI((Action)delegate
 		{
-			// Position 0 is the head of the queue, and a running experiment occupies it, so
+			// Position 0 is the head of the running queue, and a running experiment occupies it, so
 			// inserting there is refused before any cloning is done.
-			if (position == 0 && ((ITestsManagement)testService).Tests.Any((ITest x) => x.Status == MercuryTestStatus.Running))
+			if (position == 0 && targetStatus != MercuryTestStatus.Design && ((ITestsManagement)testService).Tests.Any((ITest x) => x.Status == MercuryTestStatus.Running))
 			{
 				errorCode = "INVALID_PARAMETER";
 				errorMessage = "Cannot insert at queue position 1 while an experiment is running.";

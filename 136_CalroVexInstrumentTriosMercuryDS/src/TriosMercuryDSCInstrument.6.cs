@@ -189,9 +189,9 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 
             App.InvokeForUI(new Action(delegate
             {
-                // Position 0 is refused while anything is running, since that slot would come
-                // ahead of the running experiment.
-                if (position == 0 && testService.Tests.Any((ITest x) => x.Status == MercuryTestStatus.Running))
+                // Position 0 in the running queue is refused while anything is running, since that
+                // slot would come ahead of the running experiment.
+                if (position == 0 && targetStatus != MercuryTestStatus.Design && testService.Tests.Any((ITest x) => x.Status == MercuryTestStatus.Running))
                 {
                     errorCode = "INVALID_PARAMETER";
                     errorMessage = "Cannot insert at queue position 1 while an experiment is running.";

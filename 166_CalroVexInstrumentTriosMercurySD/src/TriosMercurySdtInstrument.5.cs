@@ -455,9 +455,9 @@ namespace CalroVex.InstrumentTriosMercurySDT
             string errorMessage = null;
             MainApp.App.InvokeForUI(() =>
             {
-                // Position 0 is the first slot of the queue. It is refused while any test, in any
-                // queue, is in progress.
-                if (position == 0)
+                // Position 0 is the first slot of the running queue. It is refused while any test
+                // is in progress.
+                if (position == 0 && targetStatus != MercuryTestStatus.Idle)
                 {
                     bool hasRunningTest = testService.Tests.Any(x => x.Status == MercuryTestStatus.TestInProgress);
                     if (hasRunningTest)
