@@ -517,6 +517,25 @@ namespace CalroVex.Tests.Mercury
             });
         }
 
+        /// <summary>Job: a DSC temperature calibration's run whose heat flow type record does not read is not offered for calibration.</summary>
+        [Fact]
+        public void ADscTemperatureCalibrationRunWithAnUnreadableHeatFlowTypeIsNotOffered()
+        {
+            WithRun((trios, newTest, host) =>
+            {
+                var test = newTest();
+                test.TestType = MercuryProcedureType.CalibrationTemperature;
+                test.Standard = new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Indium, "Indium", 156.6f, 28.710f);
+                // The heat flow type record ends before its type; the T-zero calibration reads.
+                var files = new List<IResultsFile> { Run(trios, test, test.ToInstrument(false), Path.Combine(host.Folder, "tempcal"), 450, (signal, time) => 100 + time / 6, 1,
+                    Get(0x0100000A, writer => { }),
+                    Get(0x01000002, writer => new DSCCmdGetTZeroCalibrationResponse { GUID = Guid.NewGuid() }.WriteToBinary(writer, trios.TheMercuryInstrument.InstrumentProtocolVersion))) };
+                var transformation = new CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.MercuryTempCalSetTransformationDsc();
+                Assert.False(transformation.CanTransform(files));
+                Assert.Equal(CalroVex.ThermalCommon.Calibration.AutoCalResult.UserDataMissingRequired, transformation.LastResult);
+            });
+        }
+
         /// <summary>Job: a multi-sample T-zero run's file holds the A, B, C and reference variables its analysis reads.</summary>
         [Fact]
         public void AMultiSampleTZeroRunsFileHoldsThePerSampleVariables()
