@@ -89,6 +89,23 @@ namespace CalroVex.Tests.LS1
         }
 
         [Fact]
+        public void TheClientAsksForTheActiveTestAtMostOnceASecond()
+        {
+            using (JobsHost host = new JobsHost())
+            using (Ls1InstrumentStandIn device = new Ls1InstrumentStandIn(Address, FreePort()))
+            using (Ls1HttpClient client = new Ls1HttpClient(new Ls1LoggerAdapter(host), new Uri(device.Url)))
+            using (CancellationTokenSource stop = new CancellationTokenSource(3500))
+            {
+                device.AddTest(5, 0.1, 2000);
+                int asked = 0;
+                client.PollForActiveExperimentAsync((instrument, id) => { asked++; return new UnknownTest(null); }, () => { }, stop.Token).Wait();
+
+                // Asked at 0, 1, 2 and 3 s.
+                Assert.InRange(asked, 1, 4);
+            }
+        }
+
+        [Fact]
         public void ALiveCyclicTestWithoutAnEstimatedSizeKeepsEveryPointOfCyclesUnderTheRowLimit()
         {
             // 10 Hz sampled every millisecond is 100 points a cycle: its 500 cycles are 50,000 points, under the
@@ -115,7 +132,7 @@ namespace CalroVex.Tests.LS1
             public long Offset => 0;
             public bool ProcessData(ExperimentDataResult data) => throw new InvalidOperationException("no data expected");
             public bool ProcessDataTest(ExperimentDataResult data) => ProcessData(data);
-            public void MarkMissing() { Missing = true; _stop.Cancel(); }
+            public void MarkMissing() { Missing = true; _stop?.Cancel(); }
             public void Fail() => throw new InvalidOperationException("not a failure");
             public void Finish() => throw new InvalidOperationException("not finished");
             public void Cancel() { }
