@@ -511,9 +511,14 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
                         // smoothy Turntable opt position has lot of digits past decimal and is not saved to data base accurately
                             val = GetDouble().ToString("G5");
                         break;
+                    case TartCast.INT8:
+                    case TartCast.UINT8:
                     case TartCast.INT16:
                     case TartCast.INT32:
                         val = GetInt().ToString();
+                        break;
+                    case TartCast.INT64:
+                        val = GetLong().ToString();
                         break;
                     case TartCast.STRING:
                         val = base.GetString();

@@ -379,7 +379,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 
 		/// <summary>
 		/// INT8 is read as a byte and then cast to sbyte, so 200 becomes -56. Casts not listed
-		/// here, such as UINT16, throw.
+		/// here throw.
 		/// </summary>
 		private object getObject(int i)
 		{
@@ -401,6 +401,8 @@ namespace CalroVex.AresLink.TartDBWrapper
 					return GetString(i);
 				case TartCast.UINT32:
 					return GetUInt(i);
+				case TartCast.UINT16:
+					return (ushort)GetUInt(i);
 				case TartCast.UINT64:
 					return GetULong(i);
 				case TartCast.INT8:
@@ -511,9 +513,15 @@ namespace CalroVex.AresLink.TartDBWrapper
 					case TartCast.DOUBLE:
 						s = GetDouble().ToString("G5");
 						break;
+					case TartCast.INT8:
+					case TartCast.UINT8:
 					case TartCast.INT16:
 					case TartCast.INT32:
 						s = GetInt().ToString();
+						break;
+
+					case TartCast.INT64:
+						s = GetLong().ToString();
 						break;
 					
 					case TartCast.STRING:

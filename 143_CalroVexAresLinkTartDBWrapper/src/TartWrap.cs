@@ -751,6 +751,9 @@ namespace CalroVex.AresLink.TartDBWrapper
 				case TartCast.INT16:
 					err = (TartDBResult)TartDBX.SetInt16((int)td, ix, (Int16)obj);
 					break;
+				case TartCast.UINT16:
+					err = (TartDBResult)TartDBX.SetInt16((int)td, ix, unchecked((Int16)(UInt16)obj));
+					break;
 				case TartCast.INT32:
 					if (obj is Array)
 						{
