@@ -1427,9 +1427,9 @@ namespace CalroVex.AresLink.TartDBWrapper
 			int iZ;
 			byte byteId;
 			double dPTim = 0;
-			// Capacity in bytes, four per float, e.g. a 64-element buffer gives 256; it includes
+			// Capacity in bytes, four per float, e.g. a 64-element buffer gives 252; it excludes
 			// the first slot that is later overwritten with the point time.
-			int dataBytes = dataRecBuf.Length * 4;
+			int dataBytes = (dataRecBuf.Length - 1) * 4;
 			int zoneBytes = zoneRecBuf.Length * 4;
 			fixed (float* pdbuf = dataRecBuf)
 				{
