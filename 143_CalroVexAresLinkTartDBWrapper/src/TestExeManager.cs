@@ -86,9 +86,9 @@ namespace CalroVex.AresLink.TartDBWrapper
 					sp = step.ScalarPool[ProcedureStepPointEstimate].GetInt();
 				StepPoints[i] = sp;
 				uint tp = 1;
-					bool enabled = false;
-					// enabled is always false, so the enable bit is always set to 1.
-					uint en = enabled ? 0u : 1u;
+					bool enabled = !step.Disabled;
+					// The enable bit is set to 1 only for steps that are not disabled.
+					uint en = enabled ? 1u : 0u;
 				uint skip = (uint)(canSkip(step) ? 0x00010000 : 0);
 				// Type goes in bits 4 and up, skip in bit 16 and enable in bit 0. For example,
 				// type 1 with skip gives 0x00010011.
