@@ -105,7 +105,7 @@ namespace CalroVex.Rheology.ARES.TartDBWrapperG3
 
         private bool addLine(string s)
         {
-            string[] sp = s.Split('|');
+            string[] sp = s.Split(new[] { '|' }, 2);
 
             if (sp.Length == 2)
             {

@@ -119,7 +119,7 @@ namespace CalroVex.AresLink.TartDBWrapper
 
 		private bool addLine(string s)
 		{
-			string[] sa = s.Split(new char[] { '|' });
+			string[] sa = s.Split(new char[] { '|' }, 2);
 			if (sa.Length == 2)
 			{
 				int i;
