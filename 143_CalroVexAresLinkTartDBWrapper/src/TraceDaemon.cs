@@ -79,9 +79,8 @@ namespace CalroVex.AresLink.TartDBWrapper
                 {
                     if (tart.WaitTx(TocDef.TRACE_WRAP))
                     {
-                        // This waits on TRACE_TBL, which is not among the objects pulled just
-                        // above.
-                        if (tart.WaitTx(TocDef.TRACE_TBL))
+                        // This waits on TRACE_DATA, the trace buffer pulled just above.
+                        if (tart.WaitTx(TocDef.TRACE_DATA))
                             lock (lockFlag)
                                 updateFlag = true;
                     }
