@@ -75,6 +75,25 @@ namespace CalroVex.Tests.FirmwareInstaller
             Assert.Equal(new[] { "dsc", "flash" }, upgrades);
             firmware.Disconnect();
         }
+
+        [Fact]
+        public void ACabinetWithoutABootscriptShowsItAsNotInstalled()
+        {
+            var firmware = new DiscoveryThermalFirmware();
+            firmware.Connect(Cabinet.Address);
+            firmware.ssh.RunCommand("rm /TAStart/version");
+            try
+            {
+                firmware.CheckUpgrade(null, new List<string>(), out InstallationErrors error);
+
+                Assert.Equal("Not Installed", firmware.FirmwareVersions()["bootscript"]);
+            }
+            finally
+            {
+                firmware.ssh.RunCommand("echo 3.2.0 > /TAStart/version");
+                firmware.Disconnect();
+            }
+        }
     }
 
     [Collection("Cabinet")]
