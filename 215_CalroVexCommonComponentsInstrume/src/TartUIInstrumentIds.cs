@@ -1,7 +1,7 @@
 namespace CalroVex.CommonComponents.InstrumentAresG2
 {
     /// <summary>
-    /// Instrument mode written with a steel phase calibration (issue 31; value of our own choosing).
+    /// Instrument mode written with a steel phase calibration (value of our own choosing).
     /// </summary>
     public enum KonduitInstrumentMode : uint
     {
@@ -9,7 +9,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
     }
 
     /// <summary>
-    /// Notification numbers of the DMA phase spline errors (issue 31; value of our own choosing).
+    /// Notification numbers of the DMA phase spline errors (value of our own choosing).
     /// </summary>
     public static class TTSErrorIds
     {
@@ -17,7 +17,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
     }
 
     /// <summary>
-    /// Button pressed on the DMA touch screen, read back from the TartDB (issue 31; value of our
+    /// Button pressed on the DMA touch screen, read back from the TartDB (value of our
     /// own choosing).
     /// </summary>
     public enum TouchScreenControlButtons

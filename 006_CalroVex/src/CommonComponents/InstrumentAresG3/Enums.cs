@@ -568,7 +568,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
       NeedsAckFromHost = 39,
       None = 40,
       // Name the G3 orthogonal force/position calibration tab reports its applied coefficients
-      // under (issue 31): the same message as a finished force/position calibration.
+      // under: the same message as a finished force/position calibration.
       DynamicNFCal = OSPForcePosDone,
   }
 

@@ -101,7 +101,7 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         UnknownError = Unknown,
         ErrorTweakingMenu = AresTweakMenuEx,
         ErrorHandlingCmd = AresHandleCmdEx,
-        // Names the G3 TartUI calibration tabs notify under (issue 31): the A/D gain result, the
+        // Names the G3 TartUI calibration tabs notify under: the A/D gain result, the
         // validated or failed save of a calibration, a spline that could not be pushed, and the
         // plain TDB save message (TartPanel sends the same text under TDB_PLAIN_MSG).
         ADGainSuccess = ADGainCal,
