@@ -16,7 +16,7 @@ namespace CalroVex.CommonComponents.Graph
             Disallow,
             None,
             InvertAxis,
-            // Members the main program's callers use (issue 33).
+            // Members the main program's callers use.
             AllowAll = 1000,
             AllowAllListed = 1001,
             AllowOnlyCommands = 1002,

@@ -48,7 +48,7 @@ namespace CalroVex.CommonComponents.Graph
         GraphArea = EntireControl,
         GraphObjectArea = EntireControl,
         SolidColor = EntireControl,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         PlotArea = PlotAreaSeparate,
         SimpleCanvas = EntireControl,
     }
@@ -66,7 +66,7 @@ namespace CalroVex.CommonComponents.Graph
         Solid = 0,
         Gradient = 1,
         Image = 2,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         ColorSimple = Solid,
     }
 
@@ -215,7 +215,7 @@ namespace CalroVex.CommonComponents.Graph
     {
         General,
         Axis,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         Physical = Axis,
     }
 
@@ -240,7 +240,7 @@ namespace CalroVex.CommonComponents.Graph
         DashDot = 3,
         DashDotDot = 4,
         None = 10,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         DashDotDash = DashDotDot,
         Dashed = Dash,
     }

@@ -139,7 +139,7 @@ namespace CalroVex.CommonComponents.Graph
         VariableProvenance             = 115,
         XYZPlane                       = 116,
         NextUnused                     = 117,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         Annotation = 1000,
         AnnotationTextLinkObject = 1001,
         CurvePointsLinearization = 1002,
@@ -343,7 +343,7 @@ namespace CalroVex.CommonComponents.Graph
         SelectionRectangle,
         ShadingObject,
         InformationText,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         Line = 1000,
         XAxisLabel = 1001,
         YAxisLabel = 1002,

@@ -41,7 +41,7 @@ namespace CalroVex.CommonComponents.Graph
         ObjectsMask = DrawingObjects | Cursors | InsetGraphs | Annotations | SpecialCurves | CurveOverrides | Shading,
         Settings = 0x4000,
         ViewSettings = 0x8000,
-        // Names the main program's callers use for the parts above (issue 33).
+        // Names the main program's callers use for the parts above.
         AxesScaling = AxisScaling,
         AxesVariables = DisplayedVariables,
         Variables = DisplayedVariables,

@@ -29,7 +29,7 @@ namespace CalroVex.CommonComponents.Graph.Cursor
         XAndY = X | Y,
         ArbitraryLine = 4096,
         Perpendicular2Axes = 8192,
-        // Styles the main program's callers use (issue 33).
+        // Styles the main program's callers use.
         Bit0 = X,
         AddPlugin = 0x4000,
         Dashed = 0x8000,

@@ -201,7 +201,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         DoNotAllowMultiSelect,
         Manual,
         SnapToPoints,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         Cursor = 1000,
         DataFile = 1001,
         Multiple = 1002,
@@ -226,7 +226,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         Manual,
         MoveNone,
         OnlyX,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         Both = CurveXAndY,
         Horizontal = CurveXOnly,
     }

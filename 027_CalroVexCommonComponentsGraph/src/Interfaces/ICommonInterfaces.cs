@@ -190,7 +190,7 @@ namespace CalroVex.CommonComponents.Graph.Interfaces
         ObjectChanged,
         SelectedPointsChanged,
         ObjectRemoved,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         Deselected = ObjectChanged,
         DeselectedAll = 1001,
         Selected = ObjectChanged,

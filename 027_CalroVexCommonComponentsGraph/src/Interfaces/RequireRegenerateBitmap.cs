@@ -30,7 +30,7 @@ namespace CalroVex.CommonComponents.Graph.Interfaces
 		/// Only the background bitmap needs drawing again.
 		/// </summary>
 		Background = 4,
-		// Members the main program's callers use (issue 33).
+		// Members the main program's callers use.
 		CurvesOnly = 1000,
 	}
 }

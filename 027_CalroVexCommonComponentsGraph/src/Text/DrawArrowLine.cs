@@ -25,7 +25,7 @@ namespace CalroVex.CommonComponents.Graph.Text
 		ArrowheadOnly,
 		ToFirstPointInZone,
 		YAxisToEndPoint,
-		// Members the main program's callers use (issue 33).
+		// Members the main program's callers use.
 		UseDrawArrowLineValue = 1000,
 	}
 }

@@ -81,7 +81,7 @@ namespace CalroVex.CommonComponents.Analysis
         Worker = 1,
         InternalThread = 2,
         Synchronous = 3,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         Foreground = Current,
         MainThread = Current,
         RunSynchronously = Synchronous,
@@ -572,7 +572,7 @@ namespace CalroVex.CommonComponents.Analysis
         FinishedAndSecondaryAdjusting = 5,
 
         FinishedAndTertiaryAdjusting = 6,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         Adjusting = FinishedAndAdjusting,
         Calculating = Running,
         Closed = 1002,

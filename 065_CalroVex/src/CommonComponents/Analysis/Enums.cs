@@ -33,6 +33,6 @@ namespace CalroVex.CommonComponents.Analysis
     }
 
     public enum AnalysisCalculatedParameterInputStatus { Free, Guess, Locked,
- // Members the main program's callers use (issue 33).
+ // Members the main program's callers use.
  Set = 1000, }
 }

@@ -8,7 +8,7 @@ namespace CalroVex.CommonComponents.Analysis.Models
 		CubicSpline,
 		LeastSquaresWindow,
 		FiveChanPoly,
-		// Members the main program's callers use (issue 33).
+		// Members the main program's callers use.
 		WindowedPolynomial = 1000,
 		WithSmoothing = 1001,
 		CenteredDifference = 1002,

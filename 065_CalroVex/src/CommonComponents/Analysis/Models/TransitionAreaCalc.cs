@@ -101,7 +101,7 @@ Polynomial,
 FFT,
 LeastSquaresWindow,
 Adjacent,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         Shortpass = 1000,
 }
 

@@ -17,7 +17,7 @@ namespace CalroVex.Common.Analysis.Models.LS1
         FirstMaximum = 1,
         ExtensionUnderLoad = 2,
         Discontinuous = 3,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         FirstExtensionUnderLoad = ExtensionUnderLoad,
     }
 
@@ -26,7 +26,7 @@ namespace CalroVex.Common.Analysis.Models.LS1
         None = 0,
         LinearInitialClimb = 1,
         InflectionPoint = 2,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         LinearInitialInterpolation = LinearInitialClimb,
     }
 

@@ -25,7 +25,7 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.LS1
         SecantStress,
         TangentStrain,
         TangentStress,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         ChordInDataRange = ChordStrain,
         ChordInFitRange = LinearStrain,
         ChordInStressRange = ChordStress,
