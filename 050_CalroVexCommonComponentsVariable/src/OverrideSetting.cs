@@ -26,7 +26,7 @@ namespace CalroVex.CommonComponents.Variables
 		DisplayPrecision = Precision,
 		DisplayName = Name,
 		PreferredUnitMagnitude = UnitsMultiplier,
-		// Members the main program's callers use (issue 33).
+		// Members the main program's callers use.
 		BypassConversion = 1000,
 		LocalNumericPrecision = Precision,
 		MainUnits = Units,

@@ -20,7 +20,7 @@ namespace CalroVex.CommonComponents.Variables
 		/// Local override that only applies to a specific instance - overrides are never saved off of local overrides.
 		/// </summary>
 		Local,
-		// Members the main program's callers use (issue 33).
+		// Members the main program's callers use.
 		Axis = 1000,
 		Baseline = 1001,
 		Results = 1002,

@@ -17,7 +17,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		StorageToMatrix = Yes,
 		CoordinateSystem = 6,
 		Current = 7,
-		// Members the main program's callers use (issue 33).
+		// Members the main program's callers use.
 		NormalRun = 1000,
 		SeparateView = 1001,
 		WasSet = 1002,

@@ -23,7 +23,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         /// </summary>
         NewInstrumentEventsMatrix                                           = 0
         ,NameChanged,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         IsReferenceZoneChanged = 1001,
     }
 

@@ -38,7 +38,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             LastValue,
             NotSpecified,
             AllNaN,
-            // Members the main program's callers use (issue 33).
+            // Members the main program's callers use.
             IsCalculated = 1000,
             NaN = AllNaN,
             NotNumeric = 1002,

@@ -29,7 +29,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         NotesChanged = 15,
         RowAdded = 16,
         TitleChanged = 17,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         FormattingChanged = 1001,
         MatrixChanged = 1002,
         RangeChanged = 1003,

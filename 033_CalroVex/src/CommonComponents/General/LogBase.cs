@@ -4,7 +4,7 @@ public enum LogBase
 {
     Base10,
     Natural,
-    // Members the main program's callers use (issue 33).
+    // Members the main program's callers use.
     E = Natural,
     Log10 = Base10,
     Ten = Base10,

@@ -53,7 +53,7 @@ namespace CalroVex.CommonComponents.General.RichText
         /// Do not add Initial black entry.
         /// </summary>
         No = 0,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         DoAdd = 1000,
     }
 

@@ -32,7 +32,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         CalculateFailed = ErrorDuringCalculation,
         InvalidCalculation = ErrorDuringCalculation,
         OutsideOfRange = OutOfRange,
-        // Names the main program's callers use (issue 33).
+        // Names the main program's callers use.
         Modified = ModifiedSinceCreation,
         ValidityCloseToMachineLimits = CloseToMachineLimits,
         ValidityRequestedNotAttained = RequestedValueNotAttained,
