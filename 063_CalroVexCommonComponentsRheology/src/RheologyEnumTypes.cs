@@ -298,7 +298,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
     }
 
     /// <summary>
-    /// Orthogonal superposition amplitude mode (issue 31; value of our own choosing).
+    /// Orthogonal superposition amplitude mode (value of our own choosing).
     /// </summary>
     public enum OSPAmplModes
     {
@@ -306,7 +306,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
     }
 
     /// <summary>
-    /// Orthogonal superposition shear mode (issue 31; value of our own choosing).
+    /// Orthogonal superposition shear mode (value of our own choosing).
     /// </summary>
     public enum OSPShearModes
     {
@@ -314,7 +314,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral
     }
 
     /// <summary>
-    /// How the points of a sweep are spread (issue 31; values of our own choosing).
+    /// How the points of a sweep are spread (values of our own choosing).
     /// </summary>
     public enum RheologyDataPointGenerationModes
     {

@@ -10,7 +10,7 @@ namespace CalroVex.InstrumentGeneralUI
     TimeStamp,
     Title,
     Label,
-    // Members the main program's callers use (issue 33).
+    // Members the main program's callers use.
     Date = 1000,
     Time = 1001,
   }

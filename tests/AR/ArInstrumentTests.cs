@@ -124,12 +124,12 @@ namespace CalroVex.Tests.AR
                 var experiment = new Trios.ResultsDoc((ResultsFile)instrument.CreateExperiment(), instrument);
                 IProcedure procedure = experiment.Procedure;
                 Assert.Equal(1, procedure.StepCount);
-                // Jobs 4 and 9: its view; beneath it the step's node takes its names from the instrument's procedure factory.
+                // The experiment's view; beneath it the step's node takes its names from the instrument's procedure factory.
                 OpenedFileViewsTests.ExperimentTabTakes(experiment, false);
                 IProcedureFactory factory = instrument.ProcedureFactory;
                 Assert.Contains(factory.GetProcedureTypeName(procedure.GetStep(0).ProcedureType), factory.GetProcedureTypeNames(factory.GetPermittedProcedureTypes()));
                 Assert.NotEmpty(factory.GetSubTypeName(procedure.GetStep(0).ProcedureType, procedure.GetStep(0).RampType));
-                // Job 4: the procedure node's Add Step (WPF, README row 4), beneath the tab: the new experiment may take a step,
+                // The procedure node's Add Step (WPF), beneath the tab: the new experiment may take a step,
                 // and the one added is the factory's default step.
                 Assert.True(procedure.CanAddStep(procedure.StepCount));
                 IProcedure added = factory.CreateDefaultStep();
@@ -151,7 +151,7 @@ namespace CalroVex.Tests.AR
         }
 
         /// <summary>
-        /// Job 9: an OSP strain sweep of the AR's procedure factory is made into the step the run runs, in either OSP
+        /// An OSP strain sweep of the AR's procedure factory is made into the step the run runs, in either OSP
         /// mode, under the ramp type the factory made it for (its data under the shear flow one in that mode).
         /// </summary>
         [Fact]

@@ -128,7 +128,7 @@ namespace CalroVex.Tests.Discovery
             IInstrument offline = InstrumentFactory.CreateInstrument(results.InstrumentType);
             Assert.Equal($"CalroVex.ElsaFen.{type}.{type.Substring(2)}Instrument", offline.GetType().FullName);
             Assert.False(offline.IsOnline);
-            // Jobs 4 and 9: a new experiment of the DSC, whose instrument has no geometry, and its view: the experiment view
+            // A new experiment of the DSC, whose instrument has no geometry, and its view: the experiment view
             // (ExperimentDetails) is the instrument's factory's thermal run view, as a data file's.
             Assert.Equal("CalroVex.ThermalGeneral.ThermalRunViewSettings", OpenedFileViewsTests.Reached(new Trios.ResultsDoc((ResultsFile)offline.CreateExperiment(), offline).CreateViewSettings, new CalroVex.CommonComponents.ApplicationSupport.ExperimentDetails.ExperimentDetailsViewSettings()));
 
@@ -147,7 +147,7 @@ namespace CalroVex.Tests.Discovery
         /// <summary>The run states from which EuphylliaAppWrap.OnRunStateChanged ends the online document's run, on a change to Idle.</summary>
         internal static readonly RunState[] RunEndsFrom = { RunState.Running, RunState.Paused, RunState.EndCondition, RunState.MethodComplete, RunState.ExchangingData };
 
-        /// <summary>Job 9: the program's end-of-run rule (Mono loads no EuphylliaAppWrap) sees a DSC run's end.</summary>
+        /// <summary>The program's end-of-run rule (Mono loads no EuphylliaAppWrap) sees a DSC run's end.</summary>
         [Fact]
         public void TheEndOfADscRunIsSeenByTheProgramsEndOfRunRule()
         {

@@ -13,7 +13,7 @@ namespace CalroVex.Tests.MainProgram
     /// <summary>
     /// A document's tabs (039's DocTabBase, through 066's ResultsLogTab, a tab Mono loads) are their view
     /// settings' physical views, become the active view as the tab host activates them, and claim the print
-    /// commands (issue 77).
+    /// commands.
     /// </summary>
     [Collection("MainApp")]
     public class DocTabBaseTests
@@ -42,7 +42,7 @@ namespace CalroVex.Tests.MainProgram
             return new LogTab(doc, settings);
         }
 
-        /// <summary>Jobs 8 and 9: a tab made for a view is the document's ActivePhysicalView (which opening a report file and
+        /// <summary>A tab made for a view is the document's ActivePhysicalView (which opening a report file and
         /// Start read) while its view is active, until it is disposed.</summary>
         [Fact]
         public void ATabIsItsViewsPhysicalViewUntilItIsDisposed()
@@ -56,7 +56,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Null(doc.ActivePhysicalView);
         }
 
-        /// <summary>Job 8: a tab clicked in the tab host becomes the active view, the old tab is told once that it is deactivated
+        /// <summary>A tab clicked in the tab host becomes the active view, the old tab is told once that it is deactivated
         /// and the new one that it is activated; asked as AppDocWindow asks the active view, it claims the print commands
         /// AppPrintingHelper.HandleCmd carries out, enabled as it can print.</summary>
         [Fact]

@@ -31,7 +31,7 @@ namespace CalroVex.Tests.MainProgram
             return doc;
         }
 
-        /// <summary>Job 5: FileSave, FileSaveAs and FileSaveAll save each document through its own Save and SaveAs.</summary>
+        /// <summary>FileSave, FileSaveAs and FileSaveAll save each document through its own Save and SaveAs.</summary>
         [Fact]
         public void SavedAndSavedAsResultsFilesPassTheChecksumTheirOpeningChecks()
         {
@@ -53,7 +53,7 @@ namespace CalroVex.Tests.MainProgram
             }
         }
 
-        /// <summary>Job 7: FileExportJson and FileExportFullText on a results document.</summary>
+        /// <summary>FileExportJson and FileExportFullText on a results document.</summary>
         [Fact]
         public void ResultsFileExportsToJsonAndFullText()
         {

@@ -7,7 +7,7 @@ using Xunit;
 namespace CalroVex.Tests.MainProgram
 {
     /// <summary>
-    /// Job 1 of the main program, its start (EuphylliaMainForm.Main): the key files read by the
+    /// The main program's start (EuphylliaMainForm.Main): the key files read by the
     /// keyed options manager EuphylliaAppWrap keeps, then the Guardian made from its settings file.
     /// </summary>
     [Collection("MainApp")]

@@ -31,9 +31,9 @@ using Xunit;
 namespace CalroVex.Tests.MainProgram
 {
     /// <summary>
-    /// Job 2: an opened results file's graph and sheet views (issue 111), made as the document window makes them (the view
+    /// An opened results file's graph and sheet views, made as the document window makes them (the view
     /// factory's Graph and Sheet cases; the factory's CreateView names the WPF ExperimentTab, which Mono cannot compile),
-    /// and the documents its transformations give (issue 115).
+    /// and the documents its transformations give.
     /// EuphylliaAppWrap and the main form name WPF types, answered by the AR tests' stand-in, so the class runs in a
     /// process of its own (tests/run).
     /// </summary>

@@ -47,7 +47,7 @@ namespace CalroVex.Tests.MainProgram
 {
     /// <summary>
     /// The view types that an opened results file's views carry reach the view factories' cases, and a
-    /// batch run's document reaches its template, and a file keeps its finished analyses when saved (issue 60). The tabs are WPF classes, at which Mono
+    /// batch run's document reaches its template, and a file keeps its finished analyses when saved. The tabs are WPF classes, at which Mono
     /// stops: a view type's answer is the settings its factory makes, else the tab class Mono stops at.
     /// </summary>
     [Collection("MainApp")]
@@ -79,7 +79,7 @@ namespace CalroVex.Tests.MainProgram
             return last;
         }
 
-        /// <summary>Job 2: a Mercury DSC, an AR and an ARES G2 file's views, through ResultsDoc and the view factories.</summary>
+        /// <summary>A Mercury DSC, an AR and an ARES G2 file's views, through ResultsDoc and the view factories.</summary>
         [Fact]
         public void EachViewOfAnOpenedFileGetsItsSettingsOrTabFromTheViewFactories()
         {
@@ -109,7 +109,7 @@ namespace CalroVex.Tests.MainProgram
                 Assert.Equal(tab, Reached(ui.AppViewFactory.CreateViewSettings, view));
         }
 
-        /// <summary>Jobs 4 and 9: a connected Mercury DSC's Experiments document gets its view from the instrument's view factory (issue 74).</summary>
+        /// <summary>A connected Mercury DSC's Experiments document gets its view from the instrument's view factory.</summary>
         [Fact]
         public void AMercuryInstrumentsViewFactoryMakesTheExperimentsView()
         {
@@ -122,7 +122,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal("CalroVex.Mercury.GeneralUI.MercuryExperimentsTab", Reached(type => new MercuryAppViewFactory(null).CreateView(null, settings), settings));
         }
 
-        /// <summary>Job 2: an AR run's results file (182's ResultsFileAr) is read back by the document's reader with its zones and points.</summary>
+        /// <summary>An AR run's results file (182's ResultsFileAr) is read back by the document's reader with its zones and points.</summary>
         [Fact]
         public void AnArResultsFileIsReadBackWithItsZonesAndPoints()
         {
@@ -145,7 +145,7 @@ namespace CalroVex.Tests.MainProgram
             saved.Position = 0;
 
             var doc = new ResultsDoc();
-            // Mono stops at the offline instrument the document asks for after the results (row 4: 205's ArInstrumentUiWrapper names WPF).
+            // Mono stops at the offline instrument the document asks for after the results (205's ArInstrumentUiWrapper names WPF).
             Assert.IsType<TypeLoadException>(Record.Exception(() => doc.Read(new BinaryReader(saved), new FastSerializationLog(), null)));
             Assert.IsType<ResultsFileAr>(doc.Results);
             Assert.Equal(2, doc.Results.Count);
@@ -154,7 +154,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(22.0, doc.Results[0].Matrix.GetDouble(0, 2));
         }
 
-        /// <summary>Job 2: an overlay document keeps the files its curves come from as foreign results (ResultsDoc.BeforeWrite);
+        /// <summary>An overlay document keeps the files its curves come from as foreign results (ResultsDoc.BeforeWrite);
         /// written and read back by the document's reader (on memory, as above), it has both.</summary>
         [Fact]
         public void AnOverlayDocumentIsReadBackWithTheFilesItsCurvesComeFrom()
@@ -183,7 +183,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(new[] { 20.0, 30.0 }, ((List<IResultsFile>)foreignResults.GetValue(doc)).ConvertAll(file => file[0].Matrix.GetDouble(0, 0)));
         }
 
-        /// <summary>Job 2: a signed file, written and read back by the document's reader (on memory, as above), keeps its
+        /// <summary>A signed file, written and read back by the document's reader (on memory, as above), keeps its
         /// signature's meaning, full name and comment.</summary>
         [Fact]
         public void ASignedDocumentIsReadBackWithItsSignature()
@@ -204,7 +204,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal("Checked", doc.Signature.Comment);
         }
 
-        /// <summary>Job 2: a report's data settings (its view in a saved file; a .tarpt template too) are read back with all their
+        /// <summary>A report's data settings (its view in a saved file; a .tarpt template too) are read back with all their
         /// blocks, and a table block with its columns.</summary>
         [Fact]
         public void AReportsDataSettingsAreReadBackWithAllTheirBlocks()
@@ -239,7 +239,7 @@ namespace CalroVex.Tests.MainProgram
             public void ClearInstInfoCaches(bool clearAccessedData) { }
         }
 
-        /// <summary>Job 8: files added to a report document raise the change its report tab (WPF) hands on to ReportDocReportService.SetResultsDocuments.</summary>
+        /// <summary>Files added to a report document raise the change its report tab (WPF) hands on to ReportDocReportService.SetResultsDocuments.</summary>
         [Fact]
         public void FilesAddedToAReportDocumentReachItsReportTabsDocumentsChange()
         {
@@ -257,7 +257,7 @@ namespace CalroVex.Tests.MainProgram
         }
 
         /// <summary>
-        /// Jobs 4 and 9: an experiment's view is the ExperimentTab, whose dialog tree (CDialogTreeControl) is a WPF control, so Mono
+        /// An experiment's view is the ExperimentTab, whose dialog tree (CDialogTreeControl) is a WPF control, so Mono
         /// stops at the tab; beneath it the tab's first step, its enable helper, takes the experiment: a run one (an opened file)
         /// gets its procedure nodes disabled, a new one keeps them.
         /// </summary>
@@ -268,7 +268,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(run, tabHelper.IsDocumentRun || tabHelper.IsDocumentRunning);
         }
 
-        /// <summary>Job 16: a batch run applies the chosen analysis template to a results file.</summary>
+        /// <summary>A batch run applies the chosen analysis template to a results file.</summary>
         [Fact]
         public void ABatchRunAppliesItsAnalysisTemplateToAResultsFile()
         {
@@ -293,7 +293,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal("Trios.EuphylliaAppWrap", Assert.Throws<TypeLoadException>(() => new GraphViewSettings(new GraphPresentationSettings())).TypeName);
         }
 
-        /// <summary>Job 5: a file saved with a finished wizard analysis (a DSC peak) keeps it: the save ignores only unfinished ones.</summary>
+        /// <summary>A file saved with a finished wizard analysis (a DSC peak) keeps it: the save ignores only unfinished ones.</summary>
         [Fact]
         public void AFinishedWizardAnalysisIsSavedWithItsFile()
         {

@@ -25,7 +25,7 @@ using Xunit;
 namespace CalroVex.Tests.MainProgram
 {
     /// <summary>
-    /// Job 11, Tools › Options: the dialog's pages as its option groups make them, reading EuphylliaAppWrap (its
+    /// Tools › Options: the dialog's pages as its option groups make them, reading EuphylliaAppWrap (its
     /// preferences and results manager settings, made as its start makes them) or the instrument, whose WPF types the
     /// AR tests' stand-in answers, so the class runs in their process (tests/run).
     /// </summary>

@@ -25,7 +25,7 @@ using ReportElementType = CalroVex.Common.LegacyTriFileFormat.ReportElementType;
 namespace CalroVex.Tests.MainProgram
 {
     /// <summary>
-    /// Job 8's report documents, overlays, report templates and report token trees (issue 78), as far as Mono loads
+    /// The main program's report documents, overlays, report templates and report token trees, as far as Mono loads
     /// (the WPF GraphTab, and EuphylliaAppWrap's window manager).
     /// </summary>
     [Collection("MainApp")]
@@ -63,7 +63,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal("Trios.DocTabs.GraphTab", StopsAt(() => manager.Create(ResultsDocType.Overlay, ResultsDocCreationType.Manual)));
         }
 
-        /// <summary>Jobs 8 and 16: a report template's report tab (ReportTemplateLoadHelper.AddNewTab's ReportDisplay) gets the
+        /// <summary>A report template's report tab (ReportTemplateLoadHelper.AddNewTab's ReportDisplay) gets the
         /// report settings, also on a Discovery DSC file, whose factory is asked first and keeps its history tab for the
         /// history view; a report tab takes a template, and the template's text copied into it reloads an open tab.</summary>
         [Fact]
@@ -93,7 +93,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Contains(AppViewSettingsPart.Presentation, parts);
         }
 
-        /// <summary>Job 8: a results file's experiment view, added to its document, adds the experiment's tokens to a report
+        /// <summary>A results file's experiment view, added to its document, adds the experiment's tokens to a report
         /// document's tree (ResultsDocReportService, as ReportDocReportService makes it).</summary>
         [Fact]
         public void AFilesExperimentViewAddsItsExperimentTokensToTheReportTree()
@@ -114,7 +114,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(0L, view.Tree.Nodes.Find(1L).ParentId);
         }
 
-        /// <summary>Job 8: a report's table of a file's visible parameters (ReportViewService's ParametersVisibleAdapter)
+        /// <summary>A report's table of a file's visible parameters (ReportViewService's ParametersVisibleAdapter)
         /// keeps its row count while the report reads its cells, so no row is left out when the table is filled again.</summary>
         [Fact]
         public void AVisibleParametersTableKeepsAllItsRowsWhileItsCellsAreRead()

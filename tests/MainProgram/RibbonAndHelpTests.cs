@@ -36,7 +36,7 @@ namespace CalroVex.Tests.MainProgram
         private static IEnumerable<WidgetBase> Widgets(IEnumerable<WidgetBase> items) =>
             items.SelectMany(w => new[] { w }.Concat(Widgets(w is ParentWidgetBase p ? p.Items : Enumerable.Empty<WidgetBase>())));
 
-        /// <summary>Jobs 12 and 5: checked as EuphylliaAppWrap.CheckRibbonWidget checks a drop-down button (the menu that is its
+        /// <summary>Checked as EuphylliaAppWrap.CheckRibbonWidget checks a drop-down button (the menu that is its
         /// popup's first item decides its state, else its own command), Arrange is enabled by its layout commands and Help by
         /// its help commands, though no consumer claims their own tags; the application menu's Save As holds its two items.</summary>
         [Fact]

@@ -32,7 +32,7 @@ using Xunit;
 namespace CalroVex.Tests.Mercury
 {
     /// <summary>
-    /// A Mercury DSC's calibrations (issue 87), from the calibration analysis to the instrument: the
+    /// A Mercury DSC's calibrations, from the calibration analysis to the instrument: the
     /// analysis's summary made by 136's TriosMercuryDSCInstrument (CreateSpecificCalSummary, as the
     /// transformation asks it), set on the instrument stand-in by the cortex node (the call
     /// TriosMercuryCommonInstrument.ApplyCalibration sends each summary with), and the result tabs' view

@@ -39,9 +39,9 @@ using Xunit;
 namespace CalroVex.Tests.Mercury
 {
     /// <summary>
-    /// Mercury calibrations reading their test's type (issue 109): the DSC's T-zero auto-calibration,
+    /// Mercury calibrations reading their test's type: the DSC's T-zero auto-calibration,
     /// the JalraRix's own Curie calibration procedure, the coin cell's K-cell analysis (and its file's
-    /// instrument type, issue 118), and a TGA magnet calibration test (208's TgaTest, its instrument
+    /// instrument type), and a TGA magnet calibration test (208's TgaTest, its instrument
     /// connected to the stand-in). The services a test is made with stand aside here,
     /// every call answering a default (see MercuryTgaSaProcedureTypeTests).
     /// </summary>

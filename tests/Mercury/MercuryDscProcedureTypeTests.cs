@@ -35,7 +35,7 @@ using Xunit;
 namespace CalroVex.Tests.Mercury
 {
     /// <summary>
-    /// The procedure types a Mercury DSC is asked for (issue 104) and the procedures its
+    /// The procedure types a Mercury DSC is asked for and the procedures its
     /// GetProcedureOfType builds. Mono goes no higher than the instruments: 118's DSCTestService and
     /// 157's auto-calibration pages stop in their base SelfService's constructor (WPF's
     /// Application.Current), and 136's TriosMercuryDSCInstrument in its bootstrapper (see
@@ -46,7 +46,7 @@ namespace CalroVex.Tests.Mercury
     {
         private static readonly IPAddress Address = IPAddress.Parse("127.0.0.69");
 
-        /// <summary>No class builds a cell-constant or heat-flow verification procedure (issue 104's closing note).</summary>
+        /// <summary>No class builds a cell-constant or heat-flow verification procedure.</summary>
         private static readonly MercuryProcedureType[] Unresolved =
         {
             MercuryProcedureType.StandardVerifyCellConstant, MercuryProcedureType.StandardVerifyHeatFlow, MercuryProcedureType.CalibrationCellConstant,

@@ -57,17 +57,17 @@ using Xunit;
 namespace CalroVex.Tests.Mercury
 {
     /// <summary>
-    /// A Mercury DSC run from its start to its saved file, and a T-zero run's calibration analysis
-    /// (issue 112): 101's TriosMercuryCommonInstrument called as the execution service calls it
+    /// A Mercury DSC run from its start to its saved file, and a T-zero run's calibration analysis:
+    /// 101's TriosMercuryCommonInstrument called as the execution service calls it
     /// (AboutToStartTest, ProcedureStart, ProcessRecord for the segment and data records in the
     /// signal section's order, ProcedureEnd). Mono goes no higher: the Trios instrument is one whose
     /// constructor has not run (see MercuryRunTests), holding the connected DSC, the program's signals
     /// service (its constructor reads WPF's Application.Current) filled by the DSC's own table, and
     /// 118's DscTest, which shows its values through the program's units service (made as the signals
-    /// service is; issue 118); the other services, whose base is the same, answer with a default unless named.
+    /// service is); the other services, whose base is the same, answer with a default unless named.
     /// The bootstrapper's type holds WPF types, answered as the AR tests answer them, so the class
     /// runs in its own process (tests/run). A TGA's and an SDT's run go the same way, through their
-    /// own instrument, Trios instrument, test, test service, bootstrapper and table (issue 119).
+    /// own instrument, Trios instrument, test, test service, bootstrapper and table.
     /// </summary>
     [Collection("MainApp")]
     public class MercuryRunFileTests
@@ -295,7 +295,7 @@ namespace CalroVex.Tests.Mercury
         }
 
         /// <summary>
-        /// Job (issue 117): a DSC reconnected while the stand-in runs its procedure in Test (the
+        /// Job: a DSC reconnected while the stand-in runs its procedure in Test (the
         /// preamble sent as the execution service sends it, here an empty one), resumed as 101's
         /// TriosMercuryCommonInstrument resumes it once the application is up: the execution
         /// service is asked to resume the instrument's procedure.
@@ -363,7 +363,7 @@ namespace CalroVex.Tests.Mercury
             25 + zone.Matrix.GetDouble(VariableConstants.ExperimentTimeSeconds, point) / 6 + procedure.SignalSection.ToList().IndexOf(signal);
 
         /// <summary>
-        /// Job (issue 124): a TGA run's file holds its temperature and weight, held in the unit of the sample's size (kg):
+        /// Job: a TGA run's file holds its temperature and weight, held in the unit of the sample's size (kg):
         /// a sample typed as 12 mg, its weight sent falling from 12 to 11.4 mg, has Weight % from 100 to 95 and its weight shown in mg as sent.
         /// </summary>
         [Fact]
@@ -414,7 +414,7 @@ namespace CalroVex.Tests.Mercury
 
         /// <summary>
         /// Job: an SDT run's file holds its time, temperature, weight and heat flow; a ramp's sample size is the
-        /// sample mass typed in its test (issue 129), and its Weight % is the weight's percent of it.
+        /// sample mass typed in its test, and its Weight % is the weight's percent of it.
         /// </summary>
         [Fact]
         public void AnSdtRunsFileHoldsTimeTemperatureWeightHeatFlowAndWeightPercentOfItsTypedMass()

@@ -120,7 +120,7 @@ namespace CalroVex.Tests.Mercury
         }
 
         /// <summary>
-        /// Job (issue 117): a run on the stand-in, which reports PreTest, Test and PostTest, followed
+        /// Job: a run on the stand-in, which reports PreTest, Test and PostTest, followed
         /// by 138's ExecutionService from the cortex's ProcedureStatus changes (its constructor's
         /// handler, called here as the constructor joins it: the constructor stops at SelfService)
         /// and shown by 101's RealTimeStatus. Each phase is noted as the status arrives.
@@ -187,7 +187,7 @@ namespace CalroVex.Tests.Mercury
         }
 
         /// <summary>
-        /// Job (issues 117, 126): an SA's real-time values (163's cortex node reading the signals at the
+        /// Job: an SA's real-time values (163's cortex node reading the signals at the
         /// places 022's SA names) from a stand-in that sends as many signals as a real SA.
         /// </summary>
         [Fact]
@@ -206,7 +206,7 @@ namespace CalroVex.Tests.Mercury
         }
 
         /// <summary>
-        /// Job (issue 129): an SA run of a procedure of its own: the procedure the instrument gets (read back
+        /// Job: an SA run of a procedure of its own: the procedure the instrument gets (read back
         /// as the SA's cortex reads it) holds its id, pan and drying settings and its segments, and runs to its end.
         /// </summary>
         [Fact]

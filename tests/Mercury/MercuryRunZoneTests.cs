@@ -23,7 +23,7 @@ using Xunit;
 namespace CalroVex.Tests.Mercury
 {
     /// <summary>
-    /// The first data zone of a Mercury run (issue 108): 101's AddZone asks the Trios instrument's
+    /// The first data zone of a Mercury run: 101's AddZone asks the Trios instrument's
     /// InitializeZone for it, with the run procedure Test.ToInstrument built (the test class's
     /// set-procedure action, flagged a calibration when the instrument's calibration list holds the
     /// test's type, and the test's type as its TemplateType). The Trios instruments are ones whose

@@ -25,7 +25,7 @@ using Xunit;
 namespace CalroVex.Tests.Mercury
 {
     /// <summary>
-    /// The SDT, TMA and TMA-RH build the procedure each test asks for (issue 104): a new test made with its
+    /// The SDT, TMA and TMA-RH build the procedure each test asks for: a new test made with its
     /// instrument, every entry of the instruments' test-type lists, and the SDT heat-flow calibration
     /// analysis's summaries.
     /// </summary>

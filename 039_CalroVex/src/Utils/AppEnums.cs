@@ -103,7 +103,7 @@ namespace CalroVex.Utils
         ExperimentGeometryRun,
         SampleNotRun,
         SampleRun,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         Dialog = 1000,
         DialogPanelAdd = 1001,
         DialogPanelEdit = 1002,

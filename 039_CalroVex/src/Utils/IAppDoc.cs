@@ -132,7 +132,7 @@ namespace CalroVex.Utils
         Short,
         Long,
         DocsTab,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         FileName = Short,
         FullNameWithSessionModifiedIndicator = 1001,
         FullPath = Long,

@@ -189,7 +189,7 @@ namespace CalroVex.Utils
         TZeroPanChartViewType = TZeroCalibration,
         ThermalTempCalWizardPage = TGATempCalibration,
         Calibration = ThermalCalibration,
-        // ARES TartUI names of the views above (issue 31).
+        // ARES TartUI names of the views above.
         AresGeomCalTab = GeometryCalibration,
         CalDocTab = InstrumentCalibration,
         InsTempControl = InstrumentCalibration,
@@ -231,7 +231,7 @@ namespace CalroVex.Utils
         Experiment_Details = 206,
         AresExperimentDetailsTab = Experiment_Details,
         AppView_SimpleMultiStep = SimpleStep,
-        // ARES G3 TartUI names of the calibration analysis views above (issue 31).
+        // ARES G3 TartUI names of the calibration analysis views above.
         CalFilterAnalysis = FilterCalibration,
         CalADGainAnalysis = ADGainCalibration,
         CalRheoDirectAreaAnalysis = PhaseCalibration,
@@ -245,7 +245,7 @@ namespace CalroVex.Utils
         // The G3 calibration documents' view (their CalDocTab).
         Calibrate = InstrumentCalibration,
         ExperimentParameters = 164,
-        // View types of the main program (issue 33).
+        // View types of the main program.
         All = 165,
         Composition = 166,
         DataTableGridView = 168,
@@ -275,7 +275,7 @@ namespace CalroVex.Utils
         Unknown = 197,
         VideoCapture = 198,
         Overlay = 205,
-        // Discovery DSC (NGDSC) names of the calibration views above (issue 26).
+        // Discovery DSC (NGDSC) names of the calibration views above.
         GeneralCalib = InstrumentCalibration,
         TempCalib = TemperatureSystemCalibration,
         ServiceCalib = Service,
@@ -284,7 +284,7 @@ namespace CalroVex.Utils
         DSCTZeroCalSetup = TempCellConstSet,
         DSCHeatCapCalib = HeatCapCalibration,
         XcvMulti = SimpleStep,
-        // ARES G3 TartUI names of the calibration tab views above (issue 31).
+        // ARES G3 TartUI names of the calibration tab views above.
         ADGain = ADGainCalibration,
         CalWizard = InstrumentCalibration,
         OrthoForcePosCal = OspForcePosCalibration,

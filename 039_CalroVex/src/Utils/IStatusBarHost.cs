@@ -21,7 +21,7 @@ namespace CalroVex.Utils
     Right = 1,
     left = Left,
     right = Right,
-    // Members the main program's callers use (issue 33).
+    // Members the main program's callers use.
     Extended = Right,
     Main = Left,
     Middle = Right,

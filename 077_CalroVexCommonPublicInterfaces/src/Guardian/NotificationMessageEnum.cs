@@ -38,7 +38,7 @@ namespace CalroVex.Common.PublicInterfaces.Guardian
         MasterPasswordFailure = 26,
         Timeout = 27,
         UserRemoved = 28,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         ExportFileSuccess = 1000,
         FailureSaving = FailedToSaveSettings,
         ImportFileCorrupted = 1002,

@@ -79,7 +79,7 @@ namespace CalroVex.CommonComponents.SimpleStep.SimpleStepGeometry
 		ThinFilmCompression,
 		ThreePtBending,
 		TorsionRectSM,
-		// Names the ARES TartUI uses (issue 31); the serial single torsion clamp is a new member.
+		// Names the ARES TartUI uses; the serial single torsion clamp is a new member.
 		SSS_CLAMP_SERIAL_SINGLE_TORSION,
 		SSS_CLAMP_DUAL_CANTILEVER = Cantilever,
 		SSS_FILM_TENSION = Film,

@@ -67,7 +67,7 @@ namespace CalroVex.CommonComponents.InstrumentAres {
         /// Stored as short, so any id must stay within 32767.
         /// </summary>
         ResultsFileAresG3 = 11070,
-        // Names the ARES TartUI view settings use for the ids above (issue 31).
+        // Names the ARES TartUI view settings use for the ids above.
         ADGain = ADGainCalDocTab,
         AresExperimentDetailsViewSettings = ExperimentDetails,
         AresParameterViewSettings = AresG2Parameters,
@@ -80,7 +80,7 @@ namespace CalroVex.CommonComponents.InstrumentAres {
         DMAPositionForceInertiaPhase = DMAInertiaPhaseAnalysisDocTab,
         OspPhaseCal = OspPhaseCalDocTab,
         PHASE_CALVIEW = PhaseCalDocTab,
-        // Names the TartUI results file factory uses (issue 31).
+        // Names the TartUI results file factory uses.
         ARES = ResultsFileAresG2,
         Tart = ResultsFileDMAQS,
         IMPORT = ResultsFileAresRangeDataImport,
@@ -102,7 +102,7 @@ namespace CalroVex.CommonComponents.InstrumentAres {
         GeomAresG3_ClampedBending = GeometryAresG2ClampedBendingFixture,
         GeomAresG3_Interfacial = GeometryAresG2InterfacialGeometry,
         GeomAresG3_LinearManual = GeometryRSAG2Manual,
-        // Names the ARES G3 TartUI calibration tab view settings use for the ids above (issue 31).
+        // Names the ARES G3 TartUI calibration tab view settings use for the ids above.
         ADGainCalViewSettings = ADGainCalDocTab,
         TartOspForcePosCalVw = OspForcePosCalDocTab,
         SplinePhaseCalibrationData = SplinePhaseCalDocTab,

@@ -25,7 +25,7 @@ namespace CalroVex.Common.RenmeDor.PyThunk
         /// Stamp contains min, max, average values.
         /// </summary>
         Statistics = 2,
-        // Members the main program's callers use (issue 33).
+        // Members the main program's callers use.
         Current = 1000,
         Zone = 1001,
     }

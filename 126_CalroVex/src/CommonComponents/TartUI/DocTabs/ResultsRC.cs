@@ -2,7 +2,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.DocTabs
 {
     /// <summary>
     /// Notification numbers of the spline phase calibration errors, carried by the
-    /// TriosGeneralException PhaseSplineSet throws (issue 31; value of our own choosing).
+    /// TriosGeneralException PhaseSplineSet throws (value of our own choosing).
     /// </summary>
     internal enum ResultsRC : ushort
     {

@@ -26,13 +26,13 @@ using Xunit;
 namespace CalroVex.Tests.MainProgram
 {
     /// <summary>
-    /// The main program's jobs 11 and 13 to 15 below its form and EuphylliaAppWrap: the options panel,
+    /// The main program's options, analysis, graph and Guardian jobs below its form and EuphylliaAppWrap: the options panel,
     /// analysis model, graph and Guardian classes their commands hand on to, joined as the program
-    /// joins them. The README's table of the main program's jobs says where WPF stops jobs 9, 10, 12
-    /// and 16.
+    /// joins them. The README's table of the main program's jobs says where WPF stops the run, script,
+    /// layout and batch jobs.
     /// </summary>
     [Collection("MainApp")]
-    public class Jobs9To16Tests
+    public class OptionsAnalysisGraphAndGuardianTests
     {
         /// <summary>A results file of one zone: heat flow over temperature, peaking at 57 °C.</summary>
         static ResultsFile Curve()
@@ -57,7 +57,7 @@ namespace CalroVex.Tests.MainProgram
 
         static T Control<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
 
-        /// <summary>Job 11: ToolsOptions; the analysis page's OK saves the analysis options, which are read back.</summary>
+        /// <summary>ToolsOptions; the analysis page's OK saves the analysis options, which are read back.</summary>
         [Fact]
         public void AnAnalysisPreferenceChangedInTheOptionsIsSavedAndReadBack()
         {
@@ -82,7 +82,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(17, options.SmoothingWindowPoints);
         }
 
-        /// <summary>Job 11: the analysis page confirmed unedited keeps the stored window percents, such as the factory 1 % (shown as 44.02).</summary>
+        /// <summary>The analysis page confirmed unedited keeps the stored window percents, such as the factory 1 % (shown as 44.02).</summary>
         [Fact]
         public void TheAnalysisPageConfirmedUneditedKeepsTheWindowPercents()
         {
@@ -99,7 +99,7 @@ namespace CalroVex.Tests.MainProgram
         }
 
         /// <summary>
-        /// Job 11: the units page (PropertiesSettingsPanel), laid out as LoadUnitViewInOrder lays it out over the application's
+        /// The units page (PropertiesSettingsPanel), laid out as LoadUnitViewInOrder lays it out over the application's
         /// units (ApplicationPreferences.Units, the variables handler's preferences; both read EuphylliaAppWrap, where Mono
         /// stops), shows a precision for each converter shown; one chosen is written into the user overrides as
         /// SavePrecisionValues writes it (it reads EuphylliaAppWrap too) and saved as SaveDataChanges saves them. The handler the
@@ -151,7 +151,7 @@ namespace CalroVex.Tests.MainProgram
                 Assert.Equal(chosen, Precision(Rows(panel, next), "Temperature").SelectedItem);
         }
 
-        /// <summary>Job 13: a user variable (UserDefinedVariables) as a column, and a built-in model run on its curve as the graph runs it.</summary>
+        /// <summary>A user variable (UserDefinedVariables) as a column, and a built-in model run on its curve as the graph runs it.</summary>
         [Fact]
         public void ABuiltInModelFindsThePeakOfAUserVariablesCurve()
         {
@@ -179,7 +179,7 @@ namespace CalroVex.Tests.MainProgram
         }
 
         /// <summary>
-        /// Job 13: Edit Analysis's rule (GraphTab.OnUpdateCommand: Playback and CanAdjust) takes a finished peak
+        /// Edit Analysis's rule (GraphTab.OnUpdateCommand: Playback and CanAdjust) takes a finished peak
         /// integration; once its divided peak's drops are adjusted, a drop cursor moved is written where GraphTab's
         /// cursor handler writes it in RunningEditingXSecondaryCursors: the step's first division slot.
         /// </summary>
@@ -205,7 +205,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(45.0, step.LimitParameters[model.XCursorCount * 2].Value);
         }
 
-        /// <summary>Jobs 2 and 13: a file's loading label (added at the left), the analysis progress (at the right) and the view-selection label (at the middle) land on the main form's status bar (EuphylliaMainForm.CreateNewStatusBarItem).</summary>
+        /// <summary>A file's loading label (added at the left), the analysis progress (at the right) and the view-selection label (at the middle) land on the main form's status bar (EuphylliaMainForm.CreateNewStatusBarItem).</summary>
         [Fact]
         public void StatusBarItemsAddedAtTheCallersPositionsLandOnTheStrips()
         {
@@ -225,7 +225,7 @@ namespace CalroVex.Tests.MainProgram
         }
 
         /// <summary>
-        /// Job 16: the batch's true/false choices, stored as RunBatchProcessing.RunBatch stores them once the batch is confirmed,
+        /// The batch's true/false choices, stored as RunBatchProcessing.RunBatch stores them once the batch is confirmed,
         /// are read back as it reads them to fill the next batch's dialog (the WPF BatchProcessingView, where Mono stops), cast
         /// to bool.
         /// </summary>
@@ -241,7 +241,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.False((bool)prefs.GetUserSetting("BatchSaveFilesOnCompletionSetting", true));
         }
 
-        /// <summary>Job 14: a graph of a results document's zone, its curve added and its axes set as the graph tab does.</summary>
+        /// <summary>A graph of a results document's zone, its curve added and its axes set as the graph tab does.</summary>
         [Fact]
         public void AGraphOfAResultsFileShowsItsCurveOnTheChosenAxes()
         {
@@ -268,7 +268,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(120.0, range.Max, 6);
         }
 
-        /// <summary>Job 14: the graph's Larger font command takes a size typed between two listed sizes to the next listed size.</summary>
+        /// <summary>The graph's Larger font command takes a size typed between two listed sizes to the next listed size.</summary>
         [Fact]
         public void LargerFontTakesATypedSizeToTheNextListedSize()
         {
@@ -277,7 +277,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(16, FontHandler.IncreaseFontSize(14));
         }
 
-        /// <summary>Job 14: a script selects a graph's points by index (TriosGraphHelper.SelectVariableIndices) with its end before its start; nothing is selected and nothing throws.</summary>
+        /// <summary>A script selects a graph's points by index (TriosGraphHelper.SelectVariableIndices) with its end before its start; nothing is selected and nothing throws.</summary>
         [Fact]
         public void AGraphsPointsSelectedEndBeforeStartSelectNothing()
         {
@@ -298,7 +298,7 @@ namespace CalroVex.Tests.MainProgram
         }
 
         /// <summary>
-        /// Job 14: the graph's Reduce Data (GraphTab.ReduceStep, WPF, where Mono stops) by point regions, with a count
+        /// The graph's Reduce Data (GraphTab.ReduceStep, WPF, where Mono stops) by point regions, with a count
         /// typed in its dialog and OK, keeps the curve's first and last points: 101 points reduced to 13.
         /// </summary>
         [Fact]
@@ -321,7 +321,7 @@ namespace CalroVex.Tests.MainProgram
         }
 
         /// <summary>
-        /// Job 14: a graph's file transform (GraphTab.FileTransform, WPF, where Mono stops) first makes the x variable's
+        /// A graph's file transform (GraphTab.FileTransform, WPF, where Mono stops) first makes the x variable's
         /// override from its axis's overridden units as GraphTab.MakeVariableOverride makes it (units and their index, on
         /// the local layer). A date axis is formatted as a date before its scale is calculated.
         /// </summary>
@@ -342,7 +342,7 @@ namespace CalroVex.Tests.MainProgram
             Assert.Equal(DoubleFormatter.DoubleFormat.DateTime, new CalroVex.CommonComponents.Graph.Axis.AxisDefinition(AxisOrientation.Horizontal, 0).DateTimeNumberFormat);
         }
 
-        /// <summary>Job 15: the Guardian's users saved, a user's login, the audit entries of a removal, a signature level changed and a group added, and a document signed.</summary>
+        /// <summary>The Guardian's users saved, a user's login, the audit entries of a removal, a signature level changed and a group added, and a document signed.</summary>
         [Fact]
         public void AUserLogsInTheRemovalOfAnotherIsAuditedAndADocumentIsSigned()
         {
