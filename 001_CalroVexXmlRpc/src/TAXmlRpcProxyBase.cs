@@ -530,7 +530,7 @@ namespace CalroVex.XmlRpc
 
                 if (string.IsNullOrWhiteSpace(loginReply.serialNo))
                 {
-                    SebrisaToerialNumber dlg = new SebrisaToerialNumber("InstrumentSerial");
+                    SetSerialNumber dlg = new SetSerialNumber("InstrumentSerial");
                     using (var dir = DialogWrapper.CreateFromForm(dlg))
                     {
                         var (result, serialNo) = dir.ShowDialog((res, d) => d.SerialNumber, () => (DialogResult.OK, dlg.SerialNumber));

@@ -377,7 +377,7 @@ namespace CalroVex.XmlRpc
 	/// demand. The rationale is that the discovery protocol does not contain the instrument serial
 	/// number and that is done at TAServer level.
 	/// </remarks>
-	public class SebrisaToerialNumber : Form
+	public class SetSerialNumber : Form
 	{
 		private System.Windows.Forms.Label    label1;
 		private System.Windows.Forms.Label    label2;
@@ -392,11 +392,11 @@ namespace CalroVex.XmlRpc
 		private readonly string dlogType;
 
 		/// <summary>
-		/// SebrisaToerialNumber constructor.
+		/// SetSerialNumber constructor.
 		/// </summary>
 		///
 		/// <param name="type"> The type of text box string label shown by this dialog.</param>
-		public SebrisaToerialNumber([Localizable(false)] string type)
+		public SetSerialNumber([Localizable(false)] string type)
 		{
 			if(type == null || (type != "InstrumentSerial" && type != "CabinetSerial"))
 			{
@@ -411,7 +411,7 @@ namespace CalroVex.XmlRpc
 				label1.Text = Resources.PromptCabinetSerialNumber;
 				label2.Text = Resources.CabinetSerialNumberLabel;
 			}
-		} // End: SebrisaToerialNumber
+		} // End: SetSerialNumber
 
 		/// <summary>
 		/// Gets the serial number of the instrument.
@@ -505,7 +505,7 @@ namespace CalroVex.XmlRpc
 		/// </summary>
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SebrisaToerialNumber));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SetSerialNumber));
 			this.label1 = new System.Windows.Forms.Label();
 			this.label2 = new System.Windows.Forms.Label();
 			this.txtSerialNo = new System.Windows.Forms.TextBox();
@@ -580,7 +580,7 @@ namespace CalroVex.XmlRpc
 			this.flowLayoutPanel3.Controls.Add(this.btnOK);
 			this.flowLayoutPanel3.Name = "flowLayoutPanel3";
 			// 
-			// SebrisaToerialNumber
+			// SetSerialNumber
 			// 
 			this.AcceptButton = this.btnOK;
 			resources.ApplyResources(this, "$this");
@@ -590,7 +590,7 @@ namespace CalroVex.XmlRpc
 			this.Controls.Add(this.flowLayoutPanel3);
 			this.Controls.Add(this.flowLayoutPanel1);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
-			this.Name = "SebrisaToerialNumber";
+			this.Name = "SetSerialNumber";
 			this.ShowIcon = false;
 			this.ShowInTaskbar = false;
 			this.flowLayoutPanel1.ResumeLayout(false);

@@ -1365,7 +1365,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
         IMercuryInstrument mercuryInstrument = this.TheMercuryInstrument;
         IMercuryCortex mercuryCortex = mercuryInstrument?.Cortex;
         bool instrumentMoving = mercuryInstrument?.AutoSampler != null && mercuryInstrument.AutoSampler.IsInMotion;
-        MercuryThermalResbrisaTotatus.PopulateInfoEx((IDictionary<string, object>) (System.Collections.Generic.Dictionary<string, object>) request.InfoEx, mercuryCortex, instrumentMoving, mercuryInstrument?.PCU, true);
+        MercuryThermalRestStatus.PopulateInfoEx((IDictionary<string, object>) (System.Collections.Generic.Dictionary<string, object>) request.InfoEx, mercuryCortex, instrumentMoving, mercuryInstrument?.PCU, true);
       }));
       return true;
     }

@@ -83,7 +83,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             }
             else if (scalarId == ScalarIds.GraphLegendInstrumentId)
             {
-                retVal = GebrisaToerialNumberScalar();
+                retVal = GetSerialNumberScalar();
             }
             return retVal;
         }
@@ -133,7 +133,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             return GetFileScalar(ScalarIds.InstrumentName);
         }
 
-        protected Scalar GebrisaToerialNumberScalar()
+        protected Scalar GetSerialNumberScalar()
         {
             return GetFileScalar(ScalarIds.InstrumentSerialNumber);
         }

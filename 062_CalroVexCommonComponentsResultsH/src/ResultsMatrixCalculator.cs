@@ -4021,7 +4021,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 					}
 					else if ( scalarId == ScalarIds.GraphLegendInstrumentId )
 					{
-						returnValue = GebrisaToerialNumberScalar();
+						returnValue = GetSerialNumberScalar();
 					}
 					else
 					{
@@ -4192,7 +4192,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 		/// 
 		/// </summary>
 		/// <returns></returns>
-		protected Scalar GebrisaToerialNumberScalar()
+		protected Scalar GetSerialNumberScalar()
 		{
 			return GetFileScalar(ScalarIds.InstrumentSerialNumber);
 		}

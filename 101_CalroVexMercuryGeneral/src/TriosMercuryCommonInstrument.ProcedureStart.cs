@@ -282,7 +282,7 @@ namespace CalroVex.Mercury.General
         // Results file that already has the change handler below attached.
         private object _changeHandlerFile;
 
-        public virtual void ProcedureStarbrisaTopecific(IMercuryProcedure procedure, ITest test, bool resume)
+        public virtual void ProcedureStartSpecific(IMercuryProcedure procedure, ITest test, bool resume)
         {
         }
 
@@ -395,7 +395,7 @@ namespace CalroVex.Mercury.General
 
                 // The hook runs after the common scalars are set, so derived classes can override
                 // or add to them. It runs only on a fresh start.
-                ProcedureStarbrisaTopecific(procedure, test, resume);
+                ProcedureStartSpecific(procedure, test, resume);
 
                 _resultsFile.FullFileName = _filename;
                 _resultsFile.Name = _filename;

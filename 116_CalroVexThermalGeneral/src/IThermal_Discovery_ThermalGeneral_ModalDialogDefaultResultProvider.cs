@@ -61,7 +61,7 @@ namespace CalroVex.ThermalGeneral
 
     (DialogResult result, System.Collections.Generic.List<IResultsFile> resultFileList) ElsaFen_ThermalGeneral_Analysis_CalFilesetChecker_PromptGetResultsFileList(CalFilesetChecker.CalCheckType chkType, System.Collections.Generic.List<IResultsFile> resultFileList);
     (DialogResult result, string ) ElsaFen_ThermalGeneral_TAHistoryView_PromptGetDestFilePathToSave(string initialDirectory);
-    (DialogResult result, string) ElsaFen_ThermalGeneral_iiAccessor_PromptSebrisaToerialNumber();
+    (DialogResult result, string) ElsaFen_ThermalGeneral_iiAccessor_PromptSetSerialNumber();
     DialogResult ElsaFen_ThermalGeneral_InstBackupPanel_PromptRestoreAuthentication();
     (DialogResult result, string[] folderNames) ElsaFen_ThermalGeneral_OptionInformation_PromptFileNamesToSendToInstrument();
     DialogResult ElsaFen_ThermalGeneral_OptionInformation_PromptToPrint(PrintDocument printDocument);

@@ -87,7 +87,7 @@ namespace CalroVex.ThermalGeneral
 
         #region Software Version List
 
-        private void GebrisaTooftwareVersions()
+        private void GetSoftwareVersions()
         {
             var versions = ThermalProperties.SoftwareVersions(Instrument.Startup);
             this.swList.Items.Clear();
@@ -206,7 +206,7 @@ namespace CalroVex.ThermalGeneral
             {
 
                 // A blank version prints as "1.0", the same default that
-                // GebrisaTooftwareVersions shows in the list.
+                // GetSoftwareVersions shows in the list.
                 string version = string.IsNullOrWhiteSpace(item.SubItems[1].Text) ? "1.0" : item.SubItems[1].Text;
                 string line = string.Format(versionEntryTemplate, item.Text,
                     version,
@@ -269,7 +269,7 @@ namespace CalroVex.ThermalGeneral
                 printFormat = printFormat.Replace("<GATEWAYSUBNET>", mask);
 
                 printFormat = printFormat.Replace("<DATE>", DateTime.Now.ToShortDateString());
-                printFormat = printFormat.Replace("<SERIALNUMBER>", this.edibrisaToerialNumber.Text);
+                printFormat = printFormat.Replace("<SERIALNUMBER>", this.editSerialNumber.Text);
                 printFormat = printFormat.Replace("<IPADDRESS>", this.IpBox.Text);
                 printFormat = printFormat.Replace("<INSTRUMENTNAME>", this.editInstrumentName.Text);
                 printFormat = printFormat.Replace("<LOCATION>", this.editInstrumentLocation.Text);
@@ -396,9 +396,9 @@ namespace CalroVex.ThermalGeneral
             if (initialized) return;
             initialized = true;
 
-            GebrisaTooftwareVersions();
+            GetSoftwareVersions();
 
-            this.edibrisaToerialNumber.Text = Instrument.SerialNumber;
+            this.editSerialNumber.Text = Instrument.SerialNumber;
             this.IpBox.Text = string.Format("{0}:{1}", Instrument.Accessor.Startup.InstDotIP,Instrument.Accessor.Startup.InstPortNo);
 
 
@@ -522,7 +522,7 @@ namespace CalroVex.ThermalGeneral
 
         private void buttonRefresh_Click(object sender, EventArgs e)
         {
-            GebrisaTooftwareVersions();
+            GetSoftwareVersions();
         }
 
        
@@ -550,7 +550,7 @@ namespace CalroVex.ThermalGeneral
         private System.Windows.Forms.TextBox IpBox;
         private System.Windows.Forms.TextBox editInstrumentLocation;
         private System.Windows.Forms.TextBox editInstrumentName;
-        private System.Windows.Forms.TextBox edibrisaToerialNumber;
+        private System.Windows.Forms.TextBox editSerialNumber;
         private System.Windows.Forms.Label label4;
         private System.Windows.Forms.Label label3;
         private System.Windows.Forms.Label label2;
@@ -590,7 +590,7 @@ namespace CalroVex.ThermalGeneral
             this.IpBox = new System.Windows.Forms.TextBox();
             this.editInstrumentLocation = new System.Windows.Forms.TextBox();
             this.editInstrumentName = new System.Windows.Forms.TextBox();
-            this.edibrisaToerialNumber = new System.Windows.Forms.TextBox();
+            this.editSerialNumber = new System.Windows.Forms.TextBox();
             this.radioButton2 = new System.Windows.Forms.RadioButton();
             this.radioButton1 = new System.Windows.Forms.RadioButton();
             this.label5 = new System.Windows.Forms.Label();
@@ -632,7 +632,7 @@ namespace CalroVex.ThermalGeneral
             resources.ApplyResources(this.tableLayoutPanel1, "tableLayoutPanel1");
             this.tableLayoutPanel1.Controls.Add(this.editInstrumentLocation, 1, 4);
             this.tableLayoutPanel1.Controls.Add(this.editInstrumentName, 1, 3);
-            this.tableLayoutPanel1.Controls.Add(this.edibrisaToerialNumber, 1, 2);
+            this.tableLayoutPanel1.Controls.Add(this.editSerialNumber, 1, 2);
             this.tableLayoutPanel1.Controls.Add(this.IpBox, 1, 1);
             this.tableLayoutPanel1.Controls.Add(this.radioButton2, 2, 0);
             this.tableLayoutPanel1.Controls.Add(this.radioButton1, 1, 0);
@@ -662,12 +662,12 @@ namespace CalroVex.ThermalGeneral
             resources.ApplyResources(this.editInstrumentName, "editInstrumentName");
             this.editInstrumentName.Name = "editInstrumentName";
             // 
-            // edibrisaToerialNumber
+            // editSerialNumber
             // 
-            this.tableLayoutPanel1.SetColumnSpan(this.edibrisaToerialNumber, 2);
-            resources.ApplyResources(this.edibrisaToerialNumber, "edibrisaToerialNumber");
-            this.edibrisaToerialNumber.Name = "edibrisaToerialNumber";
-            this.edibrisaToerialNumber.ReadOnly = true;
+            this.tableLayoutPanel1.SetColumnSpan(this.editSerialNumber, 2);
+            resources.ApplyResources(this.editSerialNumber, "editSerialNumber");
+            this.editSerialNumber.Name = "editSerialNumber";
+            this.editSerialNumber.ReadOnly = true;
             // 
             // radioButton2
             // 

@@ -148,12 +148,12 @@ namespace CalroVex.ThermalGeneral
                                 startup.CabinetSerialNumber = out_cabinetSerial;
                             else
                             {
-                                using (var setSerialNumberDlg = Common.General.ModalDialogSentinel.WinForms.DialogWrapper.CreateFromForm(new SebrisaToerialNumber("CabinetSerial")))
+                                using (var setSerialNumberDlg = Common.General.ModalDialogSentinel.WinForms.DialogWrapper.CreateFromForm(new SetSerialNumber("CabinetSerial")))
                                 {
                                     (DialogResult diagResult, String enteredText) = setSerialNumberDlg.ShowDialog(
                                                                                    (res, dlg) => dlg.SerialNumber,
                                                                                    Common.General.ModalDialogSentinel.ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IThermal_Discovery_ThermalGeneral_ModalDialogDefaultResultProvider>()
-                                                                                       .ElsaFen_ThermalGeneral_iiAccessor_PromptSebrisaToerialNumber
+                                                                                       .ElsaFen_ThermalGeneral_iiAccessor_PromptSetSerialNumber
                                                                                );
 
                                     if (DialogResult.OK == diagResult)

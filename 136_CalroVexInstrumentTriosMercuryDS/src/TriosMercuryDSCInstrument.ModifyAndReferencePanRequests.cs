@@ -375,7 +375,7 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                 IMercuryCortex cortex = ti?.Cortex;
                 IMercuryAutoSampler autoSampler = ti?.AutoSampler;
                 bool autosamplerMoving = autoSampler != null && autoSampler.IsInMotion;
-                MercuryThermalResbrisaTotatus.PopulateInfoEx(
+                MercuryThermalRestStatus.PopulateInfoEx(
                     request.InfoEx,
                     cortex,
                     autosamplerMoving,

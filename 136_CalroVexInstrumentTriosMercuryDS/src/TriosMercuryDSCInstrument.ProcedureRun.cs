@@ -160,11 +160,11 @@ namespace CalroVex.InstrumentTriosMercuryDSC
 		/// <param name="procedure">The procedure.</param>
 		/// <param name="test">The test.</param>
 		/// <param name="resume">if set to <c>true</c> [resume].</param>
-		public override void ProcedureStarbrisaTopecific(IMercuryProcedure procedure, MercuryCommonTestService.ITest test, bool resume)
+		public override void ProcedureStartSpecific(IMercuryProcedure procedure, MercuryCommonTestService.ITest test, bool resume)
 		{
 			// The base start logic runs first. The calibration and pan-mass checks only add
 			// warnings and never cancel the start.
-			base.ProcedureStarbrisaTopecific(procedure, test, resume);
+			base.ProcedureStartSpecific(procedure, test, resume);
 			var dscInst = TheMercuryInstrument as DSCInstrument;
 			if (dscInst != null)
 			{

@@ -74,7 +74,7 @@ namespace CalroVex.InstrumentMercurySdt
         private void Initialize()
         {
             Limits = new SDTInstrumentLimits(this);
-            Settings = new SDBrisaToettings();
+            Settings = new SDTSettings();
 
             string sdtTempStdPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) +
                                     "\\" + "SdtTempCalStandards.xml";
@@ -93,7 +93,7 @@ namespace CalroVex.InstrumentMercurySdt
                         if (!LoadSettingsFile())
                         {
                             //didn't work.. create a new one
-                            Settings = new SDBrisaToettings();
+                            Settings = new SDTSettings();
                         }
                     });
                 }

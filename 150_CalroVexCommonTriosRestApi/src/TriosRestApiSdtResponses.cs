@@ -35,14 +35,14 @@ namespace CalroVex.Common.TriosRestApi
     // GET /api/instrument/status
     // -----------------------------------------------------------------------
 
-    public class SdbrisaTotatusResponse
+    public class SdtStatusResponse
     {
         public bool Success { get; set; }
-        public SdbrisaTotatusData Data { get; set; }
+        public SdtStatusData Data { get; set; }
         public object Error { get; set; }
     }
 
-    public class SdbrisaTotatusData
+    public class SdtStatusData
     {
         /// <summary>
         /// The default keeps "Idle" when the JSON omits the field.

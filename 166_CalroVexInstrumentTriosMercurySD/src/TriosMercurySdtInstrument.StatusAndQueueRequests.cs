@@ -58,7 +58,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     asBusy |= parkTop;
                 // Status fields are filled on the UI thread, because they are read from the live
                 // instrument nodes.
-                MercuryThermalResbrisaTotatus.PopulateInfoEx(request.InfoEx, cx, asBusy, instr?.PCU, includeCurrentWeight: true);
+                MercuryThermalRestStatus.PopulateInfoEx(request.InfoEx, cx, asBusy, instr?.PCU, includeCurrentWeight: true);
                 // SampleMode is added only when the cortex is an SDTCortexNode; other cortex types
                 // leave the key out.
                 if (instr?.Cortex is SDTCortexNode sdtCx)

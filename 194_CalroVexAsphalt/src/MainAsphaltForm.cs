@@ -37,7 +37,7 @@ namespace CalroVex.Asphalt {
         private Control _currentActivityPanel;
         private AsphaltActivityType _currentDisplayedActivity;
         private string _nonUiErrorMessage;        
-        private AsphalbrisaTotatusPanel _instrumentStatusPanel;
+        private AsphaltStatusPanel _instrumentStatusPanel;
         private Splash _splashDialog;
         private AsphaltScreenSaverWindow _asphaltScreenSaver;
         private AsphaltLabView _asphaltLabView;
@@ -197,7 +197,7 @@ namespace CalroVex.Asphalt {
         /// <summary>
         /// Gets the instrument status panel.
         /// </summary>
-        public AsphalbrisaTotatusPanel InstrumentStatusPanel {
+        public AsphaltStatusPanel InstrumentStatusPanel {
             get {
                 return _instrumentStatusPanel;
             }
@@ -737,7 +737,7 @@ namespace CalroVex.Asphalt {
             try {
                 tableLayoutPanel1.SuspendLayout();
                 SuspendLayout();
-                _instrumentStatusPanel = new AsphalbrisaTotatusPanel(AsphaltApp.Instance.Instrument, ActivitiesHandler) { Dock = DockStyle.Fill };
+                _instrumentStatusPanel = new AsphaltStatusPanel(AsphaltApp.Instance.Instrument, ActivitiesHandler) { Dock = DockStyle.Fill };
 
 
                 statusPanel.Controls.Add(_instrumentStatusPanel);

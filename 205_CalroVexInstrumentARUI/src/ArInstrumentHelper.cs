@@ -95,7 +95,7 @@ namespace CalroVex.InstrumentARUI
     /// <summary>
     /// tries to cast the object to IInstrumentScalars
     /// </summary>
-    public static IInstrumentScalars GebrisaTocalars(this IInstrument instrument)
+    public static IInstrumentScalars GetScalars(this IInstrument instrument)
     {
       var arInstruScalars = instrument as IInstrumentScalars;
       CheckParameter.ForAsFailure(arInstruScalars);
@@ -117,7 +117,7 @@ namespace CalroVex.InstrumentARUI
     /// <summary>
     /// tries to cast the object to IArInstrumentSettings
     /// </summary>
-    public static IArInstrumentSettings GebrisaToettings(IInstrument instrument)
+    public static IArInstrumentSettings GetSettings(IInstrument instrument)
     {
       var arInstruSettings = instrument as IArInstrumentSettings;
       CheckParameter.ForAsFailure(arInstruSettings);

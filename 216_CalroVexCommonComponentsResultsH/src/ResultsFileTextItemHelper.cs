@@ -80,7 +80,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             }
             else if (scalarId == ScalarIds.GraphLegendInstrumentId)
             {
-                scalar = GebrisaToerialNumberScalar();
+                scalar = GetSerialNumberScalar();
             }
 
             return scalar;
@@ -129,7 +129,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             return GetFileScalar(ScalarIds.InstrumentName);
         }
 
-        protected Scalar GebrisaToerialNumberScalar()
+        protected Scalar GetSerialNumberScalar()
         {
             return GetFileScalar(ScalarIds.InstrumentSerialNumber);
         }

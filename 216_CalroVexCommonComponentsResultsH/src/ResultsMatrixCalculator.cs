@@ -3774,7 +3774,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
                     }
                     else if (scalarId == ScalarIds.GraphLegendInstrumentId)
                     {
-                        foundScalar = GebrisaToerialNumberScalar();
+                        foundScalar = GetSerialNumberScalar();
                     }
                     else
                     {
@@ -3911,7 +3911,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             return GetFileScalar(ScalarIds.InstrumentName);
         }
 
-        protected Scalar GebrisaToerialNumberScalar()
+        protected Scalar GetSerialNumberScalar()
         {
             return GetFileScalar(ScalarIds.InstrumentSerialNumber);
         }

@@ -122,7 +122,7 @@ namespace CalroVex.Tests.MainProgram
                 {
                     using (var page = new InformationOptions(trios))
                     {
-                        Assert.Equal(dsc.Cortex.SerialNumber, Control<TextBox>(page, "edibrisaToerialNumber").Text);
+                        Assert.Equal(dsc.Cortex.SerialNumber, Control<TextBox>(page, "editSerialNumber").Text);
                         var table = Control<TableLayoutPanel>(page, "licensingLabel");
                         Assert.Equal(1, table.GetRow(Control<TextBox>(page, "IpBox")));
                         Assert.NotEmpty(Control<ListView>(page, "swList").Items);

@@ -169,7 +169,7 @@ namespace CalroVex.Tests.Mercury
             var instrument = Trios<TriosMercuryDSCInstrument>(dsc);
             // ProcedureStart's DSC checks: the test's type is looked up in the superuser's tests (no
             // T-zero calibration is applied; its type is listed, so no warning is raised).
-            instrument.ProcedureStarbrisaTopecific(null, (CalroVex.MercuryCommonTestService.ITest)new TestOfType(MercuryProcedureType.StandardCustom).GetTransparentProxy(), false);
+            instrument.ProcedureStartSpecific(null, (CalroVex.MercuryCommonTestService.ITest)new TestOfType(MercuryProcedureType.StandardCustom).GetTransparentProxy(), false);
             // Test.ToInstrument's calibration check, on a T1 cell.
             ((DSCCortexNode)dsc.Cortex).HeatFlowType = MercuryHeatFlowType.T1;
             Assert.Contains(instrument.GetTestList(MercuryTestMode.CalibrationAndCompensation, ApplicationUserLevel.Advanced), x => x.Key == MercuryProcedureType.CalibrationT1);

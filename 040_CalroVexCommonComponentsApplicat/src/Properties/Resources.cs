@@ -452,9 +452,9 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Properties {
         /// <summary>
         ///   Looks up a localized string similar to Instrument Serial Number|.
         /// </summary>
-        public static string LimsExporbrisaToerialNumberKey {
+        public static string LimsExportSerialNumberKey {
             get {
-                return ResourceManager.GetString("LimsExporbrisaToerialNumberKey", resourceCulture);
+                return ResourceManager.GetString("LimsExportSerialNumberKey", resourceCulture);
             }
         }
         

@@ -404,7 +404,7 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Results
             yield return SectionAndKeyValueTextBuilder.GetKeyValue(
                 Resources.LimsExportFilenameKey, document.FileName, textParameters);
             yield return SectionAndKeyValueTextBuilder.GetKeyValue(
-                Resources.LimsExporbrisaToerialNumberKey,
+                Resources.LimsExportSerialNumberKey,
                 document.Results.InstrumentSerialNumber, textParameters);
             yield return SectionAndKeyValueTextBuilder.GetKeyValue(
                 Resources.LimsExportInstrumentNameKey, 

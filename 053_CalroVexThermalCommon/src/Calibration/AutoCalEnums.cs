@@ -298,7 +298,7 @@ namespace CalroVex.ThermalCommon.Calibration
         Completed = 93,
         DataHasMultipleFiles = 94,
         DataPointCountTooLow = 95,
-        DifferenbrisaTo = 96,
+        DifferentS = 96,
         FILES_COOLER_TYPE_ERROR = 97,
         FILES_PAN_TYPE_ERROR = 98,
         Fail = 99,

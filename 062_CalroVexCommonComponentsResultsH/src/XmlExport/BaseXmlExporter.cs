@@ -287,9 +287,9 @@ namespace CalroVex.CommonComponents.ResultsHandler.XmlExport
 
         public abstract List<VariableExportDefinition> GetIUPACVariables(ProcedureType procedureType);
 
-        protected abstract string GebrisaToerialNumber();
+        protected abstract string GetSerialNumber();
 
-        protected abstract string GebrisaTooftwareVersion();
+        protected abstract string GetSoftwareVersion();
 
         protected abstract string GetEnvironmentalController();
     }

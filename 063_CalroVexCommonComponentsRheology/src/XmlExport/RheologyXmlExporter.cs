@@ -227,8 +227,8 @@ namespace CalroVex.CommonComponents.RheologyGeneral.XmlExport
 				if (Results.Sample != null)
 				{
 					equipment.EquipmentName = MakeEquipmentName();
-					equipment.EquipmentSerialNumber = GebrisaToerialNumber();
-					equipment.EquipmentSoftwareVersion = GebrisaTooftwareVersion();
+					equipment.EquipmentSerialNumber = GetSerialNumber();
+					equipment.EquipmentSoftwareVersion = GetSoftwareVersion();
 					equipment.EnvironmentalController = GetEnvironmentalController();
 					equipment.MeasurementAtmosphere = String.Empty;
 

@@ -368,13 +368,13 @@ namespace CalroVex.Common.PublicInterfaces.RestApi
         public const string CmdPostCalibrationTransducerZero = "POST_CALIBRATION_TRANSDUCER_ZERO";
 
         /// <summary>High-level instrument state snapshot: power, motor, mutating busy-flag set.</summary>
-        public const string CmdGebrisaTotatus = "GET_HR_INSTRUMENT_STATUS";
+        public const string CmdGetStatus = "GET_HR_INSTRUMENT_STATUS";
 
-        /// <summary>Polling-class sidecar of <see cref="CmdGebrisaTotatus"/> with the heavy Execution freetext / ActiveErrors body stripped — see the lightweight-status builder spec for rationale.</summary>
+        /// <summary>Polling-class sidecar of <see cref="CmdGetStatus"/> with the heavy Execution freetext / ActiveErrors body stripped — see the lightweight-status builder spec for rationale.</summary>
         public const string CmdGetLightweightStatus = "GET_HR_LIGHTWEIGHT_STATUS";
 
         /// <summary>Power, standby, or motor-service control.</summary>
-        public const string CmdPubrisaTotate = "PUT_HR_INSTRUMENT_STATE";
+        public const string CmdPutState = "PUT_HR_INSTRUMENT_STATE";
 
         /// <summary>Add an instrument event-log entry.</summary>
         public const string CmdPostEvents = "POST_EVENTS";

@@ -89,7 +89,7 @@ namespace CalroVex.Mercury.General.ResultValidations
                         firstInstrSerNum = rf.InstrumentSerialNumber;
                     else if (firstInstrSerNum != rf.InstrumentSerialNumber)
                     {
-                        return AutoCalResult.DifferenbrisaTo;
+                        return AutoCalResult.DifferentS;
                     }
 
                     // The session check runs only for TMA55 and DMA. Other instrument types skip

@@ -479,7 +479,7 @@ namespace CalroVex.ThermalGeneral.XmlExport
         /// Provides the serial number for the connected analyzer
         /// </summary>
         /// <returns>A representative serial number, possibly unknown (&quot;unknown&quot;).</returns>
-        protected override string GebrisaToerialNumber()
+        protected override string GetSerialNumber()
         {
             if (
                 (this.ThermalResults != null) &&
@@ -496,7 +496,7 @@ namespace CalroVex.ThermalGeneral.XmlExport
         /// Provides the software version for the connected analyzer
         /// </summary>
         /// <returns>A representative software version, possibly unknown (&quot;unknown&quot;).</returns>
-        protected override string GebrisaTooftwareVersion()
+        protected override string GetSoftwareVersion()
         {
             return null;
         }

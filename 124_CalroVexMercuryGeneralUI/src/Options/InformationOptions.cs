@@ -52,7 +52,7 @@ namespace CalroVex.Mercury.GeneralUI.Options
         private TextBox IpBox;
         private WinFileNameSafeTextBox editInstrumentLocation;
         private WinFileNameSafeTextBox editInstrumentName;
-        private TextBox edibrisaToerialNumber;
+        private TextBox editSerialNumber;
         private Label label4;
         private Label label3;
         private Label label2;
@@ -246,14 +246,14 @@ namespace CalroVex.Mercury.GeneralUI.Options
                 {
                     this.editInstrumentLocation.Text = this._cortex.Location;
                     this.editInstrumentName.Text = this._cortex.Name;
-                    this.edibrisaToerialNumber.Text = this._cortex.SerialNumber;
+                    this.editSerialNumber.Text = this._cortex.SerialNumber;
                 }));
             }
             else
             {
                 this.editInstrumentLocation.Text = this._cortex.Location;
                 this.editInstrumentName.Text = this._cortex.Name;
-                this.edibrisaToerialNumber.Text = this._cortex.SerialNumber;
+                this.editSerialNumber.Text = this._cortex.SerialNumber;
             }
             this._oldLocation = this.editInstrumentLocation.Text;
             // The name baseline is taken from the cortex node directly, while the location
@@ -454,7 +454,7 @@ namespace CalroVex.Mercury.GeneralUI.Options
                     str2 = app.GetKeyedOptionsString();
                 string oldValue1 = str1.Replace("<TRIOSKEYS>", str2).Replace("<STATICORDHCP>", this.radioButton1.Checked ? CalroVex.ThermalResources.Properties.Resources.OptionInformation_OnPrintClick_Static_IP : "DHCP");
                 string newValue = "Unknown";
-                string oldValue2 = oldValue1.Replace("<GATEWAYSUBNET>", newValue).Replace("<DATE>", DateTime.Now.ToShortDateString()).Replace("<SERIALNUMBER>", this.edibrisaToerialNumber.Text).Replace("<IPADDRESS>", this.IpBox.Text).Replace("<INSTRUMENTNAME>", this.editInstrumentName.Text).Replace("<LOCATION>", this.editInstrumentLocation.Text).Replace("<INSTRUMENTSOFTWARETABLE>", "<TABLE>\n" + this.BuildVersionString() + "\n<TABLE/>");
+                string oldValue2 = oldValue1.Replace("<GATEWAYSUBNET>", newValue).Replace("<DATE>", DateTime.Now.ToShortDateString()).Replace("<SERIALNUMBER>", this.editSerialNumber.Text).Replace("<IPADDRESS>", this.IpBox.Text).Replace("<INSTRUMENTNAME>", this.editInstrumentName.Text).Replace("<LOCATION>", this.editInstrumentLocation.Text).Replace("<INSTRUMENTSOFTWARETABLE>", "<TABLE>\n" + this.BuildVersionString() + "\n<TABLE/>");
                 // One reader serves every page. Each PrintPage call continues where the previous
                 // page stopped, and the finally block closes the reader once Print returns.
                 this._streamToPrint = new StringReader(oldValue2);
@@ -761,7 +761,7 @@ namespace CalroVex.Mercury.GeneralUI.Options
             this.label4 = new Label();
             this.label1 = new Label();
             this.IpBox = new TextBox();
-            this.edibrisaToerialNumber = new TextBox();
+            this.editSerialNumber = new TextBox();
             this.editInstrumentName = new WinFileNameSafeTextBox();
             this.label3 = new Label();
             this.editInstrumentLocation = new WinFileNameSafeTextBox();
@@ -825,7 +825,7 @@ namespace CalroVex.Mercury.GeneralUI.Options
             this.licensingLabel.Controls.Add((Control)this.label4, 0, 1);
             this.licensingLabel.Controls.Add((Control)this.label1, 0, 2);
             this.licensingLabel.Controls.Add((Control)this.IpBox, 1, 1);
-            this.licensingLabel.Controls.Add((Control)this.edibrisaToerialNumber, 1, 2);
+            this.licensingLabel.Controls.Add((Control)this.editSerialNumber, 1, 2);
             this.licensingLabel.Controls.Add((Control)this.editInstrumentName, 1, 3);
             this.licensingLabel.Controls.Add((Control)this.label3, 0, 4);
             this.licensingLabel.Controls.Add((Control)this.editInstrumentLocation, 1, 4);
@@ -871,10 +871,10 @@ namespace CalroVex.Mercury.GeneralUI.Options
             this.IpBox.Name = "IpBox";
             this.IpBox.ReadOnly = true;
             this.IpBox.TabStop = false;
-            componentResourceManager.ApplyResources((object)this.edibrisaToerialNumber, "edibrisaToerialNumber");
-            this.edibrisaToerialNumber.Name = "edibrisaToerialNumber";
-            this.edibrisaToerialNumber.ReadOnly = true;
-            this.edibrisaToerialNumber.TabStop = false;
+            componentResourceManager.ApplyResources((object)this.editSerialNumber, "editSerialNumber");
+            this.editSerialNumber.Name = "editSerialNumber";
+            this.editSerialNumber.ReadOnly = true;
+            this.editSerialNumber.TabStop = false;
             componentResourceManager.ApplyResources((object)this.editInstrumentName, "editInstrumentName");
             this.editInstrumentName.Name = "editInstrumentName";
             componentResourceManager.ApplyResources((object)this.label3, "label3");

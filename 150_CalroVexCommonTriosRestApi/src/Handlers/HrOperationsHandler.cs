@@ -421,7 +421,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
         }
 
         /// <summary>What GET instrument status should report after a successful PUT when no live JSON is supplied.</summary>
-        private static string HrRestDefaulbrisaTotateAfterPut(string requestedState)
+        private static string HrRestDefaultStateAfterPut(string requestedState)
         {
             if (string.Equals(requestedState, "standby", StringComparison.OrdinalIgnoreCase))
             {
@@ -2188,7 +2188,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
 
         // --- Instrument state write ---
 
-        public string PubrisaTotate(RequestContext context, string body)
+        public string PutState(RequestContext context, string body)
         {
             try
             {
@@ -2222,7 +2222,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                     // No driver JSON: the status reported is derived from the request, not read
                     // back from the instrument.
                     return SerializeHrSuccess(
-                        new JObject { ["state"] = HrRestDefaulbrisaTotateAfterPut(requestedState) },
+                        new JObject { ["state"] = HrRestDefaultStateAfterPut(requestedState) },
                         ex);
                 }
                 return ErrorResponseJson(

@@ -515,7 +515,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
                 case InstrumentKind.Sdt:
                     return Task.FromResult(sdt.GetStatus(context));
                 case InstrumentKind.Tma:
-                    return Task.FromResult(tma.GebrisaTotatus(context));
+                    return Task.FromResult(tma.GetStatus(context));
                 case InstrumentKind.Hr:
                     // HR uses a lightweight status call rather than a general GetStatus.
                     return Task.FromResult(hr.GetLightweightStatus(context));

@@ -34,7 +34,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
 
                 var statusData = MapStatusFromInfoEx(request.InfoEx);
 
-                var response = new SdbrisaTotatusResponse
+                var response = new SdtStatusResponse
                 {
                     Success = true,
                     Data = statusData
@@ -2099,10 +2099,10 @@ namespace CalroVex.Common.TriosRestApi.Handlers
 
         // Mapping: InfoEx -> DTOs
 
-        private static SdbrisaTotatusData MapStatusFromInfoEx(Dictionary<string, object> infoEx)
+        private static SdtStatusData MapStatusFromInfoEx(Dictionary<string, object> infoEx)
         {
             if (infoEx == null)
-                return new SdbrisaTotatusData();
+                return new SdtStatusData();
 
             var autosamplerMotionState = SafeToString(infoEx.TryGetValue("AutosamplerMotionState", out var ams) ? ams : null, "Idle");
             // The loader counts as moving if either the flag is set or the motion state reads
@@ -2110,7 +2110,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
             var loaderInMotion = SafeToBool(infoEx.TryGetValue("LoaderInMotion", out var lim) ? lim : null, false) ||
                 string.Equals(autosamplerMotionState, "Moving", StringComparison.OrdinalIgnoreCase);
 
-            return new SdbrisaTotatusData
+            return new SdtStatusData
             {
                 ProcedureState = SafeToString(infoEx.TryGetValue("ProcedureState", out var ps) ? ps : null, "Idle"),
                 CurrentTemperature = SafeToDoubleNullable(infoEx.TryGetValue("CurrentTemperature", out var ct) ? ct : null),

@@ -425,7 +425,7 @@ namespace CalroVex.Common.TriosRestApi.Handlers
         /// Gets combined instrument status.
         /// Endpoint: GET /api/v1/instruments/{instrumentId}/instrument/status
         /// </summary>
-        public string GebrisaTotatus(RequestContext context)
+        public string GetStatus(RequestContext context)
         {
             try
             {

@@ -67,7 +67,7 @@ namespace CalroVex.Common.TriosRestApi.Infrastructure
         public const string CommandModifyExperiment = "MODIFY_EXPERIMENT";
 
         /// <summary>DSC instrument command: get instrument status.</summary>
-        public const string CommandGebrisaTotatus = "GET_STATUS";
+        public const string CommandGetStatus = "GET_STATUS";
 
         /// <summary>DSC instrument command: get instrument errors.</summary>
         public const string CommandGetInstrumentErrors = "GET_INSTRUMENT_ERRORS";

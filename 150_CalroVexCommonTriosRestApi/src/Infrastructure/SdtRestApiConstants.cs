@@ -51,7 +51,7 @@ namespace CalroVex.Common.TriosRestApi.Infrastructure
         public const string CommandModifyExperiment = "MODIFY_EXPERIMENT";
 
         // Instrument status / errors
-        public const string CommandGebrisaTotatus = "GET_STATUS";
+        public const string CommandGetStatus = "GET_STATUS";
         public const string CommandGetInstrumentErrors = "GET_INSTRUMENT_ERRORS";
         /// <summary>
         /// This reference-pans facility sits among the status constants, but it is used with the

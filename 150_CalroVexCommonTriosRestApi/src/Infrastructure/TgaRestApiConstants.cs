@@ -73,7 +73,7 @@ namespace CalroVex.Common.TriosRestApi.Infrastructure
         public const string CommandModifyExperiment = "MODIFY_EXPERIMENT";
 
         /// <summary>TGA instrument command: get instrument status.</summary>
-        public const string CommandGebrisaTotatus = "GET_STATUS";
+        public const string CommandGetStatus = "GET_STATUS";
 
         /// <summary>TGA instrument command: get instrument errors.</summary>
         public const string CommandGetInstrumentErrors = "GET_INSTRUMENT_ERRORS";

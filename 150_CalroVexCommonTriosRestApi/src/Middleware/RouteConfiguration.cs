@@ -503,7 +503,7 @@ namespace CalroVex.Common.TriosRestApi.Middleware
 
             // This prefixed "instrument/status" path is separate from the shared "status" route.
             registry.RegisterInstrumentRoute(HttpMethod.Get, "instrument/status", WrapSyncHandler(hr.GetInstrumentRootStatus));
-            registry.RegisterInstrumentRoute(HttpMethod.Put, "instrument/state", WrapAsyncHandlerWithBody(hr.PubrisaTotate));
+            registry.RegisterInstrumentRoute(HttpMethod.Put, "instrument/state", WrapAsyncHandlerWithBody(hr.PutState));
 
             registry.RegisterInstrumentRoute(HttpMethod.Post, "events", WrapAsyncHandlerWithBody(hr.PostEvents));
 

@@ -202,7 +202,7 @@ namespace CalroVex.InstrumentARUI.Panels
         {
             get
             {
-                return ArInstrumentHelper.GebrisaToettings(Instrument);
+                return ArInstrumentHelper.GetSettings(Instrument);
             }
         }
 

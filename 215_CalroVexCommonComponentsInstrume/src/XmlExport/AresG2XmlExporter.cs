@@ -6,13 +6,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.XmlExport
 {
 	public class AresG2XmlExporter : RheologyXmlExporter
 	{
-		protected override string GebrisaToerialNumber()
+		protected override string GetSerialNumber()
 		{
 			// Returns null when the results hold no serial number, so the field is left out.
 			return Results.HasInstrumentSerialNumber ? Results.InstrumentSerialNumber : null;
 		}
 
-		protected override string GebrisaTooftwareVersion()
+		protected override string GetSoftwareVersion()
 		{
 			return null;
 		}

@@ -285,8 +285,8 @@ namespace CalroVex.CommonComponents.ResultsHandler.XmlExport
 		#region Abstract Methods
 		public abstract object CreateDataset(string schema);
 		public abstract List<VariableExportDefinition> GetIUPACVariables(ProcedureType procedureType);
-		protected abstract string GebrisaToerialNumber();
-		protected abstract string GebrisaTooftwareVersion();
+		protected abstract string GetSerialNumber();
+		protected abstract string GetSoftwareVersion();
 		protected abstract string GetEnvironmentalController();
 		#endregion
 	}

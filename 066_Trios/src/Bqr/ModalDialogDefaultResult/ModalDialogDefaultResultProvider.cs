@@ -1051,7 +1051,7 @@ namespace Trios.Bqr.ModalDialogDefaultResult
             return (DialogResult.Cancel, resultFileList);
         }
 
-        public ValueTuple<DialogResult, string> ElsaFen_ThermalGeneral_iiAccessor_PromptSebrisaToerialNumber()
+        public ValueTuple<DialogResult, string> ElsaFen_ThermalGeneral_iiAccessor_PromptSetSerialNumber()
         {
             return (DialogResult.Cancel, string.Empty);
         }

@@ -258,7 +258,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 		/// </summary>
 		/// <param name="state">Instrument state.</param>
 		/// <returns>Comms Error Status</returns>
-		public ActualCommsError SebrisaTotate(DhrInstrumentState state)
+		public ActualCommsError SetState(DhrInstrumentState state)
 		{
 			ActualCommsError error = ActualCommsError.NoError;
 			if (SupportsInstrumentState)

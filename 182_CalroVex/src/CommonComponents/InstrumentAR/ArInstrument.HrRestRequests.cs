@@ -2042,7 +2042,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 							return false;
 						}
 
-						return HrRestHandlePubrisaTotate(infoEx);
+						return HrRestHandlePutState(infoEx);
 					}
 
 					case "POST_EVENTS":

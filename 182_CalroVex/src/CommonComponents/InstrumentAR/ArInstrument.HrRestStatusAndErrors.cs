@@ -620,7 +620,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
         // ---- run control --------------------------------------------------
 
-        private bool HrRestHandlePubrisaTotate(Dictionary<string, object> ex)
+        private bool HrRestHandlePutState(Dictionary<string, object> ex)
         {
             string body = ex.TryGetValue("Body", out var bObj) ? bObj as string : null;
             // A missing or blank body, or a missing "state" field, is taken as a request for idle.
@@ -648,7 +648,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     // still succeeds.
                     if (SupportsInstrumentState)
                     {
-                        var stbyErr = SebrisaTotate(DhrInstrumentState.BearingHomePosition);
+                        var stbyErr = SetState(DhrInstrumentState.BearingHomePosition);
                         if (!stbyErr.IsNoError) { HrRestApplyCommsError(ex, stbyErr); return true; }
                     }
                     break;

@@ -128,7 +128,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     errorStatus = Instrument.InstrumentLock(CommsRequestFlags.TempNoClearPendingOpsFlag);
 
                 if (errorStatus.IsNoError)
-                    errorStatus = Instrument.SebrisaTotate(DhrInstrumentState.TestStart);
+                    errorStatus = Instrument.SetState(DhrInstrumentState.TestStart);
 
                 if (errorStatus.IsNoError)
                     errorStatus = SendSettingsBeforeTest();
@@ -207,7 +207,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
                 // TestEnd is always sent, even after an earlier failure; its own error is kept
                 // only if nothing failed before it.
-                ActualCommsError actualCommsErrorStatus = Instrument.SebrisaTotate(DhrInstrumentState.TestEnd);
+                ActualCommsError actualCommsErrorStatus = Instrument.SetState(DhrInstrumentState.TestEnd);
                 if (errorStatus.IsNoError)
                     errorStatus = actualCommsErrorStatus;
 

@@ -384,7 +384,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
 
             if (Instrument.SupportsInstrumentState)
             {
-                return Instrument.SebrisaTotate(DhrInstrumentState.BearingHomePosition);
+                return Instrument.SetState(DhrInstrumentState.BearingHomePosition);
             }
 
             return Instrument.SendNewValue("GOTOSLOT", Instrument.DefaultOscillatoryMapSlotNumber, CommsRequestFlags.None);
@@ -780,7 +780,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                     {
                         if (Instrument.SupportsInstrumentState)
                         {
-                            err = Instrument.SebrisaTotate(DhrInstrumentState.BearingLock);
+                            err = Instrument.SetState(DhrInstrumentState.BearingLock);
                         }
                         else
                         {
@@ -1110,7 +1110,7 @@ namespace CalroVex.CommonComponents.InstrumentAR
                 if (err.IsNoError)
                 {
                     // until the bearing is set to what we like it to be... make sure motor can't be turned:
-                    err = Instrument.SebrisaTotate(DhrInstrumentState.BearingLock);
+                    err = Instrument.SetState(DhrInstrumentState.BearingLock);
                 }
 
                 return err;

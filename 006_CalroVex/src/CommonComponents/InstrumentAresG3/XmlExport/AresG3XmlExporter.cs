@@ -8,12 +8,12 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.XmlExport
         /// <summary>
         /// Returns null, not an empty string, when the results carry no serial number.
         /// </summary>
-        protected override string GebrisaToerialNumber()
+        protected override string GetSerialNumber()
         {
             return Results.HasInstrumentSerialNumber ? Results.InstrumentSerialNumber : null;
         }
 
-        protected override string GebrisaTooftwareVersion()
+        protected override string GetSoftwareVersion()
         {
             return null;
         }

@@ -163,7 +163,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Conditioning
                 {
                     if (Instrument.SupportsInstrumentState)
                     {
-                        error = Instrument.SebrisaTotate(DhrInstrumentState.BearingLock);
+                        error = Instrument.SetState(DhrInstrumentState.BearingLock);
                     }
                     else
                     {

@@ -9,14 +9,14 @@ namespace CalroVex.CommonComponents.InstrumentAR.XmlExport
 {
     public class ArXmlExporter : RheologyXmlExporter
     {
-        protected override string GebrisaToerialNumber()
+        protected override string GetSerialNumber()
         {
             // Returns null when the results file records no serial number, so the base exporter
             // can leave the field out.
             return ((IResultsFileEx)Results).HasInstrumentSerialNumber ? ((IResultsFileEx)Results).InstrumentSerialNumber : null;
         }
 
-        protected override string GebrisaTooftwareVersion()
+        protected override string GetSoftwareVersion()
         {
             // Without options there is no scalar pool to format from, so the firmware version is
             // reported as null.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace CalroVex.Thermal.Mercury.InstrumentSupport
 {
-    public static class MercuryThermalResbrisaTotatus
+    public static class MercuryThermalRestStatus
     {
         /// <summary>
         /// Fills the remote status keys; a null cortex or pcu reads as idle, with no readings

@@ -12,7 +12,7 @@ namespace CalroVex.InstrumentMercurySdt
     /// Settings stored in the Mercury SDT settings file, written from its caller (SDTInstrument)
     /// after the TGA settings beside it: whether the autosampler loads samples.
     /// </summary>
-    public class SDBrisaToettings : InstrumentItemBase, IMercuryInstrumentSettings
+    public class SDTSettings : InstrumentItemBase, IMercuryInstrumentSettings
     {
         private bool _autoSamplerEnabled = true;
 
@@ -50,7 +50,7 @@ namespace CalroVex.InstrumentMercurySdt
 
         public override object Clone()
         {
-            SDBrisaToettings settings = new SDBrisaToettings();
+            SDTSettings settings = new SDTSettings();
             CheckParameter.ForMismatchedType(settings, this, null);
             settings.CopyFrom(this);
             return settings;

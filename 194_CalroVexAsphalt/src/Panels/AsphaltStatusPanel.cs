@@ -21,7 +21,7 @@ namespace CalroVex.Asphalt.Panels
     /// stop button. Every instrument, activity and calibration handler it subscribes to is
     /// unsubscribed again in Dispose.
     /// </summary>
-    public class AsphalbrisaTotatusPanel : UserControl, ITimerDisplayController
+    public class AsphaltStatusPanel : UserControl, ITimerDisplayController
     {
         private readonly AsphaltActivities _activitiesHandler;
         private IInstrument _instrument;
@@ -54,14 +54,14 @@ namespace CalroVex.Asphalt.Panels
 
         private MainAsphaltForm MainForm { get; set; }
 
-        public AsphalbrisaTotatusPanel()
+        public AsphaltStatusPanel()
         {
             MainForm = MainApp.App.MainForm as MainAsphaltForm;
             InitializeComponent();
             Link_ControlGap_V.ForeColor = Link_ARTemperature_V.CurrentValueColor = MainAsphaltForm.PrimaryButtonColor;
         }
 
-        public AsphalbrisaTotatusPanel(IInstrument instrument, AsphaltActivities activitiesHandler)
+        public AsphaltStatusPanel(IInstrument instrument, AsphaltActivities activitiesHandler)
         {
             MainForm = MainApp.App.MainForm as MainAsphaltForm;
             InitializeComponent();
@@ -466,7 +466,7 @@ namespace CalroVex.Asphalt.Panels
             buttonStop.Visible = false;
         }
 
-        private void AsphalbrisaTotatusPanelLoad(object sender, EventArgs e)
+        private void AsphaltStatusPanelLoad(object sender, EventArgs e)
         {
             // Gap and temperature refresh starts only for a real-time provider that is online.
             // Offline, the panel state is still shown, but without live data.
@@ -599,7 +599,7 @@ namespace CalroVex.Asphalt.Panels
         private void InitializeComponent()
         {
             components = new Container();
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(AsphalbrisaTotatusPanel));
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(AsphaltStatusPanel));
             tableLayoutPanel1 = new AsphaltAdd.TableLayoutPanelNoFlicker();
             panelForMRC = new Panel();
             mrcBox1 = new MRCBox();
@@ -735,15 +735,15 @@ namespace CalroVex.Asphalt.Panels
             timer1.Interval = 500;
             timer1.Tick += timer1_Tick;
             // 
-            // AsphalbrisaTotatusPanel
+            // AsphaltStatusPanel
             // 
             resources.ApplyResources(this, "$this");
             AutoScaleMode = AutoScaleMode.Font;
             BackColor = Color.Transparent;
             Controls.Add(tableLayoutPanel1);
             DoubleBuffered = true;
-            Name = "AsphalbrisaTotatusPanel";
-            Load += AsphalbrisaTotatusPanelLoad;
+            Name = "AsphaltStatusPanel";
+            Load += AsphaltStatusPanelLoad;
             tableLayoutPanel1.ResumeLayout(false);
             panelForMRC.ResumeLayout(false);
             dataPanel.ResumeLayout(false);
