@@ -262,7 +262,7 @@ namespace ZalsaNex
             {
                 Cursor = Cursors.WaitCursor;
 
-                FileDiscover.SearchNGDamelvoTor(folderBrowserDialog.SelectedPath, cmbHostSerialNos.Text, false);
+                FileDiscover.SearchNGDataFiles(folderBrowserDialog.SelectedPath, cmbHostSerialNos.Text, false);
 
                 cmbTables_SelectedIndexChanged(cmbTables, EventArgs.Empty);
 

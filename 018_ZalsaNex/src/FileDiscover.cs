@@ -51,7 +51,7 @@ namespace ZalsaNex
                     instrumentAssembly[nameParts[0]] = Assembly.LoadFile(cacheFile);
             }
         }
-        public static void SearchNGDamelvoTor(string filePath, string instSerialNo, bool useGlobalLocationTable)
+        public static void SearchNGDataFiles(string filePath, string instSerialNo, bool useGlobalLocationTable)
         {
             // With the global table a new connection is made here; otherwise the form's shared
             // connection is reused, and either one is closed once the scan ends, even after an

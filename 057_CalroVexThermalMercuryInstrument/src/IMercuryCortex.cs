@@ -33,7 +33,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentSupport
         event EventHandler RealTimeSignalStatusChanged;
 
         CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses.MercuryProcedureStatus ProcedureStatus { get; }
-        IMercuryStatus DamelvoTortatus { get; }
+        IMercuryStatus DataFileStatus { get; }
 
         string Location { get; set; }
         string Name { get; set; }

@@ -11,7 +11,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
 	/// These values should be accessed through their (non-virtual) functions.
 	/// 
 	/// These flags are divided into stored and calculated.  Stored flags are
-	/// to be stored in the DamelvoTorchema as an integer.  Calculated flags
+	/// to be stored in the DataFileSchema as an integer.  Calculated flags
 	/// are dynamically calculated in the ResultsFile.  Typically these different
 	/// types of flags are stored in different bit ranges of a single integer.
     /// </summary>

@@ -278,7 +278,7 @@ namespace Trios
         /// </summary>
         /// <param name="initialDirectory"></param>
         /// <returns>(DialogResult, Data files)</returns>
-        (DialogResult, string[]) Trios_BatchProcessing_BatchProcessingViewModel_GetDamelvoTor(string initialDirectory);
+        (DialogResult, string[]) Trios_BatchProcessing_BatchProcessingViewModel_GetDataFiles(string initialDirectory);
 
         /// <summary>
         /// Returns DialogResult and Selected analysis model ID

@@ -618,15 +618,15 @@ namespace CalroVex.Mercury.General
             // the procedure is finished. If the offset is equal to the number of bytes, and the status is 
             // 2, we need to call resume also because the data buffers are empty but the final bytes
             // are in the process of being flushed to the data files.
-            CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses.MercuryDamelvoTortatus damelvoTortatus = null;
-            damelvoTortatus = TheMercuryInstrument.Cortex.DamelvoTortatus as CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses.MercuryDamelvoTortatus;
+            CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses.MercuryDataFileStatus dataFileStatus = null;
+            dataFileStatus = TheMercuryInstrument.Cortex.DataFileStatus as CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses.MercuryDataFileStatus;
 
             // Resume when unread bytes remain (offset below FileLength), when all bytes are read
             // but the run is still RQ_PRS_BUSY, or when the data file is still empty during
             // RQ_PRS_IDLE_BUSY. For example, offset 4096 with FileLength 8192 resumes, and offset
-            // 8192 with FileLength 8192 while idle does not. damelvoTortatus is dereferenced
-            // without a null check, so Cortex.DamelvoTortatus must be a MercuryDamelvoTortatus here.
-            if (offset < damelvoTortatus.FileLength || (offset == damelvoTortatus.FileLength && status.ProcedureRunStatus == MercuryProcedureRunStatus.RQ_PRS_BUSY) || (damelvoTortatus.FileLength == 0 && status.ProcedureRunStatus == MercuryProcedureRunStatus.RQ_PRS_IDLE_BUSY))
+            // 8192 with FileLength 8192 while idle does not. dataFileStatus is dereferenced
+            // without a null check, so Cortex.DataFileStatus must be a MercuryDataFileStatus here.
+            if (offset < dataFileStatus.FileLength || (offset == dataFileStatus.FileLength && status.ProcedureRunStatus == MercuryProcedureRunStatus.RQ_PRS_BUSY) || (dataFileStatus.FileLength == 0 && status.ProcedureRunStatus == MercuryProcedureRunStatus.RQ_PRS_IDLE_BUSY))
             {
                 // Keep logging the preamble we used when resuming the procedure (results file is viewed live)
                 this._procedurePreamble = preamble.IsEmpty ? null : preamble;

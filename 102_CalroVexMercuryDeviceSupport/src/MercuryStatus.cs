@@ -21,7 +21,7 @@ namespace CalroVex.MercuryDeviceSupport
         /// <summary>
         /// Mercury File handling status.
         /// </summary>
-        public const string MercuryDamelvoTortatus = "MercuryDamelvoTortatus";
+        public const string MercuryDataFileStatus = "MercuryDataFileStatus";
         /// <summary>
         /// Mercury Real Time Signals Status.
         /// </summary>

@@ -1302,9 +1302,9 @@ namespace CalroVex.ThermalResources.Properties {
             }
         }
         
-        public static string ProcedureHistoryAccessor_SearchNGDamelvoTor__0__links_have_been_restored___1__of__2__files_have_been_processed_ {
+        public static string ProcedureHistoryAccessor_SearchNGDataFiles__0__links_have_been_restored___1__of__2__files_have_been_processed_ {
             get {
-                return ResourceManager.GetString("ProcedureHistoryAccessor_SearchNGDamelvoTor__0__links_have_been_restored___1__of__2__files_h" +
+                return ResourceManager.GetString("ProcedureHistoryAccessor_SearchNGDataFiles__0__links_have_been_restored___1__of__2__files_h" +
                         "ave_been_processed_", resourceCulture);
             }
         }

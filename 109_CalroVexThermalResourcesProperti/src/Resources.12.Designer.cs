@@ -14,9 +14,9 @@ namespace CalroVex.ThermalResources.Properties {
         /// <summary>
         ///   Looks up a localized string similar to Restored by Trios.
         /// </summary>
-        public static string ProcedureHistoryAccessor_SearchNGDamelvoTor_Restored_by_Trios {
+        public static string ProcedureHistoryAccessor_SearchNGDataFiles_Restored_by_Trios {
             get {
-                return ResourceManager.GetString("ProcedureHistoryAccessor_SearchNGDamelvoTor_Restored_by_Trios", resourceCulture);
+                return ResourceManager.GetString("ProcedureHistoryAccessor_SearchNGDataFiles_Restored_by_Trios", resourceCulture);
             }
         }
         

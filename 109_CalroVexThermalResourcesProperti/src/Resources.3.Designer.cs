@@ -1702,9 +1702,9 @@ namespace CalroVex.ThermalResources.Properties {
         /// <summary>
         ///   Looks up a localized string similar to Copy Selected Data Files.
         /// </summary>
-        public static string CopySelectedDamelvoTor {
+        public static string CopySelectedDataFiles {
             get {
-                return ResourceManager.GetString("CopySelectedDamelvoTor", resourceCulture);
+                return ResourceManager.GetString("CopySelectedDataFiles", resourceCulture);
             }
         }
         

@@ -423,7 +423,7 @@ namespace CalroVex.ThermalGeneral
 		{
 			if (accessor != null && accessor.IsDataFileAccessor())
 			{
-				fillDamelvoTorignals();
+				fillDataFileSignals();
 			}
 			else
 			{
@@ -436,7 +436,7 @@ namespace CalroVex.ThermalGeneral
 			}
 		}
 
-		private void fillDamelvoTorignals()
+		private void fillDataFileSignals()
 		{
 			var basicList = iiAccessor.GetSignalList("BasicSignalList", accessor);
 			var signalList = iiAccessor.GetSignalList("SignalList", accessor);

@@ -250,7 +250,7 @@ namespace CalroVex.ThermalGeneral
             IAppDoc _doc;
             if( null != destFileName  && !IsDocumentLoaded(destFileName, out _doc))
             {
-                OpenDamelvoTorInResultsPane(new string[] { destFileName }, 1, MainApp.App.MainForm);
+                OpenDataFilesInResultsPane(new string[] { destFileName }, 1, MainApp.App.MainForm);
                 // The handler is removed before it is added, so opening again never subscribes it
                 // twice.
                 NGDataFileInfo.DataReceiver.ThermalRunningResultsReady -= DataReceiver_ThermalRunningResultsReady;
@@ -265,7 +265,7 @@ namespace CalroVex.ThermalGeneral
         /// Opens one or more result data files in the Results Pane.
         /// </summary>
         /// <param name="numOfFiles"> number of files passed in, in case any of them are invalid</param>
-        static public void OpenDamelvoTorInResultsPane(string[] fileNames, int numOfFiles, Form form)
+        static public void OpenDataFilesInResultsPane(string[] fileNames, int numOfFiles, Form form)
         {
            
             if (fileNames == null || fileNames.Length == 0)
@@ -305,7 +305,7 @@ namespace CalroVex.ThermalGeneral
                
             }
             else
-                throw new Exception("OpenDamelvoTorInResultsPane: ");
+                throw new Exception("OpenDataFilesInResultsPane: ");
         } 
 
         /// <summary>

@@ -49,7 +49,7 @@ public class TartWrap : ITartWrap
 		initTriggers();
 
 		// One transport per data channel; channel numbers passed to GetFlatDataRange,
-		// GetFlatDataRangeLocal and GetDamelvoTorize index this list, so only 0 and 1 are valid.
+		// GetFlatDataRangeLocal and GetDataFileSize index this list, so only 0 and 1 are valid.
 		dataTransportList = new List<RecordDataTransport>
 		{
 			new RecordDataTransport(serverIpStr, 0),
@@ -1832,7 +1832,7 @@ public class TartWrap : ITartWrap
 		zoneSize = inZoneSize;
 		return retCnt;
 		}
-	public long GetDamelvoTorize(int channel)
+	public long GetDataFileSize(int channel)
 		{
 		return dataTransportList[channel].GetFileLength();
 		}

@@ -1758,8 +1758,8 @@ internal partial class ExecutionService : SelfService<IExecutionService>, IExecu
                     {
                         if (_current != null)
                         {
-                            var mDamelvoTortatus = _instrument.Cortex.DamelvoTortatus as MercuryDamelvoTortatus;
-                            if (mDamelvoTortatus.FileLength == 0 || mDamelvoTortatus.State == MercuryDamelvoTortatus.StateType.Open)
+                            var mDataFileStatus = _instrument.Cortex.DataFileStatus as MercuryDataFileStatus;
+                            if (mDataFileStatus.FileLength == 0 || mDataFileStatus.State == MercuryDataFileStatus.StateType.Open)
                             {
                                 _current.Status = MercuryTestStatus.Incomplete;
                                 this._notificationService.LogDebugMessage(

@@ -344,11 +344,11 @@ namespace CalroVex.Stubs
             {
                 WriteProcedureStatus(writer);
             }
-            else if (id == new MercuryGetDamelvoTortatusAction().Id)
+            else if (id == new MercuryGetDataFileStatusAction().Id)
             {
                 // The data file status: it keeps no data file.
                 writer.Write(0u);
-                writer.Write((uint)MercuryDamelvoTortatus.StateType.Closed);
+                writer.Write((uint)MercuryDataFileStatus.StateType.Closed);
             }
             else if (definition?.CommandParameters is IMercuryCalibrationCommand)
             {

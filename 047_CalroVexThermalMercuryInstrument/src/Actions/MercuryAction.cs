@@ -107,7 +107,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions
         /// <summary>
         /// Tells Mercury to return the status of the in-flight data file
         /// </summary>
-        public const string MercuryGetDamelvoTortatusAction = "MercuryGetDamelvoTortatusAction";
+        public const string MercuryGetDataFileStatusAction = "MercuryGetDataFileStatusAction";
 
         /// <summary>
         /// Tells Mercury to send a .tri file from its offboard storage

@@ -36,10 +36,10 @@ namespace Trios.BatchProcessing
             ViewModel.Templates.ReportTemplatePath = defaultReportTemplatePath;
             ViewModel.Templates.ControlChartPath = defaultControlChartPath;
 
-            // Subscribe before DamelvoTor is assigned, so the change raised by the assignment is
+            // Subscribe before DataFiles is assigned, so the change raised by the assignment is
             // already seen by this handler.
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
-            ViewModel.DamelvoTor = new ObservableCollection<string>(initialPaths);
+            ViewModel.DataFiles = new ObservableCollection<string>(initialPaths);
         }
 
         private void ViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

@@ -44,7 +44,7 @@ namespace Trios.BatchProcessing
         private List<string> _selectedPaths = new List<string>();
         private bool _saveChanges = false;
 
-        private ObservableCollection<string> _damelvoTor = new ObservableCollection<string>();
+        private ObservableCollection<string> _dataFiles = new ObservableCollection<string>();
         private List<string> _dataFilePaths = new List<string>();
         #region commands
         /// <summary>
@@ -52,14 +52,14 @@ namespace Trios.BatchProcessing
         /// </summary>
         public BatchProcessingViewModel()
         {
-            // Only AddDataFile, RemoveDataFile and RemoveAllDamelvoTor are refreshed by
+            // Only AddDataFile, RemoveDataFile and RemoveAllDataFiles are refreshed by
             // ReEvalCanExecute; OkButton is refreshed separately by ReEvaluateCanExecuteOkButton.
             AddDataFile = new StrongDelegateCommand<object>(OnAddDataFile, CanAddDataFile);
             RemoveDataFile = new StrongDelegateCommand<object>(OnRemoveDataFile, CanRemoveDataFile);
-            RemoveAllDamelvoTor = new StrongDelegateCommand<object>(OnRemoveAllDamelvoTor, CanRemoveAllDamelvoTor);
+            RemoveAllDataFiles = new StrongDelegateCommand<object>(OnRemoveAllDataFiles, CanRemoveAllDataFiles);
             OkButton = new StrongDelegateCommand<object>(OnOkButton, CanOkButton);
             CancelButton = new StrongDelegateCommand<object>(OnCancelButton);
-            _damelvoTor.CollectionChanged += _damelvoTor_CollectionChanged;
+            _dataFiles.CollectionChanged += _dataFiles_CollectionChanged;
 
             SaveChanges = false;
 
@@ -78,9 +78,9 @@ namespace Trios.BatchProcessing
         public ICommand RemoveDataFile { get; set; }
 
         /// <summary>
-        /// RemoveAllDamelvoTor ICommand
+        /// RemoveAllDataFiles ICommand
         /// </summary>
-        public ICommand RemoveAllDamelvoTor { get; set; }
+        public ICommand RemoveAllDataFiles { get; set; }
 
         /// <summary>
         /// OkButton ICommand
@@ -157,39 +157,39 @@ namespace Trios.BatchProcessing
         }
 
         /// <summary>
-        /// DamelvoTor Property
+        /// DataFiles Property
         /// </summary>
-        public ObservableCollection<string> DamelvoTor
+        public ObservableCollection<string> DataFiles
         {
-            get { return _damelvoTor; }
+            get { return _dataFiles; }
             set
             {
-                if (_damelvoTor == value) return;
-                // A null collection is accepted here, but CanOkButton and CanRemoveAllDamelvoTor
-                // read DamelvoTor.Count and would then throw.
-                if(_damelvoTor != null)
+                if (_dataFiles == value) return;
+                // A null collection is accepted here, but CanOkButton and CanRemoveAllDataFiles
+                // read DataFiles.Count and would then throw.
+                if(_dataFiles != null)
                 {
-                    _damelvoTor.CollectionChanged -= _damelvoTor_CollectionChanged;
+                    _dataFiles.CollectionChanged -= _dataFiles_CollectionChanged;
                 }
-                _damelvoTor = value;
-                if(_damelvoTor != null)
+                _dataFiles = value;
+                if(_dataFiles != null)
                 {
-                    _damelvoTor.CollectionChanged += _damelvoTor_CollectionChanged;
+                    _dataFiles.CollectionChanged += _dataFiles_CollectionChanged;
                 }
                 RaisePropertyChanged();
             }
         }
 
-        private void _damelvoTor_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        private void _dataFiles_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             // Runs whenever some path is longer than one character, so in practice on every
             // change. Duplicates are removed by replacing the whole collection; the replacement's
             // first event finds no duplicates and does not replace it again. Example: a, b, a
             // becomes a, b.
-            bool hasMoreThan1Char = DamelvoTor.Any(x => x.Count() > 1);
+            bool hasMoreThan1Char = DataFiles.Any(x => x.Count() > 1);
             if (hasMoreThan1Char)
             {
-                DamelvoTor = new ObservableCollection<string>(DamelvoTor.Distinct());
+                DataFiles = new ObservableCollection<string>(DataFiles.Distinct());
             }
             ReEvaluateCanExecuteOkButton();
         }
@@ -291,7 +291,7 @@ namespace Trios.BatchProcessing
         private void OnOkButton(object obj)
         {
             SaveChanges = true;
-            DataFilePaths = new List<string>(DamelvoTor);
+            DataFilePaths = new List<string>(DataFiles);
             RaisePropertyChanged(nameof(OkButton));
         }
 
@@ -303,22 +303,22 @@ namespace Trios.BatchProcessing
 
         private void OnRemoveDataFile(object obj)
         {
-            // Iterate over a copy, because removing items from DamelvoTor can replace DamelvoTor
+            // Iterate over a copy, because removing items from DataFiles can replace DataFiles
             // through deduplication.
             var l = new List<string>(SelectedPaths);
             foreach (var item in l)
             {
-                DamelvoTor.Remove(item);
+                DataFiles.Remove(item);
             }
             // The list is cleared in place with no change raised; the ListView keeps the old
             // selection until its next SelectionChanged.
             SelectedPaths.Clear();
             ReEvalCanExecute();
         }
-        private void OnRemoveAllDamelvoTor(object obj)
+        private void OnRemoveAllDataFiles(object obj)
         {
 
-            DamelvoTor.Clear();
+            DataFiles.Clear();
             ReEvalCanExecute();
         }
 
@@ -335,7 +335,7 @@ namespace Trios.BatchProcessing
                     dlg.Multiselect = true;
                     dlg.InitialDirectory = InitialDataDir;
                 }, (res, dlg) => dlg.FileNames,
-                () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<ITriosModalDialogDefaultResultProvider>().Trios_BatchProcessing_BatchProcessingViewModel_GetDamelvoTor(InitialDataDir));
+                () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<ITriosModalDialogDefaultResultProvider>().Trios_BatchProcessing_BatchProcessingViewModel_GetDataFiles(InitialDataDir));
 
                 if (res == DialogResult.OK)
                 {
@@ -345,7 +345,7 @@ namespace Trios.BatchProcessing
                     {
                         //make sure the results file (tri) is not running, otherwise notify the user to stop the run and try again
                         if (IsFilenameRunning(file) == false)
-                            DamelvoTor.Add(file);
+                            DataFiles.Add(file);
                         else
                             MainAppNotify.NotifyDialog(NotificationLevel.Error, 15007, string.Format(Properties.Resources.BatchExcludeRunning, file));
                     }
@@ -367,7 +367,7 @@ namespace Trios.BatchProcessing
         /// </summary>
         private bool CanOkButton(object arg)
         {
-            if(DamelvoTor.Count == 0)
+            if(DataFiles.Count == 0)
             {
                 return false;
             }
@@ -415,9 +415,9 @@ namespace Trios.BatchProcessing
             return SelectedPaths.Count > 0;
         }
 
-        private bool CanRemoveAllDamelvoTor(object arg)
+        private bool CanRemoveAllDataFiles(object arg)
         {
-            return DamelvoTor.Count > 0;
+            return DataFiles.Count > 0;
         }
         #endregion
 
@@ -425,7 +425,7 @@ namespace Trios.BatchProcessing
         {
             StrongDelegateCommandHelper.ReEvaluateCanExecuteCommand(AddDataFile, Dispatcher.CurrentDispatcher);
             StrongDelegateCommandHelper.ReEvaluateCanExecuteCommand(RemoveDataFile, Dispatcher.CurrentDispatcher);
-            StrongDelegateCommandHelper.ReEvaluateCanExecuteCommand(RemoveAllDamelvoTor, Dispatcher.CurrentDispatcher);
+            StrongDelegateCommandHelper.ReEvaluateCanExecuteCommand(RemoveAllDataFiles, Dispatcher.CurrentDispatcher);
 
         }
 

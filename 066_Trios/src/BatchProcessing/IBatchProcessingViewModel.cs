@@ -17,8 +17,8 @@ namespace Trios.BatchProcessing
     {
         ICommand AddDataFile { get; set; }
         ICommand RemoveDataFile { get; set; }
-        ICommand RemoveAllDamelvoTor { get; set; }
+        ICommand RemoveAllDataFiles { get; set; }
         List<string> SelectedPaths { get; set; }
-        ObservableCollection<string> DamelvoTor { get; set; }
+        ObservableCollection<string> DataFiles { get; set; }
     }
 }

@@ -364,7 +364,7 @@ namespace Trios.DocumentManagers
                 foreach (SelectedItem item in _selectedItemsData)
                 {
                     ResultsDoc doc = item.Document;
-                    if (doc == null || doc.RunningState == RunningState.Running || item.Document.IsOverlayDoc || item.Document.IsReportDoc || !HasCleanDamelvoTorourceOnDisk(doc))
+                    if (doc == null || doc.RunningState == RunningState.Running || item.Document.IsOverlayDoc || item.Document.IsReportDoc || !HasCleanDataFileSourceOnDisk(doc))
                     {
                         return false;
                     }
@@ -566,7 +566,7 @@ namespace Trios.DocumentManagers
                     handled = true;
                     break;
                 case "FileCopyExperiment":
-                    if (!EuphylliaAppWrap.Instance.Guardian.CurrentUser.IsEnabled(SettingConstants.CopyProcedureFromDamelvoToretting))
+                    if (!EuphylliaAppWrap.Instance.Guardian.CurrentUser.IsEnabled(SettingConstants.CopyProcedureFromDataFileSetting))
                     {
                         enabled = false;
                         handled = true;

@@ -39,8 +39,8 @@ namespace Trios.DocumentManagers {
             // Every selected document is checked before any dialog opens, so one unavailable
             // source cancels the whole command instead of failing midway through the batch.
             foreach (IAppDoc document in selectedDocuments) {
-                if (!HasCleanDamelvoTorourceOnDisk(document)) {
-                    ShowCleanDamelvoTorourceUnavailable(document);
+                if (!HasCleanDataFileSourceOnDisk(document)) {
+                    ShowCleanDataFileSourceUnavailable(document);
                     return;
                 }
             }
@@ -57,9 +57,9 @@ namespace Trios.DocumentManagers {
                     if (source?.Results == null) continue;
 
                     using (SaveFileDialog saveDialog = new SaveFileDialog()) {
-                        saveDialog.Title = Properties.Resources.CleanDamelvoToraveDialogTitle;
+                        saveDialog.Title = Properties.Resources.CleanDataFileSaveDialogTitle;
                         saveDialog.Filter = Properties.Resources.CleanDataFileFilter;
-                        saveDialog.FileName = Path.GetFileNameWithoutExtension(document.FileName) + Properties.Resources.CleanDamelvoToruffix;
+                        saveDialog.FileName = Path.GetFileNameWithoutExtension(document.FileName) + Properties.Resources.CleanDataFileSuffix;
 
                         string initialDirectory = Path.GetDirectoryName(document.FileName);
                         if (!string.IsNullOrEmpty(initialDirectory) && Directory.Exists(initialDirectory))
@@ -81,8 +81,8 @@ namespace Trios.DocumentManagers {
                             // The source is checked again per document because the earlier check
                             // ran before the options and save dialogs, and the file may have been
                             // moved or deleted while they were open.
-                            if (!HasCleanDamelvoTorourceOnDisk(document)) {
-                                ShowCleanDamelvoTorourceUnavailable(document);
+                            if (!HasCleanDataFileSourceOnDisk(document)) {
+                                ShowCleanDataFileSourceUnavailable(document);
                                 continue;
                             }
 
@@ -140,7 +140,7 @@ namespace Trios.DocumentManagers {
                                 TryDeleteCleanDataFileTarget(cleanPath);
                                 MessageBox.Show(
                                     MainApp.App.MainForm,
-                                    string.Format(Properties.Resources.CleanDataFileErrorMessage, Properties.Resources.CleanDamelvoToraveFailedDetail),
+                                    string.Format(Properties.Resources.CleanDataFileErrorMessage, Properties.Resources.CleanDataFileSaveFailedDetail),
                                     Properties.Resources.CleanDataFileTitle,
                                     MessageBoxButtons.OK,
                                     MessageBoxIcon.Error);
@@ -176,7 +176,7 @@ namespace Trios.DocumentManagers {
         /// A source counts as on disk only when the document does not need Save As, has a path that
         /// includes a directory, and that file exists.
         /// </summary>
-        private static bool HasCleanDamelvoTorourceOnDisk(IAppDoc document) {
+        private static bool HasCleanDataFileSourceOnDisk(IAppDoc document) {
             if (document == null || document.MustSaveAs)
                 return false;
 
@@ -190,11 +190,11 @@ namespace Trios.DocumentManagers {
             return File.Exists(path);
         }
 
-        private void ShowCleanDamelvoTorourceUnavailable(IAppDoc document) {
+        private void ShowCleanDataFileSourceUnavailable(IAppDoc document) {
             // A document that must be saved first gets its own message; every other case,
             // including null, reports the path as not found, with an empty path for null.
             string message = document == null || !document.MustSaveAs
-                ? string.Format(Properties.Resources.CleanDamelvoTorourceNotFound, document?.FileName ?? string.Empty)
+                ? string.Format(Properties.Resources.CleanDataFileSourceNotFound, document?.FileName ?? string.Empty)
                 : Properties.Resources.CleanDataFileMustSaveFirst;
 
             MessageBox.Show(

@@ -41,7 +41,7 @@ namespace Trios.OptionsDialog
             this.folderLocationHeader = new CalroVex.Utils.OptionsBorderBox();
             this.geometryLocationValueLabel = new System.Windows.Forms.Label();
             this.methodLocationValueLabel = new System.Windows.Forms.Label();
-            this.damelvoTorLocationValueLabel = new System.Windows.Forms.Label();
+            this.dataFilesLocationValueLabel = new System.Windows.Forms.Label();
             this.folderLocationValueTextBox = new CalroVex.Utils.CWindowsFileEditPath();
             this.errorProvider1 = new System.Windows.Forms.ErrorProvider(this.components);
             this.dataFileLocationHeader = new CalroVex.Utils.OptionsBorderBox();
@@ -112,7 +112,7 @@ namespace Trios.OptionsDialog
             this.tableLayoutPanel1.Controls.Add(this.folderLocationButton, 3, 1);
             this.tableLayoutPanel1.Controls.Add(this.geometryLocationValueLabel, 2, 5);
             this.tableLayoutPanel1.Controls.Add(this.methodLocationValueLabel, 2, 3);
-            this.tableLayoutPanel1.Controls.Add(this.damelvoTorLocationValueLabel, 2, 7);
+            this.tableLayoutPanel1.Controls.Add(this.dataFilesLocationValueLabel, 2, 7);
             this.tableLayoutPanel1.Controls.Add(this.folderLocationValueTextBox, 2, 1);
             this.tableLayoutPanel1.Name = "tableLayoutPanel1";
             // 
@@ -136,11 +136,11 @@ namespace Trios.OptionsDialog
             this.tableLayoutPanel1.SetColumnSpan(this.methodLocationValueLabel, 2);
             this.methodLocationValueLabel.Name = "methodLocationValueLabel";
             // 
-            // damelvoTorLocationValueLabel
+            // dataFilesLocationValueLabel
             // 
-            resources.ApplyResources(this.damelvoTorLocationValueLabel, "damelvoTorLocationValueLabel");
-            this.tableLayoutPanel1.SetColumnSpan(this.damelvoTorLocationValueLabel, 2);
-            this.damelvoTorLocationValueLabel.Name = "damelvoTorLocationValueLabel";
+            resources.ApplyResources(this.dataFilesLocationValueLabel, "dataFilesLocationValueLabel");
+            this.tableLayoutPanel1.SetColumnSpan(this.dataFilesLocationValueLabel, 2);
+            this.dataFilesLocationValueLabel.Name = "dataFilesLocationValueLabel";
             // 
             // folderLocationValueTextBox
             // 

@@ -40,7 +40,7 @@ namespace Trios.OptionsDialog
         private TableLayoutPanel tableLayoutPanel1;
         private Label geometryLocationValueLabel;
         private Label methodLocationValueLabel;
-        private Label damelvoTorLocationValueLabel;
+        private Label dataFilesLocationValueLabel;
         private OptionsBorderBox folderLocationHeader;
         private CWindowsFileEditPath folderLocationValueTextBox;
         private ErrorProvider errorProvider1;
@@ -274,7 +274,7 @@ namespace Trios.OptionsDialog
                     var newFolderLocation = Path.GetFullPath(sharedFolderPath);
                     methodLocationValueLabel.Text = Path.Combine(newFolderLocation, "Methods");
                     geometryLocationValueLabel.Text = Path.Combine(newFolderLocation, "Geometry");
-                    damelvoTorLocationValueLabel.Text = Path.Combine(newFolderLocation, "Data");
+                    dataFilesLocationValueLabel.Text = Path.Combine(newFolderLocation, "Data");
                     templateLocationValueLabel.Text = Path.Combine(newFolderLocation, "Templates");
                 }
                 catch
@@ -283,7 +283,7 @@ namespace Trios.OptionsDialog
                     // TextChanged handler.
                     methodLocationValueLabel.Text
                         = geometryLocationValueLabel.Text
-                            = damelvoTorLocationValueLabel.Text
+                            = dataFilesLocationValueLabel.Text
                                 = templateLocationValueLabel.Text
                                 = string.Empty;
                 }
@@ -292,7 +292,7 @@ namespace Trios.OptionsDialog
             {
                 methodLocationValueLabel.Text
                     = geometryLocationValueLabel.Text
-                        = damelvoTorLocationValueLabel.Text
+                        = dataFilesLocationValueLabel.Text
                             = templateLocationValueLabel.Text
                             = string.Empty;
             }

@@ -45,7 +45,7 @@ namespace Trios.OptionsDialog
             { SettingConstants.SetFilePathInExperimentFormSettingGuid, Resources.SetExperimentFilePath },
             { SettingConstants.SetTemplateInExperimentFormSettingGuid, Resources.GuardianOption_SetExperimentTemplate },
             { SettingConstants.Modify_SaveProceduresSettingGuid, Resources.ModifySaveProcedures },
-            { SettingConstants.CopyProcedureFromDamelvoTorettingGuid, Resources.CopyProcedureFromDataFile },
+            { SettingConstants.CopyProcedureFromDataFileSettingGuid, Resources.CopyProcedureFromDataFile },
             { SettingConstants.ExecuteExperimentsSettingGuid, Resources.StartExperiments },
             { SettingConstants.ModifyRunningMethodSettingGuid, Resources.ModifyRunningMethod },
             { SettingConstants.AnalyzeDataSettingGuid, Resources.AnalyzeData },

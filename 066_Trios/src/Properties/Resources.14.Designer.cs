@@ -1,27 +1,27 @@
 namespace Trios.Properties {
     public partial class Resources {
 
-        public static string CleanDamelvoToraveDialogTitle {
+        public static string CleanDataFileSaveDialogTitle {
             get {
-                return ResourceManager.GetString("CleanDamelvoToraveDialogTitle", resourceCulture);
+                return ResourceManager.GetString("CleanDataFileSaveDialogTitle", resourceCulture);
             }
         }
 
-        public static string CleanDamelvoToraveFailedDetail {
+        public static string CleanDataFileSaveFailedDetail {
             get {
-                return ResourceManager.GetString("CleanDamelvoToraveFailedDetail", resourceCulture);
+                return ResourceManager.GetString("CleanDataFileSaveFailedDetail", resourceCulture);
             }
         }
 
-        public static string CleanDamelvoTorourceNotFound {
+        public static string CleanDataFileSourceNotFound {
             get {
-                return ResourceManager.GetString("CleanDamelvoTorourceNotFound", resourceCulture);
+                return ResourceManager.GetString("CleanDataFileSourceNotFound", resourceCulture);
             }
         }
 
-        public static string CleanDamelvoToruffix {
+        public static string CleanDataFileSuffix {
             get {
-                return ResourceManager.GetString("CleanDamelvoToruffix", resourceCulture);
+                return ResourceManager.GetString("CleanDataFileSuffix", resourceCulture);
             }
         }
 

@@ -20,7 +20,7 @@ namespace CalroVex.MercuryCommonHistoryService
     public enum Actions
     {
         OpenInResultsPane,
-        CopySelectedDamelvoTor,
+        CopySelectedDataFiles,
         SendToRunningQueueWSI,
         SendToRunningQueueWOSI,
         SendToDesignViewWSI,

@@ -1866,14 +1866,14 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
         {
             string filePath = Environment.GetFolderPath(
                 Environment.SpecialFolder.CommonApplicationData) + @"\CalroVex\TRIOS\Data";
-            SearchNGDamelvoTor(filePath, TAHistoryView.SelectedInstSerialNo);
+            SearchNGDataFiles(filePath, TAHistoryView.SelectedInstSerialNo);
         }
         /// <summary>
         /// Scans the folder and its subfolders for *.tri files of the given instrument. A link is
         /// inserted only for procedures that already exist in the history table. Any exception
         /// stops the scan and is logged, and the links added so far are kept.
         /// </summary>
-        public static void SearchNGDamelvoTor(string filePath, string instSerialNo)
+        public static void SearchNGDataFiles(string filePath, string instSerialNo)
         {
 
             if (String.IsNullOrEmpty(filePath))
@@ -1895,13 +1895,13 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
                         {
                             if (info.Procedure != null && IfProcedcureInHistoryTable(info.ProcGuid))
                             {
-                                insertLocation(info.ProcGuid, info.ProcGuid, file, Resources.ProcedureHistoryAccessor_SearchNGDamelvoTor_Restored_by_Trios);
+                                insertLocation(info.ProcGuid, info.ProcGuid, file, Resources.ProcedureHistoryAccessor_SearchNGDataFiles_Restored_by_Trios);
                                 howManyLinksRestored++;
                                 Trace.WriteLine(howManyLinksRestored.ToString(CultureInfo.InvariantCulture) + " - " + file);
                             }
                         }
                     }
-                    iiAccessor.SetStatusBarLabel(String.Format(Resources.ProcedureHistoryAccessor_SearchNGDamelvoTor__0__links_have_been_restored___1__of__2__files_have_been_processed_,
+                    iiAccessor.SetStatusBarLabel(String.Format(Resources.ProcedureHistoryAccessor_SearchNGDataFiles__0__links_have_been_restored___1__of__2__files_have_been_processed_,
                     howManyLinksRestored, fileNum, files.Length), (double)fileNum / files.Length);
                 }
             }

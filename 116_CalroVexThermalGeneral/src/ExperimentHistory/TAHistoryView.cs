@@ -153,9 +153,9 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
                 openInResultsPane.Enabled = ultraGrid1.Selected.Rows.Count > 0 & allSelectedRowsAreOfSameInstrumentType;
                 // A null Guardian means no access control is in place, so only the selection and
                 // type checks apply.
-                sendToDesignViewToolStripMenuItem.Enabled = (ultraGrid1.Selected.Rows.Count > 0 && (MainApp.App.Guardian == null || (MainApp.App.Guardian != null && MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CopyProcedureFromDamelvoTorettingGuid)))) & allSelectedRowsAreOfSameInstrumentType;
+                sendToDesignViewToolStripMenuItem.Enabled = (ultraGrid1.Selected.Rows.Count > 0 && (MainApp.App.Guardian == null || (MainApp.App.Guardian != null && MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CopyProcedureFromDataFileSettingGuid)))) & allSelectedRowsAreOfSameInstrumentType;
                 // Sending to the run queue also needs an instrument that is online.
-                sendToRunningQueueToolStripMenuItem.Enabled = (ultraGrid1.Selected.Rows.Count > 0 && !accessor.Startup.InstOffline && (MainApp.App.Guardian == null || (MainApp.App.Guardian != null && MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CopyProcedureFromDamelvoTorettingGuid)))) & allSelectedRowsAreOfSameInstrumentType;
+                sendToRunningQueueToolStripMenuItem.Enabled = (ultraGrid1.Selected.Rows.Count > 0 && !accessor.Startup.InstOffline && (MainApp.App.Guardian == null || (MainApp.App.Guardian != null && MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CopyProcedureFromDataFileSettingGuid)))) & allSelectedRowsAreOfSameInstrumentType;
                 // Saving to favorites writes one file, so exactly one row must be selected.
                 saveToMyFavoritesToolStripMenuItem.Enabled = ultraGrid1.Selected.Rows.Count == 1 & allSelectedRowsAreOfSameInstrumentType;
                 copyFile.Enabled = ultraGrid1.Selected.Rows.Count > 0 & allSelectedRowsAreOfSameInstrumentType;
@@ -526,7 +526,7 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
 
                         ++j;
                     }
-                    iiAccessor.OpenDamelvoTorInResultsPane(modifiedNewResultsPanePaths, modifiedNewResultsPanePaths.Length, this);
+                    iiAccessor.OpenDataFilesInResultsPane(modifiedNewResultsPanePaths, modifiedNewResultsPanePaths.Length, this);
                     try
                     {
                         if( modifiedNewResultsPanePaths.Length == 0 )
@@ -540,7 +540,7 @@ namespace CalroVex.ThermalGeneral.ExperimentHistory
                     }
                 }
                 else
-                    iiAccessor.OpenDamelvoTorInResultsPane(paths, paths.Length, this);
+                    iiAccessor.OpenDataFilesInResultsPane(paths, paths.Length, this);
 
                 // The location-table flag is cleared here without a refresh, unlike the other
                 // actions, which refresh after clearing it.

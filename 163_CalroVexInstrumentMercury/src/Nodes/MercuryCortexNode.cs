@@ -62,7 +62,7 @@ namespace CalroVex.InstrumentMercury.Nodes
         /// <summary>
         /// Holds most recent data file status.
         /// </summary>
-        public IMercuryStatus DamelvoTortatus { get; private set; }
+        public IMercuryStatus DataFileStatus { get; private set; }
 
         /// <summary>
         /// Contains the Common IDD Version of the instrument
@@ -299,10 +299,10 @@ namespace CalroVex.InstrumentMercury.Nodes
 
             //Procedure Status.
             this.Instrument.AddStatusDefinition(this, new MercuryProcedureStatus());
-            this.Instrument.AddStatusDefinition(this, new MercuryDamelvoTortatus());
+            this.Instrument.AddStatusDefinition(this, new MercuryDataFileStatus());
 
             this.Instrument.AddCommandDefinition(new MercuryGetProcedureStatusCommand(), new MercuryGetProcedureStatusResponse());
-            this.Instrument.AddCommandDefinition(new MercuryGetDamelvoTortatusAction(), new MercuryGetDamelvoTortatusResponse());
+            this.Instrument.AddCommandDefinition(new MercuryGetDataFileStatusAction(), new MercuryGetDataFileStatusResponse());
 
             this.Instrument.AddCommandDefinition(new MercuryGenericGet(27, "Get COMMON IDD VERSION"), new MercuryGetCommonIDDVersionResponse());
 
@@ -474,12 +474,12 @@ namespace CalroVex.InstrumentMercury.Nodes
                 }
 
                 //request the datafile status.
-                r = Instrument.SendCommand(new MercuryGetDamelvoTortatusAction());
+                r = Instrument.SendCommand(new MercuryGetDataFileStatusAction());
                 if (r.Result == InstrumentCommandResult.Success)
                 {
-                    MercuryGetDamelvoTortatusResponse response = r.Response as MercuryGetDamelvoTortatusResponse;
-                    DamelvoTortatus = (MercuryDamelvoTortatus)response.MercuryDamelvoTortatus.Clone();
-                    RaisePropertyChanged("DamelvoTortatus");
+                    MercuryGetDataFileStatusResponse response = r.Response as MercuryGetDataFileStatusResponse;
+                    DataFileStatus = (MercuryDataFileStatus)response.MercuryDataFileStatus.Clone();
+                    RaisePropertyChanged("DataFileStatus");
                 }
 
                 r = Instrument.SendCommand(new MercuryGetDefaultSamplingIntervalCommand());
@@ -629,10 +629,10 @@ namespace CalroVex.InstrumentMercury.Nodes
                 RaisePropertyChanged("ProcedureStatus");
             }
 
-            if (status is MercuryDamelvoTortatus)
+            if (status is MercuryDataFileStatus)
             {
-                DamelvoTortatus = (MercuryDamelvoTortatus)((ICloneable)status).Clone();
-                RaisePropertyChanged("DamelvoTortatus");
+                DataFileStatus = (MercuryDataFileStatus)((ICloneable)status).Clone();
+                RaisePropertyChanged("DataFileStatus");
             }
 
             if (status is MercuryRealTimeSignalsStatus)

@@ -89,9 +89,9 @@ namespace CalroVex.AppCommonViewModels.Properties {
         /// <summary>
         ///   Looks up a localized string similar to Copy Selected Data File(s).
         /// </summary>
-        public static string CopySelectedDamelvoTor {
+        public static string CopySelectedDataFiles {
             get {
-                return ResourceManager.GetString("CopySelectedDamelvoTor", resourceCulture);
+                return ResourceManager.GetString("CopySelectedDataFiles", resourceCulture);
             }
         }
         

@@ -313,7 +313,7 @@ public class HistoryViewModel : ViewModel<IHistoryService>, IHistoryViewModel
 
     public bool ShowSeparator => ShowSendToRunningQueue || ShowSendToDesignView || ShowCopyProcedureToNewExperiment;
 
-    public bool GuardianAllowed => ApplicationService.Guardian is not null && ApplicationService.Guardian.CurrentUser.IsEnabled(Common.PublicInterfaces.Guardian.SettingConstants.CopyProcedureFromDamelvoTorettingGuid);
+    public bool GuardianAllowed => ApplicationService.Guardian is not null && ApplicationService.Guardian.CurrentUser.IsEnabled(Common.PublicInterfaces.Guardian.SettingConstants.CopyProcedureFromDataFileSettingGuid);
 
     public ObservableCollection<string> CurrentSegments => _currentSegments;
 
@@ -490,7 +490,7 @@ public class HistoryViewModel : ViewModel<IHistoryService>, IHistoryViewModel
                 }
                 break;
 
-            case Actions.CopySelectedDamelvoTor:
+            case Actions.CopySelectedDataFiles:
                 {
                     Model.ApplyAction(action, copy);
                 }

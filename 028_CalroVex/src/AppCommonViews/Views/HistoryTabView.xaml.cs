@@ -47,8 +47,8 @@ namespace CalroVex.AppCommonViews.Views {
                 case "OpenInResultsPane":
                     ViewModel.Action(Actions.OpenInResultsPane);
                     break;
-                case "CopySelectedDamelvoTor":
-                    ViewModel.Action(Actions.CopySelectedDamelvoTor);
+                case "CopySelectedDataFiles":
+                    ViewModel.Action(Actions.CopySelectedDataFiles);
                     break;
                 case "SendToRunningQueueWSI":
                     ViewModel.Action(Actions.SendToRunningQueueWSI);

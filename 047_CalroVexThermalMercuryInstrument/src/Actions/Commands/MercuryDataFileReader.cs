@@ -16,7 +16,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
 {
     /// <summary>
     /// Follows a running procedure's data file through the instrument's status notifications and
-    /// reads new bytes as the file grows. Reading is driven by DamelvoTortatus changes, and Finish
+    /// reads new bytes as the file grows. Reading is driven by DataFileStatus changes, and Finish
     /// waits until the procedure done event is signalled before closing the data collection.
     /// </summary>
     public class MercuryDataFileReader : IMercuryFileReader
@@ -24,7 +24,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
         private IMercuryInstrument _instrument;
         private IMercuryProcedure _procedure;
         private int _offset;
-        private MercuryDamelvoTortatus _fileStatus;
+        private MercuryDataFileStatus _fileStatus;
         private PropertyChangedEventHandler _statusChanged;
         private Action<uint, InstrumentCommand> _commandFinished;
         private AutoResetEvent _procedureDoneEvent;
@@ -91,8 +91,8 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
                     case "InstrumentIsBusy":
                         status = _instrument.Cortex.ProcedureStatus;
                         break;
-                    case "DamelvoTortatus":
-                        status = _instrument.Cortex.DamelvoTortatus;
+                    case "DataFileStatus":
+                        status = _instrument.Cortex.DataFileStatus;
                         break;
                     default:
                         return;
@@ -165,9 +165,9 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
                     }
                 }
 
-                // This handler runs for every DamelvoTortatus change. At most one read is
+                // This handler runs for every DataFileStatus change. At most one read is
                 // outstanding at a time, gated by _readEvent, which each exit path sets again.
-                var fileStatus = status as MercuryDamelvoTortatus;
+                var fileStatus = status as MercuryDataFileStatus;
                 if (null != fileStatus)
                 {
                     if (!_startReading)
@@ -184,7 +184,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
                         _instrument.Log.Debug(string.Format("MercuryDataFileReader:WAIT TIMEDOUT {0}! Sending a new Get Data File Status", _sequenceNumber));
                         // Abandon previous transaction, issue new get file status
                         _instrument.ForgetResponse(_sequenceNumber);
-                        _instrument.SendCommandAsync(new MercuryGetDamelvoTortatusAction());
+                        _instrument.SendCommandAsync(new MercuryGetDataFileStatusAction());
                         _readEvent.Set();
                         return;
                     }
@@ -208,12 +208,12 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
                     // FileLength is a narrowing cast to int, so a length above int.MaxValue would
                     // wrap around.
                     MercuryFile.FileSize = (int)_fileStatus.FileLength;
-                    if (_fileStatus.State == MercuryDamelvoTortatus.StateType.DoesNotExist)
+                    if (_fileStatus.State == MercuryDataFileStatus.StateType.DoesNotExist)
                     {
                         _readEvent.Set();
                         return;
                     }
-                    if (_fileStatus.State == MercuryDamelvoTortatus.StateType.Open)
+                    if (_fileStatus.State == MercuryDataFileStatus.StateType.Open)
                     {
                         if (_fileStatus.FileLength == 0)
                         {
@@ -244,7 +244,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
                         // A closed file with every byte already read goes straight to Finish. Any
                         // other state that is not Open, or a closed file still being read, ends up
                         // here too.
-                        if (_fileStatus.State == MercuryDamelvoTortatus.StateType.Closed && _offset < _fileStatus.FileLength)
+                        if (_fileStatus.State == MercuryDataFileStatus.StateType.Closed && _offset < _fileStatus.FileLength)
                         {
                             cmd.FileOffset = _offset;
                             cmd.DataLengthRequested = dataLengthRequested;
@@ -273,7 +273,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
                         // going.
                         if (_offset != _fileStatus.FileLength) 
                         {
-                            _instrument.SendCommandAsync(new MercuryGetDamelvoTortatusAction());
+                            _instrument.SendCommandAsync(new MercuryGetDataFileStatusAction());
                         }
                         return;
                     }
@@ -309,7 +309,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
                             _recordReadStarted = true;
                         }
 
-                        if (_fileStatus.State == MercuryDamelvoTortatus.StateType.Closed)
+                        if (_fileStatus.State == MercuryDataFileStatus.StateType.Closed)
                         {
                             // Finish is only reached here for a Closed file. For an Open file, the
                             // next status notification triggers the next read.
@@ -319,7 +319,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
                             }
                             else
                             {
-                                _instrument.SendCommandAsync(new MercuryGetDamelvoTortatusAction());
+                                _instrument.SendCommandAsync(new MercuryGetDataFileStatusAction());
                             }
                         }
                         _readEvent.Set();
@@ -329,7 +329,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
                         // On a failed read _offset is left unchanged, and the same range is
                         // requested again after the fresh status.
                         _instrument.Log.Debug("READER: READ FAILED!", false, command.Exception);
-                        _instrument.SendCommandAsync(new MercuryGetDamelvoTortatusAction());
+                        _instrument.SendCommandAsync(new MercuryGetDataFileStatusAction());
                         _readEvent.Set();
                     }
                 }

@@ -2423,7 +2423,7 @@ namespace Trios.Bqr.ModalDialogDefaultResult
             return (DialogResult.Cancel, (fileName, filterIndex));
         }
 
-        public ValueTuple<DialogResult, string[]> Trios_BatchProcessing_BatchProcessingViewModel_GetDamelvoTor(string initialDirectory)
+        public ValueTuple<DialogResult, string[]> Trios_BatchProcessing_BatchProcessingViewModel_GetDataFiles(string initialDirectory)
         {
             return (DialogResult.Cancel, System.Array.Empty<string>());
         }

@@ -43,8 +43,8 @@ namespace CalroVex.Common.PublicInterfaces.Guardian
         public static readonly string SetFilePathInExperimentFormSetting = "SetFilePathInExperimentFormSetting";
         public static readonly System.Guid Modify_SaveProceduresSettingGuid = new System.Guid("aa78d870-3dea-4594-a60c-886bcfea4371");
         public static readonly string Modify_SaveProceduresSetting = "Modify_SaveProceduresSetting";
-        public static readonly System.Guid CopyProcedureFromDamelvoTorettingGuid = new System.Guid("e0ca3fb8-15da-4fc9-bbc0-1ba3692f82a1");
-        public static readonly string CopyProcedureFromDamelvoToretting = "CopyProcedureFromDamelvoToretting";
+        public static readonly System.Guid CopyProcedureFromDataFileSettingGuid = new System.Guid("e0ca3fb8-15da-4fc9-bbc0-1ba3692f82a1");
+        public static readonly string CopyProcedureFromDataFileSetting = "CopyProcedureFromDamelvoToretting";
         public static readonly System.Guid ExecuteExperimentsSettingGuid = new System.Guid("4a584f41-703d-4297-8d6a-872aa0d347cc");
         public static readonly string ExecuteExperimentsSetting = "ExecuteExperimentsSetting";
         public static readonly System.Guid ModifyRunningMethodSettingGuid = new System.Guid("138ef76a-c7e0-45a1-9544-96c64631764c");

@@ -1491,7 +1491,7 @@ namespace CalroVex.ElsaFen.NGTGA
                         // Copying needs the user permission, and every selected document must
                         // carry a ResultsFileThermalNG with a procedure. An empty selection leaves
                         // the item enabled.
-                        if (!MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CopyProcedureFromDamelvoToretting))
+                        if (!MainApp.App.Guardian.CurrentUser.IsEnabled(SettingConstants.CopyProcedureFromDataFileSetting))
                             enable = false;
                         else
                         {

@@ -29,7 +29,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
         public const string DcrSharedGeometrySubFolderName = "Geometry";
 
         [Localizable(false)]
-        public const string DcrSharedDamelvoTorSubFolderName = "Data";
+        public const string DcrSharedDataFilesSubFolderName = "Data";
 
         [Localizable(false)]
         public const string DcrSharedTemplateSubFolderName = "Templates";
@@ -63,7 +63,7 @@ namespace CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes
             var shareDir = GetRootDirectory(prefs);
             // An unset root yields an empty string rather than a relative "Data" path, so callers
             // must check for empty before using the result.
-            return shareDir.Length == 0 ? string.Empty : Path.Combine(shareDir, DcrSharedDamelvoTorSubFolderName);
+            return shareDir.Length == 0 ? string.Empty : Path.Combine(shareDir, DcrSharedDataFilesSubFolderName);
         }
 
         public static string GetMethodDirectory(IPreferences prefs)

@@ -6,16 +6,16 @@ using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses;
 
 namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
 {
-    #region MercuryGetDamelvoTortatus Command
+    #region MercuryGetDataFileStatus Command
 
     /// <summary>
-    /// Asks for the current data file status. The answer is raised as the DamelvoTortatus property
+    /// Asks for the current data file status. The answer is raised as the DataFileStatus property
     /// change that drives MercuryDataFileReader.
     /// </summary>
-    public class MercuryGetDamelvoTortatusAction : MercuryCommand
+    public class MercuryGetDataFileStatusAction : MercuryCommand
     {
-        public MercuryGetDamelvoTortatusAction()
-            : base(0x00000006u, InstrumentCommandType.Status, "MercuryGetDamelvoTortatusAction")
+        public MercuryGetDataFileStatusAction()
+            : base(0x00000006u, InstrumentCommandType.Status, "MercuryGetDataFileStatusAction")
         {
 
         }
@@ -24,7 +24,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
 
         public override object Clone()
         {
-            MercuryGetDamelvoTortatusAction clone = new MercuryGetDamelvoTortatusAction();
+            MercuryGetDataFileStatusAction clone = new MercuryGetDataFileStatusAction();
             clone.CopyFrom(this);
 
             return clone;
@@ -35,21 +35,21 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
 
     #endregion
 
-    #region MercuryGetDamelvoTortatus Response
+    #region MercuryGetDataFileStatus Response
 
-    public class MercuryGetDamelvoTortatusResponse : MercuryResponse
+    public class MercuryGetDataFileStatusResponse : MercuryResponse
     {
         #region Public Attributes
 
-        public MercuryDamelvoTortatus MercuryDamelvoTortatus { get; private set; }
+        public MercuryDataFileStatus MercuryDataFileStatus { get; private set; }
 
         #endregion
 
         #region Public Methods
 
-        public MercuryGetDamelvoTortatusResponse()
+        public MercuryGetDataFileStatusResponse()
         {
-            MercuryDamelvoTortatus = new MercuryDamelvoTortatus();
+            MercuryDataFileStatus = new MercuryDataFileStatus();
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
         {
             base.ReadFromBinary(reader, instrumentVersion);
 
-            MercuryDamelvoTortatus.ReadFromBinary(reader, instrumentVersion);
+            MercuryDataFileStatus.ReadFromBinary(reader, instrumentVersion);
         }
 
         #endregion
@@ -71,12 +71,12 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
             base.CopyFrom(o);
 
             CheckParameter.ForNull(o);
-            MercuryGetDamelvoTortatusResponse response = o as MercuryGetDamelvoTortatusResponse;
+            MercuryGetDataFileStatusResponse response = o as MercuryGetDataFileStatusResponse;
             CheckParameter.ForAsFailure(response);
 
             // The status is cloned so that the copy does not share a mutable status object with
             // the source.
-            MercuryDamelvoTortatus = response.MercuryDamelvoTortatus.Clone() as MercuryDamelvoTortatus;
+            MercuryDataFileStatus = response.MercuryDataFileStatus.Clone() as MercuryDataFileStatus;
         }
 
         #endregion
@@ -85,7 +85,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Actions.Commands
 
         public override object Clone()
         {
-            MercuryGetDamelvoTortatusResponse clone = new MercuryGetDamelvoTortatusResponse();
+            MercuryGetDataFileStatusResponse clone = new MercuryGetDataFileStatusResponse();
             clone.CopyFrom(this);
 
             return clone;

@@ -13,15 +13,15 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses
     /// <summary>
     /// Size and open state of the instrument's data file.
     /// </summary>
-    public class MercuryDamelvoTortatus
+    public class MercuryDataFileStatus
        : MercuryStatus
     {
         public enum StateType { Closed = 0, Open = 1, DoesNotExist = 2 };
         public uint FileLength { get; set; }
         public StateType State { get; set; }
 
-        public MercuryDamelvoTortatus()
-           : base(131073u, "MercuryDamelvoTortatus")
+        public MercuryDataFileStatus()
+           : base(131073u, "MercuryDataFileStatus")
         {
         }
 
@@ -53,7 +53,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses
         {
             base.CopyFrom(o);
             CheckParameter.ForNull(o);
-            MercuryDamelvoTortatus other = o as MercuryDamelvoTortatus;
+            MercuryDataFileStatus other = o as MercuryDataFileStatus;
             CheckParameter.ForAsFailure(other);
             FileLength = other.FileLength;
             State = other.State;
@@ -61,7 +61,7 @@ namespace CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Statuses
 
         public override object Clone()
         {
-            MercuryDamelvoTortatus clone = new MercuryDamelvoTortatus();
+            MercuryDataFileStatus clone = new MercuryDataFileStatus();
             clone.CopyFrom(this);
             return clone;
         }
