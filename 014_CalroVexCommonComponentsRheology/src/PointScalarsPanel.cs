@@ -218,7 +218,7 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
                 scalarListView.RefillWhenVisibilityChanges = true;
                 scalarListView.Scalars = ScalarProvider.Scalars;
                 scalarListView.StretchLast = true;
-                scalarListView.AlternateDaevsaRio = true;
+                scalarListView.AlternateDataColor = true;
 
                 scalarListView.SizeToFitAllColumns();
 
@@ -249,7 +249,7 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
                 scalarListView.MakeAllRowsVisible();
                 // Alternate row colouring is off while rows move and is turned back on once the
                 // order is final.
-                scalarListView.AlternateDaevsaRio = false;
+                scalarListView.AlternateDataColor = false;
 
                 ReadOnlyCollection<Guid> visibleScalars = ScalarProvider.VisibleScalars;
 
@@ -295,7 +295,7 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
                 // retrying the regeneration.
                 VisibleVariables = visibleScalars;
 
-                scalarListView.AlternateDaevsaRio = true;
+                scalarListView.AlternateDataColor = true;
                 if (FirstUpdate)
                 {
                     scalarListView.ForceSizeToFitAllColumns();
@@ -856,7 +856,7 @@ namespace CalroVex.CommonComponents.RheologyGeneralUI
             // 
             this.scalarListView.AllowEditingValueColumn = true;
             this.scalarListView.AllowUserScalars = false;
-            this.scalarListView.AlternateDaevsaRio = false;
+            this.scalarListView.AlternateDataColor = false;
             this.scalarListView.CellSelected = new Point(-1, -1);
             this.scalarListView.ColumnSorted = 0;
             this.scalarListView.ColumnsRearrangable = false;

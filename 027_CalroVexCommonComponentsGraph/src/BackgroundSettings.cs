@@ -148,12 +148,12 @@ namespace CalroVex.CommonComponents.Graph
         {
             // Color.FromArgb(alpha, color) replaces any alpha that Color1 carries, so only
             // Transparency controls the painted opacity.
-            get { return Color.FromArgb(EvsaRio.TransparencyToAlpha(_transparency), _color1); }
+            get { return Color.FromArgb(TAColor.TransparencyToAlpha(_transparency), _color1); }
         }
 
         public Color ColorToPaint2
         {
-            get { return Color.FromArgb(EvsaRio.TransparencyToAlpha(_transparency), _color2); }
+            get { return Color.FromArgb(TAColor.TransparencyToAlpha(_transparency), _color2); }
         }
 
         public int GradientAngle
@@ -359,15 +359,15 @@ namespace CalroVex.CommonComponents.Graph
             }
 
             _backgroundStyle = (BackgroundStyle)reader.ReadInt32();
-            EvsaRio evsaRio = new EvsaRio();
-            bool ok = evsaRio.Read(reader, log, o);
+            TAColor taColor = new TAColor();
+            bool ok = taColor.Read(reader, log, o);
             if (ok)
             {
-                _color1 = evsaRio.Color;
-                ok = evsaRio.Read(reader, log, o);
+                _color1 = taColor.Color;
+                ok = taColor.Read(reader, log, o);
                 if (ok)
                 {
-                    _color2 = evsaRio.Color;
+                    _color2 = taColor.Color;
                     _gradientStyle = (GradientStyle)reader.ReadInt32();
                     _gradientDirection = reader.ReadInt32();
                     _gradientAngle = reader.ReadInt32();
@@ -385,9 +385,9 @@ namespace CalroVex.CommonComponents.Graph
         void FastWriteContent(IWriter writer, EntityId entityId, object context)
         {
             writer.WriteEnumField(entityId, Fields.BackgroundStyle, typeof(BackgroundStyle), typeof(Common.LegacyTriFileFormat.BackgroundStyle), (int)BackgroundStyle);
-            var e1 = new EvsaRio(_color1).Write(writer, context);
+            var e1 = new TAColor(_color1).Write(writer, context);
             writer.WriteField(entityId, Fields.Color1, e1);
-            var e2 = new EvsaRio(_color2).Write(writer, context);
+            var e2 = new TAColor(_color2).Write(writer, context);
             writer.WriteField(entityId, Fields.Color2, e2);
 
             writer.WriteEnumField(entityId, Fields.GradientStyle, typeof(GradientStyle), typeof(Common.LegacyTriFileFormat.GradientStyle), (int)_gradientStyle);

@@ -157,7 +157,7 @@ namespace CalroVex.CommonComponents.Graph
                 }
                 if (backgroundColor != Color.Empty)
                 {
-                    using (Brush brush = new SolidBrush(Color.FromArgb(EvsaRio.TransparencyToAlpha(borderSettings.Transparency), backgroundColor)))
+                    using (Brush brush = new SolidBrush(Color.FromArgb(TAColor.TransparencyToAlpha(borderSettings.Transparency), backgroundColor)))
                     {
                         graphics.FillRectangle(brush, borderRectangle);
                     }
@@ -398,7 +398,7 @@ namespace CalroVex.CommonComponents.Graph
             innerRect.Height += 1;
             innerRect.Width += 1;
 
-            using (Brush brush = new SolidBrush(Color.FromArgb(EvsaRio.TransparencyToAlpha(transparency), color)))
+            using (Brush brush = new SolidBrush(Color.FromArgb(TAColor.TransparencyToAlpha(transparency), color)))
             {
                 using (GraphicsPath path = new GraphicsPath())
                 {
@@ -416,7 +416,7 @@ namespace CalroVex.CommonComponents.Graph
                 bgDrawRect.Inflate(1, 1);
 
                 blurTransparency += transparencyStep;
-                using (Pen pen2 = new Pen(Color.FromArgb(EvsaRio.TransparencyToAlpha((int)blurTransparency), color)))
+                using (Pen pen2 = new Pen(Color.FromArgb(TAColor.TransparencyToAlpha((int)blurTransparency), color)))
                 {
                     graphics.DrawRectangle(pen2, bgDrawRect.Left, bgDrawRect.Top, bgDrawRect.Width, bgDrawRect.Height);
                 }
@@ -457,7 +457,7 @@ namespace CalroVex.CommonComponents.Graph
             float blurOffset = (shadowWidth - blur);
             innerRect.Inflate(-blurOffset, -blurOffset);
 
-            using (Brush brush = new SolidBrush(Color.FromArgb(EvsaRio.TransparencyToAlpha(transparency), color)))
+            using (Brush brush = new SolidBrush(Color.FromArgb(TAColor.TransparencyToAlpha(transparency), color)))
             {
                 if (numOfEdges == 4)
                 {
@@ -471,7 +471,7 @@ namespace CalroVex.CommonComponents.Graph
                     while (blur > 0 && innerRect.Width > 2 && innerRect.Height > 2)
                     {
                         blurTransparency += transparencyStep;
-                        using (Pen pen2 = new Pen(Color.FromArgb(EvsaRio.TransparencyToAlpha((int)blurTransparency), color)))
+                        using (Pen pen2 = new Pen(Color.FromArgb(TAColor.TransparencyToAlpha((int)blurTransparency), color)))
                         {
                             graphics.DrawRectangle(pen2, innerRect.Left, innerRect.Top, innerRect.Width, innerRect.Height);
                         }
@@ -536,7 +536,7 @@ namespace CalroVex.CommonComponents.Graph
 
                                         Trace.WriteLine("Draw lines left " + innerTop + " top " + innerLeft + " right " + innerBottom + " bottom " + innerRight);
                                         blurTransparency += transparencyStep;
-                                        using (Pen pen2 = new Pen(Color.FromArgb(EvsaRio.TransparencyToAlpha((int)blurTransparency), color)))
+                                        using (Pen pen2 = new Pen(Color.FromArgb(TAColor.TransparencyToAlpha((int)blurTransparency), color)))
                                         {
                                             points = new PointF[3];
                                             points[0] = new PointF(innerTop, innerRight);
@@ -580,7 +580,7 @@ namespace CalroVex.CommonComponents.Graph
 
                                         Trace.WriteLine("Draw lines left " + innerTop + " top " + innerLeft + " right " + innerBottom + " bottom " + innerRight);
                                         blurTransparency += transparencyStep;
-                                        using (Pen pen2 = new Pen(Color.FromArgb(EvsaRio.TransparencyToAlpha((int)blurTransparency), color)))
+                                        using (Pen pen2 = new Pen(Color.FromArgb(TAColor.TransparencyToAlpha((int)blurTransparency), color)))
                                         {
                                             points = new PointF[3];
                                             points[0] = new PointF(innerTop, innerLeft);
@@ -625,7 +625,7 @@ namespace CalroVex.CommonComponents.Graph
 
                                         Trace.WriteLine("Draw lines left " + innerTop + " top " + innerLeft + " right " + innerBottom + " bottom " + innerRight);
                                         blurTransparency += transparencyStep;
-                                        using (Pen pen2 = new Pen(Color.FromArgb(EvsaRio.TransparencyToAlpha((int)blurTransparency), color)))
+                                        using (Pen pen2 = new Pen(Color.FromArgb(TAColor.TransparencyToAlpha((int)blurTransparency), color)))
                                         {
                                             points = new PointF[3];
                                             points[0] = new PointF(innerTop, innerLeft);
@@ -669,7 +669,7 @@ namespace CalroVex.CommonComponents.Graph
 
                                         Trace.WriteLine("Draw lines left " + innerTop + " top " + innerLeft + " right " + innerBottom + " bottom " + innerRight);
                                         blurTransparency += transparencyStep;
-                                        using (Pen pen2 = new Pen(Color.FromArgb(EvsaRio.TransparencyToAlpha((int)blurTransparency), color)))
+                                        using (Pen pen2 = new Pen(Color.FromArgb(TAColor.TransparencyToAlpha((int)blurTransparency), color)))
                                         {
                                             points = new PointF[3];
                                             points[0] = new PointF(innerTop, innerRight);
@@ -735,7 +735,7 @@ namespace CalroVex.CommonComponents.Graph
             while (blur > 0 && innerRect.Width > 2 && innerRect.Height > 2)
             {
                 blurTransparency += transparencyStep;
-                using (Pen pen = new Pen(Color.FromArgb(EvsaRio.TransparencyToAlpha((int)blurTransparency), color)))
+                using (Pen pen = new Pen(Color.FromArgb(TAColor.TransparencyToAlpha((int)blurTransparency), color)))
                 {
                     graphics.DrawLine(pen, pt1, pt2);
                 }
@@ -761,7 +761,7 @@ namespace CalroVex.CommonComponents.Graph
             while (blur > 0 && innerRect.Width > 2 && innerRect.Height > 2)
             {
                 blurTransparency += transparencyStep;
-                using (Pen pen = new Pen(Color.FromArgb(EvsaRio.TransparencyToAlpha((int)blurTransparency), color)))
+                using (Pen pen = new Pen(Color.FromArgb(TAColor.TransparencyToAlpha((int)blurTransparency), color)))
                 {
                     graphics.DrawLine(pen, pt1, pt2);
                 }
@@ -787,7 +787,7 @@ namespace CalroVex.CommonComponents.Graph
             while (blur > 0 && innerRect.Width > 2 && innerRect.Height > 2)
             {
                 blurTransparency += transparencyStep; 
-                using (Pen pen = new Pen(Color.FromArgb(EvsaRio.TransparencyToAlpha((int)blurTransparency), color)))
+                using (Pen pen = new Pen(Color.FromArgb(TAColor.TransparencyToAlpha((int)blurTransparency), color)))
                 {
                     graphics.DrawLine(pen, pt1, pt2);
                 }
@@ -813,7 +813,7 @@ namespace CalroVex.CommonComponents.Graph
             while (blur > 0 && innerRect.Width > 2 && innerRect.Height > 2)
             {
                 blurTransparency += transparencyStep;
-                using (Pen pen = new Pen(Color.FromArgb(EvsaRio.TransparencyToAlpha((int)blurTransparency), color)))
+                using (Pen pen = new Pen(Color.FromArgb(TAColor.TransparencyToAlpha((int)blurTransparency), color)))
                 {
                     graphics.DrawLine(pen, pt1, pt2);
                 }

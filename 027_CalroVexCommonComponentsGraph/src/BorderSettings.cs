@@ -148,9 +148,9 @@ namespace CalroVex.CommonComponents.Graph
         {
             writer.WriteEnumField(entityId, Fields.BorderStyle, typeof(BorderStyle),
                 typeof(CalroVex.Common.LegacyTriFileFormat.BorderStyle), (int)_borderStyle);
-            EntityId? borderColorId = new EvsaRio(_borderColor).Write(writer, context);
+            EntityId? borderColorId = new TAColor(_borderColor).Write(writer, context);
             writer.WriteField(entityId, Fields.BorderColor, borderColorId);
-            EntityId? backgroundColorId = new EvsaRio(_backgroundColor).Write(writer, context);
+            EntityId? backgroundColorId = new TAColor(_backgroundColor).Write(writer, context);
             writer.WriteField(entityId, Fields.BackgroundColor, backgroundColorId);
             writer.WriteField(entityId, Fields.Transparency, _transparency);
             writer.WriteField(entityId, Fields.ShadowStyle, (int)_shadowStyle);
@@ -181,11 +181,11 @@ namespace CalroVex.CommonComponents.Graph
         private bool FastReadContent(BinaryReader reader, IFastSerializationLog log, object o)
         {
             _borderStyle = (BorderStyle)reader.ReadInt32();
-            EvsaRio borderColor = new EvsaRio();
+            TAColor borderColor = new TAColor();
             if (!borderColor.Read(reader, log, o))
                 return false;
             _borderColor = borderColor.Color;
-            EvsaRio backgroundColor = new EvsaRio();
+            TAColor backgroundColor = new TAColor();
             if (!backgroundColor.Read(reader, log, o))
                 return false;
             _backgroundColor = backgroundColor.Color;

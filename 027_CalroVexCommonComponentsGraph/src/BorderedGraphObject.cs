@@ -177,11 +177,11 @@ namespace CalroVex.CommonComponents.Graph
 		[LocalizedCategory( "Border_Category", CategoryOrder = 8 )]
 		[PropertyOrder( 1 )]
 		[DynamicAttributesProvider( "BorderAttributesProvider" )]
-		public EvsaRioProperty BorderColorProperty
+		public TAColorProperty BorderColorProperty
 		{
 			get
 			{
-				return new EvsaRioProperty( _borderSettings.BorderColor );
+				return new TAColorProperty( _borderSettings.BorderColor );
 			}
 			set
 			{
@@ -202,11 +202,11 @@ namespace CalroVex.CommonComponents.Graph
 		[LocalizedCategory( "Border_Category", CategoryOrder = 8 )]
 		[PropertyOrder( 5 )]
 		[DynamicAttributesProvider( "ShadowAttributesProvider" )]
-		public EvsaRioProperty BorderColor2Property
+		public TAColorProperty BorderColor2Property
 		{
 			get
 			{
-				return new EvsaRioProperty( _borderSettings.BorderColor2 );
+				return new TAColorProperty( _borderSettings.BorderColor2 );
 			}
 			set
 			{
@@ -229,11 +229,11 @@ namespace CalroVex.CommonComponents.Graph
 		[LocalizedCategory( "Border_Category", CategoryOrder = 8 )]
 		[PropertyOrder( 2 )]
 		[DynamicAttributesProvider( "BorderAttributesProvider" )]
-		public EvsaRioProperty BorderBackgroundColorProperty
+		public TAColorProperty BorderBackgroundColorProperty
 		{
 			get
 			{
-				return new EvsaRioProperty( this.GetActualBackgroundColor() );
+				return new TAColorProperty( this.GetActualBackgroundColor() );
 			}
 			set
 			{
@@ -287,7 +287,7 @@ namespace CalroVex.CommonComponents.Graph
 			{
 				// Validation comes before the equality test, so an out-of-range value throws even
 				// if nothing would change.
-				if ( EvsaRio.IsValidTransparency( value ) == false )
+				if ( TAColor.IsValidTransparency( value ) == false )
 				{
 					throw new PropertyValueOutOfRangeException( "value", value, Resources.Transparency_OutOfRange, Resources.BorderedGraphObject_Title );
 				}
@@ -412,7 +412,7 @@ namespace CalroVex.CommonComponents.Graph
 			}
 			set
 			{
-				if ( EvsaRio.IsValidTransparency( value ) == false )
+				if ( TAColor.IsValidTransparency( value ) == false )
 				{
 					throw new PropertyValueOutOfRangeException( "value", value, Resources.Transparency_OutOfRange, Resources.BorderedGraphObject_Title );
 				}

@@ -105,7 +105,7 @@ namespace CalroVex.CommonComponents.Graph
                     // black every amount is 0.
                     float brightness = _currentColor.GetBrightness();
                     using (Brush linearBrush = new LinearGradientBrush(new Point(XOffset, barTop + 2), new Point(imageSize.Width - XOffset, barTop + 2),
-                        EvsaRio.LightenColor(_currentColor, 0.4f * brightness, 255), EvsaRio.LightenColor(_currentColor, 0.15f * brightness, 255)))
+                        TAColor.LightenColor(_currentColor, 0.4f * brightness, 255), TAColor.LightenColor(_currentColor, 0.15f * brightness, 255)))
                     {
                         // XOffset is taken off both sides to keep the bitmap's border.
                         graphics.FillRectangle(linearBrush, new Rectangle(XOffset, barTop, imageSize.Width - XOffset * 2, 2));
@@ -117,7 +117,7 @@ namespace CalroVex.CommonComponents.Graph
                         graphics.DrawLine(pen, new Point(XOffset, barTop + 3), new Point(imageSize.Width - XOffset, barTop + 3));
                     }
 
-                    using (Pen pen = new Pen(EvsaRio.LightenColor(_currentColor, 0.5f * brightness, 255), 1))
+                    using (Pen pen = new Pen(TAColor.LightenColor(_currentColor, 0.5f * brightness, 255), 1))
                     {
                         pen.Alignment = PenAlignment.Left;
                         graphics.DrawLine(pen, new Point(XOffset, barTop + 7), new Point(imageSize.Width - XOffset - 1, barTop + 7));

@@ -39,12 +39,12 @@ namespace CalroVex.CommonComponents.Graph
         /// <summary>
         /// The LineColor is the color of the outline of this object.
         /// </summary>
-        private EvsaRio _lineColor = new EvsaRio(Color.Blue);
+        private TAColor _lineColor = new TAColor(Color.Blue);
 
         /// <summary>
         /// The Fill Color is the color of the background in this object.
         /// </summary>
-        private EvsaRio _fillColor = new EvsaRio(Color.White);
+        private TAColor _fillColor = new TAColor(Color.White);
 
         /// <summary>
         /// The Transparency of the fill - 0 is no fill, 100 is opaqueness. In between numbers are 
@@ -208,15 +208,15 @@ namespace CalroVex.CommonComponents.Graph
         [LocalizedCategory(@"Drawing_Category")]
         [PropertyOrder(0)]
         [DynamicAttributesProvider(@"DefaultObjectAttributesProvider")]
-        public EvsaRioProperty DrawingObjectLineColor
+        public TAColorProperty DrawingObjectLineColor
         {
-            get { return new EvsaRioProperty(_lineColor.Color); }
+            get { return new TAColorProperty(_lineColor.Color); }
             set
             {
                 if (ColorChanged(_lineColor.Color, value.Color, nameof(DrawingObjectLineColor)))
                 {
                     var command = StartChangeSettings(nameof(DrawingObjectLineColor), _lineColor.Color);
-                    _lineColor = new EvsaRio(value.Color);
+                    _lineColor = new TAColor(value.Color);
                     CompleteChangeSettings(command);
                 }
             }
@@ -228,15 +228,15 @@ namespace CalroVex.CommonComponents.Graph
         [LocalizedCategory(@"Drawing_Category")]
         [PropertyOrder(3)]
         [DynamicAttributesProvider(@"DefaultObjectAttributesProvider")]
-        public EvsaRioProperty DrawingObjectFillColor
+        public TAColorProperty DrawingObjectFillColor
         {
-            get { return new EvsaRioProperty(_fillColor.Color); }
+            get { return new TAColorProperty(_fillColor.Color); }
             set
             {
                 if (ColorChanged(_fillColor.Color, value.Color, nameof(DrawingObjectFillColor)))
                 {
                     var command = StartChangeSettings(nameof(DrawingObjectFillColor), _fillColor.Color);
-                    _fillColor = new EvsaRio(value.Color);
+                    _fillColor = new TAColor(value.Color);
                     CompleteChangeSettings(command);
                 }
             }
@@ -328,7 +328,7 @@ namespace CalroVex.CommonComponents.Graph
             {
                 // Values are checked before anything changes, so an out-of-range value leaves the
                 // transparency and the undo history untouched.
-                if (!EvsaRio.IsValidTransparency(value))
+                if (!TAColor.IsValidTransparency(value))
                 {
                     throw new PropertyValueOutOfRangeException(@"value", value,
                         Resources.Transparency_OutOfRange, Resources.Drawing_Title);
@@ -1136,7 +1136,7 @@ namespace CalroVex.CommonComponents.Graph
                         result = true;
                         break;
                     case @"GraphShapeOutlineAutomatic":
-                        DrawingObjectLineColor = new EvsaRioProperty(Color.Black);
+                        DrawingObjectLineColor = new TAColorProperty(Color.Black);
                         result = true;
                         break;
                     case @"GraphShapeOutlineNone":
@@ -1150,7 +1150,7 @@ namespace CalroVex.CommonComponents.Graph
                         {
                             if (Parent.ColorHandler.ShowColorSelectorForm(Parent.ParentControl, out var newColor))
                             {
-                                DrawingObjectLineColor = new EvsaRioProperty(newColor);
+                                DrawingObjectLineColor = new TAColorProperty(newColor);
                             }
                         }
 
@@ -1209,7 +1209,7 @@ namespace CalroVex.CommonComponents.Graph
                 case @"GraphShapeOutlineThemeColors":
                 case @"GraphShapeOutlineStandardColors":
                 case @"GraphShapeOutlineRecentColors":
-                    DrawingObjectLineColor = new EvsaRioProperty(color);
+                    DrawingObjectLineColor = new TAColorProperty(color);
                     break;
                 default:
                     result = base.ColorPicked(mi, color, selection);
@@ -1226,7 +1226,7 @@ namespace CalroVex.CommonComponents.Graph
             if (ColorChanged(_fillColor.Color, color, nameof(DrawingObjectFillColor)))
             {
                 var command = StartChangeSettings(nameof(DrawingObjectFillColor), _fillColor.Color);
-                _fillColor = new EvsaRio(color);
+                _fillColor = new TAColor(color);
                 // Picking a fill colour while there is no fill (transparency 0) turns the fill
                 // fully opaque, so the chosen colour is visible. Both changes are finished by the
                 // same command.

@@ -233,7 +233,7 @@ namespace CalroVex.CommonComponents.Graph
             // A wider, lighter outline is drawn under the line so that it stands out on any
             // background. Darker colours are lightened more: 3 * brightFactor is 0.6 for black and
             // 0 for white.
-            using (Pen outLinePen = new Pen(EvsaRio.LightenColor(LineColor, 3 * brightFactor, 127)))
+            using (Pen outLinePen = new Pen(TAColor.LightenColor(LineColor, 3 * brightFactor, 127)))
             {
                 // Two pixels wider than the main pen, which leaves roughly one pixel of outline on
                 // each side.

@@ -30,7 +30,7 @@ namespace CalroVex.CommonComponents.Graph
         private BackgroundSettings _mainBackground = new BackgroundSettings();
         private readonly BackgroundSettings _plotBackground = new BackgroundSettings();
         private LineSettings _axisLineSettings;
-        private EvsaRio _axisLineColor;
+        private TAColor _axisLineColor;
         private bool _alreadyDisposed;
 
         /// <summary>
@@ -188,7 +188,7 @@ namespace CalroVex.CommonComponents.Graph
             get { return _mainBackground.Transparency; }
             set
             {
-                if (!EvsaRio.IsValidTransparency(value))
+                if (!TAColor.IsValidTransparency(value))
                 {
                     throw new PropertyValueOutOfRangeException("value", value,
                         Properties.Resources.Transparency_OutOfRange, Resources.OverallGraphObject_Title);
@@ -338,7 +338,7 @@ namespace CalroVex.CommonComponents.Graph
             get { return _plotBackground.Transparency; }
             set
             {
-                if(!EvsaRio.IsValidTransparency(value))
+                if(!TAColor.IsValidTransparency(value))
                     throw new PropertyValueOutOfRangeException("value", value,
                     Properties.Resources.Transparency_OutOfRange, Resources.OverallGraphObject_Title);
 
@@ -435,9 +435,9 @@ namespace CalroVex.CommonComponents.Graph
                     return;
 
                 GraphCommand command = StartChangeSettings("AxisLineColor");
-                // A new EvsaRio replaces the old one instead of changing it. Only its Color part
+                // A new TAColor replaces the old one instead of changing it. Only its Color part
                 // is compared above.
-                _axisLineColor = new EvsaRio(value);
+                _axisLineColor = new TAColor(value);
                 OnAxisSettingChanged();
                 CompleteChangeSettings(true, command);
             }
@@ -476,8 +476,8 @@ namespace CalroVex.CommonComponents.Graph
         private bool FastReadContent(BinaryReader reader, IFastSerializationLog log,
             byte thisVersion, object o)
         {
-            EvsaRio backgroundColor1 = new EvsaRio();
-            EvsaRio backgroundColor2 = new EvsaRio();
+            TAColor backgroundColor1 = new TAColor();
+            TAColor backgroundColor2 = new TAColor();
 
             BackgroundStyle backgroundStyle = (BackgroundStyle)reader.ReadInt32();
             // Assigned straight from the stream, skipping the range check and the undo recording
@@ -545,10 +545,10 @@ namespace CalroVex.CommonComponents.Graph
                 typeof(Common.LegacyTriFileFormat.BackgroundArea), (int)BackgroundArea,
                 TargetFormatFlags.WriteToBothFormats);
 
-            EntityId? idBackgroundColor1 = new EvsaRio(BackgroundColor1).Write(writer, context);
+            EntityId? idBackgroundColor1 = new TAColor(BackgroundColor1).Write(writer, context);
             writer.WriteField(entityId, Fields.BackgroundColor1, idBackgroundColor1);
             
-            EntityId? idBackgroundColor2 = new EvsaRio(BackgroundColor2).Write(writer, context);
+            EntityId? idBackgroundColor2 = new TAColor(BackgroundColor2).Write(writer, context);
             writer.WriteField(entityId, Fields.BackgroundColor2, idBackgroundColor2);
 
             EntityId? idAxisLineSettings = _axisLineSettings.Write(writer, context);
@@ -701,7 +701,7 @@ namespace CalroVex.CommonComponents.Graph
             ResetPlotBackgroundToDefaults();
 
             _axisLineSettings = LineSettings.ThinSolid;
-            _axisLineColor = new EvsaRio(Color.Black);
+            _axisLineColor = new TAColor(Color.Black);
         }
 
         #region IDisposable Members

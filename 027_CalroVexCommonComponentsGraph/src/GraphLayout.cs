@@ -180,14 +180,14 @@ namespace CalroVex.CommonComponents.Graph
         }
 
         /// <summary>
-        /// Transparency range is decided by EvsaRio.IsValidTransparency.
+        /// Transparency range is decided by TAColor.IsValidTransparency.
         /// </summary>
         public int ShadowTransparency
         {
             get { return _shadowTransparency; }
             set
             {
-                if (!General.EvsaRio.IsValidTransparency(value))
+                if (!General.TAColor.IsValidTransparency(value))
                 {
                     throw new PropertyValueOutOfRangeException("value", value, Properties.Resources.Transparency_OutOfRange, Properties.Resources.OverallGraphObject_Title);
                 }
@@ -443,7 +443,7 @@ namespace CalroVex.CommonComponents.Graph
             {
                 this._shadowStyle = (ShadowStyle)reader.ReadInt32();
                 this._shadowWidth = reader.ReadInt32();
-                CommonComponents.General.EvsaRio shadowColor = new CommonComponents.General.EvsaRio();
+                CommonComponents.General.TAColor shadowColor = new CommonComponents.General.TAColor();
 
                 // If the color fails to read, transparency is not read either and false is
                 // returned.
@@ -505,7 +505,7 @@ namespace CalroVex.CommonComponents.Graph
             writer.WriteField(entityId, Fields.AxisToLabelSpacing, this._axisToLabelSpacing);
             writer.WriteField(entityId, Fields.ShadowStyle, (int)_shadowStyle);
             writer.WriteField(entityId, Fields.ShadowWidth, _shadowWidth);
-            CommonComponents.General.EvsaRio shadowColor = new CommonComponents.General.EvsaRio(_shadowColor);
+            CommonComponents.General.TAColor shadowColor = new CommonComponents.General.TAColor(_shadowColor);
             EntityId? childEntityId = shadowColor.Write(writer, context);
             writer.WriteField(entityId, Fields.ShadowColorEntity, childEntityId);
             writer.WriteField(entityId, Fields.ShadowTransparency, _shadowTransparency);

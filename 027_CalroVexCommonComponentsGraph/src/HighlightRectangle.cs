@@ -281,8 +281,8 @@ namespace CalroVex.CommonComponents.Graph
 
 		#region DATA
 
-		private EvsaRio _color       = new EvsaRio(Color.FromArgb(50, Color.Blue));
-		private EvsaRio _borderColor = new EvsaRio(Color.Blue);
+		private TAColor _color       = new TAColor(Color.FromArgb(50, Color.Blue));
+		private TAColor _borderColor = new TAColor(Color.Blue);
 		private IAxis _xAxis;
 		private double _xMin = 0;
 		private double _xMax = 0;

@@ -9,8 +9,8 @@ namespace CalroVex.CommonComponents.Graph
     public interface IDrawingObject
     {
         DrawingObjectType DrawingType { get; }
-        EvsaRioProperty DrawingObjectLineColor { get; }
-        EvsaRioProperty DrawingObjectFillColor { get; }
+        TAColorProperty DrawingObjectLineColor { get; }
+        TAColorProperty DrawingObjectFillColor { get; }
         LineSettings LineSettings { get; }
         int DrawingObjectLineWidth { get; }
         int DrawingObjectTransparency { get; }

@@ -175,13 +175,13 @@ namespace CalroVex.CommonComponents.Graph
 		[LocalizedCategory( "OverallGraphObject_Background_Category" )]
 		[PropertyOrder( 26 )]
 		[DynamicAttributesProvider( "BackgroundFilledAttributesProvider" )]
-		public EvsaRioProperty BackgroundColor1
+		public TAColorProperty BackgroundColor1
 		{
 			get
 			{
 				// A fresh wrapper is created on every read; only assigning through the setter
 				// changes the parent colour.
-				return new EvsaRioProperty( Parent.BackgroundColor1 );
+				return new TAColorProperty( Parent.BackgroundColor1 );
 			}
 			set
 			{
@@ -192,11 +192,11 @@ namespace CalroVex.CommonComponents.Graph
 		[LocalizedCategory( "OverallGraphObject_Background_Category" )]
 		[DynamicAttributesProvider( "BackgroundGradientAttributesProvider" )]
 		[PropertyOrder( 27 )]
-		public EvsaRioProperty BackgroundColor2
+		public TAColorProperty BackgroundColor2
 		{
 			get
 			{
-				return new EvsaRioProperty( Parent.BackgroundColor2 );
+				return new TAColorProperty( Parent.BackgroundColor2 );
 			}
 			set
 			{
@@ -344,11 +344,11 @@ namespace CalroVex.CommonComponents.Graph
 		[LocalizedCategory( "OverallGraphObject_PlotBackground_Category" )]
 		[PropertyOrder( 36 )]
 		[DynamicAttributesProvider( "PlotBackgroundFilledAttributesProvider" )]
-		public EvsaRioProperty PlotBackgroundColor1
+		public TAColorProperty PlotBackgroundColor1
 		{
 			get
 			{
-				return new EvsaRioProperty( Parent.PlotBackgroundColor1 );
+				return new TAColorProperty( Parent.PlotBackgroundColor1 );
 			}
 			set
 			{
@@ -359,11 +359,11 @@ namespace CalroVex.CommonComponents.Graph
 		[LocalizedCategory( "OverallGraphObject_PlotBackground_Category" )]
 		[PropertyOrder( 37 )]
 		[DynamicAttributesProvider( "PlotBackgroundGradientAttributesProvider" )]
-		public EvsaRioProperty PlotBackgroundColor2
+		public TAColorProperty PlotBackgroundColor2
 		{
 			get
 			{
-				return new EvsaRioProperty( Parent.PlotBackgroundColor2 );
+				return new TAColorProperty( Parent.PlotBackgroundColor2 );
 			}
 			set
 			{
@@ -464,11 +464,11 @@ namespace CalroVex.CommonComponents.Graph
 
 		[LocalizedCategory( "OverallGraphObject_PlotLine_Category" )]
 		[PropertyOrder( 42 )]
-		public EvsaRioProperty AxisLineColor
+		public TAColorProperty AxisLineColor
 		{
 			get
 			{
-				return new EvsaRioProperty( Parent.BackgroundSettings.AxisLineColor );
+				return new TAColorProperty( Parent.BackgroundSettings.AxisLineColor );
 			}
 			set
 			{
@@ -561,9 +561,9 @@ namespace CalroVex.CommonComponents.Graph
 		[LocalizedCategory( "OverallGraphObject_PlotLine_Category" )]
 		[DynamicAttributesProvider( "ShadowAttributesProvider" )]
 		[PropertyOrder( 46 )]
-		public EvsaRioProperty ShadowColor
+		public TAColorProperty ShadowColor
 		{
-			get { return new EvsaRioProperty( Parent.GraphLayout.ShadowColor ); }
+			get { return new TAColorProperty( Parent.GraphLayout.ShadowColor ); }
 			set { Parent.GraphLayout.ShadowColor = value.Color; }
 		}
 

@@ -262,7 +262,7 @@ namespace Trios
 			//
 			// lightListView1
 			//
-			this.lightListView1.AlternateDaevsaRio = true;
+			this.lightListView1.AlternateDataColor = true;
             this.lightListView1.AutoScroll = true;
 			this.lightListView1.CellSelected = new System.Drawing.Point(-1, -1);
 			this.lightListView1.ColumnSorted = 0;

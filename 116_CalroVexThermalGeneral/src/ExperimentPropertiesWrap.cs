@@ -31,9 +31,9 @@ namespace CalroVex.ThermalGeneral
         ILegacyFormatReadable
     {
         private FontProperty barFont;
-        private EvsaRio sampleBarColor = new EvsaRio(Color.Lavender);
-        private EvsaRio procedureBarColor = new EvsaRio(Color.SteelBlue);
-        private EvsaRio barFontColor = new EvsaRio(Color.Black);
+        private TAColor sampleBarColor = new TAColor(Color.Lavender);
+        private TAColor procedureBarColor = new TAColor(Color.SteelBlue);
+        private TAColor barFontColor = new TAColor(Color.Black);
 
         private readonly ThermalRunTab experimentTab;
         private readonly IUndoableDoc doc;
@@ -48,17 +48,17 @@ namespace CalroVex.ThermalGeneral
 
         [PropertyOrder(0)]
         [LocalizedCategory("Experiment_Category", CategoryOrder = 0)]
-        public EvsaRioProperty SampleBarColor
+        public TAColorProperty SampleBarColor
         {
             get
             {
-                return new EvsaRioProperty(sampleBarColor.Color);
+                return new TAColorProperty(sampleBarColor.Color);
             }
             set
             {
-                // A new EvsaRio is built, so the command's after value is not the instance held by
+                // A new TAColor is built, so the command's after value is not the instance held by
                 // the property grid.
-                EvsaRio newColor = new EvsaRio(value.Color);
+                TAColor newColor = new TAColor(value.Color);
                 var cmd = new ThermalBarColorUndoRedoCommand(Resources.ExperimentPropertiesWrap_SampleBarColor_Sample_Bar_Color, experimentTab,
                                               sampleBarColor, newColor, ThermalRunTab.Bars.Sample);
                 // This is hooked before doc.Do, so the first Do refreshes the fields, as later
@@ -70,15 +70,15 @@ namespace CalroVex.ThermalGeneral
 
         [PropertyOrder(2)]
         [LocalizedCategory("Experiment_Category", CategoryOrder = 0)]
-        public EvsaRioProperty ProcedureBarColor
+        public TAColorProperty ProcedureBarColor
         {
             get
             {
-                return new EvsaRioProperty(procedureBarColor.Color);
+                return new TAColorProperty(procedureBarColor.Color);
             }
             set
             {
-                EvsaRio newColor = new EvsaRio(value.Color);
+                TAColor newColor = new TAColor(value.Color);
                 var cmd = new ThermalBarColorUndoRedoCommand(Resources.ExperimentPropertiesWrap_ProcedureBarColor_Procedure_Bar_Color, experimentTab,
                                               procedureBarColor, newColor, ThermalRunTab.Bars.Procedure);
                 cmd.ValueChanged += OnValueChanged;
@@ -88,11 +88,11 @@ namespace CalroVex.ThermalGeneral
 
         [PropertyOrder(3)]
         [LocalizedCategory("Experiment_Category", CategoryOrder = 0)]
-        public EvsaRioProperty BarFontColor
+        public TAColorProperty BarFontColor
         {
             get
             {
-                return new EvsaRioProperty(barFontColor.Color);
+                return new TAColorProperty(barFontColor.Color);
             }
             set
             {
@@ -114,14 +114,14 @@ namespace CalroVex.ThermalGeneral
         {
             Color c; Color p;
             experimentTab.GetBarColors(out c, out p);
-            sampleBarColor = new EvsaRio(c);
-            procedureBarColor = new EvsaRio(p);
+            sampleBarColor = new TAColor(c);
+            procedureBarColor = new TAColor(p);
 
             string font; double size; Color color;
             experimentTab.GetBarFont(out font, out size, out color);
             // The tab reports size as a double, while FontProperty takes a float.
             barFont = new FontProperty(font, (float) size);
-            barFontColor = new EvsaRio(color);
+            barFontColor = new TAColor(color);
 
             experimentTab.OnPropertiesChanged(null);
 
@@ -160,9 +160,9 @@ namespace CalroVex.ThermalGeneral
         public void ResetToDefaults()
         {
 
-            sampleBarColor = new EvsaRio(Color.Lavender);
-            procedureBarColor = new EvsaRio(Color.SteelBlue);
-            barFontColor = new EvsaRio(Color.Black);
+            sampleBarColor = new TAColor(Color.Lavender);
+            procedureBarColor = new TAColor(Color.SteelBlue);
+            barFontColor = new TAColor(Color.Black);
 
             // The fields are assigned above so these calls push the new values.
             experimentTab.SetBarColor(ThermalRunTab.Bars.Sample, sampleBarColor.Color, true);

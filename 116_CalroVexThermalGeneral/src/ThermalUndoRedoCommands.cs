@@ -159,14 +159,14 @@ namespace CalroVex.ThermalGeneral
     class ThermalBarColorUndoRedoCommand : ThermalUndoRedoCommand
     {
         readonly ThermalRunTab experimentTab;
-        EvsaRio colorBefore;
-        EvsaRio colorAfter;
+        TAColor colorBefore;
+        TAColor colorAfter;
         readonly ThermalRunTab.Bars barToChange;
 
         /// <summary>
-        /// before and after are kept as the caller's EvsaRio references.
+        /// before and after are kept as the caller's TAColor references.
         /// </summary>
-        public ThermalBarColorUndoRedoCommand(string nameIn, ThermalRunTab experimentTabIn, EvsaRio colorBeforeIn, EvsaRio colorAfterIn, ThermalRunTab.Bars barToChangeIn)
+        public ThermalBarColorUndoRedoCommand(string nameIn, ThermalRunTab experimentTabIn, TAColor colorBeforeIn, TAColor colorAfterIn, ThermalRunTab.Bars barToChangeIn)
         {
             name = nameIn;
             experimentTab = experimentTabIn;

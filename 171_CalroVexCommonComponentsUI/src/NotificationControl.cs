@@ -632,7 +632,7 @@ namespace CalroVex.CommonComponents.UI
 
 			listView.ColumnSorted = -2;
 
-			listView.AlternateDaevsaRio = true;
+			listView.AlternateDataColor = true;
 			listView.ColumnsRearrangable = true;
 
 			SetupDefaultFilterButtons();
@@ -1218,7 +1218,7 @@ namespace CalroVex.CommonComponents.UI
 
 	    private void ToggleEveryOtherLineColoring(object sender, EventArgs e)
 	    {
-	        listView.AlternateDaevsaRio = !listView.AlternateDaevsaRio;
+	        listView.AlternateDataColor = !listView.AlternateDataColor;
 	    }
 
 	    /// <summary>
@@ -1740,7 +1740,7 @@ namespace CalroVex.CommonComponents.UI
             // 
             // listView
             // 
-            this.listView.AlternateDaevsaRio = false;
+            this.listView.AlternateDataColor = false;
             this.listView.CellSelected = new System.Drawing.Point(-1, -1);
             this.listView.ColumnSorted = 0;
             this.listView.ColumnsRearrangable = false;

@@ -762,7 +762,7 @@ namespace CalroVex.CommonComponents.UI
                 listView.ColumnsSortable = true;
                 // ColumnSorted of -2 starts the list with no sorted column.
                 listView.ColumnSorted = -2;
-                listView.AlternateDaevsaRio = true;
+                listView.AlternateDataColor = true;
                 listView.ColumnsRearrangable = true;
             }
             SetupDefaultFilterButtons();
@@ -1796,7 +1796,7 @@ namespace CalroVex.CommonComponents.UI
             // 
             // listView
             // 
-            this.listView.AlternateDaevsaRio = false;
+            this.listView.AlternateDataColor = false;
             this.listView.CellSelected = new System.Drawing.Point(-1, -1);
             this.listView.ColumnSorted = 0;
             this.listView.ColumnsRearrangable = false;
@@ -1858,7 +1858,7 @@ namespace CalroVex.CommonComponents.UI
         {
             lock (_listViewLock)
             {
-                listView.AlternateDaevsaRio = !listView.AlternateDaevsaRio;
+                listView.AlternateDataColor = !listView.AlternateDataColor;
             }
         }
 

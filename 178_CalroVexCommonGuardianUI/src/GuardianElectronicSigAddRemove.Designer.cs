@@ -454,7 +454,7 @@ namespace CalroVex.Common.GuardianUI
             // 
             // signatureListView
             // 
-            signatureListView.AlternateDaevsaRio = false;
+            signatureListView.AlternateDataColor = false;
             resources.ApplyResources(signatureListView, "signatureListView");
             signatureListView.AutoValidate = AutoValidate.EnablePreventFocusChange;
             signatureListView.CellSelected = new System.Drawing.Point(-1, -1);

@@ -41,7 +41,7 @@ namespace CalroVex.Common.GuardianUI
             // 
             // userlistView
             // 
-            this.userlistView.AlternateDaevsaRio = false;
+            this.userlistView.AlternateDataColor = false;
             resources.ApplyResources(this.userlistView, "userlistView");
             this.userlistView.AutoValidate = System.Windows.Forms.AutoValidate.EnablePreventFocusChange;
             this.userlistView.CellSelected = new System.Drawing.Point(-1, -1);

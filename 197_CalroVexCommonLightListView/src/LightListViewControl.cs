@@ -115,7 +115,7 @@ namespace CalroVex.Common.LightListView
         private bool _dragging;
         private int _columnSizing = -1;
         private ImageList _smallImageList;
-        private bool _alternateDaevsaRio;
+        private bool _alternateDataColor;
 
         private Point _printIndex = new Point(-1, -1);
         private bool _pageWiderThanPrintGc;
@@ -744,7 +744,7 @@ namespace CalroVex.Common.LightListView
             CellHeight = source.CellHeight;
             ColumnSorted = source.ColumnSorted;
             HideSelection = source.HideSelection;
-            AlternateDaevsaRio = source.AlternateDaevsaRio;
+            AlternateDataColor = source.AlternateDataColor;
             MasterTitle = source.MasterTitle;
             MasterTitleBackgroundColor1 = source.MasterTitleBackgroundColor1;
             MasterTitleBackgroundColor2 = source.MasterTitleBackgroundColor2;
@@ -839,15 +839,15 @@ namespace CalroVex.Common.LightListView
             UpdateRowColoring(true);
         }
 
-        public bool AlternateDaevsaRio
+        public bool AlternateDataColor
         {
-            get => _alternateDaevsaRio;
+            get => _alternateDataColor;
 
             set
             {
-                if (_alternateDaevsaRio != value)
+                if (_alternateDataColor != value)
                 {
-                    _alternateDaevsaRio = value;
+                    _alternateDataColor = value;
                     UpdateRowColoring(true);
                 }
             }
@@ -872,7 +872,7 @@ namespace CalroVex.Common.LightListView
                     if (oL != null)
                     {
                         oL.BackgroundColor = useColor ? SystemColors.Highlight : SystemColors.Window;
-                        if (_alternateDaevsaRio)
+                        if (_alternateDataColor)
                         {
                             if (oL.Visible)
                             {
@@ -1025,7 +1025,7 @@ namespace CalroVex.Common.LightListView
 
         public void SearchTreeForTextMatch(string text)
         {
-            AlternateDaevsaRio = false;
+            AlternateDataColor = false;
             if (string.IsNullOrWhiteSpace(text))
             {
                 bool isTrue = false;
@@ -1068,7 +1068,7 @@ namespace CalroVex.Common.LightListView
                 }
             }
             AdjustAndUpdate();
-            AlternateDaevsaRio = true;
+            AlternateDataColor = true;
         }
 
         public bool UseTreeExpanders { get; set; }
@@ -3120,11 +3120,11 @@ namespace CalroVex.Common.LightListView
                         itemToUpdate.ImageIndex = 0;
                     }
                 }
-                // Switching AlternateDaevsaRio off and then on again forces the row colours to be
+                // Switching AlternateDataColor off and then on again forces the row colours to be
                 // recalculated for the new set of visible rows.
-                AlternateDaevsaRio = false;
+                AlternateDataColor = false;
                 AdjustAndUpdate();
-                AlternateDaevsaRio = true;
+                AlternateDataColor = true;
                 OnVisibleRowCountChanged();
             }
             else if (DisableMouseSelection == false)

@@ -79,7 +79,7 @@ namespace CalroVex.Common.LightListView
             // 
             // printableLightListView1
             // 
-            this.printableLightListView1.AlternateDaevsaRio = false;
+            this.printableLightListView1.AlternateDataColor = false;
             this.printableLightListView1.CellSelected = new Point(-1, -1);
             this.printableLightListView1.ColumnSorted = 0;
             this.printableLightListView1.ColumnsRearrangable = false;

@@ -159,14 +159,14 @@ namespace CalroVex.Common.LightListView
                 }
 
                 // Alt row color no longer makes sense
-                printableLightListView1.AlternateDaevsaRio = false;
+                printableLightListView1.AlternateDataColor = false;
 
                 // Alternate row colouring is switched off during the refresh so the bands are not
                 // drawn over the gaps where rows are hidden.
                 printableLightListView1.AdjustAndUpdate();  // Refresh and update
 
                 // If the bool were to change in code / programmatically, re-enable it. (say from true to false)
-                printableLightListView1.AlternateDaevsaRio = true;
+                printableLightListView1.AlternateDataColor = true;
             }
         }
         #endregion

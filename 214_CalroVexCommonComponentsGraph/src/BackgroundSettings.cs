@@ -222,9 +222,9 @@ namespace CalroVex.CommonComponents.Graph
             get
             {
                 // The alpha replaces the alpha of the stored colour, and the transparency comes
-                // from EvsaRio rather than from Color1 itself. Color.FromArgb throws if the alpha
+                // from TAColor rather than from Color1 itself. Color.FromArgb throws if the alpha
                 // is outside 0 to 255.
-                int alpha = EvsaRio.TransparencyToAlpha(_transparency);
+                int alpha = TAColor.TransparencyToAlpha(_transparency);
                 return Color.FromArgb(alpha, _color1);
             }
         }
@@ -236,7 +236,7 @@ namespace CalroVex.CommonComponents.Graph
         {
             get
             {
-                int alpha = EvsaRio.TransparencyToAlpha(_transparency);
+                int alpha = TAColor.TransparencyToAlpha(_transparency);
                 return Color.FromArgb(alpha, _color2);
             }
         }
@@ -487,11 +487,11 @@ namespace CalroVex.CommonComponents.Graph
             // validation or direction/angle syncing.
             this._backgroundStyle = (BackgroundStyle)reader.ReadInt32();
 
-            EvsaRio color = new EvsaRio();
+            TAColor color = new TAColor();
             bool ok = color.FastRead(reader, log, o);
             if (ok)
             {
-                // Color is a value type, so Color1 is copied out before the same EvsaRio is reused
+                // Color is a value type, so Color1 is copied out before the same TAColor is reused
                 // for the second read.
                 this._color1 = color.Color;
 
@@ -536,10 +536,10 @@ namespace CalroVex.CommonComponents.Graph
             // filename flag with an optional filename, then fill style.
             writer.Write((int)this.BackgroundStyle);
 
-            EvsaRio color = new EvsaRio(this._color1);
+            TAColor color = new TAColor(this._color1);
             color.FastWrite(writer, o);
 
-            color = new EvsaRio(this._color2);
+            color = new TAColor(this._color2);
             color.FastWrite(writer, o);
 
             writer.Write((int)this._gradientStyle);

@@ -115,11 +115,11 @@ namespace CalroVex.CommonComponents.Graph
         [LocalizedCategory("Drawing_Category")]
         [PropertyOrder(0)]
         [DynamicAttributesProvider("DefaultObjectAttributesProvider")]
-        public EvsaRioProperty DrawingObjectLineColor
+        public TAColorProperty DrawingObjectLineColor
             {
             // A new wrapper is returned on each read, so changing the returned object does not
             // change this instance.
-            get { return new EvsaRioProperty(_lineColor.Color); }
+            get { return new TAColorProperty(_lineColor.Color); }
             set
                 {
                 if (ColorChanged(_lineColor.Color, value.Color, "DrawingObjectLineColor"))
@@ -127,13 +127,13 @@ namespace CalroVex.CommonComponents.Graph
                     // The old value is captured before assignment, so the undo command can compare
                     // against and restore it.
                     GraphCommand command = StartChangeSettings("DrawingObjectLineColor", _lineColor.Color);
-                    _lineColor = new EvsaRio(value.Color);
+                    _lineColor = new TAColor(value.Color);
                     CompleteChangeSettings(command);
                     }
                 }
             }
 
-        EvsaRio _lineColor = new EvsaRio(Color.Blue);
+        TAColor _lineColor = new TAColor(Color.Blue);
 
         /// <summary>
         /// Gets or sets the fill color to be used for the drawing object.
@@ -141,21 +141,21 @@ namespace CalroVex.CommonComponents.Graph
         [LocalizedCategory("Drawing_Category")]
         [PropertyOrder(3)]
         [DynamicAttributesProvider("DefaultObjectAttributesProvider")]
-        public EvsaRioProperty DrawingObjectFillColor
+        public TAColorProperty DrawingObjectFillColor
             {
-            get { return new EvsaRioProperty(_fillColor.Color); }
+            get { return new TAColorProperty(_fillColor.Color); }
             set
                 {
                 if (ColorChanged(_fillColor.Color, value.Color, "DrawingObjectFillColor"))
                     {
                     GraphCommand command = StartChangeSettings("DrawingObjectFillColor", _fillColor.Color);
-                    _fillColor = new EvsaRio(value.Color);
+                    _fillColor = new TAColor(value.Color);
                     CompleteChangeSettings(command);
                     }
                 }
             }
 
-        EvsaRio _fillColor = new EvsaRio(Color.White);
+        TAColor _fillColor = new TAColor(Color.White);
 
         /// <summary>
         /// Gets or sets a combination of line style and with to be used for the drawing object.
@@ -235,7 +235,7 @@ namespace CalroVex.CommonComponents.Graph
                 {
                 // Invalid values throw before any comparison, so no undo command is started for
                 // them.
-                if (!EvsaRio.IsValidTransparency(value))
+                if (!TAColor.IsValidTransparency(value))
                     throw new PropertyValueOutOfRangeException("value", value, Resources.Transparency_OutOfRange, Resources.Drawing_Title);
 
                 if (_transparency != value)
@@ -1059,7 +1059,7 @@ namespace CalroVex.CommonComponents.Graph
                     case "GraphShapeOutlineAutomatic":
                         // Automatic outline means black, set through the property so undo and
                         // redraw apply.
-                        DrawingObjectLineColor = new EvsaRioProperty(Color.Black);
+                        DrawingObjectLineColor = new TAColorProperty(Color.Black);
                         handled = true;
                         break;
 
@@ -1074,7 +1074,7 @@ namespace CalroVex.CommonComponents.Graph
                         if (Parent.ParentControl != null)
                             {
                             if (Parent.ColorHandler.ShowColorSelectorForm(Parent.ParentControl, out colorSelected))
-                                DrawingObjectLineColor = new EvsaRioProperty(colorSelected);
+                                DrawingObjectLineColor = new TAColorProperty(colorSelected);
                             }
                         handled = true;
                         break;
@@ -1132,7 +1132,7 @@ namespace CalroVex.CommonComponents.Graph
                 case "GraphShapeOutlineThemeColors":
                 case "GraphShapeOutlineStandardColors":
                 case "GraphShapeOutlineRecentColors":
-                    DrawingObjectLineColor = new EvsaRioProperty(color);
+                    DrawingObjectLineColor = new TAColorProperty(color);
                     break;
 
                 default:
@@ -1147,7 +1147,7 @@ namespace CalroVex.CommonComponents.Graph
             if (ColorChanged(_fillColor.Color, color, "DrawingObjectFillColor"))
                 {
                 GraphCommand command = StartChangeSettings("DrawingObjectFillColor", _fillColor.Color);
-                _fillColor = new EvsaRio(color);
+                _fillColor = new TAColor(color);
                 // Menu handling treats transparency 0 as "no fill". Picking a fill colour while it
                 // is 0 sets it to 100, so the chosen colour becomes visible. Any other value is
                 // kept.

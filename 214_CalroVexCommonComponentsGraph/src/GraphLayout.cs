@@ -383,8 +383,8 @@ namespace CalroVex.CommonComponents.Graph
 			get { return _shadowTransparency; }
 			set
 			{
-				// The valid range is defined by EvsaRio.IsValidTransparency. The default is 75.
-				if (!EvsaRio.IsValidTransparency(value))
+				// The valid range is defined by TAColor.IsValidTransparency. The default is 75.
+				if (!TAColor.IsValidTransparency(value))
 				{
 					throw new PropertyValueOutOfRangeException("value", value,
 										Resources.Transparency_OutOfRange,
@@ -754,7 +754,7 @@ namespace CalroVex.CommonComponents.Graph
 			{
 				_shadowStyle = (ShadowStyle)reader.ReadInt32();
 				_shadowWidth = reader.ReadInt32();
-				EvsaRio shadowColor = new EvsaRio();
+				TAColor shadowColor = new TAColor();
 				readWrite = shadowColor.FastRead(reader, log, o);
 				// If the color read fails, the transparency is not read either, and false is
 				// returned to the caller.
@@ -802,7 +802,7 @@ namespace CalroVex.CommonComponents.Graph
 			writer.Write(_axisToLabelSpacing);
 			writer.Write((int)_shadowStyle);
 			writer.Write(_shadowWidth);
-			EvsaRio shadowColor = new EvsaRio(_shadowColor);
+			TAColor shadowColor = new TAColor(_shadowColor);
 			shadowColor.FastWrite(writer, o);
 			writer.Write(_shadowTransparency);
 			writer.Write((int)_borderCurvesArea);

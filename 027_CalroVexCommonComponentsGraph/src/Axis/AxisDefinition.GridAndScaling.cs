@@ -445,12 +445,12 @@ namespace CalroVex.CommonComponents.Graph.Axis
         /// </summary>
         [PropertyOrder(40)]
         [LocalizedCategory(nameof(Properties.Resources.Axis_GridAllAxes_Category), CategoryOrder = 4)]
-        public EvsaRioProperty GridColorProperty
+        public TAColorProperty GridColorProperty
         {
             get
             {
                 CheckParameter.ForNull(_grid);
-                return new EvsaRioProperty(_grid.GridColor);
+                return new TAColorProperty(_grid.GridColor);
             }
             set
             {

@@ -28,11 +28,11 @@ namespace CalroVex.CommonComponents.Graph.Axis
         private readonly List<IVariableWithOverride> _variablesWithOverride = new List<IVariableWithOverride>();
 
         private AxisLine _line = new AxisLine();
-        private EvsaRio _color = new EvsaRio(Color.Empty);
-        private EvsaRio _labelColor = new EvsaRio(Color.Black);
-        private EvsaRio _tickColor = new EvsaRio(Color.Black);
-        private EvsaRio _tickLabelColor = new EvsaRio(Color.Black);
-        private EvsaRio _backgroundColor = new EvsaRio(Color.Transparent);
+        private TAColor _color = new TAColor(Color.Empty);
+        private TAColor _labelColor = new TAColor(Color.Black);
+        private TAColor _tickColor = new TAColor(Color.Black);
+        private TAColor _tickLabelColor = new TAColor(Color.Black);
+        private TAColor _backgroundColor = new TAColor(Color.Transparent);
         /// <summary>
         /// A value of 0 cast to the enum stands for the first format value.
         /// </summary>
@@ -176,7 +176,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
             get => _color.Color;
             set
             {
-                _color = new EvsaRio(value);
+                _color = new TAColor(value);
                 ClearCache();
             }
         }
@@ -187,7 +187,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
             get => _labelColor.Color;
             set
             {
-                _labelColor = new EvsaRio(value);
+                _labelColor = new TAColor(value);
                 ClearCache();
             }
         }
@@ -199,7 +199,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
             set
             {
 
-                _tickColor = new EvsaRio(value);
+                _tickColor = new TAColor(value);
                 ClearCache();
             }
         }
@@ -211,7 +211,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
             set
             {
 
-                _tickLabelColor = new EvsaRio(value);
+                _tickLabelColor = new TAColor(value);
                 ClearCache();
             }
         }
@@ -226,7 +226,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
                 // cache, and none of them records an undo command.
                 if (_backgroundColor.Color != value)
                 {
-                    _backgroundColor = new EvsaRio(value);
+                    _backgroundColor = new TAColor(value);
                     OnAxisSettingsChanged(AxisAction.Redraw, AxisPartChanged.Presentation);
                 }
             }

@@ -426,10 +426,10 @@ namespace CalroVex.CommonComponents.Graph.Axis
 				Visible = true;
 				_line = new AxisLine();
 
-				_color = new EvsaRio(Color.Empty);
-				_labelColor = new EvsaRio(Color.Black);
-				_tickColor = new EvsaRio(Color.Black);
-				_tickLabelColor = new EvsaRio(Color.Black);
+				_color = new TAColor(Color.Empty);
+				_labelColor = new TAColor(Color.Black);
+				_tickColor = new TAColor(Color.Black);
+				_tickLabelColor = new TAColor(Color.Black);
 
 				_tickMarkPresentation.ResetToDefaults();
 

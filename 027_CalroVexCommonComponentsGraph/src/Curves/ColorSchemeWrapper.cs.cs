@@ -89,7 +89,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             // The loop stops at the first colour that fails to read, and the id is then not read.
             for (int i=0;i<len && ok;i++)
             {
-                EvsaRio tac = new EvsaRio();
+                TAColor tac = new TAColor();
                 ok = tac.Read(reader, log, o);
                 if (ok)
                 {
@@ -122,7 +122,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             writer.WriteLegacyFormatOnly(nToWrite);
             for (int i = 0; i < nToWrite; i++)
             {
-                EvsaRio tac = new EvsaRio(cols[i]);
+                TAColor tac = new TAColor(cols[i]);
                 var te = tac.Write(writer, context);
                 // Each colour's index is recorded on the colour entity for the newer formats, so
                 // their order can be rebuilt.

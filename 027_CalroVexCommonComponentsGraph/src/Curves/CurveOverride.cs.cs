@@ -499,7 +499,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                     _doOverrideCurveDisplaySettings = reader.ReadBoolean();
                     if (_doOverrideCurveDisplaySettings)
                     {
-                        EvsaRio color = new EvsaRio();
+                        TAColor color = new TAColor();
                         ok = color.Read(reader, log, o);
                         if (ok)
                         {
@@ -516,7 +516,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                     {
                         TextColorUseAutomatic = reader.ReadBoolean();
                         TextColorUseCurveColor = reader.ReadBoolean();
-                        EvsaRio color = new EvsaRio();
+                        TAColor color = new TAColor();
                         ok = color.Read(reader, log, o);
                         if (ok)
                         {
@@ -568,7 +568,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             writer.WriteLegacyFormatOnly(DoOverrideCurveDisplaySettings);
             if (DoOverrideCurveDisplaySettings)
             {
-                EvsaRio color = new EvsaRio(CurveColor);
+                TAColor color = new TAColor(CurveColor);
                 EntityId? colorEntityId = color.Write(writer, context);
                 writer.WriteField(entityId, Fields.CurveColorEntity, colorEntityId);
                 LineSettings ls = CurveLineSettings;
@@ -579,7 +579,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
             writer.WriteField(entityId, Fields.TextColorUseAutomatic, TextColorUseAutomatic, TargetFormatFlags.All);
             writer.WriteField(entityId, Fields.TextColorUseCurveColor, TextColorUseCurveColor, TargetFormatFlags.All);
-            var tac = new EvsaRio(OverriddenTextColor);
+            var tac = new TAColor(OverriddenTextColor);
             var colorId = tac.Write(writer, context);
             writer.WriteField(entityId, Fields.OverriddenTextColor, colorId);
             // These two falses fill the free-text and font slots that the reader consumes for

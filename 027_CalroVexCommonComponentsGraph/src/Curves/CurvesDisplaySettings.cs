@@ -3617,7 +3617,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                         if(thisVersion > 3)
                         {
                             _manualSettings.Read(reader, log, o);
-                            var tempColor = new EvsaRio();
+                            var tempColor = new TAColor();
                             tempColor.Read(reader, log, o);
                             // Goes through the property setter, which records an undo command and
                             // can consult an active preview.
@@ -3716,7 +3716,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             int count = reader.ReadInt32();
             for (int i = 0; i < count; i++)
             {
-                var c = new EvsaRio();
+                var c = new TAColor();
                 c.Read(reader, log, o);
             }
             for (int i = 0; i < PredefinedSettingsCount; i++)
@@ -3786,7 +3786,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             var manualSettingsID = _manualSettings.Write(writer, context);
             writer.WriteField(entityId, Fields.ManualSettings, manualSettingsID);
 
-            var colorrID = new EvsaRio(AutoFallBackColor).Write(writer, context);
+            var colorrID = new TAColor(AutoFallBackColor).Write(writer, context);
             writer.WriteField(entityId, Fields.FallBackColor, colorrID);
             var lineStyleID = AutoFallBackLineStyle.Write(writer, context);
             writer.WriteField(entityId, Fields.FallBackLineStyle, lineStyleID);
@@ -3822,7 +3822,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
             for (int i = 0; i < count; i++)
             {
-                var id = new EvsaRio(colorScheme[i]).Write(writer, context);
+                var id = new TAColor(colorScheme[i]).Write(writer, context);
                 writer.WriteField(id.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
                 writer.WriteField(entityId, Fields.ColorEntity, id);
             }
@@ -3870,7 +3870,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                 writer.WriteLegacyFormatOnly(colorsCount);
                 for (int j = 0; j < colorsCount; j++)
                 {
-                    var col = new EvsaRio(colors[j]);
+                    var col = new TAColor(colors[j]);
                     col.Write(writer, context);
                 }
             }
@@ -3931,7 +3931,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                 // skipped. The stream position is then undefined, and false is returned.
                 for (int i = 0; i < count && r; i++)
                 {
-                    var c = new EvsaRio();
+                    var c = new TAColor();
                     r = c.Read(reader, log, o);
                     if (r)
                     {

@@ -449,7 +449,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             // Passes through the ManualUsingStyles setter, so a stored None is read back as Color.
             ManualUsingStyles = (CurveStyleSettings)reader.ReadInt32();
 
-            EvsaRio color = new EvsaRio();
+            TAColor color = new TAColor();
             // The read results for the colour and line style are ignored; only the scheme list
             // decides the returned value.
             color.Read(reader, log, context);
@@ -478,7 +478,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
             EntityId? colorEntityId, lineStyleEntityId;
 
-            EvsaRio col = new EvsaRio(FallBackColor);
+            TAColor col = new TAColor(FallBackColor);
             colorEntityId = col.Write(writer, context);
             writer.WriteField(entityId, Fields.FallBackColor, colorEntityId);
 

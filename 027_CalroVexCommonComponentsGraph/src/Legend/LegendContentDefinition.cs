@@ -25,7 +25,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
     public class LegendContentDefinition
         : IVersionable, IWritable, ILegacyFormatReadable
     {
-        private EvsaRio _textColor;
+        private TAColor _textColor;
 
         private const bool DefaultMatchTextToCurveColor = false;
         private List<Guid> _automaticTextIds = new List<Guid>();
@@ -59,7 +59,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
             LegendEntryType legendEntryType, int maxDisplayedLegendItems)
         {
             CheckParameter.ForNull(automaticTextIds, "The automatic text ids must be sepcified");
-            _textColor = new EvsaRio(textColor);
+            _textColor = new TAColor(textColor);
 
             _matchTextToCurveColor = matchTextToCurveColor;
             _automaticTextIds = automaticTextIds;
@@ -95,7 +95,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
         public Color LegendTextColor
         {
             get { return _textColor.Color; }
-            set { _textColor = new EvsaRio(value); }
+            set { _textColor = new TAColor(value); }
         }
 
         /// <summary>

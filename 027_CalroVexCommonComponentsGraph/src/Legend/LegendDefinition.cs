@@ -724,7 +724,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
         {
           // A colour is still stored at this position and must be consumed. The text colour
           // actually used comes from the content definitions read later.
-          EvsaRio dummy = new EvsaRio(); // Remove with version change
+          TAColor dummy = new TAColor(); // Remove with version change
 
           read = dummy.Read(reader, log, o);
         }
@@ -915,7 +915,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
       writer.WriteField(entityId, Common.LegacyTriFileFormat.Fields.Font, fontId);
       // The text colour of the current content type is written into the legacy colour slot. The
       // reader skips this slot.
-      EvsaRio dummy = new EvsaRio(LegendTextColor);
+      TAColor dummy = new TAColor(LegendTextColor);
       EntityId? textColorId = dummy.Write(writer, context);
       writer.WriteField(entityId, Common.LegacyTriFileFormat.Fields.TextColor, textColorId);
       List<Guid> ids = AutomaticTextIds;

@@ -2738,7 +2738,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
             // fully transparent white.
             CheckParameter.ForNull(legendItem, "legendItem");
             // The background alpha follows the object's Transparency setting.
-            var backgroundColor = Color.FromArgb(EvsaRio.TransparencyToAlpha(Transparency), _legend.GetActualBackgroundColor());
+            var backgroundColor = Color.FromArgb(TAColor.TransparencyToAlpha(Transparency), _legend.GetActualBackgroundColor());
             textColor = TextColor;
             forceTextColor = false;
             if (whatToDraw != null && !whatToDraw.Enabled(DrawingPart.FullColor))

@@ -30,7 +30,7 @@ namespace CalroVex.CommonComponents.Graph.Other
 		private const int SerializationVersion = 1;
 
 		public static Color DefaultFillColor = Color.FromArgb(50, Color.Bisque);
-		private EvsaRio _fillColor = new EvsaRio(DefaultFillColor);
+		private TAColor _fillColor = new TAColor(DefaultFillColor);
 		private readonly List<ShadingEdge> _edges = new List<ShadingEdge>();
 
 		#region Constructors
@@ -65,7 +65,7 @@ namespace CalroVex.CommonComponents.Graph.Other
 			YStart = yStart;
 			AddCurves(curves, false);
 
-			_fillColor = new EvsaRio(fillColor);
+			_fillColor = new TAColor(fillColor);
 			}
 
 		/// <summary>
@@ -98,7 +98,7 @@ namespace CalroVex.CommonComponents.Graph.Other
 				{
 				if (_fillColor.Color != value)
 					{
-					_fillColor = new EvsaRio(value);
+					_fillColor = new TAColor(value);
 					ParentInvalidate();
 					}
 				}
@@ -1193,7 +1193,7 @@ namespace CalroVex.CommonComponents.Graph.Other
                 }
 
             // Fill color
-            EvsaRio fillColor = default(EvsaRio);
+            TAColor fillColor = default(TAColor);
             // If the colour fails to read, the edge count and edges are skipped and the whole read
             // reports failure.
             bool result = fillColor.Read(reader, log, o);
@@ -1392,7 +1392,7 @@ namespace CalroVex.CommonComponents.Graph.Other
             set;
             }
 
-        public EvsaRio FillColor
+        public TAColor FillColor
             {
             get;
             set;

@@ -957,7 +957,7 @@ namespace CalroVex.CommonComponents.Graph.Symbols
 
             using (PathGradientBrush brush = new PathGradientBrush(points))
             {
-                brush.CenterColor = EvsaRio.LightenColor(_color, 0.5f, _color.A);
+                brush.CenterColor = TAColor.LightenColor(_color, 0.5f, _color.A);
                 brush.SurroundColors = new Color[] { _color };
                 graphics.FillPolygon(brush, points, FillMode.Alternate);
             }
@@ -1056,7 +1056,7 @@ namespace CalroVex.CommonComponents.Graph.Symbols
                     // circle moves it by about 1.77 px.
                     brush.CenterPoint = new PointF((bounds.Left + bounds.Right) / 2f - shiftOffset, (bounds.Top + bounds.Bottom) / 2f - shiftOffset);
 
-                    brush.CenterColor = EvsaRio.LightenColor(_color, 0.5f, _color.A);
+                    brush.CenterColor = TAColor.LightenColor(_color, 0.5f, _color.A);
 
                     brush.SurroundColors = new Color[] { _color };
 

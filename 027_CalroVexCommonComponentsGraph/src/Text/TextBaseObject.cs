@@ -53,7 +53,7 @@ namespace CalroVex.CommonComponents.Graph.Text
 
         private const int ThisVersion = 4;
 
-        private EvsaRio _color = new EvsaRio(Color.Black);
+        private TAColor _color = new TAColor(Color.Black);
         private FontSettings _font = FontSettings.GetDefaultFontSettings(12);
         private SizeF _offset;
         private GraphCommand _typingCommand;
@@ -192,7 +192,7 @@ namespace CalroVex.CommonComponents.Graph.Text
                         Color tempColor = Color.Black;
                         if (GetFontAndColorFromRichText(Parent, value, ref _font, ref tempColor))
                         {
-                            _color = new EvsaRio(tempColor);
+                            _color = new TAColor(tempColor);
                         }
 
                         SetTextNoEvents(updatedText);
@@ -274,7 +274,7 @@ namespace CalroVex.CommonComponents.Graph.Text
             get => _color.Color;
             // Setting the color has no undo entry or change event of its own; callers such as
             // ChangeTextColor wrap it in a command themselves.
-            set => _color = new EvsaRio(value);
+            set => _color = new TAColor(value);
         }
 
         /// <summary>
@@ -1402,7 +1402,7 @@ namespace CalroVex.CommonComponents.Graph.Text
         private void SetTextBaseObjectDefaults()
         {
             _font = FontSettings.GetDefaultFontSettings(12);
-            _color = new EvsaRio(Color.Black);
+            _color = new TAColor(Color.Black);
             _angle = 0;
         }
 

@@ -760,7 +760,7 @@ namespace Trios.Dialogs
             scalarList.AllowEditingAllColumns = false;
             scalarList.AllowEditingValueColumn = true;
             scalarList.AllowUserScalars = false;
-            scalarList.AlternateDaevsaRio = false;
+            scalarList.AlternateDataColor = false;
             scalarList.CausesValidation = false;
             scalarList.CellSelected = new Point(-1, -1);
             scalarList.ColumnSorted = 0;

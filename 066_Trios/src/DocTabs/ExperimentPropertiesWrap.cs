@@ -41,10 +41,10 @@ namespace Trios.DocTabs
         /// <summary>
         /// These defaults must stay equal to the values set again in ResetToDefaults.
         /// </summary>
-        private CalroVex.CommonComponents.General.EvsaRio _sampleBarColor = new CalroVex.CommonComponents.General.EvsaRio(Color.Lavender);
-        private CalroVex.CommonComponents.General.EvsaRio _geometryBarColor = new CalroVex.CommonComponents.General.EvsaRio(Color.LightSteelBlue);
-        private CalroVex.CommonComponents.General.EvsaRio _procedureBarColor = new CalroVex.CommonComponents.General.EvsaRio(Color.SteelBlue);
-        private CalroVex.CommonComponents.General.EvsaRio _barFontColor = new CalroVex.CommonComponents.General.EvsaRio(Color.Black);
+        private CalroVex.CommonComponents.General.TAColor _sampleBarColor = new CalroVex.CommonComponents.General.TAColor(Color.Lavender);
+        private CalroVex.CommonComponents.General.TAColor _geometryBarColor = new CalroVex.CommonComponents.General.TAColor(Color.LightSteelBlue);
+        private CalroVex.CommonComponents.General.TAColor _procedureBarColor = new CalroVex.CommonComponents.General.TAColor(Color.SteelBlue);
+        private CalroVex.CommonComponents.General.TAColor _barFontColor = new CalroVex.CommonComponents.General.TAColor(Color.Black);
         
 
         /// <summary>
@@ -65,64 +65,64 @@ namespace Trios.DocTabs
 
         [LocalizedCategoryAttribute("Experiment_Category", CategoryOrder = 0)]
         [PropertyOrderAttribute(0)]
-        public EvsaRioProperty SampleBarColor
+        public TAColorProperty SampleBarColor
         {
             get
             {
                 // A new wrapper is returned each time, so changing the returned object leaves the
                 // stored colour unchanged; assign the property instead.
-                return new EvsaRioProperty(_sampleBarColor);
+                return new TAColorProperty(_sampleBarColor);
             }
             set
             {
                 // Stores a copy built from the colour and then updates the tab, so the view shows
                 // the change at once.
-                _sampleBarColor = new CalroVex.CommonComponents.General.EvsaRio(value.Color);
+                _sampleBarColor = new CalroVex.CommonComponents.General.TAColor(value.Color);
                 _experimentTab.SetBarColor(ExperimentTab.Bars.Sample, value.Color);
             }
         }
 
         [LocalizedCategoryAttribute("Experiment_Category", CategoryOrder = 0)]
         [PropertyOrderAttribute(1)]
-        public EvsaRioProperty GeometryBarColor
+        public TAColorProperty GeometryBarColor
         {
             get
             {
-                return new EvsaRioProperty(_geometryBarColor);
+                return new TAColorProperty(_geometryBarColor);
             }
             set
             {
-                _geometryBarColor = new CalroVex.CommonComponents.General.EvsaRio(value.Color);
+                _geometryBarColor = new CalroVex.CommonComponents.General.TAColor(value.Color);
                 _experimentTab.SetBarColor(ExperimentTab.Bars.Geometry, value.Color);
             }
         }
 
         [LocalizedCategoryAttribute("Experiment_Category", CategoryOrder = 0)]
         [PropertyOrderAttribute(2)]
-        public EvsaRioProperty ProcedureBarColor
+        public TAColorProperty ProcedureBarColor
         {
             get
             {
-                return new EvsaRioProperty(_procedureBarColor);
+                return new TAColorProperty(_procedureBarColor);
             }
             set 
             { 
-                _procedureBarColor = new CalroVex.CommonComponents.General.EvsaRio(value.Color);
+                _procedureBarColor = new CalroVex.CommonComponents.General.TAColor(value.Color);
                 _experimentTab.SetBarColor(ExperimentTab.Bars.Procedure, value.Color);
             }
         }
 
         [LocalizedCategoryAttribute("Experiment_Category", CategoryOrder = 0)]
         [PropertyOrderAttribute(3)]
-        public EvsaRioProperty BarFontColor
+        public TAColorProperty BarFontColor
         {
             get
             {
-                return new EvsaRioProperty(_barFontColor);
+                return new TAColorProperty(_barFontColor);
             }
             set
             {
-                _barFontColor = new CalroVex.CommonComponents.General.EvsaRio(value.Color);
+                _barFontColor = new CalroVex.CommonComponents.General.TAColor(value.Color);
                 // SetBarFont takes family, size and colour together, so a colour change resends
                 // the current font. Reading BarFont here may create the default font first.
                 _experimentTab.SetBarFont(new FontFamily(BarFont.FontName), BarFont.Size, value.Color);
@@ -162,10 +162,10 @@ namespace Trios.DocTabs
         public void ResetToDefaults()
         {
             // Same values as the field initialisers.
-            _sampleBarColor = new CalroVex.CommonComponents.General.EvsaRio(Color.Lavender);
-            _geometryBarColor = new CalroVex.CommonComponents.General.EvsaRio(Color.LightSteelBlue);
-            _procedureBarColor = new CalroVex.CommonComponents.General.EvsaRio(Color.SteelBlue);
-            _barFontColor = new CalroVex.CommonComponents.General.EvsaRio(Color.Black);
+            _sampleBarColor = new CalroVex.CommonComponents.General.TAColor(Color.Lavender);
+            _geometryBarColor = new CalroVex.CommonComponents.General.TAColor(Color.LightSteelBlue);
+            _procedureBarColor = new CalroVex.CommonComponents.General.TAColor(Color.SteelBlue);
+            _barFontColor = new CalroVex.CommonComponents.General.TAColor(Color.Black);
 
             _experimentTab.SetBarColor(ExperimentTab.Bars.Sample, _sampleBarColor.Color);
             _experimentTab.SetBarColor(ExperimentTab.Bars.Procedure, _procedureBarColor.Color);

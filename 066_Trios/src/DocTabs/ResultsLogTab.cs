@@ -174,7 +174,7 @@ namespace Trios.DocTabs
             // 
             // _listView
             // 
-            this._listView.AlternateDaevsaRio = true;
+            this._listView.AlternateDataColor = true;
             this._listView.CellSelected = new System.Drawing.Point(-1, -1);
             this._listView.ColumnSorted = 0;
             this._listView.ColumnsRearrangable = false;

@@ -243,7 +243,7 @@ namespace Trios.DocTabs
             this._scalarListView1.AllowEditingValueColumn = true;
             this._scalarListView1.AllowUserScalars = false;
             resources.ApplyResources(this._scalarListView1, "_scalarListView1");
-            this._scalarListView1.AlternateDaevsaRio = true;
+            this._scalarListView1.AlternateDataColor = true;
             this._scalarListView1.CellSelected = new System.Drawing.Point(-1, -1);
             this._scalarListView1.ColumnsRearrangable = false;
             this._scalarListView1.ColumnsSizable = true;

@@ -383,7 +383,7 @@ namespace Trios.DocTabs
             this.scalarList.AllowEditingValueColumn = true;
             this.scalarList.AllowEditingAllColumns = false;
             this.scalarList.AllowUserScalars = false;
-            this.scalarList.AlternateDaevsaRio = false;
+            this.scalarList.AlternateDataColor = false;
             resources.ApplyResources(this.scalarList, "scalarList");
             this.scalarList.CellSelected = new System.Drawing.Point(-1, -1);
             this.scalarList.ColumnSorted = 0;

@@ -60,7 +60,7 @@ namespace Trios.DocTabs
             scalarList.AllowUserScalars = true;
 
 
-            scalarList.AlternateDaevsaRio = false;
+            scalarList.AlternateDataColor = false;
             scalarList.CellSelected = new System.Drawing.Point(-1, -1);
             scalarList.ColumnSorted = 0;
             scalarList.ColumnsSizable = true;

@@ -135,7 +135,7 @@ namespace Trios.OptionsDialog
 			// 
 			// filesListView
 			// 
-			this.filesListView.AlternateDaevsaRio = false;
+			this.filesListView.AlternateDataColor = false;
 			this.filesListView.CellSelected = new System.Drawing.Point(-1, -1);
 			this.filesListView.ColumnSorted = 0;
 			this.filesListView.ColumnsRearrangable = true;

@@ -51,12 +51,12 @@ namespace Trios.Spreadsheet
 				switch ((CommandId)attrib.ClassSpecificSpecifier)
 				{
 					// Both ids restore the same alternate row back color; the stored value must be
-					// a EvsaRioProperty.
+					// a TAColorProperty.
 					case CommandId.AlternatingRow:
 					case CommandId.AlternateColor:
 						#region AlternatingRow & AlternateColor
 
-						theGrid.DisplayLayout.Override.RowAlternateAppearance.BackColor = ((EvsaRioProperty)attrib.GetObject(before)).Color;
+						theGrid.DisplayLayout.Override.RowAlternateAppearance.BackColor = ((TAColorProperty)attrib.GetObject(before)).Color;
 						this.Tab.OnGridSettingsChanged();
 						break;
 						#endregion  
@@ -64,7 +64,7 @@ namespace Trios.Spreadsheet
 					case CommandId.CellBackgroundColor:
 						#region CellBackgroundColor
 
-						this.Tab.CellBackgroundColor = ((EvsaRioProperty)attrib.GetObject(before)).Color;
+						this.Tab.CellBackgroundColor = ((TAColorProperty)attrib.GetObject(before)).Color;
 						break;
 						#endregion
 
@@ -78,21 +78,21 @@ namespace Trios.Spreadsheet
 					case CommandId.CellForegroundColor:
 						#region CellForegroundColor
 
-						this.Tab.CellTextColor = ((EvsaRioProperty)attrib.GetObject(before)).Color;
+						this.Tab.CellTextColor = ((TAColorProperty)attrib.GetObject(before)).Color;
 						break;
 						#endregion
 
 					case CommandId.SelectionBackgroundColor:
 						#region SelectionBackroundColor
 
-						theGrid.DisplayLayout.Override.SelectedCellAppearance.BackColor = ((EvsaRioProperty)attrib.GetObject(before)).Color;
+						theGrid.DisplayLayout.Override.SelectedCellAppearance.BackColor = ((TAColorProperty)attrib.GetObject(before)).Color;
 						break;
 						#endregion
 
 					case CommandId.SelectionTextColor:
 						#region SelectionTextColor
 
-						theGrid.DisplayLayout.Override.SelectedCellAppearance.ForeColor = ((EvsaRioProperty)attrib.GetObject(before)).Color;
+						theGrid.DisplayLayout.Override.SelectedCellAppearance.ForeColor = ((TAColorProperty)attrib.GetObject(before)).Color;
 						break;
 						#endregion
 
@@ -113,14 +113,14 @@ namespace Trios.Spreadsheet
 					case CommandId.ModifiedFlashColor:
 						#region ModifiedFlashColor
 
-						this.Tab.ModifiedFlashColor = ((EvsaRioProperty)attrib.GetObject(before)).Color;
+						this.Tab.ModifiedFlashColor = ((TAColorProperty)attrib.GetObject(before)).Color;
 						break;
 						#endregion
 
 					case CommandId.HeaderBackgroundColor:
 						#region HeaderBackgroundColor
 
-						theGrid.DisplayLayout.Override.HeaderAppearance.BackColor = ((EvsaRioProperty)attrib.GetObject(before)).Color;
+						theGrid.DisplayLayout.Override.HeaderAppearance.BackColor = ((TAColorProperty)attrib.GetObject(before)).Color;
 						this.Tab.Invalidate();
 						break;
 						#endregion
@@ -138,7 +138,7 @@ namespace Trios.Spreadsheet
 					case CommandId.HeaderForegroundColor:
 						#region HeaderForegroundColor
 
-						theGrid.DisplayLayout.Override.HeaderAppearance.ForeColor = ((EvsaRioProperty)attrib.GetObject(before)).Color;
+						theGrid.DisplayLayout.Override.HeaderAppearance.ForeColor = ((TAColorProperty)attrib.GetObject(before)).Color;
 						this.Tab.RegenerateColumnHeaders(TASpreadsheetTextData.DoResetCache.No);
 						break;
 						#endregion

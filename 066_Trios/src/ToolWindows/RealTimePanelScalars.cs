@@ -191,7 +191,7 @@ namespace Trios.ToolWindows
             ScalarList.MakeAllRowsVisible();
 
             // Disable this to stop alternate coloring causing flicker of first row
-            ScalarList.AlternateDaevsaRio = false;
+            ScalarList.AlternateDataColor = false;
 
             // Move the ones we want visible up to the top
             var visibleScalars = Instrument.RealTimeScalars.VisibleScalars;
@@ -223,7 +223,7 @@ namespace Trios.ToolWindows
                 ContextMenuHelper.UpdateRealTimeContextMenuAllVisible();
 
             // Re-enable the alternate colors
-            ScalarList.AlternateDaevsaRio = true;
+            ScalarList.AlternateDataColor = true;
         }
 
         /// <summary>

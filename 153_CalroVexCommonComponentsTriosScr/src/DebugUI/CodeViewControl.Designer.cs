@@ -46,7 +46,7 @@ namespace CalroVex.CommonComponents.TriosScripting.DebugUI
             // 
             // codeLineView
             // 
-            this.codeLineView.AlternateDaevsaRio = false;
+            this.codeLineView.AlternateDataColor = false;
             this.codeLineView.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
                         | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));

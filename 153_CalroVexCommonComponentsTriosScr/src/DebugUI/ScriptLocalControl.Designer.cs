@@ -47,7 +47,7 @@ namespace CalroVex.CommonComponents.TriosScripting.DebugUI
             // 
             // lightListView1
             // 
-            this.lightListView1.AlternateDaevsaRio = false;
+            this.lightListView1.AlternateDataColor = false;
             this.lightListView1.CellSelected = new System.Drawing.Point(-1, -1);
             this.lightListView1.ColumnSorted = 0;
             this.lightListView1.ColumnsRearrangable = false;

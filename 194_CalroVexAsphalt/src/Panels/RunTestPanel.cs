@@ -1981,7 +1981,7 @@ namespace CalroVex.Asphalt.Panels
 			// 
 			// dataTableViewMatrix
 			// 
-			this.dataTableViewMatrix.AlternateDaevsaRio = false;
+			this.dataTableViewMatrix.AlternateDataColor = false;
 			this.dataTableViewMatrix.CellHeight = 30;
 			this.dataTableViewMatrix.CellSelected = new System.Drawing.Point(-1, -1);
 			this.dataTableViewMatrix.ColumnSorted = 0;
@@ -2073,7 +2073,7 @@ namespace CalroVex.Asphalt.Panels
 			// dataTableViewFile
 			// 
 			this.dataTableViewFile.AlternateColumnColor = true;
-			this.dataTableViewFile.AlternateDaevsaRio = false;
+			this.dataTableViewFile.AlternateDataColor = false;
 			this.dataTableViewFile.CellHeight = 30;
 			this.dataTableViewFile.CellSelected = new System.Drawing.Point(-1, -1);
 			this.dataTableViewFile.ColumnSorted = 0;

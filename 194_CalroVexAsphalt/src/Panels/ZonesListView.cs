@@ -28,7 +28,7 @@ namespace CalroVex.Asphalt.Panels
         public ZonesListView()
         {
             this.DisableMouseInteraction = true;            
-            this.AlternateDaevsaRio = false;
+            this.AlternateDataColor = false;
             this.AlternateColumnColor = true;
             
             InitializeComponent();

@@ -82,11 +82,11 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
         private readonly List<IVariableWithOverride> _variablesWithOverride = new List<IVariableWithOverride>();
         private AxisLine _line = new AxisLine();
-        private EvsaRio _color = new EvsaRio(Color.Empty);
-        private EvsaRio _labelColor = new EvsaRio(Color.Black);
-        private EvsaRio _tickColor = new EvsaRio(Color.Black);
-        private EvsaRio _tickLabelColor = new EvsaRio(Color.Black);
-        private EvsaRio _backgroundColor = new EvsaRio(Color.Transparent);
+        private TAColor _color = new TAColor(Color.Empty);
+        private TAColor _labelColor = new TAColor(Color.Black);
+        private TAColor _tickColor = new TAColor(Color.Black);
+        private TAColor _tickLabelColor = new TAColor(Color.Black);
+        private TAColor _backgroundColor = new TAColor(Color.Transparent);
         private DoubleFormat _tickDisplayNumberFormat = DefaultNumberFormat;
         private int _tickDisplayPrecision = DefaultPrecision;
         private GridSettings _grid = new GridSettings();
@@ -170,7 +170,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
             get { return _color.Color; }
             set
             {
-                _color = new EvsaRio(value);
+                _color = new TAColor(value);
                 ClearCache();
             }
         }
@@ -181,7 +181,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
             get { return _labelColor.Color; }
             set
             {
-                _labelColor = new EvsaRio(value);
+                _labelColor = new TAColor(value);
                 ClearCache();
             }
         }
@@ -192,7 +192,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
             get { return _tickColor.Color; }
             set
             {
-                _tickColor = new EvsaRio(value);
+                _tickColor = new TAColor(value);
                 ClearCache();
             }
         }
@@ -203,7 +203,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
             get { return _tickLabelColor.Color; }
             set
             {
-                _tickLabelColor = new EvsaRio(value);
+                _tickLabelColor = new TAColor(value);
                 ClearCache();
             }
         }
@@ -216,7 +216,7 @@ namespace CalroVex.CommonComponents.Graph.Axis
             {
                 if (_backgroundColor.Color != value)
                 {
-                    _backgroundColor = new EvsaRio(value);
+                    _backgroundColor = new TAColor(value);
                     OnAxisSettingsChanged(AxisAction.Redraw, AxisPartChanged.Presentation, null);
                 }
             }
@@ -1176,12 +1176,12 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
         [LocalizedCategory("Axis_GridAllAxes_Category", CategoryOrder = 4)]
         [PropertyOrder(40)]
-        public EvsaRioProperty GridColorProperty
+        public TAColorProperty GridColorProperty
         {
             get
             {
                 CheckParameter.ForNull(_grid, null);
-                return new EvsaRioProperty(_grid.GridColor);
+                return new TAColorProperty(_grid.GridColor);
             }
             set
             {
@@ -3121,10 +3121,10 @@ namespace CalroVex.CommonComponents.Graph.Axis
                 base.ResetToDefaults();
                 Visible = true;
                 _line = new AxisLine();
-                _color = new EvsaRio(Color.Empty);
-                _labelColor = new EvsaRio(Color.Black);
-                _tickColor = new EvsaRio(Color.Black);
-                _tickLabelColor = new EvsaRio(Color.Black);
+                _color = new TAColor(Color.Empty);
+                _labelColor = new TAColor(Color.Black);
+                _tickColor = new TAColor(Color.Black);
+                _tickLabelColor = new TAColor(Color.Black);
                 _tickMarkPresentation.ResetToDefaults();
                 _tickDisplayNumberFormat = DefaultNumberFormat;
                 _tickDisplayPrecision = DefaultPrecision;

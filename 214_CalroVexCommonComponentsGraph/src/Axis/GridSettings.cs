@@ -35,10 +35,10 @@ namespace CalroVex.CommonComponents.Graph.Axis
 
         private GridStyles _style;
         /// <summary>
-        /// The colour is held as a EvsaRio because that wrapper writes and reads its own part of
+        /// The colour is held as a TAColor because that wrapper writes and reads its own part of
         /// the serialized form.
         /// </summary>
-        private EvsaRio _color = new EvsaRio(DefaultColor);
+        private TAColor _color = new TAColor(DefaultColor);
         private LineSettings _lineSettings = LineSettings.ThinSolid;
 
         #endregion Private Fields.
@@ -73,8 +73,8 @@ namespace CalroVex.CommonComponents.Graph.Axis
             {
                 if (_color.Color != value)
                 {
-                    // A fresh EvsaRio is built rather than changing the existing one in place.
-                    _color = new EvsaRio(value);
+                    // A fresh TAColor is built rather than changing the existing one in place.
+                    _color = new TAColor(value);
                     OnSettingsChanged();
                 }
             }

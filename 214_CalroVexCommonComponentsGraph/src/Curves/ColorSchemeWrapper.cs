@@ -52,7 +52,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             // stay at their default colour; in that case no scheme is built.
             for (int i = 0; i < count && success; i++)
             {
-                EvsaRio color = new EvsaRio();
+                TAColor color = new TAColor();
                 success = color.FastRead(reader, log, o);
                 if (success)
                 {
@@ -82,7 +82,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             writer.Write(colors.Length);
             foreach (Color style in colors)
             {
-                EvsaRio color = new EvsaRio(style);
+                TAColor color = new TAColor(style);
                 color.FastWrite(writer, o);
             }
             //To be backward consistent with reading of older files that use a guid in the styles for color that persist between upgrades of the application we'll need to keep this byte array around

@@ -373,7 +373,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                     _doOverrideCurveDisplaySettings = reader.ReadBoolean();
                     if (_doOverrideCurveDisplaySettings)
                     {
-                        EvsaRio tempColor = new EvsaRio();
+                        TAColor tempColor = new TAColor();
                         success = tempColor.FastRead(reader, log, o);
                         if (success)
                         {
@@ -392,7 +392,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                         {
                             TextColorUseAutomatic = reader.ReadBoolean();
                             TextColorUseCurveColor = reader.ReadBoolean();
-                            EvsaRio tempColor = new EvsaRio();
+                            TAColor tempColor = new TAColor();
                             success = tempColor.FastRead(reader, log, o);
                             if (success)
                             {
@@ -444,7 +444,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             writer.Write(DoOverrideCurveDisplaySettings);
             if (DoOverrideCurveDisplaySettings)
             {
-                EvsaRio tempColor = new EvsaRio(CurveColor);
+                TAColor tempColor = new TAColor(CurveColor);
                 // Each field must be written in the same order that FastReadContent reads it back.
                 tempColor.FastWrite(writer, 0);
                 CurveLineSettings.FastWrite(writer, o);
@@ -454,7 +454,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
             writer.Write(TextColorUseAutomatic);
             writer.Write(TextColorUseCurveColor);
             {
-                EvsaRio tempColor = new EvsaRio(OverriddenTextColor);
+                TAColor tempColor = new TAColor(OverriddenTextColor);
                 tempColor.FastWrite(writer, o);
             }
             //Old fields

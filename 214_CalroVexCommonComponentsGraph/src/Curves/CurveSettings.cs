@@ -34,10 +34,10 @@ namespace CalroVex.CommonComponents.Graph.Curves
         #region Private Members
 
         /// <summary>
-        /// Colour is held as a EvsaRio wrapper so it can be written and read by the fast serializer
+        /// Colour is held as a TAColor wrapper so it can be written and read by the fast serializer
         /// alongside the other fields.
         /// </summary>
-        private EvsaRio _color;
+        private TAColor _color;
         private int     _symbolId;
         private int     _extraSymbolId;
         private LineSettings _lineStyle;
@@ -62,7 +62,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
         public CurveSettings(Color color, int symbolId, int extraSymbolId, LineSettings lineStyle, bool isContinuousCurve)
         {
-            _color = new EvsaRio(color);
+            _color = new TAColor(color);
             _symbolId = symbolId;
             _extraSymbolId = extraSymbolId;
             _lineStyle = lineStyle;
@@ -70,12 +70,12 @@ namespace CalroVex.CommonComponents.Graph.Curves
         }
 
         /// <summary>
-        /// Copies field by field; the colour is rewrapped in a new EvsaRio so the copy does not
+        /// Copies field by field; the colour is rewrapped in a new TAColor so the copy does not
         /// share the wrapper instance with the source.
         /// </summary>
         public CurveSettings(CurveSettings source)
         {
-            _color = new EvsaRio(source.Color);
+            _color = new TAColor(source.Color);
             _symbolId = source.SymbolId;
             _extraSymbolId = source.ExtraSymbolId;
             _lineStyle = source.LineStyle;
@@ -94,7 +94,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
             public Color Color {
             get { return _color.Color; }
-            set { _color = new EvsaRio(value); }
+            set { _color = new TAColor(value); }
         }
 
         public int SymbolId {

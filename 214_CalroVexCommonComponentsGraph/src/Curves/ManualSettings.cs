@@ -239,7 +239,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         {
             // Assigning through the property maps a stored None to Color rather than keeping it.
             ManualUsingStyles = (CurveStyleSettings)reader.ReadInt32();
-            var color = new EvsaRio();
+            var color = new TAColor();
             color.FastRead(reader, log, o);
             FallBackColor = color.Color;
             var lineSettings = new LineSettings();
@@ -258,7 +258,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
         private void FastWriteContent(BinaryWriter writer, object o)
         {
             writer.Write((int)ManualUsingStyles);
-            var tac = new EvsaRio(FallBackColor);
+            var tac = new TAColor(FallBackColor);
             tac.FastWrite(writer, o);
             FallBackLineStyle.FastWrite(writer, o);
             WriteManualSchemes(writer, o);

@@ -25,10 +25,10 @@ namespace CalroVex.CommonComponents.Graph.Legend
         private const bool DefaultMatchTextToCurveColor = false;
 
 		/// <summary>
-		/// The colour is held as EvsaRio so it can be written and read with the rest of the
+		/// The colour is held as TAColor so it can be written and read with the rest of the
 		/// fast-serialized content.
 		/// </summary>
-		private EvsaRio _textColor;
+		private TAColor _textColor;
         /// <summary>
         /// This list is stored as passed in, without a copy; the public getter hands out copies.
         /// </summary>
@@ -46,7 +46,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
 
 	        // A null list is rejected above; the list itself is kept by reference, so the caller
 	        // must not keep changing it.
-	        _textColor = new EvsaRio(textColor);
+	        _textColor = new TAColor(textColor);
             _matchTextToCurveColor = matchTextToCurveColor;
             _automaticTextIds = automaticTextIds;
             _legendEntryType = legendEntryType;
@@ -83,7 +83,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
             }
             set
             {
-				_textColor = new EvsaRio(value);
+				_textColor = new TAColor(value);
             }
         }
 

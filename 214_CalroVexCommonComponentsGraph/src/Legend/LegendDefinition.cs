@@ -552,7 +552,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
                 else
                 {
                     // Legend text color (used to be for _legendFont; now implemented in LegendContentDefinition[]
-                    EvsaRio tempColor = new EvsaRio();
+                    TAColor tempColor = new TAColor();
                     // The stored colour is read only to advance the stream. The colour actually in
                     // use comes from the content definitions read later.
                     result = tempColor.FastRead(reader, log, o);
@@ -762,7 +762,7 @@ namespace CalroVex.CommonComponents.Graph.Legend
             _font.FastWrite(writer, o);
 
             // Legend text color. Unsed, but saved for file backwards compatibility.
-            EvsaRio tempColor = new EvsaRio(LegendTextColor);
+            TAColor tempColor = new TAColor(LegendTextColor);
             tempColor.FastWrite(writer, o);
 
             // version 1 - legendIds saved as GUID bytes.

@@ -26,7 +26,7 @@ namespace CalroVex.CommonComponents.Graph.Text
         #region Private Variables
 
         private FontSettings _font;
-        private EvsaRio _textColor;
+        private TAColor _textColor;
         private bool _displayItemNames;
         private bool _rightJustifyRightHandColumn;
         private bool _onlyDisplayOnPrinter;
@@ -205,9 +205,9 @@ namespace CalroVex.CommonComponents.Graph.Text
             {
                 var command = StartChangeHeaderSettings("HeaderTextColorProperty");
 
-                // The colour is wrapped in a new EvsaRio instead of changing the existing one,
+                // The colour is wrapped in a new TAColor instead of changing the existing one,
                 // after the undo command has recorded the old state.
-                _textColor = new EvsaRio(value);
+                _textColor = new TAColor(value);
 
                 // Colour does not affect text size, but resizing is still requested here.
                 CompleteChangeHeaderSettings(command, ObjectNeedsResizing.Yes);
@@ -504,7 +504,7 @@ namespace CalroVex.CommonComponents.Graph.Text
             _font = FontSettings.GetDefaultFontSettings(12);
             // These fields are set directly, without an undo command, because this also runs from
             // the constructors before the object is on a graph.
-            _textColor = new EvsaRio(Color.Black);
+            _textColor = new TAColor(Color.Black);
 
             // Note: to call this the 'border' must have zero size or it doesn't care
             XPosition = XDisplayPosition.FullWidth;

@@ -29,7 +29,7 @@ namespace CalroVex.CommonComponents.Graph.Text
 
         private string _text;
         private FontSettings _font = FontSettings.GetDefaultFontSettings(12);
-        private EvsaRio _color = new EvsaRio(Color.Black);
+        private TAColor _color = new TAColor(Color.Black);
         private int _angle;
         private SizeF _offset;
         private GraphCommand _typingCommand;
@@ -115,7 +115,7 @@ namespace CalroVex.CommonComponents.Graph.Text
                     // plain text they are left unchanged.
                     if (GetFontAndColorFromRichText(Parent, value, ref _font, ref color))
                     {
-                        _color = new EvsaRio(color);
+                        _color = new TAColor(color);
                     }
 
                     SetTextNoEvents(newValue);
@@ -174,7 +174,7 @@ namespace CalroVex.CommonComponents.Graph.Text
         public Color TextColor
         {
             get => _color.Color;
-            set => _color = new EvsaRio(value);
+            set => _color = new TAColor(value);
         }
 
         [DefaultValue(0)]
@@ -612,7 +612,7 @@ namespace CalroVex.CommonComponents.Graph.Text
         private void SetTextBaseObjectDefaults()
         {
             _font = FontSettings.GetDefaultFontSettings(12);
-            _color = new EvsaRio(Color.Black);
+            _color = new TAColor(Color.Black);
             _angle = 0;
         }
 

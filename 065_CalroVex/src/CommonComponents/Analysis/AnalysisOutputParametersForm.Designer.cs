@@ -76,7 +76,7 @@ namespace CalroVex.CommonComponents.Analysis
 			// 
 			// parametersListView
 			// 
-			this.parametersListView.AlternateDaevsaRio = false;
+			this.parametersListView.AlternateDataColor = false;
 			this.parametersListView.CellSelected = new System.Drawing.Point(-1, -1);
 			this.parametersListView.ColumnSorted = 0;
 			this.parametersListView.ColumnsRearrangable = false;

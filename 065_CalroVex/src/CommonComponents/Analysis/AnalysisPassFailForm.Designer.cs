@@ -62,7 +62,7 @@ namespace CalroVex.CommonComponents.Analysis
             // 
             // pointValuesListView
             // 
-            this.pointValuesListView.AlternateDaevsaRio = false;
+            this.pointValuesListView.AlternateDataColor = false;
             resources.ApplyResources( this.pointValuesListView, "pointValuesListView" );
             this.pointValuesListView.CellSelected = new System.Drawing.Point( -1, -1 );
             this.pointValuesListView.ColumnSorted = 0;

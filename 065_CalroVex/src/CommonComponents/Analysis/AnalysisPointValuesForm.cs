@@ -271,7 +271,7 @@ namespace CalroVex.CommonComponents.Analysis
             // 
             // pointValuesListView
             // 
-            this.pointValuesListView.AlternateDaevsaRio = false;
+            this.pointValuesListView.AlternateDataColor = false;
             this.pointValuesListView.CellSelected = new System.Drawing.Point(-1, -1);
             this.pointValuesListView.ColumnSorted = 0;
             this.pointValuesListView.ColumnsRearrangable = false;

@@ -22,56 +22,56 @@ namespace CalroVex.CommonComponents.Analysis
 
     public bool Arrows { get; set; } = false;
 
-    private List<EvsaRio> BlueColorBank { get; } = new List<EvsaRio>()
+    private List<TAColor> BlueColorBank { get; } = new List<TAColor>()
     {
-      new EvsaRio(Color.Blue),
-      new EvsaRio(Color.LightSteelBlue),
-      new EvsaRio(Color.RoyalBlue),
-      new EvsaRio(Color.SkyBlue),
-      new EvsaRio(Color.SteelBlue),
-      new EvsaRio(Color.DeepSkyBlue),
-      new EvsaRio(Color.DodgerBlue),
-      new EvsaRio(Color.DarkBlue)
+      new TAColor(Color.Blue),
+      new TAColor(Color.LightSteelBlue),
+      new TAColor(Color.RoyalBlue),
+      new TAColor(Color.SkyBlue),
+      new TAColor(Color.SteelBlue),
+      new TAColor(Color.DeepSkyBlue),
+      new TAColor(Color.DodgerBlue),
+      new TAColor(Color.DarkBlue)
     };
 
-    private List<EvsaRio> RedColorBank { get; } = new List<EvsaRio>()
+    private List<TAColor> RedColorBank { get; } = new List<TAColor>()
     {
-      new EvsaRio(Color.Red),
-      new EvsaRio(Color.LightSalmon),
-      new EvsaRio(Color.DarkRed),
-      new EvsaRio(Color.Salmon),
-      new EvsaRio(Color.Firebrick),
-      new EvsaRio(Color.DarkSalmon),
-      new EvsaRio(Color.Crimson),
-      new EvsaRio(Color.LightCoral)
+      new TAColor(Color.Red),
+      new TAColor(Color.LightSalmon),
+      new TAColor(Color.DarkRed),
+      new TAColor(Color.Salmon),
+      new TAColor(Color.Firebrick),
+      new TAColor(Color.DarkSalmon),
+      new TAColor(Color.Crimson),
+      new TAColor(Color.LightCoral)
     };
 
-    private List<EvsaRio> GreenColorBank { get; } = new List<EvsaRio>()
+    private List<TAColor> GreenColorBank { get; } = new List<TAColor>()
     {
-      new EvsaRio(Color.Green),
-      new EvsaRio(Color.YellowGreen),
-      new EvsaRio(Color.SeaGreen),
-      new EvsaRio(Color.LimeGreen),
-      new EvsaRio(Color.MediumSeaGreen),
-      new EvsaRio(Color.OliveDrab),
-      new EvsaRio(Color.LightGreen),
-      new EvsaRio(Color.ForestGreen)
+      new TAColor(Color.Green),
+      new TAColor(Color.YellowGreen),
+      new TAColor(Color.SeaGreen),
+      new TAColor(Color.LimeGreen),
+      new TAColor(Color.MediumSeaGreen),
+      new TAColor(Color.OliveDrab),
+      new TAColor(Color.LightGreen),
+      new TAColor(Color.ForestGreen)
     };
 
     /// <summary>
     /// Starts as a copy of the red bank; UpdateInferredBank replaces its entries with another
     /// bank's.
     /// </summary>
-    private List<EvsaRio> InferredColorBank { get; } = new List<EvsaRio>()
+    private List<TAColor> InferredColorBank { get; } = new List<TAColor>()
     {
-      new EvsaRio(Color.Red),
-      new EvsaRio(Color.LightSalmon),
-      new EvsaRio(Color.DarkRed),
-      new EvsaRio(Color.Salmon),
-      new EvsaRio(Color.Firebrick),
-      new EvsaRio(Color.DarkSalmon),
-      new EvsaRio(Color.Crimson),
-      new EvsaRio(Color.LightCoral)
+      new TAColor(Color.Red),
+      new TAColor(Color.LightSalmon),
+      new TAColor(Color.DarkRed),
+      new TAColor(Color.Salmon),
+      new TAColor(Color.Firebrick),
+      new TAColor(Color.DarkSalmon),
+      new TAColor(Color.Crimson),
+      new TAColor(Color.LightCoral)
     };
 
     /// <summary>
@@ -82,16 +82,16 @@ namespace CalroVex.CommonComponents.Analysis
 
     public TGAAutoOptions()
     {
-      this.ColorBanks = new List<List<EvsaRio>>();
+      this.ColorBanks = new List<List<TAColor>>();
       this.ColorBanks.Add(this.RedColorBank);
       this.ColorBanks.Add(this.BlueColorBank);
       this.ColorBanks.Add(this.GreenColorBank);
       this.ColorBanks.Add(this.InferredColorBank);
     }
 
-    public List<List<EvsaRio>> ColorBanks { get; protected set; }
+    public List<List<TAColor>> ColorBanks { get; protected set; }
 
-    public List<EvsaRio> CurrentColorBank
+    public List<TAColor> CurrentColorBank
     {
       get
       {
@@ -110,7 +110,7 @@ namespace CalroVex.CommonComponents.Analysis
         index = TGAAutoOptions.ColorBankIndex.Blue;
       else if (color == Color.Green)
         index = TGAAutoOptions.ColorBankIndex.Green;
-      List<EvsaRio> sourceBank = new List<EvsaRio>(this.ColorBanks[(int) index]);
+      List<TAColor> sourceBank = new List<TAColor>(this.ColorBanks[(int) index]);
       this.InferredColorBank.Clear();
       for (int index1 = 0; index1 < sourceBank.Count; ++index1)
         this.InferredColorBank.Add(sourceBank[index1]);
@@ -147,7 +147,7 @@ namespace CalroVex.CommonComponents.Analysis
       writer.WriteField(entityId, Fields.IndividualColors, this.IndividualColors, TargetFormatFlags.LegacyAndModern);
       writer.WriteField(entityId, Fields.Arrows, this.Arrows, TargetFormatFlags.LegacyAndModern);
       writer.WriteField(entityId, Fields.IndexInt32, this.SelectedBankIndex, TargetFormatFlags.LegacyAndModern);
-      List<List<EvsaRio>> colorBanks = this.ColorBanks;
+      List<List<TAColor>> colorBanks = this.ColorBanks;
       int count1 = colorBanks.Count;
       // Counts are only written in the legacy format; the modern format links banks and colours
       // through entity ids instead.
@@ -157,12 +157,12 @@ namespace CalroVex.CommonComponents.Analysis
         EntityId nextEntityId = writer.GetNextEntityId();
         writer.WriteField(nextEntityId, Fields.PositionInParent, index, TargetFormatFlags.Csv);
         writer.WriteField(entityId, Fields.ColorBank, new EntityId?(nextEntityId));
-        List<EvsaRio> evsaRioList = colorBanks[index];
-        int count2 = evsaRioList.Count;
+        List<TAColor> taColorList = colorBanks[index];
+        int count2 = taColorList.Count;
         writer.WriteLegacyFormatOnly(count2);
         for (int index1 = 0; index1 < count2; ++index1)
         {
-          EntityId? nullable = evsaRioList[index1].Write(writer, (object) null, new EntityId?(), (Keyword) null);
+          EntityId? nullable = taColorList[index1].Write(writer, (object) null, new EntityId?(), (Keyword) null);
           writer.WriteField(nullable.Value, Fields.PositionInParent, index1, TargetFormatFlags.Csv);
           writer.WriteField(nextEntityId, Fields.ColorEntity, nullable);
         }
@@ -193,10 +193,10 @@ namespace CalroVex.CommonComponents.Analysis
           throw new InvalidDataException("Color count is out of range.");
         for (int index2 = 0; index2 < num2; ++index2)
         {
-          EvsaRio evsaRio;
-          evsaRio = new EvsaRio();
-          evsaRio.Read(reader, log, (object) null);
-          this.ColorBanks[index1].Add(evsaRio);
+          TAColor taColor;
+          taColor = new TAColor();
+          taColor.Read(reader, log, (object) null);
+          this.ColorBanks[index1].Add(taColor);
         }
       }
     }
@@ -219,7 +219,7 @@ namespace CalroVex.CommonComponents.Analysis
 
     /// <summary>
     /// Throws if o is null or not a TGAAutoOptions. Each target bank's entries are replaced by the
-    /// source bank's, whatever its length; the EvsaRio references are shared, not copied.
+    /// source bank's, whatever its length; the TAColor references are shared, not copied.
     /// </summary>
     public void CopyFrom(object o)
     {
@@ -232,7 +232,7 @@ namespace CalroVex.CommonComponents.Analysis
       this.SelectedBankIndex = tgaAutoOptions.SelectedBankIndex;
       for (int index = 0; index < tgaAutoOptions.ColorBanks.Count; ++index)
       {
-        List<EvsaRio> colorBank = new List<EvsaRio>(tgaAutoOptions.ColorBanks[index]);
+        List<TAColor> colorBank = new List<TAColor>(tgaAutoOptions.ColorBanks[index]);
         this.ColorBanks[index].Clear();
         for (int bankIndex = 0; bankIndex < colorBank.Count; ++bankIndex)
           this.ColorBanks[index].Add(colorBank[bankIndex]);

@@ -42,7 +42,7 @@ namespace Trios.Spreadsheet.Properties
         /// </summary>
         [LocalizedCategory("SpreadsheetSelection_Category", CategoryOrder = 0)]
         [PropertyOrder(1)]
-        public EvsaRioProperty SpreadsheetSelectionTextColor
+        public TAColorProperty SpreadsheetSelectionTextColor
         {
             set
             {
@@ -50,14 +50,14 @@ namespace Trios.Spreadsheet.Properties
                 // grid. Setting the same colour records no undo and raises no change notice.
                 if (_selectionTextColor.Color != value.Color)
                 {
-                    _selectionTextColor = new EvsaRio(value.Color);
+                    _selectionTextColor = new TAColor(value.Color);
                     if (UltraGrid != null)
                     {
                         var command = new SpreadsheetCommand(UltraGrid, SpreadsheetData, Resources.SpreadsheetSelectionTextColor_Undo);
                         command.IndividualCommandList.Add(
                             new GridCommand(
                             Tab,
-                            new EvsaRioProperty(UltraGrid.DisplayLayout.Override.SelectedCellAppearance.ForeColor),
+                            new TAColorProperty(UltraGrid.DisplayLayout.Override.SelectedCellAppearance.ForeColor),
                             value,
                             GridCommand.CommandId.SelectionTextColor));
                         // This setter applies the colour to the grid directly before
@@ -81,9 +81,9 @@ namespace Trios.Spreadsheet.Properties
                     {
                         color = SystemColors.HighlightText;
                     }
-                    _selectionTextColor = new EvsaRio(color);
+                    _selectionTextColor = new TAColor(color);
                 }
-                return (new EvsaRioProperty(ColorToNamedColor(_selectionTextColor.Color)));
+                return (new TAColorProperty(ColorToNamedColor(_selectionTextColor.Color)));
             }
         }
 
@@ -92,20 +92,20 @@ namespace Trios.Spreadsheet.Properties
         /// </summary>
         [LocalizedCategory("SpreadsheetSelection_Category", CategoryOrder = 0)]
         [PropertyOrder(2)]
-        public EvsaRioProperty SpreadsheetSelectionBackgroundColor
+        public TAColorProperty SpreadsheetSelectionBackgroundColor
         {
             set
             {
                 if (_selectionBackgroundColor.Color != value.Color)
                 {
-                    _selectionBackgroundColor = new EvsaRio(value.Color);
+                    _selectionBackgroundColor = new TAColor(value.Color);
                     if (UltraGrid != null)
                     {
                         var command = new SpreadsheetCommand(UltraGrid, SpreadsheetData, Resources.SpreadsheetSelectionBackgroundColor_Undo);
                         command.IndividualCommandList.Add(
                             new GridCommand(
                             Tab,
-                            new EvsaRioProperty(UltraGrid.DisplayLayout.Override.SelectedCellAppearance.BackColor),
+                            new TAColorProperty(UltraGrid.DisplayLayout.Override.SelectedCellAppearance.BackColor),
                             value,
                             GridCommand.CommandId.SelectionBackgroundColor));
                         UndoHelper.Do(command);
@@ -124,9 +124,9 @@ namespace Trios.Spreadsheet.Properties
                     {
                         color = SystemColors.Highlight;
                     }
-                    _selectionBackgroundColor = new EvsaRio(color);
+                    _selectionBackgroundColor = new TAColor(color);
                 }
-                return (new EvsaRioProperty(ColorToNamedColor(_selectionBackgroundColor.Color)));
+                return (new TAColorProperty(ColorToNamedColor(_selectionBackgroundColor.Color)));
             }
         }
         #endregion
@@ -137,13 +137,13 @@ namespace Trios.Spreadsheet.Properties
         /// </summary>
         [LocalizedCategory("SpreadsheetDefault_Category", CategoryOrder = 0)]
         [PropertyOrder(3)]
-        public EvsaRioProperty SpreadsheetCellBackgroundColor
+        public TAColorProperty SpreadsheetCellBackgroundColor
         {
             set
             {
                 if (_cellBackgroundColor.Color != value.Color)
                 {
-                    _cellBackgroundColor = new EvsaRio(value.Color);
+                    _cellBackgroundColor = new TAColor(value.Color);
                     if (UltraGrid != null)
                     {
                         var command = new SpreadsheetCommand(UltraGrid, SpreadsheetData, Resources.SpreadsheetCellBackgroundColor_Undo);
@@ -162,9 +162,9 @@ namespace Trios.Spreadsheet.Properties
             {
                 if (UltraGrid != null)
                 {
-                    _cellBackgroundColor = new EvsaRio(Tab.CellBackgroundColor);
+                    _cellBackgroundColor = new TAColor(Tab.CellBackgroundColor);
                 }
-                return (new EvsaRioProperty(ColorToNamedColor(_cellBackgroundColor.Color)));
+                return (new TAColorProperty(ColorToNamedColor(_cellBackgroundColor.Color)));
             }
         }
 
@@ -173,20 +173,20 @@ namespace Trios.Spreadsheet.Properties
         /// </summary>
         [LocalizedCategory("SpreadsheetDefault_Category", CategoryOrder = 0)]
         [PropertyOrder(2)]
-        public EvsaRioProperty SpreadsheetCellTextColor
+        public TAColorProperty SpreadsheetCellTextColor
         {
             set
             {
                 if (_cellTextColor.Color != value.Color)
                 {
-                    _cellTextColor = new EvsaRio(value.Color);
+                    _cellTextColor = new TAColor(value.Color);
                     if (UltraGrid != null)
                     {
                         var command = new SpreadsheetCommand(UltraGrid, SpreadsheetData, Resources.SpreadsheetCellTextColor_Undo);
                         command.IndividualCommandList.Add(
                             new GridCommand(
                             Tab,
-                            new EvsaRioProperty(Tab.CellTextColor),
+                            new TAColorProperty(Tab.CellTextColor),
                             value,
                             GridCommand.CommandId.CellForegroundColor));
                         UndoHelper.Do(command);
@@ -198,9 +198,9 @@ namespace Trios.Spreadsheet.Properties
             {
                 if (UltraGrid != null)
                 {
-                    _cellTextColor = new EvsaRio(Tab.CellTextColor);
+                    _cellTextColor = new TAColor(Tab.CellTextColor);
                 }
-                return (new EvsaRioProperty(ColorToNamedColor(_cellTextColor.Color)));
+                return (new TAColorProperty(ColorToNamedColor(_cellTextColor.Color)));
             }
         }
 
@@ -303,20 +303,20 @@ namespace Trios.Spreadsheet.Properties
         /// </summary>
         [LocalizedCategory("SpreadsheetMiscellaneous_Category", CategoryOrder = 5)]
         [PropertyOrder(1)]
-        public EvsaRioProperty SpreadsheetModifiedFlashColor
+        public TAColorProperty SpreadsheetModifiedFlashColor
         {
             set
             {
                 if (_modifiedFlashColor.Color != value.Color)
                 {
-                    _modifiedFlashColor = new EvsaRio(value.Color);
+                    _modifiedFlashColor = new TAColor(value.Color);
                     if (UltraGrid != null)
                     {
                         var command = new SpreadsheetCommand(UltraGrid, SpreadsheetData, Resources.SpreadsheetModifiedFlashColor_Undo);
                         command.IndividualCommandList.Add(
                             new GridCommand(
                             Tab,
-                            new EvsaRioProperty(Tab.ModifiedFlashColor),
+                            new TAColorProperty(Tab.ModifiedFlashColor),
                             value,
                             GridCommand.CommandId.ModifiedFlashColor));
                         UndoHelper.Do(command);
@@ -328,10 +328,10 @@ namespace Trios.Spreadsheet.Properties
             {
                 if (UltraGrid != null)
                 {
-                    _modifiedFlashColor = new EvsaRio(Tab.ModifiedFlashColor);
+                    _modifiedFlashColor = new TAColor(Tab.ModifiedFlashColor);
                 }
 
-                return (new EvsaRioProperty(_modifiedFlashColor.Color));
+                return (new TAColorProperty(_modifiedFlashColor.Color));
             }
         }
         #endregion
@@ -344,14 +344,14 @@ namespace Trios.Spreadsheet.Properties
         [PropertyOrder(1)]
         [DynamicAttributesProvider("AlternateColorAttributesProvider")]
         [RefreshProperties(RefreshProperties.All)]
-        public EvsaRioProperty SpreadsheetAlternateColor
+        public TAColorProperty SpreadsheetAlternateColor
         {
             set
             {
                 if (_alternateColor.Color != value.Color)
                 {
                     Color oldColor = _alternateColor.Color;
-                    _alternateColor = new EvsaRio(value.Color);
+                    _alternateColor = new TAColor(value.Color);
                     
                     // While alternating is off, the new colour is only stored. No grid undo is
                     // recorded, so the colour takes effect the next time alternating is switched
@@ -359,14 +359,14 @@ namespace Trios.Spreadsheet.Properties
                     if (_useAlternatingColors)
                     {
                         AddAlternateColorUndo(Resources.SpreadsheetAlternateColor_Undo,
-                            GridCommand.CommandId.AlternateColor, new EvsaRioProperty(oldColor), value);
+                            GridCommand.CommandId.AlternateColor, new TAColorProperty(oldColor), value);
                     }
                     OnSettingsChanged();
                 }
             }
             get
             {
-                return (new EvsaRioProperty(_alternateColor));
+                return (new TAColorProperty(_alternateColor));
             }
         }
 
@@ -416,7 +416,7 @@ namespace Trios.Spreadsheet.Properties
                     // The undo command changes the alternate row colour from the grid's current
                     // colour to newColor. Turning the feature off sets Color.Empty.
                     AddAlternateColorUndo(Resources.SpreadsheetUseAlternatingRowColors_Undo,
-                        GridCommand.CommandId.AlternatingRow, new EvsaRioProperty(prevColor), new EvsaRioProperty(newColor));
+                        GridCommand.CommandId.AlternatingRow, new TAColorProperty(prevColor), new TAColorProperty(newColor));
                     OnSettingsChanged();
                 }
             }
@@ -494,20 +494,20 @@ namespace Trios.Spreadsheet.Properties
         }
         [LocalizedCategory("SpreadsheetHeader_Category", CategoryOrder = 4)]
         [PropertyOrder(2)]
-        public EvsaRioProperty SpreadsheetHeaderTextColor
+        public TAColorProperty SpreadsheetHeaderTextColor
         {
             set
             {
                 if (_headerTextColor.Color != value.Color)
                 {
-                    _headerTextColor = new EvsaRio(value.Color);
+                    _headerTextColor = new TAColor(value.Color);
                     if (UltraGrid != null)
                     {
                         var command = new SpreadsheetCommand(UltraGrid, SpreadsheetData, Resources.SpreadsheetHeaderTextColor_Undo);
                         command.IndividualCommandList.Add(
                             new GridCommand(
                             Tab,
-                            new EvsaRioProperty(UltraGrid.DisplayLayout.Override.HeaderAppearance.ForeColor),
+                            new TAColorProperty(UltraGrid.DisplayLayout.Override.HeaderAppearance.ForeColor),
                             value,
                             GridCommand.CommandId.HeaderForegroundColor));
                         UndoHelper.Do(command);
@@ -539,9 +539,9 @@ namespace Trios.Spreadsheet.Properties
                     {
                         color = SystemColors.WindowText;
                     }
-                    _headerTextColor = new EvsaRio(color);
+                    _headerTextColor = new TAColor(color);
                 }
-                return (new EvsaRioProperty(ColorToNamedColor(_headerTextColor.Color)));
+                return (new TAColorProperty(ColorToNamedColor(_headerTextColor.Color)));
             }
         }
         #endregion
@@ -555,7 +555,7 @@ namespace Trios.Spreadsheet.Properties
             {
                 // The grid holds no separate on/off flag. An empty alternate row back colour means
                 // alternating is off.
-                _alternateColor = new EvsaRio(UltraGrid.DisplayLayout.Override.RowAlternateAppearance.BackColor);
+                _alternateColor = new TAColor(UltraGrid.DisplayLayout.Override.RowAlternateAppearance.BackColor);
                 _useAlternatingColors = (_alternateColor.Color != Color.Empty);
             }
         }
@@ -566,7 +566,7 @@ namespace Trios.Spreadsheet.Properties
         public SpreadsheetGridWrap Clone()
         {
             SpreadsheetGridWrap newWrap = new SpreadsheetGridWrap();
-            // Set copies field values. EvsaRio and FontProperty values are copied as they stand,
+            // Set copies field values. TAColor and FontProperty values are copied as they stand,
             // and for reference types the clone shares those objects.
             newWrap.Set(this);
             return (newWrap);
@@ -636,7 +636,7 @@ namespace Trios.Spreadsheet.Properties
         
         #region Private Member Variables
 
-        private EvsaRio _alternateColor;
+        private TAColor _alternateColor;
         public static Color DefaultAlternateColor
         {
             get
@@ -645,7 +645,7 @@ namespace Trios.Spreadsheet.Properties
                 // The highlight colour is lightened by four fifths of its distance from full
                 // brightness. For example, a highlight with brightness 0.5 is lightened by 0.4,
                 // and a highlight with brightness 1 is not changed.
-                return EvsaRio.LightenColor(highlightColor, (1 - highlightColor.GetBrightness()) * 4 / 5, 255);
+                return TAColor.LightenColor(highlightColor, (1 - highlightColor.GetBrightness()) * 4 / 5, 255);
             }
         }
         /// <summary>
@@ -653,20 +653,20 @@ namespace Trios.Spreadsheet.Properties
         /// </summary>
         private Color _lastAlternateColor = Color.Empty;
         private bool _useAlternatingColors;
-        private EvsaRio _selectionTextColor;
-        private EvsaRio _selectionBackgroundColor;
-        private EvsaRio _cellBackgroundColor;
-        private EvsaRio _cellTextColor;
+        private TAColor _selectionTextColor;
+        private TAColor _selectionBackgroundColor;
+        private TAColor _cellBackgroundColor;
+        private TAColor _cellTextColor;
         private bool _showBlankRowsAndColumns;
         /// <summary>
         /// Blank rows and columns are hidden by default.
         /// </summary>
         public const bool DefaultShowBlankRowsAndColumns = false;
-        private EvsaRio _modifiedFlashColor;
+        private TAColor _modifiedFlashColor;
 
         private FontProperty _cellFont;
         private FontProperty _headerFont;
-        private EvsaRio _headerTextColor;
+        private TAColor _headerTextColor;
         #endregion
         
         #region Private Properties
@@ -761,7 +761,7 @@ namespace Trios.Spreadsheet.Properties
         }
 
         private void AddAlternateColorUndo(string undoText, GridCommand.CommandId commandId,
-            EvsaRioProperty before, EvsaRioProperty after)
+            TAColorProperty before, TAColorProperty after)
         {
             if (UltraGrid != null)
             {
@@ -797,16 +797,16 @@ namespace Trios.Spreadsheet.Properties
         private void SetToDefaults()
         {
             _cellFont = new FontProperty("Microsoft Sans Serif", 8.25f);
-            _cellTextColor = new EvsaRio(Color.Black);
-            _cellBackgroundColor = new EvsaRio(Color.White);
-            _selectionTextColor = new EvsaRio(Color.White);
-            _selectionBackgroundColor = new EvsaRio(Color.RoyalBlue);
-            _alternateColor = new EvsaRio(DefaultAlternateColor);
+            _cellTextColor = new TAColor(Color.Black);
+            _cellBackgroundColor = new TAColor(Color.White);
+            _selectionTextColor = new TAColor(Color.White);
+            _selectionBackgroundColor = new TAColor(Color.RoyalBlue);
+            _alternateColor = new TAColor(DefaultAlternateColor);
             _useAlternatingColors = true;
             _headerFont = new FontProperty("Microsoft Sans Serif", 8.25f);
-            _headerTextColor = new EvsaRio(Color.Black);
+            _headerTextColor = new TAColor(Color.Black);
             _showBlankRowsAndColumns = DefaultShowBlankRowsAndColumns;
-            _modifiedFlashColor = new EvsaRio(SpreadsheetImageCache.DefaultModifiedFlashColor);
+            _modifiedFlashColor = new TAColor(SpreadsheetImageCache.DefaultModifiedFlashColor);
 
             // Defaults are pushed to the grid only when both a grid and a tab are attached. The
             // parameterless constructor runs this before either is set, so it only fills the

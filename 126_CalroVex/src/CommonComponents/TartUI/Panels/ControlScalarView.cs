@@ -74,7 +74,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.Panels
 			// The GUID and variable name columns appear only at the ULTweak user level.
 			this.scalarListView1.DisplayVariableGuidAndName = instrument.UserLevel == RUtils.UserLevels.ULTweak;
 			this.scalarListView1.InitializeControl();
-			this.scalarListView1.AlternateDaevsaRio = true;
+			this.scalarListView1.AlternateDataColor = true;
 			this.scalarListView1.SizeToFitAllColumns();
 			this.scalarListView1.StretchLast = true;
 
@@ -324,7 +324,7 @@ namespace CalroVex.CommonComponents.TartUI.G3.Panels
             // 
             this.scalarListView1.AllowEditingValueColumn = true;
             this.scalarListView1.AllowUserScalars = false;
-            this.scalarListView1.AlternateDaevsaRio = false;
+            this.scalarListView1.AlternateDataColor = false;
             resources.ApplyResources(this.scalarListView1, "scalarListView1");
             this.scalarListView1.CellSelected = new System.Drawing.Point(-1, -1);
             this.scalarListView1.ColumnSorted = 0;

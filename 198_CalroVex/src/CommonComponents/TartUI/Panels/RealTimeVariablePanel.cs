@@ -263,7 +263,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
                     // the ones the filter does not name.
                     bucket.SetAllScalarsVisible(true);
                     Trace.WriteLine("Proc: " + ((IHasProcedureFactory)instrument).RealTimeParameters.ProcType.ToString() + " Sclars: " + bucket.Count.ToString());
-                    scalarListRealTimeVariables.AlternateDaevsaRio = true;
+                    scalarListRealTimeVariables.AlternateDataColor = true;
                     if (scalarListRealTimeVariablesfilteredView && lastProcedure != ((IHasProcedureFactory)instrument).RealTimeParameters.ProcType)
                     {
                         Trace.WriteLine("filtered: " + scalarListViewPointDatafilteredView.ToString() + " last: " + lastProcedure.ToString() + " NewProc: " + ((IHasProcedureFactory)instrument).RealTimeParameters.ProcType.ToString());
@@ -273,7 +273,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
                     // The point data list is rebound to the bucket of the current procedure type.
                     // The real-time list keeps its Dma bucket.
                     scalarListViewPointData.Scalars = bucket;
-                    scalarListViewPointData.AlternateDaevsaRio = true;
+                    scalarListViewPointData.AlternateDataColor = true;
                     if (scalarListViewPointDatafilteredView && lastProcedure != ((IHasProcedureFactory)instrument).RealTimeParameters.ProcType)
                     {
                         Trace.WriteLine("filtered: " + scalarListViewPointDatafilteredView.ToString() + " last: " + lastProcedure.ToString() + " NewProc: " + ((IHasProcedureFactory)instrument).RealTimeParameters.ProcType.ToString());
@@ -387,7 +387,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
             // first, we show all of the rows.  This keeps the Color applied when we don't move everything.
             scalarListRealTimeVariables.MakeAllRowsVisible();
             //flip the alternate data color
-            scalarListRealTimeVariables.AlternateDaevsaRio = false;
+            scalarListRealTimeVariables.AlternateDataColor = false;
             // This traces the active type, but the real-time list is always filtered by Dma below.
             System.Diagnostics.Trace.WriteLine("UpdateListRealTime: ActiveProcType: " + ((IHasProcedureFactory)instrument).RealTimeParameters.ProcType.ToString());
             if (scalarListRealTimeVariablesfilteredView)
@@ -413,7 +413,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
                 }
             }
             //flip the alternate data color
-            scalarListRealTimeVariables.AlternateDaevsaRio = true;
+            scalarListRealTimeVariables.AlternateDataColor = true;
         }
         /// <summary>
         /// Same ordering and hiding as UpdateListRealTime, but it uses the active procedure type
@@ -425,7 +425,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
             // shown again.
             scalarListViewPointData.MakeAllRowsVisible();
             //Adjust to make sure there are the correct lines in the view
-            scalarListViewPointData.AlternateDaevsaRio = false;
+            scalarListViewPointData.AlternateDataColor = false;
 
             if (scalarListViewPointDatafilteredView)
             {
@@ -447,7 +447,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
             }
             // Alternate coloring stays off while rows are moved and is turned back on once the
             // final order is set.
-            scalarListViewPointData.AlternateDaevsaRio = true;
+            scalarListViewPointData.AlternateDataColor = true;
         }
         #endregion
 
@@ -553,7 +553,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
             // 
             this.scalarListRealTimeVariables.AllowEditingValueColumn = true;
             this.scalarListRealTimeVariables.AllowUserScalars = false;
-            this.scalarListRealTimeVariables.AlternateDaevsaRio = false;
+            this.scalarListRealTimeVariables.AlternateDataColor = false;
             resources.ApplyResources(this.scalarListRealTimeVariables, "scalarListRealTimeVariables");
             this.scalarListRealTimeVariables.CellSelected = new System.Drawing.Point(-1, -1);
             this.scalarListRealTimeVariables.ColumnSorted = CalroVex.Common.LightListView.LightListViewEnums.ListColumnTypes.coCategory;
@@ -627,7 +627,7 @@ namespace CalroVex.CommonComponents.TartUI.Panels
             // 
             this.scalarListViewPointData.AllowEditingValueColumn = true;
             this.scalarListViewPointData.AllowUserScalars = false;
-            this.scalarListViewPointData.AlternateDaevsaRio = false;
+            this.scalarListViewPointData.AlternateDataColor = false;
             resources.ApplyResources(this.scalarListViewPointData, "scalarListViewPointData");
             this.scalarListViewPointData.CellSelected = new System.Drawing.Point(-1, -1);
             this.scalarListViewPointData.ColumnSorted = CalroVex.Common.LightListView.LightListViewEnums.ListColumnTypes.coCategory;

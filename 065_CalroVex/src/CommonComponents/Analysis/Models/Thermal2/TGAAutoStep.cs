@@ -472,7 +472,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
 		/// </summary>
 		void UpdateInferredColorBank()
 		{
-			Color lineColor = EvsaRio.CharacteriseAsRedBlueOrGreen( InputLineColor );
+			Color lineColor = TAColor.CharacteriseAsRedBlueOrGreen( InputLineColor );
 			_options.UpdateInferredBank( lineColor );
 		}
 

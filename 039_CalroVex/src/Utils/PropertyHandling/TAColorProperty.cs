@@ -9,15 +9,15 @@ namespace CalroVex.Utils.PropertyHandling
     /// A colour as shown and edited in a property grid. The grid shows the colour by name (or
     /// its components) and turns typed text back into a colour.
     /// </summary>
-    [TypeConverter(typeof(EvsaRioPropertyConverter))]
-    public class EvsaRioProperty
+    [TypeConverter(typeof(TAColorPropertyConverter))]
+    public class TAColorProperty
     {
-        public EvsaRioProperty(Color color)
+        public TAColorProperty(Color color)
         {
             Color = color;
         }
 
-        public EvsaRioProperty(CalroVex.CommonComponents.General.EvsaRio color)
+        public TAColorProperty(CalroVex.CommonComponents.General.TAColor color)
             : this(color.Color)
         {
         }
@@ -26,14 +26,14 @@ namespace CalroVex.Utils.PropertyHandling
 
         public override string ToString()
         {
-            return EvsaRioPropertyConverter.ColorText(Color, CultureInfo.CurrentCulture);
+            return TAColorPropertyConverter.ColorText(Color, CultureInfo.CurrentCulture);
         }
     }
 
     /// <summary>
-    /// Converts an EvsaRioProperty to and from its text with the standard colour converter.
+    /// Converts an TAColorProperty to and from its text with the standard colour converter.
     /// </summary>
-    public class EvsaRioPropertyConverter : TypeConverter
+    public class TAColorPropertyConverter : TypeConverter
     {
         private static readonly ColorConverter s_colorConverter = new ColorConverter();
 
@@ -52,14 +52,14 @@ namespace CalroVex.Utils.PropertyHandling
             string text = value as string;
             if (text != null)
             {
-                return new EvsaRioProperty((Color)s_colorConverter.ConvertFromString(context, culture, text));
+                return new TAColorProperty((Color)s_colorConverter.ConvertFromString(context, culture, text));
             }
             return base.ConvertFrom(context, culture, value);
         }
 
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
         {
-            EvsaRioProperty property = value as EvsaRioProperty;
+            TAColorProperty property = value as TAColorProperty;
             if (property != null && destinationType == typeof(string))
             {
                 return ColorText(property.Color, culture);
@@ -80,7 +80,7 @@ namespace CalroVex.Utils.PropertyHandling
             var values = new System.Collections.ArrayList();
             foreach (object color in s_colorConverter.GetStandardValues(context))
             {
-                values.Add(new EvsaRioProperty((Color)color));
+                values.Add(new TAColorProperty((Color)color));
             }
             return new StandardValuesCollection(values);
         }

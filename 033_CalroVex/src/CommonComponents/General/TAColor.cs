@@ -12,18 +12,18 @@ namespace CalroVex.CommonComponents.General
     /// <summary>
     ///     A Truview color value.
     /// </summary>
-    public struct EvsaRio : IWritable, ILegacyFormatReadable
+    public struct TAColor : IWritable, ILegacyFormatReadable
     {
         // Alpha values not working for Named Colors
         private Color _color;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="EvsaRio"/> structure.
+        /// Initializes a new instance of the <see cref="TAColor"/> structure.
         /// </summary>
         /// <param name="color">
         /// The base color.
         /// </param>
-        public EvsaRio(Color color)
+        public TAColor(Color color)
         {
             _color = color;
         }
@@ -98,10 +98,10 @@ namespace CalroVex.CommonComponents.General
             return Write(this, writer, context, entityIdToUse, elementKeyword);
         }
 
-        private static EntityId? Write(EvsaRio evsaRio, IWriter writer, object context,
+        private static EntityId? Write(TAColor taColor, IWriter writer, object context,
             EntityId? entityIdToUse = null, Keyword elementKeyword = null)
         {
-            Color color = evsaRio._color;
+            Color color = taColor._color;
             var entityId = writer.GetNextEntityId(entityIdToUse);
 
             writer.WriteField(entityId, Fields.ColorAlphaPart, color.A);
