@@ -517,7 +517,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
               default:
                 return;
             }
-            if (CalroVex.Utils.TAMessageBox.Show((IWin32Window) CalroVex.Utils.MainApp.App.MainForm, CalroVex.ThermalResources.Properties.Resources.SendHistoryTitle, string.Format(iappDocList1.Count == 1 ? strArray[0] : strArray[1], (object) iappDocList1.Count), MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk, (Func<DialogResult>) (() => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IThermal_Mercury_Tga_Container_MercuryTgaContainer_ModalDialogDefaultResultProvider>().InstrumentTriosMercuryTGA_TriosMercuryTgaInstrument_PromptSendHistory())) == DialogResult.Yes && CalroVex.Utils.MainApp.App is IDocViewApp)
+            if (CalroVex.Utils.TAMessageBox.Show((IWin32Window) CalroVex.Utils.MainApp.App.MainForm, CalroVex.ThermalResources.Properties.Resources.SendHistoryTitle, string.Format(iappDocList1.Count == 1 ? strArray[0] : strArray[1], iappDocList1.Count), MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk, (Func<DialogResult>) (() => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IThermal_Mercury_Tga_Container_MercuryTgaContainer_ModalDialogDefaultResultProvider>().InstrumentTriosMercuryTGA_TriosMercuryTgaInstrument_PromptSendHistory())) == DialogResult.Yes && CalroVex.Utils.MainApp.App is IDocViewApp)
               (CalroVex.Utils.MainApp.App as IDocViewApp).CurrentContext = "Experiments";
             break;
           }
@@ -1033,17 +1033,17 @@ namespace CalroVex.InstrumentTriosMercuryTGA
               // No load is started if the requested pan is already the one loaded; STARTED false
               // tells the caller why.
               bool started = commandProxy.GetLoadedPan() != index;
-              ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["STARTED"] = (object) started;
+              ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["STARTED"] = started;
               if (started)
               {
                 if (flag && autoSampler != null)
                 {
                   autoSampler.LoadSample(index, (Action<bool>) (_ => { }));
-                  ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) true;
+                  ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = true;
                 }
                 else
-                  ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) commandProxy.LoadPan(index);
-                ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["WAIT_FOR_LID"] = (object) !flag;
+                  ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = commandProxy.LoadPan(index);
+                ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["WAIT_FOR_LID"] = !flag;
                 break;
               }
               break;
@@ -1056,10 +1056,10 @@ namespace CalroVex.InstrumentTriosMercuryTGA
               if (flag && this.TheMercuryInstrument?.AutoSampler is ITGAASNode tgaAutoSampler)
               {
                 tgaAutoSampler.PanToFront(pan, (Action<bool>) (_ => { }));
-                ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) true;
+                ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = true;
                 break;
               }
-              ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) commandProxy.PanToFront(pan);
+              ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = commandProxy.PanToFront(pan);
               break;
             }
             break;
@@ -1070,17 +1070,17 @@ namespace CalroVex.InstrumentTriosMercuryTGA
             {
               // Location 0 is treated as no pan loaded, so there is nothing to unload.
               bool unloadStarted = commandProxy.GetLoadedPan() != 0;
-              ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["STARTED"] = (object) unloadStarted;
+              ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["STARTED"] = unloadStarted;
               if (unloadStarted)
               {
                 if (flag && autoSampler != null)
                 {
                   autoSampler.UnloadSample((Action<bool>) (_ => { }), true);
-                  ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) true;
+                  ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = true;
                 }
                 else
-                  ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) commandProxy.UnloadSample();
-                ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["WAIT_FOR_LID"] = (object) !flag;
+                  ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = commandProxy.UnloadSample();
+                ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["WAIT_FOR_LID"] = !flag;
                 break;
               }
               break;
@@ -1100,9 +1100,9 @@ namespace CalroVex.InstrumentTriosMercuryTGA
           // is skipped.
           if (request.Info != null && request.Info.ContainsKey("FURNACE_QUERY") && request.Info["FURNACE_QUERY"] == "STATUS")
           {
-            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["IsOpen"] = (object) (theMercuryInstrument.FurnacePositionState == MercuryFurnacePositionState.Open);
-            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["IsMoving"] = (object) (theMercuryInstrument.FurnacePositionState == MercuryFurnacePositionState.Undefined);
-            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["MotionState"] = (object) theMercuryInstrument.FurnaceMotionState.ToString();
+            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["IsOpen"] = theMercuryInstrument.FurnacePositionState == MercuryFurnacePositionState.Open;
+            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["IsMoving"] = theMercuryInstrument.FurnacePositionState == MercuryFurnacePositionState.Undefined;
+            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["MotionState"] = theMercuryInstrument.FurnaceMotionState.ToString();
           }
           else if (request.Info != null && request.Info.ContainsKey("FURNACE_POSITION"))
           {
@@ -1141,32 +1141,32 @@ namespace CalroVex.InstrumentTriosMercuryTGA
         switch (request.Command)
         {
           case "TARE_PAN":
-            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) commandProxy.StartTarePan((int) ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["PAN_NUMBER"]);
+            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = commandProxy.StartTarePan((int) ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["PAN_NUMBER"]);
             break;
           case "TARE_STATE":
-            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) (commandProxy.GetTareState() != MercuryTareState.InProgress);
+            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = commandProxy.GetTareState() != MercuryTareState.InProgress;
             break;
           case "GET_PRE_WEIGH_PANS":
             List<Dictionary<string, object>> rows;
-            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) commandProxy.TryGetPreWeighPanRows(out rows);
-            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["PREWEIGH_ITEMS"] = (object) rows ?? (object) new List<Dictionary<string, object>>();
+            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = commandProxy.TryGetPreWeighPanRows(out rows);
+            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["PREWEIGH_ITEMS"] = rows ?? new List<Dictionary<string, object>>();
             break;
           case "GET_TARE_PANS":
             List<int> panLocations;
-            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) commandProxy.TryGetTaredPanLocations(out panLocations);
-            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["PAN_LOCATIONS"] = (object) panLocations ?? (object) new List<int>();
+            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = commandProxy.TryGetTaredPanLocations(out panLocations);
+            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["PAN_LOCATIONS"] = panLocations ?? new List<int>();
             break;
           case "PREWEIGH":
-            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) commandProxy.StartPreWeighPan((int) ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["PAN_NUMBER"]);
+            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = commandProxy.StartPreWeighPan((int) ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["PAN_NUMBER"]);
             break;
           case "PREWEIGH_STATE":
-            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) (commandProxy.GetPreWeightState() != PreWeightState.PreWgtInProgress);
+            ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = commandProxy.GetPreWeightState() != PreWeightState.PreWgtInProgress;
             break;
           case "START_PRE_WEIGH_PANS":
             if (!this.TryRejectAutosamplerCommandIfInMotion(request))
             {
               List<int> preWeighLocations = ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["PAN_LOCATIONS"] as List<int> ?? new List<int>();
-              ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) commandProxy.StartPreWeighForPanLocations((IReadOnlyList<int>) preWeighLocations);
+              ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = commandProxy.StartPreWeighForPanLocations((IReadOnlyList<int>) preWeighLocations);
               break;
             }
             break;
@@ -1191,10 +1191,10 @@ namespace CalroVex.InstrumentTriosMercuryTGA
                   {
                   }
                 }));
-                ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) true;
+                ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = true;
                 break;
               }
-              ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) commandProxy.StartTareForPanLocations((IReadOnlyList<int>) tgaTareLocations);
+              ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = commandProxy.StartTareForPanLocations((IReadOnlyList<int>) tgaTareLocations);
               break;
             }
             break;
@@ -1218,10 +1218,10 @@ namespace CalroVex.InstrumentTriosMercuryTGA
                   {
                   }
                 }));
-                ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) true;
+                ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = true;
                 break;
               }
-              ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) transducer.TareSinglePan(pan);
+              ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = transducer.TareSinglePan(pan);
               break;
             }
             break;
@@ -1269,12 +1269,12 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       IMercuryAutoSampler autoSampler = this.TheMercuryInstrument?.AutoSampler;
       if (autoSampler == null || !autoSampler.IsAvailable)
       {
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "FEATURE_NOT_SUPPORTED";
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = (object) "Autosampler not available";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "FEATURE_NOT_SUPPORTED";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = "Autosampler not available";
         return true;
       }
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ArmPosition"] = (object) autoSampler.SampleReturnLocation.ToString();
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["IsMoving"] = (object) autoSampler.IsInMotion;
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ArmPosition"] = autoSampler.SampleReturnLocation.ToString();
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["IsMoving"] = autoSampler.IsInMotion;
       return true;
     }
 
@@ -1283,8 +1283,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       IMercuryAutoSampler autoSampler = this.TheMercuryInstrument?.AutoSampler;
       if (autoSampler == null || !autoSampler.IsAvailable)
       {
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "FEATURE_NOT_SUPPORTED";
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = (object) "Autosampler not available";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "FEATURE_NOT_SUPPORTED";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = "Autosampler not available";
         return true;
       }
       if (this.TryRejectAutosamplerCommandIfInMotion(request))
@@ -1292,7 +1292,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       if (TriosMercuryTgaInstrument.TryGetThermalRestMotionAsync(request))
       {
         autoSampler.Reset((Action<bool>) (_ => { }));
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) true;
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = true;
         return true;
       }
       bool resetDone = false;
@@ -1307,7 +1307,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       // Waits at most 30 seconds; on timeout the reply reports SUCCESS false even if the reset
       // later succeeds, since resetDone stays false until the callback runs.
       bool resetSignalled = resetEvent.WaitOne(TimeSpan.FromSeconds(30.0));
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = (object) System.Threading.Volatile.Read(ref resetDone);
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["SUCCESS"] = System.Threading.Volatile.Read(ref resetDone);
       // After a timeout the callback may still set the event later, so it is released only once signalled.
       if (resetSignalled)
         resetEvent.Dispose();
@@ -1334,8 +1334,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       }));
       if (!inMotion)
         return false;
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "AUTOSAMPLER_IN_MOTION";
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = (object) "Autosampler is currently in motion";
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "AUTOSAMPLER_IN_MOTION";
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = "Autosampler is currently in motion";
       return true;
     }
 
@@ -1351,8 +1351,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       CalroVex.Utils.MainApp.App.InvokeForUI((Delegate) new Action(() => moving = pcu.FurnacePositionState == MercuryFurnacePositionState.Undefined));
       if (!moving)
         return false;
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "FURNACE_IN_MOTION";
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = (object) "Furnace is currently in motion";
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "FURNACE_IN_MOTION";
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = "Furnace is currently in motion";
       return true;
     }
 
@@ -1385,17 +1385,17 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       IMercuryGDM gdm = this.TheMercuryInstrument?.GDM;
       if (gdm == null)
       {
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "FEATURE_NOT_SUPPORTED";
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = (object) "Gas delivery module not available";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "FEATURE_NOT_SUPPORTED";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = "Gas delivery module not available";
         return true;
       }
       switch (request.Command)
       {
         case "GET_GAS_STATUS":
-          ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Gas1Type"] = (object) gdm.Gas1Type.ToString();
-          ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Gas2Type"] = (object) gdm.Gas2Type.ToString();
-          ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["FlowRateMlPerMin"] = (object) (double) gdm.SampleFlowRateReading;
-          ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ActiveGas"] = (object) FormatTgaActivePurgeGasLabel(gdm);
+          ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Gas1Type"] = gdm.Gas1Type.ToString();
+          ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Gas2Type"] = gdm.Gas2Type.ToString();
+          ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["FlowRateMlPerMin"] = (double) gdm.SampleFlowRateReading;
+          ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ActiveGas"] = FormatTgaActivePurgeGasLabel(gdm);
           break;
         case "SELECT_GAS":
           ApplyTgaRestSelectGasToBalanceGdm(request, gdm);
@@ -1411,13 +1411,13 @@ namespace CalroVex.InstrumentTriosMercuryTGA
             }
             catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException)
             {
-              ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "INVALID_PARAMETER";
+              ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "INVALID_PARAMETER";
               break;
             }
             gdm.SampleFlowRateSetting = rate;
             break;
           }
-          ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "INVALID_PARAMETER";
+          ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "INVALID_PARAMETER";
           break;
         default:
           return false;
@@ -1445,8 +1445,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA
     {
       if (!((System.Collections.Generic.Dictionary<string, object>) request.InfoEx).TryGetValue("Gas", out object obj) || !(obj is string str) || string.IsNullOrWhiteSpace(str))
       {
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "INVALID_PARAMETER";
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = (object) "gas is required (Gas1, Gas2, or Auxiliary)";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "INVALID_PARAMETER";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = "gas is required (Gas1, Gas2, or Auxiliary)";
       }
       else
       {
@@ -1462,8 +1462,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA
           nullable = new MercurySampleGasInputState?(MercurySampleGasInputState.AuxiliaryInput);
         if (!nullable.HasValue)
         {
-          ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "INVALID_PARAMETER";
-          ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = (object) ("Unknown gas index: " + trimmed + ". Use Gas1, Gas2, or Auxiliary.");
+          ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "INVALID_PARAMETER";
+          ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = "Unknown gas index: " + trimmed + ". Use Gas1, Gas2, or Auxiliary.";
         }
         else
           gdm.SampleGasInputState = nullable.Value;
@@ -1524,7 +1524,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       TriosMercuryTgaInstrument.EnsureTgaInfoEx(request);
       if (!((System.Collections.Generic.Dictionary<string, object>) request.InfoEx).TryGetValue("ExperimentId", out object obj) || !(obj is string experimentIdText) || string.IsNullOrEmpty(experimentIdText) || !System.Guid.TryParse(experimentIdText, out experimentId))
       {
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "INVALID_PARAMETER";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "INVALID_PARAMETER";
         return false;
       }
       return true;
@@ -1589,14 +1589,14 @@ namespace CalroVex.InstrumentTriosMercuryTGA
           ITest itest = tests[index];
           experiments.Add(new System.Collections.Generic.Dictionary<string, object>((IEqualityComparer<string>) StringComparer.OrdinalIgnoreCase)
           {
-            ["ExperimentId"] = (object) itest.RestExperimentId.ToString(),
-            ["Position"] = (object) (index + 1),
-            ["Status"] = (object) MercuryTestStatusOpenApiMapper.ToThermalQueueApiString(itest.Status),
-            ["Name"] = (object) (itest.ProcedureName ?? itest.SampleName ?? string.Empty)
+            ["ExperimentId"] = itest.RestExperimentId.ToString(),
+            ["Position"] = index + 1,
+            ["Status"] = MercuryTestStatusOpenApiMapper.ToThermalQueueApiString(itest.Status),
+            ["Name"] = itest.ProcedureName ?? itest.SampleName ?? string.Empty
           });
           // PanNumber is left out for tests with no pan assigned (0).
           if (itest.SamplePanNumber != 0)
-            experiments[index]["PanNumber"] = (object) itest.SamplePanNumber;
+            experiments[index]["PanNumber"] = itest.SamplePanNumber;
         }
         // IsRunning follows the execution service, while the index follows test status, so the two
         // can briefly disagree.
@@ -1604,9 +1604,9 @@ namespace CalroVex.InstrumentTriosMercuryTGA
         ITest runningTest = tests.FirstOrDefault<ITest>((Func<ITest, bool>) (t => t.Status == MercuryTestStatus.Running));
         currentExperimentIndex = runningTest != null ? tests.IndexOf(runningTest) : -1;
       }));
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Experiments"] = (object) experiments ?? (object) new List<Dictionary<string, object>>();
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["IsRunning"] = (object) isRunning;
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["CurrentExperimentIndex"] = (object) currentExperimentIndex;
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Experiments"] = experiments ?? new List<Dictionary<string, object>>();
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["IsRunning"] = isRunning;
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["CurrentExperimentIndex"] = currentExperimentIndex;
       return true;
     }
 
@@ -1678,13 +1678,13 @@ namespace CalroVex.InstrumentTriosMercuryTGA
           }
         }
       }));
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["AddedExperimentIds"] = (object) addedIds;
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Count"] = (object) addedIds.Count;
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["AddedExperimentIds"] = addedIds;
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Count"] = addedIds.Count;
       if (errorCode != null)
       {
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) errorCode;
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = errorCode;
         if (!string.IsNullOrEmpty(errorMessage))
-          ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = (object) errorMessage;
+          ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = errorMessage;
       }
       return true;
     }
@@ -1740,7 +1740,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
         }
       }));
       if (errorCode != null)
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) errorCode;
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = errorCode;
       return true;
     }
 
@@ -1801,7 +1801,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
         }
       }));
       if (errorCode != null)
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) errorCode;
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = errorCode;
       return true;
     }
 
@@ -1849,7 +1849,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
         }
       }));
       if (errorCode != null)
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) errorCode;
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = errorCode;
       return true;
     }
 
@@ -1864,7 +1864,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       FilterType filteredTests = !string.Equals(queueType, "design", StringComparison.OrdinalIgnoreCase) ? FilterType.ALL_QUEUED_TESTS : FilterType.ALL_DESIGN_TESTS;
       CalroVex.Utils.MainApp.App.InvokeForUI((Delegate) new Action(() =>
       {
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Count"] = (object) testService.GetListFilteredTests(filteredTests).Count;
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Count"] = testService.GetListFilteredTests(filteredTests).Count;
         ThermalRestQueueStatusTiming.PopulateRunningExperimentInfo(executionService, testService, (IDictionary<string, object>) (System.Collections.Generic.Dictionary<string, object>) request.InfoEx);
         ThermalRestQueueStatusTiming.PopulateInfoEx(executionService, (IDictionary<string, object>) (System.Collections.Generic.Dictionary<string, object>) request.InfoEx);
       }));
@@ -1876,25 +1876,25 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       TriosMercuryTgaInstrument.EnsureTgaInfoEx(request);
       if (!((System.Collections.Generic.Dictionary<string, object>) request.InfoEx).TryGetValue("SequenceId", out object obj))
       {
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "INVALID_PARAMETER";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "INVALID_PARAMETER";
         return true;
       }
       string path1 = obj as string;
       if (string.IsNullOrEmpty(path1))
       {
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "SEQUENCE_NOT_FOUND";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "SEQUENCE_NOT_FOUND";
         return true;
       }
       string resolvedPath;
       if (!TriosMercuryTgaInstrument.IsPathSafeForTgaSequenceLoad(path1, out resolvedPath))
       {
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "INVALID_PARAMETER";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "INVALID_PARAMETER";
         return true;
       }
       // The existence check uses the resolved path, the same one handed to the loader.
       if (!File.Exists(resolvedPath))
       {
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "SEQUENCE_NOT_FOUND";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "SEQUENCE_NOT_FOUND";
         return true;
       }
       string info;
@@ -1925,22 +1925,22 @@ namespace CalroVex.InstrumentTriosMercuryTGA
             if (!string.IsNullOrWhiteSpace(itest.IsValidInfo))
               errors.Add(new System.Collections.Generic.Dictionary<string, object>()
               {
-                ["Code"] = (object) "VALIDATION_ERROR",
-                ["Message"] = (object) itest.IsValidInfo,
-                ["Path"] = (object) ""
+                ["Code"] = "VALIDATION_ERROR",
+                ["Message"] = itest.IsValidInfo,
+                ["Path"] = ""
               });
             invalid.Add(new System.Collections.Generic.Dictionary<string, object>()
             {
-              ["ExperimentId"] = (object) itest.RestExperimentId.ToString(),
-              ["Valid"] = (object) false,
-              ["Errors"] = (object) errors,
-              ["Warnings"] = (object) new List<Dictionary<string, object>>()
+              ["ExperimentId"] = itest.RestExperimentId.ToString(),
+              ["Valid"] = false,
+              ["Errors"] = errors,
+              ["Warnings"] = new List<Dictionary<string, object>>()
             });
           }
         }
       }));
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Valid"] = (object) overallValid;
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["InvalidExperiments"] = (object) invalid;
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Valid"] = overallValid;
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["InvalidExperiments"] = invalid;
       return true;
     }
 
@@ -1985,20 +1985,20 @@ namespace CalroVex.InstrumentTriosMercuryTGA
           return;
         errors.Add(new System.Collections.Generic.Dictionary<string, object>()
         {
-          ["Code"] = (object) "VALIDATION_ERROR",
-          ["Message"] = (object) match.IsValidInfo,
-          ["Path"] = (object) ""
+          ["Code"] = "VALIDATION_ERROR",
+          ["Message"] = match.IsValidInfo,
+          ["Path"] = ""
         });
       }));
       if (!found)
       {
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "EXPERIMENT_NOT_FOUND";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "EXPERIMENT_NOT_FOUND";
       }
       else
       {
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Valid"] = (object) valid;
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Errors"] = (object) errors;
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Warnings"] = (object) warnings;
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Valid"] = valid;
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Errors"] = errors;
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Warnings"] = warnings;
       }
       return true;
     }
@@ -2008,8 +2008,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       TriosMercuryTgaInstrument.EnsureTgaInfoEx(request);
       if (!((System.Collections.Generic.Dictionary<string, object>) request.InfoEx).TryGetValue("DefinitionItem", out object obj) || !(obj is System.Collections.Generic.Dictionary<string, object> defDict))
       {
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "INVALID_PARAMETER";
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = (object) "DefinitionItem is required";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "INVALID_PARAMETER";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = "DefinitionItem is required";
         return true;
       }
       string info;
@@ -2030,14 +2030,14 @@ namespace CalroVex.InstrumentTriosMercuryTGA
           return;
         errors.Add(new System.Collections.Generic.Dictionary<string, object>()
         {
-          ["Code"] = (object) "VALIDATION_ERROR",
-          ["Message"] = (object) test.IsValidInfo,
-          ["Path"] = (object) ""
+          ["Code"] = "VALIDATION_ERROR",
+          ["Message"] = test.IsValidInfo,
+          ["Path"] = ""
         });
       }));
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Valid"] = (object) valid;
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Errors"] = (object) errors;
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Warnings"] = (object) warnings;
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Valid"] = valid;
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Errors"] = errors;
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Warnings"] = warnings;
       return true;
     }
 
@@ -2085,29 +2085,29 @@ namespace CalroVex.InstrumentTriosMercuryTGA
         return (System.Collections.Generic.Dictionary<string, object>) null;
       System.Collections.Generic.Dictionary<string, object> expectedData = new System.Collections.Generic.Dictionary<string, object>((IEqualityComparer<string>) StringComparer.OrdinalIgnoreCase)
       {
-        ["ExperimentId"] = (object) test.RestExperimentId.ToString(),
-        ["Name"] = (object) (test.ProcedureName ?? test.SampleName ?? ""),
-        ["Status"] = (object) MercuryTestStatusOpenApiMapper.ToThermalQueueApiString(test.Status),
+        ["ExperimentId"] = test.RestExperimentId.ToString(),
+        ["Name"] = test.ProcedureName ?? test.SampleName ?? "",
+        ["Status"] = MercuryTestStatusOpenApiMapper.ToThermalQueueApiString(test.Status),
         ["Position"] = zeroBasedPosition >= 0 ? (object) (zeroBasedPosition + 1) : (object) null
       };
       System.Collections.Generic.Dictionary<string, object> expServiceShape = new System.Collections.Generic.Dictionary<string, object>((IEqualityComparer<string>) StringComparer.OrdinalIgnoreCase)
       {
-        ["sampleName"] = (object) (test.SampleName ?? string.Empty),
-        ["operator"] = (object) (test.Operator ?? string.Empty),
-        ["project"] = (object) (test.Project ?? string.Empty),
-        ["notes"] = (object) (test.Comments ?? string.Empty)
+        ["sampleName"] = test.SampleName ?? string.Empty,
+        ["operator"] = test.Operator ?? string.Empty,
+        ["project"] = test.Project ?? string.Empty,
+        ["notes"] = test.Comments ?? string.Empty
       };
-      expServiceShape["samplePan"] = (object) CalroVex.MercuryCommonTestService.Model.RestApiThermalExperimentDetailHelper.BuildSamplePanDict(test.SamplePan, test.SamplePanNumber);
-      expectedData["sampleInfo"] = (object) expServiceShape;
+      expServiceShape["samplePan"] = CalroVex.MercuryCommonTestService.Model.RestApiThermalExperimentDetailHelper.BuildSamplePanDict(test.SamplePan, test.SamplePanNumber);
+      expectedData["sampleInfo"] = expServiceShape;
       System.Collections.Generic.Dictionary<string, object> detailDict = CalroVex.MercuryCommonTestService.Model.RestApiThermalExperimentDetailHelper.BuildFilePathsDict(test);
       if (detailDict != null)
-        expectedData["filePaths"] = (object) detailDict;
+        expectedData["filePaths"] = detailDict;
       List<System.Collections.Generic.Dictionary<string, object>> segments = CalroVex.MercuryCommonTestService.Model.RestApiThermalExperimentDetailHelper.BuildProcedureSegmentsForRestApi(test.Procedure);
-      expectedData["procedure"] = (object) new System.Collections.Generic.Dictionary<string, object>((IEqualityComparer<string>) StringComparer.OrdinalIgnoreCase)
+      expectedData["procedure"] = new System.Collections.Generic.Dictionary<string, object>((IEqualityComparer<string>) StringComparer.OrdinalIgnoreCase)
       {
-        ["procedureName"] = (object) (test.ProcedureName ?? string.Empty),
-        ["testType"] = (object) test.TestType.ToString(),
-        ["segments"] = (object) segments
+        ["procedureName"] = test.ProcedureName ?? string.Empty,
+        ["testType"] = test.TestType.ToString(),
+        ["segments"] = segments
       };
       return expectedData;
     }
@@ -2151,9 +2151,9 @@ namespace CalroVex.InstrumentTriosMercuryTGA
         responseData = TriosMercuryTgaInstrument.BuildTgaExperimentDetailDict(experiment, position);
       }));
       if (responseData != null)
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Data"] = (object) responseData;
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Data"] = responseData;
       else
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "EXPERIMENT_NOT_FOUND";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "EXPERIMENT_NOT_FOUND";
       return true;
     }
 
@@ -2162,8 +2162,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       TriosMercuryTgaInstrument.EnsureTgaInfoEx(request);
       if (!((System.Collections.Generic.Dictionary<string, object>) request.InfoEx).TryGetValue("NewExperiments", out object obj) || !(obj is System.Collections.IEnumerable newExperiments))
       {
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) "INVALID_PARAMETER";
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = (object) "NewExperiments list is required";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = "INVALID_PARAMETER";
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorMessage"] = "NewExperiments list is required";
         return true;
       }
       string info;
@@ -2186,8 +2186,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA
           }
         }
       }));
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["AddedExperimentIds"] = (object) addedIds;
-      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Count"] = (object) addedIds.Count;
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["AddedExperimentIds"] = addedIds;
+      ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["Count"] = addedIds.Count;
       return true;
     }
 
@@ -2239,7 +2239,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA
         }
       }));
       if (errorCode != null)
-        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = (object) errorCode;
+        ((System.Collections.Generic.Dictionary<string, object>) request.InfoEx)["ErrorCode"] = errorCode;
       return true;
     }
 
@@ -2443,8 +2443,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA
           if (preWeighPan.Available)
             rows.Add(new Dictionary<string, object>()
             {
-              ["panLocation"] = (object) preWeighPan.TrayNumber,
-              ["massMg"] = (object) preWeighPan.MeasuredWeightMg
+              ["panLocation"] = preWeighPan.TrayNumber,
+              ["massMg"] = preWeighPan.MeasuredWeightMg
             });
         }
         return true;
