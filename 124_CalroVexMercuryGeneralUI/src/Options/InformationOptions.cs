@@ -425,17 +425,17 @@ namespace CalroVex.Mercury.GeneralUI.Options
         private string BuildVersionString()
         {
             StringBuilder stringBuilder = new StringBuilder();
-            string str1 = CalroVex.ThermalResources.Properties.Resources.VersionTableEntry.Replace("\\n", "\n").Replace("\\t", "\t");
+            string rowTemplate = CalroVex.ThermalResources.Properties.Resources.VersionTableEntry.Replace("\\n", "\n").Replace("\\t", "\t");
             foreach (ListViewItem listViewItem in this.swList.Items)
             {
                 string version = string.IsNullOrWhiteSpace(listViewItem.SubItems[1].Text) ? "1.0" : listViewItem.SubItems[1].Text;
-                string str2 = string.Format(str1, (object)listViewItem.Text, (object)version, (object)(listViewItem.SubItems.Count < 3 ? "" : listViewItem.SubItems[2].Text)) + "\n";
+                string row = string.Format(rowTemplate, listViewItem.Text, version, listViewItem.SubItems.Count < 3 ? "" : listViewItem.SubItems[2].Text) + "\n";
                 // When there is no bootloader text, the line is cut right after the version. For
                 // example, "Cortex\t2.3\t" plus a line break becomes "Cortex\t2.3" plus a line
                 // break, so no trailing empty column is printed.
                 if (listViewItem.SubItems.Count < 3 || listViewItem.SubItems.Count > 2 && string.IsNullOrWhiteSpace(listViewItem.SubItems[2].Text))
-                    str2 = str2.Substring(0, str2.IndexOf(version, StringComparison.Ordinal) + version.Length) + "\n";
-                stringBuilder.Append(str2);
+                    row = row.Substring(0, row.IndexOf(version, StringComparison.Ordinal) + version.Length) + "\n";
+                stringBuilder.Append(row);
             }
             return stringBuilder.ToString();
         }
@@ -447,17 +447,17 @@ namespace CalroVex.Mercury.GeneralUI.Options
                 // Fill the template placeholders in turn. The software table goes between <TABLE>
                 // marker lines, which pd_PrintPage uses to switch between table layout and plain
                 // text.
-                string str1 = CalroVex.ThermalResources.Properties.Resources.PrintInformationTemplate.Replace("\\n", "\n").Replace("\\t", "\t").Replace("<TRIOSVERSION>", TRIOSVersionNumber.ToString());
+                string template = CalroVex.ThermalResources.Properties.Resources.PrintInformationTemplate.Replace("\\n", "\n").Replace("\\t", "\t").Replace("<TRIOSVERSION>", TRIOSVersionNumber.ToString());
                 // "None" is printed when the application does not expose keyed options.
-                string str2 = "None";
+                string keyedOptions = "None";
                 if (MainApp.App is IKeyedOptionsApp app)
-                    str2 = app.GetKeyedOptionsString();
-                string oldValue1 = str1.Replace("<TRIOSKEYS>", str2).Replace("<STATICORDHCP>", this.radioButton1.Checked ? CalroVex.ThermalResources.Properties.Resources.OptionInformation_OnPrintClick_Static_IP : "DHCP");
+                    keyedOptions = app.GetKeyedOptionsString();
+                string templateWithOptions = template.Replace("<TRIOSKEYS>", keyedOptions).Replace("<STATICORDHCP>", this.radioButton1.Checked ? CalroVex.ThermalResources.Properties.Resources.OptionInformation_OnPrintClick_Static_IP : "DHCP");
                 string newValue = "Unknown";
-                string oldValue2 = oldValue1.Replace("<GATEWAYSUBNET>", newValue).Replace("<DATE>", DateTime.Now.ToShortDateString()).Replace("<SERIALNUMBER>", this.editSerialNumber.Text).Replace("<IPADDRESS>", this.IpBox.Text).Replace("<INSTRUMENTNAME>", this.editInstrumentName.Text).Replace("<LOCATION>", this.editInstrumentLocation.Text).Replace("<INSTRUMENTSOFTWARETABLE>", "<TABLE>\n" + this.BuildVersionString() + "\n<TABLE/>");
+                string filledTemplate = templateWithOptions.Replace("<GATEWAYSUBNET>", newValue).Replace("<DATE>", DateTime.Now.ToShortDateString()).Replace("<SERIALNUMBER>", this.editSerialNumber.Text).Replace("<IPADDRESS>", this.IpBox.Text).Replace("<INSTRUMENTNAME>", this.editInstrumentName.Text).Replace("<LOCATION>", this.editInstrumentLocation.Text).Replace("<INSTRUMENTSOFTWARETABLE>", "<TABLE>\n" + this.BuildVersionString() + "\n<TABLE/>");
                 // One reader serves every page. Each PrintPage call continues where the previous
                 // page stopped, and the finally block closes the reader once Print returns.
-                this._streamToPrint = new StringReader(oldValue2);
+                this._streamToPrint = new StringReader(filledTemplate);
                 try
                 {
                     PrintDocument printDoc = new PrintDocument();
@@ -494,49 +494,49 @@ namespace CalroVex.Mercury.GeneralUI.Options
         /// </summary>
         private void pd_PrintPage(object sender, PrintPageEventArgs ev)
         {
-            int val4 = 0;
+            int lineCount = 0;
             float left = (float)ev.MarginBounds.Left;
-            float val1 = (float)ev.MarginBounds.Top;
+            float top = (float)ev.MarginBounds.Top;
             string s = (string)null;
-            float val3 = (float)ev.MarginBounds.Height / this._printFont.GetHeight(ev.Graphics);
-            bool flag2 = false;
-            bool flag3 = false;
-            SolidBrush solidBrush1 = new SolidBrush(Color.Yellow);
-            while ((double)val4 < (double)val3 && (s = this._streamToPrint.ReadLine()) != null)
+            float linesPerPage = (float)ev.MarginBounds.Height / this._printFont.GetHeight(ev.Graphics);
+            bool inTable = false;
+            bool shadeRow = false;
+            SolidBrush bandBrush = new SolidBrush(Color.Yellow);
+            while ((double)lineCount < (double)linesPerPage && (s = this._streamToPrint.ReadLine()) != null)
             {
-                float num1 = val1 + (float)val4 * this._printFont.GetHeight(ev.Graphics);
+                float lineTop = top + (float)lineCount * this._printFont.GetHeight(ev.Graphics);
                 // The marker lines toggle table mode and do not use up a print line.
                 if (s.ToLower() == "<table>" || s.ToLower() == "<table/>")
                 {
-                    flag2 = !flag2;
+                    inTable = !inTable;
                 }
                 else
                 {
-                    if (flag2)
+                    if (inTable)
                     {
                         // Table rows alternate, and every second row gets a yellow band 600 units
                         // wide behind it.
-                        if (flag3)
-                            ev.Graphics.FillRectangle((Brush)solidBrush1, left, num1 - 1f, 600f, (float)(this._printFont.Height + 2));
-                        flag3 = !flag3;
+                        if (shadeRow)
+                            ev.Graphics.FillRectangle((Brush)bandBrush, left, lineTop - 1f, 600f, (float)(this._printFont.Height + 2));
+                        shadeRow = !shadeRow;
                         // Table cells are split on tabs and placed at fixed 60-unit steps from the
                         // left margin.
                         string[] strArray = s.Split(new char[1] { '\t' });
-                        float num2 = left;
-                        foreach (string s1 in strArray)
+                        float cellLeft = left;
+                        foreach (string cell in strArray)
                         {
-                            ev.Graphics.DrawString(s1, this._printFont, (Brush)Brushes.Black, num2, num1, new StringFormat());
-                            num2 += 60f;
+                            ev.Graphics.DrawString(cell, this._printFont, (Brush)Brushes.Black, cellLeft, lineTop, new StringFormat());
+                            cellLeft += 60f;
                         }
                     }
                     else
                     {
-                        ev.Graphics.DrawString(s, this._printFont, (Brush)Brushes.Black, left, num1, new StringFormat());
+                        ev.Graphics.DrawString(s, this._printFont, (Brush)Brushes.Black, left, lineTop, new StringFormat());
                     }
-                    ++val4;
+                    ++lineCount;
                 }
             }
-            solidBrush1.Dispose();
+            bandBrush.Dispose();
             // Another page is requested whenever the loop stopped on the line limit rather than at
             // the end of the text.
             ev.HasMorePages = s != null;
@@ -788,37 +788,37 @@ namespace CalroVex.Mercury.GeneralUI.Options
             this.optionsPanel1.Controls.Add((Control)this.buttonUpgrade);
             this.optionsPanel1.Controls.Add((Control)this.LabelSoftwareUpdateState);
             this.optionsPanel1.Controls.Add((Control)this.buttonRefresh);
-            componentResourceManager.ApplyResources((object)this.optionsPanel1, "optionsPanel1");
+            componentResourceManager.ApplyResources(this.optionsPanel1, "optionsPanel1");
             this.optionsPanel1.Name = "optionsPanel1";
-            componentResourceManager.ApplyResources((object)this.optionsBorderBox1, "optionsBorderBox1");
+            componentResourceManager.ApplyResources(this.optionsBorderBox1, "optionsBorderBox1");
             this.optionsBorderBox1.BackColor = SystemColors.Window;
             this.optionsBorderBox1.Name = "optionsBorderBox1";
             this.optionsBorderBox1.TabStop = false;
             this.swList.Columns.AddRange(new ColumnHeader[3]
             {       this.columnHeader1,       this.columnHeader2,       this.columnHeader3    });
             this.swList.HideSelection = false;
-            componentResourceManager.ApplyResources((object)this.swList, "swList");
+            componentResourceManager.ApplyResources(this.swList, "swList");
             this.swList.Name = "swList";
             this.swList.SmallImageList = this.imageList1;
             this.swList.TabStop = false;
             this.swList.UseCompatibleStateImageBehavior = false;
             this.swList.View = View.Details;
-            componentResourceManager.ApplyResources((object)this.columnHeader1, "columnHeader1");
-            componentResourceManager.ApplyResources((object)this.columnHeader2, "columnHeader2");
-            componentResourceManager.ApplyResources((object)this.columnHeader3, "columnHeader3");
+            componentResourceManager.ApplyResources(this.columnHeader1, "columnHeader1");
+            componentResourceManager.ApplyResources(this.columnHeader2, "columnHeader2");
+            componentResourceManager.ApplyResources(this.columnHeader3, "columnHeader3");
             this.imageList1.ImageStream = (ImageListStreamer)componentResourceManager.GetObject("imageList1.ImageStream");
             this.imageList1.TransparentColor = Color.Transparent;
             this.imageList1.Images.SetKeyName(0, "node_delete.png");
             this.imageList1.Images.SetKeyName(1, "node.png");
-            componentResourceManager.ApplyResources((object)this.optionsBorderBox2, "optionsBorderBox2");
+            componentResourceManager.ApplyResources(this.optionsBorderBox2, "optionsBorderBox2");
             this.optionsBorderBox2.BackColor = SystemColors.Window;
             this.optionsBorderBox2.Name = "optionsBorderBox2";
             this.optionsBorderBox2.TabStop = false;
-            componentResourceManager.ApplyResources((object)this.button1, "button1");
+            componentResourceManager.ApplyResources(this.button1, "button1");
             this.button1.Name = "button1";
             this.button1.UseVisualStyleBackColor = true;
             this.button1.Click += new EventHandler(this.OnPrintClick);
-            componentResourceManager.ApplyResources((object)this.licensingLabel, "licensingLabel");
+            componentResourceManager.ApplyResources(this.licensingLabel, "licensingLabel");
             this.licensingLabel.Controls.Add((Control)this.flowLayoutPanel2, 1, 5);
             this.licensingLabel.Controls.Add((Control)this.tableLayoutPanel1, 1, 6);
             this.licensingLabel.Controls.Add((Control)this.label5, 0, 0);
@@ -834,80 +834,80 @@ namespace CalroVex.Mercury.GeneralUI.Options
             this.licensingLabel.Controls.Add((Control)this.label6, 0, 5);
             this.licensingLabel.Name = "licensingLabel";
             this.licensingLabel.TabStop = true;
-            componentResourceManager.ApplyResources((object)this.flowLayoutPanel2, "flowLayoutPanel2");
+            componentResourceManager.ApplyResources(this.flowLayoutPanel2, "flowLayoutPanel2");
             this.flowLayoutPanel2.Controls.Add((Control)this.modulationLabel);
             this.flowLayoutPanel2.Controls.Add((Control)this.hiResLabel);
             this.flowLayoutPanel2.Controls.Add((Control)this.noneLabel);
             this.flowLayoutPanel2.Controls.Add((Control)this.label7);
             this.flowLayoutPanel2.Name = "flowLayoutPanel2";
-            componentResourceManager.ApplyResources((object)this.modulationLabel, "modulationLabel");
+            componentResourceManager.ApplyResources(this.modulationLabel, "modulationLabel");
             this.modulationLabel.Name = "modulationLabel";
-            componentResourceManager.ApplyResources((object)this.hiResLabel, "hiResLabel");
+            componentResourceManager.ApplyResources(this.hiResLabel, "hiResLabel");
             this.hiResLabel.Name = "hiResLabel";
-            componentResourceManager.ApplyResources((object)this.noneLabel, "noneLabel");
+            componentResourceManager.ApplyResources(this.noneLabel, "noneLabel");
             this.noneLabel.Name = "noneLabel";
-            componentResourceManager.ApplyResources((object)this.label7, "label7");
+            componentResourceManager.ApplyResources(this.label7, "label7");
             this.label7.Name = "label7";
-            componentResourceManager.ApplyResources((object)this.tableLayoutPanel1, "tableLayoutPanel1");
+            componentResourceManager.ApplyResources(this.tableLayoutPanel1, "tableLayoutPanel1");
             this.licensingLabel.SetColumnSpan((Control)this.tableLayoutPanel1, 2);
             this.tableLayoutPanel1.Controls.Add((Control)this.requestLicenseButton, 0, 0);
             this.tableLayoutPanel1.Controls.Add((Control)this.loadLicenseFile, 1, 0);
             this.tableLayoutPanel1.Name = "tableLayoutPanel1";
-            componentResourceManager.ApplyResources((object)this.requestLicenseButton, "requestLicenseButton");
+            componentResourceManager.ApplyResources(this.requestLicenseButton, "requestLicenseButton");
             this.requestLicenseButton.Name = "requestLicenseButton";
             this.requestLicenseButton.UseVisualStyleBackColor = true;
             this.requestLicenseButton.Click += new EventHandler(this.requestLicenseButton_Click);
-            componentResourceManager.ApplyResources((object)this.loadLicenseFile, "loadLicenseFile");
+            componentResourceManager.ApplyResources(this.loadLicenseFile, "loadLicenseFile");
             this.loadLicenseFile.Name = "loadLicenseFile";
             this.loadLicenseFile.UseVisualStyleBackColor = true;
             this.loadLicenseFile.Click += new EventHandler(this.loadLicenseFile_Click);
-            componentResourceManager.ApplyResources((object)this.label5, "label5");
+            componentResourceManager.ApplyResources(this.label5, "label5");
             this.label5.Name = "label5";
-            componentResourceManager.ApplyResources((object)this.label4, "label4");
+            componentResourceManager.ApplyResources(this.label4, "label4");
             this.label4.Name = "label4";
-            componentResourceManager.ApplyResources((object)this.label1, "label1");
+            componentResourceManager.ApplyResources(this.label1, "label1");
             this.label1.Name = "label1";
-            componentResourceManager.ApplyResources((object)this.IpBox, "IpBox");
+            componentResourceManager.ApplyResources(this.IpBox, "IpBox");
             this.IpBox.Name = "IpBox";
             this.IpBox.ReadOnly = true;
             this.IpBox.TabStop = false;
-            componentResourceManager.ApplyResources((object)this.editSerialNumber, "editSerialNumber");
+            componentResourceManager.ApplyResources(this.editSerialNumber, "editSerialNumber");
             this.editSerialNumber.Name = "editSerialNumber";
             this.editSerialNumber.ReadOnly = true;
             this.editSerialNumber.TabStop = false;
-            componentResourceManager.ApplyResources((object)this.editInstrumentName, "editInstrumentName");
+            componentResourceManager.ApplyResources(this.editInstrumentName, "editInstrumentName");
             this.editInstrumentName.Name = "editInstrumentName";
-            componentResourceManager.ApplyResources((object)this.label3, "label3");
+            componentResourceManager.ApplyResources(this.label3, "label3");
             this.label3.Name = "label3";
-            componentResourceManager.ApplyResources((object)this.editInstrumentLocation, "editInstrumentLocation");
+            componentResourceManager.ApplyResources(this.editInstrumentLocation, "editInstrumentLocation");
             this.editInstrumentLocation.Name = "editInstrumentLocation";
-            componentResourceManager.ApplyResources((object)this.label2, "label2");
+            componentResourceManager.ApplyResources(this.label2, "label2");
             this.label2.Name = "label2";
-            componentResourceManager.ApplyResources((object)this.flowLayoutPanel1, "flowLayoutPanel1");
+            componentResourceManager.ApplyResources(this.flowLayoutPanel1, "flowLayoutPanel1");
             this.flowLayoutPanel1.Controls.Add((Control)this.radioButton1);
             this.flowLayoutPanel1.Controls.Add((Control)this.radioButton2);
             this.flowLayoutPanel1.Name = "flowLayoutPanel1";
-            componentResourceManager.ApplyResources((object)this.radioButton1, "radioButton1");
+            componentResourceManager.ApplyResources(this.radioButton1, "radioButton1");
             this.radioButton1.Checked = true;
             this.radioButton1.Name = "radioButton1";
             this.radioButton1.TabStop = true;
             this.radioButton1.UseVisualStyleBackColor = true;
-            componentResourceManager.ApplyResources((object)this.radioButton2, "radioButton2");
+            componentResourceManager.ApplyResources(this.radioButton2, "radioButton2");
             this.radioButton2.Name = "radioButton2";
             this.radioButton2.UseVisualStyleBackColor = true;
-            componentResourceManager.ApplyResources((object)this.label6, "label6");
+            componentResourceManager.ApplyResources(this.label6, "label6");
             this.label6.Name = "label6";
-            componentResourceManager.ApplyResources((object)this.buttonUpgrade, "buttonUpgrade");
+            componentResourceManager.ApplyResources(this.buttonUpgrade, "buttonUpgrade");
             this.buttonUpgrade.Name = "buttonUpgrade";
             this.buttonUpgrade.UseVisualStyleBackColor = true;
             this.buttonUpgrade.Click += new EventHandler(this.UpdateEmbedded);
-            componentResourceManager.ApplyResources((object)this.LabelSoftwareUpdateState, "LabelSoftwareUpdateState");
+            componentResourceManager.ApplyResources(this.LabelSoftwareUpdateState, "LabelSoftwareUpdateState");
             this.LabelSoftwareUpdateState.Name = "LabelSoftwareUpdateState";
-            componentResourceManager.ApplyResources((object)this.buttonRefresh, "buttonRefresh");
+            componentResourceManager.ApplyResources(this.buttonRefresh, "buttonRefresh");
             this.buttonRefresh.Name = "buttonRefresh";
             this.buttonRefresh.UseVisualStyleBackColor = true;
             this.buttonRefresh.Click += new EventHandler(this.buttonRefresh_Click);
-            componentResourceManager.ApplyResources((object)this, "$this");
+            componentResourceManager.ApplyResources(this, "$this");
             this.Controls.Add((Control)this.optionsPanel1);
             this.Name = "InformationOptions";
             this.optionsPanel1.ResumeLayout(false);
