@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercury
         {
             lock (this._key)
             {
-                CheckParameter.ForNull((object)item, null);
+                CheckParameter.ForNull(item, null);
                 // Stores a clone and replaces any earlier item with the same key. The null check
                 // runs inside the lock.
                 this._items[item.Key] = item.Clone() as ReceivedInstrumentItem;
@@ -41,7 +41,7 @@ namespace CalroVex.InstrumentMercury
         {
             lock (this._key)
             {
-                CheckParameter.ForNull((object)keys, null);
+                CheckParameter.ForNull(keys, null);
                 List<ReceivedInstrumentItem> instrumentItemList = new List<ReceivedInstrumentItem>();
                 foreach (string key in keys)
                     instrumentItemList.Add(this.Get(key));

@@ -560,8 +560,8 @@ namespace CalroVex.CommonComponents.Graph
 
         private bool TryLoadLegend(IGraphBaseObject graphObject, GraphPartsToStore partsAvailable)
         {
-            CheckParameter.ForNull((object)_graphObjects, "_graphLayout");
-            CheckParameter.ForNull((object)_legend, "_legend");
+            CheckParameter.ForNull(_graphObjects, "_graphLayout");
+            CheckParameter.ForNull(_legend, "_legend");
 
             lock (_key)
             {
@@ -624,7 +624,7 @@ namespace CalroVex.CommonComponents.Graph
 
         private bool TryLoadFooter(IGraphBaseObject graphObject, GraphPartsToStore partsAvailable)
         {
-            CheckParameter.ForNull((object)_graphObjects, "_graphLayout");
+            CheckParameter.ForNull(_graphObjects, "_graphLayout");
 
             lock (_key)
             {
@@ -650,7 +650,7 @@ namespace CalroVex.CommonComponents.Graph
 
         private bool TryLoadTitle(IGraphBaseObject graphObject, GraphPartsToStore partsAvailable)
         {
-            CheckParameter.ForNull((object)_graphObjects, "_graphLayout");
+            CheckParameter.ForNull(_graphObjects, "_graphLayout");
 
             lock (_key)
             {
@@ -678,8 +678,8 @@ namespace CalroVex.CommonComponents.Graph
 
         private bool TryLoadInformationText(IGraphBaseObject graphObject, GraphPartsToStore partsAvailable)
         {
-            CheckParameter.ForNull((object)_graphObjects, "_graphLayout");
-            CheckParameter.ForNull((object)_informationText, "_informationText");
+            CheckParameter.ForNull(_graphObjects, "_graphLayout");
+            CheckParameter.ForNull(_informationText, "_informationText");
 
             lock (_key)
             {
@@ -741,8 +741,8 @@ namespace CalroVex.CommonComponents.Graph
 
         private bool TryLoadInsetGraph(IGraphBaseObject graphObject)
         {
-            CheckParameter.ForNull((object)_graphObjects, "_graphLayout");
-            CheckParameter.ForNull((object)_insetGraphs, "_insetGraphs");
+            CheckParameter.ForNull(_graphObjects, "_graphLayout");
+            CheckParameter.ForNull(_insetGraphs, "_insetGraphs");
 
             lock (_key)
             {
@@ -764,7 +764,7 @@ namespace CalroVex.CommonComponents.Graph
 
         private bool TryLoadDrawingObject(IGraphBaseObject graphObject)
         {
-            CheckParameter.ForNull((object)_drawingObjects, "_graphLayout");
+            CheckParameter.ForNull(_drawingObjects, "_graphLayout");
 
             lock (_key)
             {
@@ -788,9 +788,9 @@ namespace CalroVex.CommonComponents.Graph
 
         private bool TryLoadShading(IGraphBaseObject graphObject)
         {
-            CheckParameter.ForNull((object)_mainGraphDisplay, "_mainGraphDisplay");
-            CheckParameter.ForNull((object)_graphObjects, "_graphLayout");
-            CheckParameter.ForNull((object)_shadingObjects, "_shadingObjects");
+            CheckParameter.ForNull(_mainGraphDisplay, "_mainGraphDisplay");
+            CheckParameter.ForNull(_graphObjects, "_graphLayout");
+            CheckParameter.ForNull(_shadingObjects, "_shadingObjects");
 
             lock (_key)
             {
@@ -854,21 +854,21 @@ namespace CalroVex.CommonComponents.Graph
                     case "GraphZoomOut":
                     case "GraphZoomIn":
                         {
-                            CheckParameter.ForNull((object)ZoomHandler, "ZoomHandler");
+                            CheckParameter.ForNull(ZoomHandler, "ZoomHandler");
 
                             commandSupported = ZoomHandler.ZoomingAllowedSelectedAxes;
                             break;
                         }
                     case "GraphFullScaleAxis":
                         {
-                            CheckParameter.ForNull((object)ZoomHandler, "ZoomHandler");
+                            CheckParameter.ForNull(ZoomHandler, "ZoomHandler");
 
                             commandSupported = ZoomHandler.ZoomingAllowedSelectedAxes && ZoomHandler.IsZooming;
                             break;
                         }
                     case "GraphFullScaleAll":
                         {
-                            CheckParameter.ForNull((object)ZoomHandler, "ZoomHandler");
+                            CheckParameter.ForNull(ZoomHandler, "ZoomHandler");
 
                             commandSupported = ZoomHandler.ZoomingAllowed && ZoomHandler.IsZooming;
                             break;
@@ -880,14 +880,14 @@ namespace CalroVex.CommonComponents.Graph
                         }
                     case "GraphZoom":
                         {
-                            CheckParameter.ForNull((object)ZoomHandler, "ZoomHandler");
+                            CheckParameter.ForNull(ZoomHandler, "ZoomHandler");
 
                             commandSupported = SelectionRectangleDisplayed && ZoomHandler.ZoomingAllowedSelectedAxes;
                             break;
                         }
                     case "GraphZoomAll":
                         {
-                            CheckParameter.ForNull((object)ZoomHandler, "ZoomHandler");
+                            CheckParameter.ForNull(ZoomHandler, "ZoomHandler");
 
                             commandSupported = SelectionRectangleDisplayed && ZoomHandler.ZoomingAllowedAllAxes;
                             break;
@@ -895,7 +895,7 @@ namespace CalroVex.CommonComponents.Graph
                     case "GraphZoomExactScalingX":
                     case "GraphZoomExactScalingY":
                         {
-                            CheckParameter.ForNull((object)ZoomHandler, "ZoomHandler");
+                            CheckParameter.ForNull(ZoomHandler, "ZoomHandler");
 
                             commandSupported = ZoomHandler.ZoomingAllowed;
                             break;
@@ -965,13 +965,13 @@ namespace CalroVex.CommonComponents.Graph
 
                             if (!commandSupported && !skipFix)
                             {
-                                CheckParameter.ForNull((object)_legend, "_legend");
+                                CheckParameter.ForNull(_legend, "_legend");
                                 commandSupported = _legend.IsCommandSupported(command, Selection);
                             }
 
                             if (!commandSupported)
                             {
-                                CheckParameter.ForNull((object)ZoomHandler, "ZoomHandler");
+                                CheckParameter.ForNull(ZoomHandler, "ZoomHandler");
                                 commandSupported = ZoomHandler.IsCommandSupported(command);
                             }
 
@@ -993,7 +993,7 @@ namespace CalroVex.CommonComponents.Graph
         {
             if (!AlreadyDisposed)
             {
-                CheckParameter.ForNull((object)_curveSettingsRibbonHandler, "_curveSettingsRibbonHandler");
+                CheckParameter.ForNull(_curveSettingsRibbonHandler, "_curveSettingsRibbonHandler");
                 bool commandReacted = _curveSettingsRibbonHandler.IsCommandPreviewable(command);
 
                 if (!commandReacted)
@@ -1014,13 +1014,13 @@ namespace CalroVex.CommonComponents.Graph
 
                     if (!commandReacted && !skipFix)
                     {
-                        CheckParameter.ForNull((object)_legend, "_legend");
+                        CheckParameter.ForNull(_legend, "_legend");
                         commandReacted = _legend.IsCommandPreviewable(command, selection);
                     }
 
                     if (!commandReacted)
                     {
-                        CheckParameter.ForNull((object)ZoomHandler, "ZoomHandler");
+                        CheckParameter.ForNull(ZoomHandler, "ZoomHandler");
                         commandReacted = ZoomHandler.IsCommandPreviewable(command);
                     }
                 }

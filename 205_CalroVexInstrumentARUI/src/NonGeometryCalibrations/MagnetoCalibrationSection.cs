@@ -38,11 +38,11 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
       this.CalibrationHandler = this.ArInstrument.GetHandler("ArMagnetoCalibration") as ICalibrationBase;
       // Both casts are checked: a missing or wrong handler is reported as a failure, and the null
       // checks below keep the section usable without it.
-      CheckParameter.ForAsFailure((object) this.CalibrationHandler, "CalibrationHandler as ICalibrationBase");
+      CheckParameter.ForAsFailure(this.CalibrationHandler, "CalibrationHandler as ICalibrationBase");
       if (this.CalibrationHandler != null)
       {
         this.MagnetoCalibrationHandler = this.CalibrationHandler as IMagnetoCalibration;
-        CheckParameter.ForAsFailure((object) this.MagnetoCalibrationHandler, "CalibrationHandler as IMagnetoCalibration");
+        CheckParameter.ForAsFailure(this.MagnetoCalibrationHandler, "CalibrationHandler as IMagnetoCalibration");
         this.CalibrationHandler.CalibrationStateChanged += new EventHandler<CalibrationStateChangedEventArgs>(this.calibrationHandler_CalibrationStateChanged);
         // The panel helper is bound to the handler's scalar pool so the Link_ controls show and
         // edit the handler's values.
@@ -52,7 +52,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
           this.MagnetoCalibrationHandler.CurrentCalibrationNameChanged += new EventHandler(this.MagnetoCalibrationHandler_CurrentCalibrationNameChanged);
           // The list box binds straight to the handler's collection, so SelectedIndex is the index
           // passed to Send and Delete.
-          this.listBoxCalibrations.DataSource = (object) this.MagnetoCalibrationHandler.Calibrations;
+          this.listBoxCalibrations.DataSource = this.MagnetoCalibrationHandler.Calibrations;
         }
         this.ShowCurrentValueInHeader();
       }
@@ -311,7 +311,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
       if (MainApp.App.InvokeRequiredForUI)
         MainApp.App.BeginInvokeForUI((Delegate) new MagnetoCalibrationSection.NoParametersDelegate(this.ShowCurrentValueInHeader));
       else
-        this.HeaderText = string.Format((IFormatProvider) CultureInfo.CurrentCulture, Resources.MagnetoCalibrationHeader, (object) this.MagnetoCalibrationHandler.CurrentCalibrationName);
+        this.HeaderText = string.Format((IFormatProvider) CultureInfo.CurrentCulture, Resources.MagnetoCalibrationHeader, this.MagnetoCalibrationHandler.CurrentCalibrationName);
     }
 
     private void MagnetoCalibrationHandler_CurrentCalibrationNameChanged(object sender, EventArgs e)

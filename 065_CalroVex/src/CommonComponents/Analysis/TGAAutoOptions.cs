@@ -179,24 +179,24 @@ namespace CalroVex.CommonComponents.Analysis
       if (selectedBankIndex < 0 || selectedBankIndex >= this.ColorBanks.Count)
         throw new InvalidDataException("Selected color bank index is out of range.");
       this.SelectedBankIndex = selectedBankIndex;
-      int num1 = reader.ReadInt32();
+      int bankCount = reader.ReadInt32();
       // A file may hold fewer banks than exist; banks beyond the count keep their defaults, while
       // more banks than exist are rejected.
-      if (num1 < 0 || num1 > this.ColorBanks.Count)
+      if (bankCount < 0 || bankCount > this.ColorBanks.Count)
         throw new InvalidDataException("Color bank count is out of range.");
-      for (int index1 = 0; index1 < num1; ++index1)
+      for (int bankIndex = 0; bankIndex < bankCount; ++bankIndex)
       {
         // Each bank read is replaced wholesale, so its length can differ from the default eight.
-        this.ColorBanks[index1].Clear();
-        int num2 = reader.ReadInt32();
-        if (num2 < 0)
+        this.ColorBanks[bankIndex].Clear();
+        int colorCount = reader.ReadInt32();
+        if (colorCount < 0)
           throw new InvalidDataException("Color count is out of range.");
-        for (int index2 = 0; index2 < num2; ++index2)
+        for (int colorIndex = 0; colorIndex < colorCount; ++colorIndex)
         {
           TAColor taColor;
           taColor = new TAColor();
           taColor.Read(reader, log, (object) null);
-          this.ColorBanks[index1].Add(taColor);
+          this.ColorBanks[bankIndex].Add(taColor);
         }
       }
     }
@@ -225,7 +225,7 @@ namespace CalroVex.CommonComponents.Analysis
     {
       CheckParameter.ForNull(o, (string) null);
       TGAAutoOptions tgaAutoOptions = o as TGAAutoOptions;
-      CheckParameter.ForAsFailure((object) tgaAutoOptions, (string) null);
+      CheckParameter.ForAsFailure(tgaAutoOptions, (string) null);
       this.Threshold = tgaAutoOptions.Threshold;
       this.IndividualColors = tgaAutoOptions.IndividualColors;
       this.Arrows = tgaAutoOptions.Arrows;

@@ -296,7 +296,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
       {
         CheckParameter.ForNull(o);
         DhrClampedBendingFixture clampedBendingFixture = o as DhrClampedBendingFixture;
-        CheckParameter.ForAsFailure((object) clampedBendingFixture);
+        CheckParameter.ForAsFailure(clampedBendingFixture);
         base.CopyFrom((object) clampedBendingFixture);
         GeometryArHelper.CopyDhrDataFrom((IDhrGeometry) clampedBendingFixture, (IDhrGeometry) this);
       }
