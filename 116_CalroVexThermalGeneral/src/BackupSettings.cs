@@ -206,10 +206,10 @@ namespace CalroVex.ThermalGeneral
 				return 
 					string.Format(
 						"{1}\\TADatabaseBackup_{0}_by_{2}@{3}.sql", 
-						(object)iiAccessor.GetInstAccessor().Startup.CabinetSerialNumber, 
-						(object)CurrentBackupSettings.BackupFolder,
-						(object)Environment.UserName,
-						(object)Environment.UserDomainName
+						iiAccessor.GetInstAccessor().Startup.CabinetSerialNumber, 
+						CurrentBackupSettings.BackupFolder,
+						Environment.UserName,
+						Environment.UserDomainName
 					);
 			}
 		}

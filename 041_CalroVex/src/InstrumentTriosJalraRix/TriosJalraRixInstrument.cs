@@ -831,7 +831,7 @@ namespace CalroVex.InstrumentTriosJalraRix
                 }
                 // The resource text holds the singular and plural prompts split by a bar, chosen
                 // by the count of tests sent and filled with it.
-                if (TAMessageBox.Show(CalroVex.Utils.MainApp.App.MainForm, Resources.SendHistoryTitle, string.Format(cnt == 1 ? strArray[0] : strArray[1], (object)cnt),
+                if (TAMessageBox.Show(CalroVex.Utils.MainApp.App.MainForm, Resources.SendHistoryTitle, string.Format(cnt == 1 ? strArray[0] : strArray[1], cnt),
                                                MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk, () => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<CalroVex.InstrumentTriosRuboTGA.IThermal_Mercury_RuboTga_Container_ValleTec_ModalDialogDefaultResultProvider>().InstrumentTriosRuboTGA_TriosRuboTGAInstrument_PromptSendHistory()) == DialogResult.Yes && MainApp.App is IDocViewApp)
                     (MainApp.App as IDocViewApp).CurrentContext = "Experiments";
             }

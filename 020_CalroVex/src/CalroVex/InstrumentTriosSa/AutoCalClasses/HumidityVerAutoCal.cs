@@ -35,7 +35,7 @@ namespace CalroVex.InstrumentTriosSa.AutoCalClasses
 
     public override void DoCalibration()
     {
-      MainAppNotify.NotifyNoDialog(NotificationLevel.Info, (ushort) 10834, string.Format(Resources.AutoCalibration, (object) string.Format(Resources.Analyzing, (object) Resources.HumidityVerification)), (Exception) null, false);
+      MainAppNotify.NotifyNoDialog(NotificationLevel.Info, (ushort) 10834, string.Format(Resources.AutoCalibration, string.Format(Resources.Analyzing, Resources.HumidityVerification)), (Exception) null, false);
       // Without a document-view app there is nothing to transform, so the run stops after a debug
       // notice.
       if (!(MainApp.App is IDocViewApp app))
@@ -63,16 +63,16 @@ namespace CalroVex.InstrumentTriosSa.AutoCalClasses
           // Success means the commit-apply transform returned at least one document.
           if (documentManager.Transform(appDocList, "HumidityVerSetTransformation#CommitApply").Count > 0)
           {
-            MainAppNotify.NotifyNoDialog(NotificationLevel.Info, (ushort) 10834, string.Format(Resources.AutoCalibration, (object) string.Format(Resources.Successfull, (object) Resources.HumidityVerification)), (Exception) null, false);
+            MainAppNotify.NotifyNoDialog(NotificationLevel.Info, (ushort) 10834, string.Format(Resources.AutoCalibration, string.Format(Resources.Successfull, Resources.HumidityVerification)), (Exception) null, false);
           }
           else
           {
-            MainAppNotify.NotifyDialog(NotificationLevel.Error, (ushort) 10830, string.Format(Resources.AutoCalFailed, (object) AutoCalStates.GetLocalizedAutoCalResult(transformationBase.LastResult)), (Exception) null, false, false);
+            MainAppNotify.NotifyDialog(NotificationLevel.Error, (ushort) 10830, string.Format(Resources.AutoCalFailed, AutoCalStates.GetLocalizedAutoCalResult(transformationBase.LastResult)), (Exception) null, false, false);
           }
         }
         else
         {
-            MainAppNotify.NotifyDialog(NotificationLevel.Error, (ushort) 10834, string.Format(Resources.AutoCalFailed, (object) AutoCalStates.GetLocalizedAutoCalResult(transformationBase.LastResult)), (Exception) null, false, false);
+            MainAppNotify.NotifyDialog(NotificationLevel.Error, (ushort) 10834, string.Format(Resources.AutoCalFailed, AutoCalStates.GetLocalizedAutoCalResult(transformationBase.LastResult)), (Exception) null, false, false);
         }
        }
         else
