@@ -137,7 +137,7 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
         public System.Windows.Controls.Orientation Direction
         {
               get { return (System.Windows.Controls.Orientation)this.GetValue(DirectionProperty); }
-              set { this.SetValue(DirectionProperty, (object)value); }
+              set { this.SetValue(DirectionProperty, value); }
          }
 
         /// <summary>
@@ -147,7 +147,7 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
         public bool CheckboxView
         {
             get { return (bool)this.GetValue(CheckboxViewProperty); }
-            set { this.SetValue(CheckboxViewProperty, (object)value); }
+            set { this.SetValue(CheckboxViewProperty, value); }
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
         public int OffsetValue
         {
             get { return (int)this.GetValue(OffsetValueProperty); }
-            set { this.SetValue(OffsetValueProperty, (object)value); }
+            set { this.SetValue(OffsetValueProperty, value); }
         }
 
         /// <summary>
@@ -167,7 +167,7 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
         public int NumberOfElements
         {
             get { return (int)this.GetValue(NumberOfElementsProperty); }
-            set { this.SetValue(NumberOfElementsProperty, (object)value); }
+            set { this.SetValue(NumberOfElementsProperty, value); }
         }
 
         /// <summary>

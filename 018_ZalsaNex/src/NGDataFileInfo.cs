@@ -1146,7 +1146,7 @@ namespace ZalsaNex
             if (mi == null)
                 throw new ArgumentException("The object " + collection.GetType().Name + " is not a .NET collection class.", "collection");
 
-            mi.Invoke((object)collection, new object[] { value });
+            mi.Invoke(collection, new object[] { value });
         }
 
         public static object CollectionGetItem(object collection, int index)

@@ -21,7 +21,7 @@ namespace CalroVex.InstrumentMercury {
         public void RaiseNodeOnlineStatusChanged( IMercuryNode node ) {
             node.RaisePropertyChanged( nameof( node.IsOnline ) );
             if ( this.NodeOnlineStatusChanged != null )
-                this.NodeOnlineStatusChanged( (object)this, node );
+                this.NodeOnlineStatusChanged( this, node );
             if ( node.Role == MercuryNodeRole.AutoSampler )
                 OnPropertyChanged( nameof( HasAutoSampler ) );
             if ( node.Role == MercuryNodeRole.LNP )
@@ -32,7 +32,7 @@ namespace CalroVex.InstrumentMercury {
             this.OnPropertyChanged( "CanTare" );
             if ( this.NodeActiveErrorsChanged == null )
                 return;
-            this.NodeActiveErrorsChanged( (object)this, node );
+            this.NodeActiveErrorsChanged( this, node );
         }
 
         public bool IsUpgrading {

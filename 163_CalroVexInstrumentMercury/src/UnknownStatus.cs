@@ -21,7 +21,7 @@ namespace CalroVex.InstrumentMercury
         public override object Clone()
         {
             // Only Id is copied to the clone. Anything read from binary is not carried over.
-            return (object)new UnknownStatus(this.Id);
+            return new UnknownStatus(this.Id);
         }
 
         public void ReadFromBinary(BinaryReader reader, int instrumentVersion)

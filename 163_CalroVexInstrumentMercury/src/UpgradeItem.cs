@@ -102,7 +102,7 @@ namespace CalroVex.InstrumentMercury
             PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
             if (propertyChanged == null)
                 return;
-            propertyChanged((object)this, new PropertyChangedEventArgs(propertyName));
+            propertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }

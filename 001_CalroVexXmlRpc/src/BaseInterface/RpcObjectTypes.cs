@@ -34,7 +34,7 @@ namespace CalroVex.XmlRpc.BaseInterface
             {
                 // Every key in the source dictionary must be a string, or this cast throws
                 // InvalidCastException.
-                BaseAdd((string)data.Key, (object)data.Value);
+                BaseAdd((string)data.Key, data.Value);
             }
 
             // Read-only is set only after the entries are added, because BaseAdd throws

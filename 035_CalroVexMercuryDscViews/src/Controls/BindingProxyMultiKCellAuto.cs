@@ -16,7 +16,7 @@ namespace CalroVex.MercuryDscViews.Controls
 	
 	public object Data
 	{
-		get { return (object)GetValue(DataProperty); }
+		get { return GetValue(DataProperty); }
 		set { SetValue(DataProperty, value); }
 	} 
     

@@ -58,7 +58,7 @@ namespace CalroVex.XmlRpc.BaseInterface {
                 try {
                     dotNetFormater.Serialize(stream, source);
                     stream.Position = 0;
-                    clonedObject = (object)dotNetFormater.Deserialize(stream);
+                    clonedObject = dotNetFormater.Deserialize(stream);
                     SetNewGuidsForObject(clonedObject);
                 }
                 catch (Exception ex) {
