@@ -52,18 +52,18 @@ namespace DialogWithTempAndVideoPrompt
         {
             get
             {
-                double num = 90.0;
+                double startAngle = 90.0;
                 // End angle in degrees, counter-clockwise from the x axis. For example, Value 25
                 // gives 90 - 90 = 0, which is three o'clock.
-                double num2 = 90.0 - Value / 100.0 * 360.0;
+                double endAngle = 90.0 - Value / 100.0 * 360.0;
                 // The stroke is centred on the path, so the radius shrinks by half the thickness
                 // on each side to keep the ring inside the render bounds.
-                double num3 = Math.Max(0.0, RenderSize.Width - StrokeThickness);
-                double num4 = Math.Max(0.0, RenderSize.Height - StrokeThickness);
-                double x = num3 / 2.0 * Math.Cos(num * Math.PI / 180.0);
-                double y = num4 / 2.0 * Math.Sin(num * Math.PI / 180.0);
-                double x2 = num3 / 2.0 * Math.Cos(num2 * Math.PI / 180.0);
-                double y2 = num4 / 2.0 * Math.Sin(num2 * Math.PI / 180.0);
+                double ringWidth = Math.Max(0.0, RenderSize.Width - StrokeThickness);
+                double ringHeight = Math.Max(0.0, RenderSize.Height - StrokeThickness);
+                double x = ringWidth / 2.0 * Math.Cos(startAngle * Math.PI / 180.0);
+                double y = ringHeight / 2.0 * Math.Sin(startAngle * Math.PI / 180.0);
+                double x2 = ringWidth / 2.0 * Math.Cos(endAngle * Math.PI / 180.0);
+                double y2 = ringHeight / 2.0 * Math.Sin(endAngle * Math.PI / 180.0);
                 StreamGeometry streamGeometry = new StreamGeometry();
                 using (StreamGeometryContext streamGeometryContext = streamGeometry.Open())
                 {
@@ -71,7 +71,7 @@ namespace DialogWithTempAndVideoPrompt
                     streamGeometryContext.BeginFigure(new Point(RenderSize.Width / 2.0 + x, RenderSize.Height / 2.0 - y), true, false);
                     // The large-arc flag is set once the sweep passes 180 degrees, i.e. when Value
                     // is above 50.
-                    streamGeometryContext.ArcTo(new Point(RenderSize.Width / 2.0 + x2, RenderSize.Height / 2.0 - y2), new Size(num3 / 2.0, num4 / 2.0), 0.0, num - num2 > 180.0, SweepDirection.Clockwise, true, false);
+                    streamGeometryContext.ArcTo(new Point(RenderSize.Width / 2.0 + x2, RenderSize.Height / 2.0 - y2), new Size(ringWidth / 2.0, ringHeight / 2.0), 0.0, startAngle - endAngle > 180.0, SweepDirection.Clockwise, true, false);
                 }
                 return streamGeometry;
             }

@@ -91,9 +91,9 @@ namespace CalroVex.ThermalDMCComponents
             {
                 // Dates are rewritten as yyyy-MM-dd HH:mm:ss so that string comparison follows
                 // time order; text that does not parse as a date throws.
-                string str1 = listviewX.Tag.ToString() + Convert.ToDateTime(listviewX.SubItems[ColumnToSort].Text).ToString("yyyy-MM-dd HH:mm:ss");
-                string str2 = listviewY.Tag.ToString() + Convert.ToDateTime(listviewY.SubItems[ColumnToSort].Text).ToString("yyyy-MM-dd HH:mm:ss");
-                compareResult = ObjectCompare.Compare(str1, str2);
+                string sortKeyX = listviewX.Tag.ToString() + Convert.ToDateTime(listviewX.SubItems[ColumnToSort].Text).ToString("yyyy-MM-dd HH:mm:ss");
+                string sortKeyY = listviewY.Tag.ToString() + Convert.ToDateTime(listviewY.SubItems[ColumnToSort].Text).ToString("yyyy-MM-dd HH:mm:ss");
+                compareResult = ObjectCompare.Compare(sortKeyX, sortKeyY);
             }
 
             // Get the result and take sort order into account
