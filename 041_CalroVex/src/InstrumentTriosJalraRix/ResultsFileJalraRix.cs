@@ -1465,8 +1465,8 @@ namespace CalroVex.InstrumentTriosJalraRix
                         // and G = 0.005 give 0.75.
                         double SpecConst = (InitialMassPercent - DeformationMass) / InitialMassPercent;
 
-                        var array2 = new double[xIterLimit];
-                        var array3 = new double[xIterLimit];
+                        var correctedWeightPercents = new double[xIterLimit];
+                        var correctedWeights = new double[xIterLimit];
 
                         for (var i = 0; i < xIterLimit; i++)
                         {
@@ -1475,13 +1475,13 @@ namespace CalroVex.InstrumentTriosJalraRix
                             // point. That is the value at [maxV1Index, 1], which the variable
                             // doubleMaxWeight1 holds.
                             var doubleTemp = ((targetRun1BalanceSignal[i, 1] / doubleMaxWeight1) * SpecConst + (1.0 - SpecConst)) * 100;
-                            array2[i] = doubleTemp;
+                            correctedWeightPercents[i] = doubleTemp;
                             var doubleTemp2 = InitialMassPercent * doubleTemp / 100;
-                            array3[i] = doubleTemp2;
+                            correctedWeights[i] = doubleTemp2;
                         }
    
-                        run.Matrix.SetValues(run.Matrix.GetVariableIndex(VariableConstants.BuoyancyAndVolumeCorrectedWeight), 0, xIterLimit, array3.ToArray());
-                        run.Matrix.SetValues(run.Matrix.GetVariableIndex(VariableConstants.BuoyancyAndVolumeCorrectedWeightPercent), 0, xIterLimit, array2.ToArray());
+                        run.Matrix.SetValues(run.Matrix.GetVariableIndex(VariableConstants.BuoyancyAndVolumeCorrectedWeight), 0, xIterLimit, correctedWeights.ToArray());
+                        run.Matrix.SetValues(run.Matrix.GetVariableIndex(VariableConstants.BuoyancyAndVolumeCorrectedWeightPercent), 0, xIterLimit, correctedWeightPercents.ToArray());
                     }
                 }
             }

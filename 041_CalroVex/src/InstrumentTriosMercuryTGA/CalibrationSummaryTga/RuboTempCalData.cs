@@ -177,8 +177,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
                             // Pressure keys must be whole numbers. The key is truncated to int and
                             // widened back to float for the lookup, so a key of 1.5 would look up
                             // 1 and throw KeyNotFoundException.
-                            int num2 = (int)item4;
-                            dictionary[num2] /= num;
+                            int pressureKey = (int)item4;
+                            dictionary[pressureKey] /= num;
                         }
                     }
                     if (num != 0)
@@ -200,10 +200,10 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
                             val.CalibrationValues.FirstOrDefault((PressurePoint x) => x.Pressure == item5.Key).CuriePoints.Add(new CuriePoint(((MercuryTemperatureKCellStandard)tempCalRuboAnalysis.Standard).UserTemperature, item5.Value));
                         }
                     }
-                    Dictionary<float, CurieTransitionInfo> dictionary4 = new Dictionary<float, CurieTransitionInfo>();
+                    Dictionary<float, CurieTransitionInfo> averagedCurieByPressure = new Dictionary<float, CurieTransitionInfo>();
                     foreach (KeyValuePair<float, float> item6 in dictionary)
                     {
-                        dictionary4.Add(item6.Key, new CurieTransitionInfo
+                        averagedCurieByPressure.Add(item6.Key, new CurieTransitionInfo
                         {
                             CurieMeasurement = new FloatPropertyChangeWrapper
                             {
@@ -214,7 +214,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
                     list.Add(new TempCalRuboAnalysis
                     {
                         Standard = temperatureKCellInputAnalysis[key][0].Standard,
-                        PressureSettingToMeasuredCurie = dictionary4,
+                        PressureSettingToMeasuredCurie = averagedCurieByPressure,
                         ApplyCurieOffset = true
                     });
                 }
@@ -267,8 +267,8 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
                     {
                         // Same whole-number rule as above. The keys here were already truncated
                         // when the dictionary was seeded, so the lookup finds them.
-                        int num2 = (int)item4;
-                        dictionary[num2] /= num;
+                        int pressureKey = (int)item4;
+                        dictionary[pressureKey] /= num;
                     }
                 }
                 if (num != 0)
@@ -289,10 +289,10 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
                         response.CalibrationValues.FirstOrDefault((PressurePoint x) => x.Pressure == item5.Key).CuriePoints.Add(new CuriePoint(((MercuryTemperatureKCellStandard)tempCalRuboAnalysis.Standard).UserTemperature, item5.Value));
                     }
                 }
-                Dictionary<float, CurieTransitionInfo> dictionary4 = new Dictionary<float, CurieTransitionInfo>();
+                Dictionary<float, CurieTransitionInfo> averagedCurieByPressure = new Dictionary<float, CurieTransitionInfo>();
                 foreach (KeyValuePair<float, float> item6 in dictionary)
                 {
-                    dictionary4.Add(item6.Key, new CurieTransitionInfo
+                    averagedCurieByPressure.Add(item6.Key, new CurieTransitionInfo
                     {
                         CurieMeasurement = new FloatPropertyChangeWrapper
                         {
@@ -303,7 +303,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
                 outputList.Add(new TempCalRuboAnalysis
                 {
                     Standard = item[0].Standard,
-                    PressureSettingToMeasuredCurie = dictionary4,
+                    PressureSettingToMeasuredCurie = averagedCurieByPressure,
                     ApplyCurieOffset = true
                 });
             }
@@ -440,20 +440,20 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
                 MercuryInstrumentItemBinaryReader.ReadFromBinary(mercuryCalibrationWritable, reader);
                 base.InstrumentResponse = (IMercuryCalibrationBinaryReadableWritable)mercuryCalibrationWritable;
             }
-            int num2 = reader.ReadInt32();
+            int standardCount = reader.ReadInt32();
             _temperatureKCellInputAnalysis = new Dictionary<DefaultStandardsEnum, List<TempCalRuboAnalysis>>();
-            for (int i = 0; i < num2; i++)
+            for (int i = 0; i < standardCount; i++)
             {
-                DefaultStandardsEnum num3 = (DefaultStandardsEnum)reader.ReadInt32();
-                _temperatureKCellInputAnalysis.Add(num3, new List<TempCalRuboAnalysis>());
-                for (int num4 = reader.ReadInt32(), j = 0; j < num4; j++)
+                DefaultStandardsEnum standard = (DefaultStandardsEnum)reader.ReadInt32();
+                _temperatureKCellInputAnalysis.Add(standard, new List<TempCalRuboAnalysis>());
+                for (int analysisCount = reader.ReadInt32(), j = 0; j < analysisCount; j++)
                 {
                     TempCalRuboAnalysis tempCalRuboAnalysis = new TempCalRuboAnalysis();
                     // An analysis that fails to read is dropped, so the list can end up shorter
                     // than the stored count.
                     if (tempCalRuboAnalysis.Read(reader, null, null))
                     {
-                        _temperatureKCellInputAnalysis[num3].Add(tempCalRuboAnalysis);
+                        _temperatureKCellInputAnalysis[standard].Add(tempCalRuboAnalysis);
                     }
                 }
             }

@@ -103,9 +103,9 @@ public class RuboWeightSubtractionTransformation : ResultsTransformation
 				resultsFileRuboTGA.BuoyancySecondaryCorrectionApplied = false;
 				// The stabilized weights are scaled by 1E-06; for example 5000000 and 3000000 give
 				// a rod_weight of 2.0.
-				double num = ((SuperValue)((IHasScalars)results[baseFileIndex]).ScalarPool[ThermalScalarIds.RunStabilizedWeightE]).GetFloat() * 1E-06;
-				double num2 = ((SuperValue)((IHasScalars)results[1 - baseFileIndex]).ScalarPool[ThermalScalarIds.RunStabilizedWeightE]).GetFloat() * 1E-06;
-				double rod_weight = num - num2;
+				double baseRunWeight = ((SuperValue)((IHasScalars)results[baseFileIndex]).ScalarPool[ThermalScalarIds.RunStabilizedWeightE]).GetFloat() * 1E-06;
+				double otherRunWeight = ((SuperValue)((IHasScalars)results[1 - baseFileIndex]).ScalarPool[ThermalScalarIds.RunStabilizedWeightE]).GetFloat() * 1E-06;
+				double rod_weight = baseRunWeight - otherRunWeight;
 				resultsFileRuboTGA.ProcessBuoyancyCompensatedSignals(dictionary, rod_weight);
 			}
 		}
@@ -121,30 +121,30 @@ public class RuboWeightSubtractionTransformation : ResultsTransformation
 	/// </summary>
 	private int FindSampleRun(List<IResultsFile> results)
 	{
-		List<double> list = new List<double>();
+		List<double> meanWeights = new List<double>();
 		for (int i = 0; i <= 1; i++)
 		{
-			double num = 0.0;
-			int num2 = 0;
+			double weightSum = 0.0;
+			int validPointCount = 0;
 			for (int j = 0; j < results[i].Count; j++)
 			{
 				ResultsMatrix matrix = results[i][j].Matrix;
 				int pointCount = matrix.PointCount;
 				if (pointCount > 0 && matrix.ContainsVariable(ThermalVariableConstants.Weight))
 				{
-					double[] array = matrix.GetDoubles(ThermalVariableConstants.Weight, 0, pointCount, true);
-					for (int num3 = 0; num3 < array.Length; num3++)
+					double[] weights = matrix.GetDoubles(ThermalVariableConstants.Weight, 0, pointCount, true);
+					for (int pointIndex = 0; pointIndex < weights.Length; pointIndex++)
 					{
-						if (!double.IsNaN(array[num3]))
+						if (!double.IsNaN(weights[pointIndex]))
 						{
-							num += array[num3];
-							num2++;
+							weightSum += weights[pointIndex];
+							validPointCount++;
 						}
 					}
 				}
 			}
-			list.Add(num / (double)num2);
+			meanWeights.Add(weightSum / (double)validPointCount);
 		}
-		return list.IndexOf(list.Max());
+		return meanWeights.IndexOf(meanWeights.Max());
 	}
 }
