@@ -639,7 +639,7 @@ namespace CalroVex.ThermalGeneral
                 bool methodFlag = _rightClickedCell.Column.Key == "Procedure.TestInfo.TestType" ||
                                   _rightClickedCell.Column.Key == "Procedure.TestInfo._testType";
 
-                bool flag1 = (iiAccessor.GetUserLevel(_accessor) == UserLevels.AllSettings ||
+                bool hasInstrumentControlLevel = (iiAccessor.GetUserLevel(_accessor) == UserLevels.AllSettings ||
                               iiAccessor.GetUserLevel(_accessor) == UserLevels.InstrumentControl);
                 // The busy procedure that is currently scheduled cannot have its method edited.
                 bool isDirty = !_accessor.Startup.InstOffline &&
@@ -649,7 +649,7 @@ namespace CalroVex.ThermalGeneral
                 if (c != null)
                 {
                     c.Items["EditMethodToolStripMenuItem"].Visible = methodFlag && !isDirty;
-                    c.Items["editStroredSignalsToolStripMenuItem"].Visible = methodFlag && !flag1 && !isDirty;
+                    c.Items["editStroredSignalsToolStripMenuItem"].Visible = methodFlag && !hasInstrumentControlLevel && !isDirty;
                 }
                 // Only pan-number cells offer the stepping fill commands. Method columns get no
                 // plain fill commands.

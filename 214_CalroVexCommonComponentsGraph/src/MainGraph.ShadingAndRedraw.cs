@@ -76,18 +76,18 @@ namespace CalroVex.CommonComponents.Graph
                         SuspendRedraw();
                         lock (_key)
                         {
-                            bool flag4 = false;
+                            bool found = false;
                             foreach (IGraphBaseObject graphBaseObject in _graphObjects)
                             {
                                 if (graphBaseObject.Id == id)
                                 {
                                     graphBaseObject.Visible = doShow;
-                                    flag4 = true;
+                                    found = true;
                                 }
                             }
                             // The graph is repainted only when at least one object carries the id.
                             // An unknown id leaves the display untouched.
-                            if (flag4)
+                            if (found)
                             {
                                 Invalidate(ForceUpdate.Yes);
                             }

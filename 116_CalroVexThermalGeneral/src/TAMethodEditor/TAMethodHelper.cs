@@ -875,7 +875,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 						break;
 					case "C_IfAction":
 						var txtContrl = ctrl.Parent.Controls["C_IfValue"] as TextBox;
-						var obj1 = GetAControlObject("C_IfValue", form.Accessor.CurrentMethod);
+						var ifValueObject = GetAControlObject("C_IfValue", form.Accessor.CurrentMethod);
 						var btnContrl = ctrl.Parent.Controls["C_SelectFromRunOrSeqFile"] as Button;
 
 						// Selections above 2 need a value, so the value box and picker button are
@@ -886,8 +886,8 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 							txtContrl.Visible = visible;
 							if (visible)
 							{
-								obj1.Text = string.Empty;
-								obj1.Items = string.Empty;
+								ifValueObject.Text = string.Empty;
+								ifValueObject.Items = string.Empty;
 								txtContrl.Text = string.Empty;
 								txtContrl.Tag = string.Empty;
 							}
@@ -897,7 +897,7 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 						break;
 					case "C_ElseAction":
 						var txtContrl2 = ctrl.Parent.Controls["C_ElseValue"] as TextBox;
-						var obj2 = GetAControlObject("C_ElseValue", form.Accessor.CurrentMethod);
+						var elseValueObject = GetAControlObject("C_ElseValue", form.Accessor.CurrentMethod);
 						var btnContrl2 = ctrl.Parent.Controls["C_SelectFromRunOrSeqFile2"] as Button;
 						bool visible2 = ctrl.SelectedIndex > 2;
 						if (txtContrl2 != null)
@@ -906,8 +906,8 @@ namespace CalroVex.ThermalGeneral.TAMethodEditor
 							txtContrl2.Visible = visible2;
 							if (visible2)
 							{
-								obj2.Text = string.Empty;
-								obj2.Items = string.Empty;
+								elseValueObject.Text = string.Empty;
+								elseValueObject.Items = string.Empty;
 								txtContrl2.Text = string.Empty;
 								txtContrl2.Tag = string.Empty;
 							}

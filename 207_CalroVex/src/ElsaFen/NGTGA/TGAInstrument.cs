@@ -262,59 +262,59 @@ namespace CalroVex.ElsaFen.NGTGA
                 }
 
                 // Eight panels are created through the same host.
-                StatusPanelString info1 = new StatusPanelString((MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel);
-                StatusPanelString info2 = new StatusPanelString((MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel);
-                StatusPanelString info3 = new StatusPanelString((MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel);
-                StatusPanelString info4 = new StatusPanelString((MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel);
-                StatusPanelString info5 = new StatusPanelString((MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel);
-                StatusPanelInt num2 = new StatusPanelInt((MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel);
-                TempStatPanel info6 = new TempStatPanel((MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel);
-                ClockStatPanel info7 = new ClockStatPanel((MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel);
+                StatusPanelString statePanel = new StatusPanelString((MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel);
+                StatusPanelString gasChannel3Panel = new StatusPanelString((MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel);
+                StatusPanelString gasChannel2Panel = new StatusPanelString((MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel);
+                StatusPanelString modePanel = new StatusPanelString((MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel);
+                StatusPanelString samplePanPanel = new StatusPanelString((MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel);
+                StatusPanelInt segmentsPanel = new StatusPanelInt((MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel);
+                TempStatPanel temperaturePanel = new TempStatPanel((MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel);
+                ClockStatPanel clockPanel = new ClockStatPanel((MainApp.App as IStatusBarHost).CreateNewStatusBarItem(StatusBarItem.Label) as IStatusBarLabel);
 
                 // Descriptions come from resources.
-                info1.StatusDescText = Resources.StringStatus;
-                // info2 has no description and watches gas channel 3. Its text is driven through
+                statePanel.StatusDescText = Resources.StringStatus;
+                // gasChannel3Panel has no description and watches gas channel 3. Its text is driven through
                 // the shared gas handler, which always refreshes channel 2 (see
                 // OnInstrumentStatusValueChanged for strings).
-                info2.StatusDescText = "";
-                info3.StatusDescText = Resources.StringGas;
-                info4.StatusDescText = Resources.StringMode;
-                info5.StatusDescText = Resources.StringSample_Pan_;
-                num2.StatusDescText = Resources.StringNumberOfSegments;
-                info6.StatusDescText = Resources.StringTemperature;
+                gasChannel3Panel.StatusDescText = "";
+                gasChannel2Panel.StatusDescText = Resources.StringGas;
+                modePanel.StatusDescText = Resources.StringMode;
+                samplePanPanel.StatusDescText = Resources.StringSample_Pan_;
+                segmentsPanel.StatusDescText = Resources.StringNumberOfSegments;
+                temperaturePanel.StatusDescText = Resources.StringTemperature;
 
                 // Item names must match the status block or signal names.
-                info1.StatusItemText = "InstrumentState";
-                info2.StatusItemText = "GasSelectChannel3";
-                info3.StatusItemText = "GasSelectChannel2";
-                info4.StatusItemText = "InstrumentMode";
-                info5.StatusItemText = "SamplePanNumber";
-                num2.StatusItemText = "NumberOfSegments";
+                statePanel.StatusItemText = "InstrumentState";
+                gasChannel3Panel.StatusItemText = "GasSelectChannel3";
+                gasChannel2Panel.StatusItemText = "GasSelectChannel2";
+                modePanel.StatusItemText = "InstrumentMode";
+                samplePanPanel.StatusItemText = "SamplePanNumber";
+                segmentsPanel.StatusItemText = "NumberOfSegments";
                 // The temperature and clock panels watch real-time signals rather than status
                 // block fields. They are hooked separately through HookupRealtimeSignalEvents once
                 // "UserMode" changes.
-                info6.StatusItemText = "Signal.Common.Temperature";
-                info7.StatusItemText = "Signal.Common.ClockTime";
+                temperaturePanel.StatusItemText = "Signal.Common.Temperature";
+                clockPanel.StatusItemText = "Signal.Common.ClockTime";
 
                 // Every panel shares this accessor.
-                info1.Accessor = accessor;
-                info2.Accessor = accessor;
-                info3.Accessor = accessor;
-                info4.Accessor = accessor;
-                info5.Accessor = accessor;
-                num2.Accessor = accessor;
-                info6.Accessor = accessor;
-                info7.Accessor = accessor;
+                statePanel.Accessor = accessor;
+                gasChannel3Panel.Accessor = accessor;
+                gasChannel2Panel.Accessor = accessor;
+                modePanel.Accessor = accessor;
+                samplePanPanel.Accessor = accessor;
+                segmentsPanel.Accessor = accessor;
+                temperaturePanel.Accessor = accessor;
+                clockPanel.Accessor = accessor;
 
                 // The panels are kept in display order.
-                statusBarItems.Add(info1);
-                statusBarItems.Add(info2);
-                statusBarItems.Add(info3);
-                statusBarItems.Add(info4);
-                statusBarItems.Add(info5);
-                statusBarItems.Add(num2);
-                statusBarItems.Add(info6);
-                statusBarItems.Add(info7);
+                statusBarItems.Add(statePanel);
+                statusBarItems.Add(gasChannel3Panel);
+                statusBarItems.Add(gasChannel2Panel);
+                statusBarItems.Add(modePanel);
+                statusBarItems.Add(samplePanPanel);
+                statusBarItems.Add(segmentsPanel);
+                statusBarItems.Add(temperaturePanel);
+                statusBarItems.Add(clockPanel);
 
                 // Offline instruments get no panels placed and no events wired. The items are
                 // still created and kept, so the Count guard above stays satisfied.
