@@ -289,17 +289,17 @@ namespace CalroVex.Common.ReportViews.Classes.Document
         {
           // The new span runs from the old start to the furthest end among the old part and the
           // added tables; e.g. start 10, length 50, new table ending at 120 gives length 111.
-          Int32 num = start + oldLength - 1;
+          Int32 lastEnd = start + oldLength - 1;
           foreach (SubTextPart item in list)
           {
-            Int32 num2 = item.Start + item.Length - 1;
-            if (num2 > num)
+            Int32 itemEnd = item.Start + item.Length - 1;
+            if (itemEnd > lastEnd)
             {
-              num = num2;
+              lastEnd = itemEnd;
             }
           }
 
-          SubTextPart subTextPartNew = new SubTextPart(newName, tableListSubTextPart.ID, start, num - start + 1)
+          SubTextPart subTextPartNew = new SubTextPart(newName, tableListSubTextPart.ID, start, lastEnd - start + 1)
           {
             HighlightColor = tableListSubTextPart.HighlightColor
           };
@@ -334,7 +334,7 @@ namespace CalroVex.Common.ReportViews.Classes.Document
     /// </summary>
     public void PositionAfterLastTable(IEnumerable<ITableAdapter<TEnum>> adapter, IFormattedText txFormatted)
     {
-      Int32 num = -1;      
+      Int32 selectionStart = -1;      
       foreach (ITableAdapter<TEnum> item in adapter)
       {
         if (this.BlockMaker.FindBlockForAdapter(item, out var id) != null && id > 0)
@@ -342,18 +342,18 @@ namespace CalroVex.Common.ReportViews.Classes.Document
           Table table = txFormatted.Tables.GetItem(id);
           if (table != null && table.Rows.Count > 0 && table.Columns.Count > 0)
           {
-            Int32 count = table.Rows.Count;
-            Int32 count2 = table.Columns.Count;
+            Int32 rowCount = table.Rows.Count;
+            Int32 columnCount = table.Columns.Count;
             // Cell indices are 1-based, so (rows, columns) is the bottom-right cell.
-            TableCell item2 = table.Cells.GetItem(count, count2);
-            num = Math.Max(num, item2.Start + item2.Length);
+            TableCell lastCell = table.Cells.GetItem(rowCount, columnCount);
+            selectionStart = Math.Max(selectionStart, lastCell.Start + lastCell.Length);
           }
         }
       }
 
-      if (num >= 0)
+      if (selectionStart >= 0)
       {
-        txFormatted.Selection.Start = num;
+        txFormatted.Selection.Start = selectionStart;
         txFormatted.Selection.Length = 0;
       }
     }

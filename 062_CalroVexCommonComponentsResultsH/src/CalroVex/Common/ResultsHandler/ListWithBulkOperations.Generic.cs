@@ -267,13 +267,12 @@ namespace CalroVex.Common.ResultsHandler
 			// Enumerates a snapshot of the array and Count taken when enumeration starts, with no
 			// version check, so changes made during enumeration are not detected.
 			T[] values = _values;
-			int num = 0;
-			int i = _elementsInUse;
-			while (num < i)
+			int index = 0;
+			int count = _elementsInUse;
+			while (index < count)
 			{
-				yield return values[num];
-				int num2 = num + 1;
-				num = num2;
+				yield return values[index];
+				index++;
 			}
 		}
 
@@ -291,11 +290,11 @@ namespace CalroVex.Common.ResultsHandler
 			if (collection is T[] array)
 			{
 				int elementsInUse = _elementsInUse;
-				int num = array.Length;
-				int num2 = elementsInUse + num;
-				EnsureCapacity(num2);
-				Array.Copy(array, 0, _values, elementsInUse, num);
-				_elementsInUse = num2;
+				int addedCount = array.Length;
+				int newCount = elementsInUse + addedCount;
+				EnsureCapacity(newCount);
+				Array.Copy(array, 0, _values, elementsInUse, addedCount);
+				_elementsInUse = newCount;
 				return;
 			}
 			using (IEnumerator<T> enumerator = collection.GetEnumerator())

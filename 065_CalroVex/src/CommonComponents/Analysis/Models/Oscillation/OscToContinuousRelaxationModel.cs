@@ -32,12 +32,12 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 
 		public override TransformationResult Transform(IResultsFile fileToTransform)
 		{
-			List<IResultsFile> list = new List<IResultsFile>();
-			List<string> list2 = new List<string>();
+			List<IResultsFile> resultFiles = new List<IResultsFile>();
+			List<string> fileNameModifiers = new List<string>();
 			// The clone keeps the sample and file properties, but its zones are replaced with one
 			// spectrum zone.
 			IResultsFile resultsFile = (IResultsFile)((ICloneable)fileToTransform).Clone();
-			list.Add(resultsFile);
+			resultFiles.Add(resultsFile);
 			((IResultsFileMain)resultsFile).RemoveAllZones();
 			((IResultsFileMain)resultsFile).AddZone(ProcedureType.ContinuousRelaxationSpectrum, ResultsFile.AddDefaultVariables.StandardStored, false, false, false, false);
 			(Steps[0] as OscToContinuousRelaxationStep).CopyParametersToStep(((IResultsFileMain)resultsFile)[0]);
@@ -46,14 +46,14 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 			{
 				((IHasSample)resultsFile).Sample.Notes = string.Format("{0}\r\n{1}\r\n{2}", ((IHasSample)resultsFile).Sample.Notes, InputZoneDescriptor, (Steps[0] as SpectrumStep).InputOptionsText);
 			}
-			list2.Add(Resources.FileNameModifierContinuousRelaxation);
+			fileNameModifiers.Add(Resources.FileNameModifierContinuousRelaxation);
 			// A value of 1 asks for the retardation spectrum too, which is produced as a second
 			// file from the same step results.
 			bool flag = (Steps[0] as SpectrumStep).SpectrumParameters.SpectrumParameters.CalculateOppositeSpectrum == 1;
 			if (flag)
 			{
 				resultsFile = (IResultsFile)((ICloneable)fileToTransform).Clone();
-				list.Add(resultsFile);
+				resultFiles.Add(resultsFile);
 				((IResultsFileMain)resultsFile).RemoveAllZones();
 				((IResultsFileMain)resultsFile).AddZone(ProcedureType.ContinuousRetardationSpectrum, ResultsFile.AddDefaultVariables.StandardStored, false, false, false, false);
 				(Steps[0] as OscToContinuousRelaxationStep).CopyOppositeParametersToStep(((IResultsFileMain)resultsFile)[0]);
@@ -62,11 +62,11 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 				{
 					((IHasSample)resultsFile).Sample.Notes = string.Format("{0}\r\n{1}\r\n{2}", ((IHasSample)resultsFile).Sample.Notes, InputZoneDescriptor, (Steps[0] as SpectrumStep).InputOptionsText);
 				}
-				list2.Add(Resources.FileNameModifierContinuousRetardation);
+				fileNameModifiers.Add(Resources.FileNameModifierContinuousRetardation);
 			}
 			// The file list and the name modifier list are built in step so that each entry pairs
 			// by position.
-			TransformationResult result = new TransformationResult(this, list, list2)
+			TransformationResult result = new TransformationResult(this, resultFiles, fileNameModifiers)
 			{
 				AdditionalTextForResultsLog = string.Format(Resources.ResultsLogStepAndAnalysisId, Steps[0].MatrixInputData.StepName, Id)
 			};

@@ -34,12 +34,12 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 		public override TransformationResult Transform(IResultsFile fileToTransform)
 		{
 			CheckParameter.ForNull(fileToTransform, null);
-			List<IResultsFile> list = new List<IResultsFile>();
-			List<string> list2 = new List<string>();
+			List<IResultsFile> resultFiles = new List<IResultsFile>();
+			List<string> fileNameModifiers = new List<string>();
 			// The clone keeps the sample and file properties, but its zones are replaced with one
 			// discrete relaxation zone.
 			IResultsFile resultsFile = (IResultsFile)((ICloneable)fileToTransform).Clone();
-			list.Add(resultsFile);
+			resultFiles.Add(resultsFile);
 			((IResultsFileMain)resultsFile).RemoveAllZones();
 			((IResultsFileMain)resultsFile).AddZone(ProcedureType.RelaxationSpectrum, ResultsFile.AddDefaultVariables.StandardStored, false, false, false, false);
 			(Steps[0] as OscToDiscreteRelaxationStep).CopyParametersToStep(((IResultsFileMain)resultsFile)[0]);
@@ -48,9 +48,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
 			{
 				((IHasSample)resultsFile).Sample.Notes = string.Format("{0}\r\n{1}\r\n{2}", ((IHasSample)resultsFile).Sample.Notes, InputZoneDescriptor, (Steps[0] as SpectrumStep).InputOptionsText);
 			}
-			list2.Add(Resources.FileNameModifierDiscreteRelaxation);
+			fileNameModifiers.Add(Resources.FileNameModifierDiscreteRelaxation);
 			// The file list and the name modifier list pair up by position.
-			TransformationResult result = new TransformationResult(this, list, list2)
+			TransformationResult result = new TransformationResult(this, resultFiles, fileNameModifiers)
 			{
 				AdditionalTextForResultsLog = string.Format(Resources.ResultsLogStepAndAnalysisId, Steps[0].MatrixInputData.StepName, Id)
 			};
