@@ -468,8 +468,8 @@ namespace CalroVex.AresLog.AresLogControls
             }
             // Non float reads take the single element at offset, so for an item of qty 4 and
             // offset 2 the third element is formatted.
-            object obj2 = SuperTart.GetObject(tdUpdate, offset);
-            valueStr = Formatter.FormatTartObj(cast, obj2, offset);
+            object element = SuperTart.GetObject(tdUpdate, offset);
+            valueStr = Formatter.FormatTartObj(cast, element, offset);
         }
 
         /// <summary>

@@ -1315,10 +1315,10 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 					TmaSampleDimensionLabels.AppendShapeDimensionValues(dictionary, userSampleShape, doubleValue, doubleValue2, doubleValue3);
 				}
 				data["sampleInfo"] = dictionary;
-				Dictionary<string, object> dictionary2 = RestApiThermalExperimentDetailHelper.BuildFilePathsDict(iTest);
-				if (dictionary2 != null)
+				Dictionary<string, object> filePaths = RestApiThermalExperimentDetailHelper.BuildFilePathsDict(iTest);
+				if (filePaths != null)
 				{
-					data["filePaths"] = dictionary2;
+					data["filePaths"] = filePaths;
 				}
 				List<Dictionary<string, object>> value = RestApiThermalExperimentDetailHelper.BuildProcedureSegmentsForRestApi(iTest.Procedure);
 				data["procedure"] = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)

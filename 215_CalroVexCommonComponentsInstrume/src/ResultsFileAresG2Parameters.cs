@@ -359,14 +359,14 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
             if (tdDic.ContainsKey((int)TdbSaveDef.TocDef.CAL_INSTRUMENT_ID))
             {
                 TdbSaveItem OT = tdDic[(int)TdbSaveDef.TocDef.CAL_INSTRUMENT_ID];
-                string[] array1 = OT.Value.Split('|');
+                string[] savedValues = OT.Value.Split('|');
                 // Relies on FloatConst values running 0..n-1; a shorter saved array shows only the
                 // constants it holds.
-                int count = Math.Min(Enum.GetNames(typeof(DMACommand.FloatConst)).Length, array1.Length);
+                int count = Math.Min(Enum.GetNames(typeof(DMACommand.FloatConst)).Length, savedValues.Length);
                 for (int i = 0; i < count; i++)
                 {
                     string opName = DMACalibrationConsts.FloatConstString((FloatConst)i);
-                    string opValue = ParameterHelper.DoubleFormat(array1[i]);
+                    string opValue = ParameterHelper.DoubleFormat(savedValues[i]);
                     parameterList.Add(new ParameterInformation() { Name = opName, Value = opValue, ResourceId = null });
                 }
             }

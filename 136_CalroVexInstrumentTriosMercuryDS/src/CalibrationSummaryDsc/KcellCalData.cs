@@ -770,16 +770,16 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc
         private void FastReadContent(BinaryReader reader, IFastSerializationLog log, byte thisVersion, object o)
         {
             base.Read(reader, log, o);
-            int num = reader.ReadInt32();
+            int standardCount = reader.ReadInt32();
             // The field is set directly so that no change notifications fire mid-read.
             // RestoreKCellDisplayFromInput raises them once everything is loaded.
             this._kCellInputAnalysis = new Dictionary<DefaultStandardsEnum, List<TempCalKCellAnalysis>>();
-            for (int index1 = 0; index1 < num; ++index1)
+            for (int standardIndex = 0; standardIndex < standardCount; ++standardIndex)
             {
                 DefaultStandardsEnum key = (DefaultStandardsEnum)reader.ReadInt32();
                 this._kCellInputAnalysis.Add(key, new List<TempCalKCellAnalysis>());
-                int num2 = reader.ReadInt32();
-                for (int index2 = 0; index2 < num2; ++index2)
+                int analysisCount = reader.ReadInt32();
+                for (int analysisIndex = 0; analysisIndex < analysisCount; ++analysisIndex)
                 {
                     TempCalKCellAnalysis calKcellAnalysis = new TempCalKCellAnalysis();
                     // Rows that fail to read are dropped, so a standard's list may be shorter than

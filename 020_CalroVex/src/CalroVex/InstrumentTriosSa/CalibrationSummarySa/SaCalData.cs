@@ -102,7 +102,7 @@ namespace CalroVex.InstrumentTriosSa.CalibrationSummarySa
     private void FastWriteContent(IWriter writer, EntityId entityId, object context)
     {
       base.Write(writer, context, new EntityId?(entityId));
-      // A zero placeholder for the legacy format, consumed as num1 on read.
+      // A zero placeholder for the legacy format, consumed as legacyPlaceholder on read.
       writer.WriteLegacyFormatOnly(0);
       var option = ((IMercuryCalibration) InstrumentResponse).CalibrationType;
       // The calibration type must have an entry in CalibrationTypesToKeyword.Mapping, or the
@@ -119,8 +119,8 @@ namespace CalroVex.InstrumentTriosSa.CalibrationSummarySa
       base.Read(reader, log, o);
       // Both values are read only to advance the stream past this class's fields, so derived
       // content starts at the right place. Their values are discarded.
-      int num1 = reader.ReadInt32();
-      int num2 = (int) reader.ReadInt32();
+      int legacyPlaceholder = reader.ReadInt32();
+      int calibrationType = reader.ReadInt32();
     }
   }
 }

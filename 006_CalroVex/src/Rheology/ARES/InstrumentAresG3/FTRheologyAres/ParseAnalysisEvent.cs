@@ -23,10 +23,10 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
         {
             // Throws if analysisParam holds fewer than three values, since all three are formatted
             // before the event id is checked.
-            string str1 = string.Format("AnalysisEvent {0}/{1}   param: {2:X} {3} {4} {5} ",
+            string message = string.Format("AnalysisEvent {0}/{1}   param: {2:X} {3} {4} {5} ",
                 eventId, (int)eventId, paramId, analysisParam[0], analysisParam[1], analysisParam[2]);
 
-            MainAppNotify.NotifyNoDialogDebug(str1);
+            MainAppNotify.NotifyNoDialogDebug(message);
 
             DataTransformSettings dts = DataTransformSettings.Instance;
             switch (eventId)
@@ -109,7 +109,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.FTRheologyAres
                     break;
             }
 
-            return str1;
+            return message;
         }
 
         /// <summary>
