@@ -35,32 +35,32 @@ namespace CalroVex.CommonComponents.Analysis.Models
 			// Interpolates only when the nearest row is off the cursor and a neighbour exists.
 			if (Math.Abs(valueX - endPointValue) > 1e-20 && matrix.RowCount > 1)
 			{
-				int index1;
+				int neighbourIndex;
 				if (index == 0)
 				{
-					index1 = index + 1;
+					neighbourIndex = index + 1;
 				}
 				else if (index == matrix.RowCount - 1)
 				{
-					index1 = index - 1;
+					neighbourIndex = index - 1;
 				}
 				else
 				{
 					double prevOrNextValue = matrix[index + 1, 0];
 					// Picks the neighbour on the cursor's side. At either end the only neighbour
 					// is used, which may extrapolate.
-					index1 = (((valueX <= endPointValue && prevOrNextValue >= endPointValue) || (valueX >= endPointValue && prevOrNextValue <= endPointValue)) ? index + 1 : index - 1);
+					neighbourIndex = (((valueX <= endPointValue && prevOrNextValue >= endPointValue) || (valueX >= endPointValue && prevOrNextValue <= endPointValue)) ? index + 1 : index - 1);
 				}
-				double prevOrNextValue2 = matrix[index1, 0];
-				if (Math.Abs(prevOrNextValue2 - valueX) > 1e-20)
+				double neighbourX = matrix[neighbourIndex, 0];
+				if (Math.Abs(neighbourX - valueX) > 1e-20)
 				{
 					// Example: x values of 10 and 11 with the cursor at 10.5 give diff 0.5, so Y,
 					// time and temperature are taken halfway.
-					double diff = (endPointValue - valueX) / (prevOrNextValue2 - valueX);
+					double diff = (endPointValue - valueX) / (neighbourX - valueX);
 					valueX = endPointValue;
-					valueY += (matrix[index1, 1] - valueY) * diff;
-					outputValueTime += (matrix[index1, 2] - outputValueTime) * diff;
-					outputValueTemperature += (matrix[index1, 3] - outputValueTemperature) * diff;
+					valueY += (matrix[neighbourIndex, 1] - valueY) * diff;
+					outputValueTime += (matrix[neighbourIndex, 2] - outputValueTime) * diff;
+					outputValueTemperature += (matrix[neighbourIndex, 3] - outputValueTemperature) * diff;
 				}
 			}
 

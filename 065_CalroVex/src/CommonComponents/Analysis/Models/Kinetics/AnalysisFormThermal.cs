@@ -103,12 +103,12 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                     int		index	= rb.Name.LastIndexOf('_');
 					if (index == -1) return;
 					string	indexStr	= rb.Name.Substring(index + 1);
-					int index2 = 0;
-                    if (int.TryParse(indexStr, out index2))
+					int suffixValue = 0;
+                    if (int.TryParse(indexStr, out suffixValue))
                     {
 						AnalysisParameter ap	= ApDict[sender as Control];
 						if (ap != null)
-							ap.Scalar.SetValue(index2);
+							ap.Scalar.SetValue(suffixValue);
                     }
                 }
             }
@@ -251,9 +251,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
 					if (index == -1) continue;
 					int	idx	= ap.Scalar.GetInt();
 					string	indexStr	= c.Name.Substring(index + 1);
-					int index2 = 0;
-					if (int.TryParse(indexStr, out index2))
-						(c as RadioButton).Checked	= idx == index2;
+					int suffixValue = 0;
+					if (int.TryParse(indexStr, out suffixValue))
+						(c as RadioButton).Checked	= idx == suffixValue;
                 }
             }
 			writeToStep	= true;

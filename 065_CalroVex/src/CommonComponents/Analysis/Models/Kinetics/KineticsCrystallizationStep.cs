@@ -184,8 +184,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                 for (int i = 0; i < nActMaxIdx; i++)
                 {
                     xy[i, 0] = matrix[i, 2];
-                    double val2 = integral[i] / integralMax;
-                    xy[i, 1] = val2;
+                    xy[i, 1] = integral[i] / integralMax;
                 }
                 CubicSpline cSpline = new CubicSpline(xy, 0, 1);
                 TAVector yd = cSpline.Derivatives;
@@ -259,8 +258,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                 for (int i = 0; i <= nActMaxIdx; i++)
                 {
                     xy[i, 0] = matrix[i, 2];
-                    double val2 = integral[i] / integralMax;
-                    xy[i, 1] = val2;
+                    xy[i, 1] = integral[i] / integralMax;
                 }
                 // fit data to cubic spline x is time, y is fract. crystallinity
                 CubicSpline cSpline = new CubicSpline(xy, 0, 1);

@@ -1872,9 +1872,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                     }
                     break;
 				case PeakIntegrationSigmoidalBaselineEndpoint.ManualTangent:
-					int index1 = this.GetXIndex(this.GetEndPointX(0));
-					int index3 = this.GetXIndex(this.GetEndPointX(1));
-					Statistics tan = new Statistics(matrix, 2, 1, Math.Abs(index3 - index1) + 1, Math.Min(index1, index3));
+					int tangentStartIndex = this.GetXIndex(this.GetEndPointX(0));
+					int tangentEndIndex = this.GetXIndex(this.GetEndPointX(1));
+					Statistics tan = new Statistics(matrix, 2, 1, Math.Abs(tangentEndIndex - tangentStartIndex) + 1, Math.Min(tangentStartIndex, tangentEndIndex));
                     if (isCooling)
                     {
                         fixedStraightRightSlope = tan.Slope;
@@ -1919,9 +1919,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                     }
                     break;
 				case PeakIntegrationSigmoidalBaselineEndpoint.ManualTangent:
-					int index4 = this.GetXIndex(this.GetEndPointX(5));
-					int index6 = this.GetXIndex(this.GetEndPointX(4));
-					Statistics tan = new Statistics(matrix, 2, 1, Math.Abs(index6 - index4) + 1, Math.Min(index4, index6));
+					int tangentStartIndex = this.GetXIndex(this.GetEndPointX(5));
+					int tangentEndIndex = this.GetXIndex(this.GetEndPointX(4));
+					Statistics tan = new Statistics(matrix, 2, 1, Math.Abs(tangentEndIndex - tangentStartIndex) + 1, Math.Min(tangentStartIndex, tangentEndIndex));
                     if (isCooling)
                     {
                         fixedStraightLeftSlope = tan.Slope;
