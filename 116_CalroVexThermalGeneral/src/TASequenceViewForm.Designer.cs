@@ -968,9 +968,9 @@ namespace CalroVex.ThermalGeneral
                 {
                     _moveDirection = (newIndex > _lastSelectedSeqIndex) ? Direction.SlideLeft : Direction.SlideRight;
                 }
-                int index = pnlProcedureListHolder.Controls.IndexOf(_previousForm);
-                int index2 = pnlProcedureListHolder.Controls.IndexOf(_currentForm);
-                if ((index2 < 0) || (index == index2))
+                int previousFormIndex = pnlProcedureListHolder.Controls.IndexOf(_previousForm);
+                int currentFormIndex = pnlProcedureListHolder.Controls.IndexOf(_currentForm);
+                if ((currentFormIndex < 0) || (previousFormIndex == currentFormIndex))
                     pnlProcedureListHolder.Controls.Add(_currentForm);
                 _currentForm.Visible = true;
 

@@ -468,7 +468,7 @@ namespace CalroVex.ThermalGeneral
                         {
                             if (gridCellFrom.Column.ValueList != null && gridCellFrom.Column.ValueList.ItemCount > 0)
                             {
-                                int index1 = -1;
+                                int valueIndex = -1;
                                 string testName = gridCellFrom.Text;
                                 // The displayed text may carry a display name in parentheses. Only
                                 // the text before "(" is matched against the value list.
@@ -476,11 +476,11 @@ namespace CalroVex.ThermalGeneral
                                     testName.Contains("(")) // get OMNI name not DisplayName
                                     testName = testName.Substring(0, testName.IndexOf("(", StringComparison.Ordinal))
                                         .Trim();
-                                gridCellFrom.Column.ValueList.GetValue(testName, ref index1);
+                                gridCellFrom.Column.ValueList.GetValue(testName, ref valueIndex);
                                 // An unmatched value stops the whole fill, including any remaining
                                 // columns, and leaves earlier rows already written.
-                                if (index1 < 0) return;
-                                gridCellFrom.Column.ValueList.SelectedItemIndex = index1;
+                                if (valueIndex < 0) return;
+                                gridCellFrom.Column.ValueList.SelectedItemIndex = valueIndex;
                             }
                             CopyCell(grid, method, testInfo, colIdx, gridCellFrom, rowIndex, 0);
                         }
@@ -501,15 +501,15 @@ namespace CalroVex.ThermalGeneral
                         {
                             if (gridCellFrom.Column.ValueList != null && gridCellFrom.Column.ValueList.ItemCount > 0)
                             {
-                                int index1 = -1;
+                                int valueIndex = -1;
                                 string testName = gridCellFrom.Text;
                                 if (gridCellFrom.Column.Key == "Procedure.TestInfo._testType" &&
                                     testName.Contains("(")) // get OMNI name not DisplayName
                                     testName = testName.Substring(0, testName.IndexOf("(", StringComparison.Ordinal))
                                         .Trim();
-                                gridCellFrom.Column.ValueList.GetValue(testName, ref index1);
-                                if (index1 < 0) return;
-                                gridCellFrom.Column.ValueList.SelectedItemIndex = index1;
+                                gridCellFrom.Column.ValueList.GetValue(testName, ref valueIndex);
+                                if (valueIndex < 0) return;
+                                gridCellFrom.Column.ValueList.SelectedItemIndex = valueIndex;
                             }
                             CopyCell(grid, method, testInfo, colIdx, gridCellFrom, rowIndex, 0);
                         }

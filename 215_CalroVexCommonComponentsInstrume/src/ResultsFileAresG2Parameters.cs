@@ -244,21 +244,21 @@ namespace CalroVex.CommonComponents.InstrumentAresG2
         {
             StringBuilder stb = new StringBuilder();
             string[] arrFT = s.Split('|');
-            foreach (string s1 in arrFT)
+            foreach (string rawValue in arrFT)
             {
                 double d;
-                string s2 = s1;
+                string formattedValue = rawValue;
                 // On a failed parse d is 0, so with bBreakOnZero a non-numeric element also ends
                 // the list.
-                if (Double.TryParse(s1, NumberStyles.Any, CultureInfo.InvariantCulture, out d))
-                    s2 = ParameterHelper.DoubleFormat(d);
+                if (Double.TryParse(rawValue, NumberStyles.Any, CultureInfo.InvariantCulture, out d))
+                    formattedValue = ParameterHelper.DoubleFormat(d);
 
                 if (bBreakOnZero && d == 0.0)
                 {
                     break;
                 }
                 else
-                    stb.AppendFormat("{0}{1} ", s2, listSeparatorString);
+                    stb.AppendFormat("{0}{1} ", formattedValue, listSeparatorString);
             }
 
             // An array whose first element is zero or unparsable shows as "---".

@@ -269,10 +269,10 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.Tzero
             // Calibration constants
             var startTemp = 500;
             var finishTemp = 1000;
-            var val1 = 8.0;
-            var val2 = 8.0;
-            var val3 = 30.0;
-            var val4 = 30.0;
+            var inputSmoothingWindow = 8.0;
+            var resultSmoothingWindow = 8.0;
+            var hookTimeOffset = 30.0;
+            var hookTimeWidth = 30.0;
 
             var doc = new ResultsFileMercuryDscCalAnalysis();
             var isSinglePair = false;
@@ -331,20 +331,20 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.Tzero
 
             // The first smoothing pass runs before CalcSignals, so moving it after CalcSignals
             // changes that step's input.
-            if (val1 > 0)
+            if (inputSmoothingWindow > 0)
             {
-                baseMatrix.FFTSmooth(1, val1);
-                baseMatrix.FFTSmooth(9, val1);
-                baseMatrix.FFTSmooth(2, val1);
-                baseMatrix.FFTSmooth(3, val1);
+                baseMatrix.FFTSmooth(1, inputSmoothingWindow);
+                baseMatrix.FFTSmooth(9, inputSmoothingWindow);
+                baseMatrix.FFTSmooth(2, inputSmoothingWindow);
+                baseMatrix.FFTSmooth(3, inputSmoothingWindow);
             }
 
             baseMatrix.CalcSignals();
-            if (val1 > 0)
+            if (inputSmoothingWindow > 0)
             {
-                baseMatrix.FFTSmooth(7, val1);
-                baseMatrix.FFTSmooth(8, val1);
-                baseMatrix.FFTSmooth(10, val1);
+                baseMatrix.FFTSmooth(7, inputSmoothingWindow);
+                baseMatrix.FFTSmooth(8, inputSmoothingWindow);
+                baseMatrix.FFTSmooth(10, inputSmoothingWindow);
             }
 
             // Calculate sapphire matrix.
@@ -357,19 +357,19 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.Tzero
                 sapMatrix[k, 3] -= tempSlope * (temp - tempOffsetC) + tempOffset;
             }
 
-            if (val1 > 0)
+            if (inputSmoothingWindow > 0)
             {
-                sapMatrix.FFTSmooth(1, val1);
-                sapMatrix.FFTSmooth(2, val1);
-                sapMatrix.FFTSmooth(3, val1);
-                sapMatrix.FFTSmooth(9, val1);
+                sapMatrix.FFTSmooth(1, inputSmoothingWindow);
+                sapMatrix.FFTSmooth(2, inputSmoothingWindow);
+                sapMatrix.FFTSmooth(3, inputSmoothingWindow);
+                sapMatrix.FFTSmooth(9, inputSmoothingWindow);
             }
 
             sapMatrix.CalcSignals();
-            if (val1 > 0)
+            if (inputSmoothingWindow > 0)
             {
-                sapMatrix.FFTSmooth(7, val1);
-                sapMatrix.FFTSmooth(8, val1);
+                sapMatrix.FFTSmooth(7, inputSmoothingWindow);
+                sapMatrix.FFTSmooth(8, inputSmoothingWindow);
             }
 
             TZCalResults calData;
@@ -387,18 +387,18 @@ namespace CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.Tzero
             }
 
             // Extrapolate all curves at ends.
-            calData.ExtrapolateAwayHook(val3, val4, 3);
-            calData.ExtrapolateAwayHook(val3, val4, 4);
-            calData.ExtrapolateAwayHook(val3, val4, 1);
-            calData.ExtrapolateAwayHook(val3, val4, 2);
+            calData.ExtrapolateAwayHook(hookTimeOffset, hookTimeWidth, 3);
+            calData.ExtrapolateAwayHook(hookTimeOffset, hookTimeWidth, 4);
+            calData.ExtrapolateAwayHook(hookTimeOffset, hookTimeWidth, 1);
+            calData.ExtrapolateAwayHook(hookTimeOffset, hookTimeWidth, 2);
 
             // smooth out the curves
-            if (val2 > 0)
+            if (resultSmoothingWindow > 0)
             {
-                calData.FFTSmooth(4, val2);
-                calData.FFTSmooth(3, val2);
-                calData.FFTSmooth(2, val2);
-                calData.FFTSmooth(1, val2);
+                calData.FFTSmooth(4, resultSmoothingWindow);
+                calData.FFTSmooth(3, resultSmoothingWindow);
+                calData.FFTSmooth(2, resultSmoothingWindow);
+                calData.FFTSmooth(1, resultSmoothingWindow);
             }
 
             var resultZone = doc.AddZone();

@@ -99,19 +99,19 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3
             bool bFirst = true;
             for (int i = 0; i < values.Length; i++)
             {
-                string s2 = values[i];
+                string formattedValue = values[i];
                 double d;
                 if (double.TryParse(values[i], NumberStyles.Any,
                     CultureInfo.InvariantCulture, out d))
                 {
-                    s2 = ParameterHelper.DoubleFormat(d, true);
+                    formattedValue = ParameterHelper.DoubleFormat(d, true);
                     if (bFirst)
                     {
                         bFirst = false;
-                        sb.Append(s2);
+                        sb.Append(formattedValue);
                     }
                     else
-                        sb.AppendFormat("{0}{1}", separator, s2);
+                        sb.AppendFormat("{0}{1}", separator, formattedValue);
                 }
 
                 if (bBreakOnZero && d == 0)
