@@ -185,17 +185,17 @@ namespace CalroVex.CommonComponents.Graph.Curves
             if (displaySettings.HasExtraSymbol && extraSymbolCount > 0)
             {
                 // work out the interval between the points...
-                int index1 = (numberOfVisiblePoints - 1) / System.Math.Max(1, displaySettings.ExtraSymbolCount - 1);
-                if (index1 == 0)
+                int extraSymbolInterval = (numberOfVisiblePoints - 1) / System.Math.Max(1, displaySettings.ExtraSymbolCount - 1);
+                if (extraSymbolInterval == 0)
                 {
-                    index1 = 1;
+                    extraSymbolInterval = 1;
                 }
 
                 // Widen the step if it would give more symbols than asked for, e.g. 10 points and
                 // 4 symbols gives a step of 3.
-                if (numberOfVisiblePoints / index1 > displaySettings.ExtraSymbolCount)
+                if (numberOfVisiblePoints / extraSymbolInterval > displaySettings.ExtraSymbolCount)
                 {
-                    index1++;
+                    extraSymbolInterval++;
                 }
 
                 int extraSymbolIndex = 0;
@@ -212,7 +212,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                     {
                         hasSymbol = true;
                         first = false;
-                        symbolCount = firstIndex + index1;
+                        symbolCount = firstIndex + extraSymbolInterval;
                     }
                     else
                     {
@@ -226,7 +226,7 @@ namespace CalroVex.CommonComponents.Graph.Curves
                             if (symbolCount < nextPointIndex)
                             {
                                 hasSymbol = true;
-                                symbolCount += index1;      // symbol appear independantly of "true" symbols
+                                symbolCount += extraSymbolInterval;      // symbol appear independantly of "true" symbols
                             }
                         }
                     }
