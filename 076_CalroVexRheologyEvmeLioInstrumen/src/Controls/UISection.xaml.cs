@@ -19,7 +19,7 @@ namespace CalroVex.Rheology.EvmeLio.InstrumentLS1UI.Controls
 
         public object Header
         {
-            get => (object)GetValue(HeaderProperty);
+            get => GetValue(HeaderProperty);
             set => SetValue(HeaderProperty, value);
         }
 

@@ -125,7 +125,7 @@ namespace CalroVex.CommonComponents.Analysis
 
     public bool Read(BinaryReader reader, IFastSerializationLog log, object o)
     {
-      FastSerializationReadHelper2 serializationReadHelper2 = new FastSerializationReadHelper2(this.ObjectTypeId, this.Version, reader, log, (object) this);
+      FastSerializationReadHelper2 serializationReadHelper2 = new FastSerializationReadHelper2(this.ObjectTypeId, this.Version, reader, log, this);
       byte thisVersion;
       int count;
       bool flag = serializationReadHelper2.PreRead(out thisVersion, out count);

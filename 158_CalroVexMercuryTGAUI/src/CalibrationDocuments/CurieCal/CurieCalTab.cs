@@ -66,14 +66,14 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.CurieCal
             this.triosHeaderControl1 = new TriosHeaderControl();
             this.elementHost1 = new LifetimeProvidingElementHost();
             SuspendLayout();
-            resourceManager.ApplyResources((object) this.triosHeaderControl1, "triosHeaderControl1");
+            resourceManager.ApplyResources(this.triosHeaderControl1, "triosHeaderControl1");
             this.triosHeaderControl1.HeaderImage = (Image) resourceManager.GetObject("triosHeaderControl1.HeaderImage");
             this.triosHeaderControl1.Name = "triosHeaderControl1";
-            resourceManager.ApplyResources((object) this.elementHost1, "elementHost1");
+            resourceManager.ApplyResources(this.elementHost1, "elementHost1");
             this.elementHost1.BackColor = SystemColors.Window;
             this.elementHost1.Name = "elementHost1";
             this.elementHost1.Child = null;
-            resourceManager.ApplyResources((object) this, "$this");
+            resourceManager.ApplyResources(this, "$this");
             AutoScaleMode = AutoScaleMode.Font;
             BackColor = SystemColors.Window;
             Controls.Add((Control) this.elementHost1);

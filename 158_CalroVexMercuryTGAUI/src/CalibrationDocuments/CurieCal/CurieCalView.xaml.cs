@@ -43,7 +43,7 @@ namespace CalroVex.Mercury.TGAUI.CalibrationDocuments.CurieCal
             PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
             if (propertyChanged == null)
                 return;
-            propertyChanged((object) this, new PropertyChangedEventArgs(propertyName));
+            propertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }

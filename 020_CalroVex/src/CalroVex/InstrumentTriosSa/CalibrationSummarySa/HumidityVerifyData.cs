@@ -70,7 +70,7 @@ namespace CalroVex.InstrumentTriosSa.CalibrationSummarySa
       {
         HumidityVerifyData humidityVerifyData = new HumidityVerifyData();
         humidityVerifyData.CopyFrom((object) this);
-        return (object) humidityVerifyData;
+        return humidityVerifyData;
       }
     }
 
@@ -122,7 +122,7 @@ namespace CalroVex.InstrumentTriosSa.CalibrationSummarySa
 
     public override bool Read(BinaryReader reader, IFastSerializationLog log, object o)
     {
-      FastSerializationReadHelper2 serializationReadHelper2 = new FastSerializationReadHelper2(this.ObjectTypeId, this.Version, reader, log, (object) this);
+      FastSerializationReadHelper2 serializationReadHelper2 = new FastSerializationReadHelper2(this.ObjectTypeId, this.Version, reader, log, this);
       byte versionUsed;
       int version;
       if (!serializationReadHelper2.PreRead(out versionUsed, out version))

@@ -57,7 +57,7 @@ namespace CalroVex.InstrumentTriosSa.CalibrationSummarySa
       {
         SaCalData saCalData = new SaCalData();
         saCalData.CopyFrom((object) this);
-        return (object) saCalData;
+        return saCalData;
       }
     }
 
@@ -89,7 +89,7 @@ namespace CalroVex.InstrumentTriosSa.CalibrationSummarySa
 
     public override bool Read(BinaryReader reader, IFastSerializationLog log, object o)
     {
-      FastSerializationReadHelper2 serializationReadHelper2 = new FastSerializationReadHelper2(this.ObjectTypeId, this.Version, reader, log, (object) this);
+      FastSerializationReadHelper2 serializationReadHelper2 = new FastSerializationReadHelper2(this.ObjectTypeId, this.Version, reader, log, this);
       byte versionUsed;
       int version;
       if (!serializationReadHelper2.PreRead(out versionUsed, out version))

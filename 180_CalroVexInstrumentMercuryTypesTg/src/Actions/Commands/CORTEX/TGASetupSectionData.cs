@@ -160,7 +160,7 @@ namespace CalroVex.InstrumentMercuryTypesTga.Actions.Commands.CORTEX
         {
             TGASetupSectionData setupSectionData = new TGASetupSectionData();
             setupSectionData.CopyFrom(this);
-            return (object)setupSectionData;
+            return setupSectionData;
         }
 
 

@@ -286,7 +286,7 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
         // The new instance starts with its own defaults, which CopyFrom then overwrites.
         DhrClampedBendingFixture clampedBendingFixture = new DhrClampedBendingFixture();
         clampedBendingFixture.CopyFrom((object) this);
-        return (object) clampedBendingFixture;
+        return clampedBendingFixture;
       }
     }
 
