@@ -92,8 +92,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary {
 			// anything is assigned. A null standard leaves the existing dictionary as it is.
 			set {
 				this._standard = value;
-				bool flag = this._standard != null;
-				if (flag) {
+				if (this._standard != null) {
 					System.Collections.Generic.Dictionary<float, CurieTransitionInfo> pressureToCurie = new System.Collections.Generic.Dictionary<float, CurieTransitionInfo>();
 					foreach (float pressure in this._standard.UserPressures) {
 						pressureToCurie.Add(pressure, new CurieTransitionInfo());
@@ -187,8 +186,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary {
 			byte objectVersion;
 			int objectLength;
 			bool success = helper.PreRead(out objectVersion, out objectLength);
-			bool flag = success;
-			if (flag) {
+			if (success) {
 				this.FastReadContent(reader, log, objectVersion, o);
 				helper.PostRead();
 			}
@@ -236,8 +234,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary {
 				float measuredCurie = reader.ReadSingle();
 				System.Guid associatedZoneId;
 				// Version 1 stored no zone id, so those entries get Guid.Empty.
-				bool flag = thisVersion > 1;
-				if (flag) {
+				if (thisVersion > 1) {
 					// The Guid constructor throws when fewer than 16 bytes remain, which happens
 					// with a truncated file.
 					associatedZoneId = new System.Guid(reader.ReadBytes(16));
@@ -551,8 +548,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary {
 			byte objectVersion;
 			int objectLength;
 			bool success = helper.PreRead(out objectVersion, out objectLength);
-			bool flag = success;
-			if (flag) {
+			if (success) {
 				this.FastReadContent(reader, log, objectVersion, o);
 				helper.PostRead();
 			}
@@ -629,8 +625,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary {
 			this.ResultFileProcedureGuid = new System.Guid(reader.ReadBytes(16));
 			// Version 1 files have no sample size, so SampleSize keeps whatever value it had
 			// before the read.
-			bool flag = thisVersion > 1;
-			if (flag) {
+			if (thisVersion > 1) {
 				this.SampleSize = reader.ReadSingle();
 			}
 			// Defaults for files older than version 3: a zero slope for each of the three
@@ -657,8 +652,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary {
 			};
 			// Only version 3 or later files carry onset slopes. When they are present, they
 			// replace the defaults above completely.
-			bool flag2 = thisVersion > 2;
-			if (flag2) {
+			if (thisVersion > 2) {
 				int onsetSlopeCount = reader.ReadInt32();
 				this.OnsetSlope = new System.Collections.Generic.Dictionary<CalroVex.Thermal.Mercury.InstrumentSupport.MercuryHeatFlowType, CalroVex.Thermal.Mercury.InstrumentSupport.FloatPropertyChangeWrapper>();
 				for (int onsetSlopeIndex = 0; onsetSlopeIndex < onsetSlopeCount; ++onsetSlopeIndex) {
