@@ -493,31 +493,31 @@ namespace CalroVex.InstrumentTriosMercuryTGA
       {
         case MercuryTestStatus.Design:
         case MercuryTestStatus.Queued:
-          List<IAppDoc> iappDocList1 = new List<IAppDoc>();
+          List<IAppDoc> loadedDocs = new List<IAppDoc>();
           if (CalroVex.Utils.MainApp.App is IDocViewApp)
-            iappDocList1 = (CalroVex.Utils.MainApp.App as IDocViewApp).LoadFilesSynchronous(DocumentType.Experiment, filenames.ToArray());
+            loadedDocs = (CalroVex.Utils.MainApp.App as IDocViewApp).LoadFilesSynchronous(DocumentType.Experiment, filenames.ToArray());
           this.TheTestService.UnselectAll();
-          foreach (IAppDoc iappDoc in iappDocList1)
+          foreach (IAppDoc iappDoc in loadedDocs)
           {
             if (iappDoc is IResults results && results.Results is ResultsFileMercuryTGA resultsFile && this.InstrumentType == InstrumentType.MercuryTGA)
               this.SendTestFromResultsFileToQueue(queue, (ResultsFileMercury) resultsFile, populateSample);
           }
           this.TheTestService.NotifyCurrent();
-          if (iappDocList1.Count > 0)
+          if (loadedDocs.Count > 0)
           {
-            string[] strArray;
+            string[] messageFormats;
             switch (queue)
             {
               case MercuryTestStatus.Design:
-                strArray = CalroVex.ThermalResources.Properties.Resources.SendProcedureToDesignView.Split('|');
+                messageFormats = CalroVex.ThermalResources.Properties.Resources.SendProcedureToDesignView.Split('|');
                 break;
               case MercuryTestStatus.Queued:
-                strArray = CalroVex.ThermalResources.Properties.Resources.SendProcedureToRunningQueue.Split('|');
+                messageFormats = CalroVex.ThermalResources.Properties.Resources.SendProcedureToRunningQueue.Split('|');
                 break;
               default:
                 return;
             }
-            if (CalroVex.Utils.TAMessageBox.Show((IWin32Window) CalroVex.Utils.MainApp.App.MainForm, CalroVex.ThermalResources.Properties.Resources.SendHistoryTitle, string.Format(iappDocList1.Count == 1 ? strArray[0] : strArray[1], iappDocList1.Count), MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk, (Func<DialogResult>) (() => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IThermal_Mercury_Tga_Container_MercuryTgaContainer_ModalDialogDefaultResultProvider>().InstrumentTriosMercuryTGA_TriosMercuryTgaInstrument_PromptSendHistory())) == DialogResult.Yes && CalroVex.Utils.MainApp.App is IDocViewApp)
+            if (CalroVex.Utils.TAMessageBox.Show((IWin32Window) CalroVex.Utils.MainApp.App.MainForm, CalroVex.ThermalResources.Properties.Resources.SendHistoryTitle, string.Format(loadedDocs.Count == 1 ? messageFormats[0] : messageFormats[1], loadedDocs.Count), MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk, (Func<DialogResult>) (() => ModalDialogDefaultResultProviderLocatorSingleton.Instance.Get().Get<IThermal_Mercury_Tga_Container_MercuryTgaContainer_ModalDialogDefaultResultProvider>().InstrumentTriosMercuryTGA_TriosMercuryTgaInstrument_PromptSendHistory())) == DialogResult.Yes && CalroVex.Utils.MainApp.App is IDocViewApp)
               (CalroVex.Utils.MainApp.App as IDocViewApp).CurrentContext = "Experiments";
             break;
           }

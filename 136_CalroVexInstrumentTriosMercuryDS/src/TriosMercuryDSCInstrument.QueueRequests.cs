@@ -601,10 +601,10 @@ namespace CalroVex.InstrumentTriosMercuryDSC
                 return true;
             }
 
-            var infoEx2 = (Dictionary<string, object>)request.InfoEx;
-            infoEx2["Valid"] = valid;
-            infoEx2["Errors"] = errors;
-            infoEx2["Warnings"] = warnings;
+            var infoEx = (Dictionary<string, object>)request.InfoEx;
+            infoEx["Valid"] = valid;
+            infoEx["Errors"] = errors;
+            infoEx["Warnings"] = warnings;
             return true;
         }
 	}
