@@ -706,8 +706,8 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 		{
 			value = "running";
 		}
-		request.InfoEx.TryGetValue("Position", out var value2);
-		int position = TryParseInt(value2, -1);
+		request.InfoEx.TryGetValue("Position", out var positionValue);
+		int position = TryParseInt(positionValue, -1);
 		MercuryTestStatus targetStatus = (string.Equals(value, "design", StringComparison.OrdinalIgnoreCase) ? MercuryTestStatus.Design : MercuryTestStatus.Scheduled);
 		FilterType filterType = ((targetStatus == MercuryTestStatus.Design) ? FilterType.DesignOnlyStatus : FilterType.ScheduledOnlyStatuses);
 		List<string> addedIds = new List<string>();
@@ -792,11 +792,11 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 		}
 		request.InfoEx.TryGetValue("NewPosition", out var value);
 		int newPosition = TryParseInt(value, 0);
-		if (!request.Info.TryGetValue("QueueType", out var value2))
+		if (!request.Info.TryGetValue("QueueType", out var queueType))
 		{
-			value2 = "running";
+			queueType = "running";
 		}
-		FilterType filterType = (string.Equals(value2, "design", StringComparison.OrdinalIgnoreCase) ? FilterType.DesignOnlyStatus : FilterType.ScheduledOnlyStatuses);
+		FilterType filterType = (string.Equals(queueType, "design", StringComparison.OrdinalIgnoreCase) ? FilterType.DesignOnlyStatus : FilterType.ScheduledOnlyStatuses);
 		string errorCode = null;
 		MainApp.App.InvokeForUI((Action)delegate
 		{
@@ -846,11 +846,11 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 		}
 		request.InfoEx.TryGetValue("InsertIndex", out var value);
 		int insertIndex = TryParseInt(value, 0);
-		if (!request.Info.TryGetValue("QueueType", out var value2))
+		if (!request.Info.TryGetValue("QueueType", out var queueType))
 		{
-			value2 = "running";
+			queueType = "running";
 		}
-		FilterType filterType = (string.Equals(value2, "design", StringComparison.OrdinalIgnoreCase) ? FilterType.DesignOnlyStatus : FilterType.ScheduledOnlyStatuses);
+		FilterType filterType = (string.Equals(queueType, "design", StringComparison.OrdinalIgnoreCase) ? FilterType.DesignOnlyStatus : FilterType.ScheduledOnlyStatuses);
 		string errorCode = null;
 		MainApp.App.InvokeForUI((Action)delegate
 		{
@@ -992,12 +992,12 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 			request.InfoEx["ErrorCode"] = "SEQUENCE_NOT_FOUND";
 			return true;
 		}
-		if (!request.Info.TryGetValue("QueueType", out var value2))
+		if (!request.Info.TryGetValue("QueueType", out var queueType))
 		{
-			value2 = "running";
+			queueType = "running";
 		}
 		// Any value other than "design" loads into the scheduled queue.
-		MercuryTestStatus queue = ((!string.Equals(value2, "design", StringComparison.OrdinalIgnoreCase)) ? MercuryTestStatus.Scheduled : MercuryTestStatus.Design);
+		MercuryTestStatus queue = ((!string.Equals(queueType, "design", StringComparison.OrdinalIgnoreCase)) ? MercuryTestStatus.Scheduled : MercuryTestStatus.Design);
 		testService.LoadSequenceSequential(queue, resolvedPath);
 		return true;
 	}
@@ -1070,11 +1070,11 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 			request.InfoEx["ErrorMessage"] = "DefinitionItem is required";
 			return true;
 		}
-		if (request.Info == null || !request.Info.TryGetValue("QueueType", out var value2))
+		if (request.Info == null || !request.Info.TryGetValue("QueueType", out var queueType))
 		{
-			value2 = "running";
+			queueType = "running";
 		}
-		MercuryTestStatus targetStatus = (string.Equals(value2, "design", StringComparison.OrdinalIgnoreCase) ? MercuryTestStatus.Design : MercuryTestStatus.Scheduled);
+		MercuryTestStatus targetStatus = (string.Equals(queueType, "design", StringComparison.OrdinalIgnoreCase) ? MercuryTestStatus.Design : MercuryTestStatus.Scheduled);
 		bool valid = true;
 		List<Dictionary<string, object>> errors = new List<Dictionary<string, object>>();
 		List<Dictionary<string, object>> warnings = new List<Dictionary<string, object>>();
@@ -1109,10 +1109,10 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 		// result invalid.
 		if (!valid && shapeInvalidForInstrument && errors.Count == 1)
 		{
-			errors[0].TryGetValue("Message", out var value3);
+			errors[0].TryGetValue("Message", out var message);
 			// The comparison is ordinal against the localized resource string, so it matches only
 			// when the validator produced that same resource text.
-			if (string.Equals(value3?.ToString(), Resources.SampleShapeNotPresent, StringComparison.Ordinal))
+			if (string.Equals(message?.ToString(), Resources.SampleShapeNotPresent, StringComparison.Ordinal))
 			{
 				valid = true;
 				errors.Clear();
@@ -1349,11 +1349,11 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 			request.InfoEx["ErrorMessage"] = "NewExperiments list is required";
 			return true;
 		}
-		if (request.Info == null || !request.Info.TryGetValue("QueueType", out var value2))
+		if (request.Info == null || !request.Info.TryGetValue("QueueType", out var queueType))
 		{
-			value2 = "running";
+			queueType = "running";
 		}
-		MercuryTestStatus targetStatus = (string.Equals(value2, "design", StringComparison.OrdinalIgnoreCase) ? MercuryTestStatus.Design : MercuryTestStatus.Scheduled);
+		MercuryTestStatus targetStatus = (string.Equals(queueType, "design", StringComparison.OrdinalIgnoreCase) ? MercuryTestStatus.Design : MercuryTestStatus.Scheduled);
 		List<string> addedIds = new List<string>();
 		MainApp.App.InvokeForUI((Action)delegate
 		{
@@ -1433,7 +1433,7 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 				if (iTest is TmaTest tmaTest)
 				{
 					ApplyTmaSampleGeometryFromDict(tmaTest, payload);
-					if (payload.TryGetValue("segments", out var value2) && value2 is IList<Dictionary<string, object>> { Count: >0 } segments)
+					if (payload.TryGetValue("segments", out var segmentsValue) && segmentsValue is IList<Dictionary<string, object>> { Count: >0 } segments)
 					{
 						tmaTest.ApplyProcedureSegmentsFromApi(segments);
 					}
@@ -1462,17 +1462,17 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 		{
 			tmaProcedure.UserSampleShape = shape;
 		}
-		if (TmaRestGetDictDouble(d, "sampleSizeParam1", out var value))
+		if (TmaRestGetDictDouble(d, "sampleSizeParam1", out var sizeParam1))
 		{
-			tmaProcedure.SampleSizeParam1.DoubleValue = value;
+			tmaProcedure.SampleSizeParam1.DoubleValue = sizeParam1;
 		}
-		if (TmaRestGetDictDouble(d, "sampleSizeParam2", out var value2))
+		if (TmaRestGetDictDouble(d, "sampleSizeParam2", out var sizeParam2))
 		{
-			tmaProcedure.SampleSizeParam2.DoubleValue = value2;
+			tmaProcedure.SampleSizeParam2.DoubleValue = sizeParam2;
 		}
-		if (TmaRestGetDictDouble(d, "sampleSizeParam3", out var value3))
+		if (TmaRestGetDictDouble(d, "sampleSizeParam3", out var sizeParam3))
 		{
-			tmaProcedure.SampleSizeParam3.DoubleValue = value3;
+			tmaProcedure.SampleSizeParam3.DoubleValue = sizeParam3;
 		}
 		// Shape-specific keys are applied after the generic sampleSizeParam keys, so when both are
 		// present the semantic key wins. They are resolved against the shape that was just set
