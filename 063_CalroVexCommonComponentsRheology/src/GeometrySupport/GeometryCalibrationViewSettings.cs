@@ -47,15 +47,15 @@ namespace CalroVex.CommonComponents.RheologyGeneral.GeometrySupport {
         public override bool Read(BinaryReader reader, IFastSerializationLog log, object o) {
             lock (Key) {
                 FastSerializationReadHelper2 readHelper = new FastSerializationReadHelper2(this.ObjectTypeId, this.Version, reader, log, this);
-                byte num;
-                int num2;
+                byte objectVersion;
+                int objectLength;
                 // OpenSection is not serialised; only the header and footer are read and written,
                 // so the open section is not restored from a file.
-                bool flag = readHelper.PreRead(out num, out num2);
-                if (flag) {
+                bool success = readHelper.PreRead(out objectVersion, out objectLength);
+                if (success) {
                     readHelper.PostRead();
                 }
-                return flag;
+                return success;
             }
         }
 

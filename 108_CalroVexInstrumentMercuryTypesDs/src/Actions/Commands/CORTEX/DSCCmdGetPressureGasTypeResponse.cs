@@ -24,7 +24,7 @@ namespace CalroVex.InstrumentMercuryTypesDsc.Actions.Commands.CORTEX
         {
             // base.ReadFromBinary is not called, so the first 4 bytes the reader supplies are
             // taken as the gas type.
-            this.PressureGasType = (DscPressureGasTypesEnum)(Int32)reader.ReadInt32();
+            this.PressureGasType = (DscPressureGasTypesEnum)reader.ReadInt32();
         }
 
         /// <summary>
