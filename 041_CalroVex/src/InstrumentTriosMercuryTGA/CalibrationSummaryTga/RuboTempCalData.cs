@@ -150,64 +150,64 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
                     {
                         dictionary.Add(item.Key, 0f);
                     }
-                    int num = 0;
-                    foreach (TempCalRuboAnalysis item2 in temperatureKCellInputAnalysis[key])
+                    int appliedCount = 0;
+                    foreach (TempCalRuboAnalysis analysis in temperatureKCellInputAnalysis[key])
                     {
-                        if (!item2.ApplyCurieOffset)
+                        if (!analysis.ApplyCurieOffset)
                         {
                             continue;
                         }
-                        foreach (KeyValuePair<float, CurieTransitionInfo> item3 in item2.PressureSettingToMeasuredCurie)
+                        foreach (KeyValuePair<float, CurieTransitionInfo> measured in analysis.PressureSettingToMeasuredCurie)
                         {
                             // Every applied analysis must use the same pressure keys as the first
                             // analysis for this standard, or the indexer throws. The sums become
                             // averages below; for example, 350.2 and 350.6 from two applied runs
                             // give 350.4.
-                            dictionary[item3.Key] += item3.Value.CurieMeasurement.Float;
+                            dictionary[measured.Key] += measured.Value.CurieMeasurement.Float;
                         }
-                        num++;
+                        appliedCount++;
                     }
                     // When no analysis has ApplyCurieOffset set, the sums stay at zero and no
                     // Curie points are added. The output entry built below still carries those
                     // zeros.
-                    if (num != 0)
+                    if (appliedCount != 0)
                     {
-                        foreach (float item4 in new List<float>(dictionary.Keys))
+                        foreach (float pressure in new List<float>(dictionary.Keys))
                         {
                             // Pressure keys must be whole numbers. The key is truncated to int and
                             // widened back to float for the lookup, so a key of 1.5 would look up
                             // 1 and throw KeyNotFoundException.
-                            int pressureKey = (int)item4;
-                            dictionary[pressureKey] /= num;
+                            int pressureKey = (int)pressure;
+                            dictionary[pressureKey] /= appliedCount;
                         }
                     }
-                    if (num != 0)
+                    if (appliedCount != 0)
                     {
                         // Only the first standard that has applied runs creates the pressure
                         // points. Later standards must use the same pressures, or FirstOrDefault
                         // returns null and adding the Curie point throws.
                         if (val.CalibrationValues.Count == 0)
                         {
-                            foreach (float key3 in dictionary.Keys)
+                            foreach (float pressure in dictionary.Keys)
                             {
                                 PressurePoint pressurePoint = new PressurePoint();
-                                pressurePoint.Pressure = key3;
+                                pressurePoint.Pressure = pressure;
                                 val.CalibrationValues.Add(pressurePoint);
                             }
                         }
-                        foreach (KeyValuePair<float, float> item5 in dictionary)
+                        foreach (KeyValuePair<float, float> averaged in dictionary)
                         {
-                            val.CalibrationValues.FirstOrDefault((PressurePoint x) => x.Pressure == item5.Key).CuriePoints.Add(new CuriePoint(((MercuryTemperatureKCellStandard)tempCalRuboAnalysis.Standard).UserTemperature, item5.Value));
+                            val.CalibrationValues.FirstOrDefault((PressurePoint x) => x.Pressure == averaged.Key).CuriePoints.Add(new CuriePoint(((MercuryTemperatureKCellStandard)tempCalRuboAnalysis.Standard).UserTemperature, averaged.Value));
                         }
                     }
                     Dictionary<float, CurieTransitionInfo> averagedCurieByPressure = new Dictionary<float, CurieTransitionInfo>();
-                    foreach (KeyValuePair<float, float> item6 in dictionary)
+                    foreach (KeyValuePair<float, float> averaged in dictionary)
                     {
-                        averagedCurieByPressure.Add(item6.Key, new CurieTransitionInfo
+                        averagedCurieByPressure.Add(averaged.Key, new CurieTransitionInfo
                         {
                             CurieMeasurement = new FloatPropertyChangeWrapper
                             {
-                                Float = item6.Value
+                                Float = averaged.Value
                             }
                         });
                     }
@@ -245,58 +245,58 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
                     // pressures that truncate to the same value make Add throw ArgumentException.
                     dictionary.Add((float)(int)userPressure, 0f);
                 }
-                int num = 0;
-                foreach (TempCalRuboAnalysis item2 in item)
+                int appliedCount = 0;
+                foreach (TempCalRuboAnalysis analysis in item)
                 {
-                    if (!item2.ApplyCurieOffset)
+                    if (!analysis.ApplyCurieOffset)
                     {
                         continue;
                     }
-                    foreach (KeyValuePair<float, CurieTransitionInfo> item3 in item2.PressureSettingToMeasuredCurie)
+                    foreach (KeyValuePair<float, CurieTransitionInfo> measured in analysis.PressureSettingToMeasuredCurie)
                     {
                         // Every applied analysis in the group must measure exactly the truncated
                         // pressures of the group's first standard; any other key throws
                         // KeyNotFoundException.
-                        dictionary[item3.Key] += item3.Value.CurieMeasurement.Float;
+                        dictionary[measured.Key] += measured.Value.CurieMeasurement.Float;
                     }
-                    num++;
+                    appliedCount++;
                 }
-                if (num != 0)
+                if (appliedCount != 0)
                 {
-                    foreach (float item4 in new List<float>(dictionary.Keys))
+                    foreach (float pressure in new List<float>(dictionary.Keys))
                     {
                         // Same whole-number rule as above. The keys here were already truncated
                         // when the dictionary was seeded, so the lookup finds them.
-                        int pressureKey = (int)item4;
-                        dictionary[pressureKey] /= num;
+                        int pressureKey = (int)pressure;
+                        dictionary[pressureKey] /= appliedCount;
                     }
                 }
-                if (num != 0)
+                if (appliedCount != 0)
                 {
                     // Same as above: pressure points exist only for the first averaged standard's
                     // pressures.
                     if (response.CalibrationValues.Count == 0)
                     {
-                        foreach (float key2 in dictionary.Keys)
+                        foreach (float pressure in dictionary.Keys)
                         {
                             PressurePoint pressurePoint = new PressurePoint();
-                            pressurePoint.Pressure = key2;
+                            pressurePoint.Pressure = pressure;
                             response.CalibrationValues.Add(pressurePoint);
                         }
                     }
-                    foreach (KeyValuePair<float, float> item5 in dictionary)
+                    foreach (KeyValuePair<float, float> averaged in dictionary)
                     {
-                        response.CalibrationValues.FirstOrDefault((PressurePoint x) => x.Pressure == item5.Key).CuriePoints.Add(new CuriePoint(((MercuryTemperatureKCellStandard)tempCalRuboAnalysis.Standard).UserTemperature, item5.Value));
+                        response.CalibrationValues.FirstOrDefault((PressurePoint x) => x.Pressure == averaged.Key).CuriePoints.Add(new CuriePoint(((MercuryTemperatureKCellStandard)tempCalRuboAnalysis.Standard).UserTemperature, averaged.Value));
                     }
                 }
                 Dictionary<float, CurieTransitionInfo> averagedCurieByPressure = new Dictionary<float, CurieTransitionInfo>();
-                foreach (KeyValuePair<float, float> item6 in dictionary)
+                foreach (KeyValuePair<float, float> averaged in dictionary)
                 {
-                    averagedCurieByPressure.Add(item6.Key, new CurieTransitionInfo
+                    averagedCurieByPressure.Add(averaged.Key, new CurieTransitionInfo
                     {
                         CurieMeasurement = new FloatPropertyChangeWrapper
                         {
-                            Float = item6.Value
+                            Float = averaged.Value
                         }
                     });
                 }
@@ -410,15 +410,15 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
             {
                 EntityId nextEntityId = writer.GetNextEntityId();
                 writer.WriteEnumField(nextEntityId, Fields.MercuryDefaultStandard, typeof(DefaultStandardsEnum), typeof(StandardMaterialType), (int)item.Key);
-                List<TempCalRuboAnalysis> value2 = item.Value;
-                int count = value2.Count;
+                List<TempCalRuboAnalysis> analyses = item.Value;
+                int count = analyses.Count;
                 writer.WriteLegacyFormatOnly(count);
                 for (int i = 0; i < count; i++)
                 {
-                    EntityId? value3 = value2[i].Write(writer, null);
+                    EntityId? analysisEntityId = analyses[i].Write(writer, null);
                     // Records each analysis's index so the list order survives the round trip.
-                    writer.WriteField(value3.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
-                    writer.WriteField(nextEntityId, Fields.TemperatureCalibrationRuboAnalysis, value3);
+                    writer.WriteField(analysisEntityId.Value, Fields.PositionInParent, i, TargetFormatFlags.NonLegacyOnly);
+                    writer.WriteField(nextEntityId, Fields.TemperatureCalibrationRuboAnalysis, analysisEntityId);
                 }
                 writer.WriteField(entityId, Fields.TemperatureCalibrationRuboAnalysisByMaterialStandardType, new EntityId?(nextEntityId));
             }

@@ -50,14 +50,14 @@ public class RuboWeightSubtractionTransformation : ResultsTransformation
 		{
 			result = true;
 			bool flag = false;
-			foreach (IResultsFile result2 in results)
+			foreach (IResultsFile resultsFile in results)
 			{
-				if (result2.Count == 0)
+				if (resultsFile.Count == 0)
 				{
 					result = false;
 					continue;
 				}
-				if (result2 is ResultsFileRuboTGA resultsFileRuboTGA)
+				if (resultsFile is ResultsFileRuboTGA resultsFileRuboTGA)
 				{
 					if (resultsFileRuboTGA.ProcedurePreamble.Test_TestType == MercuryProcedureType.UserDef8)
 					{
