@@ -921,11 +921,11 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 			}
 			if (iTest == null)
 			{
-				foreach (ITest item2 in testService.GetListFilteredTests(FilterType.DesignOnlyStatus))
+				foreach (ITest designTest in testService.GetListFilteredTests(FilterType.DesignOnlyStatus))
 				{
-					if (((IRestStableExperimentId)item2).RestExperimentId == experimentId)
+					if (((IRestStableExperimentId)designTest).RestExperimentId == experimentId)
 					{
-						iTest = item2;
+						iTest = designTest;
 						break;
 					}
 				}
@@ -1154,11 +1154,11 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 			}
 			if (iTest == null)
 			{
-				foreach (ITest item2 in testService.GetListFilteredTests(FilterType.DesignOnlyStatus))
+				foreach (ITest designTest in testService.GetListFilteredTests(FilterType.DesignOnlyStatus))
 				{
-					if (((IRestStableExperimentId)item2).RestExperimentId == experimentId)
+					if (((IRestStableExperimentId)designTest).RestExperimentId == experimentId)
 					{
-						iTest = item2;
+						iTest = designTest;
 						break;
 					}
 				}
@@ -1720,9 +1720,9 @@ public class TriosTmaInstrument : TriosMercuryCommonInstrument, IToolWindowProvi
 		extendedList.AddRange(TmaSignalLists.Extended);
 		// Only signals the signals service knows for this instrument type are offered, and each
 		// appears once.
-		foreach (int item2 in extendedList.Where((int signal) => _theSignalsService.ContainsKey(((IMercuryInstrumentBase)TheMercuryInstrument).GetInstrumentType, signal)).Where((int signal) => !tempList.ContainsKey(signal)))
+		foreach (int signalId in extendedList.Where((int signal) => _theSignalsService.ContainsKey(((IMercuryInstrumentBase)TheMercuryInstrument).GetInstrumentType, signal)).Where((int signal) => !tempList.ContainsKey(signal)))
 		{
-			tempList.Add(item2, item2.ToString(CultureInfo.CurrentCulture));
+			tempList.Add(signalId, signalId.ToString(CultureInfo.CurrentCulture));
 		}
 		return tempList;
 	}

@@ -413,20 +413,20 @@ namespace CalroVex.ThermalGeneral
             {
                 if (lvProcedures.SelectedItems.Count == 1)
                 {
-                    ListViewItem item2 = lvProcedures.SelectedItems[0];
+                    ListViewItem selectedItem = lvProcedures.SelectedItems[0];
 
                     // we are doing the following here so that we can ensure that accessor's selected procedure for this sequence isn't changed later on.
                     object seqInfo = _accessor.GetSequence(SequenceGuid, false);
                     string selectedProcedureGuid = iiAccessor.GetObjectProperty("SelectedProcedureGuid", seqInfo) as string;
-                    if (selectedProcedureGuid != item2.Tag as string)
+                    if (selectedProcedureGuid != selectedItem.Tag as string)
                     {
-                        iiAccessor.SetObjectProperty("SelectedProcedureGuid", seqInfo, item2.Tag as string);
+                        iiAccessor.SetObjectProperty("SelectedProcedureGuid", seqInfo, selectedItem.Tag as string);
 
                         _accessor.SelectedSequenceGuid = SequenceGuid;
-                        _accessor.SelectedProcedureGuid = item2.Tag as string;
+                        _accessor.SelectedProcedureGuid = selectedItem.Tag as string;
 
                         lvProcedures.SelectedItems.Clear();
-                        item2.Selected = true;
+                        selectedItem.Selected = true;
                     }
                 }
             }

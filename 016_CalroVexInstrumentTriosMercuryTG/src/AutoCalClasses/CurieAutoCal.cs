@@ -59,7 +59,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.AutoCalClasses {
 				resultFiles.Add((IAppDoc)((IResultsFileMain)result).Doc);
 			}
 
-			AutoCalResult result2 = default(AutoCalResult);
+			AutoCalResult autoCalResult = default(AutoCalResult);
 			if (resultFiles.Count > 0) {
 				// A missing transformation is treated as a setup error and thrown, not reported as
 				// a calibration failure.
@@ -68,7 +68,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.AutoCalClasses {
 					throw new Exception("No TZERO Transformation registered with plugin instrument");
 				}
 				//Check if applicable
-                if (((IMercuryAutoCalSupportedTransformation)mercAutoCalSupportedTransform).CanTransform(ResultsFiles, out result2)) {
+                if (((IMercuryAutoCalSupportedTransformation)mercAutoCalSupportedTransform).CanTransform(ResultsFiles, out autoCalResult)) {
 					// An empty list back from the document manager counts as failure, and the
 					// transform's last result is shown.
 					if(docMgr.Transform(resultFiles, "TGATempCalSetTransformation#CommitApply").Count > 0) {

@@ -53,7 +53,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.AutoCalClasses {
 				resultFiles.Add((IAppDoc)((IResultsFileMain)result).Doc);
 			}
 
-			AutoCalResult result2 = default(AutoCalResult);
+			AutoCalResult autoCalResult = default(AutoCalResult);
 			if(resultFiles.Count == 2) {
 				// A missing transformation is treated as a setup error and thrown, not reported as
 				// a calibration failure.
@@ -63,7 +63,7 @@ namespace CalroVex.InstrumentTriosMercuryTGA.AutoCalClasses {
 				}
                 // The check runs against the original results files, while the commit below runs
                 // on their documents.
-                if (((IMercuryAutoCalSupportedTransformation)mercAutoCalSupportedTransform).CanTransform(ResultsFiles, out result2))
+                if (((IMercuryAutoCalSupportedTransformation)mercAutoCalSupportedTransform).CanTransform(ResultsFiles, out autoCalResult))
 				{
 					// An empty list back from the document manager counts as failure, and the
 					// transform's last result is shown.

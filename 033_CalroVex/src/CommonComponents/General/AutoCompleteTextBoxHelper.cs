@@ -214,13 +214,13 @@ namespace CalroVex.CommonComponents.General
 
                if (_activeToken.Length > 0)
                {
-                  var text1 = _autoCompleteTextBox.Text.Substring(0, _tokenBeginIndex);
-                  var text3 = _autoCompleteTextBox.Text.Substring(_tokenEndIndex + 1);
+                  var textBeforeToken = _autoCompleteTextBox.Text.Substring(0, _tokenBeginIndex);
+                  var textAfterToken = _autoCompleteTextBox.Text.Substring(_tokenEndIndex + 1);
 
                   // Setting Text raises TextChanged again, which recomputes the token; the list is
                   // removed right after.
-                  _autoCompleteTextBox.Text = (text1 + selectedItem + text3);
-                  newSelectionStart = (text1.Length + selectedItem.Length) + (hasOpenParenthesis ? -1 : 0);
+                  _autoCompleteTextBox.Text = (textBeforeToken + selectedItem + textAfterToken);
+                  newSelectionStart = (textBeforeToken.Length + selectedItem.Length) + (hasOpenParenthesis ? -1 : 0);
                }
 
                _activeToken = "";
