@@ -429,9 +429,9 @@ namespace CalroVex.InstrumentTriosMercuryTGA.CalibrationSummaryTga
             base.Read(reader, log, o);
             // Only TemperatureKCell creates a response to read into. For other types nothing is
             // read here and InstrumentResponse keeps its earlier value.
-            CalibrationTypes num = (CalibrationTypes)reader.ReadInt32();
+            CalibrationTypes calibrationType = (CalibrationTypes)reader.ReadInt32();
             IMercuryCalibrationWritable mercuryCalibrationWritable = null;
-            if (num == CalibrationTypes.Temperature)
+            if (calibrationType == CalibrationTypes.Temperature)
             {
                 mercuryCalibrationWritable = new RuboCmdGetTemperatureCalibrationPolynomialResponse();
             }

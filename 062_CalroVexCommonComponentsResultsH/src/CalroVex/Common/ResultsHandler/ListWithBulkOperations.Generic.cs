@@ -112,20 +112,20 @@ namespace CalroVex.Common.ResultsHandler
 		public void Add(T value)
 		{
 			int elementsInUse = _elementsInUse;
-			int num = elementsInUse + 1;
-			EnsureCapacity(num);
+			int newCount = elementsInUse + 1;
+			EnsureCapacity(newCount);
 			_values[elementsInUse] = value;
-			_elementsInUse = num;
+			_elementsInUse = newCount;
 		}
 
 		public void AddAllValuesFrom(ListWithBulkOperations<T> other)
 		{
 			int elementsInUse = _elementsInUse;
-			int elementsInUse2 = other._elementsInUse;
-			int num = elementsInUse + elementsInUse2;
-			EnsureCapacity(num);
-			Array.Copy(other._values, 0, _values, elementsInUse, elementsInUse2);
-			_elementsInUse = num;
+			int otherCount = other._elementsInUse;
+			int newCount = elementsInUse + otherCount;
+			EnsureCapacity(newCount);
+			Array.Copy(other._values, 0, _values, elementsInUse, otherCount);
+			_elementsInUse = newCount;
 		}
 
 		public void ReinstateBackupFrom(ListWithBulkOperations<T> source)
@@ -248,18 +248,18 @@ namespace CalroVex.Common.ResultsHandler
 		{
 			// Doubling growth starting at 4: lengths 0, 4, 8, 16. If doubling still falls short,
 			// sizeNeeded is returned as given, e.g. length 4 and needed 20 gives 20.
-			int num = ((currentLength == 0) ? 4 : (currentLength * 2));
+			int newCapacity = ((currentLength == 0) ? 4 : (currentLength * 2));
 			// Comparing as unsigned also catches doubling that overflowed into a negative int,
 			// which then becomes the cap.
-			if ((uint)num > 2146435071u)
+			if ((uint)newCapacity > 2146435071u)
 			{
-				num = 2146435071;
+				newCapacity = 2146435071;
 			}
-			if (num < sizeNeeded)
+			if (newCapacity < sizeNeeded)
 			{
 				return sizeNeeded;
 			}
-			return num;
+			return newCapacity;
 		}
 
 		public IEnumerator<T> GetEnumerator()
