@@ -2061,9 +2061,9 @@ namespace CalroVex.InstrumentTriosMercuryTGA
         test.FileDirectory = TriosMercuryTgaInstrument.GetDictString(d, "fileDirectory") ?? string.Empty;
       if (d != null && d.Keys.Any<string>((Func<string, bool>) (k => string.Equals(k, "filePathTokens", StringComparison.OrdinalIgnoreCase))))
         test.Tokens = TriosMercuryTgaInstrument.GetDictString(d, "filePathTokens") ?? string.Empty;
-      double num;
-      if (TriosMercuryTgaInstrument.GetDictDouble(d, "samplePanMass", out num))
-        test.SamplePan.PanMass.DoubleValue = num;
+      double panMass;
+      if (TriosMercuryTgaInstrument.GetDictDouble(d, "samplePanMass", out panMass))
+        test.SamplePan.PanMass.DoubleValue = panMass;
       double value;
       if (TriosMercuryTgaInstrument.GetDictDouble(d, "sampleMass", out value))
         test.SamplePan.SampleMass.DoubleValue = value;

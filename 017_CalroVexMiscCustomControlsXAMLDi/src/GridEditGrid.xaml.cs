@@ -69,12 +69,12 @@ namespace CalroVex.Misc.CustomControls.XAMLDialogTreeControl
         /// </summary>
         public int CellNumberFromCell(object cell)
         {
-            int num = -1;
+            int cellNumber = -1;
             if (TextBoxes.Contains(cell))
-                num = TextBoxes.IndexOf(cell);
+                cellNumber = TextBoxes.IndexOf(cell);
             else if (CheckBoxes.Contains(cell))
-                num = CheckBoxes.IndexOf(cell);
-            return num;
+                cellNumber = CheckBoxes.IndexOf(cell);
+            return cellNumber;
         }
 
 

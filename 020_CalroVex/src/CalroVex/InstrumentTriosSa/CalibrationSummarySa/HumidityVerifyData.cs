@@ -163,17 +163,17 @@ namespace CalroVex.InstrumentTriosSa.CalibrationSummarySa
     {
       base.Read(reader, log, o);
       // Row count; zero leaves an empty dictionary, never null.
-      int num = reader.ReadInt32();
+      int rowCount = reader.ReadInt32();
       this._humidityVerInputAnalysis = new Dictionary<DefaultStandardsEnum, HumidityVerifyAnalysis>();
-      for (int index = 0; index < num; ++index)
+      for (int index = 0; index < rowCount; ++index)
       {
         DefaultStandardsEnum key = (DefaultStandardsEnum) reader.ReadInt32();
         // A placeholder is added first, so a row whose analysis fails to read still keeps its key
         // with a default analysis. A key repeated in the data makes Add throw.
         this._humidityVerInputAnalysis.Add(key, new HumidityVerifyAnalysis());
-        HumidityVerifyAnalysis o1 = new HumidityVerifyAnalysis();
-        if (o1.Read(reader, (IFastSerializationLog) null, (object) null))
-          this._humidityVerInputAnalysis[key] = o1;
+        HumidityVerifyAnalysis analysis = new HumidityVerifyAnalysis();
+        if (analysis.Read(reader, (IFastSerializationLog) null, (object) null))
+          this._humidityVerInputAnalysis[key] = analysis;
       }
     }
   }

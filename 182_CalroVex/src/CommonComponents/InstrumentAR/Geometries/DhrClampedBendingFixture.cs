@@ -114,12 +114,12 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
     {
       get
       {
-        double num = 0.0;
+        double frameSize = 0.0;
         // This gives 0 for "Other" or for any frame index past the table. A caller then sees no
         // fixed frame size.
         if (this.FrameType > ClampedBendingFrameType.Other && this.FrameType < (ClampedBendingFrameType) DhrClampedBendingFixture.FrameSizes.Length)
-          num = DhrClampedBendingFixture.FrameSizes[(int) this.FrameType];
-        return num;
+          frameSize = DhrClampedBendingFixture.FrameSizes[(int) this.FrameType];
+        return frameSize;
       }
     }
 
@@ -127,11 +127,11 @@ namespace CalroVex.CommonComponents.InstrumentAR.Geometries
     {
       get
       {
-        double num = 0.0;
+        double clampSize = 0.0;
         // Any clamp type outside the table gives a clamp size of 0.
         if ((int) this.ClampType >= 0 && this.ClampType < (ClampedBendingClampType) DhrClampedBendingFixture.ClampSizes.Length)
-          num = DhrClampedBendingFixture.ClampSizes[(int) this.ClampType];
-        return num;
+          clampSize = DhrClampedBendingFixture.ClampSizes[(int) this.ClampType];
+        return clampSize;
       }
     }
 
