@@ -1205,9 +1205,9 @@ namespace CalroVex.InstrumentTriosJalraRix
         public void SetProcedureAndRampTypeForImport(IResultsZone step, List<Guid> variables) // Fake out the initialize zone function
         {
             ProcedureType procedureType = ProcedureType.Ramp;
-            int num = (int)ThermalRampType.Ramp;
+            int rampType = (int)ThermalRampType.Ramp;
             step.ProcedureType = procedureType;
-            step.RampType = num;
+            step.RampType = rampType;
         }
 
         public override ICalibrationSummaryBase CreateCalSummaryFromInstrument(CalibrationTypes type)

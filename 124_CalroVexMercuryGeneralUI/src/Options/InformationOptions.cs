@@ -386,8 +386,7 @@ namespace CalroVex.Mercury.GeneralUI.Options
             // Clear IgnoreUpdates so that a check the user starts is not suppressed. The "up to
             // date" notice is shown only when CheckForUpgrades finds nothing.
             this._appService.IgnoreUpdates = false;
-            int num = this._appService.CheckForUpgrades() ? 1 : 0;
-            if (num != 0)
+            if (this._appService.CheckForUpgrades())
                 return;
             CalroVex.Utils.MainAppNotify.NotifyDialog(CalroVex.Common.PublicInterfaces.Utils.Enums.NotificationLevel.Information, (ushort)10474U, CalroVex.ThermalResources.Properties.Resources.OptionInformation_OnFirmwareUpToDate, (Exception)null, false, false);
         }
