@@ -33,8 +33,8 @@ namespace CalroVex.Common.CachedDataGraph
                 TrackerHitResult smoothResult = this.GetNearestInterpolatedPointInternal(this.SmoothedPoints, point);
                 if (smoothResult != null)
                 {
-                    smoothResult.Text = StringHelper.Format((IFormatProvider)this.ActualCulture, this.TrackerFormatString, (object)smoothResult.Item, (object)this.Title, (object)(this.XAxis.Title ?? "X"),
-                        (object)this.XAxis.GetValue(smoothResult.DataPoint.X), (object)(this.YAxis.Title ?? "Y"), (object)this.YAxis.GetValue(smoothResult.DataPoint.Y));
+                    smoothResult.Text = StringHelper.Format((IFormatProvider)this.ActualCulture, this.TrackerFormatString, smoothResult.Item, this.Title, this.XAxis.Title ?? "X",
+                        this.XAxis.GetValue(smoothResult.DataPoint.X), this.YAxis.Title ?? "Y", this.YAxis.GetValue(smoothResult.DataPoint.Y));
                 }
                 return smoothResult;
             }
@@ -48,8 +48,8 @@ namespace CalroVex.Common.CachedDataGraph
                 // Only the time of day is shown, so points on different days with the same clock
                 // time read alike.
                 string timeWithMilliSeconds = xValueToDate.ToString("HH:mm:ss.fff");
-                result.Text = StringHelper.Format((IFormatProvider)this.ActualCulture, this.TrackerFormatString, (object)result.Item, (object)Title, (object)(this.XAxis.Title ?? "X"),
-                    timeWithMilliSeconds, (object)(this.YAxis.Title ?? "Y"), (object)this.YAxis.GetValue(result.DataPoint.Y));
+                result.Text = StringHelper.Format((IFormatProvider)this.ActualCulture, this.TrackerFormatString, result.Item, Title, this.XAxis.Title ?? "X",
+                    timeWithMilliSeconds, this.YAxis.Title ?? "Y", this.YAxis.GetValue(result.DataPoint.Y));
             }
             return result;
         }

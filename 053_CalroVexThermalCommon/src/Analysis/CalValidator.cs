@@ -200,7 +200,7 @@ namespace CalroVex.ThermalCommon.Analysis
                     validate.IsCurie ? !validate.FetchAutoCalc(out medT) : !validate.FetchAutoCalcDta(out medT)
                     )
                 {
-                    string message = string.Format(ThermalResources.Properties.Resources.ValidationFailedResultsTGA, GetTextStandardText(extStdName), DoubleFormatter.Format((object)ThermalResources.Properties.Resources.InvalidValueFound, DoubleFormatter.DoubleFormat.Temperature, 8, 4, false), tempWindow);
+                    string message = string.Format(ThermalResources.Properties.Resources.ValidationFailedResultsTGA, GetTextStandardText(extStdName), DoubleFormatter.Format(ThermalResources.Properties.Resources.InvalidValueFound, DoubleFormatter.DoubleFormat.Temperature, 8, 4, false), tempWindow);
 
                     // result is still Success at this point, so this notice goes out at debug
                     // level even though the method returns VerifyFail.
