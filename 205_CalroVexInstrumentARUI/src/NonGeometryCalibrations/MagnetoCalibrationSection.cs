@@ -146,7 +146,7 @@ namespace CalroVex.InstrumentARUI.NonGeometryCalibrations
       // BeginInvoke. It is queued rather than blocking, so the handler thread never waits on the
       // UI.
       if (this.InvokeRequired)
-        this.BeginInvoke((Delegate) new MagnetoCalibrationSection.CalibrationStateChangedDelegate(this.OnCalibrationStateChanged), (object) e.OldState, (object) e.NewState);
+        this.BeginInvoke((Delegate) new MagnetoCalibrationSection.CalibrationStateChangedDelegate(this.OnCalibrationStateChanged), e.OldState, e.NewState);
       else
         this.OnCalibrationStateChanged(e.OldState, e.NewState);
     }
