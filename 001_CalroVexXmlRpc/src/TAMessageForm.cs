@@ -176,11 +176,11 @@ namespace CalroVex.XmlRpc
 			dlgResult = MessageBox.Show(this, text, caption,buttons, icon, defaultButton);
 			if (ReconnectedState == connState.NotConnected)
 				TAXmlRpcProxyBase.WebRequestTimeoutSeconds = previousTimeoutSeconds;
-			// A reconnect dialog discards the button the user pressed: only a successful reconnect
-			// gives defaultResult; every other outcome, including a wrong instrument, gives Cancel.
+			// A successful reconnect gives defaultResult; every other outcome of a reconnect
+			// dialog, the user's Close or a wrong instrument, gives OK.
 			// A plain box gives the button pressed, or defaultResult once it timed out.
 			if (startup != null)
-				dlgResult = ReconnectedState == connState.Connected?defaultResult:DialogResult.Cancel;
+				dlgResult = ReconnectedState == connState.Connected?defaultResult:DialogResult.OK;
 			else if (tmCount < 0)
 				dlgResult = defaultResult;
 			Close();
