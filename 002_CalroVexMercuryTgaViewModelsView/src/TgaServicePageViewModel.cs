@@ -413,10 +413,9 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels
         {
             this._notificationService.LogDebugButtonPressMessage("Get DTA Cal button pressed from service page", false, null);
             this.Model.Cortex.Init();
-            // Init reloads the calibrations before the read. The cast and Clone have no null guard
-            // here, unlike the constructor, so a node that returns no DTA calibration throws at
-            // this point.
-            this.DtaCalOnInstrument = (TGACmdGetDtaCalibrationResponse)((TGACmdGetDtaCalibrationResponse)this.Model.Cortex.GetCalibration(CalibrationTypes.CalibrationTgaDta)).Clone();
+            // Init reloads the calibrations before the read. A node that returns no DTA
+            // calibration leaves DtaCalOnInstrument null.
+            this.DtaCalOnInstrument = (TGACmdGetDtaCalibrationResponse)((TGACmdGetDtaCalibrationResponse)this.Model.Cortex.GetCalibration(CalibrationTypes.CalibrationTgaDta))?.Clone();
         }
 
         #region Properties
