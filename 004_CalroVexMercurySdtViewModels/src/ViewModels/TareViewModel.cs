@@ -273,17 +273,17 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 
         private bool CanTare(object arg)
         {
-            return SdtInstrument.CanTare;
+            return SdtInstrument?.CanTare == true;
         }
 
         private bool CanClearAll(object arg)
         {
-            return _sdtCortex.ProgressMode.isSet(MercuryProgressModeEnum.Idle) && SdtInstrument.IsConnected;
+            return _sdtCortex?.ProgressMode.isSet(MercuryProgressModeEnum.Idle) == true && SdtInstrument.IsConnected;
         }
 
         private bool CanStop(object arg)
         {
-            return _sdtCortex.ProgressMode.isSet(MercuryProgressModeEnum.kHBTareInProgress) && SdtInstrument.IsConnected;
+            return _sdtCortex?.ProgressMode.isSet(MercuryProgressModeEnum.kHBTareInProgress) == true && SdtInstrument.IsConnected;
         }
 
         private void StartTimer()
