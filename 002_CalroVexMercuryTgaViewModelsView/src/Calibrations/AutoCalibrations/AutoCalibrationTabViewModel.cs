@@ -105,7 +105,7 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.AutoCalibrations
 
         /// <summary>
         /// The Loaded event can fire again when the tab is reselected, so navigation is attempted
-        /// only on the first load.
+        /// only on the first load while connected.
         /// </summary>
         private bool _userViewed = false;
         private void OnViewLoaded(object arg) 
@@ -115,13 +115,13 @@ namespace CalroVex.MercuryTgaViewModels.ViewModels.Calibrations.AutoCalibrations
                 return; 
             }
 
-            // The flag is set before the connection check, so an instrument that connects later
-            // does not trigger navigation on a later load.
-            _userViewed = true;           
+            // The flag is set after the connection check, so an instrument that connects later
+            // triggers navigation on a later load.
             if (!_instrument.IsConnected)
             { 
                 return;
             }
+            _userViewed = true;           
             regionManager.RequestNavigate("CurieRegion", "CurieAutoCalView"); 
         }
 

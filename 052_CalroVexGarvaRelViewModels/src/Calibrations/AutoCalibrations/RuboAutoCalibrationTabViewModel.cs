@@ -120,8 +120,8 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.AutoCalibrations
         }
 
         /// <summary>
-        /// Runs once per instance; the flag is set before the connection check, so a view first
-        /// loaded while disconnected never navigates later.
+        /// Runs once per instance; the flag is set after the connection check, so a view first
+        /// loaded while disconnected navigates on a later load once connected.
         /// </summary>
         private void OnViewLoaded(object arg)
         {
@@ -129,11 +129,11 @@ namespace CalroVex.GarvaRel.ViewModels.Calibrations.AutoCalibrations
             {
                 return;
             }
-            _userViewed = true;
             if (!_instrument.IsConnected)
             {
                 return;
             }
+            _userViewed = true;
 
             // we have to do this here since this doesn't get set until the view is loaded
             regionManager.RequestNavigate("CurieRegion", "RuboCurieAutoCalView");

@@ -31,8 +31,8 @@ namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.AutoCalibrations
         private readonly IMercuryInstrument _instrument;
 
         /// <summary>
-        /// Set on first load so the navigation below runs at most once for this view model's
-        /// lifetime.
+        /// Set on the first load while connected so the navigation below runs at most once for
+        /// this view model's lifetime.
         /// </summary>
         private bool _userViewed;
         #endregion
@@ -159,12 +159,12 @@ namespace CalroVex.MercurySaViewModels.ViewModels.Calibrations.AutoCalibrations
             if (_userViewed)
                 return;
 
-            // The flag is set before the connection check, so a load while disconnected uses up
-            // the single attempt and navigation is never retried.
-            _userViewed = true;
-
+            // The flag is set after the connection check, so a load while disconnected leaves
+            // navigation to a later load once connected.
             if (!_instrument.IsConnected)
                 return;
+
+            _userViewed = true;
             // The child view is placed in the named region; the region and view names must match
             // those registered elsewhere.
             regionManager.RequestNavigate("HumidityRegion", "HumidityAutoCalView");

@@ -22,7 +22,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations.AutoCalibrations
         private IMercuryInstrument _instrumentService;
         private IApplicationService _appService;
         /// <summary>
-        /// Set on the first load so panels are requested at most once per instance.
+        /// Set on the first load while connected so panels are requested at most once per instance.
         /// </summary>
         bool _userViewed = false;
 
@@ -90,10 +90,10 @@ namespace CalroVex.MercurySdtViewModels.ViewModels.Calibrations.AutoCalibrations
         private void OnViewLoaded(object arg)
         {
             if (_userViewed) { return; }
-            // Marked viewed before the connection check, so a load while disconnected also blocks
-            // later loads from filling the regions.
-            _userViewed = true;
+            // Marked viewed after the connection check, so a load while disconnected leaves a
+            // later load, once connected, to fill the regions.
             if (!_instrument.IsConnected) { return; }
+            _userViewed = true;
             // register view with region
             _regionManager.RequestNavigate("BaselineRegion", "BaselineAutoCalView");
             _regionManager.RequestNavigate("CellConstantRegion", "CellConstantAutoCalView");

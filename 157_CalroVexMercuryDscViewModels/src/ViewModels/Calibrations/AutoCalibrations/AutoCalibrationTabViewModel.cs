@@ -204,16 +204,16 @@ namespace CalroVex.MercuryDscViewModels.ViewModels.Calibrations.AutoCalibrations
         }
         /// <summary>
         /// Regions are filled only on the first load while connected; a load while disconnected
-        /// still sets the flag, so later loads do not fill them.
+        /// leaves the flag unset, so a later load fills them.
         /// </summary>
         private void OnViewLoaded(object arg)
         {
             if (_userViewed)
                 return;
-            _userViewed = true;
-
             if (!_instrument.IsConnected)
                 return;
+
+            _userViewed = true;
 
             _regionManager.RequestNavigate("CellConditioningRegion", "CellConditioningAutoCalView");
             _regionManager.RequestNavigate("BaselineConditioningRegion", "BaselineConditioningAutoCalView");
