@@ -107,8 +107,8 @@ namespace CalroVex.Stubs.TartDB
         public readonly List<Point> Recorded = new List<Point>();
         public int DataRecordSize => Unsafe.SizeOf<TdbDataDef>() + 4 * ops.PointObjects.Length;
 
-        /// <summary>The commands the instrument was sent, in order, by op id (a test reads what was asked of it).</summary>
-        public readonly List<int> Commands = new List<int>();
+        /// <summary>The commands the instrument was sent, in order, by op id (a test reads what was asked of it), and each one's first value.</summary>
+        public readonly List<int> Commands = new List<int>(), CommandValues = new List<int>();
         /// <summary>How many ops of the current or last run were executed.</summary>
         public int OpsRun { get; private set; }
         /// <summary>The registers the run's set ops wrote: the script's variables (SetVar, SET_GLOBAL) and the step's parameters (the data loads), by register.</summary>
@@ -286,7 +286,7 @@ namespace CalroVex.Stubs.TartDB
         {
             int id = Marshal.ReadInt32(cmd, 4);
             int arg = Marshal.ReadInt32(cmd, 16);
-            lock (sync) Commands.Add(id);
+            lock (sync) { Commands.Add(id); CommandValues.Add(arg); }
             if (id == ops.Start)
             {
                 lock (sync)

@@ -377,6 +377,40 @@ namespace CalroVex.Tests.TartUI
             }
         }
 
+        /// <summary>The transducer panel's Tare sends the transducer tare with the set flag (1), and Remove Tare with the clear flag (0).</summary>
+        [Fact]
+        public void TheTransducerPanelsTareSetsTheTareAndRemoveTareClearsIt()
+        {
+            CalroVex.Tests.Dmc.DmcInstrumentTests.RunAsProgram();
+            using var host = new RunningHost();
+            var instrument = AresG3StandIn.Start(Address, Root);
+            try
+            {
+                var ares = (AresG3Instrument)new CalroVex.Instruments.Tart.G3.InstrumentFactory().CreateInstrument(new INST_ACCESS { type = "ARES-G3", dotIP = Address });
+                host.Instrument = ares;
+                ares.InitializeGeometrySupport();
+                ares.PostDeferredNotifications();
+                ares.OnInitializationComplete();
+                using var form = new System.Windows.Forms.Form();
+                var panel = new CalroVex.CommonComponents.TartUI.G3.ControlPanels.TransducerPanel(ares);
+                form.Controls.Add(panel);
+                form.Show();
+                int Tare(string button)
+                {
+                    int sent = instrument.Commands.Count;
+                    CalroVex.Tests.DatabaseViewer.Programs.Get<System.Windows.Forms.ToolStripButton>(panel, button).PerformClick();
+                    Assert.True(SpinWait.SpinUntil(() => instrument.Commands.Skip(sent).Contains((int)CalroVex.ISLCode.BaseOp.OpId.OP_TARE_TRANS), 5000));
+                    return instrument.CommandValues[instrument.Commands.IndexOf((int)CalroVex.ISLCode.BaseOp.OpId.OP_TARE_TRANS, sent)];
+                }
+                Assert.Equal(1, Tare("tareTransducerButton"));
+                Assert.Equal(0, Tare("removeTareTransducerButton"));
+            }
+            finally
+            {
+                AresG3StandIn.Stop(Address);
+            }
+        }
+
         // New Experiment's document takes the instrument's experiment (ResultsDocBase.CreateExperiment, whose file naming,
         // ResultsDoc.SavePath, reads EuphylliaAppWrap, which Mono does not load), then a copy of the selected geometry, as
         // SourceGeometry takes it (a parallel plate from the instrument's geometry factory: a geometry document, which the

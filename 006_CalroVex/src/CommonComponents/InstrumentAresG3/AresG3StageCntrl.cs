@@ -420,11 +420,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
 
                 case TransducerTare:
 
-                    return doTransducerTare(true);
+                    return doTransducerTare(false);
 
                 case TransducerClear:
 
-                    return doTransducerTare(false);
+                    return doTransducerTare(true);
 
                 case GapStopCmd:
 
