@@ -35,10 +35,10 @@ namespace CalroVex.CommonComponents.InstrumentAresG2.Geometries
         {
             base.InstrumentType = InstrumentType.AresG2;
             base.AddLimits(dims);
-            IsRectangular = isRectangular;
-            // The shape is set before the defaults are applied, and SetDefaults writes all four
-            // sizes whichever shape is active.
+            // The shape is set after the defaults, because SetDefaults writes the shape flag's
+            // rectangular default; SetDefaults writes all four sizes whichever shape is active.
             SetDefaults();
+            IsRectangular = isRectangular;
         }
 
         public override bool IsRectangular

@@ -204,13 +204,13 @@ namespace CalroVex.CommonComponents.InstrumentAresG3.Geometries
         {
             InstrumentType = InstrumentType.AresG3;
 
-            // Limits must be registered before IsRectangular writes the shape scalar and before
-            // SetDefaults writes the dimensions.
+            // Limits must be registered before SetDefaults writes the dimensions and before
+            // IsRectangular writes the shape scalar.
             AddLimits(dims);
-            // The shape is set before the defaults are applied, and SetDefaults does not change
-            // it, so the shape chosen in the constructor survives.
-            IsRectangular = isRectangular;
+            // The shape is set after the defaults, because SetDefaults writes the shape scalar's
+            // rectangular default; so the shape chosen in the constructor survives.
             SetDefaults();
+            IsRectangular = isRectangular;
         }
 
         /// <summary>
