@@ -1300,11 +1300,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
         {
           case 0:
           {
-            count = ((ValueList) p.ScalarPool[TartScalarIds.ProcedureOscillatoryAxialStrain]).Count;
+            count = ((ValueList) p.ScalarPool[TartScalarIds.ProcedureDiscreteOscillatoryAxialStrains]).Count;
 
             for (f = 0; f < count; f++)
             {
-              double val = ((ValueList) p.ScalarPool[TartScalarIds.ProcedureOscillatoryAxialStrain]).GetDouble(f);
+              double val = ((ValueList) p.ScalarPool[TartScalarIds.ProcedureDiscreteOscillatoryAxialStrains]).GetDouble(f);
 
               if (val.IsZeroish())
               {
@@ -1316,11 +1316,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
           }
           case 1:
           {
-            count = ((ValueList) p.ScalarPool[TartScalarIds.ProcedureOscillatoryAxialStrainPercent]).Count;
+            count = ((ValueList) p.ScalarPool[TartScalarIds.ProcedureDiscreteOscillatoryAxialStrainPercents]).Count;
 
             for (f = 0; f < count; f++)
             {
-              double val = ((ValueList) p.ScalarPool[TartScalarIds.ProcedureOscillatoryAxialStrainPercent]).GetDouble(f);
+              double val = ((ValueList) p.ScalarPool[TartScalarIds.ProcedureDiscreteOscillatoryAxialStrainPercents]).GetDouble(f);
 
               if (val.IsZeroish())
               {
@@ -1332,11 +1332,11 @@ namespace CalroVex.CommonComponents.InstrumentAresG3
           }
           case 2:
           {
-            count = ((ValueList) p.ScalarPool[TartScalarIds.ProcedureOscillatoryAxialDisplacement]).Count;
+            count = ((ValueList) p.ScalarPool[TartScalarIds.ProcedureDiscreteOscillatoryAxialDisplacements]).Count;
 
             for (f = 0; f < count; f++)
             {
-              double val = ((ValueList) p.ScalarPool[TartScalarIds.ProcedureOscillatoryAxialDisplacement]).GetDouble(f);
+              double val = ((ValueList) p.ScalarPool[TartScalarIds.ProcedureDiscreteOscillatoryAxialDisplacements]).GetDouble(f);
 
               if (val.IsZeroish())
               {
