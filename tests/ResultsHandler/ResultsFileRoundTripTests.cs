@@ -1,4 +1,8 @@
+using System;
+using System.Drawing;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using CalroVex.Common.General.EAVDataFormat;
 using CalroVex.Common.PublicInterfaces.CommonComponents.General.FastSerialization;
@@ -12,6 +16,41 @@ namespace CalroVex.Tests.ResultsHandler
 {
     public class ResultsFileRoundTripTests
     {
+        [Serializable]
+        private sealed class OtherContent : ISerializable
+        {
+            public static bool Built;
+            public OtherContent() { }
+            private OtherContent(SerializationInfo info, StreamingContext context) { Built = true; }
+            public void GetObjectData(SerializationInfo info, StreamingContext context) { }
+        }
+
+        // A version 1 image attachment: its content is a wrapped, binary serialized object.
+        private static BinaryReader OldImageAttachment(object wrapped)
+        {
+            var content = new MemoryStream();
+            new BinaryFormatter().Serialize(content, wrapped);
+            var stream = new MemoryStream();
+            var w = new BinaryWriter(stream);
+            w.Write((short)8688); w.Write((byte)1); w.Write(0);
+            w.Write(0); w.Write((int)AttachmentType.Image);
+            w.Write((short)8196); w.Write((byte)1); w.Write((int)content.Length); w.Write(content.ToArray()); w.Write((short)1);
+            w.Write(Guid.NewGuid().ToByteArray()); w.Write((short)1);
+            stream.Position = 0;
+            return new BinaryReader(stream);
+        }
+
+        [Fact]
+        public void OldImageAttachmentReadsItsBitmapAndBuildsNoOtherType()
+        {
+            var image = new Attachment();
+            Assert.True(image.Read(OldImageAttachment(new Bitmap(4, 3)), null, null));
+            Assert.Equal(4, ImageHelper.ExtractImage(image.TheAttachment).Width);
+
+            Record.Exception(() => new Attachment().Read(OldImageAttachment(new OtherContent()), null, null));
+            Assert.False(OtherContent.Built);
+        }
+
         [Fact]
         public void ResultsFileWrittenInTheLegacyFormatReadsBackWithItsZoneScalars()
         {

@@ -66,6 +66,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
             using (MemoryStream stream = new MemoryStream(buffer))
             {
                 BinaryFormatter formatter = new BinaryFormatter();
+                formatter.Binder = new WrappedTypeBinder();
                 _wrapped = (ISerializable)formatter.Deserialize(stream);
             }
             return true;
@@ -98,6 +99,21 @@ namespace CalroVex.CommonComponents.General.FastSerialization
                                                                              new FastReadContentHandler(FastReadContent));
             bool retVal = rh.Read(reader, log, this);
             return retVal;
+        }
+
+        /// <summary>
+        /// Restricts the wrapped content to the types that are stored wrapped: images saved as a Bitmap.
+        /// </summary>
+        private sealed class WrappedTypeBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                if (typeName == typeof(System.Drawing.Bitmap).FullName)
+                {
+                    return typeof(System.Drawing.Bitmap);
+                }
+                throw new SerializationException("Unexpected type in wrapped data: " + typeName);
+            }
         }
 
         /// <summary>
