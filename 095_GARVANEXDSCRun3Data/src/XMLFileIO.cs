@@ -89,6 +89,7 @@ namespace GARVANEX.DSCRun3Data
 			try
 			{
 				BinaryFormatter bf = new BinaryFormatter();
+				bf.Binder = new RunDataBinder();
 
 				//Open FileStream
 				using (Stream ReadingStream = new FileStream(FileName, FileMode.Open, FileAccess.Read))
@@ -147,6 +148,30 @@ namespace GARVANEX.DSCRun3Data
 				}
 
 				return ReadingList;
+			}
+		}
+
+		/// <summary>
+		/// Restricts a compressed file's content to the types that a run is made of; the assembly name is ignored.
+		/// </summary>
+		private sealed class RunDataBinder : System.Runtime.Serialization.SerializationBinder
+		{
+			private static readonly Type[] AllowedTypes =
+			{
+				typeof(ExperimentList), typeof(ExperimentList2), typeof(StepData), typeof(DataPoint), typeof(DataPoint[]),
+				typeof(System.Collections.ArrayList), typeof(List<DateTime>), typeof(List<double>)
+			};
+
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				foreach (Type allowedType in AllowedTypes)
+				{
+					if (allowedType.FullName == typeName)
+					{
+						return allowedType;
+					}
+				}
+				throw new System.Runtime.Serialization.SerializationException("Unexpected type in run data file: " + typeName);
 			}
 		}
 

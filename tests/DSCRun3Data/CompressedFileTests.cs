@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using GARVANEX.DSCRun3Data;
 using ICSharpCode.SharpZipLib.GZip;
@@ -9,6 +10,15 @@ namespace CalroVex.Tests.DSCRun3Data
 {
     public class CompressedFileTests
     {
+        [System.Serializable]
+        private sealed class OtherContent : ISerializable
+        {
+            public static bool Built;
+            public OtherContent() { }
+            private OtherContent(SerializationInfo info, StreamingContext context) { Built = true; }
+            public void GetObjectData(SerializationInfo info, StreamingContext context) { }
+        }
+
         private static StepData Scan()
         {
             var step = new StepData(3, true, false, 0.0);
@@ -62,6 +72,26 @@ namespace CalroVex.Tests.DSCRun3Data
                 Assert.Equal(2, read.Count);
                 Assert.Equal(1.7, read.GetAt(0).DataPointAt(1).Heat);
                 Assert.True(read.GetAt(1).IsIsothermal);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void FileHoldingAnotherTypeDoesNotBuildIt()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                using (var stream = new FileStream(file, FileMode.Create))
+                using (var zip = new GZipOutputStream(stream))
+                    new BinaryFormatter().Serialize(zip, new OtherContent());
+
+                Record.Exception(() => XMLFileIO.ReadCompressedFile(file));
+
+                Assert.False(OtherContent.Built);
             }
             finally
             {
