@@ -98,6 +98,7 @@ namespace CalroVex.Tests.AR
                     ILimitsPool limits = ((IInstrumentDataSupport)instrument).Limits;
                     Assert.True(SpinWait.SpinUntil(() => limits.CheckValue(RheologyLimitID.StdyRateInstrument, 150.0) == LimitCheck.Ok, 10000),
                         "no shear-rate range came with the gap " + instrument.GapControl.CurrentGap);
+                    AwaitTheSetSpeed(instrument);
                     Get<ComboBox>(first, "Link_ArVelocityOrShearRateEntered_N").SelectedIndex = 1; // Shear Rate
                     first.Dispose(); // closed, and opened again
 
@@ -140,6 +141,7 @@ namespace CalroVex.Tests.AR
                     form.Show();
                     ILimitsPool limits = ((IInstrumentDataSupport)instrument).Limits;
                     Assert.True(SpinWait.SpinUntil(() => limits.CheckValue(RheologyLimitID.StdyRateInstrument, 150.0) == LimitCheck.Ok, 10000), "no shear-rate range");
+                    AwaitTheSetSpeed(instrument);
                     Get<ComboBox>(panel, "Link_ArVelocityOrShearRateEntered_N").SelectedIndex = 1; // Shear Rate
                     Get<ControlExpander>(panel, "expanderSetVelocity").ExpandedState = true;
                     var box = Get<TextBox>(panel, "Link_ArShearRateEntered_E");
@@ -254,6 +256,13 @@ namespace CalroVex.Tests.AR
             typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new KeyEventArgs(Keys.Enter) });
             typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new KeyPressEventArgs('\r') });
         }
+
+        /// <summary>
+        /// The motor panel's first read of the set speed, as it opens, puts it in the entered velocity and shear rate
+        /// (ArMotorControl.ScalarsChanged): a shear rate typed before it would give way to it.
+        /// </summary>
+        private static void AwaitTheSetSpeed(ArInstrument instrument) =>
+            Assert.True(SpinWait.SpinUntil(() => !double.IsNaN(instrument.MotorControl.Bucket[ARScalarIds.ARShearRateEntered].GetDouble()), 10000), "the set speed was not read");
 
         /// <summary>The program with the connected instrument and its geometries, whose main form routes the panels' toolbar commands.</summary>
         private sealed class PanelHost : JobsHost, IHasInstrument, IGeometryApp, ICommandRouter
