@@ -625,13 +625,12 @@ namespace CalroVex.MercuryCommsBase
         {
             // This blocks with no timeout. It relies on the in-progress list signalling the event
             // on response, response timeout or disconnect. If the send fails, the command is
-            // finished at once and the wait is skipped.
+            // finished at once, or by the disconnect or timeout that finished it on another thread,
+            // so the event is kept until it is signalled.
             using (var waitEvent = new ManualResetEvent(false))
             {
-                if (DoSendCommand(command, waitEvent, null))
-                {
-                    waitEvent.WaitOne();
-                }
+                DoSendCommand(command, waitEvent, null);
+                waitEvent.WaitOne();
             }
         }
 

@@ -744,15 +744,16 @@ namespace CalroVex.InstrumentMercury
         }
 
         /// <summary>
-        /// Blocks only if the send succeeded. A failed or busy send has already been finished, so
-        /// there is nothing to wait for.
+        /// Blocks until the command is finished. A failed or busy send has already been finished; one
+        /// that a disconnect or a timeout finished on another thread is signalled by that thread, so
+        /// the event is kept until then.
         /// </summary>
         protected void SendACommand(InstrumentCommand command)
         {
             using (var e = new ManualResetEvent(false))
             {
-                if (DoSendCommand(command, e, null))
-                    e.WaitOne();
+                DoSendCommand(command, e, null);
+                e.WaitOne();
             }
         }
 
