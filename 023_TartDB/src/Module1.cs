@@ -991,7 +991,7 @@ internal unsafe partial class Module1
                 *(double*)Dst = value;
                 break;
             case 11:
-                *(long*)Dst = 0L;
+                *(ulong*)Dst = (ulong)(value + 0.5);
                 break;
         }
     }

@@ -430,13 +430,16 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                     }
 
                     // Figure out transactions
-                    if((record.RecordType == IdentType.Data || record.RecordType == IdentType.Event) && !_transactionInfo[currentManagedThreadId].TransactionInProgress)  
+                    lock (_transactionDataLock)
                     {
-                        StartTransaction(resultsFile, $"Record type is {record.RecordType}");
-                    }
-                    if((record.RecordType != IdentType.Data && record.RecordType != IdentType.Event) && _transactionInfo[currentManagedThreadId].TransactionInProgress)
-                    {
-                        EndTransaction($"Record type is {record.RecordType}");
+                        if((record.RecordType == IdentType.Data || record.RecordType == IdentType.Event) && !_transactionInfo[currentManagedThreadId].TransactionInProgress)  
+                        {
+                            StartTransaction(resultsFile, $"Record type is {record.RecordType}");
+                        }
+                        if((record.RecordType != IdentType.Data && record.RecordType != IdentType.Event) && _transactionInfo[currentManagedThreadId].TransactionInProgress)
+                        {
+                            EndTransaction($"Record type is {record.RecordType}");
+                        }
                     }
 
                     ProcessRecord(
@@ -459,9 +462,9 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
                     // TotalProcessed grows only during the walk, so after the walk
                     // AvgNumRecordsProcessed is based on a frozen total while the chunk count
                     // keeps rising.
-                    if(_transactionInfo[currentManagedThreadId].IsInTimeSliceWalkMode)
+                    lock (_transactionDataLock)
                     {
-                        lock (_transactionDataLock)
+                        if(_transactionInfo[currentManagedThreadId].IsInTimeSliceWalkMode)
                         {
                             _transactionInfo[currentManagedThreadId].TotalProcessed++;
                         }
@@ -471,17 +474,23 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
 
                     // The time limit is checked only after a record is finished, so a batch can
                     // run over the slice by the time of one record.
-                    if(mainProcessStopwatch.ElapsedMilliseconds > _transactionInfo[currentManagedThreadId].MaxWaitMsPerChunk)
+                    lock (_transactionDataLock)
                     {
-                        if (_transactionInfo[currentManagedThreadId].TransactionInProgress)
-                            EndTransaction("Max time expired");
-                        break;
+                        if(mainProcessStopwatch.ElapsedMilliseconds > _transactionInfo[currentManagedThreadId].MaxWaitMsPerChunk)
+                        {
+                            if (_transactionInfo[currentManagedThreadId].TransactionInProgress)
+                                EndTransaction("Max time expired");
+                            break;
+                        }
                     }
                 }
                 else
                 {
-                    if (_transactionInfo[currentManagedThreadId].TransactionInProgress)
-                        EndTransaction("End of stream");
+                    lock (_transactionDataLock)
+                    {
+                        if (_transactionInfo[currentManagedThreadId].TransactionInProgress)
+                            EndTransaction("End of stream");
+                    }
 
                     hasMoreData = false;
                     break;
@@ -552,8 +561,11 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
             }              
             // Any transaction still open is closed at the end of each batch, so none spans the
             // pause between batches.
-            if (_transactionInfo[currentManagedThreadId].TransactionInProgress)
-                EndTransaction("End of chunk");
+            lock (_transactionDataLock)
+            {
+                if (_transactionInfo[currentManagedThreadId].TransactionInProgress)
+                    EndTransaction("End of chunk");
+            }
 
             return hasMoreData;
 

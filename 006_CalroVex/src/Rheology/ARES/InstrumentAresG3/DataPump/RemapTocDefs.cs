@@ -23,6 +23,7 @@ namespace CalroVex.Rheology.ARES.InstrumentAresG3.DataPump
 
             switch (remap)
             {
+                case RemapMode.OSP:
                 case RemapMode.AresDMAOsc:
                     OspRemapper.RemapOspData(tocDefsToUse);
                     break;
