@@ -496,9 +496,9 @@ namespace CalroVex.InstrumentMercurySa
         { 
             get 
             {
-                // _autoSampler is set only by PanTypesList or by a sampler property change. If
-                // this runs before either, it throws on null. For example, a ten-pan carrier gives
-                // 10 and any other tray gives 25.
+                // The sampler is read here too, so the count does not wait for PanTypesList or a
+                // sampler property change. A ten-pan carrier gives 10 and any other tray gives 25.
+                _autoSampler = AutoSampler as ISAASNode;
                 return _autoSampler.TrayType == TrayTypeEnum.Position10 ? 10 : 25;
             }
         }

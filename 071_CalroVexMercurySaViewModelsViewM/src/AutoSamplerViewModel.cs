@@ -112,7 +112,7 @@ namespace CalroVex.MercurySaViewModels.ViewModels {
 		}
 
 		/// <summary>
-		/// Toggles the furnace according to its current position: closed closes, open opens, and
+		/// Toggles the furnace according to its current position: closed opens, open closes, and
 		/// moving stops. A stop records the direction, so the next press while stationary reverses
 		/// it. Opening closes next, and any other remembered direction opens.
 		/// </summary>
@@ -122,11 +122,11 @@ namespace CalroVex.MercurySaViewModels.ViewModels {
 				return;
 			}
 			switch (_saAutoSampler.FurnacePositionState) {
-			case MercuryFurnacePositionState.Closed:
+			case MercuryFurnacePositionState.Open:
 				text = Resources.Close;
 				_saAutoSampler.FurnaceClose();
 				break;
-			case MercuryFurnacePositionState.Open:
+			case MercuryFurnacePositionState.Closed:
 				text = Resources.Open;
 				_saAutoSampler.FurnaceOpen();
 				break;
@@ -359,9 +359,9 @@ namespace CalroVex.MercurySaViewModels.ViewModels {
 				}
 				if (Model.AutoSampler is ISAASNode sAASNode) {
 					switch (sAASNode.FurnacePositionState) {
-					case MercuryFurnacePositionState.Open:
-						return Resources.OpenTheFurnace;
 					case MercuryFurnacePositionState.Closed:
+						return Resources.OpenTheFurnace;
+					case MercuryFurnacePositionState.Open:
 						return Resources.CloseTheFurnace;
 					case MercuryFurnacePositionState.Moving:
 						switch ((Model.AutoSampler as ISAASNode).FurnaceMotionState) {

@@ -207,11 +207,11 @@ namespace CalroVex.MercurySaViewModels.ViewModels
                 {
                     switch (node.FurnacePositionState)
                     {
-                        case MercuryFurnacePositionState.Open:
+                        case MercuryFurnacePositionState.Closed:
                             {
                                 return Resources.OpenTheFurnace;
                             }
-                        case MercuryFurnacePositionState.Closed:
+                        case MercuryFurnacePositionState.Open:
                             {
                                 return Resources.CloseTheFurnace;
                             }
@@ -499,10 +499,10 @@ namespace CalroVex.MercurySaViewModels.ViewModels
         private MercuryMotionState _lastMotionState;
 
         /// <summary>
-        /// The position state names the action to perform. Close calls FurnaceClose and Open calls
-        /// FurnaceOpen. During motion, the first press stops the furnace and records the direction
-        /// of travel. Once stopped, the next press reverses that direction. If the autosampler is
-        /// not an ISAASNode, nothing is sent or logged.
+        /// A closed furnace is opened and an open one is closed. During motion, the first press
+        /// stops the furnace and records the direction of travel. Once stopped, the next press
+        /// reverses that direction. If the autosampler is not an ISAASNode, nothing is sent or
+        /// logged.
         /// </summary>
         private void OnFurnace(object arg)
         {
@@ -512,13 +512,13 @@ namespace CalroVex.MercurySaViewModels.ViewModels
             {
                 switch (_saAsNode.FurnacePositionState)
                 {
-                    case MercuryFurnacePositionState.Closed:
+                    case MercuryFurnacePositionState.Open:
                         {
                             destination = Resources.Close;
                             _saAsNode.FurnaceClose();
                             break;
                         }
-                    case MercuryFurnacePositionState.Open:
+                    case MercuryFurnacePositionState.Closed:
                         {
                             destination = Resources.Open;
                             _saAsNode.FurnaceOpen();

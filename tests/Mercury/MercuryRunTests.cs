@@ -1,22 +1,26 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Security.Principal;
 using System.Threading;
 using System.Threading.Tasks;
+using CalroVex.AppCommonContainer;
 using CalroVex.Common.PublicInterfaces.Guardian;
 using CalroVex.Common.PublicInterfaces.MercuryCommonNotificationService;
 using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercuryDSC;
 using CalroVex.InstrumentMercuryDsc.ProcedureClasses.Standard;
 using CalroVex.InstrumentMercurySa;
+using CalroVex.InstrumentMercurySa.Nodes;
 using CalroVex.InstrumentMercuryTypesSa.Actions.Commands.Cortex;
 using CalroVex.InstrumentMercuryTypesSa.Segments;
 using CalroVex.InstrumentMercuryTga;
 using CalroVex.InstrumentTriosMercuryDSC;
+using CalroVex.InstrumentTriosSa;
 using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonExecutionService;
 using CalroVex.MercuryCommonTestService;
@@ -25,6 +29,7 @@ using CalroVex.Stubs;
 using CalroVex.Thermal.Mercury.InstrumentMercuryTypes.Segments;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.Thermal.Mercury.InstrumentSupport.TrayAndPans;
+using CalroVex.Utils;
 using Xunit;
 using Answers = System.Collections.Generic.Dictionary<string, System.Func<object[], object>>;
 using Texts = CalroVex.ThermalResources.Properties.Resources;
@@ -243,6 +248,52 @@ namespace CalroVex.Tests.Mercury
                 WaitFor(() => sa.Cortex.ProcedureRunStatus == MercuryProcedureRunStatus.Idle, "idle after the run");
                 Assert.Equal(2u, sa.Cortex.ProcedureStatus.CurrentSegmentIndex);
                 sa.Disconnect();
+            }
+        }
+
+        /// <summary>The program's bootstrapper as the SA ribbon reads it: its notification service.</summary>
+        private sealed class SaHost : CalroVex.AppCommonBootstrapper.Bootstrapper
+        {
+            protected override System.Windows.DependencyObject CreateShell() => null;
+        }
+
+        /// <summary>
+        /// Job: the SA ribbon's furnace button (020's TriosSaInstrument.HandleCmd "FurnaceAction") on a
+        /// furnace at rest at either end: a closed furnace is sent the open command and an open one the close.
+        /// </summary>
+        [Fact]
+        public void TheSasFurnaceButtonOpensAClosedFurnaceAndClosesAnOpenOne()
+        {
+            using (new MercuryInstrumentStandIn(Address, "SA"))
+            {
+                var sa = new SAInstrument();
+                var logged = new System.Collections.Concurrent.ConcurrentQueue<string>();
+                sa.Log = Service.Of<IMercuryInstrumentLogDelegate>(new Answers { ["Debug"] = call => { logged.Enqueue((string)call[0]); return null; } });
+                Assert.Equal(InstrumentConnectResult.Ok, Connect(sa));
+                var trios = (TriosSaInstrument)FormatterServices.GetUninitializedObject(typeof(TriosSaInstrument));
+                GC.SuppressFinalize(trios);
+                MercuryRunFileTests.Set(trios, "_theMercuryInstrument", sa);
+                var bootstrapper = new SaHost();
+                MercuryRunFileTests.Set(bootstrapper, "<NotificationService>k__BackingField", Service.Of<INotificationService>());
+                FieldInfo singleton = typeof(BootstrapperSingleton).GetField("_theBootstrapper", BindingFlags.Static | BindingFlags.NonPublic);
+                object started = singleton.GetValue(null);
+                singleton.SetValue(null, bootstrapper);
+                try
+                {
+                    foreach (var position in new[] { MercuryFurnacePositionState.Closed, MercuryFurnacePositionState.Open })
+                    {
+                        ((ISAASNode)sa.AutoSampler).FurnacePositionState = position;
+                        Assert.True(trios.HandleCmd(new MenuItemWrapper("FurnaceAction")));
+                    }
+                    WaitFor(() => logged.Contains("Furnace open command sent successfully") && logged.Contains("Furnace close command sent successfully"), "both commands");
+                    Assert.Equal(new[] { "Furnace open command sent to instrument", "Furnace close command sent to instrument" },
+                        logged.Where(message => message.EndsWith("command sent to instrument")));
+                }
+                finally
+                {
+                    singleton.SetValue(null, started);
+                    sa.Disconnect();
+                }
             }
         }
 

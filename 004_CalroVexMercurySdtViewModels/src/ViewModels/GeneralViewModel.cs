@@ -283,7 +283,7 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 		#endregion
 		#region Furnace Commands
 		/// <summary>
-		/// Toggles the furnace by its current position: Close re-sends close, Open re-sends open,
+		/// Toggles the furnace by its current position: Open sends close, Closed sends open,
 		/// and while moving it stops the motion. Nothing happens unless the PCU is an ISDTPCU, and
 		/// then no log message is written either.
 		/// </summary>
@@ -294,13 +294,13 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 				return;
 			switch ((Model.PCU as ISDTPCU).FurnacePositionState)
 			{
-				//  Close the closed furnace
-				case MercuryFurnacePositionState.Closed:
+				//  Close the open furnace
+				case MercuryFurnacePositionState.Open:
 					stateName = Resources.Close; // "Close";
 					Model.PCU.CloseFurnace(b => { });
 					break;
-				//   Open the open furnace
-				case MercuryFurnacePositionState.Open:
+				//   Open the closed furnace
+				case MercuryFurnacePositionState.Closed:
 					stateName = Resources.Open; // "Open";
 					Model.PCU.OpenFurnace(b => { });
 					break;
@@ -442,9 +442,9 @@ namespace CalroVex.MercurySdtViewModels.ViewModels
 				if (Model.PCU is ISDTPCU)
 					switch ((Model.PCU as ISDTPCU).FurnacePositionState)
 					{
-						case MercuryFurnacePositionState.Open:
-							return Resources.OpenTheFurnace;// "Open the furnace";
 						case MercuryFurnacePositionState.Closed:
+							return Resources.OpenTheFurnace;// "Open the furnace";
+						case MercuryFurnacePositionState.Open:
 							return Resources.CloseTheFurnace; // "Close the furnace";
 						case MercuryFurnacePositionState.Moving:
 							switch ((Model.PCU as ISDTPCU).FurnaceMotionState)

@@ -721,11 +721,11 @@ namespace CalroVex.InstrumentTriosSa
                     {
                         switch((TheMercuryInstrument.AutoSampler as ISAASNode).FurnacePositionState)
                         {
-                            case Thermal.Mercury.InstrumentSupport.MercuryFurnacePositionState.Closed:
+                            case Thermal.Mercury.InstrumentSupport.MercuryFurnacePositionState.Open:
                                 s = ThermalResources.Properties.Resources.Close;
                                 (TheMercuryInstrument.AutoSampler as ISAASNode).FurnaceClose();
                                 break;
-                            case Thermal.Mercury.InstrumentSupport.MercuryFurnacePositionState.Open:
+                            case Thermal.Mercury.InstrumentSupport.MercuryFurnacePositionState.Closed:
                                 s = ThermalResources.Properties.Resources.Open;
                                 (TheMercuryInstrument.AutoSampler as ISAASNode).FurnaceOpen();
                                 break;
