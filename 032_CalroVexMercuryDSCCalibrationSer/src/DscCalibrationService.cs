@@ -406,13 +406,14 @@ namespace CalroVex.MercuryDSCCalibrationService
                 {
                     EnsureTestSignalsAndType(T1CalibrationTest[0], MercuryProcedureType.CalibrationT1); // this is a sanity/back-up if we are corrupted
 
+                    // Same pattern as the T-Zero verify: the signals of the existing slot 1 are
+                    // taken before slot 1 is replaced by a clone of slot 0.
+                    var verifyClone = new List<KeyValuePair<int, string>>(T1CalibrationTest[1].Procedure.Signals);
+
                     // Slot 1 is rebuilt from slot 0 on every gather while the T1 list has exactly
                     // two entries. Any list of another length is sent as stored.
                     T1CalibrationTest[1] = T1CalibrationTest[0].Clone() as IDscTest; // Make a verify test clone
                     T1CalibrationTest[1].TestType = MercuryProcedureType.DSC_Standard_TzeroSampleVerification;
-                    // Same pattern as the T-Zero verify: the signals of the existing slot 1 are
-                    // taken before its procedure is replaced by a clone of slot 0.
-                    var verifyClone = new List<KeyValuePair<int, string>>(T1CalibrationTest[1].Procedure.Signals);
 
                     T1CalibrationTest[1].Procedure = (T1CalibrationTest[0].Clone() as ITest).Procedure;
                     T1CalibrationTest[1].Procedure.Signals = verifyClone.ToArray();

@@ -595,8 +595,8 @@ namespace CalroVex.TmaTestService
                 }
             }
 
-            // Removal only drops a group when no segment of that kind is left. Signals added for
-            // another segment kind that shares an id are matched by the same id and name.
+            // Removal only drops a group when no segment of that kind is left. Ids shared with
+            // another segment kind stay while a segment of that kind is left.
             if (args.NewItems == null && args.OldItems != null)
             {
                 if (args.OldItems[0] is ModulateTemperatureSegment)
@@ -634,7 +634,9 @@ namespace CalroVex.TmaTestService
 
                 if (args.OldItems[0] is RampStrainSegment || args.OldItems[0] is RampStressSegment)
                 {
-                    if (Segments.All(x => (x as ISegment).Type != SegmentType.RampStrain) && Segments.All(x => (x as ISegment).Type != SegmentType.RampStress))
+                    // 47 and 48 stay while a modulated-force or displace-recover segment needs them.
+                    if (Segments.All(x => (x as ISegment).Type != SegmentType.RampStrain) && Segments.All(x => (x as ISegment).Type != SegmentType.RampStress)
+                        && !Segments.Any(x => x is ModulateForceSegment || x is DisplaceRecoverSegment))
                     {
                         List<KeyValuePair<int, string>> signals = new List<KeyValuePair<int, string>>(Signals);
                         KeyValuePair<int, string> comp = new KeyValuePair<int, string>(47, _instrumentService.SignalIdToName(47));
@@ -654,11 +656,15 @@ namespace CalroVex.TmaTestService
                     if (Segments.All(x => (x as ISegment).Type != SegmentType.DisplaceRecover))
                     {
                         List<KeyValuePair<int, string>> signals = new List<KeyValuePair<int, string>>(Signals);
+                        // 47 and 48 stay while a ramp or modulated-force segment needs them, and 171
+                        // while a modulated-force segment does.
+                        bool modulateForce = Segments.Any(x => x is ModulateForceSegment);
+                        bool rampOrModulate = modulateForce || Segments.Any(x => x is RampStrainSegment || x is RampStressSegment);
                         KeyValuePair<int, string> comp = new KeyValuePair<int, string>(47, _instrumentService.SignalIdToName(47));
-                        if (signals.Contains(comp))
+                        if (!rampOrModulate && signals.Contains(comp))
                             signals.Remove(comp);
                         comp = new KeyValuePair<int, string>(48, _instrumentService.SignalIdToName(48));
-                        if (signals.Contains(comp))
+                        if (!rampOrModulate && signals.Contains(comp))
                             signals.Remove(comp);
                         comp = new KeyValuePair<int, string>(53, _instrumentService.SignalIdToName(53));
                         if (signals.Contains(comp))
@@ -670,7 +676,7 @@ namespace CalroVex.TmaTestService
                         {
 
                             comp = new KeyValuePair<int, string>(171, _instrumentService.SignalIdToName(171));
-                            if (signals.Contains(comp))
+                            if (!modulateForce && signals.Contains(comp))
                                 signals.Remove(comp);
                             comp = new KeyValuePair<int, string>(49, _instrumentService.SignalIdToName(49));
                             if (signals.Contains(comp))
@@ -702,14 +708,18 @@ namespace CalroVex.TmaTestService
                         comp = new KeyValuePair<int, string>(132, _instrumentService.SignalIdToName(132));
                         if (signals.Contains(comp))
                             signals.Remove(comp);
+                        // 47 and 48 stay while a ramp or displace-recover segment needs them, and
+                        // 171 while a displace-recover segment added it under Stress.
+                        bool displaceRecover = Segments.Any(x => x is DisplaceRecoverSegment);
+                        bool rampOrDisplace = displaceRecover || Segments.Any(x => x is RampStrainSegment || x is RampStressSegment);
                         comp = new KeyValuePair<int, string>(47, _instrumentService.SignalIdToName(47));
-                        if (signals.Contains(comp))
+                        if (!rampOrDisplace && signals.Contains(comp))
                             signals.Remove(comp);
                         comp = new KeyValuePair<int, string>(48, _instrumentService.SignalIdToName(48));
-                        if (signals.Contains(comp))
+                        if (!rampOrDisplace && signals.Contains(comp))
                             signals.Remove(comp);
                         comp = new KeyValuePair<int, string>(171, _instrumentService.SignalIdToName(171));
-                        if (signals.Contains(comp))
+                        if (!(displaceRecover && _procedureParameterType == ProcedureParameterTypeEnum.Stress) && signals.Contains(comp))
                             signals.Remove(comp);
                         comp = new KeyValuePair<int, string>(137, _instrumentService.SignalIdToName(137));
                         if (signals.Contains(comp))

@@ -15,17 +15,22 @@ using CalroVex.InstrumentTriosMercuryDSC;
 using CalroVex.InstrumentTriosMercuryDSC.CalibrationSummaryDsc;
 using CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms;
 using CalroVex.InstrumentTriosMercuryDSC.CalibrationTransforms.Tzero;
+using CalroVex.InstrumentTriosMercuryDSCMultiSample;
 using CalroVex.Mercury.DSCUI.CalibrationDocuments.HeatCapacity;
 using CalroVex.Mercury.DSCUI.CalibrationDocuments.T1;
 using CalroVex.Mercury.General;
+using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryCommonCalibrationService;
+using CalroVex.MercuryCommonTestService;
 using CalroVex.MercuryCommonViewModels.ViewModel.CalibrationViewModels;
 using CalroVex.MercuryDeviceSupport;
+using CalroVex.MercuryDSCTestService;
 using CalroVex.MercuryDscViewModels.ViewModels.Calibrations;
 using CalroVex.Stubs;
 using CalroVex.Tests.MainProgram;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
+using CalroVex.Utils;
 using Trios;
 using Xunit;
 
@@ -87,6 +92,60 @@ namespace CalroVex.Tests.Mercury
                 for (int j = 0; j < columns.Length; j++)
                     matrix.SetValue(j, i, j == 0 ? 100.0 + 200 * i : 0.5 + j + i);
             return file;
+        }
+
+        /// <summary>A user at Application level, for whom the calibration log leaves out the electrical calibrations.</summary>
+        private sealed class ApplicationHost : JobsHost, IMainApp
+        {
+            public new UserLevels UserLevel => UserLevels.Application;
+        }
+
+        /// <summary>
+        /// Job: a multi-sample DSC file's calibration log, as an Application-level user exports it, opens the
+        /// Calibrations collection it closes. Mono goes no higher than the log: the file's list of parameters
+        /// first makes its print helper, which reads the units service of the document's Trios instrument.
+        /// </summary>
+        [Fact]
+        public void AMultiSampleDscCalibrationLogOpensTheCalibrationsItClosesForAnApplicationUser()
+        {
+            using (new ApplicationHost())
+            {
+                var file = new ResultsFileMercuryDscMultiSample { ProcedurePreamble = new MercuryProcedurePreamble { Test = MercuryRunFileTests.Service.Of<ITest>() } };
+                var log = file.GetCalibrationLog(new List<MercuryGetRecord>(), CalroVex.Common.RenmeDor.ParameterInformationExportMode.Metadata);
+                Assert.Equal(new[] { ParameterInformationType.CollectionStart, ParameterInformationType.CollectionEnd },
+                    log.Select(x => x.Type).Where(x => x == ParameterInformationType.CollectionStart || x == ParameterInformationType.CollectionEnd).ToArray());
+            }
+        }
+
+        /// <summary>A DSC test standing aside: its procedure keeps the signals set on it, and its clone has them.</summary>
+        private static IDscTest StandInTest(KeyValuePair<int, string>[] signals)
+        {
+            var procedure = MercuryRunFileTests.Service.Of<IProcedure>(new Dictionary<string, Func<object[], object>>
+                { ["get_Signals"] = _ => signals, ["set_Signals"] = call => { signals = (KeyValuePair<int, string>[])call[0]; return null; } });
+            return MercuryRunFileTests.Service.Of<IDscTest>(new Dictionary<string, Func<object[], object>>
+                { ["get_Procedure"] = _ => procedure, ["set_Procedure"] = call => { procedure = (IProcedure)call[0]; return null; }, ["Clone"] = _ => StandInTest(procedure.Signals) });
+        }
+
+        /// <summary>
+        /// Job: a T1 calibration with its verification, gathered to run, keeps the verification's own signals.
+        /// The DSC's calibration service (032, internal) is one whose constructor has not run (it resolves the
+        /// application service from the container the bootstrapper fills); its tests stand aside, as a DSC
+        /// test's copy calls a Dispatcher.Invoke that Mono's WPF assembly lacks.
+        /// </summary>
+        [Fact]
+        public void AGatheredT1VerificationKeepsItsOwnSignals()
+        {
+            var instrumentSignals = new[] { new KeyValuePair<int, string>(2, "T1") };
+            var verifySignals = new[] { new KeyValuePair<int, string>(1, "verify") };
+            var service = (ICalibrationService)FormatterServices.GetUninitializedObject(typeof(CalroVex.MercuryDSCCalibrationService.IDscCalibrationService).Assembly
+                .GetType("CalroVex.MercuryDSCCalibrationService.DscCalibrationService"));
+            MercuryViewModelTests.Set(service, "_testService", MercuryRunFileTests.Service.Of<ITestService>(new Dictionary<string, Func<object[], object>>
+                { ["CreateTest"] = _ => StandInTest(instrumentSignals), ["DeepCloneTests"] = call => call[0] }));
+            typeof(CalibrationService).GetField("_instrument", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(service, new DSCInstrument());
+            MercuryViewModelTests.Set(service, "ApplicationService", MercuryRunFileTests.Service.Of<IApplicationService>());
+            MercuryViewModelTests.Set(service, "_t1CalibrationTest", new List<ITest> { StandInTest(instrumentSignals), StandInTest(verifySignals) });
+            MercuryViewModelTests.Set(service, "_t1Checked", true);
+            Assert.Equal(verifySignals, service.GatherTests()[1].Procedure.Signals);
         }
 
         /// <summary>Job: a T-zero calibration analysed, its summary made and applied.</summary>

@@ -17,9 +17,14 @@ using CalroVex.InstrumentMercuryTypesTma;
 using CalroVex.InstrumentTriosMercurySDT;
 using CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms;
 using CalroVex.Mercury.General;
+using CalroVex.MercuryCommonApplicationService;
+using CalroVex.MercuryCommonTestService;
+using CalroVex.MercuryCommonTestService.Model;
+using CalroVex.MercuryCommonUnitsService;
 using CalroVex.Thermal.Mercury.InstrumentSupport;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Analysis;
+using CalroVex.TmaTestService;
 using Xunit;
 
 namespace CalroVex.Tests.Mercury
@@ -62,6 +67,28 @@ namespace CalroVex.Tests.Mercury
                 }
             }
             Assert.IsType<TmaRHForceRampProcedure>(new MercuryTmaRHInstrument().GetProcedureOfType(MercuryProcedureType.ForceRamp, 300f, 0f));
+        }
+
+        /// <summary>Job: a TMA test's modulated-force segment deleted while its stress ramp stays leaves the ramp's signals recorded.</summary>
+        [Fact]
+        public void DeletingATmaModulatedForceSegmentKeepsTheSignalsItsRampRecords()
+        {
+            var units = MercuryRunFileTests.Service.Of<IUnitsService>();
+            var tma = new MercuryTmaInstrument();
+            var test = new TmaTest(MercuryRunFileTests.Service.Of<ITestService>(), System.Windows.Threading.Dispatcher.CurrentDispatcher, units, tma,
+                MercuryRunFileTests.Service.Of<IApplicationService>());
+            var procedure = (TmaProcedure)test.Procedure;
+            procedure.Segments.Add(new RampStressSegment(units, tma));
+            var modulated = new ModulateForceSegment(units, tma);
+            procedure.Segments.Add(modulated);
+            var ramp = procedure.Signals.Where(x => x.Key == 47 || x.Key == 48).ToArray();
+            Assert.Equal(2, ramp.Length);
+
+            // Selected and deleted as the procedure editor's Delete does.
+            modulated.IsSelected = true;
+            procedure.DeleteSegmentsCommand.Execute(null);
+            Assert.DoesNotContain(modulated, procedure.Segments);
+            Assert.Equal(ramp, procedure.Signals.Where(x => x.Key == 47 || x.Key == 48));
         }
 
         /// <summary>

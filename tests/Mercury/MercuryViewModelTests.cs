@@ -45,7 +45,7 @@ namespace CalroVex.Tests.Mercury
             target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new[] { arg });
 
         // Not MercuryRunFileTests.Set: its class's static constructor answers WPF for the whole process.
-        private static void Set(object target, string field, object value)
+        internal static void Set(object target, string field, object value)
         {
             FieldInfo info = null;
             for (Type type = target.GetType(); info == null; type = type.BaseType)

@@ -41,13 +41,12 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
             //************************************************************************
             // Dsc Calibration
             //************************************************************************
+            // Opens the Calibrations collection for every user level. The matching CollectionEnd
+            // is the very last entry, so every section below nests inside it.
+            rc.Add(ParameterInformation.CreateCollectionStart(DataExportSchema.InstrumentConfiguration.Calibrations));
+
             if (App.UserLevel < UserLevels.Application)
             {
-                // This collection start is added only inside the user-level check, but the
-                // matching CollectionEnd at the end of the method is always added. At Application
-                // level or above, the list therefore holds an end with no start.
-                rc.Add(ParameterInformation.CreateCollectionStart(DataExportSchema.InstrumentConfiguration.Calibrations));
-
                 // Sections are added before the record is looked up. The heading therefore always
                 // appears, followed by NotApplied, ErrorReading or the values.
                 rc.Add(ParameterInformation.CreateSection("ECAL", Guid.Empty, default, "ECAL", false, null, null, ParameterInformationExportMode.CsvOnly));
@@ -637,8 +636,7 @@ namespace CalroVex.InstrumentTriosMercuryDSCMultiSample
 
 
 
-            // Closes the Calibrations collection for every user level. Its start is added only
-            // below Application level.
+            // Closes the Calibrations collection for every user level.
             rc.Add(ParameterInformation.CreateCollectionEnd(DataExportSchema.InstrumentConfiguration.Calibrations));
 
             return rc;
