@@ -12,6 +12,7 @@ using CalroVex.CommonComponents.Analysis.Models.Thermal2;
 using CalroVex.CommonComponents.ApplicationSupport.Results;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Graph;
+using CalroVex.CommonComponents.Graph.Curves;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
@@ -266,6 +267,57 @@ namespace CalroVex.Tests.MainProgram
             var range = graph.ActiveXAxis.GetRange(matrix);
             Assert.Equal(20.0, range.Min, 6);
             Assert.Equal(120.0, range.Max, 6);
+        }
+
+        /// <summary>
+        /// During a run the graph's delayed update adds the new points to the curve it has drawn; a new point on the last
+        /// point's pixel joins that point, as it does when the whole curve is drawn at once.
+        /// </summary>
+        [Fact]
+        public void ARunsNewPointOnTheLastPointsPixelJoinsThatPointOnTheGraph()
+        {
+            using var host = new JobsHost();
+            var doc = new ResultsDoc(Curve(), null);
+            var matrix = doc.Results[0].Matrix;
+            using var graph = new ElteVan { Size = new System.Drawing.Size(600, 400) };
+            graph.VariablesHandler = doc.VariablesHandler;
+            graph.Preferences = doc.VariablePreferences;
+            // As the point graph panel sets it for live data (PointGraphPanel).
+            graph.DelayedUpdateEnabled = true;
+            graph.Curves.Add(matrix);
+            var axes = new GraphAxisDefaultsCollection();
+            axes.AddVariable(GraphAxisDefaultsCollection.X1, VariableConstants.Temperature);
+            axes.AddVariable(GraphAxisDefaultsCollection.Y1, VariableConstants.HeatFlow);
+            Assert.Empty(graph.SetAxesToSettings(axes));
+            var curve = graph.FindGraphCurve(graph.Curves.Single(), graph.ActiveXAxis, graph.ActiveYAxis, 0);
+            graph.GraphToBitmap().Dispose();
+            var last = curve.GetCachedPointIndex(100);
+
+            using (Transaction.On(matrix))
+            {
+                matrix.AddPoint(1);
+                matrix.SetValue(0, 101, matrix.GetDouble(VariableConstants.Temperature, 100));
+                matrix.SetValue(1, 101, matrix.GetDouble(VariableConstants.HeatFlow, 100));
+            }
+            graph.OnDelayedUpdate();
+
+            Assert.Equal(last, curve.GetCachedPointIndex(101));
+        }
+
+        /// <summary>
+        /// A curve settings default replaced by a copy of another (CurveSettingsHandler.ReplaceDefault), then edited, leaves
+        /// the one it was copied from as it was.
+        /// </summary>
+        [Fact]
+        public void EditingACurveSettingsDefaultCopiedFromAnotherLeavesTheOtherAsItWas()
+        {
+            var handler = new CurveSettingsHandler();
+            var source = handler.GetSettings(GraphCurveContentType.MultipleMultipleMultiple, false);
+            handler.ReplaceDefault(false, GraphCurveContentType.MultipleMultipleSingle, source);
+
+            handler.GetSettings(GraphCurveContentType.MultipleMultipleSingle, false).AutomaticCurveSettings.AutomaticFileSelection = CurveStyleSettings.LineStyle;
+
+            Assert.Equal(CurveStyleSettings.ExtraSymbol, source.AutomaticCurveSettings.AutomaticFileSelection);
         }
 
         /// <summary>The graph's Larger font command takes a size typed between two listed sizes to the next listed size.</summary>

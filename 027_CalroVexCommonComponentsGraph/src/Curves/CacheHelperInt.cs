@@ -33,17 +33,16 @@ namespace CalroVex.CommonComponents.Graph.Curves
 
         public override CachePersistSettings Settings
         {
-            // Returns the base snapshot type, so the int-specific last positions are not captured
-            // by this getter.
-            get { return new CachePersistSettings(this); }
+            // The int snapshot also holds the last int positions, so a resumed run merges repeats.
+            get { return new CachePersistSettingsInt(this); }
 
             set
             {
                 if (value != null)
                 {
-                    // The base CopyToHelper is what binds here, so only the shared fields are
-                    // restored.
-                    value.CopyToHelper(this);
+                    // Only this helper's getter makes the snapshots it is given back, so each is
+                    // an int snapshot and restores the last int positions with the shared fields.
+                    ((CachePersistSettingsInt)value).CopyToHelper(this);
                 }
             }
         }

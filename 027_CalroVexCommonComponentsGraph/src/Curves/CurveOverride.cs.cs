@@ -395,9 +395,10 @@ namespace CalroVex.CommonComponents.Graph.Curves
             {
                 if (RichTextHandler.IsRichTextPackage(txt))
                 {
-                    // This uses ReplaceFontSize with the new size cast to int, so 9.75 becomes 9;
-                    // neither oldFontSettings nor the font name is used.
-                    OverriddenLegendText = RichTextHandler.ReplaceFontSize((int) newFont.Size, txt);
+                    // As the legend replaces the font name in its own rich text, through the
+                    // graph's working control; each run keeps its style.
+                    OverriddenLegendText = RichTextBoxHelper.ReplaceFontInRichText(oldFontSettings, new FontSettings(newFont), VariablesFontHelper.GetVariableFontTable(newFont), txt,
+                        MainGraph.GraphRichTextHandler.WorkingControl, null, true);
                 }
 
             }

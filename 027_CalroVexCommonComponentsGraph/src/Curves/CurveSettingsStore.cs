@@ -90,8 +90,9 @@ namespace CalroVex.CommonComponents.Graph.Curves
     public CurveSettingsStore(CurveSettingsStore source)
     {
       this.Name = source.Name;
-      // Assigned as is, not rebuilt like the schemes and ManualSettings.
-      this.AutomaticCurveSettings = source.AutomaticCurveSettings;
+      // Rebuilt like the schemes and ManualSettings, so reading into or editing the copy leaves
+      // the source as it is.
+      this.AutomaticCurveSettings = new AutomaticCurveSettings(source.AutomaticCurveSettings);
       this.ColorScheme = new StyleScheme<Color>(source.ColorScheme.Name, source.ColorScheme);
       this.SymbolScheme = new StyleScheme<int>(source.SymbolScheme.Name, source.SymbolScheme);
       this.ExtraSymbolScheme = new StyleScheme<int>(source.ExtraSymbolScheme.Name, source.ExtraSymbolScheme);

@@ -275,8 +275,8 @@ namespace CalroVex.CommonComponents.Graph.Curves
             {
                 if (RichTextHandler.IsRichTextPackage(legendText))
                 {
-                    OverriddenLegendText = RichTextHandler.ReplaceFontSize((int) newFont.Size,
-                                                                           legendText);
+                    OverriddenLegendText = RichTextBoxHelper.ReplaceFontInRichText(oldFontSettings, new FontSettings(newFont), VariablesFontHelper.GetVariableFontTable(newFont),
+                                                                                   legendText, MainGraph.GraphRichTextHandler.WorkingControl, null, true);
                 }
             }
         }

@@ -93,9 +93,9 @@ namespace CalroVex.CommonComponents.Graph.Curves
             public CurveSettingsStore(CurveSettingsStore source)
             {
                 Name = source.Name;
-                // The schemes and ManualSettings below are rebuilt from the source, but this value
-                // and overallSymbolSettings are assigned from the source as they are.
-                autoCurveSettings = source.AutomaticCurveSettings;
+                // Rebuilt from the source like the schemes and ManualSettings below;
+                // overallSymbolSettings is a value and is copied as it is assigned.
+                autoCurveSettings = new AutomaticCurveSettings(source.AutomaticCurveSettings);
                 ColorScheme = new StyleScheme<Color>(source.ColorScheme.Name, source.ColorScheme);
                 SymbolScheme = new StyleScheme<int>(source.SymbolScheme.Name, source.SymbolScheme);
                 ExtraSymbolScheme = new StyleScheme<int>(source.ExtraSymbolScheme.Name, source.ExtraSymbolScheme);
