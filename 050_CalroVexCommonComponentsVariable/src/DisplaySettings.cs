@@ -245,10 +245,10 @@ namespace CalroVex.CommonComponents.Variables
 			if ( format == (DoubleFormat)(-1) )
 			{
 				// The name "DateAndTime" is accepted only when no entry in the table matched, and
-				// it maps to None.
+				// it maps to DateTime.
 				if ( value == "DateAndTime" )
                 {
-                    format = DoubleFormat.None;
+                    format = DoubleFormat.DateTime;
                 }
 			}
 

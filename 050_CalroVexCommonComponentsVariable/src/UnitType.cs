@@ -912,9 +912,8 @@ namespace CalroVex.CommonComponents.Variables
                 }
             }
 
-            // The multiplier for the return setting is divided out here. The other overloads
-            // multiply by it instead.
-            value /= GetMultiplier(returnValueUnits.UnitsIndex, unitsMultiplier);
+            // The multiplier for the return setting is put on, as in the other overloads.
+            value *= GetMultiplier(returnValueUnits, preferences);
 
             return value;
         }
@@ -1270,6 +1269,7 @@ namespace CalroVex.CommonComponents.Variables
             if (FindConverters())
             {
                 double multiplier = GetMultiplier(displayUnitsIndex, unitsMultiplier);
+                double returnValueUnitsMultiplier = GetMultiplier(returnValueUnits, preferences);
 
                 for (int i = 0; i < count; ++i)
                 {
@@ -1294,9 +1294,7 @@ namespace CalroVex.CommonComponents.Variables
                     }
 
                     MultiplyByFactor(ref values[i], returnValueUnits.UnitsIndex, returnValueUnits.IsBaseUnits);
-                    // The same display multiplier that was divided out at the start is multiplied
-                    // back in, not a multiplier for the return setting.
-                    values[i] *= multiplier;
+                    values[i] *= returnValueUnitsMultiplier;
                 }
             }
         }
@@ -1364,6 +1362,7 @@ namespace CalroVex.CommonComponents.Variables
                 int displayUnitIndex = GetDisplayIndex(preferences);
 
                 double multiplier = GetMultiplier(displayUnitIndex, unitsMultiplier);
+                double returnValueUnitsMultiplier = GetMultiplier(returnValueUnits, preferences);
 
                 for (int i = 0; i < count; ++i)
                 {
@@ -1386,7 +1385,7 @@ namespace CalroVex.CommonComponents.Variables
                     }
 
                     MultiplyByFactor(ref values[i], returnValueUnits.UnitsIndex, returnValueUnits.IsBaseUnits);
-                    values[i] *= multiplier;
+                    values[i] *= returnValueUnitsMultiplier;
                 }
             }
         }

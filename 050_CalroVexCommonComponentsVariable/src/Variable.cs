@@ -355,7 +355,7 @@ namespace CalroVex.CommonComponents.Variables
 					return 0;
 				}
 
-				return double.MaxValue;
+				return double.MinValue;
 			}
 		}
 
@@ -377,7 +377,7 @@ namespace CalroVex.CommonComponents.Variables
 					return _variableIdList.Count - 1;
 				}
 
-				return double.MinValue;
+				return double.MaxValue;
 			}
 		}
 

@@ -1,4 +1,6 @@
+using System;
 using System.Globalization;
+using System.Xml;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.Variables;
 using CalroVex.Tests.MainProgram;
@@ -49,6 +51,22 @@ namespace CalroVex.Tests.General
 
             var gStar = handler.GetVariable(VariableConstants.GStar);
             Assert.Equal("1.235e5", gStar.Format(123456.789, handler.VariablePreferences, null));
+        }
+
+        /// <summary>
+        /// Variable definitions whose display style carries the legacy date-and-time name load it as the date and
+        /// time style.
+        /// </summary>
+        [Fact]
+        public void ALegacyDateAndTimeStyleNameLoadsAsTheDateAndTimeStyle()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<Variables><Variable><ID>" + Guid.NewGuid() + "</ID><DisplaySettings><OutputStyle>DateAndTime</OutputStyle>" +
+                "<Digits>6</Digits></DisplaySettings></Variable></Variables>");
+
+            var variable = new VariableCollection().Load(doc.DocumentElement)[0].Variable;
+
+            Assert.Equal(DoubleFormat.DateTime, variable.DisplaySettingsCollection[0].OutputStyle);
         }
     }
 }

@@ -180,23 +180,14 @@ namespace CalroVex.CommonComponents.Variables.Converters
       CheckParameter.ForOutOfRange(outUnitsIndex, (int) SiCgs.Si, (int) SiCgs.Cgs, "unitsIndex");
       double factor;
 
-      // Unlike the single-value overload, equal units still scale the values, by the reciprocal of
-      // that unit's factor.
+      // As in the single-value overload, the same unit on both sides leaves the values untouched.
       if (inUnitsIndex != outUnitsIndex)
       {
         factor = GetFactorToApply(inUnitsIndex, conversionType);
       }
       else
       {
-        // When the units match, Inverse always uses the CGS factor, even when both units are SI.
-        if (inUnitsIndex == (int) SiCgs.Si && conversionType != ConversionType.Inverse)
-        {
-          factor = 1d / SiFactor;
-        }
-        else
-        {
-          factor = 1d / CgsFactor;
-        }
+        factor = 1d;
       }
 
       for (int i = 0; i < count; i++)
