@@ -1038,11 +1038,13 @@ namespace ZalsaNex
                     return;
                 }
 
-                if (headerOnly)
+                // A Trios format file keeps its header in tagged blocks, with no known offset for
+                // the column byte read below, so only its header is loaded, as with headerOnly.
+                if (headerOnly || IsTriosFormat)
                 {
                     fs.Close();
-                    // In this branch binaryDataPosition ends at headerSize + 2. The full load
-                    // below reads the column byte itself instead.
+                    // In this branch a native file's binaryDataPosition ends at headerSize + 2. The
+                    // full load below reads the column byte itself instead.
                     binaryDataPosition += 2;  // data starts after the two bytes after the
                                               // header, the first byte is the BOM symbol and
                                               // the second one is the starting flag (0x0c).

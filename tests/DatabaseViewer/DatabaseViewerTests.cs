@@ -134,6 +134,42 @@ namespace CalroVex.Tests.DatabaseViewer
             Assert.Equal(logs, Count("instrumentlog"));
         }
 
+        /// <summary>
+        /// A Trios format data file (its header in the tagged blocks after the icon) loads in full: the
+        /// header is read, and the load is not reported as failed.
+        /// </summary>
+        [Fact]
+        public void ATriosFormatDataFileLoadsInFull()
+        {
+            byte[] xml = System.Text.Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<DataFileHeader HeaderBytes=\"0000000300\" " +
+                "id=\"CalroVex Thermal Experiment File\" FileState=\"CLOSED\" InstrumentModel=\"Common.InstrumentType.DiscoveryDSC\" />");
+            string file = Path.Combine(Path.GetTempPath(), "trios" + Guid.NewGuid() + ".tri");
+            using (var writer = new BinaryWriter(File.Create(file)))
+            {
+                writer.Write((ushort)0x2500); writer.Write((byte)0); writer.Write(0);
+                writer.Write((ushort)0x2508); writer.Write((byte)0); writer.Write(600); writer.Write(new byte[600]); // the icon
+                writer.Write((short)0); writer.Write(true);
+                writer.Write((ushort)0x3001); writer.Write((byte)0); writer.Write(1);
+                writer.Write((ushort)0x2102); writer.Write((byte)0); writer.Write(0);
+                writer.Write((short)0); writer.Write(true); writer.Write(xml.Length); writer.Write(xml);
+            }
+            FileDiscover.InstrumentAssembly = new System.Collections.Generic.Dictionary<string, System.Reflection.Assembly>
+                { ["NGDSC"] = typeof(CalroVex.ThermalGeneral.DataFileHeader).Assembly };
+            try
+            {
+                var info = new NGDataFileInfo(file);
+                info.LoadDataFile(file, false);
+                Assert.True(info.IsTriosFormat);
+                Assert.Equal("CLOSED", info.FileState);
+                Assert.False(info.LoadFailed);
+            }
+            finally
+            {
+                FileDiscover.InstrumentAssembly = null;
+                File.Delete(file);
+            }
+        }
+
         private static Func<Form, bool> Code(string code) => form =>
         {
             if (!(form is EnterCodeForm))

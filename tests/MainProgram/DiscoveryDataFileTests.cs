@@ -68,6 +68,27 @@ namespace CalroVex.Tests.MainProgram
         }
 
         /// <summary>
+        /// A data file with a plain-text header (its status line, then its key and value lines) and no form feed
+        /// after it gets the loader of the instrument that its header names.
+        /// </summary>
+        [Fact]
+        public void ADataFileWithAPlainTextHeaderAndNoFormFeedGetsItsInstrumentsLoader()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "PlainHeader" + Guid.NewGuid() + ".001");
+            File.WriteAllText(file, "CLOSED\r\nInstrument TGA Q500\r\nSample Calcium oxalate\r\n");
+            try
+            {
+                var dlls = new InstrumentDlls(Path.GetDirectoryName(typeof(InstrumentDlls).Assembly.Location));
+                dlls.EnsureInitialized();
+                Assert.Equal("CalroVex.Instruments.NGTGA.ResultsFileLoaderFactory", dlls.GetResultsFileLoader(file)?.GetType().FullName);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        /// <summary>
         /// The parameters of an opened Discovery data file list its procedure's test information, each
         /// field under the test prefix (T), as the results' parameter view and export show them.
         /// </summary>

@@ -29,6 +29,11 @@ namespace CalroVex.Utils
 		/// This is the task dialog message that presses the button whose ID is in wParam.
 		/// </summary>
 		private const uint TDM_CLICK_BUTTON = WM_USER + 70;
+		/// <summary>
+		/// This presses the classic message box button whose ID (a DialogResult value) is in
+		/// wParam.
+		/// </summary>
+		private const uint WM_COMMAND = 0x0111;
 		#endregion
 		#region Properties
         /// <summary>
@@ -339,7 +344,7 @@ namespace CalroVex.Utils
             foreach (IntPtr item in foundWindows)
                 foundWindow = item;
             if (foundWindow != IntPtr.Zero)
-                PostMessage(foundWindow, TDM_CLICK_BUTTON, (int)result, 0);
+                PostMessage(foundWindow, _isVistaMessageBox ? TDM_CLICK_BUTTON : WM_COMMAND, response, 0);
         }
 
         private static void DoSendRequest(object[] requestContent)

@@ -191,9 +191,9 @@ namespace CalroVex.CommonComponents.ApplicationSupport.Instrument
                     try
                     {
                         var languageSection = string.Empty;
-                        // Peek returns -1 at end of stream; from then on ReadLine returns null and
-                        // the null check below only continues the loop.
-                        while (reader.Peek() != ControlChars.FormFeed)
+                        // Peek returns -1 at end of stream, which also ends the loop, so a header
+                        // with no form feed after it is read to its last line.
+                        while (reader.Peek() != ControlChars.FormFeed && reader.Peek() != -1)
                         {
                             string readLine = reader.ReadLine();
                             CheckParameter.ForNull(readLine, "text");

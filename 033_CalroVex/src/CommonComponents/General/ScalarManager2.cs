@@ -142,13 +142,13 @@ namespace CalroVex.CommonComponents.General
 		/// </summary>
 		public void Add(ScalarDefinition scalar)
 		{
-			// A duplicate Id is silently ignored, but a new Id whose name is already taken throws
-			// after the Id entry is added, leaving it in scalars without a name entry.
+			// A duplicate Id is silently ignored. A new Id whose name is already taken throws
+			// before the Id entry is added, so neither dictionary takes it.
 			if (!Contains(scalar.Id))
 			{
-				scalars.Add(scalar.Id, scalar);
 				if (!string.IsNullOrEmpty(scalar.Name))
 					names.Add(scalar.Name.ToLower(), scalar.Id);	// may throw if name is present
+				scalars.Add(scalar.Id, scalar);
 			}
 		}
 
