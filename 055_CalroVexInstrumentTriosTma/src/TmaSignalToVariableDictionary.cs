@@ -315,9 +315,9 @@ namespace CalroVex.InstrumentTriosTma
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 92, vh, ThermalCommon.ThermalVariableConstants.IdModulatedBaselineSubtractedTemperatureSine);
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 93, vh, ThermalCommon.ThermalVariableConstants.IdModulatedAverageBaselineSubtractedTemperatureSine);
 
-			// Signals 94 and 95 are both registered with IdModulatedTemperatureAmplitude.
+			// Signal 94 is the amplitude and 95 its filtered form, as in the force and length groups.
 			signals.Add(MercuryInstrumentTypes.MercuryTma, 94, vh, ThermalCommon.ThermalVariableConstants.IdModulatedTemperatureAmplitude);
-			signals.Add(MercuryInstrumentTypes.MercuryTma, 95, vh, ThermalCommon.ThermalVariableConstants.IdModulatedTemperatureAmplitude);
+			signals.Add(MercuryInstrumentTypes.MercuryTma, 95, vh, ThermalCommon.ThermalVariableConstants.IdModulatedTemperatureAmplitudeFilt);
 
 			// Signals 96 to 101 cover the modulated force request, LVDT position and the
 			// compliance and quartz corrections that feed the dimension change.

@@ -1248,11 +1248,11 @@ namespace CalroVex.ZenvoTor
                                 if(!float.IsNaN(pressureValues[GasLineEnum.Gas1]))
                                 {
                                     UpdateLimits(gasConfiguration[0], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
-                                    // This value is stored in pascals in a variable that otherwise
-                                    // holds bar. The minimum taken below relies on all values
-                                    // being in the same unit.
+                                    // The limit is in pascals; it is kept in bar, as the other
+                                    // headroom values are, since the minimum taken below relies on
+                                    // all values being in the same unit.
                                     double limit = Math.Min(limitOfGas1Alone*100000, pressureMax);
-                                    limitOfGas1WithOtherGasLines = (float)limit;
+                                    limitOfGas1WithOtherGasLines = (float)(limit / 100000);
                                     if((segment as SegmentType3).DoubleValue3 > limit)
                                     {
                                         IsValid = false;
@@ -1262,7 +1262,7 @@ namespace CalroVex.ZenvoTor
                                 {
                                     UpdateLimits(gasConfiguration[1], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
                                     double limit = Math.Min(limitOfGas2Alone * 100000, pressureMax);
-                                    limitOfGas2WithOtherGasLines = (float)limit;
+                                    limitOfGas2WithOtherGasLines = (float)(limit / 100000);
                                     if ((segment as SegmentType3).DoubleValue3 > limit)
                                     {
                                         IsValid = false;
@@ -1272,7 +1272,7 @@ namespace CalroVex.ZenvoTor
                                 {
                                     UpdateLimits(gasConfiguration[2], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
                                     double limit = Math.Min(limitOfGas3Alone * 100000, pressureMax);
-                                    limitOfGas3WithOtherGasLines = (float)limit;
+                                    limitOfGas3WithOtherGasLines = (float)(limit / 100000);
                                     if ((segment as SegmentType3).DoubleValue3 > limit)
                                     {
                                         IsValid = false;
@@ -1288,7 +1288,7 @@ namespace CalroVex.ZenvoTor
                                     UpdateLimits(gasConfiguration[0], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
 
                                     double limit = Math.Min(limitOfGas1Alone * 100000, pressureMax);
-                                    limitOfGas1WithOtherGasLines = (float)limit;                                    
+                                    limitOfGas1WithOtherGasLines = (float)(limit / 100000);                                    
                                     if ((segment as SegmentType2).DoubleValue2 > limit)
                                     {
                                         IsValid = false;
@@ -1298,7 +1298,7 @@ namespace CalroVex.ZenvoTor
                                 {
                                     UpdateLimits(gasConfiguration[1], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
                                     double limit = Math.Min(limitOfGas2Alone * 100000, pressureMax);
-                                    limitOfGas2WithOtherGasLines = (float)limit;
+                                    limitOfGas2WithOtherGasLines = (float)(limit / 100000);
                                     if ((segment as SegmentType2).DoubleValue2 > limit)
                                     {
                                         IsValid = false;
@@ -1308,7 +1308,7 @@ namespace CalroVex.ZenvoTor
                                 {
                                     UpdateLimits(gasConfiguration[2], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
                                     double limit = Math.Min(limitOfGas3Alone * 100000, pressureMax);
-                                    limitOfGas3WithOtherGasLines = (float)limit;
+                                    limitOfGas3WithOtherGasLines = (float)(limit / 100000);
                                     if ((segment as SegmentType2).DoubleValue2 > limit)
                                     {
                                         IsValid = false;
@@ -1323,7 +1323,7 @@ namespace CalroVex.ZenvoTor
                                 {
                                     UpdateLimits(gasConfiguration[0], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
                                     double limit = Math.Min(limitOfGas1Alone * 100000, pressureMax);
-                                    limitOfGas1WithOtherGasLines = (float)limit;
+                                    limitOfGas1WithOtherGasLines = (float)(limit / 100000);
                                     if ((segment as SegmentType1).DoubleValue > limit)
                                     {
                                         IsValid = false;
@@ -1333,7 +1333,7 @@ namespace CalroVex.ZenvoTor
                                 {
                                     UpdateLimits(gasConfiguration[1], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
                                     double limit = Math.Min(limitOfGas2Alone * 100000, pressureMax);
-                                    limitOfGas2WithOtherGasLines = (float)limit;
+                                    limitOfGas2WithOtherGasLines = (float)(limit / 100000);
                                     if ((segment as SegmentType1).DoubleValue > limit)
                                     {
                                         IsValid = false;
@@ -1343,7 +1343,7 @@ namespace CalroVex.ZenvoTor
                                 {
                                     UpdateLimits(gasConfiguration[2], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
                                     double limit = Math.Min(limitOfGas3Alone * 100000, pressureMax);
-                                    limitOfGas3WithOtherGasLines = (float)limit;
+                                    limitOfGas3WithOtherGasLines = (float)(limit / 100000);
                                     if ((segment as SegmentType1).DoubleValue > limit)
                                     {
                                         IsValid = false;
@@ -1541,7 +1541,7 @@ namespace CalroVex.ZenvoTor
                                 {
                                     UpdateLimits(gasConfiguration[1], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
                                     double limit = Math.Min(limitOfGas1Alone * 100000, pressureMax);
-                                    limitOfGas1WithOtherGasLines = (float)limit;
+                                    limitOfGas1WithOtherGasLines = (float)(limit / 100000);
                                     if ((segment as SegmentType3).DoubleValue3 > limit)
                                     {
                                         IsValid = false;
@@ -1551,7 +1551,7 @@ namespace CalroVex.ZenvoTor
                                 {
                                     UpdateLimits(gasConfiguration[2], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
                                     double limit = Math.Min(limitOfGas2Alone * 100000, pressureMax);
-                                    limitOfGas2WithOtherGasLines = (float)limit;
+                                    limitOfGas2WithOtherGasLines = (float)(limit / 100000);
                                     if ((segment as SegmentType3).DoubleValue3 > limit)
                                     {
                                         IsValid = false;
@@ -1561,7 +1561,7 @@ namespace CalroVex.ZenvoTor
                                 {
                                     UpdateLimits(gasConfiguration[3], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
                                     double limit = Math.Min(limitOfGas3Alone * 100000, pressureMax);
-                                    limitOfGas3WithOtherGasLines = (float)limit;
+                                    limitOfGas3WithOtherGasLines = (float)(limit / 100000);
                                     if ((segment as SegmentType3).DoubleValue3 > limit)
                                     {
                                         IsValid = false;
@@ -1575,7 +1575,7 @@ namespace CalroVex.ZenvoTor
                                     UpdateLimits(gasConfiguration[1], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
 
                                     double limit = Math.Min(limitOfGas1Alone * 100000, pressureMax);
-                                    limitOfGas1WithOtherGasLines = (float)limit;
+                                    limitOfGas1WithOtherGasLines = (float)(limit / 100000);
                                     if ((segment as SegmentType2).DoubleValue2 > limit)
                                     {
                                         IsValid = false;
@@ -1585,7 +1585,7 @@ namespace CalroVex.ZenvoTor
                                 {
                                     UpdateLimits(gasConfiguration[2], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
                                     double limit = Math.Min(limitOfGas2Alone * 100000, pressureMax);
-                                    limitOfGas2WithOtherGasLines = (float)limit;
+                                    limitOfGas2WithOtherGasLines = (float)(limit / 100000);
                                     if ((segment as SegmentType2).DoubleValue2 > limit)
                                     {
                                         IsValid = false;
@@ -1595,7 +1595,7 @@ namespace CalroVex.ZenvoTor
                                 {
                                     UpdateLimits(gasConfiguration[3], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
                                     double limit = Math.Min(limitOfGas3Alone * 100000, pressureMax);
-                                    limitOfGas3WithOtherGasLines = (float)limit;
+                                    limitOfGas3WithOtherGasLines = (float)(limit / 100000);
                                     if ((segment as SegmentType2).DoubleValue2 > limit)
                                     {
                                         IsValid = false;
@@ -1608,7 +1608,7 @@ namespace CalroVex.ZenvoTor
                                 {
                                     UpdateLimits(gasConfiguration[1], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
                                     double limit = Math.Min(limitOfGas1Alone * 100000, pressureMax);
-                                    limitOfGas1WithOtherGasLines = (float)limit;
+                                    limitOfGas1WithOtherGasLines = (float)(limit / 100000);
                                     if ((segment as SegmentType1).DoubleValue > limit)
                                     {
                                         IsValid = false;
@@ -1618,7 +1618,7 @@ namespace CalroVex.ZenvoTor
                                 {
                                     UpdateLimits(gasConfiguration[2], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
                                     double limit = Math.Min(limitOfGas2Alone * 100000, pressureMax);
-                                    limitOfGas2WithOtherGasLines = (float)limit;
+                                    limitOfGas2WithOtherGasLines = (float)(limit / 100000);
                                     if ((segment as SegmentType1).DoubleValue > limit)
                                     {
                                         IsValid = false;
@@ -1628,7 +1628,7 @@ namespace CalroVex.ZenvoTor
                                 {
                                     UpdateLimits(gasConfiguration[3], ref tempMin, ref tempMax, ref pressureMin, ref pressureMax, ref flowMin, ref flowMax);
                                     double limit = Math.Min(limitOfGas3Alone * 100000, pressureMax);
-                                    limitOfGas3WithOtherGasLines = (float)limit;
+                                    limitOfGas3WithOtherGasLines = (float)(limit / 100000);
                                     if ((segment as SegmentType1).DoubleValue > limit)
                                     {
                                         IsValid = false;
@@ -1636,8 +1636,7 @@ namespace CalroVex.ZenvoTor
                                 }
                             }
                             // The same NaN substitution and minimum as in the 75 helper are
-                            // applied here. The mix of bar and pascal values in this list applies
-                            // here too.
+                            // applied here, to values all in bar.
                             List<float> valueList = new List<float>() { limitOfGas1WithOtherGasLines, limitOfGas2WithOtherGasLines, limitOfGas3WithOtherGasLines };
                             for (int i = 0; i < valueList.Count; i++)
                             {

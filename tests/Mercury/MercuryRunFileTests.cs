@@ -596,5 +596,63 @@ namespace CalroVex.Tests.Mercury
                 Assert.Equal(new[] { false, false, true }, new[] { row.UseSampleA, row.UseSampleB, row.UseSampleC });
             });
         }
+
+        /// <summary>Job: a sorption isotherm of two TMA RH humidity-step runs (053's StepIsoTransformation, as the TMA RH's
+        /// transformation runs it on their documents) gives each run's document the line graph of its new zones. The graph's
+        /// settings are made by its tab, which names WPF types: answered here as for the opened files' views.</summary>
+        [Fact]
+        public void ASorptionIsothermOfTwoRunsGivesEachRunTheGraphOfItsZones()
+        {
+            using var host = new JobsHost();
+            ThermalCommonVariablesLoader.Instance.EnsureLoaded();
+            var files = new List<IResultsFile>();
+            for (int run = 0; run < 2; run++)
+            {
+                var file = new ResultsFile { InstrumentType = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType.TriosTMARH };
+                file.CreateDefaultObjects();
+                var zone = file.AddZone(CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureType.TmaRHSorptionIsotherm);
+                zone.ScalarPool[ThermalScalarIds.SegmentId].SetValue(196612u);
+                foreach (var variable in new[] { VariableConstants.ExperimentTimeSeconds, ThermalVariableConstants.IdChamberHumidityControlPoint_RH,
+                    ThermalVariableConstants.IdDimensionChange_um, ThermalVariableConstants.IdLength_um, ThermalVariableConstants.IdFepStrain_Percent })
+                    zone.Matrix.AddVariable(variable);
+                // A point a second: 60 s holds at 10, 20 and 30 %RH.
+                zone.Matrix.AddPoint(180);
+                for (int i = 0; i < 180; i++)
+                {
+                    zone.Matrix.SetValue(VariableConstants.ExperimentTimeSeconds, i, i);
+                    zone.Matrix.SetValue(ThermalVariableConstants.IdChamberHumidityControlPoint_RH, i, 10 + 10 * (i / 60));
+                    foreach (var variable in new[] { ThermalVariableConstants.IdDimensionChange_um, ThermalVariableConstants.IdLength_um, ThermalVariableConstants.IdFepStrain_Percent })
+                        zone.Matrix.SetValue(variable, i, i / 60);
+                }
+                new ResultsDoc(file, null);
+                files.Add(file);
+            }
+
+            // The graphs' settings are read from the user's folder.
+            OptionsDialogTests.WithApp(host, (settings, prefs) =>
+            {
+                EuphylliaAppWrap.Instance.UserDirectory = host.Folder;
+                var transformation = new CalroVex.InstrumentTriosTmaRH.Transforms.SorptionIsothermTmaRHTransformation();
+                Assert.True(transformation.CanTransform(files));
+                Assert.Null(transformation.Transform(files, out _));
+                Assert.All(files, file => Assert.Single(transformation.DefaultViews.AdditionalViewSettings[file]));
+            });
+        }
+
+        /// <summary>The TMA's signals 94 and 95, the modulated temperature's amplitude and its filtered form, are shown each as its own variable.</summary>
+        [Fact]
+        public void TheTmasModulatedTemperatureAmplitudeAndItsFilteredFormAreVariablesOfTheirOwn()
+        {
+            using var host = new JobsHost();
+            ThermalCommonVariablesLoader.Instance.EnsureLoaded();
+            var signals = (SignalsService)FormatterServices.GetUninitializedObject(typeof(SignalsService));
+            Set(signals, "_lock", new object());
+            Set(signals, "_signals", new Dictionary<MercuryInstrumentTypes, Dictionary<int, IMercuryVariable>>());
+            var locator = new Locator { Services = { [typeof(ISignalsService)] = signals } };
+            ServiceLocator.SetLocatorProvider(() => locator);
+            CalroVex.InstrumentTriosTma.TmaSignalToVariableDictionary.PopulateSignalToVariableDictionary();
+            Assert.Equal(ThermalVariableConstants.IdModulatedTemperatureAmplitude, signals.Find(MercuryInstrumentTypes.MercuryTma, 94).VariableDisplay.Id);
+            Assert.Equal(ThermalVariableConstants.IdModulatedTemperatureAmplitudeFilt, signals.Find(MercuryInstrumentTypes.MercuryTma, 95).VariableDisplay?.Id);
+        }
     }
 }

@@ -54,6 +54,9 @@ namespace CalroVex.ThermalCommon.Transformations
 
             //get all the variables in the results.
             _allVariables = new List<Guid>();
+            // Made once for the call, so the default views returned afterward hold the view of
+            // every file processed.
+            _defaultViews = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.ExistingOnly);
             foreach (IResultsFile result in results)
             {
                 // Normally, we use a transaction in U.I. Since this transformation
@@ -61,9 +64,6 @@ namespace CalroVex.ThermalCommon.Transformations
                 // we use a virtual transaction.
                 using (Transaction.On(result))
                 {
-                    // Reset for each file, so the default views returned afterward reflect only
-                    // the last file processed.
-                    _defaultViews = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.ExistingOnly);
                     // A file that already holds zones of the output type is skipped, and the user
                     // has already been told by CanTransformFile.
                     if (!CanTransformFile(result)) continue;
