@@ -10,7 +10,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
     public class CleanDataFileOptions
     {
         /// <summary>
-        /// Sample name, notes, project, and sample template.
+        /// Results name; sample name, notes, and project.
         /// </summary>
         public bool CleanSampleIdentification { get; set; } = true;
 
@@ -20,7 +20,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
         public bool CleanOperatorUserInfo { get; set; } = true;
 
         /// <summary>
-        /// Full file name, original file name, sample path, and directory paths.
+        /// Full file name, original file name, sample path, file name, sample template, and directory paths.
         /// </summary>
         public bool CleanFilePaths { get; set; } = true;
 

@@ -88,6 +88,27 @@ namespace CalroVex.Tests.LS1
             }
         }
 
+        /// <summary>
+        /// Linear auto-find options saved at version 1, before the acceptance-criteria flag (auto-find off, overall
+        /// pass/fail only, limits 1 %, 10 % and 30 %): read back with those settings, and the ASTM criteria still in use.
+        /// </summary>
+        [Fact]
+        public void AutoFindOptionsSavedBeforeTheAcceptanceCriteriaFlagAreReadWithTheirSettings()
+        {
+            var stream = new System.IO.MemoryStream();
+            var w = new System.IO.BinaryWriter(stream);
+            w.Write((short)12091); w.Write((byte)1); w.Write(29);
+            w.Write(false); w.Write(0); w.Write(0.01); w.Write(0.1); w.Write(30.0); w.Write((short)1);
+            stream.Position = 0;
+            var options = new CalroVex.Common.Analysis.Models.IntelligentAnalysis.LS1.MonotonicLinearAutoFindOptions();
+            Assert.True(options.Read(new System.IO.BinaryReader(stream), null, null));
+            Assert.False(options.AutoFind);
+            Assert.Equal(CalroVex.Common.Analysis.Models.LS1.ASTME3076ReportingLevel.OverallPassFailOnly, options.ReportingLevel);
+            Assert.True(options.UseASTMSpecifiedAcceptanceCriteria);
+            Assert.Equal(new[] { 0.01, 0.1, 30.0 }, new[] { options.MaximumNormalizedNoise, options.MaximumQuartileResidualSlopeCoefficient, options.MinimumYRangePercentage });
+            Assert.Equal(stream.Length, stream.Position);
+        }
+
         [Fact]
         public void TheClientAsksForTheActiveTestAtMostOnceASecond()
         {

@@ -300,6 +300,26 @@ namespace CalroVex.Tests.TartUI
             });
         }
 
+        /// <summary>
+        /// A G2 cone (made by the G2's geometry factory) given a zero diameter and then an angle (so its factors are worked
+        /// out): its invalid reason is the zero diameter (7938); given its diameter back, it is valid with no reason left
+        /// that would stop a run.
+        /// </summary>
+        [Fact]
+        public void AConeWithAZeroDiameterReportsThatReasonUntilItHasADiameterAgain()
+        {
+            On("G2", host =>
+            {
+                var cone = (ConeAndPlate)((IInstrumentGeometry)host.Instrument).GeometryFactory.Create(GeometryType.ConeAndPlate);
+                cone.Diameter = 0;
+                cone.Angle = 7200;
+                Assert.Equal(7938, cone.InvalidGeometryReason);
+                cone.Diameter = 0.025;
+                Assert.True(cone.IsValid);
+                Assert.Equal(0, cone.InvalidGeometryReason);
+            });
+        }
+
         static Func<ListView, ListViewItem> Listed(GeometryType type) => list => list.Items.Cast<ListViewItem>().Single(item => ((AvailableGeometry)item.Tag).Type == type);
 
         /// <summary>The geometry of the file Finish wrote last in the user's geometry folder, read back.</summary>

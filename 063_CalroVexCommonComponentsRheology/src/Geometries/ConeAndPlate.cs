@@ -234,6 +234,7 @@ namespace CalroVex.CommonComponents.RheologyGeneral.Geometries
             }
             ((SuperValue)returnVal[RheologyScalarIds.StrainConstant]).SetValue(strainConstant);
             ((SuperValue)returnVal[RheologyScalarIds.FluidDensityFactor]).SetValue(fluidDensityFactor);
+            InvalidGeometryReason = messageCode;
             return returnVal;
         }
 

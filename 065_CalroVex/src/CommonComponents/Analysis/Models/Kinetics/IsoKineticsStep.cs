@@ -88,7 +88,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
         }
 
         /// <summary>
-        /// Fixed-order models pin N to the order and M to zero, and autocatalyzed pins only M.
+        /// Fixed-order models pin N to the order and M to zero, and N-order pins only M.
         /// Locked parameters are left out of the fit in IsoKineticsMatrix.Initialize, so this has
         /// to run before that.
         /// </summary>
@@ -108,8 +108,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Kinetics
                     this.Parameters[2].InputStatus = AnalysisCalculatedParameterInputStatus.Locked;
                     break;
 
-                // Autocatalyzed sets M to 0 and locks it.
-                case IsoModelType.AutoCatalyzed:
+                // N-order sets M to 0 and locks it.
+                case IsoModelType.NOrder:
                     this.Parameters[2].InputValue = 0;
                     this.Parameters[2].InputStatus = AnalysisCalculatedParameterInputStatus.Locked;
                     break;

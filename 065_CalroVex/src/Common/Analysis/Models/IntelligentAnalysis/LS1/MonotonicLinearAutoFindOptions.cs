@@ -161,17 +161,15 @@ namespace CalroVex.Common.Analysis.Models.IntelligentAnalysis.LS1
 		{
 			// Version 2 introduced the UseASTMSpecifiedAcceptanceCriteria flag. Older versions
 			// should have used the ASTM acceptance criteria implicitly.
+			this.AutoFind = reader.ReadBoolean();
+			this.ReportingLevel = (ASTME3076ReportingLevel)reader.ReadInt32();
+			// Files older than version 2 have no flag, so it keeps its constructor default of
+			// true.
 			if (thisVersion >= 2)
-			{
-				// Files older than version 2 read nothing here, so every property keeps its
-				// constructor default, including UseASTMSpecifiedAcceptanceCriteria = true.
-				this.AutoFind = reader.ReadBoolean();
-				this.ReportingLevel = (ASTME3076ReportingLevel)reader.ReadInt32();
 				this.UseASTMSpecifiedAcceptanceCriteria = reader.ReadBoolean();
-				this.MaximumNormalizedNoise = reader.ReadDouble();
-				this.MaximumQuartileResidualSlopeCoefficient = reader.ReadDouble();
-				this.MinimumYRangePercentage = reader.ReadDouble();
-			}
+			this.MaximumNormalizedNoise = reader.ReadDouble();
+			this.MaximumQuartileResidualSlopeCoefficient = reader.ReadDouble();
+			this.MinimumYRangePercentage = reader.ReadDouble();
 		}
 
 		// Returns the 2-byte type unique id.
