@@ -27,6 +27,7 @@ using CalroVex.InstrumentARComms;
 using CalroVex.InstrumentARUI;
 using CalroVex.InstrumentARUI.ControlPanels;
 using CalroVex.InstrumentARUI.NonGeometryCalibrations;
+using CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Models.BqrMethod;
 using CalroVex.Rheology.Common.RheologyGeneral.GeometrySupport;
 using CalroVex.Stubs;
 using CalroVex.Tests.MainProgram;
@@ -922,6 +923,107 @@ namespace CalroVex.Tests.AR
             var sent = new Trios.Bqr.TouchscreenLink.Handlers.StartMethod.StartMethodArguments(Guid.NewGuid(), "Sample 1", "Project 1", "Operator 1");
             var read = Trios.Bqr.TouchscreenLink.Handlers.StartMethod.StartMethodArguments.Deserialize(sent.Serialize());
             Assert.Equal((sent.MethodId, "Sample 1", "Project 1", "Operator 1"), (read.MethodId, read.SampleName, read.Project, read.Operator));
+        }
+
+        /// <summary>
+        /// A new BQR method (its document's default model, a 40 mm plate) is made, with the 40 mm plate's pictures on its
+        /// load and reinstall screens.
+        /// </summary>
+        [Fact]
+        public void ANewBqrMethodGetsItsFortyMillimetrePlatesPictures()
+        {
+            var workflow = Trios.Bqr.BqrMethodDocument.CreateDefaultMethodModel("Method 1").Workflow;
+            Assert.Equal(("LOAD_PLTP_40MM_PIPETTE", "GEOM_PLTP_40MM"), (workflow.Get(WorkflowScreen.LoadSample).Image, workflow.Get(WorkflowScreen.Reinstall).Image));
+        }
+
+        /// <summary>A BQR method on a standard cylinder (its geometry type gtCC_GROUP) gets the standard cup's load and verify pictures.</summary>
+        [Fact]
+        public void AStandardCylinderBqrMethodGetsTheStandardCupsPictures()
+        {
+            var geometry = Immutable2.ImmutableDictionary<GeometryValidationItem, string>.Create(
+                GeometryValidationItem.GeometryType, nameof(CTGeometryTypeEnum.gtCC_GROUP), GeometryValidationItem.DimensionA, "28");
+            var workflow = Trios.Bqr.BqrMethodWorkflowTemplates.GetDefaultWorkflow(geometry);
+            Assert.Equal(("LOAD_CNCYL_STDCUP_POUR", "VERIFY_CNCYL_STDCUP"), (workflow.Get(WorkflowScreen.LoadSample).Image, workflow.Get(WorkflowScreen.VerifyLoad).Image));
+        }
+
+        /// <summary>
+        /// A BQR touchscreen's set temperature (066's BqrTemperature, on the program's instrument as the touchscreen link makes
+        /// it) given 100 ms on a Peltier-fitted DHR-2, which then holds the new temperature for its 2 s wait: it answers Timeout.
+        /// </summary>
+        [Fact]
+        public void ABqrSetTemperatureThatOutlastsItsTimeoutAnswersTimeout()
+        {
+            using (var host = new JobsHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)) { TemperatureSystem = (int)TemperatureSystem.Peltier })
+            {
+                ArInstrument instrument = Connect(host);
+                try
+                {
+                    Assert.True(SpinWait.SpinUntil(() => instrument.TemperatureControl.TemperatureSystemConnected, 10000), "no temperature system was seen");
+                    OptionsDialogTests.WithApp(host, (settings, prefs) =>
+                    {
+                        var temperature = new Trios.Bqr.Instrument.Temperature.BqrTemperature(ProgramsInstrument(instrument),
+                            new CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes.TimeoutHelperFactory(new CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes.TimeProvider()));
+                        var response = temperature.SetTemperatureAsync(37, 100, CancellationToken.None).Result;
+                        Assert.Equal(Trios.Bqr.Instrument.Temperature.ErrorCodes.SetTemperatureErrorCodes.Timeout, response.Error?.Code);
+                    });
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>
+        /// A BQR touchscreen's request for the calibrations its method needs (066's handler, made as the touchscreen link makes
+        /// it, on the program's DHR-2 and the calibration schedule the options save): the reply names the method asked about.
+        /// </summary>
+        [Fact]
+        public void ABqrRequiredCalibrationsReplyNamesTheMethodAskedAbout()
+        {
+            using (var host = new RunningHost())
+            using (var device = new ArInstrumentStandIn(IPAddress.Parse(Address)))
+            {
+                ArInstrument instrument = Connect(host);
+                host.Instrument = instrument;
+                try
+                {
+                    instrument.InitializeGeometrySupport(); // its default plate, selected
+                    OptionsDialogTests.WithApp(host, (settings, prefs) =>
+                    {
+                        prefs.SetUserSetting(CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes.BqrSettings.DcrSettingsKey,
+                            CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes.BqrSettings.DcrSharedFolderKey, host.Folder);
+                        CalroVex.Common.General.JsonFileHelper.TryWriteToFile(new CalroVex.Common.General.FileProvider(),
+                            CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes.BqrSettings.DefaultGeometryScheduler,
+                            CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes.BqrSettings.GetGeometrySchedulerFullFilePath(prefs),
+                            new[] { new CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes.ImmutableDictionaryJsonConverter() }, out _);
+                        var logger = new CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes.DcrLogger.NullLogger();
+                        var handler = new Trios.Bqr.TouchscreenLink.Handlers.GetRequiredGeometryCalibrations.GetRequiredGeometryCalibrationsRequestHandler(
+                            ProgramsInstrument(instrument),
+                            new Trios.Bqr.TouchscreenLink.Shared.GeometryCalibrationScheduleProviderFromFiles(new CalroVex.Common.General.FileProvider(), prefs, logger),
+                            new CalroVex.Rheology.AR.InstrumentAR.Bqr.Shared.Classes.GeometryCalibrationHandlerWrapper(new CalroVex.CommonComponents.InstrumentAR.CmdProxy.ArCalibrationProxy(instrument), logger),
+                            60000, logger);
+                        Guid method = Guid.NewGuid();
+
+                        var reply = (Trios.Bqr.TouchscreenLink.Handlers.GetRequiredGeometryCalibrations.GetRequiredGeometryCalibrationsActionResponse)handler.ActionAsync(
+                            new Trios.Bqr.TouchscreenLink.Handlers.GetRequiredGeometryCalibrations.GetRequiredGeometryCalibrationsArguments(method), 60000, CancellationToken.None).Result;
+                        Assert.Equal(method, ((Trios.Bqr.TouchscreenLink.Handlers.GetRequiredGeometryCalibrations.GetRequiredGeometryCalibrationsActionModel)reply.Data).Data.MethodId);
+                    });
+                }
+                finally
+                {
+                    instrument.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>The touchscreen link's instrument factory (066's InstrumentArFactory), with the instrument as the program's one.</summary>
+        private static Trios.Bqr.TouchscreenLink.Shared.IInstrumentArFactory ProgramsInstrument(ArInstrument instrument)
+        {
+            typeof(Trios.EuphylliaAppWrap).GetField("_instrument", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Trios.EuphylliaAppWrap.Instance, instrument);
+            return (Trios.Bqr.TouchscreenLink.Shared.IInstrumentArFactory)Activator.CreateInstance(
+                typeof(Trios.EuphylliaAppWrap).Assembly.GetType("Trios.Bqr.TouchscreenLink.Shared.InstrumentArFactory"), true);
         }
 
         /// <summary>

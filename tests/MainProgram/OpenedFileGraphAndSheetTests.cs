@@ -451,5 +451,51 @@ namespace CalroVex.Tests.MainProgram
                 Assert.Same(second, form.Parameters.BaseLine);
             });
         }
+
+        /// <summary>A file adjustment (the manipulator a graph's linear transform adds) of a zone of 600 points: its adjusted
+        /// zone keeps the bookmark of a point past the first 500.</summary>
+        [Fact]
+        public void AFilesAdjustedZoneKeepsTheBookmarkOfAPointPastTheFirstFiveHundred()
+        {
+            WithApp(() =>
+            {
+                var doc = Opened(ProcedureType.TestOscillation, (VariableConstants.Temperature, VariableConstants.HeatFlow, 20));
+                var matrix = doc.Results[0].Matrix;
+                matrix.AddPoint(597);
+                for (int i = 3; i < 600; i++)
+                {
+                    matrix.SetValue(0, i, 20.0 + i);
+                    matrix.SetValue(1, i, 0.5 + i);
+                }
+                matrix.SetPointBookmarked(550, true);
+                var graph = Graph(doc);
+                // The graph's drawing calculates its axes' scales first, which the manipulator is made against; the user
+                // selects the curve (MakeActiveView's step that hands the graph's events to the tab caches the selection).
+                ((CalroVex.CommonComponents.Graph.MainGraph)typeof(CalroVex.CommonComponents.Graph.ElteVan).GetField("_graph", Private).GetValue(graph.Graph)).CalculateScalesIfRequired();
+                typeof(GraphTab).GetMethod("ConnectEvents", Private).Invoke(graph, null);
+                graph.Graph.Selection.SelectCurve(VariableConstants.HeatFlow, graph.Graph.Curves[0].OriginalResultsMatrix, false);
+                var helper = typeof(GraphTab).GetProperty("CurveManipulatorHelper", Private).GetValue(graph);
+                var manipulator = (CurveManipulatorFile)helper.GetType().GetMethod("AddFileManipulatorIfRequired").Invoke(helper, null);
+
+                Assert.True(manipulator.AdjustedZones[0].Matrix.GetPointBookmarked(550));
+            });
+        }
+
+        /// <summary>A linear transform's dialog on a graph whose temperature axis shows °F: its multiplier and divisor, which
+        /// have no units, show as they are.</summary>
+        [Fact]
+        public void ALinearTransformsDialogOnAFahrenheitAxisShowsItsMultiplierAndDivisorAsTheyAre()
+        {
+            WithApp(() =>
+            {
+                var graph = Graph(Opened(ProcedureType.TestOscillation, (VariableConstants.Temperature, VariableConstants.HeatFlow, 20)));
+                ((CalroVex.CommonComponents.Graph.Axis.AxisDefinition)graph.SelectedXAxis).OverriddenUnits = new AlternativeUnit(2, "°F");
+                using var form = new LinearTransformParametersForm(null, null, VariablesManager.Instance.FindVariable(VariableConstants.Temperature),
+                    graph.SelectedXAxis, new LinearTransformParameters { Multiplier = 2, Divisor = 4, IsXAxis = true });
+                Func<string, string> shown = box => ((System.Windows.Forms.TextBox)typeof(LinearTransformParametersForm).GetField(box, Private).GetValue(form)).Text;
+
+                Assert.Equal(("2", "4"), (shown("textBoxMultiplier"), shown("textBoxDivisor")));
+            });
+        }
     }
 }

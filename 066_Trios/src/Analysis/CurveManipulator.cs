@@ -1008,11 +1008,11 @@ namespace Trios.Analysis {
             if (first) {
               ResultsPointFlags[] pointFlags = originalZone.Matrix.GetPointFlags(index, cnt);
               adjustedZone.Matrix.SetPointFlags(index, cnt, pointFlags);
-              first = false;
             }
 
             index += cnt;
           }
+          first = false;
         }
       }
 

@@ -76,8 +76,9 @@ namespace Trios.Analysis
         public object Manipulator { get; private set; }
 
         /// <summary>
-        /// Fields hold display units; the getter converts each one to base units through the axis,
-        /// and the setter converts the other way. A new object is built on every get.
+        /// Subtract fields hold display units; the getter converts each one to base units through the
+        /// axis, and the setter converts the other way. The multiplier and divisor have no units and
+        /// pass as they are. A new object is built on every get.
         /// </summary>
         public LinearTransformParameters Parameters
         {
@@ -87,8 +88,8 @@ namespace Trios.Analysis
                 {
                     SubtractValue1 = DisplayValueToBaseValue(SubtractValue1),
                     SubtractValue2 = DisplayValueToBaseValue(SubtractValue2),
-                    Multiplier = DisplayValueToBaseValue(Multiplier),
-                    Divisor = DisplayValueToBaseValue(Divisor),
+                    Multiplier = Multiplier,
+                    Divisor = Divisor,
                     IsXAxis = IsXAxis
                 };
 
@@ -103,8 +104,8 @@ namespace Trios.Analysis
 
                 SubtractValue1 = BaseValueToDisplayValue(value.SubtractValue1);
                 SubtractValue2 = BaseValueToDisplayValue(value.SubtractValue2);
-                Multiplier = BaseValueToDisplayValue(value.Multiplier);
-                Divisor = BaseValueToDisplayValue(value.Divisor);
+                Multiplier = value.Multiplier;
+                Divisor = value.Divisor;
                 IsXAxis = value.IsXAxis;
             }
         }

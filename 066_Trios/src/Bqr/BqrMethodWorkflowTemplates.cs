@@ -303,11 +303,11 @@ namespace Trios.Bqr
             // CTGeometryTypeEnum member. The name match is case-sensitive.
             CTGeometryTypeEnum geometryType = (CTGeometryTypeEnum)Enum.Parse(typeof(CTGeometryTypeEnum), instrumentGeometryType);
             string gapValue;
-            // An explicit GapValue takes priority, and InstrumentGap is used only when GapValue is
-            // absent.
+            // An explicit GapValue takes priority, and DimensionA (the plate or bob diameter that
+            // the image patterns name) is used only when GapValue is absent.
             if (!geometry.TryGet(GeometryValidationItem.GapValue, out gapValue))
             {
-                gapValue = geometry.Get(GeometryValidationItem.InstrumentGap);
+                gapValue = geometry.Get(GeometryValidationItem.DimensionA);
             }
             string subTypeModifier, solventTrapModifier, nstModifier, surfaceFinishModifier;
             // Counts as set only when the entry exists and parses as boolean true. Entries that
@@ -334,8 +334,11 @@ namespace Trios.Bqr
                     subTypeModifier = SubType_DWCC;
                     solventTrapModifier = nstModifier = surfaceFinishModifier = string.Empty;
                     break;
-                // Every type not listed above, including gtCC_GROUP, builds an empty sub
-                // type plus T/F flags.
+                case CTGeometryTypeEnum.gtCC_GROUP:
+                    subTypeModifier = SubType_Any;
+                    solventTrapModifier = nstModifier = surfaceFinishModifier = string.Empty;
+                    break;
+                // Every type not listed above builds an empty sub type plus T/F flags.
                 default: // Plate and cone geometries
                     subTypeModifier = string.Empty;
                     nstModifier = isNST ? BoolFlag_T : BoolFlag_F;

@@ -211,6 +211,7 @@ namespace Trios.Bqr.Instrument.Temperature
                 using (var timeoutHelper = new CancellationTokenSource(timeoutMs))
                 {
                     TaskCompletionSource<EmptyType> timeout = new TaskCompletionSource<EmptyType>();
+                    timeoutHelper.Token.Register(() => timeout.TrySetResult(default));
                     var reachedTemperatureTask = reachedTemperature.Task;
                     var tasks = new Task[] { reachedTemperatureTask, timeout.Task };
                     // Cancellation completes the same completion source as the instrument thread

@@ -83,6 +83,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetRequiredGeometryCalibrations
                     _cancelTrigger.Task.ContinueWith(_ => { try { cts.Cancel(); } catch (ObjectDisposedException) { } });
                     _dcrLogger.Info(() => $"Calling GetRequiredGeometryCalibrationsAsync.");
                     var (ok, result, errorCodeDetails) = await GetRequiredGeometryCalibrationsAsync(
+                        (arguments as GetRequiredGeometryCalibrationsArguments)?.MethodId ?? default,
                         _instrumentArFactory,
                         _calibrationScheduleProvider,
                         _bqrGeometryCalibrationWrapper,
@@ -154,6 +155,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetRequiredGeometryCalibrations
         /// an exception. Only the success form is produced here.
         /// </summary>
         private async ValueTask<(bool, GeometryCalibrationStatus, ErrorCodeDetails)> GetRequiredGeometryCalibrationsAsync(
+            Guid methodId,
             IInstrumentArFactory instrumentFactory,
             IGeometryCalibrationScheduleProvider calibrationScheduleProvider,
             IGeometryCalibrationHandlerWrapper bqrGeometryCalibrationWrapper,
@@ -171,7 +173,7 @@ namespace Trios.Bqr.TouchscreenLink.Handlers.GetRequiredGeometryCalibrations
             TouchscreenLinkNotificationHandler.NotifyDebug($"Total calibration required for geometry: {geometryCalibration?.Count}");
             // The status is always marked Complete, because the whole calculation has finished by
             // the time this line runs.
-            return (true, new GeometryCalibrationStatus(default, CalibrationStatus.Completed, geometryCalibration), default);
+            return (true, new GeometryCalibrationStatus(methodId, CalibrationStatus.Completed, geometryCalibration), default);
         }
 
         #endregion
