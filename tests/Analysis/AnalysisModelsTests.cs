@@ -203,6 +203,62 @@ namespace CalroVex.Tests.Analysis
             Assert.True(failures.Count == 0, "Models that fail: " + Environment.NewLine + string.Join(Environment.NewLine, failures));
         }
 
+        // A sorption isotherm at 25 °C, weight change (%) against humidity from 0 to 90 %RH in steps of 5: a GAB curve
+        // (Wm 0.005 mol/g of water, C 10, K 0.8), with no weight change at 0 %RH. The model is applied as the graph applies
+        // it (GraphTab.SetModelLimits): both cursors at the selected points from first to last, then its input set and run.
+        private static AnalysisModel SorptionModel(ResultsFile file, Guid id, int first, int last)
+        {
+            Func<int, double> aw = i => i / 20.0;
+            var zone = Zone(file, ProcedureType.NGSA, 19, (VariableConstants.ExperimentTimeSeconds, i => 3600.0 * i), (VariableConstants.Temperature, i => 25.0),
+                (ThermalVariableConstants.IdHumiditySetting_PercentRH, i => 100 * aw(i)),
+                (ThermalVariableConstants.WeightChangePercent, i => 100 * 18.01528 * 0.005 * 10 * 0.8 * aw(i) / ((1 - 0.8 * aw(i)) * (1 + 9 * 0.8 * aw(i)))));
+            var model = AnalysisManager.Instance.Create(id);
+            foreach (var (cursor, point) in new[] { (0, first), (1, last) })
+            {
+                model.Step.LimitParameters[cursor].Value = zone.Matrix.GetDouble(ThermalVariableConstants.IdHumiditySetting_PercentRH, point);
+                model.Step.LimitParameters[2 + cursor].Value = zone.Matrix.GetDouble(ThermalVariableConstants.WeightChangePercent, point);
+            }
+            model.SetInputData(null, zone, null, null, Axes(ThermalVariableConstants.IdHumiditySetting_PercentRH, ThermalVariableConstants.WeightChangePercent));
+            model.Start(AnalysisModelThreading.Current);
+            return model;
+        }
+
+        /// <summary>
+        /// BET applied at one selected point (50 %RH) of an isotherm that starts at 0 %RH with no weight change, so it takes
+        /// its default range: C, the monolayer amount and the surface area are numbers.
+        /// </summary>
+        [Fact]
+        public void ABETAtOnePointOfAnIsothermFromZeroHumidityGivesNumbers()
+        {
+            using var host = new JobsHost();
+            ThermalCommonVariablesLoader.Instance.EnsureLoaded();
+            var file = new ResultsFile();
+            file.CreateDefaultObjects();
+            var model = SorptionModel(file, AnalysisModels.SABET, 10, 10);
+            var bet = (CalroVex.CommonComponents.Analysis.Models.SA.SaBETStep)model.Step;
+            Assert.All(new[] { CalroVex.CommonComponents.Analysis.Models.SA.SaLangmuirStep.MonolayerCapacityIndex, CalroVex.CommonComponents.Analysis.Models.SA.SaLangmuirStep.ConstantIndex, bet.SurfaceAreaIndex },
+                i => Assert.False(double.IsNaN(model.OutputParameters[i].Value) || double.IsInfinity(model.OutputParameters[i].Value), $"output {i}: {model.OutputParameters[i].Value}"));
+        }
+
+        /// <summary>
+        /// GAB from 5 to 90 %RH on a run whose file names a gas 4 type (an absorbate other than water): its surface area is
+        /// Wm x Avogadro's number x that absorbate's area, 2.2e-19 m².
+        /// </summary>
+        [Fact]
+        public void AGABSurfaceAreaTakesTheAreaOfAnAbsorbateOtherThanWater()
+        {
+            using var host = new JobsHost();
+            ThermalCommonVariablesLoader.Instance.EnsureLoaded();
+            var file = new ResultsFile();
+            file.CreateDefaultObjects();
+            file.ScalarPool.MainBucket.Add(ScalarIds.BgdmGas4Type);
+            file.ScalarPool.MainBucket[ScalarIds.BgdmGas4Type].SetValue(0);
+            var model = SorptionModel(file, AnalysisModels.SAGAB, 1, 18);
+            double wm = model.Parameters[CalroVex.CommonComponents.Analysis.Models.SA.SaGABStep.wmCalcParamIndex].OutputValue;
+            Assert.False(double.IsNaN(wm));
+            Assert.Equal(wm * 6.0221e23 * 2.2e-19, model.OutputParameters[CalroVex.CommonComponents.Analysis.Models.SA.SaGABStep.SaOutParamIndex].Value, 6);
+        }
+
         /// <summary>
         /// A weight change whose start percent the user overrides with 95 %: the end percent is 95 % less the
         /// measured change, and the override stays as the user entered it.
@@ -291,6 +347,26 @@ namespace CalroVex.Tests.Analysis
         }
 
         /// <summary>
+        /// Iso kinetics with its default autocatalyzed model, on an isothermal cure whose rate is
+        /// 0.05 x (1 - x): the fit finds the autocatalytic exponent m near 1.
+        /// </summary>
+        [Fact]
+        public void AnAutocatalyzedIsoKineticsFitFindsItsExponentM()
+        {
+            using var host = new JobsHost();
+            ThermalCommonVariablesLoader.Instance.EnsureLoaded();
+            var file = new ResultsFile();
+            file.CreateDefaultObjects();
+            Func<int, double> x = i => 1 / (1 + Math.Exp(-0.05 * (i - 100)));
+            var cure = Zone(file, ProcedureType.NGDSC, 201, (AnalysisThermalVariableConstants.ReactionTime, i => i), (AnalysisThermalVariableConstants.ReactionConversion, x),
+                (AnalysisThermalVariableConstants.ReactionRate, i => 0.05 * x(i) * (1 - x(i))), (VariableConstants.Temperature, i => 120.0));
+            var model = AnalysisManager.Instance.Create(AnalysisModels.IsoKinetics);
+            model.SetInputData(null, cure, null, null, Axes(AnalysisThermalVariableConstants.ReactionConversion, AnalysisThermalVariableConstants.ReactionRate));
+            model.Start(AnalysisModelThreading.Current);
+            Assert.Equal(1.0, model.Parameters[2].OutputValue, 1);
+        }
+
+        /// <summary>
         /// Purity by method A over the whole peak (maximum peak fraction 1) of a melt recorded up to
         /// its steepest point: the fit window ends at the last point and the fit runs.
         /// </summary>
@@ -315,6 +391,127 @@ namespace CalroVex.Tests.Analysis
             model.Start(AnalysisModelThreading.Current);
             Assert.DoesNotContain(host.Notifications, n => n.Contains(nameof(IndexOutOfRangeException)) || n.Contains(nameof(ArgumentOutOfRangeException)));
             Assert.False(double.IsNaN(purity.GetOutputDbl(AnalysisThermalScalarIds.Purity_AreaCorr)));
+        }
+
+        /// <summary>
+        /// A multi-sample baseline whose first ten heat flow A points are missing, so the analysis holds
+        /// the zone's rows from the eleventh on: heat flow A leaves the good band in the zone's last ten
+        /// rows, and the check grades it CheckTZeroCalibration (4).
+        /// </summary>
+        [Fact]
+        public void AMultiBaselineWithMissingFirstPointsIsGradedToItsLastPoint()
+        {
+            using var host = new JobsHost();
+            ThermalCommonVariablesLoader.Instance.EnsureLoaded();
+            var file = new ResultsFile();
+            file.CreateDefaultObjects();
+            var zone = Zone(file, ProcedureType.NGDSC, 300, (VariableConstants.ExperimentTimeSeconds, i => i), (MultiSampleVariableConstants.IdMSReferenceTemperatureCommon, i => 20 + i / 60.0),
+                (MultiSampleVariableConstants.IdHeatFlowA, i => i < 10 ? double.NaN : i < 290 ? 0 : 0.001), (MultiSampleVariableConstants.IdHeatFlowB, i => 0.0), (MultiSampleVariableConstants.IdHeatFlowC, i => 0.0));
+            var model = AnalysisManager.Instance.Create(AnalysisModels.BaselineMultiVerification);
+            model.SetInputData(null, zone, null, null, Axes(VariableConstants.ExperimentTimeSeconds, MultiSampleVariableConstants.IdHeatFlowA));
+            model.Start(AnalysisModelThreading.Current);
+            Assert.Equal(4.0, model.OutputParameters[0].Value);
+        }
+
+        /// <summary>
+        /// A powder shear run whose first two shear stress points are missing, so the analysis holds the
+        /// zone's rows from the third on: the stress picked is the peak, 100 at the zone's row 10.
+        /// </summary>
+        [Fact]
+        public void AShearPeakStressWithMissingFirstPointsPicksThePeak()
+        {
+            using var host = new JobsHost();
+            var file = new ResultsFile();
+            file.CreateDefaultObjects();
+            var zone = Zone(file, ProcedureType.Powder, 20, (VariableConstants.ExperimentTimeSeconds, i => i), (VariableConstants.Temperature, i => 25.0), (VariableConstants.NormalStress, i => 9.0),
+                (VariableConstants.ShearStress, i => i < 2 ? double.NaN : i == 10 ? 100 : 10 + i / 10.0));
+            var model = AnalysisManager.Instance.Create(AnalysisModels.ShearPeakStress);
+            model.SetInputData(null, zone, null, null, Axes(VariableConstants.ExperimentTimeSeconds, VariableConstants.ShearStress));
+            model.Start(AnalysisModelThreading.Current);
+            Assert.Equal(100.0, model.OutputParameters[0].Value, 6);
+        }
+
+        // Conversion ramps (an analysis zone each) of one reaction run at the given heating rates (°C/min), from
+        // 50 to 300 °C, its conversion a logistic in temperature that comes later the faster the run.
+        private static List<IResultsZone> ConversionRamps(ResultsFile file, params double[] rates) => rates.Select(rate =>
+        {
+            Func<int, double> t = i => 50 + i / 2.0, a = i => 1 / (1 + Math.Exp(-(t(i) - 150 - 10 * Math.Log(rate)) / 10));
+            var zone = Zone(file, ProcedureType.Analysis, 501, (AnalysisThermalVariableConstants.ReactionTime, i => (t(i) - 50) / rate), (VariableConstants.Temperature, t),
+                (AnalysisThermalVariableConstants.ReactionConversion, a), (AnalysisThermalVariableConstants.ReactionRate, i => rate * a(i) * (1 - a(i)) / 10));
+            zone.RampType = (int)CalroVex.CommonComponents.Analysis.ThermalTransforms.AnalysisThermalRampType.ConversionRamp;
+            return zone;
+        }).ToList();
+
+        /// <summary>
+        /// Model free kinetics of four runs, made as its transformation makes it (conversion levels, the Ea zone, then a
+        /// ramp zone at 10 °C/min): each point of the ramp zone has one less its conversion as its unreacted fraction.
+        /// </summary>
+        [Fact]
+        public void AModelFreeKineticsRampZoneHoldsOneLessItsConversionAsUnreacted()
+        {
+            using var host = new JobsHost();
+            var file = new ResultsFile();
+            file.CreateDefaultObjects();
+            var mfk = new CalroVex.CommonComponents.Analysis.ThermalTransforms.MFKMatrixSet(ConversionRamps(file, 2, 5, 10, 20), CalroVex.CommonComponents.Analysis.ThermalTransforms.MFKCalcType.Nonlin2);
+            foreach (var conversion in new[] { 0.1, 0.3, 0.5, 0.7, 0.9 })
+                mfk.AddConversion(conversion);
+            var result = new ResultsFile(true, true);
+            mfk.AddEaZone(result);
+            mfk.AddConversionRate(result, 10, 100, 250);
+            var ramp = result.LastZone().Matrix;
+            Assert.All(Enumerable.Range(0, ramp.PointCount), i => Assert.Equal(1 - ramp.GetDouble(AnalysisThermalVariableConstants.ReactionConversion, i),
+                ramp.GetDouble(AnalysisThermalVariableConstants.ReactionUnreacted, i), 1e-6));
+        }
+
+        /// <summary>
+        /// The linear model free kinetics matrix of a conversion level over three runs and a fourth too short for its
+        /// conversion spline: it holds the three runs' rows, sorted on 1/T.
+        /// </summary>
+        [Fact]
+        public void ALinearModelFreeKineticsMatrixKeepsTheRowsOfItsValidRuns()
+        {
+            using var host = new JobsHost();
+            var file = new ResultsFile();
+            file.CreateDefaultObjects();
+            var shortRun = Zone(file, ProcedureType.Analysis, 3, (AnalysisThermalVariableConstants.ReactionTime, i => i), (VariableConstants.Temperature, i => 100.0 + i),
+                (AnalysisThermalVariableConstants.ReactionConversion, i => i / 2.0), (AnalysisThermalVariableConstants.ReactionRate, i => 0.5));
+            var zones = ConversionRamps(file, 2, 5, 10).Append(shortRun).Select(z => new CalroVex.CommonComponents.Analysis.ThermalTransforms.MFKZone(z)).ToList();
+            var matrix = new CalroVex.CommonComponents.Analysis.ThermalTransforms.MFKMatrixWrapper(zones, 0.5).MFKMatrix;
+            var inverseT = Enumerable.Range(0, matrix.RowCount).Select(i => matrix[i, CalroVex.CommonComponents.Analysis.ThermalTransforms.MFKMatrixWrapper.iRTemp]).ToList();
+            Assert.Equal(3, inverseT.Count);
+            Assert.All(inverseT, x => Assert.True(x > 0));
+            Assert.Equal(inverseT.OrderBy(x => x), inverseT);
+        }
+
+        /// <summary>
+        /// The oxidation time's input form, as the analysis settings show it, its gas start time box given 5 and tabbed
+        /// from, then given text that is no time and tabbed from: the gas start time stays that of the 5.
+        /// </summary>
+        [Fact]
+        public void AnOxidationTimesGasStartTimeIsKeptWhenItsBoxIsGivenNoNumber()
+        {
+            using var host = new JobsHost();
+            ThermalCommonVariablesLoader.Instance.EnsureLoaded();
+            var file = new ResultsFile();
+            file.CreateDefaultObjects();
+            var zone = Curve(file, ProcedureType.NGDSC, ThermalVariableConstants.NormalizedHeatFlow, i => i < 600 ? 0.1 : 0.1 + (i - 600) / 100.0);
+            var model = AnalysisManager.Instance.Create(AnalysisModels.OxidationTime);
+            model.SetInputData(null, zone, null, null, Axes(VariableConstants.ExperimentTimeSeconds, ThermalVariableConstants.NormalizedHeatFlow));
+            using var form = new System.Windows.Forms.Form();
+            form.Controls.Add((System.Windows.Forms.Control)model.InputParametersForm);
+            model.InputParametersForm.RefreshContents();
+            form.Show();
+            var boxes = CalroVex.Tests.DatabaseViewer.Programs.All(form).Where(c => c.Name.EndsWith("TextBox")).ToDictionary(c => c.Name);
+            var gasStart = model.Step.InputParameters[CalroVex.CommonComponents.Analysis.Models.Thermal2.OxidationTimeStep.OxidationGasStartTimeIndexInput];
+            double typed = double.NaN;
+            foreach (var (box, text) in new[] { ("gasStartTimeTextBox", "5"), ("signalThresholdTextBox", null), ("gasStartTimeTextBox", "five"), ("signalThresholdTextBox", null) })
+            {
+                if (text == "five") typed = gasStart.Value;
+                Assert.True(boxes[box].Focus(), box);
+                if (text != null) boxes[box].Text = text;
+            }
+            Assert.NotEqual(0, typed);
+            Assert.Equal(typed, gasStart.Value);
         }
     }
 }

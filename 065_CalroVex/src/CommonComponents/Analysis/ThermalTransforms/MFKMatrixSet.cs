@@ -360,6 +360,9 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 // Set Conversion
                 rm.SetValue(AnalysisThermalVariableConstants.ReactionConversion, i, conversion, FromExperiment.No);
 
+                // Set Unreacted
+                rm.SetValue(AnalysisThermalVariableConstants.ReactionUnreacted, i, 1.0d - conversion, FromExperiment.No);
+
                 // progress the conversion by dRate * dTime
                 conversion += drrate * dTime;
             }

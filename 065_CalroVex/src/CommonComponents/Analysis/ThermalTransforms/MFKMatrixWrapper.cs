@@ -87,12 +87,12 @@ namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
                 }
             }
 
-            // sort on 1/RxnTemp
-            mfkMatrix.Sort(iRTemp);
-
             // chop off any left over rows
             if (Index != mfkZones.Count)
                 mfkMatrix.RowCount = Index;
+
+            // sort on 1/RxnTemp
+            mfkMatrix.Sort(iRTemp);
 
         }
 

@@ -109,7 +109,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Mercury
 				Guid c3lVariable = new Guid(" d1cd5c56-2c99-41c7-80e5-3a916740c582");
 				Guid c3hlnetVariable = new Guid(" 0f91e56f-f44e-4e38-8a4e-ed299b6f2eb1");
 
-				int[] range = { _index2MinIntoRamp, xCutoff[1] };
+				int[] range = { _index2MinIntoRamp, MatrixInputData.InputDataPointNumbers[0][xCutoff[1]] };
 
 				// Row indices are read straight from the input zone matrix, not from the analysis
 				// matrix rows.

@@ -174,7 +174,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
                 {
                     parseResults(am, out mwdMatrix);
                     parseScalars(out mwdScalars, out materialName);
-                    orcheState = MwdOrcheState.Done;
+                    if (orcheState == MwdOrcheState.CalcDone)
+                        orcheState = MwdOrcheState.Done;
                 }
             }
             catch (Exception)
@@ -376,7 +377,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.Oscillation
             {
                 materialName = CommonComponents.Analysis.Properties.Resources.OrcheMwd_parseScalars_None;
                 mwdScalars = new TAVector(0);
-                // A missing .txt file sets an error state that DoMWD then overwrites with Done.
+                // A missing .txt file sets an error state that DoMWD keeps.
                 orcheState = MwdOrcheState.ErrOutFile;
             }
         }

@@ -38,9 +38,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.Powder
                 // point.
                 double curY = Double.MinValue;
 
-                for (int i = 0, count = results.PointCount; i < count; i++)
+                for (int i = 0, count = matrix.RowCount; i < count; i++)
                 {
-                    double newY = results.GetDouble(VariableConstants.ShearStress, i);
+                    double newY = results.GetDouble(VariableConstants.ShearStress, MatrixInputData.InputDataPointNumbers[0][i]);
                     if (newY >= curY)
                     {
                         inputPoint = i;
@@ -48,8 +48,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.Powder
                     }
                 }
 
-                // Reads row inputPoint of the step matrix, so input points and matrix rows are
-                // assumed to line up.
+                // inputPoint is a row of the step matrix; its shear stress was read from the data
+                // point that row came from.
                 LimitParameters[0].Value = matrix[inputPoint, 0];  //Normal Stress at Shear Peak
 
                 return true;

@@ -25,7 +25,7 @@ namespace CalroVex.CommonComponents.Analysis.Models.SA
 			get { return 4 + 2; } // 2 = 'Surface Area' and 'Net Heat of Adsorption'
 		}
 
-		double _defaultRHStart = 0;
+		double _defaultRHStart = 1e-5;
 		double _defaultRHEnd = 36;
 
 
@@ -38,7 +38,8 @@ namespace CalroVex.CommonComponents.Analysis.Models.SA
 		}
 
 		/// <summary>
-		/// The default range is 0-36% RH, clipped to the data's x span.
+		/// The default range is 1e-5-36% RH (the DLP step's threshold, so a 0% RH point, whose zero
+		/// weight change gives 0/0 in the fit, is left out), clipped to the data's x span.
 		/// </summary>
 		protected override void SetDefaultAnalysisRange()
 		{

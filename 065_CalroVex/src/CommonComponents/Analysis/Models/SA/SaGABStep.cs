@@ -142,9 +142,9 @@ namespace CalroVex.CommonComponents.Analysis.Models.SA
 			base.DoAnalysis();
 			SetInputParameters();
 			double wmVal = Parameters[wmCalcParamIndex].OutputValue;
-			const double areaVal = 1.25e-19;
-			// Surface area = Wm * Avogadro's number * molecular area, with the area fixed at
-			// 1.25e-19.
+			double areaVal = OutputParameters[OutputAbsorbateAreaIndex].Value;
+			// Surface area = Wm * Avogadro's number * molecular area, the absorbate's area that
+			// SetInputParameters set.
 			OutputParameters[SaOutParamIndex].Value = wmVal * 6.0221e23 * areaVal;
 		}
 

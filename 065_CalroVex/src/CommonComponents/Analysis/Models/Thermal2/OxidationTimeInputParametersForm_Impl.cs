@@ -97,9 +97,12 @@ namespace CalroVex.CommonComponents.Analysis.Models.Thermal2
                 // so text typed in the displayed units can be read.
                 if (!((IVariableParse)_timeVariable).TryParse(gasStartTimeTextBox.Text,_preferences,new VariableOverride(),out t,out errorCode))
                 {
-                    // If that parse fails, a plain number is tried instead; if both fail, t is
-                    // zero and zero is written to the step.
-                    double.TryParse(gasStartTimeTextBox.Text, out t);
+                    // If that parse fails, a plain number is tried instead; if both fail, the
+                    // step is left unchanged, as for the threshold box.
+                    if (!double.TryParse(gasStartTimeTextBox.Text, out t))
+                    {
+                        return;
+                    }
                 }
                 _step.OxidationGasStartTime = t;
             }
