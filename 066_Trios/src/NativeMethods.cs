@@ -45,8 +45,8 @@ namespace Trios
         [StructLayout(LayoutKind.Sequential, CharSet=CharSet.Ansi)]
         public struct COPYDATASTRUCT
         {
-            public int CbData;
             public IntPtr DwData;
+            public int CbData;
             [MarshalAs(UnmanagedType.LPStr)]
             public string  LpString;
         }

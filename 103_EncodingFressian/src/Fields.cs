@@ -127,14 +127,14 @@ public static class Fields
                 Spec.CreateIsTypePredicate(typeof(Func<IFressianCustomElementEncoder, ValueTask<(bool, object?)>>)))));
 
     /// <summary>
-    /// Keys must satisfy the symbol predicate, not Type as in the reference-type table, and values
-    /// need only be some Delegate.
+    /// Keys must be Type instances, as in the reference-type table, and values need only be some
+    /// Delegate.
     /// </summary>
     public static readonly Field<IImmutableDictionary> CompiledCustomElementValueTypeEncodersByType =
         new Field<IImmutableDictionary>(Spec.Register(
             typeof(Fields),
             Keyword.Intern(Namespace, nameof(CompiledCustomElementValueTypeEncodersByType)),
-            () => Spec.CreateIsIImmutableDictionaryPredicate(Spec.IsSymbolPredicate, Spec.CreateIsTypePredicate(typeof(Delegate)))));
+            () => Spec.CreateIsIImmutableDictionaryPredicate(Spec.CreateIsTypePredicate(typeof(Type)), Spec.CreateIsTypePredicate(typeof(Delegate)))));
 
     /// <summary>
     /// Any delegate passes, so its actual signature is unchecked by this spec.

@@ -161,5 +161,17 @@ namespace CalroVex.Tests.Mercury
                 Assert.Equal(3.25f, read.mReferencePanMass);
             }
         }
+
+        /// <summary>Job: a JalraRix temperature (Curie) calibration read back from the instrument's reply keeps the pressure each temperature was measured at.</summary>
+        [Fact]
+        public void AJalraRixTemperatureCalibrationIsReadBackWithItsPressures()
+        {
+            var sent = new InstrumentRuboTypesTga.Actions.Commands.CORTEX.RuboCmdGetTemperatureCalibrationResponse { GUID = Guid.NewGuid() };
+            sent.TemperatureTableList.Add(new InstrumentGartanorTypesTga.Actions.Commands.CORTEX.JalraRixTemperatureOffsetTable
+                { Correct = 358f, MeasuredAtPressure = new Dictionary<float, float> { { 1.5f, 354.2f } } });
+            var read = new InstrumentRuboTypesTga.Actions.Commands.CORTEX.RuboCmdGetTemperatureCalibrationResponse();
+            Assert.True(InstrumentItemBase.FromBinary(read, InstrumentItemBase.ToBinary(sent, 0), 0, out _));
+            Assert.Equal(354.2f, Assert.Single(read.TemperatureTableList).MeasuredAtPressure[1.5f]);
+        }
     }
 }

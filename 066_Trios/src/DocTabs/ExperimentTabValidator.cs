@@ -41,9 +41,6 @@ namespace Trios.DocTabs
 					// ignore validation for BatchApplyControl for no child attached in BatchApplyControl
 					if (child.DialogNodeElement is BatchApplyControl)
 					{
-						// Resetting to true here would drop a failure found at an earlier index,
-						// so the result reflects the last matching child visited, not all of them.
-						ret = true;
 						continue;
 					}
 

@@ -383,12 +383,10 @@ namespace Trios.DocTabs
                                 model.SetParameter(AnalysisParameterType.Geometry, ii, start_x);
 
                                 start_y = modelCursors[ii].CursorYPosition;
-                                // The Y read-back uses AnalysedYVariable and NeedGraphValues[1]
-                                // even when yIndex is 2, unlike the forward conversion above.
-                                start_y = yAxisBase_to_graph.DisplayValueToAxisValue(start_y, model.AnalysedYVariable);
-                                if (!model.NeedGraphValues[1])
+                                start_y = yAxisBase_to_graph.DisplayValueToAxisValue(start_y, model.AnalysedVariables[yIndex]);
+                                if (!model.NeedGraphValues[yIndex])
                                 {
-                                    start_y = yAxisBase_to_graph.AxisValueToBaseValue(start_y, model.AnalysedYVariable);
+                                    start_y = yAxisBase_to_graph.AxisValueToBaseValue(start_y, model.AnalysedVariables[yIndex]);
                                 }
                                 model.SetParameter(AnalysisParameterType.Geometry, model.XCursorCount + ii, start_y);
                                 _ignoreAnalysisParameterChanged = false;

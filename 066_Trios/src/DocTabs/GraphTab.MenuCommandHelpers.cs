@@ -640,7 +640,7 @@ namespace Trios.DocTabs
 		/// </summary>
 		private void ShowEvents()
 		{
-			// Turning the flag off only flips it; no cursors are removed here.
+			// Turning the flag off removes the event cursors that turning it on added.
 			_showInstrumentEvents = !_showInstrumentEvents;
 			if (_showInstrumentEvents)
 			{
@@ -676,6 +676,7 @@ namespace Trios.DocTabs
 														0, 0, cursorValue, 0.000000, Color.Red);
 													// Event markers must not be dragged by the user.
 													cursor.CanMove = false;
+													_instrumentEventCursors.Add(cursor);
 												}
 												break;
 											}
@@ -690,6 +691,14 @@ namespace Trios.DocTabs
 						Graph.UnlockGraph(graphLock);
 					}
 				}
+			}
+			else
+			{
+				foreach (IGraphCursor cursor in _instrumentEventCursors)
+				{
+					Graph.Cursors.RemoveCursor(cursor);
+				}
+				_instrumentEventCursors.Clear();
 			}
 		}
 		#endregion

@@ -188,6 +188,7 @@ namespace Trios.DocTabs
 
         private bool _disposing;
         private bool _showInstrumentEvents;
+        private readonly List<IGraphCursor> _instrumentEventCursors = new List<IGraphCursor>();
         private readonly List<Guid> _selectedYVariablesId = new List<Guid>();
         private readonly List<IAxis> _selectedYAxes = new List<IAxis>();
         private Guid _selectedXVariableId;

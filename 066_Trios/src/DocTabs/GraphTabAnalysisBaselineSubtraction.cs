@@ -509,7 +509,7 @@ namespace Trios.DocTabs
             {
                 ResultsDoc results = doc as ResultsDoc;
                 // We don't allow you to base off your self.
-                if (results != null && results != GraphTab.HostDocument)
+                if (results != null && results != GraphTab.HostDocument && results.Results != null)
                 {
                     List<Guid> availableVariableIds = new List<Guid>();
                     bool matched = false;

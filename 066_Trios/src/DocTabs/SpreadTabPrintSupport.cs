@@ -41,17 +41,15 @@ namespace Trios.DocTabs
                         // the dialog throws.
                         tab.OnModalFormShown();
 
-                        var dialogResult = dialog.ShowDialog(
-                            dlg =>
-                            {
-                                dlg.Document = printDocument;
-                            }, () => ModalDialogDefaultResultProviderLocatorSingleton.Instance
-                                .Get().Get<ITriosModalDialogDefaultResultProvider>()
-                                .DocTabs_SpreadTabPrintSupport_GetDialogResult(printDocument));
-
                         try
                         {
-                            printDialogResult = dialogResult;
+                            printDialogResult = dialog.ShowDialog(
+                                dlg =>
+                                {
+                                    dlg.Document = printDocument;
+                                }, () => ModalDialogDefaultResultProviderLocatorSingleton.Instance
+                                    .Get().Get<ITriosModalDialogDefaultResultProvider>()
+                                    .DocTabs_SpreadTabPrintSupport_GetDialogResult(printDocument));
                         }
                         finally
                         {

@@ -35,9 +35,9 @@ namespace Trios.DocumentManagers
 
                 // The bar is disabled so a second pane change can't start while this one is
                 // rearranging tabs. The finally block turns it back on.
-                navigationBar.Enabled = false;
                 if (EuphylliaAppWrap.Instance.DockManager == null)
                     return;
+                navigationBar.Enabled = false;
                 try
                 {
                     bool none = true;

@@ -345,13 +345,13 @@ namespace Trios.DocumentManagers
         case "WindowMoveToNextTabGroup":
           {
             MenuItemWrapper item = mi;
-            item.Enabled = (adw != null) && adw.IsMenuItemVisible(TabbedMdiWindowContextMenuItemType.PreviousTabGroup);
+            item.Enabled = (adw != null) && adw.IsMenuItemVisible(TabbedMdiWindowContextMenuItemType.NextTabGroup);
           }
           break;
         case "WindowMoveToPreviousTabGroup":
           {
             MenuItemWrapper item = mi;
-            item.Enabled = (adw != null) && adw.IsMenuItemVisible(TabbedMdiWindowContextMenuItemType.NextTabGroup);
+            item.Enabled = (adw != null) && adw.IsMenuItemVisible(TabbedMdiWindowContextMenuItemType.PreviousTabGroup);
           }
           break;
         case "WindowWindows":

@@ -71,10 +71,6 @@ namespace Trios.Graph
 
       public void CheckIfNeedToAddDerivatives(List<Guid> variables, bool lastOnly)
       {
-         // The list is rebuilt from the given variables, so registrations from earlier calls are
-         // lost.
-         derivativeInfo.Clear();
-
          // Walks from the end; each derivative variable is added to every zone, or only to the
          // last zone when lastOnly is set.
          for (int i = variables.Count - 1; i >= 0; i--)

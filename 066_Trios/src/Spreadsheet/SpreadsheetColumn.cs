@@ -400,8 +400,7 @@ namespace Trios.Spreadsheet {
 
     /// <summary>
     /// Fields are assigned before VariableId so the override built by the VariableId setter already
-    /// sees the new settings. If the id is unchanged, no override is rebuilt and nothing is
-    /// notified.
+    /// sees the new settings. If the id is unchanged, the column's content is refreshed here.
     /// </summary>
     public void ChangeVariable(ColumnDataPersist newSettings) {
       _overriddenHeaderName = newSettings.OverriddenHeaderName;
@@ -409,6 +408,8 @@ namespace Trios.Spreadsheet {
       _overriddenFormat = newSettings.OverriddenFormat;
       _overriddenPrecision = newSettings.OverriddenPrecision;
 
+      if (_variableId == newSettings.Variable)
+        ColumnContentChanged();
       VariableId = newSettings.Variable;
     }
 

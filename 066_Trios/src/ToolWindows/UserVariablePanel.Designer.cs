@@ -100,9 +100,9 @@ namespace Trios.ToolWindows
                 IAppViewZoneSettings dataSettings = tab.Settings.DataSettings as IAppViewZoneSettings;
                 IResultsDoc resultsDoc = EuphylliaAppWrap.Instance.ActiveDoc as IResultsDoc;
                 IVariablePreferences preferences = EuphylliaAppWrap.Instance.VariablesHandler.VariablePreferences;
-                ResultsMatrix matrix = resultsDoc.GetZone(dataSettings.GetZone(0) ).Matrix;
                 if ( dataSettings != null && resultsDoc != null && dataSettings.ZoneCount > 0 )
                 {
+                    ResultsMatrix matrix = resultsDoc.GetZone(dataSettings.GetZone(0) ).Matrix;
                     using ( var wrapper = CalroVex.Common.General.ModalDialogSentinel.WinForms.DialogWrapper.CreateFromForm( new Dialogs.UserVariablesForm(variable, true, preferences, matrix) ) )
                     {
                         DialogResult dialog = wrapper.ShowDialog( EuphylliaAppWrap.Instance.MainForm,

@@ -37,7 +37,6 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Calibrations
                     case DSCFEPSettingsStatus.CoolingDeviceEnum.None:
                     // Without a sub-ambient cooler fitted here, the run starts at 25 and heats to
                     // 725.
-                    case DSCFEPSettingsStatus.CoolingDeviceEnum.CryogenicCooling:
                     case DSCFEPSettingsStatus.CoolingDeviceEnum.AmbientAir:
                     {
                         rampRate = 20.0F;
@@ -50,6 +49,7 @@ namespace CalroVex.InstrumentMercuryDsc.ProcedureClasses.Calibrations
                     case DSCFEPSettingsStatus.CoolingDeviceEnum.CFAD5:
                     // These devices allow starting at -90, so the range drops to -90 to 400.
                     case DSCFEPSettingsStatus.CoolingDeviceEnum.CaperSample:
+                    case DSCFEPSettingsStatus.CoolingDeviceEnum.CryogenicCooling:
                     {
                         rampRate = 20.0F;
                         lowerTemperature = -90.0F;

@@ -89,7 +89,7 @@ namespace CalroVex.InstrumentRuboTypesTga.Actions.Commands.CORTEX
                 table.Correct = reader.ReadSingle();
                 var mapCount = reader.ReadInt32();
                 for (int j = 0; j < mapCount; j++)
-                    table.MeasuredAtPressure.Add(reader.ReadInt32(), reader.ReadSingle());
+                    table.MeasuredAtPressure.Add(reader.ReadSingle(), reader.ReadSingle());
 
                 this.TemperatureTableList.Add(table);
             }
