@@ -497,5 +497,79 @@ namespace CalroVex.Tests.MainProgram
                 Assert.Equal(("2", "4"), (shown("textBoxMultiplier"), shown("textBoxDivisor")));
             });
         }
+
+        /// <summary>The graph's Show Events (its GraphShowEvents command) on a time graph of a zone with two instrument events,
+        /// turned on, off and on again: a cursor per event while on, none while off, and no second set.</summary>
+        [Fact]
+        public void ShowEventsTurnedOffRemovesTheEventCursorsAndTurnedOnAgainAddsThemOnce()
+        {
+            WithApp(() =>
+            {
+                var doc = Opened(ProcedureType.TestOscillation, (VariableConstants.TimeSeconds, VariableConstants.HeatFlow, 1));
+                var events = new ResultsMatrix();
+                events.AddVariable(VariableConstants.TimeSeconds);
+                events.AddPoint(2);
+                events.SetValue(0, 0, 1.5);
+                events.SetValue(0, 1, 2.5);
+                ((IHasInstrumentEvents)doc.Results[0]).InstrumentEvents = events;
+                var graph = Graph(doc);
+                // The heat flow shown on Y1 (the events' cursors are placed against X1 and Y1), and the graph drawn.
+                graph.Graph.AxisY1.DisplayedVariables.Add(VariableConstants.HeatFlow);
+                ((CalroVex.CommonComponents.Graph.MainGraph)typeof(CalroVex.CommonComponents.Graph.ElteVan).GetField("_graph", Private).GetValue(graph.Graph)).CalculateScalesIfRequired();
+                Func<int> cursors = () => ((System.Collections.IEnumerable)graph.Graph.Cursors).Cast<object>().Count();
+                int before = cursors();
+
+                var shown = new List<int>();
+                for (int i = 0; i < 3; i++)
+                {
+                    Assert.True(graph.HandleCmd(new MenuItemWrapper("GraphShowEvents")));
+                    shown.Add(cursors() - before);
+                }
+
+                Assert.Equal(new[] { 2, 0, 2 }, shown);
+            });
+        }
+
+        /// <summary>The graph's Baseline Subtraction of a DSC file, run with parameters (as a template runs it, no dialog) whose
+        /// baseline file is not open, while a report (a document without results) is open: it looks the open files over and
+        /// ends without an error.</summary>
+        [Fact]
+        public void BaselineSubtractionPassesOverAnOpenDocumentWithoutResults()
+        {
+            WithApp(() =>
+            {
+                var doc = Opened(ProcedureType.NGDSC, (VariableConstants.Temperature, VariableConstants.HeatFlow, 20));
+                // A thermal file, as the thermal instruments make theirs (ResultsFile(true)).
+                typeof(ResultsFile).GetField("_isThermalFile", Private).SetValue(doc.Results, true);
+                EuphylliaAppWrap.Instance.ResultsManager.Create(ResultsDocType.Report, ResultsDocCreationType.External);
+                var graph = Graph(doc);
+                // Drawn, and its curve selected by the user, as for a file adjustment.
+                ((CalroVex.CommonComponents.Graph.MainGraph)typeof(CalroVex.CommonComponents.Graph.ElteVan).GetField("_graph", Private).GetValue(graph.Graph)).CalculateScalesIfRequired();
+                typeof(GraphTab).GetMethod("ConnectEvents", Private).Invoke(graph, null);
+                graph.Graph.Selection.SelectCurve(VariableConstants.HeatFlow, graph.Graph.Curves[0].OriginalResultsMatrix, false);
+                var parameters = new BaselineSubtractionParameters { BaseLine = new ResultsFile(), SelectedBaselineVariableIds = new List<Guid> { VariableConstants.HeatFlow } };
+
+                Assert.Null(Record.Exception(() => graph.ExecuteCommand("AnalysisBaselineSubtraction", parameters)));
+            });
+        }
+
+        /// <summary>A derivative registered for run-time updates (as adding one to a running file's graph registers it), then a
+        /// zone change's check of the graph's axis variables for derivatives: the next delayed update still calculates it.</summary>
+        [Fact]
+        public void AZoneChangeKeepsTheRunTimeDerivativesRegisteredBefore()
+        {
+            WithApp(() =>
+            {
+                var doc = Opened(ProcedureType.TestOscillation, (VariableConstants.Temperature, VariableConstants.HeatFlow, 20));
+                var graph = Graph(doc);
+                var derivatives = (GraphRuntimeDerivativeHelper)typeof(GraphTab).GetField("_derivativeHelper", Private).GetValue(graph);
+                derivatives.CheckIfNeedToRegisterDerivative(DerivativeType.Derivative, VariableConstants.HeatFlow, VariableConstants.Temperature);
+
+                derivatives.CheckIfNeedToAddDerivatives(graph.Graph.AllAxes.SelectMany(axis => axis.DisplayedVariables.Ids).Distinct().ToList(), true);
+                derivatives.CheckIfNeedToUpdateDerivatives();
+
+                Assert.Contains(doc.Results[0].Matrix.GetVariables(), VariablesManager.Instance.Derivatives.IsDerivativeVariable);
+            });
+        }
     }
 }

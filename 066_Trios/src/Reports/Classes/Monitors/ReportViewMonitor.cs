@@ -81,21 +81,16 @@ namespace Trios.Reports.Classes.Monitors
         {
             bool physicalViewChanged;
             List<AppViewSettingsPart> changed = GetChangedParts(e, out physicalViewChanged);
-            // Part changes take priority: when a batch holds both, the physical view is not
-            // reconnected.
             if (changed.Count > 0)
             {
                 OnViewSettingsChanged(changed);
             }
-            else
+            if (physicalViewChanged)
             {
-                if (physicalViewChanged)
-                {
-                    // Disconnect before reconnecting, so the title handler is never attached twice
-                    // or left on the old view.
-                    this.DisconnectPhysicalView();
-                    this.ConnectPhysicalView();
-                }
+                // Disconnect before reconnecting, so the title handler is never attached twice
+                // or left on the old view.
+                this.DisconnectPhysicalView();
+                this.ConnectPhysicalView();
             }
         }
 
